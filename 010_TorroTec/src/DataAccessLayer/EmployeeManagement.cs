@@ -1,0 +1,353 @@
+namespace TorroTec.DataAccessLayer
+{
+    using DocumentFormat.OpenXml.Bibliography;
+    using DocumentFormat.OpenXml.Math;
+    using ralroNor;
+    using ralroNor.Data_Access_Layler;
+    using ralroNor.Data_Access_Layler.DownloadRecord;
+    using ralroNor.Data_Access_Layler.TimeOfficeDevices;
+    using ralroNor.Functions;
+    using ralroNor.Functions.Download;
+    using ralroNor.Functions.Dual_Device;
+    using ralroNor.Models;
+    using TorroTec.AppConstants;
+    using TorroTec.DataAccessLayer.EmployeeDayWiseMapping;
+    using TorroTec.DataAccessLayer.EmployeeManagementHelper;
+    using TorroTec.Models;
+    using System;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Data.OleDb;
+    using System.Device.Location;
+    using System.Linq;
+    using System.Net.Mail;
+    using System.Web;
+    using System.Web.UI.WebControls;
+    using TorroTec;
+    using TorroTec.Config;
+    using TorroTec.DataAccessLayer.Employee;
+    using TorroTec.Functions;
+
+    public partial class EmployeeManagement : DatabaseGlobal
+    {
+        public void AddPayrollProcessLogs(PayrollProcessLogs objPayrollProcessLogs)
+        {
+            try
+            {
+                OpenConnection();
+
+                string zQry = "insert into PRoll_PayrollProcessLogs(EmployeeCode,EmployeeName,FilterLocation,FilterBranch,FilterDepartment,PayrollMonth,ModifiedDateTime,ModifiedBy) values('" + objPayrollProcessLogs.EmployeeCode + "','" + objPayrollProcessLogs.EmployeeName + "','" + objPayrollProcessLogs.FilterLocation + "','" + objPayrollProcessLogs.FilterBranch + "','" + objPayrollProcessLogs.FilterDepartment + "','" + objPayrollProcessLogs.PayrollMonth.ToString("yyyy-MM-dd") + "','" + objPayrollProcessLogs.ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objPayrollProcessLogs.ModifiedBy + "')";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+            }
+
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+        public int GetCategoryIdByEmployeeId(string EmployeeId)
+        {
+            try
+            {
+                OpenConnection();
+                string zQry = "Select CategoryId from Employees where EmployeeId=" + EmployeeId + "";
+                return SmartOfficePayroll_ExecuteScalarInt(zQry, "");
+            }
+
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+
+        public void DeleteEarnedAmountForValitToChanges(int salarystructureid, string ValidTo, int SalaryHeadId)
+        {
+            try
+            {
+                OpenConnection();
+                string zQry = "Delete From PRoll_EmployeeActualDeductionSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+
+                zQry = "Delete From PRoll_EmployeeTheoriticalFixedDeductionRates where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+
+                zQry = "Delete From PRoll_EmployeeActualEarningSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+
+                zQry = "Delete From PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+            }
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+        public void AddImportPayrollExcelLogs(DateTime PayrollMonth, DateTime ModifiedDateTime, string ExcelFormatName, string ModifiedBy)
+        {
+            try
+            {
+                OpenConnection();
+
+                string zQry = "insert into PRoll_ImportExcelLogs(PayrollMonth,ModifiedDateTime,ExcelFormatName,ModifiedBy) values('" + PayrollMonth.ToString("yyyy-MM-dd") + "','" + ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + ExcelFormatName + "','" + ModifiedBy + "')";
+                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+            }
+
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+        public DataTable GetLastThreeMonthsDashBoard(string FromMonth, string ToMonth)
+        {
+            string wherecondition = "PayrollMonth between '" + FromMonth + "' and '" + ToMonth + "'";
+            PRoll_MonthManagement objdal = new PRoll_MonthManagement();
+            DataTable dtblMonths = objdal.GetPRoll_MonthsByFilterExpression(wherecondition);
+
+
+            DataTable dtblResult = new DataTable();
+            dtblResult.Columns.Add("PayrollMonth", Type.GetType("System.String"));
+            dtblResult.Columns.Add("AdditionalEarningAmount", Type.GetType("System.Decimal"));
+            dtblResult.Columns.Add("AdditionalDeductionAmount", Type.GetType("System.Decimal"));
+            dtblResult.Columns.Add("AdvanceCollectedAmount", Type.GetType("System.Decimal"));
+
+            AdditionalEarningManagement objAdditionalEarningManagementDAL = new AdditionalEarningManagement();
+            AdditionalDeductionManagement objAdditionalDeductionManagementDAL = new AdditionalDeductionManagement();
+            AdvanceManagement objAdvanceManagement = new AdvanceManagement();
+
+            foreach (DataRow dr in dtblMonths.Rows)
+            {
+                string zPayrollMonth = Convert.ToDateTime(dr["PayrollMonth"]).ToString("yyyy-MM-dd");
+                decimal AdditionalEarningAmount = objAdditionalEarningManagementDAL.GetTotalAdditionalEarningByMonth(zPayrollMonth);
+                decimal AdditionalDeductionAmount = objAdditionalDeductionManagementDAL.GetTotalAdditionalDeductionByMonth(zPayrollMonth);
+                decimal AdvanceCollectedAmount = objAdvanceManagement.GetTotalAdvanceRecoveredByMonth(zPayrollMonth);
+
+                dtblResult.Rows.Add(new object[] { zPayrollMonth, AdditionalEarningAmount, AdditionalDeductionAmount, AdvanceCollectedAmount });
+            }
+
+
+            return dtblResult;
+        }
+
+        public List<ImportExcelLogs> GetImportExcelLogs()
+        {
+            DataTable dtbl = new DataTable();
+
+            List<ImportExcelLogs> InputList = new List<ImportExcelLogs>();
+            try
+            {
+                OpenConnection();
+                string zQry = "SELECT * FROM  PRoll_ImportExcelLogs";
+                SmartOfficePayroll_FillDataTable(zQry, "", dtbl, "");
+                InputList = CommonFunction.ConvertDataTable<ImportExcelLogs>(dtbl);
+
+            }
+
+            finally
+            {
+                CloseConnection();
+            }
+
+            return InputList;
+        }
+
+
+        public void EmployeeIncrmentLumpSumUpdate(
+            string EmployeeIds,
+            string SalaryHeadId,
+            int ByAmount, double ByPercentage,
+            DateTime EffectiveFrom, DateTime EffectiveTo)
+        {
+            OpenConnection();
+            float UpdatedAmount = 0;
+
+            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            {
+                if (!string.IsNullOrWhiteSpace(zEmployeeId))
+                {
+                    if (ByAmount > 0)
+                    {
+                        string zqry = "select SalaryHeadAmount+ " + ByAmount + " from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc";
+                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+
+                    }
+                    else if (ByPercentage > 0)
+                    {
+                        string zqry = "select (SalaryHeadAmount+(SalaryHeadAmount* " + ByPercentage + "/100)) from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc  ";
+                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+                    }
+
+                    DateTime zSalaryMonth = EffectiveFrom;
+                    while (zSalaryMonth <= EffectiveTo)
+                    {
+                        string zqry = "select 1 from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + zSalaryMonth.ToString("yyyy-MM-dd") + "#";
+                        int Count = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+
+                        if (Count > 0)
+                        {
+                            zqry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails set SalaryHeadAmount=" + Convert.ToInt32(UpdatedAmount) + " where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + zSalaryMonth.ToString("yyyy-MM-dd") + "#";
+                            SmartOfficePayroll_ExecuteNonQuery(zqry, "");
+                        }
+                        else
+                        {
+                            string zInsertQry = "insert into PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails(EmployeeId, SalaryMonthYear, SalaryHeadId, SalaryHeadAmount) Values ('" + zEmployeeId + "', '" + zSalaryMonth.ToString("yyyy-MM-dd") + "' ," + SalaryHeadId + "," + Convert.ToInt32(UpdatedAmount) + ") ";
+                            SmartOfficePayroll_ExecuteNonQuery(zInsertQry, "");
+                        }
+
+                        zSalaryMonth = zSalaryMonth.AddMonths(1);
+                    }
+                }
+            }
+
+            CloseConnection();
+        }
+
+        public void DeleteDuplicateTheoriticalRows()
+        {
+            string zQry = "DELETE FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails WHERE EmployeeFixedEarningSalaryRateDetailsId NOT IN (SELECT MAX(EmployeeFixedEarningSalaryRateDetailsId) FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails GROUP BY EmployeeId,SalaryMonthYear,SalaryHeadId)";
+            SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+        }
+
+
+        public string GetReportingManager(string EmployeeId)
+        {
+            string zQry = "select EmployeeName from employeereportingmanagers inner join employees on employeereportingmanagers.ReportingManagerId=employees.EmployeeId where employeereportingmanagers.employeeid=" + EmployeeId + " and employees.Status='Working'";
+            return SmartOfficePayroll_ExecuteScalarString(zQry, "");
+        }
+
+
+        public int GetApplicableFinancialYearSettingByEmployeeId(object EmployeeId)
+        {
+            string zQry = "select top 1 ApplicableFinancialYearSetting from Employees where EmployeeId=" + EmployeeId;
+            int cnt = SmartOfficePayroll_ExecuteScalarInt(zQry, "");
+            return cnt;
+
+        }
+        public bool IsZeroITDeduction(object EmployeeId)
+        {
+            string zQry = "select top 1 IsZeroITDeduction from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            return cnt;
+
+        }
+
+        public bool IsZeroSection10Exemption(object EmployeeId)
+        {
+            string zQry = "select top 1 IsZeroSection10Exemption from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            return cnt;
+
+        }
+
+        public bool GetEmployee_IsZeroHRA(object EmployeeId)
+        {
+            string zQry = "select top 1 IsZeroHRA from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            return cnt;
+
+        }
+        public DataTable GetEmployeeFinalClosingBalance(string EmployeeId)
+        {
+            //To Get Employee FY
+            string zQry = "Select DOR From Employees where EmployeeId=" + EmployeeId;
+            DateTime DOR = SmartOfficePayroll_ExecuteScalarDateTime(zQry, "");
+            string leaveyear = DOR.Year.ToString();
+            SettingsDAL objsettingsbal = new SettingsDAL();
+            string FYSettings = objsettingsbal.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", "");
+            DateTime dtFYStartMonth = Convert.ToDateTime(FYSettings);
+            if (dtFYStartMonth.Month != 1)
+            {
+                if (dtFYStartMonth.Month > DOR.Month)
+                    leaveyear = (Convert.ToInt32(leaveyear) - 1).ToString();
+            }
+
+            zQry = "SELECT EmployeesLeavesBalance.LeaveBalance, LeaveTypes.LeaveTypeCode, LeaveTypes.LeaveTypeName, EmployeesLeavesBalance.LeaveTypeId FROM EmployeesLeavesBalance INNER JOIN LeaveTypes ON EmployeesLeavesBalance.LeaveTypeId = LeaveTypes.LeaveTypeId  where EmployeesLeavesBalance.employeeid=" + EmployeeId + " and  IsLeaveEncashment=1  and leaveyear=" + leaveyear;
+            DataTable dt = SmartOfficePayroll_FillDataTable(zQry, "");
+            return dt;
+        }
+
+
+        public void UpdateSalaryHeadLumpSum(string EmployeeIds, string ScreenName, string SalaryHeadIds, string SalaryMonthYear, string Amounts)
+        {
+            OpenConnection();
+            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            {
+
+                foreach (string Amount in Amounts.Split(','))
+                {
+                    foreach (string SalaryHeadId in SalaryHeadIds.Split(','))
+                    {
+                        if (!string.IsNullOrWhiteSpace(zEmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
+                        {
+                            string zqry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount= " + Amount + " where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
+                            SmartOfficePayroll_ExecuteNonQuery(zqry, "");
+
+                        }
+                    }
+                }
+
+            }
+            CloseConnection();
+
+            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            {
+                if (!string.IsNullOrWhiteSpace(zEmployeeId))
+                {
+                    AllotAmountToSalaryHeadsByEmployeeId(Convert.ToInt32(zEmployeeId), Convert.ToDateTime(SalaryMonthYear), Convert.ToDateTime(SalaryMonthYear), ScreenName, Decimal.Zero, Decimal.Zero, false, true, false);
+                }
+            }
+        }
+
+
+
+
+
+
+        public string AddEmployee(TorroTec.Models.Employee objEmployee)
+        {
+            if (objEmployee.PANNo != null)
+                objEmployee.PANNo = objEmployee.PANNo.Trim();
+
+            if (objEmployee.PFNo != null)
+                objEmployee.PFNo = objEmployee.PFNo.Trim();
+
+            if (objEmployee.ESINo != null)
+                objEmployee.ESINo = objEmployee.ESINo.Trim();
+
+            if (objEmployee.AadharCardNo != null)
+                objEmployee.AadharCardNo = objEmployee.AadharCardNo.Trim();
+
+            if (objEmployee.UANNo != null)
+                objEmployee.UANNo = objEmployee.UANNo.Trim();
+
+            if (objEmployee.UIDNo != null)
+                objEmployee.UIDNo = objEmployee.UIDNo.Trim();
+
+            if (objEmployee.OfficialMobile != null)
+                objEmployee.OfficialMobile = objEmployee.OfficialMobile.Trim();
+
+            if (objEmployee.OfficialPhone != null)
+                objEmployee.OfficialPhone = objEmployee.OfficialPhone.Trim();
+            if (objEmployee.ContactNo != null)
+                objEmployee.ContactNo = objEmployee.ContactNo.Trim();
+
+
+            OpenConnection();
+            // Validate Employee.
+            validateEmployee(objEmployee);
+
+            string insertCommand = "INSERT INTO Employees (" + "EmployeeName, " + "EmployeeCode, " + "StringCode, " + "NumericCode, " + "Gender, " + "CompanyId, " + "DepartmentId, " + "Designation, CategoryId, MultiShiftGroupId, DOJ, " + "DOR, " + "DOC, " + "EmployeeCodeInDevice, " + "EmployeeRFIDNumber, " + "EmployementType, " + "Status, " + "EmployeeDevicePassword, " + "EmployeeDeviceGroup, " + "FatherName, " + "MotherName, " + "ResidentialAddress, " + "PermanentAddress, " + "ContactNo, " + "Email, " + "DOB, " + "PlaceOfBirth, " + "Nomenee1, " + "Nomenee2, " + "Remarks, " + "RecordStatus, " + "Location," +
+                "BLOODGROUP, " + "WorkPlace, " + "ExtensionNo, " + "LoginName, " + "LoginPassword, " + "Grade, " + "Team, " + "IsRecieveNotification, " + "HolidayGroup, " + "ShiftGroupId, " + "LastModifiedBy, " + "ShiftRotationMasterId, " + "ReportTo, " + "ShiftType, " + "OfficialPhone, " + "OfficialMobile," + "PersonaleMailID, " + "UIDNo, " + "PANNo, " + "VoterIdNo, " + "BankAccountNumber, " + "ModeOfPayment, " + "SalaryCalculateFrom, " + "ISESINo, " + "ESINo, " + "ESIDispensary, " + "ISPFNo, " + "PFNo, " + "PFNoDeptFile, " + "IsRestrictPFcontri, " + "IsZeroPension, IsZeroPT,IsTDSNotApplicable, WardCircle," + "SalaryStructureId," + "IsMetro," + "IsEmployerPFRestrict," + "IsInternationalWorker," + "IsContractEmployee," +
+                "ISGratuity," + "ResignationCode," + "ReasonForLeaving," + "FinalSettlementSalaryHoldFrom," + "NoticePeriodDays," + "ShortFallInNotice," + "ExitInterviewRemarks," + "ExitRemarks," + "SpouseName," + "ExitInterviewDate," + "ResignationSubmittedOn," + "TentativeLeavingDate," + "DateOfJoiningPF," + "DateOfExitPF," + "FinancialInstitutionId," + "DrivingLicenseNo," + "AadharCardNo," + "RationCardNo," + "PassportNo," + "UANNo ," + "AccountHolder , " + "IFSCCode," + "ModeOfSalaryCalculation , " + "IsExcludePayroll, " + "IsOldEmployee, " + "BasicRateDaily, " + "IsOverridePFSetting, " + "DailyWage1, " + "DailyWage2, " + "DailyWage3, " + "DailyWage4, " + "DailyWage5, DailyWage6, NameAsPerAadhar,IsZeroHRA,ApplicableFinancialYearSetting,IsZeroPTDeduction,IsZeroITDeduction,IsZeroSection10Exemption,ExpensePolicyId,IsConfirm" + ")" + "values (" + "'" + objEmployee.EmployeeName + "'," + "'" + objEmployee.EmployeeCode + "'," + "'" + objEmployee.StringCode + "'," + objEmployee.NumericCode.ToString() + "," + "'" + objEmployee.Gender + "'," + objEmployee.CompanyId.ToString() + "," + objEmployee.DepartmentId.ToString() + "," + "'" + objEmployee.Designation + "'," + objEmployee.CategoryId.ToString() + "," + objEmployee.MultiShiftGroupId.ToString() + "," + "'" + objEmployee.DOJ.ToString("yyyy-MM-dd") + "'," + "'" + objEmployee.DOR.ToString("yyyy-MM-dd") + "'," + "'" + objEmployee.DOC.ToString("yyyy-MM-dd") + "'," + "'" + objEmployee.EmployeeCodeInDevice + "'," + "'" + objEmployee.EmployeeRFIDNumber + "'," + "'" + objEmployee.EmployementType + "'," + "'" + objEmployee.Status + "'," + "'" + objEmployee.EmployeeDevicePassword + "'," + "'" + objEmployee.EmployeeDeviceGroup + "'," + "'" + objEmployee.FatherName + "'," + "'" + objEmployee.MotherName + "'," + "'" + objEmployee.ResidentialAddress + "'," + "'" + objEmployee.PermanentAddress + "'," + "'" + objEmployee.ContactNo + "'," + "'" + objEmployee.Email + "'," + "'" + objEmployee.DOB.ToString("yyyy-MM-dd") + "'," + "'" + objEmployee.PlaceOfBirth + "'," + "'" + objEmployee.Nomenee1 + "'," + "'" + objEmployee.Nomenee2 + "'," + "'" + objEmployee.Remarks + "'," + objEmployee.RecordStatus.ToString() + "," + "'" + objEmployee.Location.ToString() + "'," + "'" + objEmployee.BLOODGROUP + "'," + "'" + objEmployee.WorkPlace + "'," + "'" + objEmployee.ExtensionNo + "'," + "'" + objEmployee.LoginName + "'," + "'" + objEmployee.LoginPassword + "'," + "'" + objEmployee.Grade + "'," + "'" + objEmployee.Team + "'," + objEmployee.IsRecieveNotification.ToString() + "," + objEmployee.HolidayGroup.ToString() + "," + objEmployee.ShiftGroupId.ToString() + "," + "'" + objEmployee.LastModifiedBy + "'," + objEmployee.ShiftRotationMasterId.ToString() + "," + "'" + objEmployee.ReportTo + "'," + "'" + objEmployee.ShiftType + "'," + "'" + objEmployee.OfficialPhone + "'," + "'" + objEmployee.OfficialMobile + "'," + "'" + objEmployee.PersonaleMailID + "'," + "'" + objEmployee.UIDNo + "'," + "'" + objEmployee.PANNo + "'," + "'" + objEmployee.VoterIdNo + "'," + "'" + objEmployee.BankAccountNumber + "'," + "'" + objEmployee.ModeOfPayment + "'," + "'" + Convert.ToDateTime(objEmployee.SalaryCalculateFrom).ToString("yyyy-MM-dd") + "'," + objEmployee.ISESINo.ToString() + "," + "'" + objEmployee.ESINo + "'," + "'" + objEmployee.ESIDispensary + "'," + objEmployee.ISPFNo.ToString() + "," + "'" + objEmployee.PFNo + "'," + "'" + objEmployee.PFNoDeptFile + "'," + objEmployee.IsRestrictPFcontri.ToString() + "," + objEmployee.IsZeroPension.ToString() + "," + objEmployee.IsZeroPT.ToString() + "," + objEmployee.IsTDSNotApplicable.ToString() + "," + "'" + objEmployee.WardCircle + "'," + objEmployee.SalaryStructureId.ToString() + "," + objEmployee.IsMetro.ToString() + "," + objEmployee.IsEmployerPFRestrict.ToString() + "," + objEmployee.IsInternationalWorker.ToString() + "," + objEmployee.IsContractEmployee.ToString() + "," + objEmployee.ISGratuity.ToString() + "," + "'" + objEmployee.ResignationCode + "'," + "'" + objEmployee.ReasonForLeaving + "'," + "'" + Convert.ToDateTime(objEmployee.FinalSettlementSalaryHoldFrom).ToString("yyyy-MM-dd") + "'," + "'" + objEmployee.NoticePeriodDays.ToString() + "'," + objEmployee.ShortFallInNotice.ToString() + "," + "'" + objEmployee.ExitInterviewRemarks + "'," + "'" + objEmployee.ExitRemarks + "'," + "'" + objEmployee.SpouseName + "'," + "'" + Convert.ToDateTime(objEmployee.ExitInterviewDate).ToString("yyyy-MM-dd") + "'," + "'" + Convert.ToDateTime(objEmployee.ResignationSubmittedOn).ToString("yyyy-MM-dd") + "'," + "'" + Convert.ToDateTime(objEmployee.TentativeLeavingDate).ToString("yyyy-MM-dd") + "'," + "'" + Convert.ToDateTime(objEmployee.DateOfJoiningPF).ToString("yyyy-MM-dd") + "'," + "'" + Convert.ToDateTime(objEmployee.DateOfExitPF).ToString("yyyy-MM-dd") + "'," + objEmployee.FinancialInstitutionId.ToString() + "," + "'" + objEmployee.DrivingLicenseNo + "'," + "'" + objEmployee.AadharCardNo + "'," + "'" + objEmployee.RationCardNo + "'," + "'" + objEmployee.PassportNo + "'," + "'" + objEmployee.UANNo + "' , " + "'" + objEmployee.AccountHolder + "' , " + "'" + objEmployee.IFSCCode + "'," + "'" + objEmployee.ModeOfSalaryCalculation + "' , " + "'" + objEmployee.IsExcludePayroll + "' , " + "'" + objEmployee.IsOldEmployee + "' , " + "'" + objEmployee.BasicRateDaily + "' , " + objEmployee.IsOldEmployee + "," + objEmployee.DailyWage1 + "," + objEmployee.DailyWage2 + "," + objEmployee.DailyWage3 + "," + objEmployee.DailyWage4 + "," + objEmployee.DailyWage5 + "," + objEmployee.DailyWage6 + ",'" + objEmployee.NameAsPerAadhar + "'," + objEmployee.IsZeroHRA + "," + objEmployee.ApplicableFinancialYearSetting + "," + objEmployee.IsZeroPTDeduction + "," + objEmployee.IsZeroITDeduction + "," + objEmployee.IsZeroSection10Exemption + "," + objEmployee.ExpensePolicyId + "," + Convert.ToInt16(objEmployee.IsConfirm) + ")";
+
+            SmartOfficePayroll_ExecuteNonQuery(insertCommand, "");
+            objAuditLogManagement.AddAuditLogEntry(objEmployee, null, "", "", "", 0);
+            objAuditLogManagement.AddAuditLogEntry(objEmployee, null, "", "", "", 0);
+            CloseConnection();
+            return "";
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using TorroTec.Models;
+using System;
+using System.Data;
+
+
+namespace TorroTec.DataAccessLayer
+{
+    public class EmployeePassportManagement : DatabaseGlobal
+    {
+        /// <summary>
+        /// Does not open or close a connection itself. The caller must have opened it first.
+        /// </summary>
+        public string GetFileNameformTable(int EmployeeId, int EmployeePassportId)
+        {
+            // Filtering by both EmployeeId and EmployeePassportId means a passport ID that belongs
+            // to another employee returns nothing.
+            string strSQL = "Select PassportCopy from EmployeePassport WHERE EmployeeId = " + EmployeeId + " and EmployeePassportId=" + EmployeePassportId;
+            return SmartOfficePayroll_ExecuteScalarString(strSQL);
+        }
+        /// <summary>
+        /// Like GetFileNameformTable, this runs on the caller's open connection. Only the stored
+        /// copy file name changes.
+        /// </summary>
+        public void UpdateFileNameTOTable(string FileName, int EmployeeId, int EmployeePassportId)
+        {
+            string strSql = "";
+            // A null FileName concatenates as empty, which stores ''.
+            strSql = "UPDATE  EmployeePassport SET PassportCopy = '" + SqlText(FileName) + "'  WHERE  EmployeeId = " + EmployeeId + " and EmployeePassportId=" + EmployeePassportId;
+
+            SmartOfficePayroll_ExecuteNonQuery(strSql);
+        }
+        /// <summary>
+        /// Fills the caller's table with every passport row for the employee. The ref is not needed
+        /// for filling, since the DataTable is passed by reference already. The connection must
+        /// already be open.
+        /// </summary>
+        public void GetEmployeePassportDetails(ref DataTable objDataTable, int EmployeeId)
+        {
+            string strSql = "";
+            strSql = "Select * From EmployeePassport where EmployeeId='" + EmployeeId + "'";
+            SmartOfficePayroll_FillDataTable(strSql, "", objDataTable);
+        }
+        public EmployeePassport GetEmployeePassportDetailsById(int EmployeePassportId, int EmployeeId)
+        {
+            DataTable objDataTable = new DataTable();
+            // An EmployeePassportId of 0 on the result means no matching row was found.
+            EmployeePassport objEmployeePassport = new EmployeePassport { EmployeePassportId = 0 };
+            try
+            {
+                OpenConnection();
+                string queryString = "SELECT * FROM  EmployeePassport WHERE EmployeePassportId = '" + EmployeePassportId + "' and EmployeeId='" + EmployeeId + "'";
+                SmartOfficePayroll_FillDataTable(queryString, "", objDataTable);
+                if (objDataTable.Rows.Count > 0)
+                {
+                    objEmployeePassport.EmployeePassportId = Convert.ToInt32(objDataTable.Rows[0]["EmployeePassportId"]);
+                    objEmployeePassport.EmployeeId = Convert.ToInt32(objDataTable.Rows[0]["EmployeeId"]);
+                    objEmployeePassport.Name = Convert.ToString(objDataTable.Rows[0]["Name"]);
+                    // Convert.ToDateTime throws on a DBNull IssueDate or ValidTill, so both
+                    // columns must be filled.
+                    objEmployeePassport.IssueDate = Convert.ToDateTime(objDataTable.Rows[0]["IssueDate"]);
+                    objEmployeePassport.ValidTill = Convert.ToDateTime(objDataTable.Rows[0]["ValidTill"]);
+                    objEmployeePassport.SurName = Convert.ToString(objDataTable.Rows[0]["SurName"]);
+                    // MiddleName, GivenName, Address1 and CurrentlyWith use ToString, which turns
+                    // DBNull into an empty string, just as Convert.ToString does.
+                    objEmployeePassport.MiddleName = objDataTable.Rows[0]["MiddleName"].ToString();
+                    objEmployeePassport.GivenName = objDataTable.Rows[0]["GivenName"].ToString();
+                    objEmployeePassport.Address1 = objDataTable.Rows[0]["Address1"].ToString();
+                    objEmployeePassport.Address2 = Convert.ToString(objDataTable.Rows[0]["Address2"]);
+                    objEmployeePassport.Address3 = Convert.ToString(objDataTable.Rows[0]["Address3"]);
+                    objEmployeePassport.CurrentlyWith = objDataTable.Rows[0]["CurrentlyWith"].ToString();
+                    objEmployeePassport.Country = Convert.ToString(objDataTable.Rows[0]["Country"]);
+                    objEmployeePassport.PassportNo = Convert.ToString(objDataTable.Rows[0]["PassportNo"]);
+                    objEmployeePassport.PassportType = Convert.ToString(objDataTable.Rows[0]["PassportType"]);
+                    objEmployeePassport.IssuePlace = Convert.ToString(objDataTable.Rows[0]["IssuePlace"]);
+                    objEmployeePassport.IssueCity = Convert.ToString(objDataTable.Rows[0]["IssueCity"]);
+                    objEmployeePassport.PassportCopy = Convert.ToString(objDataTable.Rows[0]["PassportCopy"]);
+
+
+
+                }
+            }
+            finally
+            {
+                objDataTable.Dispose();
+                CloseConnection();
+            }
+            return objEmployeePassport;
+        }
+        public void DeleteEmployeePassport(int EmployeePassportId)
+        {
+            try
+            {
+                OpenConnection();
+
+                // Deletes by passport ID alone, with no employee check.
+                string queryString = "DELETE from EmployeePassport where EmployeePassportId=" + EmployeePassportId;
+
+                SmartOfficePayroll_ExecuteNonQuery(queryString);
+            }
+            finally
+            {
+                CloseConnection();
+            }
+        }
+        public void AddEmployeePassport(EmployeePassport objEmployeePassport)
+        {
+            try
+            {
+                OpenConnection();
+
+                // The dates are concatenated using DateTime's default ToString, so the text
+                // follows the current culture's format. The database has to parse that format
+                // back.
+                string sqlQuery = @"INSERT INTO EmployeePassport (EmployeeId, Name, SurName,MiddleName,GivenName,Address1,Address2,Address3,CurrentlyWith,Country,PassportNo,PassportType,IssuePlace,IssueCity,PassportCopy,IssueDate,ValidTill)
+                SELECT '" + objEmployeePassport.EmployeeId + "', '" + SqlText(objEmployeePassport.Name) + "', '" + SqlText(objEmployeePassport.SurName) + "', '" + SqlText(objEmployeePassport.MiddleName) + "', '" + SqlText(objEmployeePassport.GivenName) + "', '" + SqlText(objEmployeePassport.Address1) + "'," +
+                "'" + SqlText(objEmployeePassport.Address2) + "', '" + SqlText(objEmployeePassport.Address3) + "', '" + SqlText(objEmployeePassport.CurrentlyWith) + "', '" + SqlText(objEmployeePassport.Country) + "', '" + SqlText(objEmployeePassport.PassportNo) + "', '" + SqlText(objEmployeePassport.PassportType) + "'," +
+                "'" + SqlText(objEmployeePassport.IssuePlace) + "','" + SqlText(objEmployeePassport.IssueCity) + "','" + SqlText(objEmployeePassport.PassportCopy) + "','" + objEmployeePassport.IssueDate + "','" + objEmployeePassport.ValidTill + "'";
+                SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
+            }
+            finally
+            {
+                CloseConnection();
+            }
+
+        }
+
+        /// <summary>
+        /// Update Employee Passport
+        /// </summary>
+        public void UpdateEmployeePassport(EmployeePassport objEmployeePassport)
+        {
+            try
+            {
+                OpenConnection();
+
+                // EmployeeId is also rewritten, so this update can move a passport to another
+                // employee. The dates follow the culture-dependent formatting used in the insert.
+                string sqlQuery = @"UPDATE EmployeePassport SET EmployeeId ='" + objEmployeePassport.EmployeeId + "', Name ='" + SqlText(objEmployeePassport.Name) + "', SurName = '" + SqlText(objEmployeePassport.SurName) + "', MiddleName ='" + SqlText(objEmployeePassport.MiddleName) + "', GivenName = '" + SqlText(objEmployeePassport.GivenName) + "', Address1 ='" + SqlText(objEmployeePassport.Address1) + "'," +
+                " Address2 = '" + SqlText(objEmployeePassport.Address2) + "', Address3 ='" + SqlText(objEmployeePassport.Address3) + "', CurrentlyWith = '" + SqlText(objEmployeePassport.CurrentlyWith) + "', Country ='" + SqlText(objEmployeePassport.Country) + "', PassportNo = '" + SqlText(objEmployeePassport.PassportNo) + "', PassportType ='" + SqlText(objEmployeePassport.PassportType) + "'," +
+                "IssuePlace='" + SqlText(objEmployeePassport.IssuePlace) + "',IssueCity='" + SqlText(objEmployeePassport.IssueCity) + "',IssueDate='" + objEmployeePassport.IssueDate + "',PassportCopy='" + SqlText(objEmployeePassport.PassportCopy) + "',ValidTill='" + objEmployeePassport.ValidTill + "' WHERE  EmployeePassportId = '" + objEmployeePassport.EmployeePassportId + "'";
+                SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
+            }
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+        /// <summary>
+        /// Doubles single quotes so text stays within its quoted literal. A null value stays null
+        /// and ends up as an empty string.
+        /// </summary>
+        private static string SqlText(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using ralroNor.ClassObj;
+using ralroNor.Data_Access_Layler;
+using ralroNor.Validation;
+using Kendo.Mvc.UI;
+using Kendo.Mvc.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+
+namespace SmartOfficePayroll.Controllers
+{
+    public class EmployeeOTClaimController : Controller
+    {
+        public ActionResult EmployeeOTClaimEntry()
+        {
+            return PartialView();
+        }
+
+        public ActionResult EmployeeOTClaimEntryIndexAsyc([DataSourceRequest] DataSourceRequest objRequest)
+        {
+            ESSEmployee eSSEmployee = Session["objESSEmployee"] as ESSEmployee;
+            AttendanceLogDAL attendanceLogDAL = new AttendanceLogDAL();
+            string WhereSQL = " Employees.EmployeeId=" + eSSEmployee.EmployeeId.ToString()+ " order by AttendanceDate desc";
+            List<EmployeeOTClaim> lstEmployeeOTClaim = attendanceLogDAL.GetEmployeeOTClaimList(WhereSQL);
+            var result = lstEmployeeOTClaim.ToDataSourceResult(objRequest);
+            return new JsonResult { Data = result, MaxJsonLength = int.MaxValue, JsonRequestBehavior = JsonRequestBehavior.AllowGet };
+        }
+
+        public JsonResult DeleteEmployeeOTClaim(string EmployeeOTApprovedId)
+        {
+            try
+            {
+                AttendanceLogDAL attendanceLogDAL = new AttendanceLogDAL();
+                attendanceLogDAL.DeleteEmployeeOTClaim(EmployeeOTApprovedId);
+                return Json(new { Success = true, Message = "Employee OT Claim Deleted Successfullt." }, JsonRequestBehavior.AllowGet);
+            }
+            catch (Exception ex)
+            {
+                return Json(new { Success = false, Message = ex.Message }, JsonRequestBehavior.AllowGet);
+            }
+        }
+    }
+}

@@ -1,0 +1,1080 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using ralroNor;
+using Kendo.Mvc.UI;
+using System.Data;
+using ralroNor.Data_Access_Layler;
+using ralroNor.ClassObj;
+using Kendo.Mvc.Extensions;
+
+namespace SmartOfficePayroll.Controllers
+{
+    public class HRMS_ProjectController : Controller
+    {
+        // GET: HRMS_Project
+        public ActionResult Index()
+        {
+            return PartialView();
+        }
+
+
+        #region Time Sheet
+
+        public ActionResult ReadEmployeeSheetDataSource([DataSourceRequest] DataSourceRequest objRequest)
+        {
+            DataGridDAL objDataGridDAL = new DataGridDAL();
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            string Condition = " EmployeeId=" + objESSEmployee.EmployeeId.ToString();
+
+            DataTable dtbl = objDataGridDAL.getDataGridRecords("HRMS_EmployeeTimeSheet", Condition, "", "");
+            DataTable dtblProject = objDataGridDAL.getDataGridRecords("HRMS_Project", "", "", "");
+            DataTable dtblProjectTask = objDataGridDAL.getDataGridRecords("HRMS_ProjectTask", "", "", "");
+
+            List<HRMS_EmployeeTimeSheetGrid> objList = new List<HRMS_EmployeeTimeSheetGrid>();
+
+            foreach (DataRow dr in dtbl.Rows)
+            {
+                string SummaryText = "";
+                HRMS_EmployeeTimeSheetGrid obj = new HRMS_EmployeeTimeSheetGrid();
+                obj.EmployeeTimeSheetId = Convert.ToInt32(dr["EmployeeTimeSheetId"]);
+                obj.EmployeeId = Convert.ToInt32(dr["EmployeeId"]);
+                obj.TimeSheetStartDate = Convert.ToDateTime(dr["TimeSheetStartDate"]);
+                obj.TimeSheetEndDate = Convert.ToDateTime(dr["TimeSheetEndDate"]);
+                obj.ApprovedDeclinedOn = dr["ApprovedDeclinedOn"] == DBNull.Value ? Convert.ToDateTime("1900-01-01") : Convert.ToDateTime(dr["ApprovedDeclinedOn"]);
+                obj.ApprovedBy = dr["ApprovedBy"] == DBNull.Value ? "" : Convert.ToString(dr["ApprovedBy"]);
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours1 = dtbl.Rows[0]["SunBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId1 + " and TaskName - " + obj.SunProjectTaskId1 + " and Hours Worked -" + obj.SunBurnHours1 + "\n";
+                    }
+
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours2 = dtbl.Rows[0]["SunBurnHours2"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId2 + " and TaskName - " + obj.SunProjectTaskId2 + " and Hours Worked -" + obj.SunBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours3 = dtbl.Rows[0]["SunBurnHours3"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId3 + " and TaskName - " + obj.SunProjectTaskId3 + " and Hours Worked -" + obj.SunBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours4 = dtbl.Rows[0]["SunBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId4 + " and TaskName - " + obj.SunProjectTaskId4 + " and Hours Worked -" + obj.SunBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours5 = dtbl.Rows[0]["SunBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId5 + " and TaskName - " + obj.SunProjectTaskId5 + " and Hours Worked -" + obj.SunBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SunProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SunProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.SunBurnHours6 = dtbl.Rows[0]["SunBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId6 + " and TaskName - " + obj.SunProjectTaskId6 + " and Hours Worked -" + obj.SunBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours1 = dtbl.Rows[0]["MonBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId1 + " and TaskName - " + obj.MonProjectTaskId1 + " and Hours Worked - " + obj.MonBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours2 = dtbl.Rows[0]["MonBurnHours2"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId2 + " and TaskName - " + obj.MonProjectTaskId2 + " and Hours Worked - " + obj.MonBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours3 = dtbl.Rows[0]["MonBurnHours3"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId3 + " and TaskName - " + obj.MonProjectTaskId3 + " and Hours Worked - " + obj.MonBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours4 = dtbl.Rows[0]["MonBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId4 + " and TaskName - " + obj.MonProjectTaskId4 + " and Hours Worked - " + obj.MonBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours5 = dtbl.Rows[0]["MonBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId5 + " and TaskName - " + obj.MonProjectTaskId5 + " and Hours Worked - " + obj.MonBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.MonProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.MonProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.MonBurnHours6 = dtbl.Rows[0]["MonBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId6 + " and TaskName - " + obj.MonProjectTaskId6 + " and Hours Worked - " + obj.MonBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours1 = dtbl.Rows[0]["TueBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId1 + " and TaskName - " + obj.TueProjectTaskId1 + " and Hours Worked - " + obj.TueBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours2 = dtbl.Rows[0]["TueBurnHours2"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId2 + " and TaskName - " + obj.TueProjectTaskId2 + " and Hours Worked - " + obj.TueBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours3 = dtbl.Rows[0]["TueBurnHours3"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId3 + " and TaskName - " + obj.TueProjectTaskId3 + " and Hours Worked - " + obj.TueBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours4 = dtbl.Rows[0]["TueBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId4 + " and TaskName - " + obj.TueProjectTaskId4 + " and Hours Worked - " + obj.TueBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours5 = dtbl.Rows[0]["TueBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId5 + " and TaskName - " + obj.TueProjectTaskId5 + " and Hours Worked - " + obj.TueBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.TueProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.TueProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.TueBurnHours6 = dtbl.Rows[0]["TueBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId6 + " and TaskName - " + obj.TueProjectTaskId6 + " and Hours Worked - " + obj.TueBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours1 = dtbl.Rows[0]["WedBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId1 + " and TaskName - " + obj.WedProjectTaskId1 + " and Hours Worked - " + obj.WedBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours2 = dtbl.Rows[0]["WedBurnHours2"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId2 + " and TaskName - " + obj.WedProjectTaskId2 + " and Hours Worked - " + obj.WedBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours3 = dtbl.Rows[0]["WedBurnHours3"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId3 + " and TaskName - " + obj.WedProjectTaskId3 + " and Hours Worked - " + obj.WedBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours4 = dtbl.Rows[0]["WedBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId4 + " and TaskName - " + obj.WedProjectTaskId4 + " and Hours Worked - " + obj.WedBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours5 = dtbl.Rows[0]["WedBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId5 + " and TaskName - " + obj.WedProjectTaskId5 + " and Hours Worked - " + obj.WedBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.WedProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.WedProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.WedBurnHours6 = dtbl.Rows[0]["WedBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId6 + " and TaskName - " + obj.WedProjectTaskId6 + " and Hours Worked - " + obj.WedBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours1 = dtbl.Rows[0]["ThuBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId1 + " and TaskName - " + obj.ThuProjectTaskId1 + " and Hours Worked - " + obj.ThuBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours2 = dtbl.Rows[0]["ThuBurnHours2"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId2 + " and TaskName - " + obj.ThuProjectTaskId2 + " and Hours Worked - " + obj.ThuBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours3 = dtbl.Rows[0]["ThuBurnHours3"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId3 + " and TaskName - " + obj.ThuProjectTaskId3 + " and Hours Worked - " + obj.ThuBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours4 = dtbl.Rows[0]["ThuBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId4 + " and TaskName - " + obj.ThuProjectTaskId4 + " and Hours Worked - " + obj.ThuBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours5 = dtbl.Rows[0]["ThuBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId5 + " and TaskName - " + obj.ThuProjectTaskId5 + " and Hours Worked - " + obj.ThuBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.ThuProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.ThuProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.ThuBurnHours6 = dtbl.Rows[0]["ThuBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId6 + " and TaskName - " + obj.ThuProjectTaskId6 + " and Hours Worked - " + obj.ThuBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours1 = dtbl.Rows[0]["FriBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId1 + " and TaskName - " + obj.FriProjectTaskId1 + " and Hours Worked - " + obj.FriBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours2 = dtbl.Rows[0]["FriBurnHours2"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId2 + " and TaskName - " + obj.FriProjectTaskId2 + " and Hours Worked - " + obj.FriBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours3 = dtbl.Rows[0]["FriBurnHours3"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId3 + " and TaskName - " + obj.FriProjectTaskId3 + " and Hours Worked - " + obj.FriBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours4 = dtbl.Rows[0]["FriBurnHours4"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId4 + " and TaskName - " + obj.FriProjectTaskId4 + " and Hours Worked - " + obj.FriBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours5 = dtbl.Rows[0]["FriBurnHours5"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId5 + " and TaskName - " + obj.FriProjectTaskId5 + " and Hours Worked - " + obj.FriBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.FriProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.FriProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.FriBurnHours6 = dtbl.Rows[0]["FriBurnHours6"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId6 + " and TaskName - " + obj.FriProjectTaskId6 + " and Hours Worked - " + obj.FriBurnHours6 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId1"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId1"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId1 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId1"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId1 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours1 = dtbl.Rows[0]["SatBurnHours1"].ToString();
+
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours1"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId1 + " and TaskName - " + obj.SatProjectTaskId1 + " and Hours Worked - " + obj.SatBurnHours1 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId2"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId2"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId2 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId2"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId2 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours2 = dtbl.Rows[0]["SatBurnHours2"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours2"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId2 + " and TaskName - " + obj.SatProjectTaskId2 + " and Hours Worked - " + obj.SatBurnHours2 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId3"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId3"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId3 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId3"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId3 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours3 = dtbl.Rows[0]["SatBurnHours3"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours3"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId3 + " and TaskName - " + obj.SatProjectTaskId3 + " and Hours Worked - " + obj.SatBurnHours3 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId4"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId4"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId4 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId4"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId4 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours4 = dtbl.Rows[0]["SatBurnHours4"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours4"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId4 + " and TaskName - " + obj.SatProjectTaskId4 + " and Hours Worked - " + obj.SatBurnHours4 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId5"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId5"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId5 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId5"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId5 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours5 = dtbl.Rows[0]["SatBurnHours5"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours5"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId5 + " and TaskName - " + obj.SatProjectTaskId5 + " and Hours Worked - " + obj.SatBurnHours5 + "\n";
+                    }
+                }
+
+                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId6"]) > 0)
+                {
+                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId6"].ToString()).FirstOrDefault();
+                    if (Project != null)
+                        obj.SatProjectId6 = Project["ProjectCode"].ToString();
+
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId6"].ToString()).FirstOrDefault();
+                    if (ProjectTask != null)
+                        obj.SatProjectTaskId6 = ProjectTask["TaskName"].ToString();
+
+                    obj.SatBurnHours6 = dtbl.Rows[0]["SatBurnHours6"].ToString();
+                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours6"]) > 0)
+                    {
+                        SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId6 + " and TaskName - " + obj.SatProjectTaskId6 + " and Hours Worked - " + obj.SatBurnHours6 + "\n";
+                    }
+                }
+                obj.IsApproved = Convert.ToInt16(dtbl.Rows[0]["IsApproved"]);
+                obj.TimeSheetSummary = SummaryText;
+                objList.Add(obj);
+            }
+            DataSourceResult result = objList.ToDataSourceResult(objRequest);
+            return Json(result, JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult CreateNewEmployeeTimeSheet()
+        {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+
+            DateTime StartDate = new DateTime();
+            DateTime EndDate = new DateTime();
+            CommonFunction.GetCurrentWeekStartEndDate(ref StartDate, ref EndDate);
+            HRMS_ProjectDAL objHRMS_ProjectDAL = new HRMS_ProjectDAL();
+            List<SelectListItem> EmployeeProjectList = objHRMS_ProjectDAL.GetEmployeeProjectList(objESSEmployee.EmployeeId, StartDate, EndDate);
+            List<SelectListItem> ProjectTaskList = new List<SelectListItem>();
+            if (EmployeeProjectList.Count > 0)
+            {
+                ProjectTaskList = objHRMS_ProjectDAL.GetProjectTaskByProjectIds(EmployeeProjectList[0].Value, StartDate, EndDate);
+            }
+            ViewBag.HRMS_Project = EmployeeProjectList;
+            ViewBag.HRMS_ProjectTask = ProjectTaskList;
+            HRMS_EmployeeTimeSheet obj = new HRMS_EmployeeTimeSheet();
+            obj.TimeSheetStartDate = StartDate;
+            obj.TimeSheetEndDate = EndDate;
+            return PartialView("IndexEmployeeTimeSheet", obj);
+        }
+
+        public ActionResult EditEmployeeTimeSheet(int EmployeeTimeSheetId)
+        {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            HRMS_ProjectDAL objHRMS_ProjectDAL = new HRMS_ProjectDAL();
+            HRMS_EmployeeTimeSheet obj = objHRMS_ProjectDAL.LoadHRMS_EmployeeTimeSheet(EmployeeTimeSheetId);
+            DateTime StartDate = obj.TimeSheetStartDate;
+            DateTime EndDate = obj.TimeSheetEndDate;
+            CommonFunction.GetCurrentWeekStartEndDate(ref StartDate, ref EndDate);
+            List<SelectListItem> EmployeeProjectList = objHRMS_ProjectDAL.GetEmployeeProjectList(objESSEmployee.EmployeeId, StartDate, EndDate);
+            List<SelectListItem> ProjectTaskList = new List<SelectListItem>();
+            if (EmployeeProjectList.Count > 0)
+            {
+                ProjectTaskList = objHRMS_ProjectDAL.GetProjectTaskByProjectIds(EmployeeProjectList[0].Value, StartDate, EndDate);
+            }
+            ViewBag.HRMS_Project = EmployeeProjectList;
+            ViewBag.HRMS_ProjectTask = ProjectTaskList;
+
+            return PartialView("IndexEmployeeTimeSheet", obj);
+        }
+
+        [HttpPost]
+        public JsonResult CheckEmployeeTimeSheetStatus(int EmployeeTimeSheetId)
+        {
+            HRMS_ProjectDAL objHRMS_ProjectDAL = new HRMS_ProjectDAL();
+            if (objHRMS_ProjectDAL.HRMS_EmployeeSheetEntryStatus(EmployeeTimeSheetId) == 0)
+            {
+                // 0 = Pending
+                return Json(new { success = true, message = "" }, JsonRequestBehavior.AllowGet);
+            }
+            else
+            {
+                return Json(new { success = false, message = "Entry Cannot be Edited Since it has already been Approved/Declined" }, JsonRequestBehavior.AllowGet);
+            }
+        }
+
+        public JsonResult DeleteEmployeeTimeSheet(int EmployeeTimeSheetId = 0)
+        {
+            try
+            {
+                HRMS_ProjectDAL obj = new HRMS_ProjectDAL();
+                string result = obj.DeleteEmployeeTimeSheet(EmployeeTimeSheetId);
+                return Json(new { success = true, message = result }, JsonRequestBehavior.AllowGet);
+            }
+            catch (Exception ex)
+            {
+                return Json(new { success = false, message = ex.Message }, JsonRequestBehavior.AllowGet);
+            }
+        }
+
+        public ActionResult IndexEmployeeTimeSheet()
+        {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+
+            DateTime StartDate = new DateTime();
+            DateTime EndDate = new DateTime();
+            CommonFunction.GetCurrentWeekStartEndDate(ref StartDate, ref EndDate);
+            HRMS_ProjectDAL objHRMS_ProjectDAL = new HRMS_ProjectDAL();
+            List<SelectListItem> EmployeeProjectList = objHRMS_ProjectDAL.GetEmployeeProjectList(objESSEmployee.EmployeeId, StartDate, EndDate);
+            List<SelectListItem> ProjectTaskList = new List<SelectListItem>();
+            if (EmployeeProjectList.Count > 0)
+            {
+                ProjectTaskList = objHRMS_ProjectDAL.GetProjectTaskByProjectIds(EmployeeProjectList[0].Value, StartDate, EndDate);
+            }
+            ViewBag.HRMS_Project = EmployeeProjectList;
+            ViewBag.HRMS_ProjectTask = ProjectTaskList;
+            HRMS_EmployeeTimeSheet obj = new HRMS_EmployeeTimeSheet();
+            obj.TimeSheetStartDate = StartDate;
+            obj.TimeSheetEndDate = EndDate;
+            return View(obj);
+        }
+
+        public ActionResult SaveEmployeeTimeSheet(HRMS_EmployeeTimeSheet objHRMS_EmployeeTimeSheet)
+        {
+            String result = String.Empty;
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+
+            System.Collections.Hashtable htbl = new System.Collections.Hashtable();
+            htbl.Add("EmployeeTimeSheetId", objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId);
+            htbl.Add("EmployeeId", objESSEmployee.EmployeeId);
+            htbl.Add("TimeSheetStartDate", objHRMS_EmployeeTimeSheet.TimeSheetStartDate.ToString("yyyy-MM-dd"));
+            htbl.Add("TimeSheetEndDate", objHRMS_EmployeeTimeSheet.TimeSheetEndDate.ToString("yyyy-MM-dd"));
+            htbl.Add("SunProjectId1", objHRMS_EmployeeTimeSheet.SunProjectId1);
+            htbl.Add("SunProjectId2", objHRMS_EmployeeTimeSheet.SunProjectId2);
+            htbl.Add("SunProjectId3", objHRMS_EmployeeTimeSheet.SunProjectId3);
+            htbl.Add("SunProjectId4", objHRMS_EmployeeTimeSheet.SunProjectId4);
+            htbl.Add("SunProjectId5", objHRMS_EmployeeTimeSheet.SunProjectId5);
+            htbl.Add("SunProjectId6", objHRMS_EmployeeTimeSheet.SunProjectId6);
+            htbl.Add("MonProjectId1", objHRMS_EmployeeTimeSheet.MonProjectId1);
+            htbl.Add("MonProjectId2", objHRMS_EmployeeTimeSheet.MonProjectId2);
+            htbl.Add("MonProjectId3", objHRMS_EmployeeTimeSheet.MonProjectId3);
+            htbl.Add("MonProjectId4", objHRMS_EmployeeTimeSheet.MonProjectId4);
+            htbl.Add("MonProjectId5", objHRMS_EmployeeTimeSheet.MonProjectId5);
+            htbl.Add("MonProjectId6", objHRMS_EmployeeTimeSheet.MonProjectId6);
+            htbl.Add("TueProjectId1", objHRMS_EmployeeTimeSheet.TueProjectId1);
+            htbl.Add("TueProjectId2", objHRMS_EmployeeTimeSheet.TueProjectId2);
+            htbl.Add("TueProjectId3", objHRMS_EmployeeTimeSheet.TueProjectId3);
+            htbl.Add("TueProjectId4", objHRMS_EmployeeTimeSheet.TueProjectId4);
+            htbl.Add("TueProjectId5", objHRMS_EmployeeTimeSheet.TueProjectId5);
+            htbl.Add("TueProjectId6", objHRMS_EmployeeTimeSheet.TueProjectId6);
+            htbl.Add("WedProjectId1", objHRMS_EmployeeTimeSheet.WedProjectId1);
+            htbl.Add("WedProjectId2", objHRMS_EmployeeTimeSheet.WedProjectId2);
+            htbl.Add("WedProjectId3", objHRMS_EmployeeTimeSheet.WedProjectId3);
+            htbl.Add("WedProjectId4", objHRMS_EmployeeTimeSheet.WedProjectId4);
+            htbl.Add("WedProjectId5", objHRMS_EmployeeTimeSheet.WedProjectId5);
+            htbl.Add("WedProjectId6", objHRMS_EmployeeTimeSheet.WedProjectId6);
+            htbl.Add("ThuProjectId1", objHRMS_EmployeeTimeSheet.ThuProjectId1);
+            htbl.Add("ThuProjectId2", objHRMS_EmployeeTimeSheet.ThuProjectId2);
+            htbl.Add("ThuProjectId3", objHRMS_EmployeeTimeSheet.ThuProjectId3);
+            htbl.Add("ThuProjectId4", objHRMS_EmployeeTimeSheet.ThuProjectId4);
+            htbl.Add("ThuProjectId5", objHRMS_EmployeeTimeSheet.ThuProjectId5);
+            htbl.Add("ThuProjectId6", objHRMS_EmployeeTimeSheet.ThuProjectId6);
+            htbl.Add("FriProjectId1", objHRMS_EmployeeTimeSheet.FriProjectId1);
+            htbl.Add("FriProjectId2", objHRMS_EmployeeTimeSheet.FriProjectId2);
+            htbl.Add("FriProjectId3", objHRMS_EmployeeTimeSheet.FriProjectId3);
+            htbl.Add("FriProjectId4", objHRMS_EmployeeTimeSheet.FriProjectId4);
+            htbl.Add("FriProjectId5", objHRMS_EmployeeTimeSheet.FriProjectId5);
+            htbl.Add("FriProjectId6", objHRMS_EmployeeTimeSheet.FriProjectId6);
+            htbl.Add("SatProjectId1", objHRMS_EmployeeTimeSheet.SatProjectId1);
+            htbl.Add("SatProjectId2", objHRMS_EmployeeTimeSheet.SatProjectId2);
+            htbl.Add("SatProjectId3", objHRMS_EmployeeTimeSheet.SatProjectId3);
+            htbl.Add("SatProjectId4", objHRMS_EmployeeTimeSheet.SatProjectId4);
+            htbl.Add("SatProjectId5", objHRMS_EmployeeTimeSheet.SatProjectId5);
+            htbl.Add("SatProjectId6", objHRMS_EmployeeTimeSheet.SatProjectId6);
+            htbl.Add("SunProjectTaskId1", objHRMS_EmployeeTimeSheet.SunProjectTaskId1);
+            htbl.Add("SunProjectTaskId2", objHRMS_EmployeeTimeSheet.SunProjectTaskId2);
+            htbl.Add("SunProjectTaskId3", objHRMS_EmployeeTimeSheet.SunProjectTaskId3);
+            htbl.Add("SunProjectTaskId4", objHRMS_EmployeeTimeSheet.SunProjectTaskId4);
+            htbl.Add("SunProjectTaskId5", objHRMS_EmployeeTimeSheet.SunProjectTaskId5);
+            htbl.Add("SunProjectTaskId6", objHRMS_EmployeeTimeSheet.SunProjectTaskId6);
+            htbl.Add("MonProjectTaskId1", objHRMS_EmployeeTimeSheet.MonProjectTaskId1);
+            htbl.Add("MonProjectTaskId2", objHRMS_EmployeeTimeSheet.MonProjectTaskId2);
+            htbl.Add("MonProjectTaskId3", objHRMS_EmployeeTimeSheet.MonProjectTaskId3);
+            htbl.Add("MonProjectTaskId4", objHRMS_EmployeeTimeSheet.MonProjectTaskId4);
+            htbl.Add("MonProjectTaskId5", objHRMS_EmployeeTimeSheet.MonProjectTaskId5);
+            htbl.Add("MonProjectTaskId6", objHRMS_EmployeeTimeSheet.MonProjectTaskId6);
+            htbl.Add("TueProjectTaskId1", objHRMS_EmployeeTimeSheet.TueProjectTaskId1);
+            htbl.Add("TueProjectTaskId2", objHRMS_EmployeeTimeSheet.TueProjectTaskId2);
+            htbl.Add("TueProjectTaskId3", objHRMS_EmployeeTimeSheet.TueProjectTaskId3);
+            htbl.Add("TueProjectTaskId4", objHRMS_EmployeeTimeSheet.TueProjectTaskId4);
+            htbl.Add("TueProjectTaskId5", objHRMS_EmployeeTimeSheet.TueProjectTaskId5);
+            htbl.Add("TueProjectTaskId6", objHRMS_EmployeeTimeSheet.TueProjectTaskId6);
+            htbl.Add("WedProjectTaskId1", objHRMS_EmployeeTimeSheet.WedProjectTaskId1);
+            htbl.Add("WedProjectTaskId2", objHRMS_EmployeeTimeSheet.WedProjectTaskId2);
+            htbl.Add("WedProjectTaskId3", objHRMS_EmployeeTimeSheet.WedProjectTaskId3);
+            htbl.Add("WedProjectTaskId4", objHRMS_EmployeeTimeSheet.WedProjectTaskId4);
+            htbl.Add("WedProjectTaskId5", objHRMS_EmployeeTimeSheet.WedProjectTaskId5);
+            htbl.Add("WedProjectTaskId6", objHRMS_EmployeeTimeSheet.WedProjectTaskId6);
+            htbl.Add("ThuProjectTaskId1", objHRMS_EmployeeTimeSheet.ThuProjectTaskId1);
+            htbl.Add("ThuProjectTaskId2", objHRMS_EmployeeTimeSheet.ThuProjectTaskId2);
+            htbl.Add("ThuProjectTaskId3", objHRMS_EmployeeTimeSheet.ThuProjectTaskId3);
+            htbl.Add("ThuProjectTaskId4", objHRMS_EmployeeTimeSheet.ThuProjectTaskId4);
+            htbl.Add("ThuProjectTaskId5", objHRMS_EmployeeTimeSheet.ThuProjectTaskId5);
+            htbl.Add("ThuProjectTaskId6", objHRMS_EmployeeTimeSheet.ThuProjectTaskId6);
+            htbl.Add("FriProjectTaskId1", objHRMS_EmployeeTimeSheet.FriProjectTaskId1);
+            htbl.Add("FriProjectTaskId2", objHRMS_EmployeeTimeSheet.FriProjectTaskId2);
+            htbl.Add("FriProjectTaskId3", objHRMS_EmployeeTimeSheet.FriProjectTaskId3);
+            htbl.Add("FriProjectTaskId4", objHRMS_EmployeeTimeSheet.FriProjectTaskId4);
+            htbl.Add("FriProjectTaskId5", objHRMS_EmployeeTimeSheet.FriProjectTaskId5);
+            htbl.Add("FriProjectTaskId6", objHRMS_EmployeeTimeSheet.FriProjectTaskId6);
+            htbl.Add("SatProjectTaskId1", objHRMS_EmployeeTimeSheet.SatProjectTaskId1);
+            htbl.Add("SatProjectTaskId2", objHRMS_EmployeeTimeSheet.SatProjectTaskId2);
+            htbl.Add("SatProjectTaskId3", objHRMS_EmployeeTimeSheet.SatProjectTaskId3);
+            htbl.Add("SatProjectTaskId4", objHRMS_EmployeeTimeSheet.SatProjectTaskId4);
+            htbl.Add("SatProjectTaskId5", objHRMS_EmployeeTimeSheet.SatProjectTaskId5);
+            htbl.Add("SatProjectTaskId6", objHRMS_EmployeeTimeSheet.SatProjectTaskId6);
+            htbl.Add("SunBurnHours1", objHRMS_EmployeeTimeSheet.SunBurnHours1);
+            htbl.Add("SunBurnHours2", objHRMS_EmployeeTimeSheet.SunBurnHours2);
+            htbl.Add("SunBurnHours3", objHRMS_EmployeeTimeSheet.SunBurnHours3);
+            htbl.Add("SunBurnHours4", objHRMS_EmployeeTimeSheet.SunBurnHours4);
+            htbl.Add("SunBurnHours5", objHRMS_EmployeeTimeSheet.SunBurnHours5);
+            htbl.Add("SunBurnHours6", objHRMS_EmployeeTimeSheet.SunBurnHours6);
+            htbl.Add("MonBurnHours1", objHRMS_EmployeeTimeSheet.MonBurnHours1);
+            htbl.Add("MonBurnHours2", objHRMS_EmployeeTimeSheet.MonBurnHours2);
+            htbl.Add("MonBurnHours3", objHRMS_EmployeeTimeSheet.MonBurnHours3);
+            htbl.Add("MonBurnHours4", objHRMS_EmployeeTimeSheet.MonBurnHours4);
+            htbl.Add("MonBurnHours5", objHRMS_EmployeeTimeSheet.MonBurnHours5);
+            htbl.Add("MonBurnHours6", objHRMS_EmployeeTimeSheet.MonBurnHours6);
+            htbl.Add("TueBurnHours1", objHRMS_EmployeeTimeSheet.TueBurnHours1);
+            htbl.Add("TueBurnHours2", objHRMS_EmployeeTimeSheet.TueBurnHours2);
+            htbl.Add("TueBurnHours3", objHRMS_EmployeeTimeSheet.TueBurnHours3);
+            htbl.Add("TueBurnHours4", objHRMS_EmployeeTimeSheet.TueBurnHours4);
+            htbl.Add("TueBurnHours5", objHRMS_EmployeeTimeSheet.TueBurnHours5);
+            htbl.Add("TueBurnHours6", objHRMS_EmployeeTimeSheet.TueBurnHours6);
+            htbl.Add("WedBurnHours1", objHRMS_EmployeeTimeSheet.WedBurnHours1);
+            htbl.Add("WedBurnHours2", objHRMS_EmployeeTimeSheet.WedBurnHours2);
+            htbl.Add("WedBurnHours3", objHRMS_EmployeeTimeSheet.WedBurnHours3);
+            htbl.Add("WedBurnHours4", objHRMS_EmployeeTimeSheet.WedBurnHours4);
+            htbl.Add("WedBurnHours5", objHRMS_EmployeeTimeSheet.WedBurnHours5);
+            htbl.Add("WedBurnHours6", objHRMS_EmployeeTimeSheet.WedBurnHours6);
+            htbl.Add("ThuBurnHours1", objHRMS_EmployeeTimeSheet.ThuBurnHours1);
+            htbl.Add("ThuBurnHours2", objHRMS_EmployeeTimeSheet.ThuBurnHours2);
+            htbl.Add("ThuBurnHours3", objHRMS_EmployeeTimeSheet.ThuBurnHours3);
+            htbl.Add("ThuBurnHours4", objHRMS_EmployeeTimeSheet.ThuBurnHours4);
+            htbl.Add("ThuBurnHours5", objHRMS_EmployeeTimeSheet.ThuBurnHours5);
+            htbl.Add("ThuBurnHours6", objHRMS_EmployeeTimeSheet.ThuBurnHours6);
+            htbl.Add("FriBurnHours1", objHRMS_EmployeeTimeSheet.FriBurnHours1);
+            htbl.Add("FriBurnHours2", objHRMS_EmployeeTimeSheet.FriBurnHours2);
+            htbl.Add("FriBurnHours3", objHRMS_EmployeeTimeSheet.FriBurnHours3);
+            htbl.Add("FriBurnHours4", objHRMS_EmployeeTimeSheet.FriBurnHours4);
+            htbl.Add("FriBurnHours5", objHRMS_EmployeeTimeSheet.FriBurnHours5);
+            htbl.Add("FriBurnHours6", objHRMS_EmployeeTimeSheet.FriBurnHours6);
+            htbl.Add("SatBurnHours1", objHRMS_EmployeeTimeSheet.SatBurnHours1);
+            htbl.Add("SatBurnHours2", objHRMS_EmployeeTimeSheet.SatBurnHours2);
+            htbl.Add("SatBurnHours3", objHRMS_EmployeeTimeSheet.SatBurnHours3);
+            htbl.Add("SatBurnHours4", objHRMS_EmployeeTimeSheet.SatBurnHours4);
+            htbl.Add("SatBurnHours5", objHRMS_EmployeeTimeSheet.SatBurnHours5);
+            htbl.Add("SatBurnHours6", objHRMS_EmployeeTimeSheet.SatBurnHours6);
+            htbl.Add("IsApproved", 0);
+            htbl.Add("AppliedOn", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+
+            string Condition = "";
+            if (objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId > 0)
+            {
+                Condition = "EmployeeTimeSheetId=" + objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId.ToString();
+            }
+
+            result = new HRMS_ProjectDAL().AddEditHRMS_EmployeeTimeSheet(htbl, Condition);
+
+            return Json(result, JsonRequestBehavior.AllowGet);
+        }
+
+        public JsonResult LoadProjectTask(string ProjectId, DateTime FromDate, DateTime ToDate)
+        {
+            List<SelectListItem> ProjectTaskList = new HRMS_ProjectDAL().GetProjectTaskByProjectIds(ProjectId, FromDate, ToDate);
+            return Json(ProjectTaskList, JsonRequestBehavior.AllowGet);
+        }
+
+        public JsonResult LoadProjects(DateTime FromDate, DateTime ToDate)
+        {
+            List<SelectListItem> result = new List<SelectListItem>();
+            if (FromDate > ToDate)
+            {
+                return Json(new { success = false, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
+            }
+            if ((FromDate.DayOfWeek != DayOfWeek.Sunday) && (ToDate.DayOfWeek != DayOfWeek.Saturday) && (CommonFunction.GetLeaveDays(FromDate.ToString("yyyy-MM-dd"), ToDate.ToString("yyyy-MM-dd"), "1") != 7))
+            {
+                return Json(new { success = false, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
+            }
+
+
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            result = new HRMS_ProjectDAL().GetEmployeeProjectList(objESSEmployee.EmployeeId, FromDate, ToDate);
+            if (result.Count > 0)
+            {
+                return Json(new { success = true, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
+            }
+            else
+            {
+                return Json(new { success = false, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using ralroNor.Presentation_Layler;
+using ralroNor.Domain;
+using eTimeMate;
+using eTimeMate_Web.Function;
+
+namespace ralroNor.Data_Access_Layler
+{
+    public partial class CalculateAttendance : DatabaseGlobal , IDisposable
+    {        
+        /// <summary>
+        /// Logger fetched by name, not type, so entries land in the shared application log.
+        /// </summary>
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger("SOApplicationLogs");
+    }
+}
