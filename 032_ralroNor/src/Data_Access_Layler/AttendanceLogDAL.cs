@@ -9,7 +9,6 @@ using System.Data.SqlClient;
 using System.Web;
 using MySql.Data.MySqlClient;
 using eTimeMate;
-using eTimeMate.DataDescription;
 using ralroNor.ClassObj;
 namespace ralroNor.Data_Access_Layler
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Data;
-using eNetSuiteERP_Library.ClassObj;
 using System.Resources;
-using Kendo.Mvc.UI;
 
 namespace ralroNor.Data_Access_Layler
 {

@@ -1,14 +1,9 @@
-using eTimeMate.Helpers;
 using ralroNor.ClassObj;
 using System;
 using System.Data;
 using System.Web;
 using eTimeMate;
-using Kendo.Mvc.UI;
-using Kendo.Mvc.Extensions;
 using Newtonsoft.Json;
-using DocumentFormat.OpenXml.Office2013.Excel;
-using DocumentFormat.OpenXml.Presentation;
 using MySql.Data.MySqlClient;
 using System.Web.UI.WebControls;
 

@@ -561,10 +561,6 @@ namespace ralroNor.Data_Access_Layler
             #endregion
         }
 
-        private static string QuoteSqlText(object value)
-        {
-            return value == null ? "" : Convert.ToString(value).Replace("'", "''");
-        }
     #endregion
     }
 }

@@ -1,7 +1,5 @@
 using eTimeMate;
-using eTimeMate.Extensions;
 using ralroNor.ClassObj;
-using ralroNor.Data.DAO;
 using System;
 using System.Configuration;
 using System.Data;

@@ -14,7 +14,6 @@ namespace ralroNor.Data_Access_Layler
         /// Defaults to false. While false, SetComplinFreeRecords leaves every compliance-free field
         /// untouched.
         /// </summary>
-        bool App_IsCompianceFreeLoginAvailable = false;
         /// <summary>
         /// Fills the compliance-free fields of one attendance record. Every field is first copied
         /// from the raw record, so any step that is skipped or fails leaves the raw value in place.

@@ -7,15 +7,10 @@ using System.Windows.Forms;
 using System.Web.UI.WebControls;
 using System.Web;
 using System.Web.UI;
-using Kendo.Mvc.UI;
 using System.Linq;
-using Kendo.Mvc.Extensions;
 using eTimeMate;
-using Kendo.Mvc;
 using System.Collections.Generic;
 using System.Data.Common;
-using MimeKit;
-using MailKit.Net.Smtp;
 using System.Data.OleDb;
 using Newtonsoft.Json.Linq;
 using System.Web.Configuration;
@@ -32,7 +27,6 @@ using Newtonsoft.Json.Serialization;
 using System.Security.Cryptography;
 
 using System.Security.Cryptography.X509Certificates;
-using DocumentFormat.OpenXml.Math;
 
 
 #endregion

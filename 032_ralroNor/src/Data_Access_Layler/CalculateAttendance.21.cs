@@ -1,8 +1,5 @@
 using System;
-using ralroNor.Presentation_Layler;
-using ralroNor.Domain;
 using eTimeMate;
-using eTimeMate_Web.Function;
 
 namespace ralroNor.Data_Access_Layler
 {

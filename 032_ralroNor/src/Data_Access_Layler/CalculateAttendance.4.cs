@@ -7,9 +7,7 @@ using System.Data.SqlClient;
 using System.Windows;
 using log4net;
 using log4net.Config;
-using OADONETWrapper;
 using eTimeMate;
-using ralroNor.CommonLayer;
 namespace ralroNor.Data_Access_Layler
 {
     public partial class CalculateAttendance : eTimeMate.DatabaseGlobal, System.IDisposable

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using ralroNor.Data_Access_Layler.AdminReports;
 using ralroNor.ClassObj;
 using eTimeMate;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using About_Company;
 using eTimeMate;
 using ralroNor;
 using ralroNor.ClassObj;

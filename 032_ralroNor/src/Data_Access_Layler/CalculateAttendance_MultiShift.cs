@@ -7,7 +7,6 @@ using MySql.Data.MySqlClient;
 using System.Web.UI.WebControls;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
-using Kendo.Mvc.UI;
 using eTimeMate;
 using ralroNor.ClassObj;
 

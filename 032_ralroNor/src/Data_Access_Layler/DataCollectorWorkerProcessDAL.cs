@@ -12,18 +12,11 @@ using System.Collections;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Kendo.Mvc;
-using Kendo.Mvc.UI;
 using System.Web.Mvc;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ralroNor.Enums;
-using MimeKit;
-using MailKit.Net.Smtp;
-using MailKit;
-using DocumentFormat.OpenXml.Bibliography;
 
 namespace ralroNor.Data_Access_Layler
 {

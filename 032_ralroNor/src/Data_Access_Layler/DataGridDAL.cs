@@ -7,8 +7,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
 using eTimeMate;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
 using ralroNor.ClassObj;
 using System.Collections.Concurrent;
 using MySql.Data.MySqlClient;

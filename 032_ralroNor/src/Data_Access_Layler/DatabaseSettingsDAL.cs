@@ -1,7 +1,6 @@
 using eTimeMate;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
-using ralroNor.Global_Variables;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

@@ -1,6 +1,5 @@
 using eTimeMate;
 using ralroNor.ClassObj;
-using ralroNor.Logging;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

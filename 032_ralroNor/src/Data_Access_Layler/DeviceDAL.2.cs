@@ -9,8 +9,6 @@ using System.Web;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using System.Web.Mvc;
-using Kendo.Mvc.UI;
-using Kendo.Mvc.Extensions;
 namespace ralroNor.Data_Access_Layler
 {
     public partial class DeviceDAL : DatabaseGlobal

@@ -7,11 +7,8 @@ using Microsoft.VisualBasic;
 using System.IO;
 using log4net;
 using System.Reflection;
-using PortableDeviceApiLib;
 using System.Runtime.InteropServices;
-using PortableDeviceLib;
 using eTimeMate;
-using ralroNor.General.Classes;
 using MySql.Data.MySqlClient;
 
 namespace ralroNor.Data_Access_Layler
@@ -229,14 +226,6 @@ namespace ralroNor.Data_Access_Layler
             }
         }
 
-        /// <summary>
-        /// Doubles single quotes so the value can be placed inside a quoted SQL literal.
-        /// </summary>
-        /// <param name="value">The value.</param>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Writelogs the specified message text.

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using eTimeMate;
-using eTimeMate.ClassObj;
 using System.Collections;
 using ralroNor.ClassObj;
 using System.Data.OleDb;

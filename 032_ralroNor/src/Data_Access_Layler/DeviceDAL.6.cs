@@ -21,10 +21,6 @@ namespace ralroNor.Data_Access_Layler
             return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss");
         }
 
-        private static string SqlNumber(string value)
-        {
-            return Convert.ToInt64(value).ToString(System.Globalization.CultureInfo.InvariantCulture);
-        }
         /// <summary>
         /// To Create Missed Column While Executing Using the Update Query.
         /// </summary>

@@ -13,7 +13,6 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class DeviceDAL : eTimeMate.DatabaseGlobal
     {
-        LoggingDAL objLoggingManagement;
 
         private static string EscapeSqlText(string value)
         {

@@ -13,7 +13,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Windows.Forms;
-using pelteLin;
 using ralroNor.ClassObj;
 using log4net;
 using Newtonsoft.Json;

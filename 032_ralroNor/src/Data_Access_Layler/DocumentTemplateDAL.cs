@@ -1,15 +1,12 @@
 using System;
 using System.Data.OleDb;
-using eTimeMate.Web.Classobj;
 using System.Data;
 using System.Windows.Forms;
 using ralroNor.ClassObj;
 using System.Data.Common;
-using ralroNor.Misc;
 using System.Collections;
 using System.Collections.Generic;
 using eTimeMate;
-using ralroNor.ClassObj.CommunicationType;
 
 namespace ralroNor.Data_Access_Layler
 {

@@ -4,13 +4,9 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using eTimeMate;
-using eTimeMate.APIServices;
-using eTimeMate.Data_Manager;
-using eTimeMate.Data_Models;
 using ralroNor.Data_Access_Layler;
 using Newtonsoft.Json.Linq;
 using System.Text;
-using ralroNor.Data_Manager;
 
 namespace ralroNor.Data_Access_Layler
 {

@@ -1,5 +1,4 @@
 using ralroNor.ClassObj;
-using MimeKit.IO.Filters;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,9 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using ralroNor.ClassObj;
-using eTimeMate.Common.HelperFunctions;
 using MySql.Data.MySqlClient;
-using Kendo.Mvc.UI;
 using System.IO;
 using System.Web;
 

@@ -4,7 +4,6 @@
 #define LOG_INFO
 #define LOG_WARN
 
-using Kendo.Mvc.UI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

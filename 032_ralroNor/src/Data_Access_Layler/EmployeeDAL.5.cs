@@ -493,10 +493,6 @@ namespace ralroNor.Data_Access_Layler
         }
         #endregion
 
-        private static string SqlText(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
 
         private static string SqlDate(object value)
         {

@@ -9,7 +9,7 @@ using ralroNor.ClassObj;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class EmployeeDAL : DatabaseGlobal
+    public partial class EmployeeDAL : DatabaseGlobal
     {
         private LoggingDAL objLoggingManagement;
         // Employee Details Import & Export

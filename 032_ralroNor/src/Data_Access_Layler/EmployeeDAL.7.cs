@@ -895,14 +895,6 @@ namespace ralroNor.Data_Access_Layler
 
         }
 
-        /// <summary>
-        /// Doubles single quotes so a value fits inside a quoted SQL literal, for example O'Neil
-        /// becomes O''Neil. A null value stays null.
-        /// </summary>
-        private static string EscapeSqlValue(string value)
-        {
-            return value?.Replace("'", "''");
-        }
 
         /// <summary>
         /// Normalises an id to a plain invariant integer, for example " 042 " becomes "42". Blank

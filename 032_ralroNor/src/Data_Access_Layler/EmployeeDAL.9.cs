@@ -556,10 +556,6 @@ namespace ralroNor.Data_Access_Layler
             }
             return EmployeeCodeInDevice;
         }
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
         private static string SqlTextList(string values)
         {
             if (values == null)

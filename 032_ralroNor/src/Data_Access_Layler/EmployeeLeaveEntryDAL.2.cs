@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using ralroNor.ClassObj;
-using ralroNor.Common;
 using System.Collections.Generic;
 using System.Data.Odbc;
 using System.Globalization;

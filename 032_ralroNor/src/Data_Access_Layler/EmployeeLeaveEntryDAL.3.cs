@@ -8,7 +8,7 @@ using ralroNor.ClassObj;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class EmployeeLeaveEntryDAL : DatabaseGlobal
+    public partial class EmployeeLeaveEntryDAL : DatabaseGlobal
     {
         public void CheckEmployeeLeaveEntry(EmployeeLeaveEntry objEmployeeLeaveEntry)
         {

@@ -1,4 +1,3 @@
-using Kendo.Mvc.UI;
 using eTimeMate;
 using System;
 using System.Collections.Generic;
@@ -7,13 +6,11 @@ using System.Linq;
 using ralroNor.ClassObj;
 using System.Data;
 using ralroNor;
-using ralroNor.Utility_Classes;
 namespace ralroNor.Data_Access_Layler
 {
-   public class EmployeeLeaveEntryDAL : DatabaseGlobal
+   public partial class EmployeeLeaveEntryDAL : DatabaseGlobal
     {
        
-        LoggingDAL objLoggingManagement = new LoggingDAL();
         public void CheckEmployeeLeaveEntryMultiAproval(EmployeeLeaveEntry objEmployeeLeaveEntry)
         {
            

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using ralroNor.ClassObj;
 using System.Data.OleDb;
-using ralroNor.ClassObj.Reports;
 
 namespace ralroNor.Data_Access_Layler
 {

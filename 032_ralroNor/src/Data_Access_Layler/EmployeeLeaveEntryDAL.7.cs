@@ -1,4 +1,3 @@
-using MimeKit;
 using Newtonsoft.Json;
 using System;
 using System.Data;

@@ -6,7 +6,6 @@ using System.Text;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.Common;
-using Prinofen.TMJet_DBConnector;
 using eTimeMate;
 using ralroNor.ClassObj;
 

@@ -6,12 +6,6 @@ namespace ralroNor.Data_Access_Layler
     using System.Windows.Forms;
     using System.Data.OleDb;
     using System.Web.UI.WebControls;
-    using eTimeMate.Models;
-    using MailKit.Net.Smtp;
-    using MailKit;
-    using MimeKit;
-    using Kendo.Mvc.UI;
-    using Kendo.Mvc.Extensions;
     using System.Web.Mvc;
     using System.Threading.Tasks;
     public partial class EmployeeLeaveEntryDAL : eTimeMate.DatabaseGlobal

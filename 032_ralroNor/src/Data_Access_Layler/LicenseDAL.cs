@@ -7,7 +7,7 @@ namespace ralroNor.Data_Access_Layler
     using System.Windows.Forms;
     using System.Net.NetworkInformation;
 
-    public class LicenseDAL : eTimeMate.DatabaseGlobal
+    public partial class LicenseDAL : eTimeMate.DatabaseGlobal
     {
         public bool ValidateLicenseKey(string LicenseKey)
         {

@@ -1,6 +1,4 @@
-using eTimeMate.Models;
 using eTimeMate;
-using ralroNor.functionality;
 using ralroNor.ClassObj;
 using System;
 using System.Data.OleDb;
@@ -9,11 +7,9 @@ using System.Web;
 using System.Data.Common;
 
 using log4net;
-using ralroNor.Exceptions;
 using System.Web.Mvc;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using ralroNor.ServiceCommands;
 
 
 

@@ -5,7 +5,7 @@ using eTimeMate;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class LoginDAL : eTimeMate.DatabaseGlobal
+    public partial class LoginDAL : eTimeMate.DatabaseGlobal
     {
         /// <summary>
         /// This updates the 2020 TDS exemption catalogue for the 80D health-insurance limits: below

@@ -1,5 +1,4 @@
 using System.Data.OleDb;
-using eTimeMate.Web.Classobj;
 using System;
 using System.Data;
 using System.Linq;
@@ -7,13 +6,12 @@ using System.Windows.Forms;
 using ralroNor.ClassObj;
 using System.Data.Common;
 using System.Text;
-using ralroNor.Misc;
 using eTimeMate;
 using System.Net.NetworkInformation;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class LoginDAL : DatabaseGlobal
+    public partial class LoginDAL : DatabaseGlobal
     {
         public string GetWebNewLogicActivationcode()
         {

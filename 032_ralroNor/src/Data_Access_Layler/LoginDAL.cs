@@ -3,16 +3,13 @@ using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Linq;
 using ralroNor.ClassObj;
-using ralroNor.Main_Business_Layler;
-using eTimeMate.License;
 using System.Data.OracleClient;
-using Oracle.DataAccess.Client;
 using System.Security.Cryptography;
 
 
 namespace ralroNor.Data_Access_Layler
 {
-   public class LoginDAL :eTimeMate.DatabaseGlobal
+   public partial class LoginDAL :eTimeMate.DatabaseGlobal
     {
 
 

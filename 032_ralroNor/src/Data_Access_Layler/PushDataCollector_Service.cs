@@ -1,5 +1,4 @@
 using eTimeMate;
-using KendoModelBuilder;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,10 @@
 using System.Data.OleDb;
 using eTimeMate;
-using eTimeMate.Web.Classobj;
 using System;
 using System.Data;
 using System.Windows.Forms;
 using ralroNor.ClassObj;
 using System.Data.Common;
-using ralroNor.Misc;
 using System.Text.RegularExpressions;
 
 

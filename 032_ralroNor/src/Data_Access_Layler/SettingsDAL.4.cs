@@ -1,7 +1,6 @@
 namespace ralroNor.Data_Access_Layler
 {
     using ralroNor.ClassObj;
-    using ralroNor.Common;
     using System;
     using System.Data;
     using System.Runtime.CompilerServices;

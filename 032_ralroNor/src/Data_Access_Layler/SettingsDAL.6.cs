@@ -6,11 +6,9 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Linq;
-using ralroNor.Common;
 using log4net;
 using System.Security.Cryptography;
 using System.Management;
-using ralroNor.ViewModel;
 
 
 namespace ralroNor.Data_Access_Layler

@@ -10,7 +10,7 @@ using System.Web;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class SettingsDAL : DatabaseGlobal
+    public partial class SettingsDAL : DatabaseGlobal
     {
         /// <summary>
         /// After selecting display settings,according to that it just update those values into the Display Settings Table

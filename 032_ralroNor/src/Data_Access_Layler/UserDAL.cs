@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using eTimeMate;
-using Kendo.Mvc.UI;
-using Kendo.Mvc.Extensions;
 using ralroNor.ClassObj;
 
 namespace ralroNor.Data_Access_Layler

@@ -1,0 +1,8 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace ralroNor.ClassObj
+{
+    public class EmailValidationAttribute : ValidationAttribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ralroNor.ClassObj
+{
+    public class ParallelAttExport
+    {
+    }
+}
