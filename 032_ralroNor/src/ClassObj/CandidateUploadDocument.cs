@@ -2,5 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class CandidateUploadDocument
     {
+        public string CandidateId { get; set; }
+        public int CandidateUploadDocumentId { get; set; }
     }
 }

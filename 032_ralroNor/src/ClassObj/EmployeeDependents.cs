@@ -2,5 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class EmployeeDependents
     {
+        public int EmployeeDependentsId { get; set; }
+        public string EmployeeId { get; set; }
     }
 }

@@ -1,6 +1,21 @@
+using System;
+
 namespace ralroNor.ClassObj
 {
     public class HRMS_Training_EmployeeTraining
     {
+        public DateTime DOC { get; set; }
+        public int EmployeeId { get; set; }
+        public string EmployeeIds { get; set; }
+        public string EmployeeRemarks { get; set; }
+        public int EmployeeTrainingId { get; set; }
+        public string FromDate { get; set; }
+        public string ManagerRemarks { get; set; }
+        public string ToDate { get; set; }
+        public DateTime TrainingEndDate { get; set; }
+        public int TrainingId { get; set; }
+        public string TrainingName { get; set; }
+        public int TrainingScheduleSlotId { get; set; }
+        public DateTime TrainingStartDate { get; set; }
     }
 }

@@ -1,0 +1,8 @@
+namespace ralroNor.ClassObj
+{
+    public class AttMonth
+    {
+        public string PayrollBeginDate { get; set; }
+        public string PayrollEndDate { get; set; }
+    }
+}

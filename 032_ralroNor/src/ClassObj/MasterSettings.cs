@@ -1,0 +1,7 @@
+namespace ralroNor.ClassObj
+{
+    public class MasterSettings
+    {
+        public bool IsValidateWoHoExists { get; set; }
+    }
+}
