@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using ralroNor;
 
 namespace IndigoFaceCollector
 {

@@ -8,21 +8,10 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Security.Cryptography;
 
-namespace IndigoFaceCollector
+namespace ralroNor
 {
-    public class CommonFunction
+    public partial class CommonFunction
     {
-        public enum DateInterval
-        {
-            Second, Minute, Hour, Day, PreciseDay, Month, Year
-        }
-
-        public enum ID_TYPE
-        {
-            TYPE_VER_OLD_ID = 5,
-            TYPE_VER_4_NEWID = 28
-        }
-
         /// <summary>
         /// Validate the session before any data retrieval or process
         /// </summary>
