@@ -796,7 +796,7 @@ namespace ralroNor.Data_Access_Layler
             dtApprovals.Columns.Add("TotalLeaveDay");
 
             SettingsDAL objSettingsManagement = new SettingsDAL();
-            DateTime AttendanceFromDate = objSettingsManagement.GetAttendanceLockOnDay();
+            int AttendanceLockOnDay = objSettingsManagement.GetAttendanceLockOnDay();
 
             string EmployeeId = string.Empty;
             string EmployeeCodeInDevice = string.Empty;
@@ -1191,7 +1191,7 @@ namespace ralroNor.Data_Access_Layler
             dtApprovals.Columns.Add("TotalLeaveDay");
 
             SettingsDAL objSettingsManagement = new SettingsDAL();
-            DateTime AttendanceFromDate = objSettingsManagement.GetAttendanceLockOnDay();
+            int AttendanceLockOnDay = objSettingsManagement.GetAttendanceLockOnDay();
 
             string EmployeeId = string.Empty;
             string EmployeeCodeInDevice = string.Empty;

@@ -727,7 +727,7 @@ namespace ralroNor.Data_Access_Layler
                         // prefixed with the raw ProcessAttDate text.
                         if (!App_Category_IsConsiderFirstAndLastPunch)
                         {
-                            foreach (string CheckOut in objAttendanceLogs.PunchRecords.Split(',').Reverse().ToArray())
+                            foreach (string CheckOut in Enumerable.Reverse(objAttendanceLogs.PunchRecords.Split(',')).ToArray())
                             {
                                 if (CheckOut.Contains("out"))
                                 {

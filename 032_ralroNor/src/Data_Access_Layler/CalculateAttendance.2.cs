@@ -133,7 +133,7 @@ namespace ralroNor.Data_Access_Layler
                 Master_DepartmentShiftDetails = _with4.getDataGridRecords("AttCalculation_DepartmentShiftDetails", DepartmentShiftFilterExpression, "", "", "");
             }
             catch (Exception ex) { WriteLog3("Master_DepartmentShiftDetails " + ex.Message); }
-            Master_ShiftRosterDetails = _with4.getDataGridRecords("ShiftRoster");
+            Master_ShiftRosterDetails = _with4.getDataGridRecords("ShiftRoster", "");
 
             // The primary key on (ShiftRotationMasterId, ShiftDate) lets later code find rows with
             // Rows.Find. If the table has two rows with the same pair, setting the key throws, and
@@ -177,14 +177,14 @@ namespace ralroNor.Data_Access_Layler
             OnlyNonAttendanceDevicesIds = " DeviceId not in (" + OnlyNonAttendanceDevicesIds + "2)";
             try { Master_HolidayDetails = _with4.getDataGridRecords("AttCalculation_HolidayDetails", HolidayFilterExpression); Master_HolidayDetails.PrimaryKey = new DataColumn[] { Master_HolidayDetails.Columns["CompanyId"] , Master_HolidayDetails.Columns["HolidayDate"] } ; }  catch (Exception ex) { WriteLog3("Master_HolidayDetails " + ex.Message); }
             try { Master_LeaveTypeDetails = _with4.getDataGridRecords("AttCalculation_LeaveTypeDetails", LeaveTypeFilterExpression); Master_LeaveTypeDetails.PrimaryKey = new DataColumn[] { Master_LeaveTypeDetails.Columns["LeaveTypeId"] }; }  catch (Exception ex) { WriteLog3("Master_LeaveTypeDetails " + ex.Message); }
-            Master_MasterSettingsDetails = _with4.getDataGridRecords("AttCalculation_MasterSettingsDetails");
+            Master_MasterSettingsDetails = _with4.getDataGridRecords("AttCalculation_MasterSettingsDetails", "");
             try { Master_ShiftDetails = _with4.getDataGridRecords("AttCalculation_ShiftDetails", SettingsFilterExpression); Master_ShiftDetails.PrimaryKey = new DataColumn[] { Master_ShiftDetails.Columns["ShiftId"] }; }  catch (Exception ex) { WriteLog3("Master_ShiftDetails " + ex.Message); }
-            Master_ShiftGroupDetails = _with4.getDataGridRecords("AttCalculation_ShiftGroup");
+            Master_ShiftGroupDetails = _with4.getDataGridRecords("AttCalculation_ShiftGroup", "");
             try { Master_FlexibleShiftDetails = _with4.getDataGridRecords("AttCalculation_FlexibleShiftDetails", FlexibleShiftFilterExpression); Master_FlexibleShiftDetails.PrimaryKey = new DataColumn[] { Master_FlexibleShiftDetails.Columns["ShiftId"] } ; }  catch (Exception ex) { WriteLog3("Master_FlexibleShiftDetails " + ex.Message); }
-            Master_CompanyDetails = _with4.getDataGridRecords("AttCalculation_Companies");
-            Master_CompanyDepartmentDetails = _with4.getDataGridRecords("AttCalculation_Departments");
-            Master_CategoryDetails = _with4.getDataGridRecords("AttCalculation_Categories");
-            Master_DailyLOPSettings = _with4.getDataGridRecords("DailyLOPSettings");
+            Master_CompanyDetails = _with4.getDataGridRecords("AttCalculation_Companies", "");
+            Master_CompanyDepartmentDetails = _with4.getDataGridRecords("AttCalculation_Departments", "");
+            Master_CategoryDetails = _with4.getDataGridRecords("AttCalculation_Categories", "");
+            Master_DailyLOPSettings = _with4.getDataGridRecords("DailyLOPSettings", "");
             var objCustomizeStatusCodeDAL = new CustomizeStatusCodeDAL();
             objCustomizeStatusCodeDataTable = new DataTable();
             objCustomizeStatusCodeDataTable = objCustomizeStatusCodeDAL.getCustomizeStatusCode();

@@ -398,7 +398,7 @@ namespace ralroNor.Data_Access_Layler
                         // contains the date are considered. The first returned row is the one
                         // used.
                         Querystring = "select LeaveStatus,LeaveTypeCode from  EmployeeLeaveEntries inner join LeaveTypes on EmployeeLeaveEntries.leaveTypeId=LeaveTypes.LeaveTypeId   where employeeid=" + EmployeeId + " and   '" + Convert.ToDateTime(AttendanceDate).ToString("yyyy-MM-dd") + "' between LeaveDate and ToDate and IsApproved=1 and LeaveStatus='0.5'";
-                        OADONETWrapper.DataGridDAL obDataGridDAL = new OADONETWrapper.DataGridDAL();
+                        ralroNor.Data_Access_Layler.DataGridDAL obDataGridDAL = new ralroNor.Data_Access_Layler.DataGridDAL();
                         DataTable dttemp = obDataGridDAL.getDataGridRecordsWithSQL(Querystring, "");
                         if (dttemp.Rows.Count > 0)
                         {

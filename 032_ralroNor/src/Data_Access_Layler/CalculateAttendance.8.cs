@@ -31,7 +31,7 @@ namespace ralroNor.Data_Access_Layler
                 App_Shift_ShiftId = 2;
                 App_Shift_BeginTime = Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + App_MasterSettings_ShiftBeginTime);
                 App_Shift_EndTime = Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + App_MasterSettings_ShiftEndTime);
-                App_Shift_ShiftDuration = Convert.ToInt16(CommonFunction.DateDiff(SAttendenceApp.DateInterval.Minute, App_Shift_BeginTime, App_Shift_EndTime));
+                App_Shift_ShiftDuration = Convert.ToInt16(CommonFunction.DateDiff(ralroNor.DateInterval.Minute, App_Shift_BeginTime, App_Shift_EndTime));
             }
             else
             {
@@ -309,7 +309,7 @@ namespace ralroNor.Data_Access_Layler
                                             }
                                         }
 
-                                        double datediff1 = CommonFunction.DateDiff(SAttendenceApp.DateInterval.Minute, Convert.ToDateTime(CompareWithFirstPunch).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(BeginTime).ToString("yyyy-MM-dd HH:mm:ss"));
+                                        double datediff1 = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, Convert.ToDateTime(CompareWithFirstPunch).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(BeginTime).ToString("yyyy-MM-dd HH:mm:ss"));
                                         dff = datediff1;
                                         // The view is emptied again after each shift is tested, so
                                         // the next static shift in the loop starts from the same
@@ -322,15 +322,15 @@ namespace ralroNor.Data_Access_Layler
                                 {
                                     // The sign of the difference does not matter because its
                                     // absolute value is stored below.
-                                    double datediff = CommonFunction.DateDiff(SAttendenceApp.DateInterval.Minute, Convert.ToDateTime(CompareWithFirstPunch).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(BeginTime).ToString("yyyy-MM-dd HH:mm:ss"));
+                                    double datediff = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, Convert.ToDateTime(CompareWithFirstPunch).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(BeginTime).ToString("yyyy-MM-dd HH:mm:ss"));
                                     dff = datediff;
                                 }
                             }
                             else
                             {
-                                dff = CommonFunction.DateDiff(SAttendenceApp.DateInterval.Minute, CompareWithFirstPunch, BeginTimestring);
+                                dff = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, CompareWithFirstPunch, BeginTimestring);
                             }
-                            double dff1 = CommonFunction.DateDiff(SAttendenceApp.DateInterval.Minute, CalcAsPerEndTimePunch, EndTimeString);
+                            double dff1 = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, CalcAsPerEndTimePunch, EndTimeString);
                             ListDiff.Add(Math.Abs(dff));
                         }
                         if (ListDiff.Count > 0 && App_MasterSettings_CDiffDaySBeginInTime)

@@ -133,7 +133,7 @@ namespace ralroNor.Data_Access_Layler
                 htTable.Add("IsUploadVisitor", 0);
                 // The device row is saved first. The firmware update and the cloud sync after it
                 // both work by serial number.
-                AddorEditDevice(htTable);
+                AddorEditDevice(htTable, "", "");
                 UpdateNSeriesDeviceFirmware(SerialNumber);
                 // "330" is passed as the time zone. This is the same value
                 // GetDeviceDetailsbySerialNumber uses when Timezone is NULL.

@@ -204,7 +204,7 @@ namespace ralroNor.Data_Access_Layler
 
 
             DataTable dtEmpFP = new DataTable();
-             eTime_FillDataTable(strSql, dtEmpFP);
+             eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
             foreach (DataRow dr in dtEmpFP.Rows)
             {
@@ -305,7 +305,7 @@ namespace ralroNor.Data_Access_Layler
             string strSql = string.Empty;
             strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and (BioType='FP' or BioType is null)";
             DataTable dtEmpFP = new DataTable();
-             eTime_FillDataTable(strSql, dtEmpFP);
+             eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
             foreach (DataRow dr in dtEmpFP.Rows)
             {
@@ -333,7 +333,7 @@ namespace ralroNor.Data_Access_Layler
 
             DataTable dtEntities = new DataTable();
             string strSQL = "Select * from EntriesWorkFlow";
-             eTime_FillDataTable(strSQL, dtEntities);
+             eTime_FillDataTable(strSQL, "", dtEntities);
 
             dtEntities.Columns.Add("CompanySName", typeof(string));
             dtEntities.Columns.Add("DepartmentSName", typeof(string));
@@ -412,7 +412,7 @@ namespace ralroNor.Data_Access_Layler
             string strSql = string.Empty;
             strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and BioType='Face'";
             DataTable dtEmpFP = new DataTable();
-             eTime_FillDataTable(strSql, dtEmpFP);
+             eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
             foreach (DataRow dr in dtEmpFP.Rows)
             {
@@ -443,7 +443,7 @@ namespace ralroNor.Data_Access_Layler
             string strSql = string.Empty;
             strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and DeviceId in (" + SqlIntegerList(DeviceIds) + ") and BioType='Face'";
             DataTable dtEmpFP = new DataTable();
-             eTime_FillDataTable(strSql, dtEmpFP);
+             eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
             foreach (DataRow dr in dtEmpFP.Rows)
             {
@@ -481,7 +481,7 @@ namespace ralroNor.Data_Access_Layler
             string strSql = string.Empty;
             strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and BioType='Palm'";
             DataTable dtEmpFP = new DataTable();
-             eTime_FillDataTable(strSql, dtEmpFP);
+             eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
             foreach (DataRow dr in dtEmpFP.Rows)
             {

@@ -705,7 +705,7 @@ namespace ralroNor.Data_Access_Layler
                                 // Check Is Same Command Exists
                                 if (!objDeviceDAL.IsDeviceCommandExists(SerialNumber, Title))
                                 {
-                                    objDeviceDAL.AddDeviceCommand(deviceCommand);
+                                    objDeviceDAL.AddDeviceCommand(deviceCommand, "");
                                 }
                             }
                         }
@@ -835,7 +835,7 @@ namespace ralroNor.Data_Access_Layler
                         deviceCommand.Add("HDeviceCommand", HdeviceCommand);
                         deviceCommand.Add("CmdParmStr", CmdParm);
                         DeviceDAL objDeviceDAL = new DeviceDAL();
-                        objDeviceDAL.AddDeviceCommand(deviceCommand);
+                        objDeviceDAL.AddDeviceCommand(deviceCommand, "");
                     }
                 }
 

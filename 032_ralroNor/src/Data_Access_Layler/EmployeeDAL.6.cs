@@ -527,7 +527,7 @@ namespace ralroNor.Data_Access_Layler
                 dtReportingManagerEmployeeDetails = objDataGridDAL.getDataGridRecordsWithSQL(strSql);
                 if (dtReportingManagerEmployeeDetails.Rows.Count == 0)
                 {
-                    dtReportingManagerEmployeeDetails = objDataGridDAL.getDataGridRecordsWithMaxRecords("Employee");
+                    dtReportingManagerEmployeeDetails = objDataGridDAL.getDataGridRecordsWithMaxRecords("Employee", "", 0);
                 }
                 StringBuilder strEmployeesers = new StringBuilder();
                 StringBuilder strEmployeesers2 = new StringBuilder();

@@ -643,7 +643,7 @@ namespace ralroNor.Data_Access_Layler
                 DataGridDAL objDataGridDAL = new DataGridDAL();
                 objDevicLog = objDataGridDAL.getDataGridRecordsWithMaxRecords("DeviceLogsResign", strWhere, 0, strFromDate, strToDate, "");
                 DataTable objDt;
-                objDt = objDataGridDAL.getDataGridRecords("Employees");
+                objDt = objDataGridDAL.getDataGridRecords("Employees", "");
                 foreach (DataRow myrow in objDt.Rows)
                 {
                     string strEmpCode = myrow["EmployeeCodeinDevice"].ToString();
@@ -853,7 +853,7 @@ namespace ralroNor.Data_Access_Layler
                     objNew.Add("ExecutionDate", "1900-01-01");
                     DeviceDAL objDeviceDAL = new DeviceDAL();
 
-                    objDeviceDAL.AddDeviceCommand(objNew);
+                    objDeviceDAL.AddDeviceCommand(objNew, "");
 
                 }
             }

@@ -642,7 +642,7 @@ namespace ralroNor.Data_Access_Layler
             // returns 0 when IsValidateWoHoExists is off in master settings.
             double totalnewLeaves = 0;
             SettingsDAL objSettingsDAL = new SettingsDAL();
-            MasterSettings objSettings = objSettingsDAL.GetMasterSettingsDetails("");
+            MasterDetail objSettings = objSettingsDAL.GetMasterSettingsDetails("");
             if (!Convert.ToBoolean(objSettings.IsValidateWoHoExists))
             {
                 return totalnewLeaves;

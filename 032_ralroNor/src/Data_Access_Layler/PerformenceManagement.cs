@@ -512,7 +512,7 @@ namespace ralroNor.Data_Access_Layler
                 objPerform_ReviewForm.DefaultIsConsiderSecondaryManagerRatingInFinalTotal  = dt.Rows[0]["DefaultIsConsiderSecondaryManagerRatingInFinalTotal"] != System.DBNull.Value ? Convert.ToInt16(dt.Rows[0]["DefaultIsConsiderSecondaryManagerRatingInFinalTotal"]) : 0;
                 objPerform_ReviewForm.DefaultRatingScaleId = dt.Rows[0]["DefaultRatingScaleId"] != System.DBNull.Value ? Convert.ToInt16(dt.Rows[0]["DefaultRatingScaleId"]) : 0;
                 objPerform_ReviewForm.DefaultCompetencyRepositaryId = dt.Rows[0]["DefaultCompetencyRepositaryId"] != System.DBNull.Value ? Convert.ToInt16(dt.Rows[0]["DefaultCompetencyRepositaryId"]) : 0;
-                objPerform_ReviewForm.SetParametersInQuestion = dt.Rows[0]["SetParametersInQuestion"] != System.DBNull.Value && Convert.ToBoolean(dt.Rows[0]["SetParametersInQuestion"]);
+                objPerform_ReviewForm.SetParametersInQuestion = dt.Rows[0]["SetParametersInQuestion"] != System.DBNull.Value && Convert.ToBoolean(dt.Rows[0]["SetParametersInQuestion"]) ? 1 : 0;
             }
             return objPerform_ReviewForm;
         }

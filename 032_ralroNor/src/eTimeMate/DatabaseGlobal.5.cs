@@ -1,0 +1,227 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+
+namespace eTimeMate
+{
+    public abstract partial class DatabaseGlobal
+    {
+        #region Web paths and logging
+        // Base URLs used in cloud mode: the ESS site that approvers open from a mail, and the main
+        // application. They come from the site's appSettings; empty means no link is built.
+        public static string ESSWebUrl = System.Configuration.ConfigurationManager.AppSettings["ESSWebUrl"] ?? "";
+        public static string MainApplicationWebUrl = System.Configuration.ConfigurationManager.AppSettings["MainApplicationWebUrl"] ?? "";
+
+        // Where employee photos are served from in cloud mode (photo file = <path><EmployeeCode>.jpg).
+        public static string EmployeePhotoStartPath = System.Configuration.ConfigurationManager.AppSettings["EmployeePhotoStartPath"] ?? "../Employee Photos/";
+
+        // Appended to photo URLs as ?version=..., so browsers fetch photos again after a restart.
+        public static string EmployeePhotoVersion = DateTime.Now.ToString("yyyyMMddHHmmss");
+
+        private static readonly log4net.ILog logDatabaseGlobal = log4net.LogManager.GetLogger("SOApplicationLogs");
+
+        protected void WriteLog4(string Error)
+        {
+            logDatabaseGlobal.Error(Error);
+        }
+        #endregion
+
+        #region Parameterised commands
+        // The text names its values @p0, @p1, ... in the order of objValues (the same naming the
+        // parallel export in AttendanceLogDAL uses). Values go to the database as parameters, so
+        // nothing is quoted into the SQL text. Cloud and SQL client mode take a fresh SqlConnection
+        // as the other *_Cloud helpers do; otherwise the shared OleDb connection is used.
+
+        public DataTable eTime_ReturnDataTableWithParameters(string cmdText, string AccountName, params object[] objValues)
+        {
+            DataTable objDataTable = new DataTable();
+            cmdText = FilterCommand(cmdText);
+            if (IsCloudApp || IsSQLClientApp)
+            {
+                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
+                {
+                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
+                    {
+                        objCmd.CommandTimeout = 0;
+                        AddSqlParameters(objCmd, objValues);
+                        using (SqlDataAdapter objAdapter = new SqlDataAdapter(objCmd))
+                        {
+                            objAdapter.Fill(objDataTable);
+                        }
+                    }
+                    CloseSQLClientConnection(objCon);
+                }
+                return objDataTable;
+            }
+
+            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
+            {
+                ConnctToDB(""); // for Live
+            }
+            OleDbCommand oleCommand = new OleDbCommand(cmdText, objOleDbConnection);
+            oleCommand.CommandTimeout = 0;
+            AddOleDbParameters(oleCommand, objValues);
+            OleDbDataAdapter objAdapter2 = new OleDbDataAdapter(oleCommand);
+            objAdapter2.Fill(objDataTable);
+            oleCommand.Dispose();
+            objAdapter2.Dispose();
+            return objDataTable;
+        }
+
+        public object eTime_ExecuteScalarWithParameters(string cmdText, string AccountName, params object[] objValues)
+        {
+            object objectValue;
+            cmdText = FilterCommand(cmdText);
+            if (IsCloudApp || IsSQLClientApp)
+            {
+                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
+                {
+                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
+                    {
+                        objCmd.CommandTimeout = 0;
+                        AddSqlParameters(objCmd, objValues);
+                        objectValue = objCmd.ExecuteScalar();
+                    }
+                    CloseSQLClientConnection(objCon);
+                }
+                return objectValue;
+            }
+
+            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
+            {
+                ConnctToDB(""); // for Live
+            }
+            OleDbCommand selectCmd = new OleDbCommand(cmdText, objOleDbConnection)
+            {
+                CommandTimeout = 0
+            };
+            AddOleDbParameters(selectCmd, objValues);
+            objectValue = selectCmd.ExecuteScalar();
+            selectCmd.Dispose();
+            return objectValue;
+        }
+
+        public string eTime_ExecuteScalarStrWithParameters(string cmdText, string AccountName, params object[] objValues)
+        {
+            object objectValue = eTime_ExecuteScalarWithParameters(cmdText, AccountName, objValues);
+            if (objectValue == null || objectValue == DBNull.Value)
+            {
+                return "";
+            }
+            return objectValue.ToString();
+        }
+
+        public int eTime_ExecuteScalarIntWithParameters(string cmdText, string AccountName, params object[] objValues)
+        {
+            object objectValue = eTime_ExecuteScalarWithParameters(cmdText, AccountName, objValues);
+            if (objectValue == null || objectValue == DBNull.Value)
+            {
+                return 0;
+            }
+            return Convert.ToInt32(objectValue);
+        }
+
+        public int eTime_ExecuteNonQueryWithParameters(string cmdText, string AccountName, params object[] objValues)
+        {
+            int intRows;
+            cmdText = FilterCommand(cmdText);
+            if (IsCloudApp || IsSQLClientApp)
+            {
+                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
+                {
+                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
+                    {
+                        objCmd.CommandTimeout = 0;
+                        AddSqlParameters(objCmd, objValues);
+                        intRows = objCmd.ExecuteNonQuery();
+                    }
+                    CloseSQLClientConnection(objCon);
+                }
+                return intRows;
+            }
+
+            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
+            {
+                ConnctToDB(""); // for Live
+            }
+            OleDbCommand objCommand = new OleDbCommand(cmdText, objOleDbConnection)
+            {
+                CommandTimeout = 0
+            };
+            AddOleDbParameters(objCommand, objValues);
+            intRows = objCommand.ExecuteNonQuery();
+            objCommand.Dispose();
+            return intRows;
+        }
+
+        /// <summary>
+        /// Inserts one row; the keys of objHashtable are the column names (they come from the
+        /// code), the values go as parameters. Null values are left out.
+        /// </summary>
+        public int eTime_InsertWithParameters(string TableName, System.Collections.Hashtable objHashtable, string AccountName = "")
+        {
+            System.Collections.Generic.List<string> lstColumns = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<object> lstValues = new System.Collections.Generic.List<object>();
+            foreach (System.Collections.DictionaryEntry de in objHashtable)
+            {
+                if (de.Value == null)
+                {
+                    continue;
+                }
+                lstColumns.Add(de.Key.ToString());
+                lstValues.Add(de.Value);
+            }
+            string strPlaceholders = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, lstValues.Count), i => "@p" + i.ToString()));
+            string strSQL = "Insert into " + TableName + "(" + string.Join(",", lstColumns) + ") values(" + strPlaceholders + ")";
+            return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
+        }
+
+        /// <summary>
+        /// Updates the rows whose KeyColumn equals KeyValue with the columns of objHashtable (null
+        /// values are left out); all values go as parameters.
+        /// </summary>
+        public int eTime_UpdateWithParameters(string TableName, System.Collections.Hashtable objHashtable, string KeyColumn, object KeyValue, string AccountName = "")
+        {
+            System.Collections.Generic.List<string> lstSet = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<object> lstValues = new System.Collections.Generic.List<object>();
+            foreach (System.Collections.DictionaryEntry de in objHashtable)
+            {
+                if (de.Value == null)
+                {
+                    continue;
+                }
+                lstSet.Add(de.Key.ToString() + "=@p" + lstValues.Count.ToString());
+                lstValues.Add(de.Value);
+            }
+            string strSQL = "Update " + TableName + " set " + string.Join(",", lstSet) + " where " + KeyColumn + "=@p" + lstValues.Count.ToString();
+            lstValues.Add(KeyValue);
+            return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
+        }
+
+        static void AddOleDbParameters(OleDbCommand objCommand, object[] objValues)
+        {
+            if (objValues == null)
+            {
+                return;
+            }
+            for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
+            {
+                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+            }
+        }
+
+        static void AddSqlParameters(SqlCommand objCommand, object[] objValues)
+        {
+            if (objValues == null)
+            {
+                return;
+            }
+            for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
+            {
+                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+            }
+        }
+        #endregion
+    }
+}
