@@ -195,5 +195,56 @@ namespace ralroNor.ClassObj
         public int ExitPolicyId { get; set; }
         public DateTime LastLocationSyncOn { get; set; }
         public string LastBatteryLevel { get; set; }
+        //
+        // Payroll details
+        //
+        public string BLOODGROUP { get; set; }
+        public string NameAsPerAadhar { get; set; }
+        public string AccountHolder { get; set; }
+        public string IFSCCode { get; set; }
+        public string PanStatus { get; set; }
+        /// <summary>
+        /// Monthly or Daily; Monthly when the column is empty.
+        /// </summary>
+        public string ModeOfSalaryCalculation { get; set; }
+        /// <summary>
+        /// Display only: salary head names with their amounts for one pay month.
+        /// </summary>
+        public string SalaryHeadDescription { get; set; }
+        public bool IsConfirm { get; set; }
+        public bool IsTDSNotApplicable { get; set; }
+        public bool IsInternationalWorker { get; set; }
+        public bool IsExcludePayroll { get; set; }
+        public bool IsOldEmployee { get; set; }
+        public bool IsOverridePFSetting { get; set; }
+        public bool IsZeroHRA { get; set; }
+        public bool IsZeroPTDeduction { get; set; }
+        public bool IsZeroITDeduction { get; set; }
+        public bool IsZeroSection10Exemption { get; set; }
+        public int ApplicableFinancialYearSetting { get; set; }
+        public int ExpensePolicyId { get; set; }
+        public decimal BasicRateDaily { get; set; }
+        public double DailyWage1 { get; set; }
+        public double DailyWage2 { get; set; }
+        public double DailyWage3 { get; set; }
+        public double DailyWage4 { get; set; }
+        public double DailyWage5 { get; set; }
+        public double DailyWage6 { get; set; }
+        public DateTime SettlementDate { get; set; }
+        /// <summary>
+        /// Completed years from DOB to today; 0 when DOB is not set.
+        /// </summary>
+        public int Age
+        {
+            get
+            {
+                if (DOB == DateTime.MinValue)
+                    return 0;
+                int age = DateTime.Today.Year - DOB.Year;
+                if (DOB.Date > DateTime.Today.AddYears(-age))
+                    age--;
+                return age;
+            }
+        }
     }
 }
