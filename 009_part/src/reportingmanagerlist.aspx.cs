@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using Telerik.Web.UI;
-using Telerik.Web.UI.GridExcelBuilder;
 using ralroNor.Data_Access_Layler;
 using ralroNor.Business_Access_Layer;
 using log4net;
