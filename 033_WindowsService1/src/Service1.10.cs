@@ -6,8 +6,6 @@ using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using ralroNor.Data_Access_Layler;
-using ralroNor.Object;
-using ralroNor.Utilities;
 using ralroNor.ClassObj;
 using zkemkeeper;
 

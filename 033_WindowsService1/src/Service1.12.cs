@@ -10,8 +10,6 @@ using Renci.SshNet;
 using System.ServiceProcess;
 using System.Timers;
 using ralroNor.Data_Access_Layler;
-using ZKDataCollector.DTO;
-using static ZKDataCollector.DTO.LocationDetails;
 
 namespace WindowsService1
 {

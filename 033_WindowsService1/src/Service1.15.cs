@@ -10,10 +10,7 @@ using ralroNor;
 using ralroNor.Data_Access_Layler;
 using ralroNor.ClassObj;
 using System.Windows.Forms;
-using EmPower.BioMetric;
-using ralroNor.Additions;
 using System.Net.Mail;
-using ralroNor.Devices.DeviceSDK;
 using Renci.SshNet;
 
 namespace WindowsService1

@@ -12,7 +12,6 @@ using ralroNor;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using MySql.Data.MySqlClient;
-using TADotNetAdapter;
 using zkemkeeper;
 
 namespace WindowsService1
@@ -694,7 +693,7 @@ namespace WindowsService1
                 // A blank last backup date is treated as seven days ago, so the first check is due
                 // whenever BackupDays is 7 or less.
                 if (objMasterDetail.LastBackUpDate == "") objMasterDetail.LastBackUpDate = DateTime.Now.AddDays(-7).ToString("yyyy-MM-dd");
-                if (CommonFunction.DateDiff_int(DateInterval.day, objMasterDetail.LastBackUpDate, DateTime.Now.ToString("yyyy-MMM-dd")) >= Convert.ToInt16(objMasterDetail.BackupDays))
+                if (CommonFunction.DateDiff_int(DateInterval.Day, objMasterDetail.LastBackUpDate, DateTime.Now.ToString("yyyy-MMM-dd")) >= Convert.ToInt16(objMasterDetail.BackupDays))
                 {
                     Writelog("Executing AutoBackup");
                     DatabaseSettingsDAL objSqlDAL = new DatabaseSettingsDAL();

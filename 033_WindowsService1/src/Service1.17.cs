@@ -1,4 +1,3 @@
-using Dal;
 using System.ServiceProcess;
 using System.Timers;
 using log4net;

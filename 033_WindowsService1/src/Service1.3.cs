@@ -166,7 +166,7 @@ namespace WindowsService1
                 MailBody = MailBody.Replace("[EmploymentCompleted]", EmploymentCompleted.ToString()).Replace("<EmploymentCompleted>", EmploymentCompleted.ToString()).Replace("$$EmploymentCompleted$$", EmploymentCompleted.ToString());
 
                 InsertWeeklyMailEntries(objSMTPMailSetting.SenderEmail, objSMTPMailSetting.HostName, objSMTPMailSetting.SMTPPort.ToString(), Convert.ToInt16(objSMTPMailSetting.EnableSSL), objSMTPMailSetting.DisplayName, objSMTPMailSetting.SenderEmailUserName, objSMTPMailSetting.SenderEmailPassword, To, Subject, MailBody, 1, 1, "", "", BCC, "", "");
-                WriteLogFile(" EmployeeName - " + EmployeeName + " and Email " + To);
+                WriteLogFile(" EmployeeName - " + EmployeeName + " and Email " + To, objDataCollectorService.CloudAccountName);
                 // One history row is written for each mail passed on, stamped with the local time.
                 string sq = "Insert into HRMS_DocumentTemplateMailHistory(EmployeeId,DocumentTemplateType,MailTriggerOn) select " + EmployeeId + ",'" + NotificationType + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                 objSDAL.eTime_ExecuteNonQuery(sq);
@@ -176,7 +176,7 @@ namespace WindowsService1
         }
         else
         {
-          WriteLogFile("Empty Document Name");
+          WriteLogFile("Empty Document Name", objDataCollectorService.CloudAccountName);
         }
 
         // These key names must match the stored setting names as spelled. Clearing the running
@@ -208,7 +208,7 @@ namespace WindowsService1
       }
       catch (Exception ex)
       {
-        WriteLogFile(NotificationType + "---->" + ex.Message + Environment.NewLine + ex.StackTrace);
+        WriteLogFile(NotificationType + "---->" + ex.Message + Environment.NewLine + ex.StackTrace, objDataCollectorService.CloudAccountName);
       }
     }
 
@@ -502,7 +502,7 @@ namespace WindowsService1
 
       if (dt2.Rows.Count > 0)
       {
-        new SettingsDAL().BulkInsertMessageLogs(dt2, htCheckIsSuccessfulBulkInsertMessageLogs1, strCurrentAccountPath);
+        new SettingsDAL().BulkInsertMessageLogs(dt2, htCheckIsSuccessfulBulkInsertMessageLogs1, strCurrentAccountPath, "");
       }
     }
 

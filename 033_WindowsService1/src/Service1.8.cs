@@ -10,8 +10,6 @@ using System.Configuration;
 using zkemkeeper;
 
 using System.ServiceProcess;
-using WindowsService1.eTimeBack;
-using WindowsService1.eTimeMate_Helper;
 using ralroNor.Data_Access_Layler;
 using ralroNor;
 using ralroNor.ClassObj;

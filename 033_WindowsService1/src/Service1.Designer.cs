@@ -7,44 +7,6 @@ namespace WindowsService1
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        /// <summary> 
-        /// Clean up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        #region Component Designer generated code
-
-        /// <summary> 
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.components = new System.ComponentModel.Container();
-            this.timer1 = new System.Timers.Timer();
-            ((System.ComponentModel.ISupportInitialize)(this.timer1)).BeginInit();
-            // 
-            // timer1
-            // 
-            this.timer1.Elapsed += new System.Timers.ElapsedEventHandler(this.timer1_Elapsed);
-            // 
-            // Service1
-            // 
-            this.ServiceName = "Service1";
-            ((System.ComponentModel.ISupportInitialize)(this.timer1)).EndInit();
-
-        }
-
-        #endregion
-
         private System.Timers.Timer timer1;
     }
 }
