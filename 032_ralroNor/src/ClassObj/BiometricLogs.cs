@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class BiometricLogs
+    public partial class BiometricLogs
     {
         public int BiometricId { get; set; }
         public int BiometricLogId { get; set; }

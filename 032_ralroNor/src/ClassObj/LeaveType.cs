@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class LeaveType
+    public partial class LeaveType
     {
         public int AvailAfterDaysEmployment { get; set; }
         public string AvailFrom { get; set; }
