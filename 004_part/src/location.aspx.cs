@@ -1,4 +1,3 @@
-using ralroNor.ClassLib;
 using ralroNor.Data_Access_Layler;
 using System;
 using System.Collections;

@@ -2,19 +2,11 @@ using System;
 using System.Web.UI;
 using System.Data;
 using System.Web;
-using ralroNor.Error_Log_Settings;
-using ralroNor.General_Operations;
-using ralroNor.SMTP_Operations;
 using Telerik.Web.UI;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
-using ralroNor.Database_Settings.SqlServer_Settings;
-using ralroNor.Payroll_Operations.Master_Configuration_Operations.UserLeave;
 using ralroNor.Data_Access_Layler;
-using ralroNor.MasterSettings;
-using ralroNor.Payroll_Operations.Attendance_Operations;
 using System.Web.UI.HtmlControls;
-using ralroNor.Class;
 
 public partial class EmployeeTransferHistory : System.Web.UI.Page
 {

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using Telerik.Web.UI;
 using ralroNor.Data_Access_Layler;
-using ralroNor.Business_Access_Layer;
 using log4net;
 
 public partial class ReportingManagerList : System.Web.UI.Page

@@ -1,3 +1,4 @@
+using ralroNor;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using System;
@@ -151,7 +152,7 @@ public partial class Devices : System.Web.UI.Page
         Grid_Device.Columns.FindByUniqueName("EditColumn").Visible = false;
         Grid_Device.Columns.FindByUniqueName("DeleteColumn").Visible = false;
 
-        foreach (var PermissionId in obj_SystemUser.PermissionIds)
+        foreach (short PermissionId in obj_SystemUser.PermissionIds)
         {
             if (PermissionId == 195) // View Device
             {

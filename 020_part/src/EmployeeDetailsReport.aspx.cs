@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
-using Attendance;
+using static Attendance;
 using Microsoft.Reporting.WebForms;
 using Telerik.Web.UI;
 using System.Configuration;

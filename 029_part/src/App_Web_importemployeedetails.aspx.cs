@@ -577,7 +577,7 @@ public class ImportEmployeeDetails : System.Web.UI.Page
         {
             DataTable dtbl = new DataTable();
             DataGridDAL objDataGridDAL = new DataGridDAL();
-            objDataGridDAL.getDataGridRecords("DeleteEmployeesPushDeviceBio", "EmployeeCodeInDevice='" + (EmployeeCodeInDevice ?? "").Replace("'", "''") + "'", out dtbl, "", 0);
+            objDataGridDAL.getDataGridRecords("DeleteEmployeesPushDeviceBio", "EmployeeCodeInDevice='" + (EmployeeCodeInDevice ?? "").Replace("'", "''") + "'", ref dtbl, "", 0);
             foreach (DataRow dr in dtbl.Rows)
             {
                 Hashtable hstbl = new Hashtable();

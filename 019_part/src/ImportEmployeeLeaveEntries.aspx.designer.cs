@@ -1,0 +1,10 @@
+public partial class ImportEmployeeLeaveEntries
+{
+    protected global::Telerik.Web.UI.RadScriptManager RadScriptManager1;
+    protected global::Telerik.Web.UI.RadWindowManager RadWindowManager1;
+    protected global::Telerik.Web.UI.RadAsyncUpload fleup_Path;
+    protected global::System.Web.UI.WebControls.Button btn_Import;
+    protected global::System.Web.UI.WebControls.Button btn_Close;
+    protected global::Telerik.Web.UI.RadWindow ImportDialog;
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}
