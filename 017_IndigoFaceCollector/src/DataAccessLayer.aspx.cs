@@ -12,7 +12,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.Mvc;
 using Newtonsoft.Json;
-using NPOI.SS.Formula.Functions;
 
 
 public class DataAccessLayer
