@@ -7,7 +7,7 @@ using System.IO;
 
 namespace TorroTec
 {
-    public abstract class DatabaseGlobal
+    public abstract partial class DatabaseGlobal
     {
         public const string SQLDataAbseTypecode1 = "158";
         public const string SQLDataAbseTypecode2 = "975";

@@ -1,4 +1,3 @@
-using TorroTec.Common;
 using TorroTec.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using ralroNor;
 using ralroNor.ClassObj;
-using TorroTec.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +18,7 @@ namespace TorroTec.DataAccessLayer
         public void AddAuditLogEntry(object Type, Object OlderType, string EmpName = "", string EmpCode = "", string Command = "", int EmployeeId = 0)
         {
             EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-            Models.Employee objemp = new Models.Employee();
+            ralroNor.ClassObj.Employee objemp = new ralroNor.ClassObj.Employee();
             if (EmployeeId != 0)
             {
                 objemp = objEmployeeManagement.GetEmployeeDetails(EmployeeId);
@@ -164,7 +163,7 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-                Models.Employee objemp = new Models.Employee();
+                ralroNor.ClassObj.Employee objemp = new ralroNor.ClassObj.Employee();
                 if (EmployeeId != 0)
                 {
                     objemp = objEmployeeManagement.GetEmployeeDetails(EmployeeId);

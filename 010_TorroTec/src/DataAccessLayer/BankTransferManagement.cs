@@ -1,5 +1,4 @@
 using ralroNor.ClassObj;
-using TorroTec.Common;
 using TorroTec.Models;
 using System;
 using System.Collections.Generic;

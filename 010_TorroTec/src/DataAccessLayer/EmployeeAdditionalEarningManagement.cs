@@ -33,7 +33,7 @@ namespace TorroTec.DataAccessLayer
                          // The mail is sent before this employee's insert. An insert failure
                          // therefore still leaves that employee notified, and earlier employees
                          // keep both their rows and their mails.
-                         objEmployeeManagement.SendMail(empId, objEmployeeAdditionalEarning.PayMonth.ToString("yyyy-MM-dd"), "Additional Earning Window", "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Additional Earning Window Changes");
+                         objEmployeeManagement.SendMail(empId, objEmployeeAdditionalEarning.PayMonth.ToString("yyyy-MM-dd"), "Additional Earning Window", "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Additional Earning Window Changes",null);
 
 
 
@@ -102,7 +102,7 @@ namespace TorroTec.DataAccessLayer
                  // skips the notification.
                  EmployeeManagement objEmployeeManagement = new EmployeeManagement();
                  Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(objEmployeeAdditionalEarnings.EmployeeId));
-                 objEmployeeManagement.SendMail(objEmployeeAdditionalEarnings.EmployeeId.ToString(), objEmployeeAdditionalEarnings.PayMonth.ToString("yyyy-MM-dd"), "Additional Earning Window", "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Additional Earning Window Changes");
+                 objEmployeeManagement.SendMail(objEmployeeAdditionalEarnings.EmployeeId.ToString(), objEmployeeAdditionalEarnings.PayMonth.ToString("yyyy-MM-dd"), "Additional Earning Window", "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Additional Earning Window Changes",null);
              }
              finally
              {

@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using TorroTec.Models;
-using ralroNor.Handler;
 namespace TorroTec.DataAccessLayer
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using ralroNor.Helpers;
 using ralroNor.Data_Access_Layler;
 using TorroTec.Models;
 using System.Web.Configuration;
@@ -29,11 +28,11 @@ namespace TorroTec.DataAccessLayer
             try
             {
                
-                List<TorroTec.Models.Employee> lsEmp = new List<TorroTec.Models.Employee>();
+                List<ralroNor.ClassObj.Employee> lsEmp = new List<ralroNor.ClassObj.Employee>();
                 if (ProcessEmployeeId != 0)
                 {
                     EmployeeManagement objEmpMngmt = new EmployeeManagement();
-                    TorroTec.Models.Employee objEmp = objEmpMngmt.GetEmployeeDetails(ProcessEmployeeId);
+                    ralroNor.ClassObj.Employee objEmp = objEmpMngmt.GetEmployeeDetails(ProcessEmployeeId);
                     lsEmp.Add(objEmp);
                 }
                 else
@@ -41,18 +40,18 @@ namespace TorroTec.DataAccessLayer
                     lsEmp = GetEmployees("Employees.SalaryStructureId=" + SalaryStructureId, "");
                 }
                 List<AllotSalaryStructureHead> lsAllotSalaryStructureHead = new List<AllotSalaryStructureHead>();
-                List<TorroTec.Models.Employee> lstemp = lsEmp;
+                List<ralroNor.ClassObj.Employee> lstemp = lsEmp;
                 // Re-filters by SalaryStructureId so that a single employee loaded by id is
                 // dropped when they are on another structure. The lookup by id does not filter by
                 // structure on its own.
-                lsEmp = lstemp.FindAll(delegate(TorroTec.Models.Employee objEmp)
+                lsEmp = lstemp.FindAll(delegate(ralroNor.ClassObj.Employee objEmp)
                 {
                     return objEmp.SalaryStructureId == SalaryStructureId;
                 });
 
                 
                 StringBuilder UserName = new StringBuilder();
-                foreach (TorroTec.Models.Employee rc in lsEmp)
+                foreach (ralroNor.ClassObj.Employee rc in lsEmp)
                 {
                     var EmpD = "Employee Code-->" + rc.EmployeeCode + ",EmployeeName-->" + rc.EmployeeName + " Salary is modified";
                     UserName.AppendLine(EmpD);
@@ -62,7 +61,7 @@ namespace TorroTec.DataAccessLayer
                 // computed. It is sent even if every month in the range turns out to be locked.
                 SendMail("0", MainEffectiveFrom.ToString("yyyy-MM-dd"), ScreenName, UserName.ToString(), lsEmp);
                 
-                foreach (TorroTec.Models.Employee objEmployee in lsEmp)
+                foreach (ralroNor.ClassObj.Employee objEmployee in lsEmp)
                 {
                     int employeeId = objEmployee.EmployeeId;
                  

@@ -5,7 +5,6 @@ using System.Data;
 using System.Security;
 using System.Device.Location;
 using TorroTec.Models;
-using TorroTec.Utility;
 
 using System.Data.OleDb;
 
@@ -14,12 +13,10 @@ using ralroNor;
 using ralroNor.Data_Access_Layler;
 using System.Net.Mail;
 using TorroTec;
-using ralroNor.Utilitites;
 
 using NCalc;
 using System.Data.SqlClient;
 
-using DocumentFormat.OpenXml.Packaging;
 using MoreLinq;
 
 namespace TorroTec.DataAccessLayer

@@ -11,7 +11,7 @@ namespace TorroTec.DataAccessLayer
     public partial class EmployeeManagement : DatabaseGlobal
     {
         #region Update Employees
-        public string UpdateEmployee(Models.Employee objEmployee)
+        public string UpdateEmployee(ralroNor.ClassObj.Employee objEmployee)
         {
             OpenConnection();
             if (objEmployee.PANNo != null)
@@ -35,7 +35,7 @@ namespace TorroTec.DataAccessLayer
 
             validateEmployee(objEmployee);
 
-            Models.Employee objOldEmployee2 = GetEmployeeDetails(objEmployee.EmployeeId);
+            ralroNor.ClassObj.Employee objOldEmployee2 = GetEmployeeDetails(objEmployee.EmployeeId);
 
             string StrEmployeeUpdate = "UPDATE Employees SET    EmployeeName ='" + EscapeSqlLiteral(objEmployee.EmployeeName) + "', IsZeroLWF = '" + objEmployee.IsZeroLWF.ToString() +
                 "' ,  EmployeeCode ='" + EscapeSqlLiteral(objEmployee.EmployeeCode) + "', StringCode ='" + EscapeSqlLiteral(objEmployee.StringCode) +
@@ -118,7 +118,7 @@ namespace TorroTec.DataAccessLayer
             return "";
         }
 
-        public void validateEmployee(Models.Employee objEmployee)
+        public void validateEmployee(ralroNor.ClassObj.Employee objEmployee)
         {
             string QueryCode = "";
             int RecordCount = 0;

@@ -35,13 +35,13 @@ namespace TorroTec.DataAccessLayer
         /// Builds one Employee from the Employees row whose EmployeeId matches. Each nullable
         /// column is turned into a fixed fallback so no field is left holding DBNull.
         /// </summary>
-        public OM.Employee GetEmployeeDetails(int EmployeeId)
+        public ralroNor.ClassObj.Employee GetEmployeeDetails(int EmployeeId)
         {
             OpenConnection();
 
             System.Data.DataSet ds = new DataSet();
 
-            OM.Employee obj = new OM.Employee();
+            ralroNor.ClassObj.Employee obj = new ralroNor.ClassObj.Employee();
 
             // These fallbacks are set before the query so a caller still gets them when no row
             // matches. When a row is found, each one is read again below, with the same 3000-01-01

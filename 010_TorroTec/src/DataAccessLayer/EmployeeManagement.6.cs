@@ -1,16 +1,8 @@
-using DocumentFormat.OpenXml.Office.CustomXsn;
 using TorroTec.Models;
 using ralroNor;
 using ralroNor.ClassObj;
-using ralroNor.Controllers;
 using ralroNor.Data_Access_Layler;
-using ralroNor.Models;
-using ralroNor.Providers;
 using MoreLinq;
-using TorroTec.ClassObj;
-using TorroTec.Data_Access_Layler;
-using TorroTec.Migrations;
-using RALTEVIO.Global.ClassLibrary;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,7 +10,7 @@ using System.Globalization;
 using System.Linq;
 namespace TorroTec.DataAccessLayer
 {
-    public class EmployeeManagement : DatabaseGlobal
+    public partial class EmployeeManagement : DatabaseGlobal
     {
 
 

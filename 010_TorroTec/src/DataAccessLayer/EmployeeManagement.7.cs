@@ -7,8 +7,6 @@ using System.Data.SqlClient;
 using System.Web.Mvc;
 using System.Security.Cryptography;
 using ralroNor;
-using er45ty9u76e562wq4r6we43.DataAccessLayer;
-using er45ty9u76e562wq4r6we43.Models;
 using NCalc;
 
 namespace TorroTec.DataAccessLayer
@@ -29,7 +27,7 @@ namespace TorroTec.DataAccessLayer
                 Qry = "Select IsRoundFigureSalaryHeadAmount from categories where CategoryId=" + CategoryId;
                 bool IsRoundFigureSalaryHeadAmount = SmartOfficePayroll_ExecuteScalarBool(Qry);
                 Employee objEmployee = GetEmployeeDetails(EmployeeId);
-                this.SendMail(objEmployee.EmployeeId.ToString(), MainEffectiveFrom.ToString("yyyy-MM-dd"), ScreenName, "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Salary is modified");
+                this.SendMail(objEmployee.EmployeeId.ToString(), MainEffectiveFrom.ToString("yyyy-MM-dd"), ScreenName, "Employee Code-->" + objEmployee.EmployeeCode + ",EmployeeName-->" + objEmployee.EmployeeName + " Salary is modified",null);
                 // Blank attributes become empty strings before the lookups and before they are
                 // quoted into formulas, so a formula sees '' rather than a missing value.
                 if (string.IsNullOrWhiteSpace(objEmployee.Grade)) objEmployee.Grade = string.Empty;

@@ -127,7 +127,7 @@ namespace TorroTec.DataAccessLayer {
         /// </summary>
         public decimal EvalueFormula(string EmployeeId, string Expression, decimal ShortFallDays = 0) {
             decimal functionReturnValue = 0;
-            var EmpDetails = new TorroTec.Models.Employee();
+            var EmpDetails = new ralroNor.ClassObj.Employee();
             var gmg = new ralroNor.Data_Access_Layler.GradeDAL();
             EmpDetails.Grade = gmg.GetGradeCodeById(EmpDetails.Grade);
             // EmployeeId is normalised through an int round-trip so only a numeric value reaches
@@ -229,7 +229,7 @@ namespace TorroTec.DataAccessLayer {
             try {
                 OpenConnection();
                 EmployeeManagement _objEmployeeManagement = new EmployeeManagement();
-                TorroTec.Models.Employee objEmployees = _objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
+                ralroNor.ClassObj.Employee objEmployees = _objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
                 EmployeeId = Convert.ToInt32(EmployeeId).ToString();
                 decimal absentDays = 0;
                 string SqlString = "select top 1 AbsentDays from PRoll_EmployeeActualPresentDays where EmployeeId=" + EmployeeId + " and SalaryMonthYear=#" + LOPReversalRefer1Month.ToString("yyyy-MM-dd") + "#";

@@ -1,18 +1,7 @@
 namespace TorroTec.DataAccessLayer
 {
-    using DocumentFormat.OpenXml.Bibliography;
-    using DocumentFormat.OpenXml.Math;
     using ralroNor;
     using ralroNor.Data_Access_Layler;
-    using ralroNor.Data_Access_Layler.DownloadRecord;
-    using ralroNor.Data_Access_Layler.TimeOfficeDevices;
-    using ralroNor.Functions;
-    using ralroNor.Functions.Download;
-    using ralroNor.Functions.Dual_Device;
-    using ralroNor.Models;
-    using TorroTec.AppConstants;
-    using TorroTec.DataAccessLayer.EmployeeDayWiseMapping;
-    using TorroTec.DataAccessLayer.EmployeeManagementHelper;
     using TorroTec.Models;
     using System;
     using System.Collections.Generic;
@@ -24,9 +13,6 @@ namespace TorroTec.DataAccessLayer
     using System.Web;
     using System.Web.UI.WebControls;
     using TorroTec;
-    using TorroTec.Config;
-    using TorroTec.DataAccessLayer.Employee;
-    using TorroTec.Functions;
 
     public partial class EmployeeManagement : DatabaseGlobal
     {
@@ -306,7 +292,7 @@ namespace TorroTec.DataAccessLayer
 
 
 
-        public string AddEmployee(TorroTec.Models.Employee objEmployee)
+        public string AddEmployee(ralroNor.ClassObj.Employee objEmployee)
         {
             if (objEmployee.PANNo != null)
                 objEmployee.PANNo = objEmployee.PANNo.Trim();

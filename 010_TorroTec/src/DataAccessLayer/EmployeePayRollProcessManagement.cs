@@ -1,4 +1,3 @@
-using Generic_SmartOfficeStoreProcedure.DataAccessLayer;
 using ralroNor.ClassObj;
 using TorroTec.Models;
 using System;

@@ -681,7 +681,7 @@ namespace TorroTec.DataAccessLayer
             dsEmployeeTDSExemption = new DataSet();
 
             EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-            TorroTec.Models.Employee result = objEmployeeManagement.GetEmployeeDetails(EmployeeId);
+            ralroNor.ClassObj.Employee result = objEmployeeManagement.GetEmployeeDetails(EmployeeId);
             if (result.SalaryCalculateFrom.Year == 1900) return dsEmployeeTDSExemption;
             if (result.SalaryCalculateFrom > BeginMonth) BeginMonth = result.SalaryCalculateFrom;
 
@@ -702,7 +702,7 @@ namespace TorroTec.DataAccessLayer
             int PFIDinCompany = 0;
             int PTIDinCompany = 0;
             CompanyManagement objCompanyManagement = new CompanyManagement();
-            TorroTec.Models.Company objCompany = objCompanyManagement.GetCompanyDetails(result.CompanyId);
+            ralroNor.ClassObj.Company objCompany = objCompanyManagement.GetCompanyDetails(result.CompanyId);
             PFIDinCompany = objCompany.PFGroupId;
             PTIDinCompany = objCompany.PTGroupId;
 

@@ -6,13 +6,12 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 
-using ralroNor.Common;
 
 
 
 namespace TorroTec.DataAccessLayer
 {
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {
         public DataSet GetEmployeeActualFixedSalaryRateDetailsDataSet(int SalaryStructureId, string SalaryMonthYear, string FilterExpression, bool IsConsiderHoldSalary, bool IsShowOnlyPaidInSalary = true)
         {

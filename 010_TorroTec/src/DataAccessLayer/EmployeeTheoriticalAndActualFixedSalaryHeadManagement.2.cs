@@ -11,7 +11,7 @@ namespace TorroTec.DataAccessLayer
     /// ten numbered earning slots and ten deduction slots, keyed by each head's position in the
     /// structure.
     /// </summary>
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {
 
         #region Public Methods

@@ -7,7 +7,7 @@ using TorroTec.Models;
 
 namespace TorroTec.DataAccessLayer
 {
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {
         /// <summary>
         /// Builds a flat, slot-based view of one employee's planned fixed salary for the month

@@ -6,7 +6,7 @@ using System.Web;
 using System.Data.SqlClient;
 using System.Data.Common;
 namespace TorroTec.DataAccessLayer {
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal {
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal {
         public Tuple<List<TorroTec.Models.Earning>, List<TorroTec.Models.Deduction>> GetEmployeeActualSalaryRateDetailsByEmployeeId(int SalaryStructureId, int EmployeeId, DateTime SalaryMonthYear, bool IsFetchForJV = false, string EmployeeIds = "") {
             bool IspopulateEmployerContri = false;
             bool IspopulateEmployerESIContri = false;

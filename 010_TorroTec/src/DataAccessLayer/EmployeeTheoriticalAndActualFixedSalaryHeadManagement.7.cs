@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace TorroTec.DataAccessLayer
 {
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {   
 		//==========================================================================
         public DataTable GetEmployeeTheoriticalFixedEarningDataTable(int SalaryStructureId, DateTime SalaryMonthYear, string FilterExpression)

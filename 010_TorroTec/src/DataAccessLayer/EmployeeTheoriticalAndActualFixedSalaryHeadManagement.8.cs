@@ -2,17 +2,14 @@ namespace TorroTec.DataAccessLayer
 {
     using ralroNor.Data_Access_Layler;
     using ralroNor.ClassObj;
-    using TorroTec.Data_Access_Layler;
     using TorroTec.Models;
-    using TorroTec.Models.Paysheet;
-    using zennemexBusinessFacade;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
     using System.Linq;
 
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {
         // This method Get and List Down Salary Head Details With Actual Earn
         public DataTable GetEmployeeEarnedFixedSalaryRateDetailsDataTable(int SalaryStructureId, DateTime SalaryMonthYear, string FilterExpression)

@@ -16,7 +16,7 @@ namespace TorroTec.DataAccessLayer
     ///<summary>
     /// Gets employee fix master info
     ///<summary>
-    public class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
+    public partial class EmployeeTheoriticalAndActualFixedSalaryHeadManagement : DatabaseGlobal
     {
         public List<EmployeeYTDSummary> GetEmployeeYTDSummary(int EmployeeId, int FinancialYear)
         {

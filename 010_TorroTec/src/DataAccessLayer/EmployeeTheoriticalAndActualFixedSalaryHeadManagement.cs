@@ -1,4 +1,3 @@
-using ralroNor.DatabaseLayer;
 using System;
 using System.Data;
 using System.Data.SqlClient;

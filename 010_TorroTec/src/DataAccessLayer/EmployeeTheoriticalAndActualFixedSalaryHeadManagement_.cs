@@ -8,8 +8,6 @@ using TorroTec.Models;
 using System.Data.SqlClient;
 using System.Windows;
 using System.Data.Common;
-using Error_Logger;
-using TorroTec.ViewModels;
 using ralroNor.Data_Access_Layler;
 
 namespace TorroTec.DataAccessLayer

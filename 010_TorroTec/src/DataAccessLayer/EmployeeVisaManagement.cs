@@ -1,4 +1,3 @@
-using Generic_SmartOfficeStoreProcedure.DataAccessLayer;
 using TorroTec.Models;
 using System;
 using System.Data;

@@ -1,9 +1,7 @@
-using DBase_EReportsAccess;
 using System;
 using System.Web;
 using System.Data.SqlClient;
 using System.Data;
-using EIDSS;
 using System.Web.Mvc;
 namespace TorroTec.DataAccessLayer
 {  

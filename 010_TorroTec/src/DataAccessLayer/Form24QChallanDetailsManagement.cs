@@ -453,7 +453,7 @@ namespace TorroTec.DataAccessLayer
                     sSqlString = "SELECT * FROM Proll_Form24QChallanDetails where " + FilterExpression;
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = TorroTec.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
                 foreach (TorroTec.Models.Form24QChallanDetails obj in decisionTables)
                 {
                     var tables = GetForm24QEmployeeChallanDetailssIncludedEmployeesDataTable(obj.PayrollMonth, obj.Form24QChallanDetailsId.ToString());
@@ -551,7 +551,7 @@ namespace TorroTec.DataAccessLayer
                                     + "    Proll_Form24QChallanEmployees INNER JOIN Employees ON Proll_Form24QChallanEmployees.EmployeeId = Employees.EmployeeId where PayrollMonth=#" + PayrollMonth.ToString("yyyy-MM-dd") + "# and Form24QChallanDetailsId=" + Form24QChallanDetailsId.ToString() + "";
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = TorroTec.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
             }
             finally
             {
@@ -712,7 +712,7 @@ namespace TorroTec.DataAccessLayer
 
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = TorroTec.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
             }
             finally
             {

@@ -1,9 +1,7 @@
 using System;
 using System.Web;
-using TorroTec.ErrorHandler;
 using TorroTec.DataAccessLayer;
 using ralroNor.ClassObj;
-using Excel = DocumentFormat.OpenXml.Office;
 
 
 namespace TorroTec.DataAccessLayer

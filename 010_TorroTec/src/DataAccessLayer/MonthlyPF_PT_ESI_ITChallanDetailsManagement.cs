@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using TorroTec;
 using TorroTec.DataAccessLayer;
 using TorroTec.Models;
-using DocumentFormat.OpenXml.Office2010.Excel;
 namespace TorroTec.DataAccessLayer
 {
     public class MonthlyPF_PT_ESI_ITChallanDetailsManagement : DatabaseGlobal

@@ -3,7 +3,6 @@ using System.Linq;
 using TorroTec.Models;
 using System.Data;
 using System.Data.SqlClient;
-using TorroTec.Common;
 using NCalc;
 using ralroNor.Data_Access_Layler;
 using MoreLinq;

@@ -2,12 +2,8 @@ using System;
 using System.Data.OleDb;
 using System.Linq;
 using System.Web;
-using TorroTec.Model;
-using ralroNor.Operation;
 using ralroNor;
-using ralroNor.Model;
 using NCalc;
-using ralroNor.DataAccess;
 using System.Text;
 
 namespace TorroTec.DataAccessLayer

@@ -7,11 +7,8 @@ using System.Web;
 using NCalc;
 using System.IO.Ports;
 using System.Net.NetworkInformation;
-using ralroNor.Updation;
 using System.Data.Common;
-using ralroNor.OfficeEscort;
 using MoreLinq;
-using ralroNor.Deletion;
 
 namespace TorroTec.DataAccessLayer
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using TorroTec.Models;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
-using TorroTec.ClassObj;
 using System.Data.SqlClient;
 using System.Device.Location;
 using MoreLinq;

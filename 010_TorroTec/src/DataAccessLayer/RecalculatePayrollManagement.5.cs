@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Configuration;
 using ralroNor;
-using DocumentFormat.OpenXml;
 using MoreLinq;
 using NCalc;
 

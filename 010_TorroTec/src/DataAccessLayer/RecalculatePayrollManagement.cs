@@ -1,7 +1,5 @@
 #region "Imports"
 using ralroNor;
-using SmartOffice.BusinessAccessLayer;
-using SmartOffice.DataAccessLayer;
 using System;
 using System.Data;
 using System.Data.SqlClient;

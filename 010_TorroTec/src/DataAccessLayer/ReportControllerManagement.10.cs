@@ -5,11 +5,6 @@ using System.Web.Mvc;
 using System.Linq;
 using System.Web;
 using TorroTec.Models;
-using TorroTec.DataTransferObject;
-using ralroNor.ConstantHelpers;
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
 using System.Data.OleDb;
 
 
@@ -20,7 +15,7 @@ namespace TorroTec.DataAccessLayer
     /// This class are used to handle report from Database, 
     /// Please refer this class for future reference.
     /// </summary>
-    public class ReportControllerManagement : DatabaseGlobal
+    public partial class ReportControllerManagement : DatabaseGlobal
     {
         /// <summary>
         /// Builds the yearly tax breakup for each employee found in the earning-heads table and
@@ -289,20 +284,20 @@ namespace TorroTec.DataAccessLayer
                 string query = "Select sum(TotalTaxDeducted) from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + " 00:00# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + " 23:59#";
                 // This sum replaces the TaxPaidTillDateEduCess value read from table 0, so
                 // TotalTaxDeductedAsOf shows the actual deductions total.
-                subTotalTax2 = JaltaNixPayroll_ExecuteScalarDecimal(query, "");
+                subTotalTax2 = SmartOfficePayroll_ExecuteScalarDecimal(query, "");
 
                 query = "Select sum(PTAmount) from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + " 00:00# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + " 23:59#";
                 // The summed PT is thrown away on the next line. Current-employer PT is rebuilt
                 // month by month in the loop below.
-                TotalCurrentOragnizationPT = JaltaNixPayroll_ExecuteScalarDecimal(query, "");
+                TotalCurrentOragnizationPT = SmartOfficePayroll_ExecuteScalarDecimal(query, "");
                 TotalCurrentOragnizationPT = 0;
 
                 // This is the latest month that has actual salary heads for the employee. Months
                 // up to it use the recorded PT amount, and later months use a projected PT.
-                DateTime LastOrderOfRule = JaltaNixPayroll_ExecuteScalarDateTime("select Top 1 SalaryMonthYear   from PRoll_EmployeeActualEarningSalaryHeads where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + "# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + "# order by SalaryMonthYear desc", "");
+                DateTime LastOrderOfRule = SmartOfficePayroll_ExecuteScalarDateTime("select Top 1 SalaryMonthYear   from PRoll_EmployeeActualEarningSalaryHeads where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + "# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + "# order by SalaryMonthYear desc", "");
                 // This is the latest payroll month in the year. Its theoretical fixed rates are
                 // used to project PT for every month after LastOrderOfRule.
-                DateTime LastMonth = JaltaNixPayroll_ExecuteScalarDateTime("select Top 1 PayrollMonth   from proll_Month where  PayrollMonth between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + "# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + "#  order by PayrollMonth desc", "");
+                DateTime LastMonth = SmartOfficePayroll_ExecuteScalarDateTime("select Top 1 PayrollMonth   from proll_Month where  PayrollMonth between #" + FinancialYearBeginDate.ToString("yyyy-MM-dd") + "# and #" + FinancialYearEndDate.ToString("yyyy-MM-dd") + "#  order by PayrollMonth desc", "");
 
                 // The loop walks every month of the financial year. Each path must add a month, or
                 // the loop never ends.
@@ -322,7 +317,7 @@ namespace TorroTec.DataAccessLayer
                     if (Monthdate <= LastOrderOfRule)
                     {
                         query = "Select PTAmount from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + EmployeeId + " and SalaryMonthYear = #" + Monthdate.ToString("yyyy-MM-dd") + "#";
-                        decimal ActualEmployeePtAmount = JaltaNixPayroll_ExecuteScalarDecimal(query, "");
+                        decimal ActualEmployeePtAmount = SmartOfficePayroll_ExecuteScalarDecimal(query, "");
                         TotalCurrentOragnizationPT += ActualEmployeePtAmount;
                         
                     }
@@ -351,7 +346,7 @@ namespace TorroTec.DataAccessLayer
                                 ON PRoll_SalaryHeads.SalaryHeadId = PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails.SalaryHeadId 
                                 where EmployeeId = " + EmployeeId + " and SalaryMonthYear =  #" + LastMonth.ToString("yyyy-MM-dd") + "#" + " order by SalaryMonthYear desc";
 
-                        JaltaNixPayroll_FillDataTable(query, "", Dtab, "");
+                        SmartOfficePayroll_FillDataTable(query, "", Dtab, "");
                         decimal PTAmount = objReportManagement.CalculatePT(LastMonth.ToString("yyyy-MM-dd"), EmployeeId, Dtab, objEmployee.IsZeroPension, PTGroupId, objEmployee.Gender);
                         TotalCurrentOragnizationPT = TotalCurrentOragnizationPT + PTAmount;
 
@@ -488,12 +483,12 @@ namespace TorroTec.DataAccessLayer
 
                 // Other income is added to gross here and is also reported on its own as
                 // OtherIncomeTotal.
-                decimal OtherIncomeAmount = JaltaNixPayroll_ExecuteScalarDecimal("select OtherIncome1+OtherIncome2 from PRoll_EmployeeOtherIncome where FinancialYear=" + drpTaxableYear.ToString() + " and EmployeeId=" + EmployeeId, "");
+                decimal OtherIncomeAmount = SmartOfficePayroll_ExecuteScalarDecimal("select OtherIncome1+OtherIncome2 from PRoll_EmployeeOtherIncome where FinancialYear=" + drpTaxableYear.ToString() + " and EmployeeId=" + EmployeeId, "");
                 TotalArrearFBPAndLHA += OtherIncomeAmount;
 
                 DataTable DataTablePreviousEmployment = new DataTable();
                 query = "select    IncomeAfterExemption,RawTax, EducationCess,  SurCharge,    ProvidentFund, ProfessionalTax,IncomeTax  from PRoll_PreviousEmploymentIncomes where EmployeeId=" + EmployeeId + " and FinancialYear=" + drpTaxableYear.ToString();
-                JaltaNixPayroll_FillDataTable(query, "", DataTablePreviousEmployment, "");
+                SmartOfficePayroll_FillDataTable(query, "", DataTablePreviousEmployment, "");
 
                 decimal PreviousEmployerRawTax = 0;
                 decimal PreviousEmployerEducationCess = 0;
@@ -582,7 +577,7 @@ namespace TorroTec.DataAccessLayer
                     string QueryEmployeeMonthlyTaxDetails = "Select  DeductionAmount from PRoll_TDSStanderedDeduction where EffectiveFinancialYear=" + FYear.ToString();
                     // The standard deduction is one amount per financial year from the table. A
                     // missing row gives whatever the scalar helper returns for no result.
-                    Tempmaxded = JaltaNixPayroll_ExecuteScalarDecimal(QueryEmployeeMonthlyTaxDetails, "");
+                    Tempmaxded = SmartOfficePayroll_ExecuteScalarDecimal(QueryEmployeeMonthlyTaxDetails, "");
 
                     // Example: gross 800,000 minus PT 2,500 gives 797,500. Subtracting a 50,000
                     // standard deduction then gives 747,500.
@@ -599,7 +594,7 @@ namespace TorroTec.DataAccessLayer
                           + " where EmployeeId in(" + EmployeeId + ") and FinancialYear=" + drpTaxableYear.ToString()
                           + "    and TotalEligibleDeduction<>0  ";
 
-                    JaltaNixPayroll_FillDataTable(QueryEmployeeHousePropertyDeductionDetails, "", DataTableHouseRentPaid, "");
+                    SmartOfficePayroll_FillDataTable(QueryEmployeeHousePropertyDeductionDetails, "", DataTableHouseRentPaid, "");
 
                     DataTable DataTableLetOutHouseProperty = new DataTable();
 
@@ -608,7 +603,7 @@ namespace TorroTec.DataAccessLayer
                        + " where EmployeeId in(" + EmployeeId + ") and FinancialYear=" + drpTaxableYear.ToString()
                        + "    and TotalEligibleDeduction<>0  ";
 
-                    JaltaNixPayroll_FillDataTable(QueryEmployeeHousePropertyDeductionDetails, "", DataTableLetOutHouseProperty, "");
+                    SmartOfficePayroll_FillDataTable(QueryEmployeeHousePropertyDeductionDetails, "", DataTableLetOutHouseProperty, "");
 
 
                     // The self-occupied rows fill only Lender1 and do not change CountOfPANLender.
@@ -696,7 +691,7 @@ namespace TorroTec.DataAccessLayer
                           + " where EmployeeId in(" + EmployeeId + ") and RentPaidMonth between #" + FinancialYearBeginDate.Date.ToString("yyyy-MM-dd") + "# and #" + FinancialYearEndDate.Date.ToString("yyyy-MM-dd") + "# "
                           + " and RentPaidAmount>0  ";
 
-                    JaltaNixPayroll_FillDataTable(sqlEmployeeHouseRent, "", DataTableEmployeeHouseRent, "");
+                    SmartOfficePayroll_FillDataTable(sqlEmployeeHouseRent, "", DataTableEmployeeHouseRent, "");
 
 
                     List<LandLordDetails> objList = new List<LandLordDetails>();
@@ -973,7 +968,7 @@ namespace TorroTec.DataAccessLayer
 
                         // For heads that accept a declaration, the yearly actual FBP amount
                         // replaces everything computed above, caps included.
-                        if (IsAcceptDeclaration) deductibleAmount = JaltaNixPayroll_ExecuteScalarDecimal("select YearlyActualAmount from PRoll_EmployeeFBPMonthly where EmployeeId=" + EmployeeId + " and SalaryHeadId=" + id.ToString() + " and FinancialYear= " + drpTaxableYear.ToString(), "");
+                        if (IsAcceptDeclaration) deductibleAmount = SmartOfficePayroll_ExecuteScalarDecimal("select YearlyActualAmount from PRoll_EmployeeFBPMonthly where EmployeeId=" + EmployeeId + " and SalaryHeadId=" + id.ToString() + " and FinancialYear= " + drpTaxableYear.ToString(), "");
 
                         if (deductibleAmount > 0) DataTableSection10.Rows.Add(objEmployee.EmployeeCode, objEmployee.EmployeeName, SalaryHead, deductibleAmount);
                         totalsec10 += deductibleAmount;

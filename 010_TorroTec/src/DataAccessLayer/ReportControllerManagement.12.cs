@@ -6,24 +6,13 @@ using System.Data;
 using System.Data.Common;
 using TorroTec.Models;
 using System.Data.OleDb;
-using Payroll;
-using Recruitment;
-using eTimeSheet;
-using EmployeeLeave;
+using static Payroll;
 
 using MoreLinq;
-using ILeaveManagementProjectLibrary;
 using System.Net.Mail;
 
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
-using DocumentFormat.OpenXml.Wordprocessing;
-using static TorroTec.Models.MasterData;
 using System.Device.Location;
 using System.Transactions;
-using Location;
-using ILocationProjectLibrary;
 
 namespace TorroTec.DataAccessLayer
 {

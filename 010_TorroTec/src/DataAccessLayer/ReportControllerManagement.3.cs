@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using System.Data;
 using System.Security.Cryptography;
-using LateDays;
 using TorroTec.Models;
 using TorroTec.DataAccessLayer;
 using System.Collections.Generic;

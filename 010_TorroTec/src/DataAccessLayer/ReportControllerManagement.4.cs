@@ -6,13 +6,8 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Data.SqlClient;
-using static TorroTec.Models.StoreProcedureNames;
-using TorroTec.ViewModel.Report;
-using Payroll;
+using static Payroll;
 using ralroNor;
-using DocumentFormat.OpenXml.Spreadsheet;
-using static ralroNor.ExcelHelper;
-using TorroTec.ViewModel.Employee;
 using System.Text;
 
 namespace TorroTec.DataAccessLayer

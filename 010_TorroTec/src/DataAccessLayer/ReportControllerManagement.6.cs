@@ -1,4 +1,3 @@
-using eTimeTrackLib.Attendance;
 using NCalc;
 using TorroTec;
 using TorroTec.DataAccessLayer;

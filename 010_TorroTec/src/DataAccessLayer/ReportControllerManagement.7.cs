@@ -5,15 +5,8 @@ using System.Linq;
 using System.Web;
 using TorroTec.Models;
 using System.Data.SqlClient;
-using TorroTec.Common;
-using TorroTec.HelperClasses;
-using CoreCSharpFunctionHub;
 using MoreLinq;
 
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
-using DocumentFormat.OpenXml.Wordprocessing;
 
 namespace TorroTec.DataAccessLayer
 {
@@ -21,7 +14,7 @@ namespace TorroTec.DataAccessLayer
     /// Builds the typed payroll tables that the report layer renders. Each public method returns a
     /// list of DataTables in a fixed order that the report depends on.
     /// </summary>
-    public class ReportControllerManagement : DatabaseGlobal
+    public partial class ReportControllerManagement : DatabaseGlobal
     {
         /// <summary>
         /// Expects two tables. Table 0 holds the advance and recovery rows, with one or more rows

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using eTimetrackLibrary.DataAccessLayer;
 using TorroTec.DataAccessLayer;
-using TorroTec.Controllers;
 using System.Data;
 using TorroTec.Models;
-using TorroTec.Properties;
 using System.Web.Mvc;
 
 namespace TorroTec.DataAccessLayer

@@ -12,11 +12,9 @@ namespace TorroTec.DataAccessLayer
     using ralroNor;
     using System.Web;
     using System.Web.Mvc;
-    using ralroNor.Manage_Classes;
     using System.Collections.Generic;
     using System.Linq;
-    using ralroNor.Interface;
-    using Payroll;
+    using static Payroll;
     using MoreLinq;
     public partial class ReportControllerManagement : DatabaseGlobal
     {

@@ -91,9 +91,9 @@ namespace TorroTec.DataAccessLayer
             bool IsZeroHRA = SmartOfficePayroll_ExecuteScalarBool(strIsZeroHRA, "");
             bool IsMetro = true;
             EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-            Models.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(EmployeeId);
+            ralroNor.ClassObj.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(EmployeeId);
             CompanyManagement objCompanyManagement = new CompanyManagement();
-            Models.Company objCompany = objCompanyManagement.GetCompanyDetails(objEmployee.CompanyId);
+            ralroNor.ClassObj.Company objCompany = objCompanyManagement.GetCompanyDetails(objEmployee.CompanyId);
             DateTime DOJ = objEmployee.DOJ;
             DateTime DOR = objEmployee.DOR;
             int MetroIdd = 1;
@@ -367,12 +367,6 @@ namespace TorroTec.DataAccessLayer
                 CloseConnection();
             }
             return dsReport;
-        }
-
-        private static string ToIdList(string ids)
-        {
-            return string.Join(",", (ids ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(id => int.Parse(id.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)));
         }
 
         public DataSet LWFMonthlyReport(string EmployeeIds, string SalaryMonth)

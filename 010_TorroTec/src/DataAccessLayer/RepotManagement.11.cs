@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using System.Data;
 using TorroTec.Models;
-using TorroTec.Enums;
 using MoreLinq;
 using NCalc;
 

@@ -1,5 +1,3 @@
-using TorroTec.Enumerators;
-using TorroTec.HelperClasses;
 using TorroTec.Models;
 using System;
 using System.Collections.Generic;

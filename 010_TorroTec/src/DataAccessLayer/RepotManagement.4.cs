@@ -6,7 +6,7 @@ using TorroTec.DataAccessLayer;
 
 namespace TorroTec.DataAccessLayer
 {
-    public class RepotManagement:DatabaseGlobal
+    public partial class RepotManagement:DatabaseGlobal
     {
         #region "DeductionReport"
         /// <summary>

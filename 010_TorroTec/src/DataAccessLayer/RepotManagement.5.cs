@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 using System.Linq;
-using DocumentFormat.OpenXml;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Spreadsheet;
 using MoreLinq;
 using System.Web;
 
@@ -13,7 +10,7 @@ namespace TorroTec.DataAccessLayer
     /// <summary>
     /// Report data access built on DatabaseGlobal's connection and fill helpers.
     /// </summary>
-    public class RepotManagement : DatabaseGlobal
+    public partial class RepotManagement : DatabaseGlobal
     {
         /// <summary>
         /// Collects, for the employee ids in EmployeeId, the tables the income-tax computation

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 
 namespace TorroTec.DataAccessLayer
 {
-    public class RepotManagement : DatabaseGlobal
+    public partial class RepotManagement : DatabaseGlobal
     {
         /// <summary>
         /// Returns nine unnamed tables, so ADO.NET names them Table1 to Table9 in the order they

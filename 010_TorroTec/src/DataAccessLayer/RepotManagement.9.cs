@@ -1,5 +1,3 @@
-using DocumentFormat.OpenXml.Bibliography;
-using DocumentFormat.OpenXml.Drawing;
 using MoreLinq;
 using NCalc;
 using TorroTec.Models;
@@ -483,7 +481,7 @@ namespace TorroTec.DataAccessLayer
                 bool RestrictPFcontri = false;
 
                 EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-                TorroTec.Models.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
+                ralroNor.ClassObj.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
                 decimal TotalEmployeeWFCTC = 0;
                 RestrictPFcontri = objEmployee.IsRestrictPFcontri;
                 // Formula of Employee
@@ -570,7 +568,7 @@ namespace TorroTec.DataAccessLayer
         public Tuple<decimal, decimal> CalculateESI(string SalaryMonth, string EmployeeId, DataTable objSalaryStructureHeadsDataTable, int ESIGroupId)
         {
             EmployeeManagement objEmployeeManagement = new EmployeeManagement();
-            TorroTec.Models.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
+            ralroNor.ClassObj.Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
             if (!objEmployee.ISESINo)
             {
                 return Tuple.Create(Convert.ToDecimal(0), Convert.ToDecimal(0));

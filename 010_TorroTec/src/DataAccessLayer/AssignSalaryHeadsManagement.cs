@@ -1,0 +1,153 @@
+using System;
+using System.Data;
+
+namespace TorroTec.DataAccessLayer
+{
+    /// <summary>
+    /// Questions about a salary head as it is assigned in a salary structure for a given month
+    /// (PRoll_SalaryStructureHeads rows are valid from ValidFrom to ValidTo), and the month lock.
+    /// </summary>
+    public class AssignSalaryHeadsManagement : DatabaseGlobal
+    {
+        // PRoll_TDSRef row meaning "no TDS reference": heads carrying it are left out of tax
+        // computation (the Form 16 and section 10 reports read only TDSRefId>1).
+        const int TDSRefNoneId = 1;
+
+        /// <summary>
+        /// True when the given month or any later month is already locked, so data of that month
+        /// can no longer change.
+        /// </summary>
+        public bool udf_IsAnyMonthIsLocked(DateTime PayrollMonth)
+        {
+            bool blnIsAnyMonths = false;
+            string strsql = "select COUNT(*) from PRoll_Month where PayrollMonth>=@p0 and IsAttendanceLocked=1";
+            int IficntAnyMonths = SmartOfficePayroll_ExecuteScalarIntWithParameters(strsql, "", PayrollMonth.Date);
+            if (IficntAnyMonths > 0)
+            {
+                blnIsAnyMonths = true;
+            }
+            return blnIsAnyMonths;
+        }
+
+        /// <summary>
+        /// TDS exemption reference (PRoll_TDSRef.TDSRefId) of the head in the structure row valid
+        /// for the month; 0 when the head is not assigned for that month.
+        /// </summary>
+        public int GetTDSRef(string SalaryMonthYear, int SalaryStructureId, int SalaryHeadId)
+        {
+            int TDSRefId = 0;
+            try
+            {
+                OpenConnection();
+                string strQuery = "select top 1 TDSExemptionReferenceId from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                                  " and @p2 between ValidFrom and ValidTo order by ValidFrom desc";
+                TDSRefId = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
+            }
+            finally
+            {
+                CloseConnection();
+            }
+            return TDSRefId;
+        }
+
+        /// <summary>
+        /// True when the head's TDS reference for the month is "None".
+        /// </summary>
+        public bool IsTDSRefNone(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
+        {
+            return GetTDSRef(SalaryMonthYear, SalaryStructureId, SalaryHeadId) == TDSRefNoneId;
+        }
+
+        /// <summary>
+        /// True when the TDS reference is the "Tax-Prerequisite" one (as the payroll run flags
+        /// open components with IsPrerequisiteHead).
+        /// </summary>
+        public bool IsPreRequisiteComponent(int TDSRefId)
+        {
+            string strQuery = "select TDSRef from PRoll_TDSRef where TDSRefId=@p0";
+            string TDSExemptionReference = SmartOfficePayroll_ExecuteScalarStringWithParameters(strQuery, "", TDSRefId);
+            return TDSExemptionReference == "Tax-Prerequisite";
+        }
+
+        /// <summary>
+        /// True when the head is included in CTC only (it is never paid).
+        /// </summary>
+        public bool IsIncludeInCTCOnlyComponent(int SalaryHeadId)
+        {
+            string strQuery = "select IsIncludeInCTCOnly from PRoll_SalaryHeads where SalaryHeadId=@p0";
+            return SmartOfficePayroll_ExecuteScalarBoolWithParameters(strQuery, "", SalaryHeadId);
+        }
+
+        /// <summary>
+        /// True when the head is a manual head of the structure for the month whose value is not
+        /// carried forward to the next month.
+        /// </summary>
+        public bool IsManulAndNotCarryForward(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
+        {
+            int isexist = 0;
+            try
+            {
+                OpenConnection();
+                string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                                  " and CalcType='Manual' and (IsCarryForwardValueNextMonth=0 or IsCarryForwardValueNextMonth is null)" +
+                                  " and @p2 between ValidFrom and ValidTo";
+                isexist = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
+            }
+            finally
+            {
+                CloseConnection();
+            }
+            return isexist > 0;
+        }
+
+        /// <summary>
+        /// True when the head is assigned in the structure for the month.
+        /// </summary>
+        public bool IsSalaryHeadValid(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
+        {
+            int isexist = 0;
+            try
+            {
+                OpenConnection();
+                string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                                  " and @p2 between ValidFrom and ValidTo";
+                isexist = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
+            }
+            finally
+            {
+                CloseConnection();
+            }
+            return isexist > 0;
+        }
+
+        /// <summary>
+        /// True when the head is an open component in the structure row valid for the month.
+        /// </summary>
+        public bool IsOpenComponent(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
+        {
+            bool result = false;
+            try
+            {
+                OpenConnection();
+                string strQuery = "select top 1 IsOpenComponent from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                                  " and @p2 between ValidFrom and ValidTo order by ValidFrom desc";
+                result = SmartOfficePayroll_ExecuteScalarBoolWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
+            }
+            finally
+            {
+                CloseConnection();
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Non-taxable upper limit of the head in the structure, from its latest row; 0 means no
+        /// limit.
+        /// </summary>
+        public decimal GetNonTaxableUpperLimit(int SalaryStructureId, int SalaryHeadId)
+        {
+            string strQuery = "select top 1 NonTaxableUpperLimit from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1 order by ValidTo desc";
+            return SmartOfficePayroll_ExecuteScalarDecimalWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId);
+        }
+    }
+}

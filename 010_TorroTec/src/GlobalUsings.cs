@@ -1,0 +1,3 @@
+global using ralroNor;
+global using Employee = ralroNor.ClassObj.Employee;
+global using Company = ralroNor.ClassObj.Company;

@@ -1,0 +1,93 @@
+using System;
+
+namespace TorroTec.Models
+{
+    public class EmployeeFinalSettlementDetails
+    {
+        public int EmployeeId { get; set; }
+        public DateTime SettlementDoneOn { get; set; }
+        public DateTime ResginationSubmittedOn { get; set; }
+        public DateTime DateOfLeaving { get; set; }
+        public decimal TotalNoticePeriodDays { get; set; }
+        public decimal NoticePeriodDaysServed { get; set; }
+        public decimal ShortFallNotice { get; set; }
+        public DateTime PayrollMonth1 { get; set; }
+        public decimal PayrollMonth1DaysWorked { get; set; }
+        public DateTime PayrollMonth2 { get; set; }
+        public decimal PayrollMonth2DaysWorked { get; set; }
+        public DateTime PayrollMonth3 { get; set; }
+        public decimal PayrollMonth3DaysWorked { get; set; }
+        public short EncachLeaveTypeId1 { get; set; }
+        public decimal LeaveType1EncashLeavedAmount { get; set; }
+        public short EncachLeaveTypeId2 { get; set; }
+        public decimal LeaveType2EncashLeavedAmount { get; set; }
+        public short EncachLeaveTypeId3 { get; set; }
+        public decimal LeaveType3EncashLeavedAmount { get; set; }
+        public short EncachLeaveTypeId4 { get; set; }
+        public decimal LeaveType4EncashLeavedAmount { get; set; }
+        public short EncachLeaveTypeId5 { get; set; }
+        public decimal LeaveType5EncashLeavedAmount { get; set; }
+        public short EncachLeaveTypeId6 { get; set; }
+        public decimal LeaveType6EncashLeavedAmount { get; set; }
+        public short PendingLoan1Id { get; set; }
+        public decimal PendingLoan1Amount { get; set; }
+        public short PendingLoan2Id { get; set; }
+        public decimal PendingLoan2Amount { get; set; }
+        public short PendingLoan3Id { get; set; }
+        public decimal PendingLoan3Amount { get; set; }
+        public short PendingAdvance1Id { get; set; }
+        public decimal PendingAdvance1Amount { get; set; }
+        public short PendingAdvance2Id { get; set; }
+        public decimal PendingAdvance2Amount { get; set; }
+        public short PendingAdvance3Id { get; set; }
+        public decimal PendingAdvance3Amount { get; set; }
+        public decimal PayrollMonth1Amount { get; set; }
+        public decimal PayrollMonth2Amount { get; set; }
+        public decimal PayrollMonth3Amount { get; set; }
+        public int NoOfYears { get; set; }
+        public decimal GratuityAmount { get; set; }
+        public string PaymentMode { get; set; }
+        public string PendingLoanName1 { get; set; }
+        public string PendingLoanName2 { get; set; }
+        public string PendingLoanName3 { get; set; }
+        public string PendingAdvanceName1 { get; set; }
+        public string PendingAdvanceName2 { get; set; }
+        public string PendingAdvanceName3 { get; set; }
+        public string EncachLeaveTypeName1 { get; set; }
+        public string EncachLeaveTypeName2 { get; set; }
+        public string EncachLeaveTypeName3 { get; set; }
+        public string EncachLeaveTypeName4 { get; set; }
+        public string EncachLeaveTypeName5 { get; set; }
+        public string EncachLeaveTypeName6 { get; set; }
+        public short AdditionalDeduction1Id { get; set; }
+        public string AdditionalDeduction1Name { get; set; }
+        public decimal AdditionalDeduction1Amount { get; set; }
+        public short AdditionalDeduction2Id { get; set; }
+        public string AdditionalDeduction2Name { get; set; }
+        public decimal AdditionalDeduction2Amount { get; set; }
+        public short AdditionalDeduction3Id { get; set; }
+        public string AdditionalDeduction3Name { get; set; }
+        public decimal AdditionalDeduction3Amount { get; set; }
+        public decimal LeaveType1EncashBalance { get; set; }
+        public decimal LeaveType2EncashBalance { get; set; }
+        public decimal LeaveType3EncashBalance { get; set; }
+        public decimal LeaveType4EncashBalance { get; set; }
+        public decimal LeaveType5EncashBalance { get; set; }
+        public decimal LeaveType6EncashBalance { get; set; }
+        public string EarningType1 { get; set; }
+        public string EarningType2 { get; set; }
+        public string EarningType3 { get; set; }
+        public decimal ShortFallAmount { get; set; }
+        public string ReasonforLeaving { get; set; }
+        public decimal ExpenseClaimAmount { get; set; }
+        public int EmployeeFinalSettlementDetailsId { get; set; }
+        public string EmployeeName { get; set; }
+        public string EmployeeCode { get; set; }
+        public string CompanySName { get; set; }
+        public string DepartmentSName { get; set; }
+        public string ModeOfPayment { get; set; }
+        public string FinancialInstitutionName { get; set; }
+        public string BankAccountNumber { get; set; }
+        public string ChequeNumber { get; set; }
+    }
+}
