@@ -12,7 +12,7 @@ using eTimeMate;
 using ralroNor.ClassObj;
 namespace ralroNor.Data_Access_Layler
 {
-    public class AttendanceLogDAL : DatabaseGlobal
+    public partial class AttendanceLogDAL : DatabaseGlobal
     {
         public bool IsCheckTransferPromotion;
 
