@@ -3,7 +3,6 @@ using System.IO;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
-using SmartOfficePayroll.Classes;
 using SmartOfficePayroll.Controllers;
 using System.Data.SqlClient;
 using System.Device.Location;
@@ -15,7 +14,6 @@ using System.Web.UI.DataVisualization.Charting;
 using System.Xml.XPath;
 using ralroNor.Data_Access_Layler;
 using ralroNor.ClassObj;
-using Log4Net;
 namespace SmartOfficePayroll.Controllers
 {
     public class CandidatePortalController : Controller

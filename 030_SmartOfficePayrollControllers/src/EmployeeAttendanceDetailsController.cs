@@ -281,7 +281,7 @@ namespace SmartOfficePayroll.Controllers
                 return Json(new { status = false, message = "FromDate should not be greater than Todate." }, JsonRequestBehavior.AllowGet);
             }
 
-            int diff = CommonFunction.DateDiff_int(DateInterval.DateDiff_Day, FromDate, Todate);
+            int diff = CommonFunction.DateDiff_int(DateInterval.Day, FromDate, Todate);
 
             // The limit is a difference of 30 days, so a range may include up to 31 calendar days.
             if (diff < 0 || diff > 30)

@@ -6,7 +6,6 @@ using ralroNor.Data_Access_Layler;
 using ralroNor.ClassObj;
 using TorroTec.Models;
 using TorroTec.DataAccessLayer;
-using ralroNor.DML;
 using Kendo.Mvc.UI;
 namespace SmartOfficePayroll.Controllers
 {

@@ -1,4 +1,3 @@
-using SmartOfficePayroll.Filters;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using System;

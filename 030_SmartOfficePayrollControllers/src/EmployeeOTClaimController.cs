@@ -1,6 +1,5 @@
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
-using ralroNor.Validation;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
 using System;

@@ -14,7 +14,6 @@ using Kendo.Mvc.UI;
 using log4net;
 using System.Web.Hosting;
 using System.Web.Security;
-using Microsoft.AspNet.Identity;
 
 namespace SmartOfficePayroll.Controllers
 {

@@ -1,5 +1,4 @@
 using ralroNor.ClassObj;
-using ralroNor.Clss;
 using ralroNor.Data_Access_Layler;
 
 using Kendo.Mvc.Extensions;
@@ -7,7 +6,6 @@ using Kendo.Mvc.UI;
 
 using TorroTec.DataAccessLayer;
 using TorroTec.Models;
-using TorroTec.SystemModules;
 using System;
 using System.Web;
 using System.Web.Mvc;

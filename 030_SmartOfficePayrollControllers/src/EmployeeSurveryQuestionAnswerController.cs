@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web.Mvc;
-using SmartOfficePayroll.Models.HRMSModel;
-using SmartOfficePayroll.Utility;
 
 
 namespace SmartOfficePayroll.Controllers

@@ -2,7 +2,6 @@ using ralroNor;
 using ralroNor.Data_Access_Layler;
 using Kendo.Mvc.UI;
 using Microsoft.Reporting.WebForms;
-using SmartOfficePayroll.Helper;
 using TorroTec.DataAccessLayer;
 using TorroTec.Models;
 using System;

@@ -1,7 +1,6 @@
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using Kendo.Mvc.UI;
-using SmartOfficePayroll.Commands;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;

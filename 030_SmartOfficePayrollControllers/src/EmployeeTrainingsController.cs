@@ -1,7 +1,6 @@
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using Kendo.Mvc.UI;
-using SmartOfficePayroll.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,6 @@ using Microsoft.Reporting.WebForms;
 using SmartOfficePayroll.Models;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using SmartOfficePayroll.Global;
 using log4net;
 
 

@@ -16,7 +16,7 @@ namespace SmartOfficePayroll.Controllers
     /// for every day from Sunday to Saturday, plus a plain-text summary. The list then goes to
     /// Kendo for paging, sorting and filtering.
     /// </summary>
-    public class ManagerDetailController : Controller
+    public partial class ManagerDetailController : Controller
     {
 
         /// <summary>

@@ -1,8 +1,6 @@
 using ralroNor.ClassObj;
-using ralroNor.Common;
 using ralroNor.Data_Access_Layler;
 using Kendo.Mvc.UI;
-using SmartOfficePayroll.Util.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Web;

@@ -1,5 +1,4 @@
 using ralroNor.ClassObj;
-using ralroNor.Common;
 using ralroNor.Data_Access_Layler;
 using System;
 using System.Collections.Generic;

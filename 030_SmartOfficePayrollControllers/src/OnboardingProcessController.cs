@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 using log4net.Config;
 using System.Linq;
 using Kendo.Mvc.UI;
-using MyOwin;
 using System.Collections;
 
 namespace SmartOfficePayroll.Controllers

@@ -576,7 +576,7 @@ namespace MvcApplication1.Controllers
             ClaimsIdentity id = new ClaimsIdentity(
                 new Claim[] { 
                 new Claim(ClaimTypes.NameIdentifier, loginInfo.Result.Email),
-                new Claim(ClaimTypes.IdentityProvider, "ASP.NET Identity"),
+                new Claim("http://schemas.microsoft.com/accesscontrolservice/2010/07/claims/identityprovider", "ASP.NET Identity"),
                 new Claim(ClaimTypes.Name, loginInfo.Result.DefaultUserName),
                 new Claim(ClaimTypes.Email, loginInfo.Result.Email)
                 },
