@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# Creates the program's database file from db/schema.sql with the sqlite3 command-line tool.
+# Usage: db/create.sh [DatabaseName] [folder]   (defaults: SmartOffice, <repo>/data; the name and folder must
+# match Initial Catalog and Data Source in the programs' DatabaseSettings.txt, see db/README.md).
+# An existing file is left alone unless FORCE=1 is set.
+set -euo pipefail
+here="$(cd "$(dirname "$0")" && pwd)"
+name="${1:-SmartOffice}"
+folder="${2:-$here/../data}"
+mkdir -p "$folder"
+file="$folder/$name.db"
+if [ -e "$file" ] && [ "${FORCE:-0}" != "1" ]; then
+  echo "$file exists (FORCE=1 to make it anew)"; exit 0
+fi
+rm -f "$file" "$file-wal" "$file-shm"
+sqlite3 -bail "$file" < "$here/schema.sql" > /dev/null
+# The tables of the other modules, each in a file of its own beside schema.sql.
+for extra in "$here"/*.sql; do
+  [ "$extra" = "$here/schema.sql" ] || sqlite3 -bail "$file" < "$extra" > /dev/null
+done
+echo "created $file"

@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// A fresh database made from db/schema.sql by db/create.sh, in a folder beside the test assembly, with the
+    /// DatabaseSettings.txt that the program reads from its own folder pointing at it. The program keeps one open
+    /// connection for the whole run, so the file is made once and each test puts in rows of its own.
+    /// </summary>
+    public static class TestDatabase
+    {
+        /// <summary>
+        /// The program joins file names straight onto AppDomain.BaseDirectory, which has its closing separator
+        /// everywhere but in a domain that Mono opens for a runner; put it back as the service's Main does.
+        /// </summary>
+        static void KeepBaseDirectorySeparator()
+        {
+            string strBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            if (strBaseDirectory.EndsWith(Path.DirectorySeparatorChar.ToString())) return;
+            var objSetupProperty = typeof(AppDomain).GetProperty("SetupInformationNoCopy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            ((AppDomainSetup)objSetupProperty.GetValue(AppDomain.CurrentDomain, null)).ApplicationBase = strBaseDirectory + Path.DirectorySeparatorChar;
+        }
+
+        static readonly object Gate = new object();
+        static bool Made;
+
+        public static string Root
+        {
+            get { return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..")); }
+        }
+
+        public static void EnsureCreated()
+        {
+            lock (Gate)
+            {
+                if (Made) return;
+                KeepBaseDirectorySeparator();
+                string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
+                var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "db", "create.sh") + "\" TestOffice \"" + folder + "\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true
+                };
+                start.EnvironmentVariables["FORCE"] = "1";
+                using (var process = Process.Start(start))
+                {
+                    string error = process.StandardError.ReadToEnd();
+                    process.WaitForExit();
+                    if (process.ExitCode != 0) throw new InvalidOperationException("db/create.sh failed: " + error);
+                }
+                File.WriteAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DatabaseSettings.txt"), new[]
+                {
+                    "SQL Server", "", "testdata", "TestOffice", "SQL Server Authentication", "sa", "unused", "", "false", "", "false"
+                });
+                Made = true;
+            }
+        }
+    }
+}
