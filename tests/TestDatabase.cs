@@ -29,9 +29,17 @@ namespace Tests
         static readonly object Gate = new object();
         static bool Made;
 
+        /// <summary>The repository: the folder above the test assembly that holds db/create.sh, else REPO_ROOT.</summary>
         public static string Root
         {
-            get { return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..")); }
+            get
+            {
+                for (var objFolder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); objFolder != null; objFolder = objFolder.Parent)
+                {
+                    if (File.Exists(Path.Combine(objFolder.FullName, "db", "create.sh"))) return objFolder.FullName;
+                }
+                return Environment.GetEnvironmentVariable("REPO_ROOT");
+            }
         }
 
         public static void EnsureCreated()
