@@ -14,8 +14,12 @@ if [ -e "$file" ] && [ "${FORCE:-0}" != "1" ]; then
 fi
 rm -f "$file" "$file-wal" "$file-shm"
 sqlite3 -bail "$file" < "$here/schema.sql" > /dev/null
-# The tables of the other modules, each in a file of its own beside schema.sql.
+# The tables of the other modules, each in a file of its own beside schema.sql, written as SQL Server would take
+# them: the few forms SQLite reads otherwise are put in its words first.
 for extra in "$here"/*.sql; do
-  [ "$extra" = "$here/schema.sql" ] || sqlite3 -bail "$file" < "$extra" > /dev/null
+  [ "$extra" = "$here/schema.sql" ] && continue
+  perl -pe 's/\bint\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)(\s+NOT\s+NULL)?\s+PRIMARY\s+KEY/INTEGER PRIMARY KEY AUTOINCREMENT/gi;
+            s/\((max)\)/(4000)/gi; s/DEFAULT\s*\(?\s*getdate\(\)\s*\)?/DEFAULT CURRENT_TIMESTAMP/gi; s/^\s*GO\s*$//i' "$extra" \
+    | sqlite3 -bail "$file" > /dev/null
 done
 echo "created $file"

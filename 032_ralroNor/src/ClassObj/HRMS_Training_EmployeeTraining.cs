@@ -17,5 +17,13 @@ namespace ralroNor.ClassObj
         public string TrainingName { get; set; }
         public int TrainingScheduleSlotId { get; set; }
         public DateTime TrainingStartDate { get; set; }
+        public string EmployeeCode { get; set; }
+        public string EmployeeName { get; set; }
+        public string TrainingScheduleSlotName { get; set; }
+        public int IsApproved { get; set; }
+        public bool IsAttended { get; set; }
+        public DateTime AttendedOn { get; set; }
+        public int SurveryId { get; set; }
+        public decimal SurveryScore { get; set; }
     }
 }
