@@ -3,6 +3,6 @@ namespace ralroNor.ClassObj
     public class EmployeeContact
     {
         public int EmployeeContactId { get; set; }
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
     }
 }

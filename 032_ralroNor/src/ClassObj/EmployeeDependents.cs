@@ -3,6 +3,6 @@ namespace ralroNor.ClassObj
     public class EmployeeDependents
     {
         public int EmployeeDependentsId { get; set; }
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
     }
 }

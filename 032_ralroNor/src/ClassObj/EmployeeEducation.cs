@@ -3,6 +3,6 @@ namespace ralroNor.ClassObj
     public class EmployeeEducation
     {
         public int EmployeeEducationId { get; set; }
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace ralroNor.ClassObj
         public string LastWorkingDay { get; set; }
         public List<string> ReportingManagerIdsList { get; set; }
         public string ResignationSubmittedBy { get; set; }
+        public int ExitPolicyId { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class EmployeeLangugae
     {
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public int EmployeeLangugaeId { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class EmployeeMedical
     {
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public int EmployeeMedicalId { get; set; }
     }
 }

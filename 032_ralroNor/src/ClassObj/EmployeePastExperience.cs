@@ -2,7 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class EmployeePastExperience
     {
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public int EmployeePastExperienceId { get; set; }
     }
 }

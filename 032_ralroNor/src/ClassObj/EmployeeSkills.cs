@@ -2,7 +2,7 @@ namespace ralroNor.ClassObj
 {
     public class EmployeeSkills
     {
-        public string EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public int EmployeeSkillsId { get; set; }
     }
 }

@@ -13,7 +13,7 @@ using System.Web;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class ComposeAndSendMail : eTimeMate.DatabaseGlobal
+    public partial class ComposeAndSendMail : eTimeMate.DatabaseGlobal
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

@@ -11,7 +11,7 @@ namespace ralroNor.Data_Access_Layler
     /// <summary>
     /// HRMS_ProjectDAL deals with CRD operation of Project Master
     /// </summary>
-    public class HRMS_ProjectDAL : DatabaseGlobal
+    public partial class HRMS_ProjectDAL : DatabaseGlobal
     {
         /// <summary>
         /// AddorEditProject function is used to Add/Edit the details of Project in the database 

@@ -10,7 +10,7 @@ using ralroNor.ClassObj;
 
 namespace ralroNor.Data_Access_Layler
 {
-    public class ListDAL : DatabaseGlobal
+    public partial class ListDAL : DatabaseGlobal
     {
         private void WriteLog3(string Error)
         {

@@ -1,0 +1,144 @@
+using System;
+
+namespace ralroNor.ClassObj
+{
+    /// <summary>
+    /// An employee's weekly timesheet (HRMS_EmployeeTimeSheet): per day (Sun..Sat) up to six
+    /// slots of project, project task and hours worked. IsApproved: 0 pending, 1 approved,
+    /// 2 declined.
+    /// </summary>
+    public class HRMS_EmployeeTimeSheet
+    {
+        public int EmployeeTimeSheetId { get; set; }
+        public int EmployeeId { get; set; }
+        public DateTime TimeSheetStartDate { get; set; }
+        public DateTime TimeSheetEndDate { get; set; }
+        public int IsApproved { get; set; }
+        public int SunProjectId1 { get; set; }
+        public int SunProjectId2 { get; set; }
+        public int SunProjectId3 { get; set; }
+        public int SunProjectId4 { get; set; }
+        public int SunProjectId5 { get; set; }
+        public int SunProjectId6 { get; set; }
+        public int MonProjectId1 { get; set; }
+        public int MonProjectId2 { get; set; }
+        public int MonProjectId3 { get; set; }
+        public int MonProjectId4 { get; set; }
+        public int MonProjectId5 { get; set; }
+        public int MonProjectId6 { get; set; }
+        public int TueProjectId1 { get; set; }
+        public int TueProjectId2 { get; set; }
+        public int TueProjectId3 { get; set; }
+        public int TueProjectId4 { get; set; }
+        public int TueProjectId5 { get; set; }
+        public int TueProjectId6 { get; set; }
+        public int WedProjectId1 { get; set; }
+        public int WedProjectId2 { get; set; }
+        public int WedProjectId3 { get; set; }
+        public int WedProjectId4 { get; set; }
+        public int WedProjectId5 { get; set; }
+        public int WedProjectId6 { get; set; }
+        public int ThuProjectId1 { get; set; }
+        public int ThuProjectId2 { get; set; }
+        public int ThuProjectId3 { get; set; }
+        public int ThuProjectId4 { get; set; }
+        public int ThuProjectId5 { get; set; }
+        public int ThuProjectId6 { get; set; }
+        public int FriProjectId1 { get; set; }
+        public int FriProjectId2 { get; set; }
+        public int FriProjectId3 { get; set; }
+        public int FriProjectId4 { get; set; }
+        public int FriProjectId5 { get; set; }
+        public int FriProjectId6 { get; set; }
+        public int SatProjectId1 { get; set; }
+        public int SatProjectId2 { get; set; }
+        public int SatProjectId3 { get; set; }
+        public int SatProjectId4 { get; set; }
+        public int SatProjectId5 { get; set; }
+        public int SatProjectId6 { get; set; }
+        public int SunProjectTaskId1 { get; set; }
+        public int SunProjectTaskId2 { get; set; }
+        public int SunProjectTaskId3 { get; set; }
+        public int SunProjectTaskId4 { get; set; }
+        public int SunProjectTaskId5 { get; set; }
+        public int SunProjectTaskId6 { get; set; }
+        public int MonProjectTaskId1 { get; set; }
+        public int MonProjectTaskId2 { get; set; }
+        public int MonProjectTaskId3 { get; set; }
+        public int MonProjectTaskId4 { get; set; }
+        public int MonProjectTaskId5 { get; set; }
+        public int MonProjectTaskId6 { get; set; }
+        public int TueProjectTaskId1 { get; set; }
+        public int TueProjectTaskId2 { get; set; }
+        public int TueProjectTaskId3 { get; set; }
+        public int TueProjectTaskId4 { get; set; }
+        public int TueProjectTaskId5 { get; set; }
+        public int TueProjectTaskId6 { get; set; }
+        public int WedProjectTaskId1 { get; set; }
+        public int WedProjectTaskId2 { get; set; }
+        public int WedProjectTaskId3 { get; set; }
+        public int WedProjectTaskId4 { get; set; }
+        public int WedProjectTaskId5 { get; set; }
+        public int WedProjectTaskId6 { get; set; }
+        public int ThuProjectTaskId1 { get; set; }
+        public int ThuProjectTaskId2 { get; set; }
+        public int ThuProjectTaskId3 { get; set; }
+        public int ThuProjectTaskId4 { get; set; }
+        public int ThuProjectTaskId5 { get; set; }
+        public int ThuProjectTaskId6 { get; set; }
+        public int FriProjectTaskId1 { get; set; }
+        public int FriProjectTaskId2 { get; set; }
+        public int FriProjectTaskId3 { get; set; }
+        public int FriProjectTaskId4 { get; set; }
+        public int FriProjectTaskId5 { get; set; }
+        public int FriProjectTaskId6 { get; set; }
+        public int SatProjectTaskId1 { get; set; }
+        public int SatProjectTaskId2 { get; set; }
+        public int SatProjectTaskId3 { get; set; }
+        public int SatProjectTaskId4 { get; set; }
+        public int SatProjectTaskId5 { get; set; }
+        public int SatProjectTaskId6 { get; set; }
+        public double SunBurnHours1 { get; set; }
+        public double SunBurnHours2 { get; set; }
+        public double SunBurnHours3 { get; set; }
+        public double SunBurnHours4 { get; set; }
+        public double SunBurnHours5 { get; set; }
+        public double SunBurnHours6 { get; set; }
+        public double MonBurnHours1 { get; set; }
+        public double MonBurnHours2 { get; set; }
+        public double MonBurnHours3 { get; set; }
+        public double MonBurnHours4 { get; set; }
+        public double MonBurnHours5 { get; set; }
+        public double MonBurnHours6 { get; set; }
+        public double TueBurnHours1 { get; set; }
+        public double TueBurnHours2 { get; set; }
+        public double TueBurnHours3 { get; set; }
+        public double TueBurnHours4 { get; set; }
+        public double TueBurnHours5 { get; set; }
+        public double TueBurnHours6 { get; set; }
+        public double WedBurnHours1 { get; set; }
+        public double WedBurnHours2 { get; set; }
+        public double WedBurnHours3 { get; set; }
+        public double WedBurnHours4 { get; set; }
+        public double WedBurnHours5 { get; set; }
+        public double WedBurnHours6 { get; set; }
+        public double ThuBurnHours1 { get; set; }
+        public double ThuBurnHours2 { get; set; }
+        public double ThuBurnHours3 { get; set; }
+        public double ThuBurnHours4 { get; set; }
+        public double ThuBurnHours5 { get; set; }
+        public double ThuBurnHours6 { get; set; }
+        public double FriBurnHours1 { get; set; }
+        public double FriBurnHours2 { get; set; }
+        public double FriBurnHours3 { get; set; }
+        public double FriBurnHours4 { get; set; }
+        public double FriBurnHours5 { get; set; }
+        public double FriBurnHours6 { get; set; }
+        public double SatBurnHours1 { get; set; }
+        public double SatBurnHours2 { get; set; }
+        public double SatBurnHours3 { get; set; }
+        public double SatBurnHours4 { get; set; }
+        public double SatBurnHours5 { get; set; }
+        public double SatBurnHours6 { get; set; }
+    }
+}
