@@ -6,7 +6,7 @@ using System.Text;
 
 namespace TorroTec.DataAccessLayer
 {
-    public class EmployeeTravelRequestManagement : DatabaseGlobal
+    public partial class EmployeeTravelRequestManagement : DatabaseGlobal
     {
         /// <summary>
         /// Add Employee Trip

@@ -9,7 +9,7 @@ namespace TorroTec.Models
         public int Amount { get; set; }
         public int ExpenseSubCategoryId { get; set; }
         public DateTime PayrollMonth { get; set; }
-        public short EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public int EmployeeTravelRequestID { get; set; }
         public string DepartureDateTime { get; set; }
         public bool IsApproved { get; set; }

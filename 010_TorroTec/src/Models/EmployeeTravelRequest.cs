@@ -4,7 +4,7 @@ namespace TorroTec.Models
 {
     public class EmployeeTravelRequest
     {
-        public short EmployeeId { get; set; }
+        public int EmployeeId { get; set; }
         public string TripFromDate { get; set; }
         public string TripToDate { get; set; }
         public string TripName { get; set; }

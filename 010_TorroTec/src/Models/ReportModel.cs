@@ -5,7 +5,7 @@ namespace TorroTec.Models
     /// <summary>
     /// A single filter bag shared by many reports; each report reads only the fields it needs.
     /// </summary>
-    public class ReportModel
+    public partial class ReportModel
     {
         public bool IsFilterEmployee { get; set; }
         /// <summary>
