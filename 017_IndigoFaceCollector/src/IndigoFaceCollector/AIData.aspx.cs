@@ -1023,7 +1023,7 @@ namespace IndigoFaceCollector
                     string strSql = "Update DeviceCommands  set Status='Running', ExecutionDate='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where DeviceCommandId=" + deviceCommandId;
                     objDataAccessLayer.SmartOfficePayroll_ExecuteNonQuery_Cloud(strSql, CompanyName);
                     //发送应答
-                    SendResponseToClient(response_code, cmd_id, cmd_code, sRequest);
+                    SendResponseToClient(response_code, cmd_id, cmd_code, Encoding.UTF8.GetString(abytResp));
 
 
                 }
