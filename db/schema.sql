@@ -922,7 +922,7 @@ CREATE TABLE EmployeeLeaveEntries (
     LeaveAppliedBy nvarchar(255) COLLATE NOCASE,
     LeaveDate datetime,
     LeaveDuration float,
-    LeaveStatus float,
+    LeaveStatus nvarchar(10),
     LeaveSubCategory nvarchar(255) COLLATE NOCASE,
     LeaveTypeId int,
     ManagerRemarks nvarchar(255) COLLATE NOCASE,

@@ -65,9 +65,9 @@ namespace ralroNor.ClassObj
         public int ProductionIncentive { get; set; }
         public string ProductionIncentiveHHMM { get; set; }
         public int PunchInDeviceId { get; set; }
-        public string PunchInTime { get; set; }
+        public string PunchInTime { get; set; } = "00:00";
         public int PunchOutDeviceId { get; set; }
-        public string PunchOutTime { get; set; }
+        public string PunchOutTime { get; set; } = "00:00";
         public int TotalOutDuration { get; set; }
         public int WorkingHours { get; set; }
     }

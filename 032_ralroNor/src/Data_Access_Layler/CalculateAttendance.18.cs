@@ -112,6 +112,7 @@ namespace ralroNor.Data_Access_Layler
 + "P2InTime varchar(50),"
 + "P2OutTime varchar(50),"
 + "P2Duration int,"
++ "ActualHourInTime varchar(50),ActualHourOutTime varchar(50),ActualHourWorked varchar(50),"
 
 +"ComplinFreeInTime Varchar(50),"
 +"ComplinFreeTotalDurationInHHMM Varchar(50)	,"

@@ -639,7 +639,7 @@ namespace ralroNor.Data_Access_Layler
                         datarow.EndEdit();
                     }
                 }
-                objAttCalculationPunchDataView = Local_DeviceLogsDetails.AsDataView();
+                objAttCalculationPunchDataView = Local_DeviceLogsDetails.DefaultView;
             }
 
             if (objAttCalculationPunchDataView.Count > 0)
@@ -720,11 +720,11 @@ namespace ralroNor.Data_Access_Layler
                 strPunchRecord.AppendLine((Convert.ToDateTime(objDataRowView["LogDate"])).ToString("HH:mm:ss") + "(" + objDataRowView["AttDirection"].ToString().Trim() + ")" + strPunchRecordDeviceSname + ",");
 
             }
-            objProcessAttLogs.PunchDirections = strPunchDirections.ToString().Replace("\r\n", "");
-            objProcessAttLogs.PunchDevicesName = strPunchDevicesName.ToString().Replace("\r\n", "");
-            objProcessAttLogs.ReportPunchRecords = strPunchRecord.ToString().Replace("\r\n", "");
-            objProcessAttLogs.PunchDevicesName = strPunchDevicesName.ToString().Replace("\r\n", "");
-            objProcessAttLogs.PunchRecords = strPunchRecords.ToString().Replace("\r\n", "");
+            objProcessAttLogs.PunchDirections = strPunchDirections.ToString().Replace(Environment.NewLine, "");
+            objProcessAttLogs.PunchDevicesName = strPunchDevicesName.ToString().Replace(Environment.NewLine, "");
+            objProcessAttLogs.ReportPunchRecords = strPunchRecord.ToString().Replace(Environment.NewLine, "");
+            objProcessAttLogs.PunchDevicesName = strPunchDevicesName.ToString().Replace(Environment.NewLine, "");
+            objProcessAttLogs.PunchRecords = strPunchRecords.ToString().Replace(Environment.NewLine, "");
             if (objAttCalculationPunchDataView.Count > 0)
             {
                 objProcessAttLogs.AttCalculationPunch = new List<DateTime>();

@@ -154,8 +154,8 @@ namespace ralroNor.Data_Access_Layler
                 sbDepartmentIds.AppendLine(drEmployee["DepartmentId"].ToString());
             }
 
-            EmployeeIds = sbEmployeeIds.ToString().Replace("\r\n", ",");
-            DepartmentIds = sbDepartmentIds.ToString().Replace("\r\n", ",");
+            EmployeeIds = sbEmployeeIds.ToString().Replace(Environment.NewLine, ",");
+            DepartmentIds = sbDepartmentIds.ToString().Replace(Environment.NewLine, ",");
             dtEmployees.Dispose();
         }
         public int GetEmployeeIdsDepartmentIds_Count(string filterExpression)
@@ -197,8 +197,8 @@ namespace ralroNor.Data_Access_Layler
                 sbDepartmentIds.AppendLine(drEmployee["DepartmentId"].ToString());
             }
 
-            EmployeeIds = sbEmployeeIds.ToString().Replace("\r\n", ",");
-            DepartmentIds = sbDepartmentIds.ToString().Replace("\r\n", ",");
+            EmployeeIds = sbEmployeeIds.ToString().Replace(Environment.NewLine, ",");
+            DepartmentIds = sbDepartmentIds.ToString().Replace(Environment.NewLine, ",");
 
             dtEmployees.Dispose();
         }
@@ -500,9 +500,9 @@ namespace ralroNor.Data_Access_Layler
             }
             dtEmployees.Dispose();
             
-            EmployeeIds = sbEmployeeIds.ToString().Replace("\r\n", ",");
-            DepartmentIds = sbDepartmentIds.ToString().Replace("\r\n", ",");
-            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace("\r\n", ",");
+            EmployeeIds = sbEmployeeIds.ToString().Replace(Environment.NewLine, ",");
+            DepartmentIds = sbDepartmentIds.ToString().Replace(Environment.NewLine, ",");
+            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace(Environment.NewLine, ",");
 
         }
 
@@ -563,9 +563,9 @@ namespace ralroNor.Data_Access_Layler
                 sbDepartmentIds.AppendLine(drEmployee["DepartmentId"].ToString());
                 sbEmployeeCodeInDevices.AppendLine(drEmployee["EmployeeCodeInDevice"].ToString());
             }
-            EmployeeIds = sbEmployeeIds.ToString().Replace("\r\n", ",");
-            DepartmentIds = sbDepartmentIds.ToString().Replace("\r\n", ",");
-            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace("\r\n", ",");
+            EmployeeIds = sbEmployeeIds.ToString().Replace(Environment.NewLine, ",");
+            DepartmentIds = sbDepartmentIds.ToString().Replace(Environment.NewLine, ",");
+            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace(Environment.NewLine, ",");
             dtEmployees.Dispose();
 
         }
@@ -605,9 +605,9 @@ namespace ralroNor.Data_Access_Layler
                 sbDepartmentIds.AppendLine(drEmployee["DepartmentId"].ToString());
                 sbEmployeeCodeInDevices.AppendLine(drEmployee["EmployeeCodeInDevice"].ToString());
             }
-            EmployeeIds = sbEmployeeIds.ToString().Replace("\r\n", ",");
-            DepartmentIds = sbDepartmentIds.ToString().Replace("\r\n", ",");
-            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace("\r\n", ",");
+            EmployeeIds = sbEmployeeIds.ToString().Replace(Environment.NewLine, ",");
+            DepartmentIds = sbDepartmentIds.ToString().Replace(Environment.NewLine, ",");
+            EmployeeCodeInDevices = sbEmployeeCodeInDevices.ToString().Replace(Environment.NewLine, ",");
 
         }
         public void GetEmployeeIdsDepartmentIds_ForAll(string filterExpression, ref string EmployeeIds, ref string DepartmentIds, ref string EmployeeCodeInDevices)

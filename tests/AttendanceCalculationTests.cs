@@ -1,0 +1,174 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using ralroNor.Data_Access_Layler;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The attendance calculation (CalculateAttendance) as the service and the monthly report run it: punches stored by
+    /// DeviceDAL.AddDeviceLogs into DeviceLogs_M_yyyy become one row a day in AttendanceLogs_M_yyyy. These tests keep to
+    /// March 2031 and to masters of their own: category 901 (weekly off on Sunday, overtime = last out - shift end, late
+    /// going counted, and the flags the calculation reads as on when unset set on), day shift 901 09:00-18:00 and night
+    /// shift 902 22:00-06:00 (grace 10 minutes, punches accepted from 120 minutes before the begin), terminal 901, leave
+    /// type 901 (CL) and a holiday of holiday group 901 on Sunday 9th.
+    /// </summary>
+    public class AttendanceCalculationTests
+    {
+        static readonly object Gate = new object();
+        static bool MastersMade;
+
+        public AttendanceCalculationTests()
+        {
+            TestDatabase.EnsureCreated();
+            lock (Gate)
+            {
+                if (MastersMade) return;
+                Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (901, 'Day', 'D9', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+                Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (902, 'Night', 'N9', '22:00', '06:00', 0, 0, 480, 1, '10', 1, 120, 1, 180, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (901, 'C901', 'Attendance tests', 1, 901, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
+                Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType) VALUES (901, 'Gate 901', 'G901', 'SN901', 'Alternate In\\Out Device', 'Attendance')");
+                Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, RecordStatus) VALUES (901, 'CL', 'Casual Leave', 1)");
+                Execute("INSERT INTO Holidays (CompanyId, HolidayGroupId, HolidayName, HolidayType, HolidayDate, RecordStatus) VALUES (0, 901, 'Festival', 'Mandatory', '2031-03-09', 1)");
+                MastersMade = true;
+            }
+        }
+
+        [Fact]
+        public void PunchesOfAWeekBecomeDailyRowsWithStatusTimesLateEarlyAndOvertime()
+        {
+            AddEmployee(9101);
+            AddEmployee(9102);
+            Punch(9101, "2031-03-03 08:55", "2031-03-03 18:05", "2031-03-04 09:25", "2031-03-04 18:00", "2031-03-05 09:02");
+            Punch(9102, "2031-03-03 09:08", "2031-03-03 19:30", "2031-03-04 09:00", "2031-03-04 17:30");
+            Execute("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved, Remarks, ApplicableSession) VALUES (9101, 901, '2031-03-06', '2031-03-06', 1, 1, 1, 'Family function', 'Full Day')");
+
+            // The service recalculates the same days on every run: the second run updates the rows the first one wrote.
+            Calculate("2031-03-03", "2031-03-09", 9101, 9102);
+            Calculate("2031-03-03", "2031-03-09", 9101, 9102);
+
+            // date: shift, in, out, duration, late by, early by, overtime, status code, missed out punch
+            var rows = Rows(9101);
+            Assert.Equal("901|09:00:00|18:05:00|540|0|0|5|P|0", rows["2031-03-03"]);   // early arrival counts from the shift begin
+            Assert.Equal("901|09:25:00|18:00:00|515|25|0|0|P|0", rows["2031-03-04"]);  // late
+            Assert.Equal("901|09:02:00|00:00|0|0|0|0|A|1", rows["2031-03-05"]);             // a single punch
+            Assert.Equal("901|00:00|00:00|0|0|0|0|L(CL)|0", rows["2031-03-06"]);                 // approved leave
+            Assert.Equal("901|00:00|00:00|0|0|0|0|A|0", rows["2031-03-07"]);
+            Assert.Equal("1|00:00|00:00|0|0|0|0|WO|0", rows["2031-03-09"]);                      // weekly off
+            rows = Rows(9102);
+            Assert.Equal("901|09:08:00|19:30:00|532|0|0|90|P|0", rows["2031-03-03"]);  // within grace, overtime
+            Assert.Equal("901|09:00:00|17:30:00|510|0|30|0|P|0", rows["2031-03-04"]);  // early going
+            Assert.Equal("1|00:00|00:00|0|0|0|0|WO|0", rows["2031-03-09"]);
+            Assert.Equal(7, rows.Count);
+        }
+
+        [Theory]
+        [InlineData("2031-03-03", "09:09", "18:00", 0, 0)]
+        [InlineData("2031-03-04", "09:10", "18:00", 10, 0)]
+        [InlineData("2031-03-05", "09:00", "17:51", 0, 0)]
+        [InlineData("2031-03-06", "09:00", "17:50", 0, 10)]
+        public void LateAndEarlyWithinTheShiftGraceAreNotCountedBeyondItTheyCountInFull(string strDate, string strIn, string strOut, int intLateBy, int intEarlyBy)
+        {
+            AddEmployee(9104);
+            Punch(9104, strDate + " " + strIn, strDate + " " + strOut);
+
+            Calculate(strDate, strDate, 9104);
+
+            var objRow = Row(9104, strDate);
+            Assert.Equal(intLateBy, Convert.ToInt32(objRow["LateBy"]));
+            Assert.Equal(intEarlyBy, Convert.ToInt32(objRow["EarlyBy"]));
+            Assert.Equal("P", objRow["StatusCode"]);
+        }
+
+        [Fact]
+        public void ANightShiftIsOneDayFromTheEveningInToTheMorningOut()
+        {
+            AddEmployee(9103);
+            Execute("INSERT INTO EmployeeShift (EmployeeId, ShiftId, ShiftDate, ToDate, IsApproved) VALUES (9103, 902, '2031-03-03', '2031-03-08', 1)");
+            Punch(9103, "2031-03-03 21:55", "2031-03-04 06:10", "2031-03-04 22:20", "2031-03-05 05:30");
+
+            Calculate("2031-03-03", "2031-03-05", 9103);
+
+            var rows = Rows(9103);
+            Assert.Equal("902|22:00:00|06:10:00|480|0|0|10|P|0", rows["2031-03-03"]);
+            Assert.Equal("902|22:20:00|05:30:00|430|20|30|0|P|0", rows["2031-03-04"]);
+            Assert.Equal("A", rows["2031-03-05"].Split('|')[7]);
+        }
+
+        [Theory]
+        [InlineData("2031-03-09", 0, 4, 1, 0, "HO")]     // a holiday on the weekly-off day is a holiday
+        [InlineData("2031-03-16", 0, 1, 0, 1, "WO")]     // the weekly-off day alone
+        [InlineData("2031-03-10", 1, 4, 1, 0, "(RH)")]   // leave type 1, a restricted holiday taken, is a holiday too
+        [InlineData("2031-03-11", 2, 901, 0, 0, "L(COFF)")] // leave type 2 is a comp off, not a leave
+        public void HolidayComesBeforeTheWeeklyOff(string strDate, int intLeaveTypeId, int intShiftId, int intHoliday, int intWeeklyOff, string strStatusCode)
+        {
+            AddEmployee(9105, 901);
+            if (intLeaveTypeId > 0)
+                Execute("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved, Remarks, ApplicableSession) VALUES (9105, " + intLeaveTypeId + ", '" + strDate + "', '" + strDate + "', 1, 1, 1, '', 'Full Day')");
+
+            Calculate(strDate, strDate, 9105);
+
+            var objRow = Row(9105, strDate);
+            Assert.Equal(intShiftId, Convert.ToInt32(objRow["ShiftId"]));
+            Assert.Equal(intHoliday, Convert.ToInt32(objRow["Holiday"]));
+            Assert.Equal(intWeeklyOff, Convert.ToInt32(objRow["WeeklyOff"]));
+            Assert.Equal(strStatusCode, objRow["StatusCode"]);
+        }
+
+        static void Execute(string strSQL)
+        {
+            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
+        }
+
+        static void AddEmployee(int intEmployeeId, int intHolidayGroup = 0)
+        {
+            if (new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from Employees where EmployeeId=" + intEmployeeId) > 0) return;
+            Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, HolidayGroup, RecordStatus, DOJ, DOR, Status) VALUES ("
+                + intEmployeeId + ", 'E" + intEmployeeId + "', 'Employee " + intEmployeeId + "', '" + intEmployeeId + "', 1, 1, 901, " + intHolidayGroup + ", 1, '2020-01-01', '3000-01-01', 'Working')");
+        }
+
+        /// <summary>Each punch as the service stores a downloaded one (Service1.6): direction left to the calculation.</summary>
+        static void Punch(int intEmployeeId, params string[] arrLogDates)
+        {
+            foreach (string strLogDate in arrLogDates)
+            {
+                var objHashtable = new Hashtable
+                {
+                    { "DeviceId", 901 }, { "DownloadDate", "2031-03-20 10:00" }, { "UserId", intEmployeeId.ToString() },
+                    { "LogDate", strLogDate + ":00" }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" },
+                    { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" }
+                };
+                new DeviceDAL().AddDeviceLogs(objHashtable, true, "");
+            }
+        }
+
+        /// <summary>As the service's recalculation runs it (Service1.11, .13): one instance for the range, then each employee.</summary>
+        static void Calculate(string strFromDate, string strToDate, params int[] arrEmployeeIds)
+        {
+            string strEmployeeIds = string.Join(",", arrEmployeeIds);
+            var objCalculateAttendance = new CalculateAttendance(strFromDate + " 00:00:01", strToDate + " 23:59:59", "1", strEmployeeIds, "");
+            foreach (int intEmployeeId in arrEmployeeIds)
+                objCalculateAttendance.CalculateEmployeeAttendance(strFromDate, strToDate, intEmployeeId.ToString(), false);
+        }
+
+        static DataTable Table(int intEmployeeId)
+        {
+            return new DataGridDAL().getDataGridRecordsWithSQL("select * from AttendanceLogs_3_2031 where EmployeeId=" + intEmployeeId);
+        }
+
+        static DataRow Row(int intEmployeeId, string strDate)
+        {
+            return Table(intEmployeeId).Rows.Cast<DataRow>().Single(r => Convert.ToDateTime(r["AttendanceDate"]).ToString("yyyy-MM-dd") == strDate);
+        }
+
+        static Dictionary<string, string> Rows(int intEmployeeId)
+        {
+            return Table(intEmployeeId).Rows.Cast<DataRow>().ToDictionary(
+                r => Convert.ToDateTime(r["AttendanceDate"]).ToString("yyyy-MM-dd"),
+                r => string.Join("|", r["ShiftId"], r["InTime"], r["OutTime"], r["Duration"], r["LateBy"], r["EarlyBy"], r["OverTime"], r["StatusCode"], r["MissedOutPunch"]));
+        }
+    }
+}
