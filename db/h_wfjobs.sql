@@ -1,0 +1,271 @@
+-- WebForms administrator pages (leave entry and approval, employees, devices, transfers, imports): the tables and
+-- columns their DAL calls read and write that schema.sql does not have.
+
+-- Sign-in (Default.aspx) stores the site's address after a successful login.
+ALTER TABLE MasterSettings ADD WEBURL nvarchar(500);
+
+-- Employee lists (vw_Employees) show the initial before the name.
+ALTER TABLE Employees ADD EmployeeInitial nvarchar(50);
+
+-- Grade, team and employment type masters: the code names them Grade, Team and EmploymentType (the employee
+-- import adds a row for a code it does not know; id 1 is 'None').
+CREATE TABLE Grade (
+    GradeId INTEGER PRIMARY KEY AUTOINCREMENT,
+    GradeCode nvarchar(50) COLLATE NOCASE,
+    GradeName nvarchar(255) COLLATE NOCASE,
+    RecordStatus int DEFAULT 1
+);
+CREATE TABLE Team (
+    TeamId INTEGER PRIMARY KEY AUTOINCREMENT,
+    TeamCode nvarchar(50) COLLATE NOCASE,
+    TeamName nvarchar(255) COLLATE NOCASE,
+    RecordStatus int DEFAULT 1
+);
+CREATE TABLE EmploymentType (
+    EmploymentTypeId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmploymentTypeCode nvarchar(50) COLLATE NOCASE,
+    EmploymentTypeName nvarchar(255) COLLATE NOCASE,
+    RecordStatus int DEFAULT 1
+);
+INSERT INTO Grade (GradeId, GradeCode, GradeName, RecordStatus) VALUES (1, 'None', 'None', 1);
+INSERT INTO Team (TeamId, TeamCode, TeamName, RecordStatus) VALUES (1, 'None', 'None', 1);
+INSERT INTO EmploymentType (EmploymentTypeId, EmploymentTypeCode, EmploymentTypeName, RecordStatus) VALUES (1, 'None', 'None', 1);
+
+-- Employee import: validate codes against the existing masters instead of adding them (off by default).
+ALTER TABLE MasterSettings ADD IsValidateEmpcodeByLocation int DEFAULT 0;
+
+-- Audit trail the web pages write through LoggingDAL.InserLog (who changed what, from where).
+CREATE TABLE AppChangeLog (
+    AppChangeLogId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ChangeDate datetime,
+    Message nvarchar(4000) COLLATE NOCASE,
+    ModifiedBy nvarchar(255) COLLATE NOCASE,
+    IPAddress nvarchar(255) COLLATE NOCASE,
+    EmpCode nvarchar(255) COLLATE NOCASE,
+    EmpName nvarchar(255) COLLATE NOCASE
+);
+
+-- Each employee as it was from a date on (the import writes one row per new employee; attendance calculation reads
+-- the row in force on a day).
+CREATE TABLE EmployeesAudit (
+    EmployeesAuditId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    EmployeeInitial nvarchar(50) COLLATE NOCASE,
+    EmployeeCode nvarchar(255) COLLATE NOCASE,
+    EmployeeName nvarchar(255) COLLATE NOCASE,
+    EmployeeCodeInDevice nvarchar(255) COLLATE NOCASE,
+    EmployeeDevicePassword nvarchar(255) COLLATE NOCASE,
+    StringCode nvarchar(255) COLLATE NOCASE,
+    NumericCode bigint,
+    CompanyId int,
+    DepartmentId int,
+    CategoryId int,
+    Designation int,
+    Grade int,
+    Team int,
+    EmployementType int,
+    HolidayGroup int,
+    ShiftGroupId int,
+    ShiftRotationMasterId int,
+    ShiftPatternAssignedOn datetime,
+    ShiftType nvarchar(255) COLLATE NOCASE,
+    Status nvarchar(255) COLLATE NOCASE,
+    Gender nvarchar(255) COLLATE NOCASE,
+    DOB datetime,
+    DOJ datetime,
+    DOC datetime,
+    DOR datetime,
+    FatherName nvarchar(255) COLLATE NOCASE,
+    MotherName nvarchar(255) COLLATE NOCASE,
+    ResidentialAddress nvarchar(255) COLLATE NOCASE,
+    PermanentAddress nvarchar(255) COLLATE NOCASE,
+    BloodGroup nvarchar(255) COLLATE NOCASE,
+    Email nvarchar(255) COLLATE NOCASE,
+    Nomenee1 nvarchar(255) COLLATE NOCASE,
+    Nomenee2 nvarchar(255) COLLATE NOCASE,
+    ReportTo nvarchar(255) COLLATE NOCASE,
+    IsRecieveNotification int,
+    LoginName nvarchar(255) COLLATE NOCASE,
+    LoginPassword nvarchar(255) COLLATE NOCASE,
+    UIDNo nvarchar(255) COLLATE NOCASE,
+    PANNo nvarchar(255) COLLATE NOCASE,
+    VoterIdNo nvarchar(255) COLLATE NOCASE,
+    Location int,
+    RecordStatus int,
+    LastModifiedBy nvarchar(255) COLLATE NOCASE,
+    LastUpdatedOn datetime,
+    EffectiveFrom datetime
+);
+
+-- What each device holds for an employee: privilege, fingerprint/face templates, password, card, QR code.
+CREATE TABLE EmployeesBio (
+    EmployeeBioId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeCodeInDevice nvarchar(255) COLLATE NOCASE,
+    EmployeeName nvarchar(255) COLLATE NOCASE,
+    Privilege nvarchar(50) COLLATE NOCASE,
+    BioVersion nvarchar(50) COLLATE NOCASE,
+    BioId nvarchar(50) COLLATE NOCASE,
+    Bio ntext,
+    BioPassword nvarchar(255) COLLATE NOCASE,
+    CardNumber nvarchar(255) COLLATE NOCASE,
+    DeviceId int,
+    RFIDIssuedNoOfTimes int DEFAULT 0,
+    IsUserBlock int DEFAULT 0,
+    QRCode nvarchar(255) COLLATE NOCASE
+);
+
+-- Leave types: the yearly cap on instances and the negative-balance limit the leave assignment checks.
+ALTER TABLE LeaveTypes ADD MaxAllowInstYear float DEFAULT 0;
+ALTER TABLE LeaveTypes ADD MaxNegativeBalance float DEFAULT 0;
+
+-- The leave pages read the leave year's first day; a new installation counts its leave year from January.
+UPDATE MasterSettings SET AttendanceYearStartOn = '2000-01-01' WHERE AttendanceYearStartOn IS NULL OR AttendanceYearStartOn = '';
+
+-- Attendance category settings the category page (AddEditCategoryDetails) saves and the attendance rules read.
+ALTER TABLE Categories ADD IsRoundOTtoNearestHour int DEFAULT 0;
+ALTER TABLE Categories ADD IsConMissPunchInPrAb int DEFAULT 0;
+ALTER TABLE Categories ADD IsCheckMissPunchForAll int DEFAULT 0;
+ALTER TABLE Categories ADD IsSetMissedPunchStatus int DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductBreakDuInOTWOHP int DEFAULT 0;
+ALTER TABLE Categories ADD IsAutoGrantCompOff int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalLateEarlyForAbsent int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalLateEarlyForHalfPresent int DEFAULT 0;
+ALTER TABLE Categories ADD IsMarkLateEarlyOnWo int DEFAULT 0;
+ALTER TABLE Categories ADD IsMarkWOPHOP int DEFAULT 0;
+ALTER TABLE Categories ADD IsMarkWOAHOAforLDur int DEFAULT 0;
+ALTER TABLE Categories ADD IsUseHHmmss int DEFAULT 0;
+ALTER TABLE Categories ADD IsLateEarlyInStatus int DEFAULT 0;
+ALTER TABLE Categories ADD IsConLeaveInSandwitch int DEFAULT 0;
+ALTER TABLE Categories ADD IsConIntrPunchInBreak int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalculateHalfCompOff int DEFAULT 0;
+ALTER TABLE Categories ADD IsContiLateByWithEarlyBy int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalculateNoCompOff int DEFAULT 0;
+ALTER TABLE Categories ADD CalculateHalfCompOffMins float DEFAULT 0;
+ALTER TABLE Categories ADD CalculateNoCompOffMins float DEFAULT 0;
+ALTER TABLE Categories ADD IsCheckTillLastOut int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalHalfCompOffNormalOT int DEFAULT 0;
+ALTER TABLE Categories ADD IsCalNoCompOffNormalOT int DEFAULT 0;
+ALTER TABLE Categories ADD CalHalfCompOffNormalOTMins float DEFAULT 0;
+ALTER TABLE Categories ADD CalNoCompOffNormalOTMins float DEFAULT 0;
+ALTER TABLE Categories ADD LateEarlyRecurringType nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsPerformSameConsecutiveLate int DEFAULT 0;
+ALTER TABLE Categories ADD RecurringLateAbsentValue float DEFAULT 0;
+ALTER TABLE Categories ADD RecurringEarlyAbsentValue float DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductCon_Le_Ab_LateByDays int DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductContiLateLeave int DEFAULT 0;
+ALTER TABLE Categories ADD DeductContiLateLeaveDay nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiLateLeaveType1 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiLateLeaveType2 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiLateLeaveType3 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiLateLeaveLateFor nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD TotalDurationFormula nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD WorkDurationFormula nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsDeductCon_Le_Ab_EarlyByDays int DEFAULT 0;
+ALTER TABLE Categories ADD IsMarkConEarly int DEFAULT 0;
+ALTER TABLE Categories ADD AbsentTypeConEarly nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD ConEarlyDay nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsPerformSameConsecutiveEarly int DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductContiEarlyLeave int DEFAULT 0;
+ALTER TABLE Categories ADD DeductContiEarlyLeaveDay nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiEarlyLeaveType1 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiEarlyLeaveType2 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiEarlyLeaveType3 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductContiEarlyLeaveEarlyFor nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsDeduct_Le_Ab_LateByMins int DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductLateByLeave int DEFAULT 0;
+ALTER TABLE Categories ADD DeductLateByLeaveDay nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductLateByLeaveType1 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductLateByLeaveType2 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductLateByLeaveType3 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductLateByLeaveLateFor nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsDeduct_Le_Ab_EarlByMins int DEFAULT 0;
+ALTER TABLE Categories ADD IsDeductEarlyByLeave int DEFAULT 0;
+ALTER TABLE Categories ADD DeductEarlyByLeaveDay nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductEarlyByLeaveType1 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductEarlyByLeaveType2 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductEarlyByLeaveType3 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD FlexiShiftId nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsDeductLeaveWhenAbsent int DEFAULT 0;
+ALTER TABLE Categories ADD AbsentLeaveDuductionType nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD AbsentLeaveDuduction1 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD AbsentLeaveDuduction2 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD AbsentLeaveDuduction3 nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD AbsentLeaveDuductionFor nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD DeductEarlyByLeaveEarlyFor nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsAdjustLateComWithEarly int DEFAULT 0;
+ALTER TABLE Categories ADD AdjustLateComWithEarlyDays float DEFAULT 0;
+ALTER TABLE Categories ADD ApplicableLeaves nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD ApplicableLeavesforEncash nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Categories ADD IsRoundDownOTtoNearestHour int DEFAULT 0;
+
+-- Leave credited to an employee: each credit (leave balance import, earned-leave and automatic credits) and the
+-- manual entries made through the balance import.
+CREATE TABLE EmployeeLeaveCreditHistory (
+    EmployeeLeaveCreditHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    LeaveTypeId int,
+    CreditedDate datetime,
+    CreditedCycle datetime,
+    Credited float,
+    LeaveAllotYear int,
+    DeductFunctioName nvarchar(255) COLLATE NOCASE
+);
+CREATE TABLE EmployeeLeaveManualEntry (
+    EmployeeLeaveManualEntryId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    LeaveTypeId int,
+    CreditedDate datetime,
+    CreditedCycle datetime,
+    Credited float,
+    Remarks nvarchar(500) COLLATE NOCASE,
+    LeaveManualYear nvarchar(50) COLLATE NOCASE
+);
+
+-- Comp-off earned by working on a weekly off or holiday (WOP_HPDate), and whether it was applied, taken or lapsed.
+CREATE TABLE EmployeeCompOffRequest (
+    EmployeeCompOffRequestId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    WOP_HPDate datetime,
+    Reason nvarchar(500) COLLATE NOCASE,
+    Remarks nvarchar(500) COLLATE NOCASE,
+    IsApproved int DEFAULT 0,
+    ApprovedBy nvarchar(255) COLLATE NOCASE,
+    LastModifiedBy nvarchar(255) COLLATE NOCASE,
+    IsLapse int DEFAULT 0,
+    IsLeaveTaken int DEFAULT 0,
+    IsApplied int DEFAULT 0,
+    LeaveTakenOn datetime,
+    LeaveLapseOn datetime,
+    LeaveStatus float
+);
+
+-- Employee details (EmployeeDAL.GetEmployeeDetails reads these for every employee page and export).
+ALTER TABLE Employees ADD AndroidDeviceIMEINo nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Employees ADD DurationOfEmpFromDate datetime;
+ALTER TABLE Employees ADD DurationOfEmpToDate datetime;
+ALTER TABLE Employees ADD DutiesAndResponsibilities nvarchar(4000) COLLATE NOCASE;
+ALTER TABLE Employees ADD FRINExpireOn datetime;
+ALTER TABLE Employees ADD HelpDeskReviewDepartmentId int;
+ALTER TABLE Employees ADD IsContractEmployeeAtt int;
+ALTER TABLE Employees ADD IsEnableAutoGeoFence bit;
+ALTER TABLE Employees ADD IsEnableAutoLocationFetch bit;
+ALTER TABLE Employees ADD IsEnableBG_GeoLocation bit;
+ALTER TABLE Employees ADD IsIgnoreIMEIValidation bit;
+ALTER TABLE Employees ADD IsMarkAndroidWebAttendance int;
+ALTER TABLE Employees ADD IsNavigateGMap int;
+ALTER TABLE Employees ADD IsSendApproveDeclineSMS int;
+ALTER TABLE Employees ADD LocationGroupId int;
+ALTER TABLE Employees ADD MobilePunchTimeZoneId int;
+ALTER TABLE Employees ADD Nationality nvarchar(255) COLLATE NOCASE;
+ALTER TABLE Employees ADD PassportExpireOn datetime;
+
+-- Leave entry pages recalculate the employee's attendance for the leave's days at once when this is on (off by default).
+ALTER TABLE MasterSettings ADD IsCalculateAttRealTime int DEFAULT 0;
+
+-- A reporting manager's sign-in (SystemUsers.UserId): pending approvals, transfer history and the employee lists of
+-- a manager are found through it.
+ALTER TABLE EmployeeReportingManagers ADD UserId int;
+
+-- The built-in leave types (1 restricted holiday, 2 comp-off) take no negative balance: the leave assignment reads
+-- the flag as a boolean.
+UPDATE LeaveTypes SET IsAllowNegativeBalance = 0 WHERE LeaveTypeId IN (1, 2) AND IsAllowNegativeBalance IS NULL;
