@@ -1,3 +1,4 @@
+using ralroNor;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using System;
@@ -24,13 +25,13 @@ namespace SmartOfficePayroll.Controllers
             if (DateTime.Now.Month <= 3)
             {
                 int TaxableYear = (DateTime.Now.Year - 1);
-                ralroNor.ClassObj.ReportModel reportmodel = new ralroNor.ClassObj.ReportModel() { EmployeeId = 0, TaxableYear = TaxableYear.ToString() };
+                TorroTec.Models.ReportModel reportmodel = new TorroTec.Models.ReportModel() { EmployeeId = 0, TaxableYear = TaxableYear.ToString() };
                 return PartialView(reportmodel);
             }
             else
             {
                 int TaxableYear = (DateTime.Now.Year);
-                ralroNor.ClassObj.ReportModel reportmodel = new ralroNor.ClassObj.ReportModel() { EmployeeId = 0, TaxableYear = TaxableYear.ToString() };
+                TorroTec.Models.ReportModel reportmodel = new TorroTec.Models.ReportModel() { EmployeeId = 0, TaxableYear = TaxableYear.ToString() };
                 return PartialView(reportmodel);
             }
         }

@@ -19,7 +19,7 @@ namespace SmartOfficePayroll.Controllers
             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
             int EmployeeId = objESSEmployee.EmployeeId;
 
-            List<HRMS_EmployeeMappedSurvery> HRMS_EmployeeMappedSurveryList = new EmployeeDAL().Get_HRMS_EmployeeMappedSurvery(EmployeeId,true," and HRMS_Survery.surveryTriggerOn = 'OnConfirmation' ");
+            List<HRMS_EmployeeMappedSurvery> HRMS_EmployeeMappedSurveryList = ralroNor.CommonFunction.ConvertDataTable<HRMS_EmployeeMappedSurvery>(new EmployeeDAL().Get_HRMS_EmployeeMappedSurvery(EmployeeId,true," and HRMS_Survery.surveryTriggerOn = 'OnConfirmation' "));
             DataSourceResult result = new DataSourceResult()
             {
                 Data = HRMS_EmployeeMappedSurveryList,//Current page item

@@ -41,7 +41,7 @@ namespace SmartOfficePayroll.Controllers
 
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
 
 
@@ -156,7 +156,7 @@ namespace SmartOfficePayroll.Controllers
 
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
             Maildetail objMaildetails = new SettingsDAL().GetMailSettingsDetails();
 
@@ -191,7 +191,7 @@ namespace SmartOfficePayroll.Controllers
 
                     Attendanceindatetime = FromDateArg.ToString("yyyy-MM-dd") + " " + Time;
                     long deviceLogId = objdevices.GetDeviceLogIdByDate(objEmployee.EmployeeCodeInDevice, Attendanceindatetime);
-                    retmessage = objdevices.ApproveDeclineAttRegularization(Attendanceindatetime, deviceLogId, "", IsApproved, false, ManagerId.ToString());
+                    retmessage = objdevices.ApproveDeclineAttRegularization(Attendanceindatetime, deviceLogId, IsApproved, LoginName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EmployeeId.ToString());
 
                     FromDateArg = FromDateArg.AddDays(1);
                 }
@@ -220,7 +220,7 @@ namespace SmartOfficePayroll.Controllers
                     DeviceDAL objdevices = new DeviceDAL();
                     Attendanceindatetime = FromDateArg.ToString("yyyy-MM-dd") + " " + Time;
                     long deviceLogId = objdevices.GetDeviceLogIdByDate(objEmployee.EmployeeCodeInDevice, Attendanceindatetime);
-                    retmessage = objdevices.ApproveDeclineAttRegularization(Attendanceindatetime, deviceLogId, "", IsApproved, false, ManagerId.ToString());
+                    retmessage = objdevices.ApproveDeclineAttRegularization(Attendanceindatetime, deviceLogId, IsApproved, LoginName, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), EmployeeId.ToString());
 
                     FromDateArg = FromDateArg.AddDays(1);
 
@@ -263,7 +263,7 @@ namespace SmartOfficePayroll.Controllers
             string Password = CommonFunction.Encrypt(LoginPassword);
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
             Maildetail objMaildetails = new SettingsDAL().GetMailSettingsDetails();
 
@@ -348,7 +348,7 @@ namespace SmartOfficePayroll.Controllers
 
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
             Maildetail objMaildetails = new SettingsDAL().GetMailSettingsDetails();
 
@@ -425,7 +425,7 @@ namespace SmartOfficePayroll.Controllers
 
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
             Maildetail objMaildetails = new SettingsDAL().GetMailSettingsDetails();
 
@@ -488,7 +488,7 @@ namespace SmartOfficePayroll.Controllers
                 Action = "Declined";
             }
 
-            AttendanceLogs anAttendanceLogs = new AttendanceLogs()
+            ProcessAttLogs anAttendanceLogs = new ProcessAttLogs()
             {
                 AttendanceDate = AttendanceDate,
                 EmployeeId = Convert.ToInt32(EmployeeId),
@@ -562,7 +562,7 @@ namespace SmartOfficePayroll.Controllers
 
             LoginDAL objLogin = new LoginDAL();
             ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(EmployeeCode, Password, ref objesslogin, false);
+            objLogin.ESSEmployeeLogin(EmployeeCode, Password, out objesslogin, false);
 
            new SettingsDAL().GetMailSettingsDetails();
 

@@ -218,7 +218,7 @@ namespace SmartOfficePayroll.Controllers
             if (Convert.ToBoolean(new SettingsDAL().GetMasterSettingsDetails().IsValidateWoHoExists) == false)
                 return "";
             string strMsg = "";
-            Category objcategory = new CategoryDAL().GetCategoryDetails(categoryid);
+            Category objcategory = new CategoryDAL().GetCategory(categoryid);
             DataGridDAL objDataGridDAL = new DataGridDAL();
             ESSEmployee objESS = (ESSEmployee)Session["objESSEmployee"];
 

@@ -59,7 +59,7 @@ namespace SmartOfficePayroll.Controllers
             if (Convert.ToBoolean(IsApproved)) s = "Approved";
             else s = "Declined";
 
-            AttendanceLogs obj = new AttendanceLogs
+            ProcessAttLogs obj = new ProcessAttLogs
             {
                 AttendanceDate = AttendanceDate,
                 ToDate = ToDate,
@@ -216,7 +216,7 @@ namespace SmartOfficePayroll.Controllers
 
             string strUser = objESSEmployee.EmployeeId.ToString();
 
-            string msg = new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(ht, StrWhereClause, false, strUser);
+            string msg = new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(ht, StrWhereClause);
             if (string.IsNullOrWhiteSpace(msg))
             {
                 // *** Code for sendign Email Notification ***

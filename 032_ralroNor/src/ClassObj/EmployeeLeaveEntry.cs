@@ -2,7 +2,7 @@ using System.Collections;
 
 namespace ralroNor.ClassObj
 {
-    public class EmployeeLeaveEntry
+    public partial class EmployeeLeaveEntry
     {
         public string ActualAppliedDate { get; set; }
         public string ApplicableSession { get; set; }

@@ -4,7 +4,7 @@ namespace ralroNor.ClassObj
     /// Out-of-office entry with employee details copied in for display; those copies do not update
     /// when the employee record changes.
     /// </summary>
-    public class EmployeeSpecialEntry
+    public partial class EmployeeSpecialEntry
     {
         public int EmployeeId { get; set; }
         public int EmployeeSpecialEntryId { get; set; }

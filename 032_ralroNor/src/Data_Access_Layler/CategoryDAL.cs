@@ -10,7 +10,7 @@ namespace ralroNor.Data_Access_Layler
     /// <summary>
     /// Employee categories (Categories): the attendance rules each employee follows.
     /// </summary>
-    public class CategoryDAL : DatabaseGlobal
+    public partial class CategoryDAL : DatabaseGlobal
     {
         LoggingDAL objLoggingManagement = new LoggingDAL();
 

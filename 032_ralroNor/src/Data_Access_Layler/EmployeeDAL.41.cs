@@ -302,18 +302,22 @@ namespace ralroNor.Data_Access_Layler
             return dtDOB.AddYears(60) <= dtFinancialYearEnd;
         }
 
-        public string GetExemptionNameByTDSExemptionId(int TDSExemptionId)
+        public string GetExemptionNameByTDSExemptionId(string TDSExemptionId)
         {
-            return eTime_ExecuteScalarStrWithParameters("select ExemptionName from PRoll_TDSExemption where TDSExemptionId=@p0", "", TDSExemptionId);
+            int intTDSExemptionId;
+            int.TryParse(TDSExemptionId, out intTDSExemptionId);
+            return eTime_ExecuteScalarStrWithParameters("select ExemptionName from PRoll_TDSExemption where TDSExemptionId=@p0", "", intTDSExemptionId);
         }
 
         /// <summary>
         /// Mail addresses (comma separated) of the working finance managers of the employee's
         /// company, who are told about uploaded declaration proofs.
         /// </summary>
-        public string GetFinanceManagerMailId(int EmployeeId)
+        public string GetFinanceManagerMailId(string EmployeeId)
         {
-            DataTable objData = eTime_ReturnDataTableWithParameters("select Email from Employees where IsFinanceManager=1 and RecordStatus=1 and Status='Working' and CompanyId in (select CompanyId from Employees where EmployeeId=@p0)", "", EmployeeId);
+            int intEmployeeId;
+            int.TryParse(EmployeeId, out intEmployeeId);
+            DataTable objData = eTime_ReturnDataTableWithParameters("select Email from Employees where IsFinanceManager=1 and RecordStatus=1 and Status='Working' and CompanyId in (select CompanyId from Employees where EmployeeId=@p0)", "", intEmployeeId);
             List<string> lstMailIds = new List<string>();
             foreach (DataRow dr in objData.Rows)
             {
