@@ -18,7 +18,7 @@ namespace ralroNor.Data_Access_Layler
         // own name.
         const string strCategoryDetailsSQL = "SELECT Categories.*, OTFormula AS OverTimeFormula, MinOT AS MinOverTime, IsMaxOT AS IsMaximumOverTime, MaxOT AS MaximumOvertime, " +
             "IsConsiderFirstAndLastPunch AS IsCalculateDayFirstLastPunch, GraceTimeForLateComing AS ApplicableGraceLateBy, GracetimeForEarlyGoing AS ApplicableGraceEarlyBy, " +
-            "IsNeglectLastInPunch AS IsDiscardLastInPunch, IsWeeklyOff1 AS IsWO1, WeeklyOff1Day AS WO1Day, IsWeeklyOff2 AS IsWO2, WeeklyOff2Day AS WO2Day, " +
+            "IsNeglectLastInPunch AS IsDiscardLastInPunch, IsWeeklyOff1 AS IsWO1, WeeklyOff1Day AS WO1Day, IsWeeklyOff2 AS IsWO2, WeeklyOff2Day AS WO2Day, WeeklyOff2Days AS WO2Days, " +
             "IsConsiderEarlyComingPunch AS IsEarlyComingPunchApplicable, IsConsiderLateGoingPunch AS IsLateGoingPunchApplicable FROM Categories WHERE CategoryId=@p0";
 
         /// <summary>
