@@ -97,22 +97,12 @@ CREATE TABLE EmployeesAudit (
     EffectiveFrom datetime
 );
 
--- What each device holds for an employee: privilege, fingerprint/face templates, password, card, QR code.
-CREATE TABLE EmployeesBio (
-    EmployeeBioId INTEGER PRIMARY KEY AUTOINCREMENT,
-    EmployeeCodeInDevice nvarchar(255) COLLATE NOCASE,
-    EmployeeName nvarchar(255) COLLATE NOCASE,
-    Privilege nvarchar(50) COLLATE NOCASE,
-    BioVersion nvarchar(50) COLLATE NOCASE,
-    BioId nvarchar(50) COLLATE NOCASE,
-    Bio ntext,
-    BioPassword nvarchar(255) COLLATE NOCASE,
-    CardNumber nvarchar(255) COLLATE NOCASE,
-    DeviceId int,
-    RFIDIssuedNoOfTimes int DEFAULT 0,
-    IsUserBlock int DEFAULT 0,
-    QRCode nvarchar(255) COLLATE NOCASE
-);
+-- What each device holds for an employee (EmployeesBio, made by the device-service file): the page and device views
+-- name its key EmployeeBioId, and read the card's issue count, the block flag and the QR code.
+ALTER TABLE EmployeesBio RENAME COLUMN EmployeesBioId TO EmployeeBioId;
+ALTER TABLE EmployeesBio ADD RFIDIssuedNoOfTimes int DEFAULT 0;
+ALTER TABLE EmployeesBio ADD IsUserBlock int DEFAULT 0;
+ALTER TABLE EmployeesBio ADD QRCode nvarchar(255) COLLATE NOCASE;
 
 -- Leave types: the yearly cap on instances and the negative-balance limit the leave assignment checks.
 ALTER TABLE LeaveTypes ADD MaxAllowInstYear float DEFAULT 0;
@@ -254,7 +244,6 @@ ALTER TABLE Employees ADD IsIgnoreIMEIValidation bit;
 ALTER TABLE Employees ADD IsMarkAndroidWebAttendance int;
 ALTER TABLE Employees ADD IsNavigateGMap int;
 ALTER TABLE Employees ADD IsSendApproveDeclineSMS int;
-ALTER TABLE Employees ADD LocationGroupId int;
 ALTER TABLE Employees ADD MobilePunchTimeZoneId int;
 ALTER TABLE Employees ADD Nationality nvarchar(255) COLLATE NOCASE;
 ALTER TABLE Employees ADD PassportExpireOn datetime;
@@ -269,3 +258,82 @@ ALTER TABLE EmployeeReportingManagers ADD UserId int;
 -- The built-in leave types (1 restricted holiday, 2 comp-off) take no negative balance: the leave assignment reads
 -- the flag as a boolean.
 UPDATE LeaveTypes SET IsAllowNegativeBalance = 0 WHERE LeaveTypeId IN (1, 2) AND IsAllowNegativeBalance IS NULL;
+
+-- Device punches page (employeesdevicelogs): whether device punches (not only manual ones) may be edited or deleted.
+ALTER TABLE MasterSettings ADD IsAllowUpdateDeviceLogs int DEFAULT 0;
+
+-- Names of the devices' verification modes (fingerprint, card, face ...), joined to each punch by its
+-- VerificationMode value on the device punches page.
+CREATE TABLE BiometricVerifyMode (
+    BiometricVerifyModeId INTEGER PRIMARY KEY AUTOINCREMENT,
+    VerifyModeValue nvarchar(50) COLLATE NOCASE,
+    VerifyModeText nvarchar(255) COLLATE NOCASE
+);
+
+-- Transfers: the company, department, category, designation and location an employee moves to from a date
+-- (employeetransferdetails), and the log of entity transfers (EmployeeTransferHistory).
+CREATE TABLE EmployeeTransfer (
+    EmployeeTransferId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    CompanyId int,
+    DepartmentId int,
+    CategoryId int,
+    Designation int,
+    Location int,
+    EffectiveFrom datetime,
+    TransferRemarks nvarchar(500) COLLATE NOCASE
+);
+CREATE TABLE EmpEntityTransfer (
+    EmpEntityTransferId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    TransferDate datetime,
+    UpdatedOn datetime
+);
+
+-- Trainings and the employees taking part (HRMS-ManageTrainingParticipant).
+CREATE TABLE Training (
+    TrainingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CourseName nvarchar(255) COLLATE NOCASE,
+    CompanyId int,
+    CoordinatorId int,
+    TrainingStartDate datetime,
+    TrainingEndDate datetime,
+    Status nvarchar(50) COLLATE NOCASE
+);
+CREATE TABLE EmployeeTraining (
+    EmployeeTrainingId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    TrainingId int,
+    TrainingScheduleSlotId int,
+    FromDate datetime,
+    ToDate datetime,
+    Status nvarchar(50) COLLATE NOCASE,
+    IsApproved int,
+    IsAttended int,
+    AttendedOn datetime,
+    EmployeeRemarks nvarchar(500) COLLATE NOCASE,
+    ManagerRemarks nvarchar(500) COLLATE NOCASE,
+    SurveryScore float
+);
+
+-- Employees' timesheet periods (HRMS/EmployeeTimeSheets).
+CREATE TABLE EmployeesTimeSheet (
+    EmployeesTimeSheetId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    StartDate datetime,
+    EndDate datetime
+);
+
+-- The partner who installed the product, asked for with a new licence key (Default.aspx, editlicensekey).
+CREATE TABLE Partner (
+    PartnerId INTEGER PRIMARY KEY AUTOINCREMENT,
+    PartnerName nvarchar(255) COLLATE NOCASE,
+    PartnerEmailId nvarchar(255) COLLATE NOCASE,
+    PartnerAddress nvarchar(500) COLLATE NOCASE,
+    PartnerCity nvarchar(255) COLLATE NOCASE,
+    PartnerCompanyName nvarchar(255) COLLATE NOCASE,
+    MobileNumber nvarchar(50) COLLATE NOCASE,
+    PartnerState nvarchar(255) COLLATE NOCASE,
+    PartnerCountry nvarchar(255) COLLATE NOCASE,
+    PartnerPinCode nvarchar(50) COLLATE NOCASE
+);

@@ -226,7 +226,7 @@ namespace WindowsService1
                 // A command is queued only for terminals whose last ping is at most two minutes
                 // old; a missing or unparsable LastPing falls back to 1900-01-01 and so never
                 // qualifies.
-                if (CommonFunction.DateDiff_int(ralroNor.DateInterval.Minute, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), dte_LastPing.ToString("yyyy-MM-dd HH:mm:ss")) <= 2)
+                if (CommonFunction.DateDiff_int(ralroNor.DateInterval.Minute, dte_LastPing.ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) <= 2)
                 {
                     parms.Add("Title", Title);
                     parms.Add("DeviceCommand", strCommand);
@@ -369,7 +369,7 @@ namespace WindowsService1
             }
             // The last-run date is saved once per device, after its users are read, with date
             // precision only.
-            SaveLastRunSettings("CollectEmployeeBioLastRun", DateTime.Now.ToString("yyyy-MM-dd"));
+            SaveLastRunSettings("SyncEmpBioLastRun", DateTime.Now.ToString("yyyy-MM-dd"));
 
 
         }

@@ -14,13 +14,13 @@ namespace ralroNor.Data_Access_Layler
                 if (objDataTable.Rows[0]["MaxLogDate"] != DBNull.Value)
                 {
                     DateTime Maxdate = Convert.ToDateTime(objDataTable.Rows[0]["MaxLogDate"]);
-                    DateTime Mindate = Convert.ToDateTime(objDataTable.Rows[0]["MinLogDate"]);
+                    DateTime Mindate = Convert.ToDateTime(Convert.ToDateTime(objDataTable.Rows[0]["MinLogDate"]).ToString("yyyy-MM") + "-01");
                     for (DateTime Datevalue = Mindate; Datevalue <= Maxdate; Datevalue = Datevalue.AddMonths(1))
 
                     {
                         string strTableName = "DeviceLogs_" + Datevalue.Month.ToString() + "_" + Datevalue.Year.ToString();
-                        string FromDate = Datevalue.Year.ToString() + "-" + Datevalue.Month.ToString() + "-" + "01" + " " + "00:00";
-                        string ToDate = Datevalue.Year.ToString() + "-" + Datevalue.Month.ToString() + "-" + DateTime.DaysInMonth(Datevalue.Year, Datevalue.Month) + " " + "23:59";
+                        string FromDate = Datevalue.ToString("yyyy-MM") + "-" + "01" + " " + "00:00";
+                        string ToDate = Datevalue.ToString("yyyy-MM") + "-" + DateTime.DaysInMonth(Datevalue.Year, Datevalue.Month) + " " + "23:59";
                         strSQL = "select count(*) from DeviceLogs where LogDate between #" + FromDate + "# and #" + ToDate + "#";
                         if (Convert.ToInt64(this.eTime_ExecuteScalar(strSQL, "")) > 0)
                         {
@@ -61,11 +61,14 @@ namespace ralroNor.Data_Access_Layler
                             this.eTime_FillDataTable("select DownloadDate, DeviceId, UserId, LogDate, Direction, AttDirection, AlternateAttDirection, StatusCode, WorkCode, Duration, Remarks, SMSFlag, VerificationMode, IsApproved from DeviceLogs where LogDate between #" + FromDate + "# and #" + ToDate + "#", "", objLogsTable, "");
                             foreach (DataRow drLog in objLogsTable.Rows)
                             {
-                                strSQL = "Insert into " + strTableName + " select '" + drLog["DownloadDate"] + "'," + drLog["DeviceId"] + ",'" + drLog["UserId"].ToString().Replace("'", "''") + "', '" + drLog["LogDate"] + "', '" + drLog["Direction"].ToString().Replace("'", "''") + "','" + drLog["AlternateAttDirection"].ToString().Replace("'", "''") + "', '" + drLog["AttDirection"].ToString().Replace("'", "''") + "','" + drLog["StatusCode"].ToString().Replace("'", "''") + "', '" + drLog["WorkCode"].ToString().Replace("'", "''") + "'," + drLog["Duration"] + ",'" + drLog["Remarks"].ToString().Replace("'", "''") + "','" + drLog["SMSFlag"] + "', " + drLog["VerificationMode"] + ", " + drLog["IsApproved"] + " from DeviceLogs where LogDate between #" + FromDate + "# and #" + ToDate + "#";
-                                this.eTime_ExecuteNonQuery(strSQL, "");
-                                strSQL = "Delete from DeviceLogs where LogDate between #" + FromDate + "# and #" + ToDate + "#";
-                                this.eTime_ExecuteNonQuery(strSQL, "");
+                                // One row per punch, its values as parameters, in the columns named (the month table has
+                                // more columns than the single table, in another order).
+                                this.eTime_ExecuteNonQueryWithParameters("Insert into " + strTableName + "(DownloadDate,DeviceId,UserId,LogDate,Direction,AlternateAttDirection,AttDirection,StatusCode,WorkCode,Duration,Remarks,SMSFlag,VerificationMode,IsApproved) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13)", "",
+                                    drLog["DownloadDate"], drLog["DeviceId"], drLog["UserId"], drLog["LogDate"], drLog["Direction"], drLog["AlternateAttDirection"], drLog["AttDirection"], drLog["StatusCode"], drLog["WorkCode"], drLog["Duration"], drLog["Remarks"], drLog["SMSFlag"], drLog["VerificationMode"], drLog["IsApproved"]);
                             }
+                            // The month's punches leave the single table once all of them are copied.
+                            strSQL = "Delete from DeviceLogs where LogDate between #" + FromDate + "# and #" + ToDate + "#";
+                            this.eTime_ExecuteNonQuery(strSQL, "");
                             
                         }
                     }

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ralroNor.Data_Access_Layler;
+using WindowsService1;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The data-collector service's jobs, each run through the Service1 method its scheduler calls, after the settings
+    /// load the service does at start-up. A device is the stand-in text file of its address in the test folder's
+    /// "devices" folder (stubs/DeviceSdk/DeviceFile.cs); each test uses a device address and employee codes of its own.
+    /// Punches are dated yesterday, as the download ignores punches from tomorrow on and the recalculation runs from the
+    /// last run to today.
+    /// </summary>
+    public class ServiceTests
+    {
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+        static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
+        static readonly string MonthTable = "_" + Yesterday.ToString("M_yyyy");
+
+        public ServiceTests()
+        {
+            TestDatabase.EnsureCreated();
+        }
+
+        [Fact]
+        public void DownloadPutsTheDevicePunchesIntoTheMonthTableAndRecordsTheRun()
+        {
+            int intDeviceId = AddDevice("127.0.0.61", Day + " 00:00:00");
+            WriteDevice("127.0.0.61", "OPT|TFT|1", "USER|55611|Asha Rao||0|1|", "PUNCH|55611|" + Day + " 09:01:00|1|0|0", "PUNCH|55611|" + Day + " 18:02:00|1|1|0");
+
+            Download(intDeviceId);
+
+            Assert.Equal(new[] { "55611|" + Day + " 09:01:00|in|in", "55611|" + Day + " 18:02:00|out|out" }, Punches(intDeviceId));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("DeviceLogsLastRun")).Date);
+            Assert.Equal(Day + " 18:02:00", Convert.ToDateTime(Scalar("select LastLogDownloadDate from Devices where DeviceId=" + intDeviceId)).ToString("yyyy-MM-dd HH:mm:ss"));
+        }
+
+        [Theory]
+        [InlineData(0, 2)]
+        [InlineData(2, 3)]
+        public void DownloadTakesPunchesFromTheDevicesLastDownloadOnMovedBackByTheMissedLogsDays(int intCheckMissedLogsDays, int intExpectedPunches)
+        {
+            int intDeviceId = AddDevice("127.0.0.62", Day + " 08:00:00");
+            // The same punch is stored once however many devices hold it, so each case has an employee of its own.
+            string strEnroll = "5562" + intCheckMissedLogsDays;
+            WriteDevice("127.0.0.62", "PUNCH|" + strEnroll + "|" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 09:00:00|1|0|0",
+                "PUNCH|" + strEnroll + "|" + Day + " 08:00:00|1|0|0", "PUNCH|" + strEnroll + "|" + Day + " 17:00:00|1|1|0", "PUNCH|" + strEnroll + "|" + DateTime.Today.AddDays(2).ToString("yyyy-MM-dd") + " 09:00:00|1|0|0");
+            Execute("update DataCollectorService set CheckMisedLogsDays='" + intCheckMissedLogsDays + "'");
+            try
+            {
+                Download(intDeviceId);
+            }
+            finally
+            {
+                Execute("update DataCollectorService set CheckMisedLogsDays='0'");
+            }
+
+            // Non-TFT devices give numeric enroll numbers; a punch dated past tomorrow is never taken.
+            Assert.Equal(intExpectedPunches, Punches(intDeviceId).Length + PunchesOfMonth(intDeviceId, Yesterday.AddDays(-1)));
+        }
+
+        [Theory]
+        [InlineData(1, 0)]
+        [InlineData(0, 1)]
+        public void ClearAfterDownloadEmptiesTheDeviceLog(int intIsClearAfterDownload, int intPunchesLeftOnDevice)
+        {
+            string strAddress = "127.0.0.6" + (3 + intIsClearAfterDownload);
+            int intDeviceId = AddDevice(strAddress, Day + " 00:00:00");
+            WriteDevice(strAddress, "PUNCH|630" + intIsClearAfterDownload + "|" + Day + " 10:00:00|1|0|0");
+            Execute("update DataCollectorService set IsClearAfterDownload=" + intIsClearAfterDownload);
+            try
+            {
+                Download(intDeviceId);
+            }
+            finally
+            {
+                Execute("update DataCollectorService set IsClearAfterDownload=0");
+            }
+
+            Assert.Single(Punches(intDeviceId));
+            Assert.Equal(intPunchesLeftOnDevice, File.ReadAllLines(DevicePath(strAddress)).Count(l => l.StartsWith("PUNCH")));
+        }
+
+        [Theory]
+        [InlineData("In Device", "out|in")]
+        [InlineData("Out Device", "in|out")]
+        [InlineData("Alternate In\\Out Device", "in|")]
+        public void TheDeviceDirectionSettingDecidesTheAttendanceDirection(string strDeviceDirection, string strDirections)
+        {
+            string strAddress = "127.0.0.7" + strDeviceDirection.Length;
+            int intDeviceId = AddDevice(strAddress, Day + " 00:00:00", strDeviceDirection);
+            string strEnroll = "5564" + strDeviceDirection.Length;
+            WriteDevice(strAddress, "PUNCH|" + strEnroll + "|" + Day + " 11:00:00|1|" + (strDeviceDirection == "In Device" ? 1 : 0) + "|0");
+
+            Download(intDeviceId);
+
+            Assert.Equal(strEnroll + "|" + Day + " 11:00:00|" + strDirections, Punches(intDeviceId).Single());
+        }
+
+        [Fact]
+        public void AnUnreachableDeviceAddsNothingAndTheRunIsStillRecorded()
+        {
+            int intDeviceId = AddDevice("127.0.0.69", Day + " 00:00:00");
+            File.Delete(DevicePath("127.0.0.69"));
+            Execute("update DataCollectorService set DeviceLogsLastRun='1900-01-01 00:00'");
+
+            Download(intDeviceId);
+
+            Assert.Empty(Punches(intDeviceId));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("DeviceLogsLastRun")).Date);
+        }
+
+        [Fact]
+        public void RecalculationMakesTheDaysAttendanceFromTheDownloadedPunches()
+        {
+            // An employee of a category whose shift is 09:00-18:00 (the ones a download adds have no shift yet).
+            Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (5503, 'Day', 'S553', '09:00', '18:00', 0, 0, 540, 0, '0', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+            Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, IsUseHHmmss) VALUES (5503, 'C5503', 'Service tests', 1, 5503, 1)");
+            Execute("INSERT INTO Employees (EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, RecordStatus, DOJ, DOR, Status, ShiftType) VALUES ('E55811', 'Nora', '55811', 1, 1, 5503, 1, '2020-01-01', '3000-01-01', 'Working', 'Single Shift in a Day')");
+            int intDeviceId = AddDevice("127.0.0.81", Day + " 00:00:00");
+            WriteDevice("127.0.0.81", "OPT|TFT|1", "PUNCH|55811|" + Day + " 09:00:00|1|0|0", "PUNCH|55811|" + Day + " 17:30:00|1|1|0");
+            Download(intDeviceId);
+            Execute("update DataCollectorService set SendAttendanceLogs=1, SendAttLogLastRun='Last Run at " + Day + " 06:00:00'");
+
+            Run("backgroundWorker_AttendanceLogs_DoWork");
+
+            DataRow objRow = Table("select a.* from AttendanceLogs" + MonthTable + " a join Employees e on e.EmployeeId=a.EmployeeId where e.EmployeeCodeInDevice='55811' and a.AttendanceDate like '" + Day + "%'").Rows.Cast<DataRow>().Single();
+            Assert.Equal("09:00:00|17:30:00|510|P", string.Join("|", objRow["InTime"], objRow["OutTime"], objRow["Duration"], objRow["StatusCode"]));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendAttLogLastRun")).Date);
+        }
+
+        [Fact]
+        public void SyncEmployeeBioTakesTheDevicesUsersCardsAndTemplates()
+        {
+            int intDeviceId = AddDevice("127.0.0.91", Day + " 00:00:00");
+            WriteDevice("127.0.0.91", "OPT|TFT|1", "OPT|~ZKFPVersion|10", "USER|55911|Tara Sen|12|0|1|778899", "TMPL|55911|3|1|TPL-A", "USER|55912|Omar||14|1|");
+            Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",', SyncEmpBioLastRun='1900-01-01'");
+
+            Run("backgroundWorker_SyncEmployeeBio_DoWork");
+
+            Assert.Equal(new[] { "55911|Tara Sen|0|12|778899", "55912|Omar|14||" }, Table("select * from EmployeesBio where DeviceId=" + intDeviceId + " order by EmployeeCodeInDevice").Rows.Cast<DataRow>()
+                .Select(r => string.Join("|", r["EmployeeCodeInDevice"], r["EmployeeName"], r["Privilege"], r["BioPassword"], r["CardNumber"])).ToArray());
+            Assert.Equal("55911|10|3|TPL-A", string.Join("|", Table("select * from UsersFP where DeviceId=" + intDeviceId).Rows.Cast<DataRow>().Single().ItemArray.Skip(1).Take(4)));
+            Assert.Equal("Tara Sen", Scalar("select EmployeeName from Employees where EmployeeCodeInDevice='55911'"));
+            // The run is recorded under the name the scheduler reads it back by.
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SyncEmpBioLastRun")));
+        }
+
+        [Fact]
+        public void ResetCommandQueuesACheckForTerminalsThatPingedInTheLastTwoMinutes()
+        {
+            Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,LastPing,DeviceLocation) values('Push A','PA','SV53A','In Device','Attendance','" + DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss") + "',1)");
+            Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,LastPing,DeviceLocation) values('Push B','PB','SV53B','In Device','Attendance','" + DateTime.Now.AddHours(-3).ToString("yyyy-MM-dd HH:mm:ss") + "',1)");
+
+            Run("backgroundWorker_ResetTransStamp_DoWork");
+
+            Assert.Equal("CHECK|Pending", string.Join("|", Table("select DeviceCommand, Status from DeviceCommands where SerialNumber='SV53A'").Rows.Cast<DataRow>().Single().ItemArray));
+            Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from DeviceCommands where SerialNumber='SV53B'")));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("ResetCommandLastRun")).Date);
+        }
+
+        [Fact]
+        public void FirstInSmsTextsEachEmployeesFirstPunchOnceThroughTheGatewayTemplate()
+        {
+            Execute("INSERT INTO Employees (EmployeeCode, EmployeeName, EmployeeCodeInDevice, ContactNo, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, RecordStatus, DOJ, DOR, Status, ShiftType) VALUES ('E55921', 'Ivo', '55921', '5550001', 1, 1, 1, 1, 1, 1, 1, 1, 1, '2020-01-01', '3000-01-01', 'Working', 'Single Shift in a Day')");
+            int intDeviceId = AddDevice("127.0.0.92", Day + " 00:00:00");
+            WriteDevice("127.0.0.92", "OPT|TFT|1", "PUNCH|55921|" + Day + " 08:55:00|1|0|0", "PUNCH|55921|" + Day + " 13:00:00|1|1|0");
+            Download(intDeviceId);
+            using (var objGateway = new SmsGateway())
+            {
+                // "##" in the template stands for "&" (the settings page stores it so).
+                new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', FirstInText='$$EmployeeName$$ in at $$LogTime$$'", "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
+                Execute("update DataCollectorService set SendSMSIsFirstIn=1, SendSMSFirstInScheduledTime='00:00', SendSMSForFirstInLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+
+                Run("SendDailySMS");
+                Run("SendDailySMS");
+
+                Assert.Equal(new[] { "/sms?to=5550001&text=Ivo in at 08:55:00" }, objGateway.Requests.ToArray());
+            }
+            Assert.Equal("1|", string.Join("|", Table("select SMSFlag from DeviceLogs" + MonthTable + " where UserId='55921' order by LogDate").Rows.Cast<DataRow>().Select(r => r["SMSFlag"])));
+            Assert.Equal("Ivo in at 08:55:00|1|5550001", string.Join("|", Table("select MessageText, IsSuccess, SMSLogMobileNumber from MessageLogs where EmployeeCode='E55921'").Rows.Cast<DataRow>().Single().ItemArray));
+        }
+
+        /// <summary>An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query.</summary>
+        sealed class SmsGateway : IDisposable
+        {
+            readonly System.Net.HttpListener objListener = new System.Net.HttpListener();
+            public readonly List<string> Requests = new List<string>();
+            public readonly string Url;
+
+            public SmsGateway()
+            {
+                var objPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                objPort.Start();
+                int intPort = ((System.Net.IPEndPoint)objPort.LocalEndpoint).Port;
+                objPort.Stop();
+                Url = "http://127.0.0.1:" + intPort + "/sms";
+                objListener.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
+                objListener.Start();
+                objListener.BeginGetContext(Answer, null);
+            }
+
+            void Answer(IAsyncResult objResult)
+            {
+                System.Net.HttpListenerContext objContext;
+                try { objContext = objListener.EndGetContext(objResult); } catch (Exception) { return; }
+                lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
+                byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
+                objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
+                objContext.Response.Close();
+                objListener.BeginGetContext(Answer, null);
+            }
+
+            public void Dispose()
+            {
+                objListener.Close();
+            }
+        }
+
+        // ---- helpers ----
+
+        /// <summary>A new Service1 with the settings loaded as OnStart loads them, then the job method run.</summary>
+        static Service1 Run(string strMethod, params object[] arrArguments)
+        {
+            var objService = new Service1();
+            Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
+            Invoke(objService, strMethod, arrArguments);
+            return objService;
+        }
+
+        static object Invoke(Service1 objService, string strMethod, params object[] arrArguments)
+        {
+            try
+            {
+                return typeof(Service1).GetMethod(strMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(objService, arrArguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
+            }
+        }
+
+        /// <summary>The collection job for one device: the service downloads the devices listed in CheckedDeviceIds.</summary>
+        static void Download(int intDeviceId)
+        {
+            Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
+            Run("backgroundWorker_ExportDeviceLogs_DoWork");
+        }
+
+        static int AddDevice(string strAddress, string strLastLogDownloadDate, string strDirection = "System Direction(In\\Out Device)")
+        {
+            Execute("insert into Devices(DeviceFName,DeviceSName,IpAddress,DeviceDirection,DeviceType,LastLogDownloadDate,CommKey,DeviceLocation,CompanyId) values('Gate " + strAddress + "','G" + strAddress.Split('.').Last() + "','" + strAddress + "','" + strDirection + "','Attendance','" + strLastLogDownloadDate + "','0',1,1)");
+            return Convert.ToInt32(Scalar("select max(DeviceId) from Devices"));
+        }
+
+        static string DevicePath(string strAddress)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices", strAddress + "_4370.txt");
+        }
+
+        static void WriteDevice(string strAddress, params string[] arrLines)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(DevicePath(strAddress)));
+            File.WriteAllLines(DevicePath(strAddress), arrLines);
+        }
+
+        static string[] Punches(int intDeviceId)
+        {
+            return Table("select UserId, LogDate, Direction, AttDirection from DeviceLogs" + MonthTable + " where DeviceId=" + intDeviceId + " order by LogDate").Rows.Cast<DataRow>()
+                .Select(r => r["UserId"] + "|" + Convert.ToDateTime(r["LogDate"]).ToString("yyyy-MM-dd HH:mm:ss") + "|" + r["Direction"] + "|" + r["AttDirection"]).ToArray();
+        }
+
+        static int PunchesOfMonth(int intDeviceId, DateTime dtDay)
+        {
+            if (dtDay.Month == Yesterday.Month) return 0;
+            return Convert.ToInt32(Scalar("select count(*) from DeviceLogs_" + dtDay.ToString("M_yyyy") + " where DeviceId=" + intDeviceId));
+        }
+
+        static string Setting(string strField)
+        {
+            return Convert.ToString(Scalar("select " + strField + " from DataCollectorService")).Replace("Last Run at ", "");
+        }
+
+        static void Execute(string strSQL)
+        {
+            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
+        }
+
+        static object Scalar(string strSQL)
+        {
+            return new SettingsDAL().eTime_ExecuteScalar(strSQL, "");
+        }
+
+        static DataTable Table(string strSQL)
+        {
+            return new DataGridDAL().getDataGridRecordsWithSQL(strSQL);
+        }
+    }
+}
