@@ -221,6 +221,7 @@ namespace SqlServerOnSqlite
         {
             var first = st[0]; var prev = st[st.Count - 1];
             string w = x.Text.ToUpperInvariant();
+            if (first.Is("WITH") && (prev.IsGroup && (w == "UPDATE" || w == "SELECT") || w == "SET" && st.Any(n => n.Is("UPDATE")))) return false; // WITH v AS (..) UPDATE v SET ..
             if (prev.Is("ON") || prev.Is("FOR") || prev.Is("OF") || prev.Is("INSTEAD")) return false;
             switch (w)
             {
@@ -246,6 +247,8 @@ namespace SqlServerOnSqlite
         List<SqlStep> StatementSteps(List<Node> st)
         {
             var one = new List<SqlStep>();
+            // a query statement written in parentheses: (SELECT ..)
+            while (st.Count == 1 && st[0].IsGroup && st[0].Items.Count > 0 && st[0].Items[0].Is("SELECT")) st = st[0].Items;
             string head = st[0].IsGroup ? "" : st[0].Text.ToUpperInvariant();
             string second = st.Count > 1 && !st[1].IsGroup ? st[1].Text.ToUpperInvariant() : "";
             if (head == "BACKUP")
@@ -270,6 +273,11 @@ namespace SqlServerOnSqlite
             if (head == "DROP" && second == "INDEX") { one.Add(new SqlStep { Sql = DropIndex(st) }); return one; }
             if (head == "ALTER" && second == "TABLE") return AlterTable(st);
             if (head == "TRUNCATE") { one.Add(new SqlStep { Sql = "DELETE FROM " + Emit(Names(st.Skip(2).ToList())) }); return one; }
+            if (head == "WITH" && st.Count > 5 && st[2].Is("AS") && st[3].IsGroup && st[4].Is("UPDATE") && string.Equals(st[5].Text, st[1].Text, StringComparison.OrdinalIgnoreCase))
+            {
+                one.Add(new SqlStep { Sql = Emit(Expr(UpdateThroughCte(st))) });
+                return one;
+            }
             one.Add(new SqlStep { Sql = Emit(Expr(st)) });
             return one;
         }
@@ -408,6 +416,25 @@ namespace SqlServerOnSqlite
                 def = def.Substring(def.IndexOf('(') + 1); def = def.Substring(0, def.Length - 1);
                 r.Add(new SqlStep { Sql = "ALTER TABLE " + table + " ADD COLUMN " + def });
             }
+            return r;
+        }
+
+        // WITH v AS (SELECT [TOP n] * FROM T WHERE ..) UPDATE v SET .. (SQL Server updates the rows of T the view
+        // selects; SQLite cannot update a CTE) -> UPDATE T SET .. WHERE rowid IN (SELECT [TOP n] rowid FROM T WHERE ..)
+        static List<Node> UpdateThroughCte(List<Node> st)
+        {
+            var select = new List<Node>(st[3].Items);
+            int from = select.FindIndex(n => n.Is("FROM"));
+            int star = select.FindIndex(n => n.IsOp("*"));
+            if (from < 0 || from + 1 >= select.Count || star < 0 || star > from)
+                throw new NotSupportedException("Incorrect syntax near 'WITH'.");
+            select[star] = Node.W("rowid");
+            var r = new List<Node> { Node.W("UPDATE"), select[from + 1] };
+            var rest = st.Skip(6).ToList();
+            r.AddRange(rest);
+            r.Add(Node.W(rest.Any(n => n.Is("WHERE")) ? "AND" : "WHERE"));
+            r.Add(Node.W("rowid")); r.Add(Node.W("IN"));
+            r.Add(Node.G(select.ToArray()));
             return r;
         }
 

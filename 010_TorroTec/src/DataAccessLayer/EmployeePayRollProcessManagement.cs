@@ -421,6 +421,8 @@ namespace TorroTec.DataAccessLayer
             else
                 righttext = ModeOfSalaryCalculation;
             ralroNor.Data_Access_Layler.EmployeeDAL objEmployeeDal = new ralroNor.Data_Access_Layler.EmployeeDAL();
+            // The list is filled by the call below; the given ids are already in righttext.
+            EmployeeIds = "";
             objEmployeeDal.GetEmployeeIdsDepartmentIds_ForAll(righttext, ref EmployeeIds, ref DepartmentIds, ref CompanyIds);
             if (DepartmentIds != "" && DepartmentIds.EndsWith(","))
                 DepartmentIds = DepartmentIds.Remove(DepartmentIds.LastIndexOf(","));
