@@ -1,0 +1,199 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using ralroNor.Data_Access_Layler;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The report and export pages through the data access calls they make, building their rows as the pages do:
+    /// the parallel export of punches (ManualParallelDataLogs), the employee CSV (exportemployeedetails), the employee
+    /// details report and its Excel, the canteen work-code count (WorkCodeReportCount) and the monthly attendance
+    /// report after its recalculation (MonthlyAttendanceReport). Employees 9601.., terminals 961 and 962, June 2030.
+    /// </summary>
+    public class ReportTests
+    {
+        static readonly object Gate = new object();
+        static bool MastersMade;
+
+        public ReportTests()
+        {
+            TestDatabase.EnsureCreated();
+            lock (Gate)
+            {
+                if (MastersMade) return;
+                Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (961, 'Report day', 'R9', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (961, 'C961', 'Report tests', 1, 961, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
+                Execute("INSERT INTO Designations (DesignationId, DesignationCode, DesignationsName, RecordStatus) VALUES (961, 'ENG', 'Engineer', 1)");
+                Execute("INSERT INTO Grade (GradeId, GradeCode, GradeName, RecordStatus) VALUES (961, 'G2', 'Grade Two', 1)");
+                Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType) VALUES (961, 'Gate 961', 'G961', 'SN961', 'Alternate In\\Out Device', 'Attendance')");
+                Execute("INSERT INTO DeviceGroups (DeviceGroupId, DeviceGroupName) VALUES (962, 'Canteen Block')");
+                Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType, DeviceGroupId) VALUES (962, 'Canteen 962', 'C962', 'SN962', 'In Device', 'Canteen', 962)");
+                Execute("INSERT INTO CanteenMenu (CanteenMenuId, CanteenMenuCode, CanteenMenuName, WorkCode, EmpContri, EmprContri) VALUES (961, 'BF', 'Breakfast', '1', 10, 20)");
+                Execute("INSERT INTO CanteenMenu (CanteenMenuId, CanteenMenuCode, CanteenMenuName, WorkCode, EmpContri, EmprContri) VALUES (962, 'LU', 'Lunch', '2', 25, 50)");
+                Execute("INSERT INTO CanteenTimings (CanteenTimingName, CanteenTimingShortName, BeginTime, EndTime, CanteenMenuId) VALUES ('Breakfast', 'BF', '07:30', '10:00', 961)");
+                Execute("INSERT INTO CanteenTimings (CanteenTimingName, CanteenTimingShortName, BeginTime, EndTime, CanteenMenuId) VALUES ('Lunch', 'LU', '12:30', '14:30', 962)");
+                MastersMade = true;
+            }
+        }
+
+        [Fact]
+        public void TheManualParallelExportCopiesEachPunchOfTheMonthsOnceIntoTheCustomerTable()
+        {
+            AddEmployee(9601);
+            Punch(9601, 961, "0", "2030-06-10 09:05:00", "2030-06-10 18:02:00");
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
+            Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "DROP TABLE IF EXISTS Punches; CREATE TABLE Punches (EmpCode varchar(20), LogDate varchar(30), LogTime varchar(10), DeviceId varchar(10), DownloadDate varchar(30));");
+            Execute("UPDATE ParallelDatabaseExportDetails SET IsParallelDatabaseExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer='" + strFolder + "', DatabaseName='CustomerPunches', UserName='sa', DatabasePassword='unused', TableNameMappedField='Punches', EmployeeCodeMappedField='EmpCode', EmployeeCodeLength='8', IsEmployeeCodePrefix=1, EmployeeCodePrefixText='0', LogDateMappedField='LogDate', LogTimeMappedField='LogTime', DeviceIdMappedField='DeviceId', DownloadDateMappedField='DownloadDate', IsEmpDeviceCodeUnique=1, IsLogDateUnique=1, IsLogTimeUnique=1");
+            try
+            {
+                // Twice, as a user clicking again: the duplicate check keeps one row per punch.
+                ExportAsThePageDoes("2030-06-01", "2030-06-30");
+                ExportAsThePageDoes("2030-06-01", "2030-06-30");
+            }
+            finally
+            {
+                Execute("UPDATE ParallelDatabaseExportDetails SET IsParallelDatabaseExport=0, DatabaseType='', TableNameMappedField=''");
+            }
+            string[] arrRows = Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "SELECT EmpCode, LogDate, LogTime, DeviceId FROM Punches WHERE EmpCode LIKE '%E9601' ORDER BY LogTime;");
+            Assert.Equal(new[] { "000E9601|2030-06-10 00:00:00|09:05:00|961", "000E9601|2030-06-10 00:00:00|18:02:00|961" }, arrRows);
+        }
+
+        [Fact]
+        public void TheEmployeeExportWritesOneCsvLineWithTheMasterNames()
+        {
+            AddEmployee(9602);
+            Execute("UPDATE Employees SET Designation=961, Grade=961, Gender='Female', PANNo='ABCDE1234F' WHERE EmployeeId=9602");
+
+            string strCsv = new EmployeeDAL().ExportEmployeeDetails();
+
+            string[] arrLines = strCsv.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.StartsWith("EmployeeCode,EmployeeName,DeviceCode,Company,Department,Location,Designation,Grade,Team,Category", arrLines[0]);
+            string[] arrFields = arrLines.Single(l => l.StartsWith("E9602,")).Split(',');
+            Assert.Equal(new[] { "E9602", "Employee 9602", "9602", "Default", "Default" }, arrFields.Take(5));
+            Assert.Equal("Engineer", arrFields[6]);
+            Assert.Equal("Grade Two", arrFields[7]);
+            Assert.Equal("C961", arrFields[9]);
+            Assert.Equal("Female", arrFields[11]);
+            Assert.Equal("2020-01-01", arrFields[12]);
+            Assert.Equal("ABCDE1234F", arrFields[17]);
+        }
+
+        [Fact]
+        public void TheEmployeeDetailsReportListsTheFilteredEmployeesAndItsExcelTheirLeaveBalance()
+        {
+            AddEmployee(9603);
+            Execute("UPDATE Employees SET Designation=961, PassportNumber='P123' WHERE EmployeeId=9603");
+            Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance, Credited) VALUES (9603, 3, 2030, 4.5, 12)");
+            Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance, Credited) VALUES (9603, 3, 2029, 2, 12)");
+
+            // Generate: the page's filter (code, not exact) and its sort.
+            DataTable dtItems = new DataGridDAL().getDataGridRecords("Employees_Report", "( EmployeeCode like '%E9603%' and  EmployeeId>0)  order by EmployeeName", "", "", "");
+            DataRow objRow = dtItems.Rows.Cast<DataRow>().Single();
+            Assert.Equal("Employee 9603", objRow["EmployeeName"]);
+            Assert.Equal("P123", objRow["PassportNumber"]);
+            Assert.Equal("Engineer", new DesignationDAL().GetDesignations().Select("DesignationId=" + objRow["Designation"])[0]["DesignationsName"]);
+
+            // Generate Excel: one column per leave type, the balance of the year.
+            Assert.Equal("4.5", new EmployeeLeaveEntryDAL().getemployeeLeaveBalanceByLeaveTypeId("E9603", "3", "2030"));
+        }
+
+        [Fact]
+        public void TheCanteenReportCountsEachEmployeesMealsByTheMenusWorkCode()
+        {
+            AddEmployee(9604);
+            AddEmployee(9605);
+            Punch(9604, 962, "1", "2030-06-11 08:15:00");
+            Punch(9604, 962, "2", "2030-06-11 13:05:00", "2030-06-12 13:10:00");
+            Punch(9605, 962, "2", "2030-06-11 13:20:00");
+            Punch(9605, 961, "0", "2030-06-11 09:00:00");
+
+            // As CanteenDailyWorkWise: the canteen terminals' punches of the employees, counted per menu work code.
+            string strCanteenDeviceIds = new DeviceDAL().GetCanteenDeviceIds();
+            Assert.Contains("962", strCanteenDeviceIds.Split(','));
+            Assert.DoesNotContain("961", strCanteenDeviceIds.Split(','));
+            DataGridDAL objGridDAL = new DataGridDAL();
+            DataTable dtLogs = objGridDAL.getDataGridRecords("DeviceLog", "Employees.EmployeeId in(9604,9605) and LogDate between #2030-06-11 00:00# and #2030-06-12 23:59#  and Devices.DeviceId in (" + strCanteenDeviceIds + ") order by StringCode,NumericCode,LogDate", "2030-06-11", "2030-06-12", "");
+            DataTable dtTimings = objGridDAL.getDataGridRecords("CanteenTiming", "CanteenMenu.CanteenMenuId in (961,962)", "", "", "");
+            var lstCounts = (from string strEmployeeId in new[] { "9604", "9605" }
+                             from DataRow drTiming in dtTimings.Rows
+                             let arrEmployeeLogs = dtLogs.Select("EmployeeId=" + strEmployeeId)
+                             select arrEmployeeLogs[0]["EmployeeCode"] + " " + drTiming["CanteenMenuName"] + " " + arrEmployeeLogs.CopyToDataTable().Select("WorkCode='" + drTiming["WorkCode"] + "'").Length).ToList();
+            Assert.Equal(new[] { "E9604 Breakfast 1", "E9604 Lunch 2", "E9605 Breakfast 0", "E9605 Lunch 1" }, lstCounts);
+        }
+
+        [Fact]
+        public void TheMonthlyReportRecalculatesTheRangeAndReadsOneRowADayPerEmployee()
+        {
+            AddEmployee(9606);
+            Punch(9606, 961, "0", "2030-06-17 09:20:00", "2030-06-17 18:00:00", "2030-06-18 08:50:00", "2030-06-18 19:00:00");
+
+            // "Recalculate attendance" as the page runs it: one calculation for the range, then each employee.
+            var objCalculateAttendance = new CalculateAttendance("2030-06-17 00:00", "2030-06-18 23:59", "1", "9606", "9606");
+            objCalculateAttendance.CalculateEmployeeAttendance("2030-06-17 00:00", "2030-06-18 23:59", "9606", false);
+
+            // The page's filter for a range read through the data grid (other database types, ranges across months).
+            DataTable dtAttendance = new DataGridDAL().getDataGridRecords("AttendanceLogs", "Employees.EmployeeId in(9606) and AttendanceDate between '2030-06-17# and #2030-06-18'", "2030-06-17", "2030-06-18", "");
+            var lstDays = dtAttendance.Rows.Cast<DataRow>().OrderBy(r => Convert.ToDateTime(r["AttendanceDate"]))
+                .Select(r => Convert.ToDateTime(r["AttendanceDate"]).ToString("dd") + " " + r["StatusCode"] + " " + r["InTime"] + "-" + r["OutTime"] + " late " + r["LateBy"] + " OT " + r["OverTime"] + " " + r["ShiftCode"]).ToList();
+            Assert.Equal(new[] { "17 P 09:20:00-18:00:00 late 20 OT 0 R9", "18 P 09:00:00-19:00:00 late 0 OT 60 R9" }, lstDays);
+        }
+
+        /// <summary>btn_ExportToDB_Click: every punch of the months the dates fall in, one insert each.</summary>
+        static void ExportAsThePageDoes(string strFromDate, string strToDate)
+        {
+            DataTable dt = new DataGridDAL().getDataGridRecordsWithMaxRecords("DeviceLog", "", 0, strFromDate, strToDate, "");
+            SettingsDAL objSettingsDAL = new SettingsDAL();
+            var objParallelDatabaseExport = objSettingsDAL.GetParallelDatabaseExportDetails();
+            foreach (DataRow dr in dt.Rows)
+            {
+                objSettingsDAL.InsertParallelDatabaseLogs(objParallelDatabaseExport, dr["EmployeeCode"].ToString(), Convert.ToDateTime(dr["LogDate"]).ToString("yyyy-MM-dd HH:mm:ss"), Convert.ToDateTime(dr["DownloadDate"]).ToString("yyyy-MM-dd HH:mm:ss"), dr["AttDirection"].ToString(), dr["WorkCode"].ToString(), dr["DeviceId"].ToString(), dr["DeviceSName"].ToString(), dr["SerialNumber"].ToString(), dr["DeviceId"].ToString(), dr["Temperature"].ToString());
+            }
+        }
+
+        static void Execute(string strSQL)
+        {
+            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
+        }
+
+        static void AddEmployee(int intEmployeeId)
+        {
+            if (new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from Employees where EmployeeId=" + intEmployeeId) > 0) return;
+            Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, HolidayGroup, RecordStatus, DOJ, DOR, DOB, DOC, Status, ShiftType, Location, Designation, Grade, Team, EmployementType) VALUES ("
+                + intEmployeeId + ", 'E" + intEmployeeId + "', 'Employee " + intEmployeeId + "', '" + intEmployeeId + "', 1, 1, 961, 0, 1, '2020-01-01', '3000-01-01', '1990-01-01', '2020-07-01', 'Working', 'Single Shift in a Day', 1, 1, 1, 1, 1)");
+        }
+
+        /// <summary>Each punch as the service stores a downloaded one, with the terminal's work code.</summary>
+        static void Punch(int intEmployeeId, int intDeviceId, string strWorkCode, params string[] arrLogDates)
+        {
+            foreach (string strLogDate in arrLogDates)
+            {
+                var objHashtable = new Hashtable
+                {
+                    { "DeviceId", intDeviceId }, { "DownloadDate", "2030-06-20 10:00:00" }, { "UserId", intEmployeeId.ToString() },
+                    { "LogDate", strLogDate }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", strWorkCode },
+                    { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" }
+                };
+                new DeviceDAL().AddDeviceLogs(objHashtable, true, "");
+            }
+        }
+
+        /// <summary>The customer's own database, read and made with the sqlite3 tool.</summary>
+        static string[] Sqlite(string strFile, string strSQL)
+        {
+            var objStart = new ProcessStartInfo("sqlite3", "\"" + strFile + "\"") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var objProcess = Process.Start(objStart))
+            {
+                objProcess.StandardInput.WriteLine(strSQL);
+                objProcess.StandardInput.Close();
+                string strOut = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                return strOut.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+    }
+}
