@@ -190,7 +190,6 @@ CREATE TABLE PRoll_EmployeeActualEarningSalaryHeads (
     IsPayInSalaryPayslip bit,
     SalaryHeadAmount decimal(18,2),
     SalaryHeadId int,
-    SalaryHeadName nvarchar(255),
     SalaryMonthYear datetime
 );
 CREATE TABLE PRoll_EmployeeActualPresentDays (
@@ -244,6 +243,7 @@ CREATE TABLE PRoll_EmployeeAdditionalEarnings (
     ToMonth int
 );
 CREATE TABLE PRoll_EmployeeAdvance (
+    EmployeeAdvanceId int IDENTITY(1,1) PRIMARY KEY,
     AdvanceId int,
     EmployeeId int,
     IsNoToRecover bit,
@@ -254,7 +254,7 @@ CREATE TABLE PRoll_EmployeeAdvance (
     NoOfInstallement int,
     PrincipalAmount decimal(18,2),
     RateOfInterest decimal(18,2),
-    RecoverFrom decimal(18,2),
+    RecoverFrom datetime,
     Remarks nvarchar(255)
 );
 CREATE TABLE PRoll_EmployeeAdvancePaymentDetails (
@@ -329,6 +329,7 @@ CREATE TABLE PRoll_EmployeeESIApplicability (
     EmployeeId int
 );
 CREATE TABLE PRoll_EmployeeExpenseClaim (
+    EmployeeExpenseClaimId int IDENTITY(1,1) PRIMARY KEY,
     Amount decimal(18,2),
     EmployeeId int,
     ExpenseSubCategoryId int,
@@ -836,6 +837,7 @@ CREATE TABLE PRoll_ExpenseSubCategory (
     IsPaidInSalary bit
 );
 CREATE TABLE PRoll_FBPEmployeeProfSubmissionDetails (
+    FBPEmployeeProfSubmissionId int IDENTITY(1,1) PRIMARY KEY,
     EmployeeId int,
     InvoiceDate datetime,
     InvoiceNumber nvarchar(255),
@@ -844,7 +846,6 @@ CREATE TABLE PRoll_FBPEmployeeProfSubmissionDetails (
     IsPayInSalaryPayslip bit,
     PaidInMonth datetime,
     SalaryHeadId int,
-    SalaryHeadName nvarchar(255),
     SubmittedProffAmount decimal(18,2)
 );
 CREATE TABLE PRoll_FBPMonthlyPaidProofDetails (

@@ -1193,13 +1193,27 @@ namespace ralroNor
         }
 
         /// <summary>
-        /// Joining PDF files needs a PDF library, and none is referenced by this project.
+        /// Joins PDF files into one, their pages in the order of the list (for example the proofs of one exemption
+        /// uploaded together), and saves it as OutputFilePath.
         /// </summary>
         /// <param name="PdfFiles"></param>
         /// <param name="OutputFilePath"></param>
         public static void MergePDFs(List<string> PdfFiles, string OutputFilePath)
         {
-            throw new NotSupportedException("Merging PDF files is not supported: no PDF library is referenced by ralroNor. Upload a single PDF file instead.");
+            using (PdfSharp.Pdf.PdfDocument objOutputDocument = new PdfSharp.Pdf.PdfDocument())
+            {
+                foreach (string PdfFile in PdfFiles)
+                {
+                    using (PdfSharp.Pdf.PdfDocument objInputDocument = PdfSharp.Pdf.IO.PdfReader.Open(PdfFile, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                    {
+                        foreach (PdfSharp.Pdf.PdfPage objPage in objInputDocument.Pages)
+                        {
+                            objOutputDocument.AddPage(objPage);
+                        }
+                    }
+                }
+                objOutputDocument.Save(OutputFilePath);
+            }
         }
 
         #endregion
