@@ -11,7 +11,7 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class EmployeeDAL : DatabaseGlobal
     {
-        private LoggingDAL objLoggingManagement;
+        private LoggingDAL objLoggingManagement = new LoggingDAL();
         // Employee Details Import & Export
         public string ImportEmployeeSelectedDetails(string fileLocation, string FileName)
         {
