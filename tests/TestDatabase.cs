@@ -49,24 +49,26 @@ namespace Tests
                 if (Made) return;
                 KeepBaseDirectorySeparator();
                 string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
-                var start = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "db", "create.sh") + "\" TestOffice \"" + folder + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true
-                };
-                start.EnvironmentVariables["FORCE"] = "1";
-                using (var process = Process.Start(start))
-                {
-                    string error = process.StandardError.ReadToEnd();
-                    process.WaitForExit();
-                    if (process.ExitCode != 0) throw new InvalidOperationException("db/create.sh failed: " + error);
-                }
+                Run("bash", "\"" + Path.Combine(Root, "db", "create.sh") + "\" TestOffice \"" + folder + "\"");
+                // Rows the database numbers itself start above the ids the tests give their own rows, so the two never meet.
+                Run("sqlite3", "\"" + Path.Combine(folder, "TestOffice.db") + "\" \"DELETE FROM sqlite_sequence; INSERT INTO sqlite_sequence SELECT name, 20000 FROM sqlite_master WHERE type='table' AND sql LIKE '%AUTOINCREMENT%';\"");
                 File.WriteAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DatabaseSettings.txt"), new[]
                 {
                     "SQL Server", "", "testdata", "TestOffice", "SQL Server Authentication", "sa", "unused", "", "false", "", "false"
                 });
                 Made = true;
+            }
+        }
+
+        static void Run(string strProgram, string strArguments)
+        {
+            var start = new ProcessStartInfo(strProgram, strArguments) { UseShellExecute = false, RedirectStandardError = true };
+            start.EnvironmentVariables["FORCE"] = "1";
+            using (var process = Process.Start(start))
+            {
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                if (process.ExitCode != 0) throw new InvalidOperationException(strProgram + " " + strArguments + " failed: " + error);
             }
         }
     }
