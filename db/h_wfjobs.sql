@@ -337,3 +337,14 @@ CREATE TABLE Partner (
     PartnerCountry nvarchar(255) COLLATE NOCASE,
     PartnerPinCode nvarchar(50) COLLATE NOCASE
 );
+
+-- Shift register cut-offs per company: a shift for a day in FromDay..ToDay of a month can be changed until CutOffDay
+-- (none by default, so shifts can always be assigned).
+CREATE TABLE ShiftRegularizeCutOff (
+    ShiftRegularizeCutOffId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CompanyId int,
+    FromDay int,
+    ToDay int,
+    CutOffDay int,
+    IsValid int
+);

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="AddEditCategoryDetails" %>
+<%@ Page Language="C#" Inherits="AddEditCategoryDetails" EnableEventValidation="false" %>
 <%@ Register Assembly="Telerik.Web.UI" Namespace="Telerik.Web.UI" TagPrefix="telerik" %>
 <!DOCTYPE html>
 <html>

@@ -135,7 +135,7 @@ public class EmployeeBioDetails : System.Web.UI.Page, System.Web.SessionState.IR
     protected void btn_Save_OnClick(object sender, EventArgs e)
     {
         DeviceDAL device_DAL = new DeviceDAL();
-        device_DAL.AddEmployeeBioPasswordandCardDetails(Request.QueryString["EmployeeCode"], txt_Password.Text,txt_CardNumber.Text,drp_IssueTime.Text,"");
+        device_DAL.AddEmployeeBioPasswordandCardDetails(Request.QueryString["EmployeeCodeInDevice"], txt_Password.Text,txt_CardNumber.Text,drp_IssueTime.Text,"");
         MessageBox("Employee Biometrics Details Saved Successfully.", "Failure");
 
     }

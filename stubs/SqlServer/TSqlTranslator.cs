@@ -2,7 +2,7 @@
 // turns the T-SQL text the program sends into SQLite statements. A tokenizer splits the text, parentheses
 // become nested groups, and the forms the program uses are rewritten on that tree: TOP n, ISNULL, GETDATE(),
 // DATEDIFF/DATEADD/DATEPART/DATENAME, CONVERT/CAST, string + string, WITH (NOLOCK), FOR XML PATH(''),
-// @@IDENTITY, [brackets], N'..', dbo., several statements in one text, IF [NOT] EXISTS .. BEGIN .. END,
+// @@IDENTITY, nested JOIN .. ON .. ON, [brackets], N'..', dbo., several statements in one text, IF [NOT] EXISTS .. BEGIN .. END,
 // CREATE TABLE/INDEX and ALTER TABLE with several columns, BACKUP DATABASE (a copy of the file).
 using System;
 using System.Collections.Generic;
@@ -40,6 +40,7 @@ namespace SqlServerOnSqlite
         public bool NoOp;                  // server administration without meaning for a file database
         public string Procedure;           // EXEC of a stored procedure
         public List<string> Params;        // @names and ? in the order the statement uses them
+        public ResultTypes Result;         // the types SQL Server gives the columns of a query's result
     }
 
     internal sealed class TSqlTranslator
@@ -278,7 +279,7 @@ namespace SqlServerOnSqlite
                 one.Add(new SqlStep { Sql = Emit(Expr(UpdateThroughCte(st))) });
                 return one;
             }
-            one.Add(new SqlStep { Sql = Emit(Expr(st)) });
+            one.Add(new SqlStep { Sql = Emit(Expr(st)), Result = ResultTypes.Of(st) });
             return one;
         }
 
@@ -449,7 +450,7 @@ namespace SqlServerOnSqlite
 
         List<Node> Expr(List<Node> l)
         {
-            l = Names(l);
+            l = NestedJoins(Names(l));
             var r = new List<Node>();
             string limit = null;
             for (int i = 0; i < l.Count; i++)
@@ -491,6 +492,44 @@ namespace SqlServerOnSqlite
             r = Plus(r);
             if (limit != null) { r.Add(Node.W("LIMIT")); r.Add(Node.W(limit)); }
             return r;
+        }
+
+        // A JOIN B JOIN C ON c1 ON c2 (SQL Server pairs each ON with the latest open JOIN, so B JOIN C is the right
+        // side of the first join) -> A JOIN (B JOIN C ON c1) ON c2, the form SQLite reads.
+        static List<Node> NestedJoins(List<Node> l)
+        {
+            if (!l.Any(n => n.Is("JOIN"))) return l;
+            var open = new List<int[]>();                 // right side's first item, 1 when a join opened inside it
+            var wraps = new Dictionary<int, int>();       // first item -> end of a right side to parenthesise
+            for (int i = 0; i < l.Count; i++)
+            {
+                if (l[i].Is("JOIN") && !(i > 0 && l[i - 1].Is("CROSS")))
+                {
+                    if (open.Count > 0) open[open.Count - 1][1] = 1;
+                    open.Add(new[] { i + 1, 0 });
+                }
+                else if (l[i].Is("ON") && open.Count > 0)
+                {
+                    var j = open[open.Count - 1];
+                    open.RemoveAt(open.Count - 1);
+                    if (j[1] == 1) wraps[j[0]] = i;
+                }
+                else if (l[i].Is("WHERE") || l[i].Is("GROUP") || l[i].Is("ORDER") || l[i].Is("UNION") || l[i].Is("SELECT")) open.Clear();
+            }
+            if (wraps.Count == 0) return l;
+            Func<int, int, List<Node>> build = null;
+            build = (s, e) =>
+            {
+                var r = new List<Node>();
+                for (int i = s; i < e;)
+                {
+                    int end;
+                    if (i != s && wraps.TryGetValue(i, out end)) { r.Add(new Node(build(i, end))); i = end; }
+                    else r.Add(l[i++]);
+                }
+                return r;
+            };
+            return build(0, l.Count);
         }
 
         Node Group(List<Node> items)

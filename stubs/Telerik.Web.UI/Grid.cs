@@ -513,7 +513,11 @@ namespace Telerik.Web.UI
 
         internal override void InitializeCell(TableCell cell, GridItem item)
         {
-            cell.Controls.Add(CreateButton(ButtonType, CommandName, CommandArgument, Text ?? CommandName, ImageUrl, ConfirmText));
+            // A fixed id: an automatic one can come out differently when the row is rebuilt on the postback (template
+            // cells before it), and then the click does not find its button.
+            Control button = CreateButton(ButtonType, CommandName, CommandArgument, Text ?? CommandName, ImageUrl, ConfirmText);
+            button.ID = UniqueName;
+            cell.Controls.Add(button);
         }
 
         internal override void PopulateCell(TableCell cell, GridItem item, object dataItem)

@@ -74,8 +74,14 @@ namespace Telerik.Web.UI
             {
                 if (_uploadedFiles == null)
                 {
-                    IList<HttpPostedFile> posted = Page == null || !Page.IsPostBack
-                        ? new List<HttpPostedFile>() : Page.Request.Files.GetMultiple(UniqueID);
+                    // Mono's HttpFileCollection has no GetMultiple: take every posted file of this input by its key.
+                    IList<HttpPostedFile> posted = new List<HttpPostedFile>();
+                    if (Page != null && Page.IsPostBack)
+                    {
+                        HttpFileCollection files = Page.Request.Files;
+                        for (int i = 0; i < files.Count; i++)
+                            if (files.GetKey(i) == UniqueID) posted.Add(files[i]);
+                    }
                     _uploadedFiles = new UploadedFileCollection(posted
                         .Where(f => f != null && !string.IsNullOrEmpty(f.FileName) && IsAllowed(f.FileName))
                         .Take(MaxFileInputsCount > 0 ? MaxFileInputsCount : int.MaxValue)

@@ -153,8 +153,9 @@ namespace Telerik.Web.UI
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
+            // The startup scripts share one script block, so each one is closed with ';' (pages add them without).
             for (int i = 0; i < _responseScripts.Count; i++)
-                ScriptManager.RegisterStartupScript(this, typeof(RadAjaxPanel), ClientID + "_script" + i, _responseScripts[i], true);
+                ScriptManager.RegisterStartupScript(this, typeof(RadAjaxPanel), ClientID + "_script" + i, _responseScripts[i].TrimEnd().TrimEnd(';') + ";", true);
         }
     }
 

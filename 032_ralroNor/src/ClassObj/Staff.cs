@@ -80,7 +80,8 @@ namespace ralroNor.ClassObj
         public int ResignationReasonId { get; set; }
         public string StaffCode { get; set; }
         public int StaffId { get; set; }
-        public string StaffName { get; set; }
+        // The employee's name under the staff form's name: one value, so readers of Employee.EmployeeName see it.
+        public string StaffName { get { return EmployeeName; } set { EmployeeName = value; } }
         public string VoterIdCardNo { get; set; }
     }
 }

@@ -1,0 +1,499 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using ralroNor;
+using ralroNor.ClassObj;
+using ralroNor.Data_Access_Layler;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The jobs of the WebForms administrator pages, each through the data-layer calls its page makes, in the order
+    /// the page makes them. The tests keep to 2033 and to rows of their own: employees 8601-8612 (codes WF01-WF12,
+    /// category 1, company 1, in-device codes 8601-8612), leave types 861 (CL) and 862 (ML, female only), terminal
+    /// 861, and a mandatory holiday on Monday 2033-03-14. Category 1 has Sunday as weekly off.
+    /// </summary>
+    public class WebFormsJobTests
+    {
+        static readonly object Gate = new object();
+        static bool MastersMade;
+        static readonly DataGridDAL Db = new DataGridDAL();
+
+        public WebFormsJobTests()
+        {
+            TestDatabase.EnsureCreated();
+            lock (Gate)
+            {
+                if (MastersMade) return;
+                Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, Gender, AvailFrom, AvailAfterDaysEmployment, IsAllowNegativeBalance, IsEarnedLeave, IsLossOfPay, MaxTakePerMonth, RecordStatus) VALUES (861, 'WCL', 'CL', 'Casual Leave', 'All', 'JoiningDate', 0, 0, 0, 0, 0, 1)");
+                Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, Gender, AvailFrom, AvailAfterDaysEmployment, IsAllowNegativeBalance, IsEarnedLeave, IsLossOfPay, MaxTakePerMonth, RecordStatus) VALUES (862, 'WML', 'ML', 'Maternity Leave', 'Female', 'JoiningDate', 0, 0, 0, 0, 0, 1)");
+                Execute("UPDATE Categories SET IsWeeklyOff1=1, WeeklyOff1Day='Sunday', IsWeeklyOff2=0 WHERE CategoryId=1");
+                Execute("INSERT INTO Holidays (CompanyId, HolidayGroupId, HolidayName, HolidayType, HolidayDate, RecordStatus) VALUES (1, 0, 'Spring', 'Mandatory', '2033-03-14', 1)");
+                Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (861, 'Gate 861', 'G861', 'SN861', 'Smart2', 'In Device', 'Attendance', 1, 1)");
+                for (int intId = 8601; intId <= 8612; intId++)
+                {
+                    Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, StringCode, NumericCode, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, Gender, DOJ, DOC, DOR, Status, RecordStatus, HolidayGroup) VALUES ("
+                        + intId + ", 'WF" + (intId - 8600).ToString("00") + "', 'Employee " + intId + "', '" + intId + "', 'WF', " + (intId - 8600) + ", 1, 1, 1, 1, 1, 1, 1, 1, '" + (intId % 2 == 0 ? "Female" : "Male") + "', '2020-01-01', '2020-07-01', '3000-01-01', 'Working', 1, 0)");
+                }
+                MastersMade = true;
+            }
+        }
+
+        // ------------------------------------------------------------------ one test per job
+
+        [Fact]
+        public void ImportEmployeeDetailsAddsTheEmployeeWithItsMastersAndAuditRow()
+        {
+            // 029: the row as the page builds it from the CSV line
+            // WF20,Meera Nair,8620,Default,Stores,Plant2,Clerk,G3,T3,Default,Contract,Female,2032-02-01,2032-08-01,1994-05-06,,,,,Working,,,,
+            var ht = new Hashtable
+            {
+                { "EmployeeCode", "WF20" }, { "EmployeeName", "Meera Nair" }, { "EmployeeCodeInDevice", "8620" }, { "Company", "Default" },
+                { "Department", "Stores" }, { "Location", "Plant2" }, { "Designation", "Clerk" }, { "Grade", "G3" }, { "Team", "T3" },
+                { "Category", "Default" }, { "EmployementType", "Contract" }, { "Gender", "Female" }, { "DOJ", "2032-02-01" },
+                { "DOC", "2032-08-01" }, { "DOB", "1994-05-06" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", "Working" }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", "2033-01-01 10:00:00" }
+            };
+
+            Assert.Equal("", new EmployeeDAL().ImportEmployee(ht, ""));
+
+            Assert.Equal("Meera Nair|Stores|Plant2|Clerk|G3|T3|Contract|WF|20|2032-02-01",
+                Scalar("SELECT EmployeeName || '|' || d.DepartmentSName || '|' || l.LocationCode || '|' || g.DesignationCode || '|' || gr.GradeCode || '|' || t.TeamCode || '|' || et.EmploymentTypeCode || '|' || e.StringCode || '|' || e.NumericCode || '|' || substr(e.DOJ, 1, 10) FROM Employees e "
+                    + "JOIN Departments d ON d.DepartmentId = e.DepartmentId JOIN Locations l ON l.LocationId = e.Location JOIN Designations g ON g.DesignationId = e.Designation "
+                    + "JOIN Grade gr ON gr.GradeId = e.Grade JOIN Team t ON t.TeamId = e.Team JOIN EmploymentType et ON et.EmploymentTypeId = e.EmployementType WHERE e.EmployeeCode = 'WF20'"));
+            Assert.Equal("1", Scalar("SELECT Count(*) FROM EmployeesAudit a JOIN Employees e ON e.EmployeeId = a.EmployeeId WHERE e.EmployeeCode = 'WF20'"));
+        }
+
+        [Fact]
+        public void ImportEmployeeLeaveBalanceAddsToTheBalanceOrOverridesIt()
+        {
+            // 007: CL column of two imports for WF01, the second with "Override" ticked, then a third without it
+            var dal = new EmployeeLeaveEntryDAL();
+            dal.ImportEmployeeLeaveBalanceByEmployeeId("8601", "861", 10, "2033", false, true);
+            Assert.Equal("10", Balance(8601, 861));
+            dal.ImportEmployeeLeaveBalanceByEmployeeId("8601", "861", 4, "2033", true, true);
+            Assert.Equal("4", Balance(8601, 861));
+            dal.ImportEmployeeLeaveBalanceByEmployeeId("8601", "861", 2.5, "2033", false, true);
+
+            Assert.Equal("6.5", Balance(8601, 861));
+            Assert.Equal("10.0|4.0|2.5", Scalar("SELECT group_concat(Credited, '|') FROM (SELECT Credited FROM EmployeeLeaveCreditHistory WHERE EmployeeId = 8601 AND LeaveTypeId = 861 ORDER BY EmployeeLeaveCreditHistoryId)"));
+            Assert.Equal("2.5|Imported From Excel", Scalar("SELECT Credited || '|' || Remarks FROM EmployeeLeaveManualEntry WHERE EmployeeId = 8601 AND LeaveTypeId = 861"));
+        }
+
+        [Fact]
+        public void AssignLeaveToSelectedEmployeesChargesTheWorkingDaysOnly()
+        {
+            // 016: CL from Friday 11 to Monday 14 March 2033 (Sunday off, Monday a holiday) for WF02 and WF03
+            SetBalance(8602, 861, 10);
+            SetBalance(8603, 861, 10);
+            string strResult = AssignAsThePageDoes(new[] { 8602, 8603 }, 861, "2033-03-11", "2033-03-14", "1.00", true);
+
+            Assert.Equal("Leave Assigned Successfully for Employee-WF02" + Environment.NewLine + "Leave Assigned Successfully for Employee-WF03" + Environment.NewLine, strResult);
+            Assert.Equal("8", Balance(8602, 861));
+            Assert.Equal("8", Balance(8603, 861));
+            Assert.Equal("2033-03-11|2033-03-14|1|2.0|Approved", Scalar("SELECT substr(LeaveDate, 1, 10) || '|' || substr(ToDate, 1, 10) || '|' || IsApproved || '|' || BetweenDaysCount || '|' || LeaveApplicationStatus FROM EmployeeLeaveEntries WHERE EmployeeId = 8603"));
+        }
+
+        [Fact]
+        public void EditLeaveEntryGivesBackTheOldDaysAndChargesTheNewOnes()
+        {
+            // 002: WF04's approved CL of Tue 1 - Thu 3 March becomes a half day on Friday 4 March
+            SetBalance(8604, 861, 10);
+            AssignAsThePageDoes(new[] { 8604 }, 861, "2033-03-01", "2033-03-03", "1.00", true);
+            Assert.Equal("7", Balance(8604, 861));
+            long lngEntryId = Convert.ToInt64(Scalar("SELECT EmployeeLeaveEntryId FROM EmployeeLeaveEntries WHERE EmployeeId = 8604"));
+            var dal = new EmployeeLeaveEntryDAL();
+            Assert.Equal("Employee 8604(WF04)", dal.GetEmployeeLeaveEntryDetails(lngEntryId).EmployeeName + "(" + dal.GetEmployeeLeaveEntryDetails(lngEntryId).EmployeeCode + ")");
+
+            dal.DeleteEmployeeLeaveEntry(lngEntryId, true, true);
+            string strResult = AssignAsThePageDoes(new[] { 8604 }, 861, "2033-03-04", "2033-03-04", ".50", true, "Session2");
+
+            Assert.Contains("Success", strResult);
+            Assert.Equal("9.5", Balance(8604, 861));
+            Assert.Equal("2033-03-04|.50|Session2", Scalar("SELECT substr(LeaveDate, 1, 10) || '|' || LeaveStatus || '|' || ApplicableSession FROM EmployeeLeaveEntries WHERE EmployeeId = 8604"));
+        }
+
+        [Fact]
+        public void ImportedLeaveRowsAreStoredAndOnlyApprovedOnesCharged()
+        {
+            // 019: WF05,1,WCL,2033-04-04,2033-04-05,true,admin,fever,ill,All  and  WF05,.5,WCL,2033-04-06,2033-04-06,false,,errand,personal,Session1
+            SetBalance(8605, 861, 5);
+            var type = new LeaveTypeDAL().GetLeaveTypeDetailsByLeaveTypecode("WCL");
+            Assert.Equal(861, type.LeaveTypeId);
+            AssignAsThePageDoes(new[] { 8605 }, type.LeaveTypeId, "2033-04-04", "2033-04-05", "1", true);
+            AssignAsThePageDoes(new[] { 8605 }, type.LeaveTypeId, "2033-04-06", "2033-04-06", ".5", false, "Session1");
+
+            Assert.Equal("3", Balance(8605, 861));
+            Assert.Equal("2033-04-04|1|Approved;2033-04-06|0|Applied", Scalar("SELECT group_concat(x, ';') FROM (SELECT substr(LeaveDate, 1, 10) || '|' || IsApproved || '|' || LeaveApplicationStatus AS x FROM EmployeeLeaveEntries WHERE EmployeeId = 8605 ORDER BY LeaveDate)"));
+        }
+
+        [Fact]
+        public void PendingApprovalListsAppliedLeaveAndApprovingItChargesTheBalance()
+        {
+            // 021: WF06 applied for CL on Thursday 7 April; the administrator approves it
+            SetBalance(8606, 861, 5);
+            AssignAsThePageDoes(new[] { 8606 }, 861, "2033-04-07", "2033-04-07", "1", false);
+            var dal = new EmployeeLeaveEntryDAL();
+            DataTable dtPending = dal.GetEmployeeAppliedLeaveBwFromToDate("8606", "2033-04-01", "2033-04-30", "");
+            Assert.Single(dtPending.Rows);
+            long lngEntryId = Convert.ToInt64(dtPending.Rows[0]["EmployeeLeaveEntryId"]);
+
+            string strResult = ApproveOrDeclineAsThePageDoes(lngEntryId, 8606, "2033-04-07", true);
+
+            Assert.Contains("Success", strResult);
+            Assert.Equal("4", Balance(8606, 861));
+            Assert.Equal("1|Approved", Scalar("SELECT IsApproved || '|' || LeaveApplicationStatus FROM EmployeeLeaveEntries WHERE EmployeeId = 8606"));
+            Assert.Empty(dal.GetEmployeeAppliedLeaveBwFromToDate("8606", "2033-04-01", "2033-04-30", "").Rows);
+        }
+
+        [Fact]
+        public void CompOffBalanceIsRecountedAndAppliedCompOffUsesThePresentDay()
+        {
+            // 031 then 023: WF07 worked on Sunday 6 March (full) and Sunday 13 March (half), both approved. The recount
+            // looks at the day's attendance row, so the attendance must have a table for the month: the single table here.
+            Execute("UPDATE MasterSettings SET IsSingleAttTable = 1");
+            try { CompOffJobs(); }
+            finally { Execute("UPDATE MasterSettings SET IsSingleAttTable = 0"); }
+        }
+
+        static void CompOffJobs()
+        {
+            Execute("INSERT INTO EmployeeCompOffRequest (EmployeeId, WOP_HPDate, Reason, Remarks, IsApproved, ApprovedBy, IsLapse, IsLeaveTaken, IsApplied, LeaveTakenOn, LeaveStatus) VALUES (8607, '2033-03-06 00:00:00', 'Sunday work', '', 1, 'admin', 0, 0, 0, '1900-01-01 00:00:00', 1)");
+            Execute("INSERT INTO EmployeeCompOffRequest (EmployeeId, WOP_HPDate, Reason, Remarks, IsApproved, ApprovedBy, IsLapse, IsLeaveTaken, IsApplied, LeaveTakenOn, LeaveStatus) VALUES (8607, '2033-03-13 00:00:00', 'Sunday work', '', 1, 'admin', 0, 0, 0, '1900-01-01 00:00:00', 0.5)");
+            var dal = new EmployeeLeaveEntryDAL();
+            dal.UpdateCompoffBalanceByEmployee("WF07", "2033", 0);
+            Assert.Equal("1.5", Balance(8607, 2));
+
+            var objEntry = NewEntry(new[] { 8607 }, 2, "2033-03-22", "2033-03-22", "1.00", true);
+            objEntry.EmployeeCodes[0] = "8607";
+            objEntry.IsApplyingLeave = true;
+            objEntry.LeaveApplicationStatus = "Applied";
+            objEntry.WOP_HPDate = "2033-03-06";
+            objEntry.BetweenDaysCountArray = null;
+            Assert.Contains("Success", dal.AssignEmployeeLeaveEntryForFinalcialYear(objEntry, ""));
+            dal.UpdateEmployeeCompOffRequestEntriesWithHOP("2033-03-06", "2033-03-22", 0, 1, "8607");
+
+            Assert.Equal("0.5", Balance(8607, 2));
+            Assert.Equal("1|2033-03-22", Scalar("SELECT IsApplied || '|' || substr(LeaveTakenOn, 1, 10) FROM EmployeeCompOffRequest WHERE EmployeeId = 8607 AND WOP_HPDate LIKE '2033-03-06%'"));
+            dal.UpdateCompoffBalanceByEmployee("WF07", "2033", 0);
+            Assert.Equal("0.5", Balance(8607, 2));
+        }
+
+        [Fact]
+        public void SeparateEmployeeCodeSplitsTheCodeIntoItsTextAndNumber()
+        {
+            // 018
+            Execute("UPDATE Employees SET EmployeeCode = 'WFX0042', StringCode = NULL, NumericCode = NULL WHERE EmployeeId = 8612");
+            new EmployeeDAL().SegregateEmployeeCodeWithStringCode();
+            Assert.Equal("WFX|42", Scalar("SELECT StringCode || '|' || NumericCode FROM Employees WHERE EmployeeId = 8612"));
+        }
+
+        [Fact]
+        public void DeviceCommandsAreQueuedForTheSerialNumbersAndAnUnusedDeviceIsDeleted()
+        {
+            // 014: reboot and get-all-logs for SN861 (a face terminal, Smart2), then a new unused terminal is deleted
+            var dal = new DeviceManagementOperationDAL();
+            dal.RebootMachine("SN861");
+            dal.GetAllLogRecords("SN861");
+            Assert.Equal("Restart  Device|RESET_FK|Pending;Get All LogRecords|GET_LOG_DATA|Pending", Scalar("SELECT group_concat(Title || '|' || DeviceCommand || '|' || Status, ';') FROM (SELECT Title, DeviceCommand, Status FROM DeviceCommands WHERE SerialNumber = 'SN861' ORDER BY DeviceCommandId)"));
+
+            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (862, 'Gate 862', 'G862', 'SN862', 'Smart2', 'In Device', 'Attendance', 1, 1)");
+            Assert.Equal("Device Deleted Successfully.", new DeviceDAL().DeleteDevice(862));
+            Assert.Equal("0", Scalar("SELECT Count(*) FROM Devices WHERE DeviceId = 862"));
+        }
+
+        [Fact]
+        public void DeletingAManualPunchRemovesItFromTheMonthTable()
+        {
+            // 028: the manual punch (device 5) of WF08 on 9 May 2033 goes, the terminal punch stays
+            foreach (var punch in new[] { new object[] { 5, "2033-05-09 09:00:00" }, new object[] { 861, "2033-05-09 18:00:00" } })
+            {
+                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", punch[0] }, { "DownloadDate", "2033-05-09 19:00" }, { "UserId", "8608" }, { "LogDate", punch[1] },
+                    { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+            }
+            Assert.Equal("5,861", Scalar("SELECT group_concat(DeviceId) FROM (SELECT DeviceId FROM DeviceLogs_5_2033 WHERE UserId = '8608' ORDER BY LogDate)"));
+
+            new DeviceDAL().DeleteDeviceLogs("8608", Convert.ToDateTime("2033-05-09 09:00:00"));
+
+            Assert.Equal("861", Scalar("SELECT group_concat(DeviceId) FROM DeviceLogs_5_2033 WHERE UserId = '8608'"));
+        }
+
+        [Fact]
+        public void SavingANewCategoryStoresItsWeeklyOffsAndGrace()
+        {
+            // 001 with CategoryId 0
+            var ht = new Hashtable { { "CategoryId", "0" }, { "CategoryName", "Night Staff" }, { "CategorySName", "WFNIGHT" }, { "IsWeeklyOff1", 1 },
+                { "WeeklyOff1Day", "Sunday" }, { "IsWeeklyOff2", 1 }, { "WeeklyOff2Day", "Saturday" }, { "WeeklyOff2Days", "2,4," }, { "GraceTimeForLateComing", "10" } };
+            Assert.Equal("Category Saved Successfully.", new CategoryDAL().AddorEditCategory(ht, ""));
+            Assert.Equal("Night Staff|Sunday|Saturday|2,4,|10|1", Scalar("SELECT CategoryName || '|' || WeeklyOff1Day || '|' || WeeklyOff2Day || '|' || WeeklyOff2Days || '|' || GraceTimeForLateComing || '|' || RecordStatus FROM Categories WHERE CategorySName = 'WFNIGHT'"));
+            var ht2 = new Hashtable { { "CategoryId", "0" }, { "CategoryName", "Again" }, { "CategorySName", "WFNIGHT" } };
+            Assert.Equal("Category Short Name is already exists", new CategoryDAL().AddorEditCategory(ht2, ""));
+        }
+
+        [Fact]
+        public void LocationIsAddedAndAnUnusedOneDeleted()
+        {
+            // 004: id 0 adds; the delete handler passes the row's LocationId
+            var dal = new EmployeeDAL();
+            Assert.Equal("Location Saved Successfully.", dal.AddLocation(0, "Branch Pune", "WFPUN", "18.52", "73.85", "200", "pune@example.com", "", 1));
+            string strId = Scalar("SELECT LocationId FROM Locations WHERE LocationCode = 'WFPUN'");
+            Assert.Equal("Branch Pune|18.52|73.85|200|1", Scalar("SELECT LocationName || '|' || LocationLattitude || '|' || LocationLongitude || '|' || Radius || '|' || IsActive FROM Locations WHERE LocationId = " + strId).Replace("200.0", "200"));
+            Assert.Equal("Location Deleted Successfully.", dal.DeleteLocation(strId));
+            Assert.Equal("Employee is already exists with that Location, you cannot delete it.", dal.DeleteLocation("1"));
+        }
+
+        [Theory]
+        [InlineData("EmployeeTransfer", "WF09|2033-06-01")]          // 006
+        [InlineData("EmployeeTransferHistory", "WF09|2033-06-01")]   // 008
+        [InlineData("EmployeeReportingManager", "WF10|2")]           // 009
+        [InlineData("EmployeeTraining", "WF09|Fire Safety")]         // 015
+        [InlineData("EmployeesTimeSheet", "WF09|2033-06-06")]        // 034
+        public void ListPagesShowTheirRows(string strEntity, string strExpected)
+        {
+            lock (Gate)
+            {
+                if (Scalar("SELECT Count(*) FROM EmployeeTransfer WHERE EmployeeId = 8609") == "0")
+                {
+                    Execute("INSERT INTO EmployeeTransfer (EmployeeId, CompanyId, DepartmentId, CategoryId, Designation, Location, EffectiveFrom) VALUES (8609, 1, 1, 1, 1, 1, '2033-06-01 00:00:00')");
+                    Execute("INSERT INTO EmpEntityTransfer (EmployeeId, TransferDate, UpdatedOn) VALUES (8609, '2033-06-01 00:00:00', '2033-06-01 10:00:00')");
+                    Execute("INSERT INTO EmployeeReportingManagers (EmployeeId, ReportingManagerId, UserId, ManagerLevel) VALUES (8611, 8610, 1, '2')");
+                    Execute("INSERT INTO Training (TrainingId, CourseName) VALUES (861, 'Fire Safety')");
+                    Execute("INSERT INTO EmployeeTraining (EmployeeId, TrainingId, Status) VALUES (8609, 861, 'Enrolled')");
+                    Execute("INSERT INTO EmployeesTimeSheet (EmployeeId, StartDate, EndDate) VALUES (8609, '2033-06-06 00:00:00', '2033-06-12 00:00:00')");
+                }
+            }
+            // the pages pass no filter (the transfer view's text ends with ';', so it takes none)
+            DataTable dt = Db.getDataGridRecordsWithMaxRecords(strEntity, "", 0, "", "", "");
+
+            DataRow dr = Assert.Single(dt.Rows.Cast<DataRow>().Where(r => strEntity == "EmployeeReportingManager" ? r["EmployeeId"].ToString() == "8611" : r["EmployeeCode"].ToString() == "WF09"));
+            string strSecond = strEntity == "EmployeeTransfer" ? Convert.ToDateTime(dr["EffectiveFrom"]).ToString("yyyy-MM-dd")
+                : strEntity == "EmployeeTransferHistory" ? Convert.ToDateTime(dr["TransferDate"]).ToString("yyyy-MM-dd")
+                : strEntity == "EmployeeReportingManager" ? dr["ManagerLevel"].ToString()
+                : strEntity == "EmployeeTraining" ? dr["CourseName"].ToString()
+                : Convert.ToDateTime(dr["StartDate"]).ToString("yyyy-MM-dd");
+            Assert.Equal(strExpected, dr["EmployeeCode"] + "|" + strSecond);
+        }
+
+        [Fact]
+        public void ReportingManagerAndTrainingParticipantAreRemoved()
+        {
+            // 009 and 015 delete commands
+            Execute("INSERT INTO EmployeeReportingManagers (EmployeeId, ReportingManagerId, UserId, ManagerLevel) VALUES (8612, 8611, 1, '1')");
+            Execute("INSERT INTO EmployeeTraining (EmployeeId, TrainingId, Status) VALUES (8612, 0, 'Enrolled')");
+            new EmployeeDAL().DeleteEmployeeReportingManager("8612", "8611");
+            Assert.Equal("Training Deleted Successfully.", new TrainingDAL().DeleteTraining(Convert.ToInt32(Scalar("SELECT EmployeeTrainingId FROM EmployeeTraining WHERE EmployeeId = 8612"))));
+            Assert.Equal("0|0", Scalar("SELECT (SELECT Count(*) FROM EmployeeReportingManagers WHERE EmployeeId = 8612) || '|' || (SELECT Count(*) FROM EmployeeTraining WHERE EmployeeId = 8612)"));
+        }
+
+        [Fact]
+        public void BioPasswordAndCardAreSavedForTheDeviceCode()
+        {
+            // 022: first save adds the row on the first terminal, the second updates it
+            var dal = new DeviceDAL();
+            dal.AddEmployeeBioPasswordandCardDetails("8610", "1234", "0099", "1", "");
+            dal.AddEmployeeBioPasswordandCardDetails("8610", "4321", "0100", "2", "");
+            Assert.Equal("4321|0100|2|1", Scalar("SELECT BioPassword || '|' || CardNumber || '|' || RFIDIssuedNoOfTimes || '|' || Count(*) FROM EmployeesBio WHERE EmployeeCodeInDevice = '8610'"));
+        }
+
+        [Fact]
+        public void EssOptionVisibilityIsSavedPerScreen()
+        {
+            // 024
+            string strScreen = Scalar("SELECT ScreenName FROM VisibleInvisibleOpESS ORDER BY VisibleInvisibleOpESSId LIMIT 1");
+            new SettingsDAL().UpdateESSOptionRowScaler("VisibleInvisibleOpESS", strScreen, "0");
+            Assert.Equal("0", Scalar("SELECT IsVisible FROM VisibleInvisibleOpESS WHERE ScreenName = '" + strScreen + "'"));
+            new SettingsDAL().UpdateESSOptionRowScaler("VisibleInvisibleOpESS", strScreen, "1");
+            Assert.Equal("1", Scalar("SELECT IsVisible FROM VisibleInvisibleOpESS WHERE ScreenName = '" + strScreen + "'"));
+        }
+
+        [Fact]
+        public void ShiftImportAssignsTheShiftOfEachDayCode()
+        {
+            // 026: WF11's cells "GS" on 3 and "none" on 4 January 2033
+            string strShiftId = new ShiftDAL().GetShiftIdByShiftCode("GS");
+            Assert.NotEqual("0", strShiftId);
+            var dal = new EmployeeShiftDAL();
+            foreach (var day in new[] { new[] { "2033-01-3", strShiftId }, new[] { "2033-01-4", "0" } })
+            {
+                if (day[1] == "0") dal.DeleteEmployeeShiftByDateEmployeeId("8611", day[0]);
+                var objShift = new EmployeeShift { EmployeeIds = new ArrayList { "8611" }, EmployeeShiftId = 0, LastModifiedBy = "admin", Shiftdate = day[0], ToDate = day[0], ShiftId = Convert.ToInt16(day[1]), ShiftType = "Shift", LastModifiedDate = "2033-01-01 10:00:00" };
+                dal.AssignEmployeeShift(objShift, "");
+            }
+            Assert.Equal("2033-01-03|" + strShiftId + ";2033-01-04|0", Scalar("SELECT group_concat(x, ';') FROM (SELECT substr(ShiftDate, 1, 10) || '|' || ShiftId AS x FROM EmployeeShift WHERE EmployeeId = 8611 ORDER BY ShiftDate)"));
+        }
+
+        [Fact]
+        public void LicencePageSavesThePartnerAndRefusesAKeyThatDoesNotValidate()
+        {
+            // 027 (and the login page's licence dialog): partner first, then the key check
+            new PartnerDAL().UpdatePartner("Acme", "p@acme.example", "1 Main St", "", "Acme Ltd", "9000000000", "", "", "");
+            Assert.Equal("Acme|Acme Ltd|9000000000", Scalar("SELECT PartnerName || '|' || PartnerCompanyName || '|' || MobileNumber FROM Partner"));
+            Assert.False(new LicenseDAL().ValidateLicenseKey("11-22-1010ABC-11DE-4660"));
+        }
+
+        // ------------------------------------------------------------------ rules
+
+        [Theory]
+        [InlineData("2033-03-11", "2033-03-14", 1.0, 2.0)]   // Sunday off and the Monday holiday
+        [InlineData("2033-03-11", "2033-03-14", 0.5, 1.0)]   // half days count half
+        [InlineData("2033-03-15", "2033-03-18", 1.0, 0.0)]   // Tuesday to Friday: nothing to leave out
+        [InlineData("2033-03-06", "2033-03-06", 1.0, 1.0)]   // a single Sunday
+        public void DaysLeftOutOfALeaveAreTheWeeklyOffsAndHolidaysScaledByTheDayType(string strFrom, string strTo, double dblStatus, double dblExpected)
+        {
+            WithWeeklyOffHolidayCheck(() =>
+                Assert.Equal(dblExpected, new EmployeeLeaveEntryDAL().IsHolidayWeekOffExistsBetweenFindDays(8601, Convert.ToDateTime(strFrom), Convert.ToDateTime(strTo), dblStatus)));
+        }
+
+        [Fact]
+        public void DaysAreNotLeftOutWhenTheCheckIsOff()
+        {
+            Assert.Equal(0.0, new EmployeeLeaveEntryDAL().IsHolidayWeekOffExistsBetweenFindDays(8601, Convert.ToDateTime("2033-03-11"), Convert.ToDateTime("2033-03-14"), 1));
+        }
+
+        [Fact]
+        public void ALockedPayrollMonthRefusesTheLeave()
+        {
+            Execute("INSERT INTO AttMonth (PayrollBeginDate, PayrollEndDate, CompanyId, PayrollMonth, IsAttendanceLocked, IsShiftRegisterLocked) VALUES ('2033-08-01', '2033-08-31', 1, '2033-08-01', 1, 0)");
+            SetBalance(8603, 861, 10);
+            Assert.True(new AttMonthDAL().IsAttendanceLocked("2033-08-10", "2033-08-10", "8603"));
+            Assert.False(new AttMonthDAL().IsAttendanceLocked("2033-09-10", "2033-09-10", "8603"));
+
+            Assert.Equal("Attendance has been locked for the given date range", AssignAsThePageDoes(new[] { 8603 }, 861, "2033-08-10", "2033-08-10", "1.00", true));
+            Assert.Equal("0", Scalar("SELECT Count(*) FROM EmployeeLeaveEntries WHERE EmployeeId = 8603 AND LeaveDate LIKE '2033-08%'"));
+        }
+
+        [Theory]
+        [InlineData(true, "1|Approved", "3")]
+        [InlineData(false, "0|Declined", "4")]
+        public void ApprovingChargesTheBalanceAndDecliningKeepsIt(bool blnApprove, string strState, string strBalance)
+        {
+            int intEmployeeId = blnApprove ? 8608 : 8610;
+            SetBalance(intEmployeeId, 861, 4);
+            AssignAsThePageDoes(new[] { intEmployeeId }, 861, "2033-07-05", "2033-07-05", "1", false);
+            long lngEntryId = Convert.ToInt64(Scalar("SELECT EmployeeLeaveEntryId FROM EmployeeLeaveEntries WHERE EmployeeId = " + intEmployeeId + " AND LeaveDate LIKE '2033-07-05%'"));
+            Assert.Equal("4", Balance(intEmployeeId, 861));
+
+            ApproveOrDeclineAsThePageDoes(lngEntryId, intEmployeeId, "2033-07-05", blnApprove);
+
+            Assert.Equal(strState, Scalar("SELECT IsApproved || '|' || LeaveApplicationStatus FROM EmployeeLeaveEntries WHERE EmployeeId = " + intEmployeeId + " AND LeaveDate LIKE '2033-07-05%'"));
+            Assert.Equal(strBalance, Balance(intEmployeeId, 861));
+        }
+
+        [Theory]
+        [InlineData(8609, 861, -1, "No Leave Balance for Employee-WF09")]                 // no balance row for the year
+        [InlineData(8609, 862, 0, "No Leave balance for Employee-WF09")]                  // a zero balance
+        [InlineData(8609, 862, 1, "No more leaves are available for this leave type for Employee-WF09")]   // 1 day left, 2 asked
+        public void LeaveWithoutEnoughBalanceIsRefusedWithItsMessage(int intEmployeeId, int intLeaveTypeId, double dblBalance, string strMessage)
+        {
+            Execute("DELETE FROM EmployeesLeavesBalance WHERE EmployeeId = " + intEmployeeId + " AND LeaveTypeId = " + intLeaveTypeId);
+            if (dblBalance >= 0) SetBalance(intEmployeeId, intLeaveTypeId, dblBalance);
+            Assert.Equal(strMessage + Environment.NewLine, AssignAsThePageDoes(new[] { intEmployeeId }, intLeaveTypeId, "2033-09-06", "2033-09-07", "1.00", true));
+        }
+
+        [Fact]
+        public void ADayAlreadyOnApprovedLeaveIsFoundByTheDuplicateCheck()
+        {
+            // 016 checks each day of a full-day leave; the check matches an approved entry of that one day
+            SetBalance(8612, 861, 10);
+            AssignAsThePageDoes(new[] { 8612 }, 861, "2033-10-04", "2033-10-04", "1.00", true);
+            AssignAsThePageDoes(new[] { 8612 }, 861, "2033-10-06", "2033-10-06", "1.00", false);
+            var dal = new EmployeeLeaveEntryDAL();
+            Assert.True(dal.IsEmployeeLeaveExistsBetweenDate("8612", "2033-10-04"));
+            Assert.False(dal.IsEmployeeLeaveExistsBetweenDate("8612", "2033-10-05"));
+            Assert.False(dal.IsEmployeeLeaveExistsBetweenDate("8612", "2033-10-06"));
+        }
+
+        [Theory]
+        [InlineData("Retired", "Status Retired is not a valid Status, please enter either Working or Resigned")]
+        [InlineData("Working", "Please enter the valid EmployeeCode. Special characters are not allowed.")]
+        public void EmployeeImportRefusesABadRowWithItsMessage(string strStatus, string strMessage)
+        {
+            var ht = new Hashtable
+            {
+                { "EmployeeCode", "WF/30" }, { "EmployeeName", "Bad Row" }, { "EmployeeCodeInDevice", "8630" }, { "Company", "Default" },
+                { "Department", "Default" }, { "Location", "None" }, { "Designation", "None" }, { "Grade", "None" }, { "Team", "None" },
+                { "Category", "Default" }, { "EmployementType", "None" }, { "Gender", "Male" }, { "DOJ", "2032-02-01" },
+                { "DOC", "2032-08-01" }, { "DOB", "1994-05-06" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", strStatus }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", "2033-01-01 10:00:00" }
+            };
+            Assert.Equal(strMessage, new EmployeeDAL().ImportEmployee(ht, ""));
+            Assert.Equal("0", Scalar("SELECT Count(*) FROM Employees WHERE EmployeeCodeInDevice = '8630'"));
+        }
+
+        // ------------------------------------------------------------------ helpers
+
+        /// <summary>The leave entry the leave pages build, with the day count their holiday check gives.</summary>
+        static EmployeeLeaveEntry NewEntry(int[] employeeIds, int intLeaveTypeId, string strFrom, string strTo, string strStatus, bool blnApproved, string strSession = "All")
+        {
+            var objEntry = new EmployeeLeaveEntry
+            {
+                EmployeeCodes = new ArrayList(), EmployeeIds = new ArrayList(), BetweenDaysCountArray = new ArrayList(),
+                LeaveStatus = strStatus, LeaveDuration = 0, LeaveTypeId = intLeaveTypeId, LeaveDate = strFrom, ToDate = strTo,
+                IsApproved = blnApproved ? 1 : 0, ApprovedBy = blnApproved ? "admin" : "", Remarks = "test", Reason = "test", LastModifiedBy = "admin",
+                ApplicableSession = strSession, LastModifiedDate = "2033-01-01 10:00", LeaveApplicationStatus = blnApproved ? "Approved" : "Applied"
+            };
+            var dal = new EmployeeLeaveEntryDAL();
+            WithWeeklyOffHolidayCheck(() =>
+            {
+                foreach (int intId in employeeIds)
+                {
+                    objEntry.EmployeeCodes.Add("WF" + (intId - 8600).ToString("00"));
+                    objEntry.EmployeeIds.Add(intId.ToString());
+                    objEntry.BetweenDaysCountArray.Add(dal.IsHolidayWeekOffExistsBetweenFindDays(intId, Convert.ToDateTime(strFrom), Convert.ToDateTime(strTo), Convert.ToDouble(strStatus)).ToString());
+                }
+            });
+            return objEntry;
+        }
+
+        static string AssignAsThePageDoes(int[] employeeIds, int intLeaveTypeId, string strFrom, string strTo, string strStatus, bool blnApproved, string strSession = "All")
+        {
+            return new EmployeeLeaveEntryDAL().AssignEmployeeLeaveEntryForFinalcialYear(NewEntry(employeeIds, intLeaveTypeId, strFrom, strTo, strStatus, blnApproved, strSession), "");
+        }
+
+        /// <summary>PendingApproval's approve/decline of a leave row: the old entry goes and is written again with the new state.</summary>
+        static string ApproveOrDeclineAsThePageDoes(long lngEntryId, int intEmployeeId, string strDate, bool blnApprove)
+        {
+            var dal = new EmployeeLeaveEntryDAL();
+            var objEntry = NewEntry(new[] { intEmployeeId }, 861, strDate, strDate, "1", blnApprove);
+            objEntry.BetweenDaysCountArray = null;
+            objEntry.BetweenDaysCount = dal.GetBetweenDaysCount(intEmployeeId.ToString(), strDate, strDate, "861");
+            objEntry.LeaveApplicationStatus = blnApprove ? "Approved" : "Declined";
+            objEntry.AppliedDate = dal.GetLeaveAppliedDateById(lngEntryId);
+            objEntry.EmployeeLeaveEntryId = (int)lngEntryId;
+            dal.DeleteEmployeeLeaveEntry(lngEntryId, false, false);
+            if (blnApprove) dal.UpdateEmployeeCompOffRequestEntries(strDate, strDate, 1, 1, intEmployeeId.ToString());
+            else dal.UpdateDeclineEmployeeCompOffRequestEntries(strDate, intEmployeeId.ToString());
+            return dal.AssignEmployeeLeaveEntryForFinalcialYear(objEntry, "");
+        }
+
+        static void WithWeeklyOffHolidayCheck(Action action)
+        {
+            Execute("UPDATE MasterSettings SET IsValidateWoHoExists = 1");
+            try { action(); }
+            finally { Execute("UPDATE MasterSettings SET IsValidateWoHoExists = 0"); }
+        }
+
+        static void SetBalance(int intEmployeeId, int intLeaveTypeId, double dblBalance)
+        {
+            Execute("DELETE FROM EmployeesLeavesBalance WHERE EmployeeId = " + intEmployeeId + " AND LeaveTypeId = " + intLeaveTypeId + " AND LeaveYear = 2033");
+            Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveBalance, LeaveYear, LeaveLapse) VALUES (" + intEmployeeId + ", " + intLeaveTypeId + ", " + dblBalance + ", 2033, 0)");
+        }
+
+        static string Balance(int intEmployeeId, int intLeaveTypeId)
+        {
+            return Convert.ToDouble(Scalar("SELECT LeaveBalance FROM EmployeesLeavesBalance WHERE EmployeeId = " + intEmployeeId + " AND LeaveTypeId = " + intLeaveTypeId + " AND LeaveYear = 2033")).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        static void Execute(string strSql) { Db.eTime_ExecuteNonQuery(strSql, ""); }
+
+        static string Scalar(string strSql)
+        {
+            object obj = Db.eTime_ExecuteScalar(strSql, "");
+            return obj == null || obj == DBNull.Value ? "" : Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}
