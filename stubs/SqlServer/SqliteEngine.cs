@@ -106,9 +106,10 @@ namespace SqlServerOnSqlite
                     {
                         cmd.CommandText = sql;
                         Bind(cmd, s, ps);
+                        var known = ExpressionTypes(s.Result);
                         using (var rd = cmd.ExecuteReader())
                         {
-                            if (rd.FieldCount > 0) results.Add(ReadTable(rd));
+                            if (rd.FieldCount > 0) results.Add(ReadTable(rd, s.Result, known));
                             else if (rd.RecordsAffected >= 0) affected = Math.Max(affected, 0) + rd.RecordsAffected;
                         }
                     }
@@ -231,7 +232,19 @@ namespace SqlServerOnSqlite
             return null;
         }
 
-        static DataTable ReadTable(SqliteDataReader rd)
+        // the CLR type of a select-list expression's type (ResultTypes); "=col" is the declared type of a column of the tables read
+        Func<string, Type> ExpressionTypes(ResultTypes r)
+        {
+            var columns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            if (r != null && r.Types.Concat(r.Tail ?? new List<string>()).Any(t => t != null && t.StartsWith("=")))
+                foreach (var table in r.Tables)
+                    foreach (DataRow c in Query("PRAGMA table_info(\"" + table.Replace("\"", "\"\"") + "\")").Rows)
+                        if (!columns.ContainsKey(c["name"].ToString())) columns[c["name"].ToString()] = c["type"].ToString();
+            string d;
+            return t => t == null ? null : ClrType(!t.StartsWith("=") ? t : columns.TryGetValue(t.Substring(1), out d) ? d : null);
+        }
+
+        static DataTable ReadTable(SqliteDataReader rd, ResultTypes result = null, Func<string, Type> known = null)
         {
             int n = rd.FieldCount;
             var rows = new List<object[]>();
@@ -256,7 +269,7 @@ namespace SqlServerOnSqlite
             int unnamed = 0;
             for (int i = 0; i < n; i++)
             {
-                types[i] = ClrType(decl[i]) ?? Guess(rows, i);
+                types[i] = ClrType(decl[i]) ?? (result != null ? known(result.At(i, n)) : null) ?? Guess(rows, i);
                 string name = rd.GetName(i) ?? "";
                 // a column without alias has no name in SQL Server; the adapter calls it Column1, Column2, ...
                 if (name == "" || string.IsNullOrEmpty(decl[i]) && Regex.IsMatch(name, @"^[\d'.-]|^null$|[()'|+*/=<>]", RegexOptions.IgnoreCase)) name = "Column" + (++unnamed);
