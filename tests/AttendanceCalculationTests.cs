@@ -11,8 +11,9 @@ namespace Tests
     /// <summary>
     /// The attendance calculation (CalculateAttendance) as the service and the monthly report run it: punches stored by
     /// DeviceDAL.AddDeviceLogs into DeviceLogs_M_yyyy become one row a day in AttendanceLogs_M_yyyy. These tests keep to
-    /// March 2031 and to masters of their own: category 901 (weekly off on Sunday, overtime = last out - shift end, late
-    /// going counted, and the flags the calculation reads as on when unset set on), day shift 901 09:00-18:00 and night
+    /// March 2031 (the joins of months to July, November and December 2033) and to masters of their own: category 901
+    /// (weekly off on Sunday, overtime = last out - shift end, late going counted, and the flags the calculation reads as
+    /// on when unset set on), day shift 901 09:00-18:00 and night
     /// shift 902 22:00-06:00 (grace 10 minutes, punches accepted from 120 minutes before the begin), terminal 901, leave
     /// type 901 (CL) and a holiday of holiday group 901 on Sunday 9th.
     /// </summary>
@@ -118,6 +119,32 @@ namespace Tests
             Assert.Equal(strStatusCode, objRow["StatusCode"]);
         }
 
+        [Fact]
+        public void ARangeFromTheFirstOfAMonthKeepsItsPunchesWhenThePreviousMonthHasNoneOfTheEmployee()
+        {
+            AddEmployee(9106);
+            AddEmployee(9107);
+            Punch(9107, "2033-11-28 09:00");   // November's punch table exists, with no punch of 9106 in it
+            Punch(9106, "2033-12-01 09:00", "2033-12-01 18:00", "2033-12-02 09:30", "2033-12-02 18:00");
+
+            Calculate("2033-12-01", "2033-12-03", 9106);
+
+            var rows = Rows(9106, "AttendanceLogs_12_2033");
+            Assert.Equal("901|09:00:00|18:00:00|540|0|0|0|P|0", rows["2033-12-01"]);
+            Assert.Equal("901|09:30:00|18:00:00|510|30|0|0|P|0", rows["2033-12-02"]);
+            Assert.Equal("901|00:00|00:00|0|0|0|0|A|0", rows["2033-12-03"]);
+        }
+
+        [Fact]
+        public void AMonthWithNoPunchesStoredYetIsCalculatedAsAbsent()
+        {
+            AddEmployee(9108);
+
+            Calculate("2033-07-13", "2033-07-13", 9108);
+
+            Assert.Equal("901|00:00|00:00|0|0|0|0|A|0", Rows(9108, "AttendanceLogs_7_2033")["2033-07-13"]);
+        }
+
         static void Execute(string strSQL)
         {
             new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
@@ -154,9 +181,9 @@ namespace Tests
                 objCalculateAttendance.CalculateEmployeeAttendance(strFromDate, strToDate, intEmployeeId.ToString(), false);
         }
 
-        static DataTable Table(int intEmployeeId)
+        static DataTable Table(int intEmployeeId, string strTable = "AttendanceLogs_3_2031")
         {
-            return new DataGridDAL().getDataGridRecordsWithSQL("select * from AttendanceLogs_3_2031 where EmployeeId=" + intEmployeeId);
+            return new DataGridDAL().getDataGridRecordsWithSQL("select * from " + strTable + " where EmployeeId=" + intEmployeeId);
         }
 
         static DataRow Row(int intEmployeeId, string strDate)
@@ -164,9 +191,9 @@ namespace Tests
             return Table(intEmployeeId).Rows.Cast<DataRow>().Single(r => Convert.ToDateTime(r["AttendanceDate"]).ToString("yyyy-MM-dd") == strDate);
         }
 
-        static Dictionary<string, string> Rows(int intEmployeeId)
+        static Dictionary<string, string> Rows(int intEmployeeId, string strTable = "AttendanceLogs_3_2031")
         {
-            return Table(intEmployeeId).Rows.Cast<DataRow>().ToDictionary(
+            return Table(intEmployeeId, strTable).Rows.Cast<DataRow>().ToDictionary(
                 r => Convert.ToDateTime(r["AttendanceDate"]).ToString("yyyy-MM-dd"),
                 r => string.Join("|", r["ShiftId"], r["InTime"], r["OutTime"], r["Duration"], r["LateBy"], r["EarlyBy"], r["OverTime"], r["StatusCode"], r["MissedOutPunch"]));
         }

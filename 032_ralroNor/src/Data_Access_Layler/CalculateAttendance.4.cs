@@ -112,6 +112,13 @@ namespace ralroNor.Data_Access_Layler
                     // A failure on one month's table is handled here, so the remaining months are
                     // still read.
                     CheckExistenceofDeviceLogsTable(ex01, ModifiedTableName);
+                    // The repaired table is read again, so its punches (none in a table made just now) join the others
+                    // and the combined table has the columns the day filters name. A new table can need a second repair.
+                    for (int intRepair = 0; intRepair < 2; intRepair++)
+                    {
+                        try { DataTable MonthDeviceLogs = new DataTable(); obDataGridDAL.getDataGridRecordsWithSQL(Querystring, ref MonthDeviceLogs, ""); Employee_DeviceLogsDetails.Merge(MonthDeviceLogs); break; }
+                        catch (Exception ex02) { CheckExistenceofDeviceLogsTable(ex02, ModifiedTableName); }
+                    }
                 }
 
             }
