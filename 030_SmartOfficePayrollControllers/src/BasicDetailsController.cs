@@ -117,7 +117,7 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             ESSEmployee objLogin = Session["objESSEmployee"] as ESSEmployee;
-            var result = objEmployeeDAL.WithDrawEmployeeResignation(objLogin.EmployeeId);
+            var result = objEmployeeDAL.WithDrawEmployeeResignation(objEmployeeDAL.GetEmployeeExitPolicyDetails(objLogin.EmployeeId.ToString(), false).EmployeeExitWorkFlowId);
             if (string.IsNullOrWhiteSpace(result))
             {
                 SettingsDAL objSettingsDAL = new SettingsDAL();

@@ -204,7 +204,7 @@ namespace SmartOfficePayroll.Controllers
                     ImageFolderPath = settingdal.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + @"\EmployeesDocuments\";
                 }
 
-                file.SaveAs(ImageFolderPath + fileName);
+                file.SaveAs(Path.Combine(ImageFolderPath, fileName));
             }
 
             return Json(new{UploadFileName1 = fileName}, "text/plain");
@@ -232,7 +232,7 @@ namespace SmartOfficePayroll.Controllers
                     ImageFolderPath = settingdal.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + @"\EmployeesDocuments\";
                 }
 
-                file.SaveAs(ImageFolderPath + fileName);
+                file.SaveAs(Path.Combine(ImageFolderPath, fileName));
             }
 
             return Json(new { UploadFileName1 = fileName }, "text/plain");
@@ -286,7 +286,7 @@ namespace SmartOfficePayroll.Controllers
                         ImageFolderPath = settingdal.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + @"\EmployeesDocuments\";
                     }
 
-                    dr.SaveAs(ImageFolderPath + Documentfilename);
+                    dr.SaveAs(Path.Combine(ImageFolderPath, Documentfilename));
 
                     objclsCandidateDocumentToAcceptModal.UploadFileName1 = Documentfilename;
 

@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeAddress
+    public partial class EmployeeAddress
     {
         public int EmployeeAddressId { get; set; }
         public int EmployeeId { get; set; }

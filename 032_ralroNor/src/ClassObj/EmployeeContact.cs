@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeContact
+    public partial class EmployeeContact
     {
         public int EmployeeContactId { get; set; }
         public int EmployeeId { get; set; }

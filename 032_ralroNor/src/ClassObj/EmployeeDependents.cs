@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeDependents
+    public partial class EmployeeDependents
     {
         public int EmployeeDependentsId { get; set; }
         public int EmployeeId { get; set; }

@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeEducation
+    public partial class EmployeeEducation
     {
         public int EmployeeEducationId { get; set; }
         public int EmployeeId { get; set; }

@@ -12,5 +12,7 @@ namespace ralroNor.ClassObj
         public List<string> ReportingManagerIdsList { get; set; }
         public string ResignationSubmittedBy { get; set; }
         public int ExitPolicyId { get; set; }
+        // The open (not withdrawn) resignation, 0 when there is none.
+        public int EmployeeExitWorkFlowId { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeLangugae
+    public partial class EmployeeLangugae
     {
         public int EmployeeId { get; set; }
         public int EmployeeLangugaeId { get; set; }

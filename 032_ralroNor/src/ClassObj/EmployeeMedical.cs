@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeMedical
+    public partial class EmployeeMedical
     {
         public int EmployeeId { get; set; }
         public int EmployeeMedicalId { get; set; }

@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeePastExperience
+    public partial class EmployeePastExperience
     {
         public int EmployeeId { get; set; }
         public int EmployeePastExperienceId { get; set; }

@@ -1,6 +1,6 @@
 namespace ralroNor.ClassObj
 {
-    public class EmployeeSkills
+    public partial class EmployeeSkills
     {
         public int EmployeeId { get; set; }
         public int EmployeeSkillsId { get; set; }

@@ -356,11 +356,16 @@ namespace ralroNor.Data_Access_Layler
             }
             objData.Dispose();
 
-            object objLastWorkingDay = eTime_ExecuteScalarWithParameters("select LastWorkingDay from EmployeeExitWorkFlow where EmployeeId=@p0 and (IsResignationWithDraw is null or IsResignationWithDraw=0) order by EmployeeExitWorkFlowId desc", "", intEmployeeId);
-            if (objLastWorkingDay != null && objLastWorkingDay != DBNull.Value)
+            DataTable objOpen = eTime_ReturnDataTableWithParameters("select EmployeeExitWorkFlowId, LastWorkingDay from EmployeeExitWorkFlow where EmployeeId=@p0 and (IsResignationWithDraw is null or IsResignationWithDraw=0) order by EmployeeExitWorkFlowId desc", "", intEmployeeId);
+            if (objOpen.Rows.Count > 0)
             {
-                objEmployeeExitWorkFlow.LastWorkingDay = Convert.ToDateTime(objLastWorkingDay).ToString("dd-MMM-yyyy");
+                objEmployeeExitWorkFlow.EmployeeExitWorkFlowId = Convert.ToInt32(objOpen.Rows[0]["EmployeeExitWorkFlowId"]);
+                if (objOpen.Rows[0]["LastWorkingDay"] != DBNull.Value)
+                {
+                    objEmployeeExitWorkFlow.LastWorkingDay = Convert.ToDateTime(objOpen.Rows[0]["LastWorkingDay"]).ToString("dd-MMM-yyyy");
+                }
             }
+            objOpen.Dispose();
             return objEmployeeExitWorkFlow;
         }
 

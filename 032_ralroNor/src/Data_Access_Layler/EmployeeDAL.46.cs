@@ -228,6 +228,11 @@ namespace ralroNor.Data_Access_Layler
             {
                 throw new ArgumentException("Invalid onboarding data: " + ModelName + "." + Identity);
             }
+            // The model names its payroll table without the prefix (CandidateEducation for proll_CandidateEducation).
+            if (!ModelName.Contains("_") && ModelName != "CandidateUploadDocument")
+            {
+                ModelName = "proll_" + ModelName;
+            }
             eTime_ExecuteNonQueryWithParameters("Delete from " + ModelName + " where " + Identity + "=@p0", "", ColValue ?? "");
         }
     }

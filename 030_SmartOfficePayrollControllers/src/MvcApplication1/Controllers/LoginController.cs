@@ -54,7 +54,7 @@ namespace MvcApplication1.Controllers
             }
             else
             {
-                return Json(new { Success = true, RedirectUrl = Url.Action("SignInActiveDirectory", "Login") });
+                return Json(new { Success = true, RedirectUrl = Url.Action("SignInActiveDirectory", "Login") }, JsonRequestBehavior.AllowGet);
             }
 
         }
@@ -306,11 +306,11 @@ namespace MvcApplication1.Controllers
                 }
                 Session["objESSEmployee"] = objESSEmp;
                 Writelog("Enter 9");
-                return Json(new { Success = true, RedirectUrl = Url.Action("MainPage", "MainPage") });
+                return Json(new { Success = true, RedirectUrl = Url.Action("MainPage", "MainPage") }, JsonRequestBehavior.AllowGet);
             }
             else
             {
-                return Json(new { Success = false, Message = "Invalid Email Address" });
+                return Json(new { Success = false, Message = "Invalid Email Address" }, JsonRequestBehavior.AllowGet);
             }
         }
         #endregion
