@@ -271,12 +271,6 @@ namespace ralroNor.Data_Access_Layler
                     // the second branch. A DBNull column becomes an empty string.
                     smtpMailSetting.DisplayName = dt.Rows[0]["DisplayName"].ToString() == null ? "" : dt.Rows[0]["DisplayName"].ToString();
                     smtpMailSetting.DomainName = dt.Rows[0]["DomainName"].ToString() == null ? "" : dt.Rows[0]["DomainName"].ToString();
-                    // The portal reads the same settings under the Maildetail names.
-                    smtpMailSetting.email = smtpMailSetting.SenderEmail;
-                    smtpMailSetting.SMTPHost = smtpMailSetting.HostName;
-                    smtpMailSetting.Port = smtpMailSetting.SMTPPort;
-                    smtpMailSetting.SMTPUserName = smtpMailSetting.SenderEmailUserName;
-                    smtpMailSetting.SMTPPassword = smtpMailSetting.SenderEmailPassword;
                 }
                 dt.Dispose();
             }
