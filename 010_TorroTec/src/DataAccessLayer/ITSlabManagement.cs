@@ -28,7 +28,7 @@ namespace TorroTec.DataAccessLayer
                // A slab counts as a duplicate only when all six fields match: year start, minimum,
                // maximum, gender and both ages. A slab that overlaps another range is still
                // accepted.
-               string sSql1 = " select 1 from PRoll_ITSlab where EffectiveFromFinancialYear='"+ objITSlab.EffectiveFrom.ToString("yyyy-MM-dd") + "' and Amount_Minium='"+ objITSlab.Amount_Minium.ToString() +"' and Amount_Maxium='"+ objITSlab.Amount_Maxium.ToString() +"' and Gender='"+ (objITSlab.Gender ?? "").Replace("'", "''") +"' and MinAge='"+ objITSlab.MinAge.ToString() +"' and MaxAge='"+ objITSlab.MaxAge.ToString() +"'";
+               string sSql1 = " select 1 from PRoll_ITSlab where EffectiveFromFinancialYear='"+ CommonFunction.GetFinancialYearByPayrollMonth(objITSlab.EffectiveFrom).ToString() + "' and Amount_Minium='"+ objITSlab.Amount_Minium.ToString() +"' and Amount_Maxium='"+ objITSlab.Amount_Maxium.ToString() +"' and Gender='"+ (objITSlab.Gender ?? "").Replace("'", "''") +"' and MinAge='"+ objITSlab.MinAge.ToString() +"' and MaxAge='"+ objITSlab.MaxAge.ToString() +"'";
 
                  // The query selects the literal 1, so any match gives 1 and no match gives
                  // whatever the helper returns for an empty result, which must be 0 or less for
@@ -46,7 +46,7 @@ namespace TorroTec.DataAccessLayer
                 string sSql = "INSERT INTO PRoll_ITSlab " +
                     " (EffectiveFromFinancialYear, Amount_Minium, Amount_Maxium, DeductionPercentage, Gender, MinAge, MaxAge) " +
                     " Values " +
-                    " ('" +objITSlab.EffectiveFrom.ToString("yyyy-MM-dd") + "', '" + objITSlab.Amount_Minium.ToString() + "', '" +  objITSlab.Amount_Maxium.ToString() + "', '" +
+                    " ('" +CommonFunction.GetFinancialYearByPayrollMonth(objITSlab.EffectiveFrom).ToString() + "', '" + objITSlab.Amount_Minium.ToString() + "', '" +  objITSlab.Amount_Maxium.ToString() + "', '" +
                       objITSlab.DeductionPercentage.ToString() + "', '" +  (objITSlab.Gender ?? "").Replace("'", "''") + "', '" +  objITSlab.MinAge.ToString() +
                       "', '" +  objITSlab.MaxAge.ToString() + "' )  ";
                
@@ -72,7 +72,7 @@ namespace TorroTec.DataAccessLayer
 
                  // Same duplicate test as AddITSlab, but it skips the row being edited, so saving
                  // a slab with its own values unchanged is allowed.
-                 string sSql1 = " select 1 from PRoll_ITSlab where EffectiveFromFinancialYear='"+ objITSlab.EffectiveFrom.ToString("yyyy-MM-dd") + "' and Amount_Minium='"+ objITSlab.Amount_Minium.ToString() +"' and Amount_Maxium='"+ objITSlab.Amount_Maxium.ToString() +"' and Gender='"+ (objITSlab.Gender ?? "").Replace("'", "''") +"' and MinAge='"+ objITSlab.MinAge.ToString() +"' and MaxAge='"+ objITSlab.MaxAge.ToString() +"' and ITSlabId<>'"+ objITSlab.ITSlabId.ToString() +"'";
+                 string sSql1 = " select 1 from PRoll_ITSlab where EffectiveFromFinancialYear='"+ CommonFunction.GetFinancialYearByPayrollMonth(objITSlab.EffectiveFrom).ToString() + "' and Amount_Minium='"+ objITSlab.Amount_Minium.ToString() +"' and Amount_Maxium='"+ objITSlab.Amount_Maxium.ToString() +"' and Gender='"+ (objITSlab.Gender ?? "").Replace("'", "''") +"' and MinAge='"+ objITSlab.MinAge.ToString() +"' and MaxAge='"+ objITSlab.MaxAge.ToString() +"' and ITSlabId<>'"+ objITSlab.ITSlabId.ToString() +"'";
 
                  int  iRet = SmartOfficePayroll_ExecuteScalarInt(sSql1);
 
@@ -83,7 +83,7 @@ namespace TorroTec.DataAccessLayer
 
                 // The update runs only after the duplicate check passes; EffectiveFrom is saved
                 // into the EffectiveFromFinancialYear column as yyyy-MM-dd.
-                string sSql = "UPDATE PRoll_ITSlab SET EffectiveFromFinancialYear = '" + objITSlab.EffectiveFrom.ToString("yyyy-MM-dd") + "', Amount_Minium = '" + objITSlab.Amount_Minium.ToString() +
+                string sSql = "UPDATE PRoll_ITSlab SET EffectiveFromFinancialYear = '" + CommonFunction.GetFinancialYearByPayrollMonth(objITSlab.EffectiveFrom).ToString() + "', Amount_Minium = '" + objITSlab.Amount_Minium.ToString() +
                     "',Amount_Maxium = '" + objITSlab.Amount_Maxium.ToString() + "', DeductionPercentage = '" + objITSlab.DeductionPercentage.ToString() +
                     "', Gender =  '" + (objITSlab.Gender ?? "").Replace("'", "''") + "', MinAge = '" + objITSlab.MinAge.ToString() +
                     "', MaxAge = '" + objITSlab.MaxAge.ToString() + "' WHERE  ITSlabId =  " + objITSlab.ITSlabId.ToString();
@@ -119,7 +119,7 @@ namespace TorroTec.DataAccessLayer
                     objITSlab.ITSlabId = Convert.ToInt16(ds.Tables[0].Rows[0]["ITSlabId"]);
                     // This reads a column named EffectiveFrom, while the insert and update write
                     // EffectiveFromFinancialYear.
-                    objITSlab.EffectiveFrom = Convert.ToDateTime(ds.Tables[0].Rows[0]["EffectiveFrom"]);
+                    objITSlab.EffectiveFrom = CommonFunction.GetFinancialYearBeginDateByYear_DateTime(Convert.ToInt32(ds.Tables[0].Rows[0]["EffectiveFromFinancialYear"]));
                     objITSlab.Amount_Minium = Convert.ToDecimal(ds.Tables[0].Rows[0]["Amount_Minium"]);
                     objITSlab.Amount_Maxium = Convert.ToDecimal(ds.Tables[0].Rows[0]["Amount_Maxium"]);
                     objITSlab.DeductionPercentage = Convert.ToDecimal(ds.Tables[0].Rows[0]["DeductionPercentage"]);

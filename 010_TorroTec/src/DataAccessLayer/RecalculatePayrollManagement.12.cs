@@ -330,14 +330,18 @@ namespace TorroTec.DataAccessLayer
                     for (; checkStartDate <= checkEndDate; checkStartDate = checkStartDate.AddMonths(1))
                     {
                         if (DOR < checkStartDate)
+                        {
+                            // Each month starts from fresh working tables, as RecalculatePayroll does.
+                            ResetAllDataTable();
                             ProcessEmployeePayroll(EmployeeId, checkStartDate.ToString("yyyy-MM-dd"),1);
+                        }
                     }
                     decimal FinalSettlementAmount = 0;
                     FinalSettlementAmount = 0;
                     decimal TotalLeaveBalance = 0;
                     TotalLeaveBalance = SmartOfficePayroll_ExecuteScalarDecimal("SELECT sum(LeaveBalance) FROM EmployeesLeavesBalance INNER JOIN LeaveTypes " + " ON EmployeesLeavesBalance.LeaveTypeId = LeaveTypes.LeaveTypeId where EmployeeId=" + EmployeeId + " and LeaveYear=" + dtrunon.Year + " and IsLeaveEncashment=1", "");
 
-                    FinalSettlementAmount =SmartOfficePayroll_ExecuteScalarDecimal("select SalaryHeadAmount from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where DatePart(MM,SalaryMonthYear)=" + DOR.Month.ToString() + " and  DatePart(YY,SalaryMonthYear)=" + DOR.Year.ToString(), "");
+                    FinalSettlementAmount =SmartOfficePayroll_ExecuteScalarDecimal("select SalaryHeadAmount from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId=" + EmployeeId + " and DatePart(MM,SalaryMonthYear)=" + DOR.Month.ToString() + " and  DatePart(YY,SalaryMonthYear)=" + DOR.Year.ToString(), "");
                     FinalSettlementAmount = TotalLeaveBalance * (FinalSettlementAmount / 30);
                     SqlStr = " insert into PRoll_ActualEmployeeAdditionalEarning(EmployeeId, AdditionalEarningId, SalaryMonthYear, Amount)  values (" + EmployeeId + ",1,'" + endDate.ToString() + "'," + FinalSettlementAmount + ")";
                     SmartOfficePayroll_ExecuteNonQuery(SqlStr, "");
@@ -347,6 +351,7 @@ namespace TorroTec.DataAccessLayer
                     LoanPremiumAmount = SmartOfficePayroll_ExecuteScalarDecimal ("select sum(LoanAmountToRecover) from PRoll_EmployeeLoanPaymentDetails where EmployeeId=" + EmployeeId + " and IsRecovered='false'" ,"");
                     SqlStr = "insert into PRoll_ActualEmployeeAdditionalDeduction(EmployeeId, AdditionalDeductionId, SalaryMonthYear, Amount)  values (" + EmployeeId + ",1,'" + endDate.ToString() + "'," + LoanPremiumAmount + ")";
                     SmartOfficePayroll_ExecuteNonQuery(SqlStr, "");
+                    ResetAllDataTable();
                     ProcessEmployeePayroll(EmployeeId, dtrunon.ToString("yyyy-MM-dd"), 1);
 
                     SqlStr = "update Employees set IsFinalSettlementDone='true',SettlementDate='" + DateTime.Now.ToString("yyyy-MM-dd") + "' where EmployeeId=" + EmployeeId;

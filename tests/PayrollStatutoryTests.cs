@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using TorroTec.DataAccessLayer;
+using TorroTec.Models;
+using Xunit;
+using static Tests.PayrollTests;
+
+namespace Tests
+{
+    /// <summary>
+    /// Income tax, settlement, daily wages, arrears and registers of the payroll library, on the masters PayrollTests
+    /// makes (structure 9301: Basic half the gross, HRA 40% of Basic, Conveyance 1600, Special the rest). Employees here
+    /// are numbered 9350 and up. Tax: financial year 2032 (April 2032 to March 2033) with slabs 0-250000 nil,
+    /// 250001-500000 5%, 500001-1000000 20%, above 30%; standard deduction 50000; rebate up to 12500 where the taxable
+    /// income is at most 500000; cess 4%.
+    /// </summary>
+    public class PayrollStatutoryTests
+    {
+        static readonly object Gate = new object();
+        static bool MastersMade;
+
+        public PayrollStatutoryTests()
+        {
+            new PayrollTests();
+            lock (Gate)
+            {
+                if (MastersMade) return;
+                for (DateTime dtMonth = new DateTime(2032, 6, 1); dtMonth <= new DateTime(2033, 3, 1); dtMonth = dtMonth.AddMonths(1))
+                    Execute("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, SalaryCalendayDays, DailyHours, IsAttendanceLocked) VALUES (" + dtMonth.ToString("yyMM") + ", '" + dtMonth.ToString("yyyy-MM-dd") + "', '" + dtMonth.ToString("yyyy-MM-dd") + "', '" + dtMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "', 30, 8, 0)");
+                var objITSlabManagement = new ITSlabManagement();
+                foreach (string strGender in new[] { "Male", "Female" })
+                {
+                    foreach (decimal[] arrSlab in new[] { new decimal[] { 0, 250000, 0 }, new decimal[] { 250001, 500000, 5 }, new decimal[] { 500001, 1000000, 20 }, new decimal[] { 1000001, 999999999, 30 } })
+                        objITSlabManagement.AddITSlab(new ITSlab { EffectiveFrom = new DateTime(2032, 4, 1), Amount_Minium = arrSlab[0], Amount_Maxium = arrSlab[1], DeductionPercentage = arrSlab[2], Gender = strGender, MinAge = 0, MaxAge = 59 });
+                }
+                Execute("INSERT INTO PRoll_TaxRebate (FinancialYear, OlRegimeFinancialYear, RebateAmount, RebateMinTaxableAmount, RebateMaxTaxableAmount, EducationCessPercentage) VALUES (2032, '2032', 12500, 0, 500000, 4)");
+                // Every head of structure 9301 is a plain taxable allowance (the "Special Allowance" reference).
+                Execute("INSERT INTO PRoll_TDSRef (TDSRefId, TDSRef, IsTaxable, IsDisplayInForm16Gross, IsDisplayInFormSec10Exemption) VALUES (16, 'Special Allowance', 1, 1, 0)");
+                Execute("UPDATE PRoll_SalaryStructureHeads SET TDSExemptionReferenceId=16 WHERE SalaryStructureId=9301");
+                Execute("INSERT INTO PRoll_TDSStanderedDeduction (EffectiveFinancialYear, DeductionAmount) VALUES (2032, 50000)");
+                Execute("INSERT INTO PRoll_TDSExemption (TDSExemptionId, ExemptionName, ExemptionCategory, ExcelExemptionCategory, MaxExemptionLimit, SeprateExemptionLimit, EffectiveFinancialYear) VALUES (9351, '80C - Life insurance premium', 'A. Section 80C', '80C_LIC', 150000, 150000, 2032)");
+                // The rate screen saves the special PF ceiling with the rates.
+                Execute("UPDATE PRoll_PF_ESICRates SET SpecialCutOff=15000, IsApplySpecialCutOff=0 WHERE SpecialCutOff IS NULL");
+                // Structure 9351 of the daily-wage workers: one head, the employee's day wage for a day present.
+                Head(9351, "Day wage", 1);
+                Execute("INSERT INTO PRoll_Formula (FormulaId, FormulaName, Expression, Component) VALUES (9351, 'Day wage when present', '{DailyWage1}*{DailyPresent}', '{DailyWage1}$')");
+                Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, SalaryCalendarDays, FormulaId, SalaryCalendarFormulaId) VALUES (9351, 'Daily wages', 0, 30, 0, 0)");
+                StructureHead(9351, "PayDays", "Formula", 9351, 0, 1, 9351);
+                MastersMade = true;
+            }
+        }
+
+        [Fact]
+        public void IncomeTaxOfAYearIsSpreadOverTheMonthsAndGoesIntoTheChallanAndForm24Q()
+        {
+            AddEmployee(9351, 100000, "Male", false);
+            // An 80C declaration of 100000 for the year, proof given.
+            new EmployeeTDSExemptionManagement().AddEmployeeTDSExemption(new EmployeeTDSExemption { EmployeeId = 9351, FinancialYear = 2032, TDSExemptionId = 9351, DeclaredAmount = 100000, ActualAmount = 100000, LanlordName = "", LanlordAddress = "", LanlordPANNumber = "" });
+            for (DateTime dtMonth = new DateTime(2032, 4, 1); dtMonth <= new DateTime(2033, 3, 1); dtMonth = dtMonth.AddMonths(1))
+                new OverrideManagement().AddOverridePayDays(9351, dtMonth, 30);
+
+            TaxEveryMonth(() => ProcessYear("9351"));
+
+            // 1200000 a year less PT 2400, the declaration and the standard deduction: 1047600. Slabs: 12500 + 100000 +
+            // 30% of 47600 = 126780; no rebate above 500000; cess 4% = 5071; 131851 spread over twelve months.
+            Assert.Equal("250000|0|0;250000|5|12500;500000|20|100000;47600|30|14280", Rows("select AmountOnTaxCalculated, DeductionPercentage, TotalTDSCalculated from Proll_EmployeeTDSCalculation where EmployeeId=9351 order by Amount_Minium"));
+            Assert.Equal("1047600|0|5071|10988|10565|423", Rows("select TaxableAmount, RebateAmount, EducationCessAmount, TotalTaxDeducted, CurentMonthRawTax, CurentMonthEducationCess from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=9351 and SalaryMonthYear='2032-04-01'"));
+            Assert.Equal("131851", Rows("select sum(TotalTaxDeducted) from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=9351"));
+            Assert.Equal("100000|12988|87012", Rows("select GrossTotal, TotalDeduction, NetEarning from PRoll_EmployeeNetEarnings where EmployeeId=9351 and PayrollMonth='2032-04-01'"));
+            DataRow objSummary = new EmployeesITSummaryManagement().GetEmployeesITSummaryDataTable("2032").Select("EmployeeId=9351").Single();
+            Assert.Equal("1047600|131851|131851|100000", string.Join("|", new[] { "TotalTaxableIncome", "TotalPayableTax", "TotalTaxDeductedAsof", "QualifyAmount" }.Select(c => Convert.ToDecimal(objSummary[c]).ToString("0"))));
+
+            // April's tax paid with the month's PF/ESI/IT challan, then allotted to the employee in Form 24Q.
+            var objChallanManagement = new MonthlyPF_PT_ESI_ITChallanDetailsManagement();
+            objChallanManagement.AddMonthlyPF_PT_ESI_ITChallanDetails(new MonthlyPF_PT_ESI_ITChallanDetails { PayrollMonth = new DateTime(2032, 4, 1), PFAmountDeposited = 1800, PFDepositedDate = new DateTime(2032, 5, 10), PFChallanNo = "PF-04", ESIDepositedDate = new DateTime(2032, 5, 12), ESIChallanNo = "ESI-04", ESIAmountDeposited = 0, ITAmountDeposited = 10988 });
+            DataRow objChallan = objChallanManagement.GetMonthlyPF_PT_ESI_ITChallanDetailssDataTable(new DateTime(2032, 4, 1)).Rows.Cast<DataRow>().Single();
+            Assert.Equal("1800|PF-04|10988", Convert.ToDecimal(objChallan["PFAmountDeposited"]).ToString("0") + "|" + objChallan["PFChallanNo"] + "|" + Convert.ToDecimal(objChallan["ITAmountDeposited"]).ToString("0"));
+
+            var objForm24Q = new Form24QChallanDetailsManagement();
+            objForm24Q.AddForm24QChallanDetails(new Form24QChallanDetails { PayrollMonth = new DateTime(2032, 4, 1), AmountDeposited = 10988, TDS = 10565, EducationCess = 423, BSRCode = "0510002", VoucherNo = "IT-04", VoucherDate = new DateTime(2032, 5, 7), DeductionDate = new DateTime(2032, 4, 30), PaymentDate = new DateTime(2032, 5, 7), MinorHeadCode = "200" });
+            int intChallanId = objForm24Q.GetForm24QChallanDetailss("VoucherNo='IT-04'").Single().Form24QChallanDetailsId;
+            Func<string> Pending = () => string.Join(",", objForm24Q.GetForm24QEmployeeChallanDetailssDataTable(new DateTime(2032, 4, 1), "Employees.EmployeeId between 9350 and 9359").Rows.Cast<DataRow>().Select(r => r["EmployeeCode"] + ":" + Convert.ToDecimal(r["TotalTaxDeducted"]).ToString("0")));
+            Assert.Equal("P9351:10988", Pending());
+            objForm24Q.AddForm24QEmployeeChallanDetails(new Form24QEmployeeChallan { Form24QChallanDetailsId = intChallanId.ToString(), EmployeeId = 9351, PayrollMonth = new DateTime(2032, 4, 1) });
+            Assert.Equal("", Pending());
+            DataRow objIncluded = objForm24Q.GetForm24QEmployeeChallanDetailssIncludedEmployeesDataTable(new DateTime(2032, 4, 1), intChallanId.ToString()).Rows.Cast<DataRow>().Single();
+            Assert.Equal("P9351|10988|10565|423", objIncluded["EmployeeCode"] + "|" + Convert.ToDecimal(objIncluded["TotalTaxDeducted"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthRawTax"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthEducationCess"]).ToString("0"));
+        }
+
+        [Fact]
+        public void DailyWagesArePaidForEachDayPresentWithPFOnTheDaysCeiling()
+        {
+            Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, SalaryStructureId, Location, RecordStatus, DOJ, DOR, DOB, SalaryCalculateFrom, Status, Gender, ISPFNo, ISESINo, ModeOfSalaryCalculation, ShiftType, DailyWage1) VALUES (9361, 'P9361', 'Employee 9361', '9361', 9301, 1, 9301, 9351, 1, 1, '2030-01-01', '3000-01-01', '1990-01-01', '2030-01-01', 'Working', 'Male', 1, 0, 'Daily', 'Single Shift in a Day', 800)");
+            // June 2032 (no punches stored before): every day but Sundays and the 2nd.
+            PunchMonth(9361, "2032-06", 2);
+
+            var objSystemUser = new ralroNor.ClassObj.SystemUser { IsAdmin = 1 };
+            var objProcess = new EmployeePayRollProcess { EmployeeID = "9361", ModeOfCalculation = "Daily", Fromdatepicker = new DateTime(2032, 6, 1), Todatepicker = new DateTime(2032, 6, 30), SalaryFromMonth = new DateTime(2032, 6, 1), SalaryToMonth = new DateTime(2032, 6, 30), IsRecalculated = true };
+            new EmployeePayRollProcessManagement { objSystemUser = objSystemUser, objEmployeePayRollProcess = objProcess }.ProcessDailyPayroll(objProcess, objSystemUser);
+
+            // 25 days present at 800, the 2nd absent, four Sundays weekly off; PF 12% of the day's share of the 15000
+            // ceiling (500) = 60 a day present.
+            Assert.Equal("30|25|1|20000|1500|18500", Rows("select count(*), sum(PresentDays), sum(AbsentDays), (select sum(SalaryHeadAmount) from Proll_EmployeeDailyEarnedSalary where EmployeeId=9361), (select sum(PFEmployeeAmount) from Proll_EmployeeDailyStatuory where EmployeeId=9361), sum(NetEarning) from PRoll_EmployeeDailyActualPresentDays where EmployeeId=9361"));
+            Assert.Equal("2032-06-01|1|800|740;2032-06-02|0|0|0;2032-06-06|0|0|0", Rows("select substr(d.AttendanceDate,1,10), d.PresentDays, e.SalaryHeadAmount, d.NetEarning from PRoll_EmployeeDailyActualPresentDays d inner join Proll_EmployeeDailyEarnedSalary e on e.EmployeeId=d.EmployeeId and e.AttendanceDate=d.AttendanceDate where d.EmployeeId=9361 and d.AttendanceDate in ('2032-06-01','2032-06-02','2032-06-06') order by d.AttendanceDate"));
+        }
+
+        [Fact]
+        public void FinalSettlementPaysTheLeaveBalanceAndRecordsGratuityAndEncashment()
+        {
+            // Employee 9371 (Basic 15000) joined in 2026 and left on 20 May 2032 with 12 days of earned leave.
+            AddEmployee(9371, 30000, "Male", false);
+            Execute("UPDATE Employees SET DOJ='2026-01-01', DOR='2032-05-20', Status='Resigned', SalaryHoldFrom='2032-05-20' WHERE EmployeeId=9371");
+            Execute("INSERT INTO LeaveTypes (LeaveTypeId, FullLeaveName, LeaveTypeCode, RecordStatus, IsLeaveEncashment, LeaveEncashmentMinBalance) VALUES (9371, 'Earned leave 9371', 'EL9371', 1, 1, 1)");
+            Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance) VALUES (9371, 9371, 2032, 12)");
+            new OverrideManagement().AddOverridePayDays(9371, new DateTime(2032, 5, 1), 20);
+            Process("9371", "2032-05-01", true);
+
+            // The settlement screen records 10 of the 12 days encashed and gratuity of 15/26 of Basic for 6 full years.
+            new EmployeeLeaveEncashmentManagement().AddEmployeeLeaveEncashment(new EmployeeLeaveEncashment { EmployeeId = 9371, LeaveTypeId = 9371, LeaveYear = 2032, NoOfEncashLeave = 10, EncashmentAmount = 5000, ExemptedAmount = 5000, TaxableAmount = 0, PayMonth = new DateTime(2032, 5, 1), PaymentMode = "Include in FFS", ChequeDDNo = "" });
+            new EmployeeGratuityDisbrusmentManagement().AddEmployeeGratuityDisbrusment(new EmployeeGratuityDisbrusment { EmployeeId = 9371, SalaryConsidered = "Basic", NoOfYears = 6, Salary = 15000, GratuityAmount = 51923, ExemptedAmount = 51923, TaxableAmount = 0, PayMonth = new DateTime(2032, 5, 1), PaymentMode = "Include in FFS", ChequeDDNo = "" });
+            new EmployeeFinalSettlementDetailsManagement().AddEmployeeFinalSettlementDetails(new EmployeeFinalSettlementDetails { EmployeeId = 9371, SettlementDoneOn = new DateTime(2032, 6, 15), ResginationSubmittedOn = new DateTime(2032, 4, 20), DateOfLeaving = new DateTime(2032, 5, 20), TotalNoticePeriodDays = 30, NoticePeriodDaysServed = 30, PayrollMonth1 = new DateTime(2032, 5, 1), PayrollMonth1DaysWorked = 20, NoOfYears = 6, GratuityAmount = 51923, EncachLeaveTypeId1 = 9371, LeaveType1EncashLeavedAmount = 5000, LeaveType1EncashBalance = 10, PaymentMode = "Cash" });
+
+            // The month of leaving is paid for 20 of 30 days: Basic 10000.
+            Assert.Equal("10000", Rows("select SalaryHeadAmount from PRoll_EmployeeActualEarningSalaryHeads where EmployeeId=9371 and SalaryMonthYear='2032-05-01' and SalaryHeadId=9301"));
+            Assert.Equal("1|2032-06-15", Rows("select IsFinalSettlementDone, substr(SettlementDate,1,10) from Employees where EmployeeId=9371"));
+            var objSettlement = new EmployeeFinalSettlementDetailsManagement().GetEmployeeFinalSettlementDetailsDetailsByEmployeeId("9371");
+            Assert.Equal("6|51923|5000|20", objSettlement.NoOfYears + "|" + objSettlement.GratuityAmount.ToString("0") + "|" + objSettlement.LeaveType1EncashLeavedAmount.ToString("0") + "|" + objSettlement.PayrollMonth1DaysWorked);
+            Assert.Equal("10|5000|51923", Rows("select (select NoOfEncashLeave from PRoll_EmployeeLeaveEncashment where EmployeeId=9371), (select EncashmentAmount from PRoll_EmployeeLeaveEncashment where EmployeeId=9371), (select GratuityAmount from PRoll_EmployeeGratuityDisbrusment where EmployeeId=9371)"));
+
+            // Encashing 10 days leaves 2 days of balance; the settlement run of August (run on the 1st) pays what is left at
+            // the Basic day rate of the month of leaving: 2 x 15000 / 30 = 1000, as an additional earning of August.
+            Assert.Equal("2", Rows("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=9371"));
+            Execute("UPDATE Employees SET IsFinalSettlementDone=0 WHERE EmployeeId=9371");
+            Execute("UPDATE PRoll_MasterCompany SET FinalSettlementRunOn=1");
+            new RecalculatePayrollManagement().RecalculateFullandFinalSettlement("2032-08-20");
+            Assert.Equal("1|1000", Rows("select AdditionalEarningId, Amount from PRoll_ActualEmployeeAdditionalEarning where EmployeeId=9371 and SalaryMonthYear like '2032-08-01%'"));
+            Assert.Equal("1", Rows("select IsFinalSettlementDone from Employees where EmployeeId=9371"));
+        }
+
+        [Fact]
+        public void ThePFRegisterFillsThePayrollDataSetFromTheProcessedMonth()
+        {
+            AddEmployee(9381, 24000, "Male", false);
+            AddEmployee(9382, 40000, "Female", false);
+            new OverrideManagement().AddOverridePayDays(9381, new DateTime(2032, 5, 1), 30);
+            new OverrideManagement().AddOverridePayDays(9382, new DateTime(2032, 5, 1), 27);
+            Process("9381,9382", "2032-05-01", true);
+
+            DataSet objDataSet = new RepotManagement().PFMonthlyReport("9381,9382", "2032-05-01");
+            List<DataTable> lstTables = new ReportControllerManagement().PFRegister_Click(objDataSet, "2032-05-01");
+
+            // Basic 12000 in full; 20000 for 27 of 30 days = 18000, the PF gross held at 15000; pension 8.33% of it and
+            // the employer's EPF the rest of 12% (999.6 rounds to 1000, leaving 440).
+            var objRegister = lstTables.OfType<Payroll.PFMonthlyReportDataTable>().Single();
+            Assert.Equal(new[] { "P9381|PC|12000|1440|1000|440|0", "P9382|PC|15000|1800|1250|550|3" },
+                objRegister.Rows.Cast<Payroll.PFMonthlyReportRow>().Select(r => r.EmployeeCode + "|" + r.CompanySName + "|" + r.EmployeePFGross + "|" + r.EmployeeContriEPF + "|" + r.EmployerContritEPS + "|" + r.EmployerContritEPF + "|" + r.AbsentDays.ToString("0")).OrderBy(x => x));
+        }
+
+        /// <summary>Tax of one month that is the whole year's income (March, nothing left to project): income less PT 200
+        /// and the standard deduction 50000; each slab taxes from its minimum to its maximum; the rebate takes away up
+        /// to 12500 at 500000 and not a rupee above; cess is 4% of what is left, rounded to the rupee.</summary>
+        [Theory]
+        [InlineData(9391, 300200, "250000|0|0")]          // the top of the nil slab
+        [InlineData(9392, 550200, "500000|12500|0")]      // the top of the rebate: 12500 of slab tax, all rebated
+        [InlineData(9393, 550210, "500010|0|13002")]      // 10 over: 12500 + 20% of 10, no rebate, cess 500
+        public void TaxFollowsTheSlabsTheRebateLimitAndTheCess(int intEmployeeId, int intGross, string strExpected)
+        {
+            AddEmployee(intEmployeeId, intGross, "Male", false);
+            new OverrideManagement().AddOverridePayDays(intEmployeeId, new DateTime(2033, 3, 1), 30);
+
+            TaxEveryMonth(() => Process(intEmployeeId.ToString(), "2033-03-01", true));
+
+            Assert.Equal(strExpected, Rows("select TaxableAmount, RebateAmount, TotalTaxDeducted from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + intEmployeeId));
+        }
+
+        static string Rows(string strSQL)
+        {
+            DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);
+            return string.Join(";", objDataTable.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Select(v => v is DateTime ? ((DateTime)v).ToString("yyyy-MM") : Convert.ToString(v)))));
+        }
+
+        /// <summary>The company's tax months: "," has tax worked out in every month.</summary>
+        static void TaxEveryMonth(Action objRun)
+        {
+            Execute("update PRoll_MasterCompany set TaxCalculationMonth=','");
+            try { objRun(); }
+            finally { Execute("update PRoll_MasterCompany set TaxCalculationMonth=''"); }
+        }
+
+        static void ProcessYear(string strEmployeeIds)
+        {
+            var objSystemUser = new ralroNor.ClassObj.SystemUser { IsAdmin = 1 };
+            new EmployeePayRollProcessManagement { objSystemUser = objSystemUser }.ProcessMonthlyPayroll(new EmployeePayRollProcess
+            {
+                EmployeeID = strEmployeeIds,
+                SalaryFromMonth = new DateTime(2032, 4, 1),
+                SalaryToMonth = new DateTime(2033, 3, 1),
+                IsTheoriticalCalculated = true,
+                IsRecalculated = true
+            }, objSystemUser, "Payroll Process");
+        }
+    }
+}
