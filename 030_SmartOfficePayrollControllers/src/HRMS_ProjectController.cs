@@ -27,7 +27,7 @@ namespace SmartOfficePayroll.Controllers
         {
             DataGridDAL objDataGridDAL = new DataGridDAL();
             ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
-            string Condition = " EmployeeId=" + objESSEmployee.EmployeeId.ToString();
+            string Condition = " HRMS_EmployeeTimeSheet.EmployeeId=" + objESSEmployee.EmployeeId.ToString();
 
             DataTable dtbl = objDataGridDAL.getDataGridRecords("HRMS_EmployeeTimeSheet", Condition, "", "");
             DataTable dtblProject = objDataGridDAL.getDataGridRecords("HRMS_Project", "", "", "");

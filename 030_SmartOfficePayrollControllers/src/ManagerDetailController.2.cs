@@ -196,7 +196,7 @@ namespace SmartOfficePayroll.Controllers
                     FromDateArg = FromDateArg.AddDays(1);
                 }
 
-                if (retmessage == "Attendance Reguralize Updated Successfully")
+                if (retmessage == "AttRegularization updated successfully.")
                 {
                     ComposeAndSendMail objMail = new ComposeAndSendMail();
                     DeviceDAL objdevice = new DeviceDAL();
@@ -226,7 +226,7 @@ namespace SmartOfficePayroll.Controllers
 
                 }
 
-                if (retmessage == "Attendance Reguralize Updated Successfully.")
+                if (retmessage == "AttRegularization updated successfully.")
                 {
                     ComposeAndSendMail objMail = new ComposeAndSendMail();
                     DeviceDAL objdevice = new DeviceDAL();

@@ -52,10 +52,11 @@ namespace ralroNor.ClassObj
 
         public string AadharNumber { get; set; }
         public string AndroidDeviceIMEINo { get; set; }
-        public int AttSettingId { get; set; }
-        public int BranchId { get; set; }
+        // Category, company and department under the staff form's names: one value each with the Employee view.
+        public int AttSettingId { get { return CategoryId; } set { CategoryId = value; } }
+        public int BranchId { get { return CompanyId; } set { CompanyId = value; } }
         public int CTakeUnlimitedLe { get; set; }
-        public int DivisionId { get; set; }
+        public int DivisionId { get { return DepartmentId; } set { DepartmentId = value; } }
         public string DurationOfEmpFromDate { get; set; }
         public string DurationOfEmpToDate { get; set; }
         public string DutiesAndResponsibilities { get; set; }
@@ -78,8 +79,10 @@ namespace ralroNor.ClassObj
         public string PANNumber { get; set; }
         public string PassportExpireOn { get; set; }
         public int ResignationReasonId { get; set; }
-        public string StaffCode { get; set; }
-        public int StaffId { get; set; }
+        // The employee's code and id under the staff form's names: one value each, so readers of
+        // Employee.EmployeeCode and Employee.EmployeeId (the mails' links, the portal) see them.
+        public string StaffCode { get { return EmployeeCode; } set { EmployeeCode = value; } }
+        public int StaffId { get { return EmployeeId; } set { EmployeeId = value; } }
         // The employee's name under the staff form's name: one value, so readers of Employee.EmployeeName see it.
         public string StaffName { get { return EmployeeName; } set { EmployeeName = value; } }
         public string VoterIdCardNo { get; set; }

@@ -33,6 +33,7 @@ namespace ralroNor.Data_Access_Layler
                     strSQL = DatabaseGlobal.vw_HRMS_ProjectTask;
                     break;
                 case "HRMS_EmployeeTimeSheet":
+                case "HRMS_ManagerEmployeeTimeSheet":
                     strSQL = DatabaseGlobal.vw_HRMS_EmployeeTimeSheet;
                     break;
                 case "SystemUser":
@@ -940,6 +941,7 @@ namespace ralroNor.Data_Access_Layler
                     break;
                 case "Holiday":
                     strSQL = DatabaseGlobal.vw_Holidays;
+                    if (FilterExpression != "") strSQL = strSQL.Remove(strSQL.LastIndexOf(" Order by")); // a filter cannot follow the view's order by
                     break;
                 case "HolidaysBetweenDaysCount":
                     strSQL = DatabaseGlobal.vw_HolidaysBetweenDaysCount;

@@ -504,7 +504,7 @@ namespace eTimeMate
         public static string vw_EmployeeShift = "SELECT EmployeeShift.EmployeeShiftId, Shifts.ShiftId, Shifts.ShiftCode, Shifts.ShiftScheduleType, Shifts.IsFlexiShiftEndNextDay, Shifts.FlexiShiftNextDayEndTime, EmployeeShift.Shiftdate, EmployeeShift.ToDate, Employees.EmployeeName, \r\n" +
             "Employees.EmployeeCode, Employees.EmployeeId, Employees.Gender, Employees.Designation, Employees.Status, Employees.EmployementType, Employees.Location,LocationCode, \r\n" +
             "Categories.CategoryId, Categories.CategorySName, Companies.CompanyId, Companies.CompanySName,    \r\n" +
-            "Employees.DepartmentId, Departments.DepartmentSName,EmployeeShift.LastModifiedDate FROM ((((\r\n" +
+            "Employees.DepartmentId, Departments.DepartmentSName,EmployeeShift.LastModifiedDate,EmployeeShift.IsApproved FROM ((((\r\n" +
             "(EmployeeShift INNER JOIN Employees ON EmployeeShift.EmployeeId = Employees.EmployeeId) INNER JOIN \r\n" +
             "Categories ON Employees.CategoryId = Categories.CategoryId) INNER JOIN \r\n" +
             "Companies ON Employees.CompanyId = Companies.CompanyId) INNER JOIN \r\n" +
