@@ -262,7 +262,7 @@ namespace WindowsService1
                         // day.
                         result = objMasterDetail.MemoAbsentText.Replace("$$EmployeeCode$$", EmployeeCode).Replace("$$EmployeeName$$", EmployeeName).Replace("$$AttendanceDate$$", fromDate.ToString("dd-MMM-yyyy")) + Environment.NewLine + dataResult;
                         string subject = objMasterDetail.MemoAbsentSubject.Replace("$$EmployeeCode$$", EmployeeCode).Replace("$$EmployeeName$$", EmployeeName).Replace("$$AttendanceDate$$", fromDate.ToString("dd-MMM-yyyy"));
-                        string memoAllEmpSubject = objMasterDetail.MemoAllEmpSubject.Replace("\n", "<br>");
+                        string memoAllEmpSubject = objMasterDetail.MemoAllEmpSignature.Replace("\n", "<br>");
                         result = result + Environment.NewLine + memoAllEmpSubject;
 
                         string mailStatus = ralroNor.CommonFunction.SendmailString_Async(objSMTPMailSetting.SenderEmail, objSMTPMailSetting.HostName, Convert.ToInt32(objSMTPMailSetting.SMTPPort), Convert.ToBoolean(objSMTPMailSetting.EnableSSL), objSMTPMailSetting.SenderEmailUserName, objSMTPMailSetting.SenderEmailPassword, toMailId, subject, result, true, false);

@@ -267,7 +267,7 @@ namespace WindowsService1
                         string sub=objSMTPMasterSetting.MemoLateEarlySubject.Replace("$$EmployeeCode$$", EmployeeCode).Replace("$$EmployeeName$$", EmployeeName).Replace("$$AttendanceDate$$",startDate.ToString("dd-MMM-yyyy"));
                         // The text used as the signature is read from MemoAllEmpSubject. Its
                         // newlines become <br> because the body is sent as HTML.
-                        var MemoAllEmpSignatureString = objSMTPMasterSetting.MemoAllEmpSubject.Replace("\n", "<br>");
+                        var MemoAllEmpSignatureString = objSMTPMasterSetting.MemoAllEmpSignature.Replace("\n", "<br>");
                         messageBody += System.Environment.NewLine + MemoAllEmpSignatureString;
                           string strResult  = CommonFunction.SendmailString_Async(objSMTPMailSetting.SenderEmail, objSMTPMailSetting.HostName, Convert.ToInt32(objSMTPMailSetting.SMTPPort), Convert.ToBoolean(objSMTPMailSetting.EnableSSL),
                                   objSMTPMailSetting.SenderEmailUserName, objSMTPMailSetting.SenderEmailPassword, toEmailId, sub, messageBody, true, false);

@@ -64,9 +64,10 @@ namespace ralroNor.ClassObj
         public long ProcessAttLogId { get; set; }
         public int ProductionIncentive { get; set; }
         public string ProductionIncentiveHHMM { get; set; }
-        public int PunchInDeviceId { get; set; }
+        // Device 3 ("No Punch") stands for a side without a punch, as the calculation's resets set it.
+        public int PunchInDeviceId { get; set; } = 3;
         public string PunchInTime { get; set; } = "00:00";
-        public int PunchOutDeviceId { get; set; }
+        public int PunchOutDeviceId { get; set; } = 3;
         public string PunchOutTime { get; set; } = "00:00";
         public int TotalOutDuration { get; set; }
         public int WorkingHours { get; set; }

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// An SMTP server on 127.0.0.1 for tests of jobs that send several mails, some of them in the background: it takes
+    /// any number of connections and keeps each message as the client sent it (envelope and data).
+    /// </summary>
+    public sealed class SmtpServer : IDisposable
+    {
+        readonly TcpListener objListener = new TcpListener(IPAddress.Loopback, 0);
+        readonly List<string> lstMessages = new List<string>();
+
+        public SmtpServer()
+        {
+            objListener.Start();
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public int Port { get { return ((IPEndPoint)objListener.LocalEndpoint).Port; } }
+
+        /// <summary>The messages received once there are intCount of them, or those received within the wait.</summary>
+        public string[] WaitFor(int intCount, int intSeconds = 20)
+        {
+            DateTime dtUntil = DateTime.Now.AddSeconds(intSeconds);
+            while (DateTime.Now < dtUntil)
+            {
+                lock (lstMessages) if (lstMessages.Count >= intCount) break;
+                Thread.Sleep(100);
+            }
+            lock (lstMessages) return lstMessages.ToArray();
+        }
+
+        /// <summary>The messages received for one address.</summary>
+        public string[] To(string strAddress)
+        {
+            lock (lstMessages) return lstMessages.Where(m => m.Contains("RCPT TO:<" + strAddress + ">")).ToArray();
+        }
+
+        void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient objClient = objListener.AcceptTcpClient();
+                    new Thread(() => Serve(objClient)) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception) { }
+        }
+
+        void Serve(TcpClient objClient)
+        {
+            try
+            {
+                using (objClient)
+                using (var objStream = objClient.GetStream())
+                using (var objReader = new StreamReader(objStream))
+                using (var objWriter = new StreamWriter(objStream) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    objWriter.WriteLine("220 localhost");
+                    string strMessage = "";
+                    bool blInData = false;
+                    string strLine;
+                    while ((strLine = objReader.ReadLine()) != null)
+                    {
+                        strMessage += strLine + "\n";
+                        if (blInData)
+                        {
+                            if (strLine != ".") continue;
+                            blInData = false;
+                            lock (lstMessages) lstMessages.Add(strMessage);
+                            strMessage = "";
+                            objWriter.WriteLine("250 OK");
+                            continue;
+                        }
+                        string strVerb = strLine.Length >= 4 ? strLine.Substring(0, 4).ToUpperInvariant() : strLine.ToUpperInvariant();
+                        if (strVerb == "EHLO") objWriter.WriteLine("250 localhost");
+                        else if (strVerb == "DATA") { blInData = true; objWriter.WriteLine("354 go on"); }
+                        else if (strVerb == "QUIT") { objWriter.WriteLine("221 bye"); break; }
+                        else objWriter.WriteLine("250 OK");
+                    }
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public void Dispose()
+        {
+            objListener.Stop();
+        }
+    }
+}
