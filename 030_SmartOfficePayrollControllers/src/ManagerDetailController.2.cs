@@ -490,7 +490,8 @@ namespace SmartOfficePayroll.Controllers
 
             ProcessAttLogs anAttendanceLogs = new ProcessAttLogs()
             {
-                AttendanceDate = AttendanceDate,
+                ProcessAttDate = AttendanceDate,
+                ToDate = AttendanceDate,
                 EmployeeId = Convert.ToInt32(EmployeeId),
                 Status = strStatus,
                 AttStatus = strStatus,

@@ -61,7 +61,7 @@ namespace SmartOfficePayroll.Controllers
 
             ProcessAttLogs obj = new ProcessAttLogs
             {
-                AttendanceDate = AttendanceDate,
+                ProcessAttDate = AttendanceDate,
                 ToDate = ToDate,
                 EmployeeId = Convert.ToInt32(EmployeeId),
                 CategoryId = Convert.ToInt32(dt1.Rows[0]["CategoryId"]),

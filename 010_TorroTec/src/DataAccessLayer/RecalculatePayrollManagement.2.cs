@@ -476,6 +476,7 @@ namespace TorroTec.DataAccessLayer
                     dr5line["ActualDeductionAmount"] = Convert.ToInt64(dr5line["ActualDeductionAmount"]);
                 CheckAndCalculateFBP(EmployeeId, SalaryMonth);
                 CalculateAdditionalEarning(SalaryMonth, EmployeeId, tmpPRoll_SalaryStructureHeads);
+                CalculateIncentiveAndLoanRecovery(SalaryMonth, EmployeeId);
                 // Gross is summed from the FBP-split earnings table after FBP and additional
                 // earnings have been applied; the order of these two calls matters for this total.
                 decimal GrossSalary = 0;

@@ -490,7 +490,7 @@ namespace TorroTec.DataAccessLayer
 
                         }
 
-                        PTGroupId = SmartOfficePayroll_ExecuteScalarInt("select top 1 PTGroupId from PRoll_CompanyPTGroup where CompanyId=" + EmployeeCompanyId + "", "");
+                        PTGroupId = SmartOfficePayroll_ExecuteScalarInt("select top 1 PTGroupId from Companies where CompanyId=" + EmployeeCompanyId + "", "");
                         // The PT group is the first one found for the company. The tax is the rate
                         // for the slab containing the accumulated PTGross, from the latest rule
                         // effective on or before the salary month.
