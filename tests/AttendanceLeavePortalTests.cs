@@ -360,6 +360,66 @@ namespace Tests
             Assert.Equal("Ravi Kumar|" + strSummary, Field(objTeamWeek, "EmployeeName") + "|" + Field(objTeamWeek, "TimeSheetSummary"));
         }
 
+        /// <summary>The query of the link in the manager's mail whose href holds strText.</summary>
+        static System.Collections.Specialized.NameValueCollection MailLink(string strMail, string strText)
+        {
+            string strLink = Regex.Match(Regex.Replace(strMail, "=\r?\n", "").Replace("=3D", "="), "href='([^']*" + strText + "[^']*)'").Groups[1].Value;
+            return HttpUtility.ParseQueryString(new Uri(strLink).Query);
+        }
+
+        [Fact]
+        public void AnOutdoorRequestIsApprovedFromTheMailLinkAndTheEmployeeIsTold()
+        {
+            using (var objServer = new MailCatcher())
+            {
+                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
+                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
+                try
+                {
+                    new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(new Hashtable { { "EmployeeId", 8802 }, { "Duration", 4 }, { "SpecialEntryDate", "2025-03-18" }, { "ToDate", "2025-03-19" }, { "BeginTime", "10:00" }, { "EndTime", "14:00" },
+                        { "IsApproved", 0 }, { "ApprovedBy", "" }, { "Remarks", "Client visit" }, { "LastModifiedBy", "p8.8802" }, { "ApplicableSession", "All" }, { "ODApplicationStatus", "Applied" }, { "OutDoorType", "Official" }, { "AppliedDate", "2025-03-17" } }, "");
+                    new ComposeAndSendMail().SendMailToManager_OutDoor("8801", new DateTime(2025, 3, 18), new DateTime(2025, 3, 19), "10:00", "14:00", "8802", "Official", "4", "Client visit");
+                    var objQuery = MailLink(objServer.WaitFor(1).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "OutDoorApprovedDeclined[^']*Status=Approved");
+
+                    var objAnswer = (JsonResult)new ManagerDetailController().OutDoorApprovedDeclined(objQuery["eMail"], objQuery["Duration"], objQuery["Remarks"], objQuery["BeginTime"], objQuery["EndTime"], Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"],
+                        objQuery["Status"], objQuery["ApplicableSession"], objQuery["OutDoorType"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"]);
+                    Assert.Equal("OutDoor Approved Successfully.", objAnswer.Data);
+                    Assert.Equal("Approved|1|E8801|Client visit", Db.eTime_ExecuteScalarStr("select ODApplicationStatus || '|' || IsApproved || '|' || ApprovedBy || '|' || Remarks from EmployeeSpecialEntries where EmployeeId=8802 and BeginTime='10:00' and EndTime='14:00'"));
+                    Assert.Single(objServer.WaitFor(2).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("OutDoor Application-Approved")));
+                }
+                finally
+                {
+                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
+                }
+            }
+        }
+
+        [Fact]
+        public void ALeaveEncashmentRequestIsApprovedFromTheMailLinkAndCountsAsEncashed()
+        {
+            using (var objServer = new MailCatcher())
+            {
+                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
+                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
+                try
+                {
+                    Db.eTime_ExecuteNonQuery("INSERT INTO EmpLeaveEncashRequest (EmployeeId, LeaveTypeId, LeaveYear, LeaveEncash, EmployeeRemarks, ApplicationStatus, AppliedDate) VALUES (8802, 8801, 2034, 2.5, 'School fees', 'Applied', '2034-02-10')");
+                    int intRequestId = Db.eTime_ExecuteScalarInt("select max(EmpLeaveEncashRequestId) from EmpLeaveEncashRequest where EmployeeId=8802");
+                    new ComposeAndSendMail().SendMailEmployeeLeaveEncash_Manager("8801", "8802", "8801", "2.5", "School fees", intRequestId);
+                    var objQuery = MailLink(objServer.WaitFor(1).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "ApproveDeclineEnployeeLeaveEncashment[^']*IsApproved=1");
+
+                    var objController = SignedIn<ManagerDetailController>(8801);
+                    Assert.Equal("Leave Encashment Approved Successfully.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(Convert.ToInt32(objQuery["EmpLeaveEncashRequestId"]), objQuery["ManagerRemarks"], Convert.ToInt32(objQuery["IsApproved"])), "Message"));
+                    Assert.Equal(2.5, new EmployeeLeaveEntryDAL().GetEmployeeLeaveEncashCountByDate("8802", "2034-02-01", "2034-02-28"));
+                    Assert.Equal("Leave Encashment has already been Approved.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(intRequestId, "", 0), "Message"));
+                }
+                finally
+                {
+                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
+                }
+            }
+        }
+
         // Rules the leave jobs rest on.
 
         [Theory]
