@@ -229,6 +229,8 @@ namespace Tests
         static Service1 Run(string strMethod, params object[] arrArguments)
         {
             var objService = new Service1();
+            // The test runs the job itself: the scheduler timer the constructor starts would run jobs behind later tests.
+            ((System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService)).Stop();
             Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
             Invoke(objService, strMethod, arrArguments);
             return objService;

@@ -26,21 +26,35 @@ namespace Tests
         public int Port { get { return ((IPEndPoint)objListener.LocalEndpoint).Port; } }
 
         /// <summary>The messages received once there are intCount of them, or those received within the wait.</summary>
-        public string[] WaitFor(int intCount, int intSeconds = 20)
+        public string[] WaitFor(int intCount, int intSeconds = 10)
         {
-            DateTime dtUntil = DateTime.Now.AddSeconds(intSeconds);
-            while (DateTime.Now < dtUntil)
-            {
-                lock (lstMessages) if (lstMessages.Count >= intCount) break;
-                Thread.Sleep(100);
-            }
-            lock (lstMessages) return lstMessages.ToArray();
+            return Wait(m => true, intCount, intSeconds);
         }
 
         /// <summary>The messages received for one address.</summary>
         public string[] To(string strAddress)
         {
             lock (lstMessages) return lstMessages.Where(m => m.Contains("RCPT TO:<" + strAddress + ">")).ToArray();
+        }
+
+        /// <summary>
+        /// The messages for one address once there are intCount of them, or those received within the wait: a job mails
+        /// every employee of the database, some in the background, so the count of all messages says nothing of these.
+        /// </summary>
+        public string[] To(string strAddress, int intCount, int intSeconds = 10)
+        {
+            return Wait(m => m.Contains("RCPT TO:<" + strAddress + ">"), intCount, intSeconds);
+        }
+
+        string[] Wait(Func<string, bool> fnMatch, int intCount, int intSeconds)
+        {
+            DateTime dtUntil = DateTime.Now.AddSeconds(intSeconds);
+            while (DateTime.Now < dtUntil)
+            {
+                lock (lstMessages) if (lstMessages.Count(fnMatch) >= intCount) break;
+                Thread.Sleep(100);
+            }
+            lock (lstMessages) return lstMessages.Where(fnMatch).ToArray();
         }
 
         void Accept()
@@ -60,6 +74,9 @@ namespace Tests
         {
             try
             {
+                // A client that stops talking frees its thread after a few seconds.
+                objClient.ReceiveTimeout = 5000;
+                objClient.SendTimeout = 5000;
                 using (objClient)
                 using (var objStream = objClient.GetStream())
                 using (var objReader = new StreamReader(objStream))

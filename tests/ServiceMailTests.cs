@@ -1,0 +1,487 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ralroNor.Data_Access_Layler;
+using WindowsService1;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The data-collector service's mail and SMS jobs and its parallel exports, each run through the Service1 method
+    /// its scheduler calls after the settings load of start-up (as tests/ServiceTests.cs does). Mails go to an SMTP
+    /// server on 127.0.0.1 named in the mail settings, SMS to a gateway on 127.0.0.1; punches come from the device
+    /// stand-in files. Employee codes 557xx and device addresses 127.0.0.151-161 are this file's own.
+    /// </summary>
+    public class ServiceMailTests
+    {
+        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+        static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
+        static readonly string MailDay = Yesterday.ToString("dd-MMM-yyyy");
+
+        public ServiceMailTests()
+        {
+            TestDatabase.EnsureCreated();
+            // The attendance memos send their manager's team as a file in the program's OutPutFile folder.
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OutPutFile"));
+            if (Convert.ToInt32(Scalar("select count(*) from Shifts where ShiftId=5570")) == 0)
+            {
+                Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (5570, 'Day', 'S557', '09:00', '18:00', 0, 0, 540, 0, '0', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, IsUseHHmmss) VALUES (5570, 'C5570', 'Service mail tests', 1, 5570, 1)");
+                Execute("update MasterSettings set MemoAllEmpSubject='Attendance of $$EmployeeName$$ on $$AttendanceDate$$', MemoAllEmpText='Your attendance:', MemoAllEmpSignature='HR desk', " +
+                    "MemoAbsentSubject='Absent: $$EmployeeName$$ on $$AttendanceDate$$', MemoAbsentText='$$EmployeeName$$ ($$EmployeeCode$$) was absent on $$AttendanceDate$$', " +
+                    "MemoLateEarlySubject='Late or early: $$EmployeeName$$ on $$AttendanceDate$$', MemoLateEarlyText='Late coming / early going:'");
+            }
+        }
+
+        // ---- attendance memos ----
+
+        [Fact]
+        public void MailAllSendsEachEmployeeTheirDayAndEachManagerTheTeamsFile()
+        {
+            int intMia = AddEmployee(55701, "Mia", "mia@example.com");
+            int intRaj = AddEmployee(55702, "Raj", "raj@example.com");
+            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intMia + ", " + intRaj + ", '1')");
+            Punch("127.0.0.151", "55701|" + Day + " 09:00:00|0", "55701|" + Day + " 18:00:00|1");
+            Execute("update DataCollectorService set SendMailAll=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAllLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'");
+            using (var objServer = MailServer())
+            {
+                try
+                {
+                    Run("SendMailToAllEmployees");
+                }
+                finally
+                {
+                    Execute("update DataCollectorService set SendMailAll=0, SendMailReportToAbsent=0");
+                }
+                string strMia = objServer.To("mia@example.com", 1).Single();
+                Assert.Contains("Subject: Attendance of Mia on " + MailDay, strMia);
+                Assert.Contains("Your attendance:", strMia);
+                Assert.Contains("<td style='border: 1px solid black;'>E55701</td><td style='border: 1px solid black;'>Mia</td><td style='border: 1px solid black;'>" + MailDay + "</td><td style='border: 1px solid black;'>09:00:00</td><td style='border: 1px solid black;'>18:00:00</td><td style='border: 1px solid black;'>09:00</td><td style='border: 1px solid black;'>P</td>", strMia);
+                // Raj has his own day's mail (absent) and his team's file.
+                string strRaj = objServer.To("raj@example.com", 2).Single(m => m.Contains("Subject: Employee Attendance Summary-"));
+                Assert.Contains("Subject: Employee Attendance Summary-" + MailDay, strRaj);
+                Assert.Contains("Subject: Attendance of Raj on " + MailDay, objServer.To("raj@example.com").Single(m => m != strRaj));
+                Assert.Contains("Employee Code,Employee Name,Date,In Time,Out Time,Duration,Status," + Environment.NewLine + "E55701,Mia," + MailDay + ",09:00:00,18:00:00,09:00,P,", Attachment(strRaj));
+            }
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailAllLastRun")).Date);
+        }
+
+        [Fact]
+        public void AbsentMailGoesToTheEmployeeWithoutPunchesAndTheTeamFileToTheManager()
+        {
+            int intAna = AddEmployee(55703, "Ana", "ana@example.com");
+            int intLeo = AddEmployee(55704, "Leo", "leo@example.com");
+            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intAna + ", " + intLeo + ", '1')");
+            Punch("127.0.0.152", "55704|" + Day + " 09:00:00|0", "55704|" + Day + " 18:00:00|1");
+            Execute("update DataCollectorService set SendMailAbsent=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAbsentLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'");
+            using (var objServer = MailServer())
+            {
+                try
+                {
+                    Run("SendMailToAbsentees");
+                }
+                finally
+                {
+                    Execute("update DataCollectorService set SendMailAbsent=0, SendMailReportToAbsent=0");
+                }
+                string strAna = objServer.To("ana@example.com", 1).Single();
+                Assert.Contains("Subject: Absent: Ana on " + MailDay, strAna);
+                Assert.Contains("Ana (E55703) was absent on " + MailDay, strAna);
+                Assert.Contains("<td style='border: 1px solid black;'>E55703</td><td style='border: 1px solid black;'>Ana</td>", strAna);
+                Assert.Contains("HR desk", strAna);
+                // Leo was present: his only mail is his team's file.
+                string strLeo = objServer.To("leo@example.com", 1).Single();
+                Assert.Contains("Subject: Employee Attendance Summary Absenteeism-" + MailDay, strLeo);
+                Assert.Contains(Environment.NewLine + "E55703,Ana," + MailDay + ",", Attachment(strLeo));
+            }
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailAbsentLastRun")).Date);
+        }
+
+        [Fact]
+        public void LateEarlyMailGoesToTheEmployeeWhoCameLateOrLeftEarlyAndTheTeamFileToTheManager()
+        {
+            int intEva = AddEmployee(55705, "Eva", "eva@example.com");
+            int intOla = AddEmployee(55706, "Ola", "ola@example.com");
+            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intEva + ", " + intOla + ", '1')");
+            Punch("127.0.0.153", "55705|" + Day + " 09:30:00|0", "55705|" + Day + " 17:00:00|1", "55706|" + Day + " 09:00:00|0", "55706|" + Day + " 18:00:00|1");
+            Execute("update DataCollectorService set SendMailLateEarly=1, SendMailReportToLate=1, SendMailLateEarlyLastRun='Last Run at " + Day + "'");
+            using (var objServer = MailServer())
+            {
+                try
+                {
+                    Run("SendMailLateComingEarlyGoing");
+                }
+                finally
+                {
+                    Execute("update DataCollectorService set SendMailLateEarly=0, SendMailReportToLate=0");
+                }
+                string strEva = objServer.To("eva@example.com", 1).Single();
+                Assert.Contains("Subject: Late or early: Eva on " + MailDay, strEva);
+                Assert.Contains("<td style='border: 1px solid black;'>E55705</td><td style='border: 1px solid black;'>Eva</td><td style='border: 1px solid black;'>" + MailDay + "</td><td style='border: 1px solid black;'>09:30:00</td><td style='border: 1px solid black;'>17:00:00</td><td style='border: 1px solid black;'>30</td><td style='border: 1px solid black;'>60</td>", strEva);
+                Assert.Contains("HR desk", strEva);
+                string strOla = objServer.To("ola@example.com", 1).Single();
+                Assert.Contains("Subject: Employee Attendance Summary Late\\Early By-" + MailDay, strOla);
+                Assert.Contains(Environment.NewLine + "E55705,Eva," + MailDay + ",09:30:00,17:00:00,30,60,", Attachment(strOla));
+            }
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailLateEarlyLastRun")).Date);
+        }
+
+        // ---- weekly summary and HR notifications ----
+
+        [Fact]
+        public void WeeklyMailGoesOnlyOnTheDayAfterAWeekBlockCloses()
+        {
+            AddEmployee(55707, "Kai", "kai@example.com");
+            WriteTemplate("HTML Template/BootStrapTable.html", "<p>$$CompanyName$$ $$FromDate$$ to $$ToDate$$: present $$PresentDays$$, absent $$AbsentDays$$</p>");
+            Execute("update DataCollectorService set SendWeeklyMailLastRun='1900-01-01'");
+            var objSettings = new SettingsDAL().GetDataCollectorServiceDetails("");
+            using (var objServer = MailServer())
+            {
+                Run("SendWeeklyMailToEmployees", objSettings);
+
+                int intDay = DateTime.Today.Day;
+                bool blBlockCloses = intDay == 8 || intDay == 15 || intDay == 22 || intDay == DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month);
+                Assert.Equal(blBlockCloses ? 1 : 0, objServer.To("kai@example.com", 1, blBlockCloses ? 10 : 2).Length);
+                Assert.Equal(blBlockCloses ? DateTime.Today : new DateTime(1900, 1, 1), Convert.ToDateTime(Setting("SendWeeklyMailLastRun")));
+            }
+        }
+
+        [Theory]
+        [InlineData("Birthday", "DOB", "SendBirthdayMailLastRun")]
+        [InlineData("Anniversary", "DOJ", "SendAnnivarsaryMailLastRun")]
+        [InlineData("Probation", "DOC", "SendProbationMailLastRun")]
+        public void NotificationMailGreetsTheEmployeesWhoseDateFallsTodayFromTheHRTemplate(string strType, string strDateColumn, string strLastRun)
+        {
+            int intCode = 55740 + strType.Length;
+            int intEmployeeId = AddEmployee(intCode, strType + " person", strType.ToLower() + "@example.com");
+            // Years of service count from the date of joining whatever the occasion.
+            Execute("update Employees set DOJ='" + DateTime.Today.AddYears(-3).ToString("yyyy-MM-dd") + "', " + strDateColumn + "='" + DateTime.Today.AddYears(-3).ToString("yyyy-MM-dd") + "' where EmployeeId=" + intEmployeeId);
+            Execute("insert into HRMS_DocumentTemplate (DocumentTemplateName, DocumentTemplateType, DocumentTemplateMailHeader) values ('" + strType + "557', '" + strType + "', 'Greetings [EmployeeName]')");
+            WriteTemplate("HRReportTemplate/" + strType + "557.txt", "Dear $$EmployeeName$$ ($$EmployeeCode$$), [EmploymentCompletedInYears] years with us.");
+            Execute("update DataCollectorService set BirthdayMailBCCclassification='None', AnnivarsaryMailBCCclassification='None', ProbationMailBCCclassification='None'");
+            var objSettings = new SettingsDAL().GetDataCollectorServiceDetails("");
+            using (var objServer = MailServer())
+            {
+                Run("SendNotificationMailToEmployees", objSettings, strType);
+
+                string strMail = objServer.To(strType.ToLower() + "@example.com", 1).Single();
+                Assert.Contains("Subject: Greetings " + strType + " person", strMail);
+                Assert.Contains("Dear " + strType + " person (E" + intCode + "), 3 years with us.", strMail);
+            }
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from HRMS_DocumentTemplateMailHistory where EmployeeId=" + intEmployeeId + " and DocumentTemplateType='" + strType + "'")));
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from WeeklyMails where toMailId='" + strType.ToLower() + "@example.com'")));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting(strLastRun)));
+        }
+
+        // ---- SMS ----
+
+        [Theory]
+        [InlineData("SendSMSIsLastOut", "SendSMSForLastOutLastRun", "LastOutText", 55721, new[] { "13:00:00 out" })]
+        [InlineData("SendSMSAllInOut", "SendSMSForAllInOutLastRun", "AllInOutText", 55722, new[] { "08:55:00 in", "13:00:00 out" })]
+        public void PunchSmsTextsTheLastOrEveryPunchOfTheDay(string strFlag, string strLastRun, string strTextColumn, int intCode, string[] arrTexts)
+        {
+            AddEmployee(intCode, "Sam", "", "555" + intCode);
+            Punch("127.0.0.15" + (intCode % 10 + 4), intCode + "|" + Day + " 08:55:00|0", intCode + "|" + Day + " 13:00:00|1");
+            using (var objGateway = new SmsGateway())
+            {
+                SmsSettings(objGateway, strTextColumn + "='$$LogTime$$ $$AttDirection$$'");
+                Execute("update DataCollectorService set " + strFlag + "=1, SendSMSLastOutScheduledTime='00:00', " + strLastRun + "='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+                try
+                {
+                    Run("SendDailySMS");
+                    Run("SendDailySMS");
+                }
+                finally
+                {
+                    Execute("update DataCollectorService set " + strFlag + "=0");
+                }
+
+                Assert.Equal(arrTexts.Select(t => "/sms?to=555" + intCode + "&text=" + t).ToArray(), objGateway.Requests.Where(r => r.Contains("to=555" + intCode)).ToArray());
+            }
+            Assert.Equal(arrTexts.Length, Convert.ToInt32(Scalar("select count(*) from MessageLogs where EmployeeCode='E" + intCode + "' and IsSuccess=1")));
+        }
+
+        [Fact]
+        public void NoPunchSmsTextsTheEmployeesWithoutAPunchTodayOnce()
+        {
+            AddEmployee(55723, "Noa", "", "55555723");
+            Punch("127.0.0.158", "55724|" + DateTime.Today.ToString("yyyy-MM-dd") + " 00:10:00|0");
+            using (var objGateway = new SmsGateway())
+            {
+                SmsSettings(objGateway, "NoPunchesText='$$EmployeeName$$ has no punch on $$LogDate$$'");
+                Execute("update DataCollectorService set SendSMSIsNoPunches=1, SendSMSNoPunchScheduledTime='00:00', SendSMSForNoPunchLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+                try
+                {
+                    Run("SendDailySMS");
+                    Execute("update DataCollectorService set SendSMSForNoPunchLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+                    Run("SendDailySMS");
+                }
+                finally
+                {
+                    Execute("update DataCollectorService set SendSMSIsNoPunches=0");
+                }
+
+                Assert.Equal(new[] { "/sms?to=55555723&text=Noa has no punch on " + DateTime.Today.ToString("dd-MMM-yyyy") }, objGateway.Requests.Where(r => r.Contains("to=55555723")).ToArray());
+                Assert.Empty(objGateway.Requests.Where(r => r.Contains("Employee 55724")));
+            }
+        }
+
+        [Fact]
+        public void LateBySmsTextsTheEmployeeWhoCameLateOnce()
+        {
+            AddEmployee(55725, "Lia", "", "55555725");
+            Punch("127.0.0.159", "55725|" + Day + " 09:40:00|0", "55725|" + Day + " 18:00:00|1");
+            using (var objGateway = new SmsGateway())
+            {
+                SmsSettings(objGateway, "LateByText='$$EmployeeName$$ late on $$AttendanceDate$$, shift $$ShiftBeginTime$$'");
+                Execute("update DataCollectorService set SendSMSLateLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+                Run("SendSMSLateEarlyComing", true);
+                Execute("update DataCollectorService set SendSMSLateLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
+                Run("SendSMSLateEarlyComing", true);
+
+                Assert.Equal(new[] { "/sms?to=55555725&text=Lia late on " + MailDay + ", shift 09:00" }, objGateway.Requests.Where(r => r.Contains("to=55555725")).ToArray());
+            }
+            Assert.Equal("Lia late on " + MailDay + ", shift 09:00|1", string.Join("|", Table("select MessageText, IsSuccess from MessageLogs where EmployeeCode='E55725'").Rows.Cast<DataRow>().Single().ItemArray));
+        }
+
+        // ---- parallel export to the customer's database ----
+
+        [Fact]
+        public void EachDownloadedPunchIsCopiedOnceIntoTheCustomersTable()
+        {
+            string strCustomerDb = CustomerDatabase("Customer557a", "CREATE TABLE PunchLog (EmpCode nvarchar(20), PunchTime nvarchar(30), Dir nvarchar(5), Gate nvarchar(20))");
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update ParallelDatabaseExportDetails set " + Blank("ParallelDatabaseExportDetails") + ", IsParallelDatabaseExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer=@p0, DatabaseName='Customer557a', UserName='sa', " +
+                "TableNameMappedField='PunchLog', EmployeeCodeMappedField='EmpCode', LogDateTimeMappedField='PunchTime', PunchDirectionMappedField='Dir', PunchDirectionInName='IN', PunchDirectionOutName='OUT', DeviceNameMappedField='Gate', IsEmpDeviceCodeUnique=1, IsLogDateTimeUnique=1", "", Path.GetDirectoryName(strCustomerDb));
+            try
+            {
+                int intDeviceId = Punch("127.0.0.160", "55731|" + Day + " 09:00:00|0", "55731|" + Day + " 18:00:00|1");
+                // A second download of the same punches adds nothing to either database.
+                Execute("update Devices set LastLogDownloadDate='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00' where DeviceId=" + intDeviceId);
+                Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
+                Run("backgroundWorker_ExportDeviceLogs_DoWork");
+            }
+            finally
+            {
+                Execute("update ParallelDatabaseExportDetails set " + Blank("ParallelDatabaseExportDetails"));
+            }
+
+            Assert.Equal(new[] { "55731|" + Day + " 09:00:00|IN|G160", "55731|" + Day + " 18:00:00|OUT|G160" }, Sqlite(strCustomerDb, "select EmpCode||'|'||PunchTime||'|'||Dir||'|'||Gate from PunchLog order by PunchTime"));
+        }
+
+        [Fact]
+        public void TheRecalculatedDayIsWrittenIntoTheCustomersAttendanceTableAndUpdatedOnTheNextRun()
+        {
+            AddEmployee(55732, "Ivy", "");
+            Punch("127.0.0.161", "55732|" + Day + " 09:15:00|0", "55732|" + Day + " 18:00:00|1");
+            string strCustomerDb = CustomerDatabase("Customer557b", "CREATE TABLE AttLog (EmpCode nvarchar(20), AttDate nvarchar(30), InTime nvarchar(10), OutTime nvarchar(10), LateBy nvarchar(10), Status nvarchar(10))");
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update ParallelAttExportDetails set " + Blank("ParallelAttExportDetails") + ", IsParallelAttExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer=@p0, DatabaseName='Customer557b', UserName='sa', " +
+                "TableNameMappedField='AttLog', EmployeeCodeMappedField='EmpCode', AttendanceDateMappedField='AttDate', InTimeMappedField='InTime', InTimeDateFormat='HH:mm', InTimeNullValue='1900-01-01 00:00', OutTimeMappedField='OutTime', OutTimeDateFormat='HH:mm', OutTimeNullValue='1900-01-01 00:00', " +
+                "LateByMappedField='LateBy', LateByFormat='mm', EarlyByFormat='mm', TotalDurationFormat='mm', WorkDurationFormat='mm', OverTimeFormat='mm', StatusCodeMappedField='Status'", "", Path.GetDirectoryName(strCustomerDb));
+            try
+            {
+                Execute("update DataCollectorService set SendAttendanceLogs=1, BackDaysRecalculation=0, SendAttLogLastRun='Last Run at " + Day + " 06:00:00'");
+                Run("backgroundWorker_AttendanceLogs_DoWork");
+                Execute("update AttendanceLogs_" + Yesterday.ToString("M_yyyy") + " set StatusCode='P?' where EmployeeId=(select EmployeeId from Employees where EmployeeCode='E55732')");
+                Execute("update DataCollectorService set SendAttLogLastRun='Last Run at " + Day + " 06:00:00'");
+                Run("backgroundWorker_AttendanceLogs_DoWork");
+            }
+            finally
+            {
+                Execute("update ParallelAttExportDetails set " + Blank("ParallelAttExportDetails"));
+                Execute("update DataCollectorService set SendAttendanceLogs=0");
+            }
+
+            // The second run recalculates the day again (P) and updates the row the first run wrote.
+            Assert.Equal(new[] { "09:15|18:00|15|P" }, Sqlite(strCustomerDb, "select InTime||'|'||OutTime||'|'||LateBy||'|'||Status from AttLog where EmpCode='E55732' and AttDate like '" + Day + "%'"));
+        }
+
+        // ---- helpers ----
+
+        /// <summary>The SMTP server on 127.0.0.1, set as the program's outgoing mail server.</summary>
+        static SmtpServer MailServer()
+        {
+            var objServer = new SmtpServer();
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update MailDetails set email='hr@example.com', DisplayName='HR', SMTPHost='127.0.0.1', Port=@p0, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", objServer.Port.ToString());
+            return objServer;
+        }
+
+        /// <summary>The text of the file attached to a message (sent base64-encoded).</summary>
+        static string Attachment(string strMessage)
+        {
+            string strPart = strMessage.Substring(strMessage.IndexOf("content-disposition: attachment", StringComparison.OrdinalIgnoreCase));
+            strPart = strPart.Substring(strPart.IndexOf("\n\n") + 2);
+            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(strPart.Split('\n').TakeWhile(l => !l.StartsWith("--")))));
+        }
+
+        /// <summary>A file under the program's AppPhysicalPath (the mail templates' folder).</summary>
+        static void WriteTemplate(string strRelativePath, string strText)
+        {
+            string strAppPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "apppath557");
+            Execute("update MasterSettings set AppPhysicalPath='" + strAppPath + "'");
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(strAppPath, strRelativePath)));
+            File.WriteAllText(Path.Combine(strAppPath, strRelativePath), strText);
+        }
+
+        static void SmsSettings(SmsGateway objGateway, string strText)
+        {
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', " + strText, "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
+        }
+
+        /// <summary>A customer's database: a second SQLite file beside the program's, which the stand-in opens for "SQL Server" at that folder.</summary>
+        static string CustomerDatabase(string strName, string strCreateTable)
+        {
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", strName + ".db");
+            File.Delete(strFile);
+            Sqlite(strFile, strCreateTable);
+            return strFile;
+        }
+
+        /// <summary>Every setting of a single-row settings table emptied (texts) or off (numbers), as on a new installation.</summary>
+        static string Blank(string strTable)
+        {
+            return string.Join(", ", Table("select * from " + strTable).Columns.Cast<DataColumn>().Select(c => c.ColumnName + "=" + (c.DataType == typeof(string) ? "''" : "0")));
+        }
+
+        static string[] Sqlite(string strFile, string strSQL)
+        {
+            var objStart = new System.Diagnostics.ProcessStartInfo("sqlite3", "\"" + strFile + "\" \"" + strSQL + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var objProcess = System.Diagnostics.Process.Start(objStart))
+            {
+                string strOutput = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                return strOutput.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            }
+        }
+
+        /// <summary>
+        /// An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query. It answers on a thread
+        /// of its own, so a busy thread pool never leaves the job's request waiting.
+        /// </summary>
+        sealed class SmsGateway : IDisposable
+        {
+            readonly System.Net.HttpListener objListener = new System.Net.HttpListener();
+            public readonly List<string> Requests = new List<string>();
+            public readonly string Url;
+
+            public SmsGateway()
+            {
+                var objPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                objPort.Start();
+                int intPort = ((System.Net.IPEndPoint)objPort.LocalEndpoint).Port;
+                objPort.Stop();
+                Url = "http://127.0.0.1:" + intPort + "/sms";
+                objListener.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
+                objListener.Start();
+                new System.Threading.Thread(Answer) { IsBackground = true }.Start();
+            }
+
+            void Answer()
+            {
+                while (objListener.IsListening)
+                {
+                    System.Net.HttpListenerContext objContext;
+                    try { objContext = objListener.GetContext(); } catch (Exception) { return; }
+                    try
+                    {
+                        lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
+                        byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
+                        objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
+                    }
+                    catch (Exception) { }
+                    finally
+                    {
+                        try { objContext.Response.Close(); } catch (Exception) { }
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                objListener.Close();
+            }
+        }
+
+        /// <summary>A working employee of the test category with a mail address and a mobile number.</summary>
+        static int AddEmployee(int intCode, string strName, string strEMail, string strContactNo = "")
+        {
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("INSERT INTO Employees (EmployeeCode, EmployeeName, EmployeeCodeInDevice, EMail, ContactNo, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, RecordStatus, DOJ, DOR, Status, ShiftType) VALUES (@p0, @p1, @p2, @p3, @p4, 1, 1, 5570, 1, 1, 1, 1, 1, 1, '2020-01-01', '3000-01-01', 'Working', 'Single Shift in a Day')",
+                "", "E" + intCode, strName, intCode.ToString(), strEMail, strContactNo);
+            return Convert.ToInt32(Scalar("select EmployeeId from Employees where EmployeeCode='E" + intCode + "'"));
+        }
+
+        /// <summary>Punches ("code|yyyy-MM-dd HH:mm:ss|state") on a device of their own, downloaded by the service's collection job.</summary>
+        static int Punch(string strAddress, params string[] arrPunches)
+        {
+            Execute("insert into Devices(DeviceFName,DeviceSName,IpAddress,DeviceDirection,DeviceType,LastLogDownloadDate,CommKey,DeviceLocation,CompanyId) values('Gate " + strAddress + "','G" + strAddress.Split('.').Last() + "','" + strAddress + "','System Direction(In\\Out Device)','Attendance','" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00','0',1,1)");
+            int intDeviceId = Convert.ToInt32(Scalar("select max(DeviceId) from Devices"));
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices", strAddress + "_4370.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
+            File.WriteAllLines(strFile, new[] { "OPT|TFT|1" }.Concat(arrPunches.Select(p => p.Split('|')).Select(p => "PUNCH|" + p[0] + "|" + p[1] + "|1|" + p[2] + "|0")));
+            Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
+            Run("backgroundWorker_ExportDeviceLogs_DoWork");
+            return intDeviceId;
+        }
+
+        /// <summary>
+        /// A new Service1 with the settings loaded as OnStart loads them, then the job method run as its scheduler runs
+        /// it: under the scheduler's lock, so no scheduler tick runs a job at the same time. The test runs the job itself,
+        /// so the scheduler timer the constructor starts is stopped.
+        /// </summary>
+        static void Run(string strMethod, params object[] arrArguments)
+        {
+            var objService = new Service1();
+            using (var objTimer = (System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService))
+            {
+                objTimer.Stop();
+                object objLock = typeof(Service1).GetField("thisLock", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                Assert.True(System.Threading.Monitor.TryEnter(objLock, TimeSpan.FromSeconds(60)), "A scheduler tick held the lock for a minute.");
+                try
+                {
+                    Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
+                    Invoke(objService, strMethod, arrArguments);
+                }
+                finally
+                {
+                    System.Threading.Monitor.Exit(objLock);
+                }
+            }
+        }
+
+        static object Invoke(Service1 objService, string strMethod, params object[] arrArguments)
+        {
+            try
+            {
+                return typeof(Service1).GetMethod(strMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(objService, arrArguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
+            }
+        }
+
+        static string Setting(string strField)
+        {
+            return Convert.ToString(Scalar("select " + strField + " from DataCollectorService")).Replace("Last Run at ", "");
+        }
+
+        static void Execute(string strSQL)
+        {
+            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
+        }
+
+        static object Scalar(string strSQL)
+        {
+            return new SettingsDAL().eTime_ExecuteScalar(strSQL, "");
+        }
+
+        static DataTable Table(string strSQL)
+        {
+            return new DataGridDAL().getDataGridRecordsWithSQL(strSQL);
+        }
+    }
+}
