@@ -226,7 +226,7 @@ namespace Tests
         // ---- helpers ----
 
         /// <summary>A new Service1 with the settings loaded as OnStart loads them, then the job method run.</summary>
-        static Service1 Run(string strMethod, params object[] arrArguments)
+        internal static Service1 Run(string strMethod, params object[] arrArguments)
         {
             var objService = new Service1();
             // The test runs the job itself: the scheduler timer the constructor starts would run jobs behind later tests.
