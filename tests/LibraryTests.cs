@@ -56,6 +56,26 @@ namespace Tests
             Assert.Equal(0, Db.eTime_ExecuteScalarIntWithParameters(strSelect, "", "T" + strClass));
         }
 
+        // A project's task or an employee's document: the same name is refused within one project or employee only.
+        [Theory]
+        [InlineData("HRMS_ProjectTaskDAL", "ProjectTask", "HRMS_ProjectTask", "ProjectTaskId", "ProjectId", "TaskName", "TaskDescription")]
+        [InlineData("EmployeeDocumentMasterDAL", "EmployeeDocumentMaster", "EmployeeDocumentMaster", "EmployeeDocumentMasterId", "EmployeeId", "DocumentNumber", "Description")]
+        public void AProjectTaskOrEmployeeDocumentIsUniqueWithinItsOwner(string strClass, string strEntity, string strTable, string strIdColumn, string strOwnerColumn, string strCodeColumn, string strNameColumn)
+        {
+            object objDAL = Activator.CreateInstance(typeof(DepartmentDAL).Assembly.GetType("ralroNor.Data_Access_Layler." + strClass));
+            Func<string, object[], string> Call = (strMethod, arrArguments) => (string)objDAL.GetType().GetMethod(strMethod).Invoke(objDAL, arrArguments);
+            Func<int, int, string, Hashtable> Row = (intId, intOwner, strName) => new Hashtable { { strIdColumn, intId }, { strOwnerColumn, intOwner }, { strCodeColumn, "T" + strClass }, { strNameColumn, strName } };
+
+            Assert.Contains("Saved Successfully", Call("AddorEdit" + strEntity, new object[] { Row(0, 971, "First"), "" }));
+            int intId = Db.eTime_ExecuteScalarIntWithParameters("select " + strIdColumn + " from " + strTable + " where " + strCodeColumn + "=@p0", "", "T" + strClass);
+            Assert.NotEqual("", Call("validate" + strEntity, new object[] { Row(0, 971, "Another") }));
+            Assert.Equal("", Call("validate" + strEntity, new object[] { Row(0, 972, "Another") }));
+            Call("AddorEdit" + strEntity, new object[] { Row(intId, 971, "Second"), strIdColumn + "=" + intId });
+            Assert.Equal("Second", Db.eTime_ExecuteScalarStrWithParameters("select " + strNameColumn + " from " + strTable + " where " + strIdColumn + "=@p0", "", intId));
+            Assert.Contains("Deleted Successfully", Call("Delete" + strEntity, new object[] { intId }));
+            Assert.Equal(0, Db.eTime_ExecuteScalarIntWithParameters("select count(*) from " + strTable + " where " + strCodeColumn + "=@p0", "", "T" + strClass));
+        }
+
         [Fact]
         public void ARoleGroupKeepsItsMembersAndADocumentAndAStatusCodeAreSavedAndRemoved()
         {
@@ -216,6 +236,296 @@ namespace Tests
             Assert.Equal(strMorning, Slot(objLogs.MultiShiftId1InTime, objLogs.MultiShiftId1OutTime, objLogs.MultiShiftId1Duration, objLogs.MultiShiftId1LateBy, objLogs.MultiShiftId1EarlyBy));
             Assert.Equal(strEvening, Slot(objLogs.MultiShiftId2InTime, objLogs.MultiShiftId2OutTime, objLogs.MultiShiftId2Duration, objLogs.MultiShiftId2LateBy, objLogs.MultiShiftId2EarlyBy));
             Assert.Equal(strNight, Slot(objLogs.MultiShiftId3InTime, objLogs.MultiShiftId3OutTime, objLogs.MultiShiftId3Duration, objLogs.MultiShiftId3LateBy, objLogs.MultiShiftId3EarlyBy));
+        }
+
+        [Fact]
+        public void AnEmployeeIsPutOnAProjectOnceAndTakenOff()
+        {
+            var objEmployeeProjectDAL = new HRMS_EmployeeProjectDAL();
+            for (int intTime = 0; intTime < 2; intTime++)
+                Assert.Equal("Project Saved Successfully.", objEmployeeProjectDAL.AddEmployeeProject(new Hashtable { { "EmployeeProjectId", 0 }, { "EmployeeId", 9701 }, { "ProjectId", 971 }, { "BillingRole", 1 } }, ""));
+            int intId = Db.eTime_ExecuteScalarIntWithParameters("select EmployeeProjectId from HRMS_EmployeeProject where EmployeeId=@p0 and ProjectId=@p1", "", 9701, 971);
+            Assert.Equal(1, Db.eTime_ExecuteScalarIntWithParameters("select count(*) from HRMS_EmployeeProject where EmployeeId=@p0", "", 9701));
+
+            objEmployeeProjectDAL.AddEmployeeProject(new Hashtable { { "EmployeeProjectId", intId }, { "EmployeeId", 9701 }, { "ProjectId", 971 }, { "BillingRole", 2 } }, "EmployeeProjectId=" + intId);
+            Assert.Equal(2, Db.eTime_ExecuteScalarIntWithParameters("select BillingRole from HRMS_EmployeeProject where EmployeeProjectId=@p0", "", intId));
+            objEmployeeProjectDAL.DeleteEmployeeProject(intId);
+            Assert.Equal(0, Db.eTime_ExecuteScalarIntWithParameters("select count(*) from HRMS_EmployeeProject where EmployeeId=@p0", "", 9701));
+        }
+
+        [Fact]
+        public void AnExitPolicyKeepsItsEmployeeAndManagerQuestionsAndStaysWhileAnEmployeeHasIt()
+        {
+            var objExitPolicyDAL = new ExitPolicyDAL();
+            Func<int, Hashtable> Policy = intId => new Hashtable { { "ExitPolicyId", intId }, { "ExitPolicyName", "Staff exit 97" }, { "NoticePeriodDays", 30 }, { "IsEmployeeInitiateResignation", 1 }, { "IsManagerInitiateResignation", 0 }, { "IsEmpRequestChangeNoticeDays", 0 }, { "IsManagerRequestChangeNoticeDays", 0 }, { "IsHRManagerApprovalRequired", 1 }, { "IsFinanceManagerApprovalRequired", 0 }, { "IsOperationManagerApprovalRequired", 0 } };
+            Assert.Equal("ExitPolicy Saved Successfully.", objExitPolicyDAL.AddorEditExitPolicy(Policy(0), ""));
+            Assert.Equal("ExitPolicy already exists.", objExitPolicyDAL.AddorEditExitPolicy(Policy(0), ""));
+            int intPolicyId = objExitPolicyDAL.GetExitPolicyIdByName("Staff exit 97");
+            foreach (string strQuestion in new[] { "Why are you leaving?", "Would you come back?", "Was the notice served?" })
+                objExitPolicyDAL.AddExitQuestionMaster(new ExitQuestionMaster { ExitQuestion = strQuestion, IsActive = 1 });
+            Func<string, string> QuestionId = strQuestion => Db.eTime_ExecuteScalarIntWithParameters("select ExitQuestionId from ExitQuestion where ExitQuestion=@p0", "", strQuestion).ToString();
+
+            objExitPolicyDAL.AddExitQuestion(new List<string> { QuestionId("Why are you leaving?"), QuestionId("Would you come back?") }, intPolicyId, 0);
+            objExitPolicyDAL.AddExitQuestion(new List<string> { QuestionId("Was the notice served?") }, intPolicyId, 1);
+            objExitPolicyDAL.AddExitQuestion(new List<string> { QuestionId("Would you come back?") }, intPolicyId, 0);
+
+            var objPolicy = objExitPolicyDAL.GetExitPolicyDetails(intPolicyId);
+            Assert.Equal(30, objPolicy.NoticePeriodDays);
+            Assert.Equal(new[] { QuestionId("Would you come back?") }, objPolicy.ExitQuestionList);
+            Assert.Equal(new[] { QuestionId("Was the notice served?") }, objPolicy.ExitQuestionList_Manager);
+            AddEmployee(9702, "");
+            Db.eTime_ExecuteNonQueryWithParameters("update Employees set ExitPolicyId=@p0 where EmployeeId=9702", "", intPolicyId);
+            Assert.Equal("ExitPolicy Cannot be deleted, Since it has been assigned to Employees", objExitPolicyDAL.DeleteExitPolicy(intPolicyId));
+            Db.eTime_ExecuteNonQuery("update Employees set ExitPolicyId=0 where EmployeeId=9702");
+            Assert.Equal("ExitPolicy Deleted Successfully.", objExitPolicyDAL.DeleteExitPolicy(intPolicyId));
+        }
+
+        [Fact]
+        public void MailSettingsAreUpdatedAndAMessageIsLoggedThenMarkedSent()
+        {
+            Assert.Equal("Details Updated Successfully.", new MailSettigsDAL().UpdateMailSettings(new Hashtable { { "DownloadInterval", 15 }, { "CheckedDeviceIds", "971,972" } }, "DeviceSettings"));
+            var objDeviceSettings = new MailSettigsDAL().GetDeviceSettingsDetails();
+            Assert.Equal(15, objDeviceSettings.DownloadInterval);
+            Assert.Equal("971,972", objDeviceSettings.CheckedDeviceIds);
+
+            var objMessageLogDAL = new MessageLogDAL();
+            objMessageLogDAL.AddMessageLog("E9703", "2032-05-10 09:00:00", "Asha's punch at 09:00", new string('x', 201), 0, "9000097");
+            var objLog = Db.eTime_ReturnDataTableWithParameters("select * from MessageLogs where SMSLogMobileNumber=@p0", "", "9000097").Rows.Cast<DataRow>().Single();
+            Assert.Equal("Asha's punch at 09:00", objLog["MessageText"]);
+            Assert.Equal("String Terminate", objLog["Status"]);
+            objMessageLogDAL.UpdateMessageLog(objLog["MessageLogId"].ToString(), 1);
+            Assert.Equal(1, Db.eTime_ExecuteScalarIntWithParameters("select IsSuccess from MessageLogs where SMSLogMobileNumber=@p0", "", "9000097"));
+        }
+
+        [Fact]
+        public void APushedPunchFileIsStoredAndRemovedByThePushTimer()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceLocation) VALUES (971, 'Gate 971', 'G971', 'SN971', 1)");
+            AddEmployee(9705, "");
+            Db.eTime_ExecuteNonQuery("update Employees set Location=1 where EmployeeId=9705");
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceLogs");
+            Directory.CreateDirectory(strFolder);
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmployeeBio"));
+            string strFile = Path.Combine(strFolder, "971_9999_2031-07-02 08-15-30_1");
+            File.WriteAllText(strFile, "971,2031-07-02 08:16:00,9705,2031-07-02 08:15:30,in,in,0,0,FP\n971,2031-07-02 18:16:00,9705,2031-07-02 18:05:00,out,out,0,0,FP\n");
+
+            new PushDataCollector_Service().timer1_Elapsed(null, null);
+
+            Assert.False(File.Exists(strFile));
+            Assert.Equal(2, Db.eTime_ExecuteScalarInt("select count(*) from DeviceLogs_7_2031 where UserId='9705' and DeviceId=971 and VerificationMode='FP'"));
+        }
+
+        [Fact]
+        public void TheBackupTimerCopiesTheDatabaseOnceItsDaysHavePassed()
+        {
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "backup97");
+            Directory.CreateDirectory(strFolder);
+            Db.eTime_ExecuteNonQueryWithParameters("update MasterSettings set IsAutoBackUp=1, BackupDays=2, LastBackUpDate=@p0, AutoBackuppath=@p1", "", DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"), strFolder);
+            Db.SetGlobalMasterDetails();
+
+            new PushDataCollector_Service().timer2_Elapsed_DatabaseBackup(null, null);
+
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoBackUp=0");
+            string strBackup = Path.Combine(strFolder, DateTime.Today.ToString("yyyyMMdd") + ".bak");
+            Assert.True(File.Exists(strBackup));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Db.eTime_ExecuteScalarStr("select LastBackUpDate from MasterSettings", "")));
+        }
+
+        [Fact]
+        public void TheDailyCommandMigrationKeepsPendingCommandsOfLiveDevicesAndBacksUpTheRest()
+        {
+            Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, LastPing) VALUES (972, 'Live', 'L972', 'SN972', @p0)", "", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, LastPing) VALUES (973, 'Gone', 'G973', 'SN973', '2020-01-01 10:00:00')");
+            foreach (string strCommand in new[] { "SN972|Pending", "SN972|Success", "SN973|Pending" })
+                Db.eTime_ExecuteNonQueryWithParameters("insert into DeviceCommands (Title, DeviceCommand, SerialNumber, Status, CreationDate) values ('Migrate 97', 'CHECK', @p0, @p1, '2031-01-01')", "", strCommand.Split('|')[0], strCommand.Split('|')[1]);
+            Db.eTime_ExecuteNonQuery("update DataCollectorService set DeviceCommandMigrationLastRun='2020-01-01', DeviceCommandMigrationScheduleOn='00:00'");
+
+            new PushDataCollector_Service().timer4_Elapsed_MigrateDeviceCommand(null, null);
+
+            Assert.Equal(new[] { "SN972|Pending" }, Db.eTime_ReturnDataTable("select SerialNumber, Status from DeviceCommands where Title='Migrate 97'").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+            Assert.Equal(new[] { "SN972|Success", "SN973|Pending" }, Db.eTime_ReturnDataTable("select SerialNumber, Status from DeviceCommands_bck where Title='Migrate 97' order by SerialNumber").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Db.eTime_ExecuteScalarStr("select DeviceCommandMigrationLastRun from DataCollectorService", "")).Date);
+        }
+
+        [Fact]
+        public void TheGetAllUsersTimerAsksEveryDeviceOnceADay()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel) VALUES (974, 'Push', 'P974', 'SN974', 'Smart3')");
+            Db.eTime_ExecuteNonQuery("update MasterSettings set GetAllUsersCommandLastRun='2020-01-01'");
+
+            for (int intTime = 0; intTime < 2; intTime++)
+                new PushDataCollector_Service().timer_GetAllUsersCommands(null, null);
+
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from DeviceCommands where SerialNumber='SN974' and Title='Get All Users' and DeviceCommand='CHECK' and Status='Pending'"));
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Db.eTime_ExecuteScalarStr("select GetAllUsersCommandLastRun from MasterSettings", "")).Date);
+        }
+
+        [Fact]
+        public void TheRecalculationTimerWorksOutTheLastDaysAttendance()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (971, 'Day 97', 'D97', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsUseHHmmss) VALUES (971, 'C971', 'Recalculation', 1, 971, 'Out Punch - Shift End Time', 1, 1)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceLocation, DeviceDirection, DeviceType) VALUES (976, 'Gate 976', 'G976', 'SN976', 1, 'Alternate In\\Out Device', 'Attendance')");
+            AddEmployee(9706, "");
+            Db.eTime_ExecuteNonQuery("update Employees set CategoryId=971, ShiftType='Single Shift in a Day', Location=1 where EmployeeId=9706");
+            DateTime dtYesterday = DateTime.Today.AddDays(-1);
+            foreach (string strTime in new[] { " 09:00:00", " 17:30:00" })
+                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", 976 }, { "DownloadDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm") }, { "UserId", "9706" }, { "LogDate", dtYesterday.ToString("yyyy-MM-dd") + strTime }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+
+            new PushDataCollector_Service().timer5_AutoRecalculateAttendance(null, null);
+
+            // The run covers the day before yesterday to today; only yesterday has punches.
+            Func<DateTime, string> Day = dtDay => Db.eTime_ReturnDataTableWithParameters("select InTime, OutTime, StatusCode from AttendanceLogs_" + dtDay.ToString("M_yyyy") + " where EmployeeId=9706 and AttendanceDate=@p0", "", dtDay.ToString("yyyy-MM-dd")).Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).Single();
+            Assert.Equal("09:00:00|17:30:00|P", Day(dtYesterday));
+            Assert.Equal("00:00|00:00|A", Day(dtYesterday.AddDays(-1)));
+            Assert.Equal("00:00|00:00|A", Day(DateTime.Today));
+            Assert.False(PushDataCollector_Service.IsAttendanceCalculationRunning);
+        }
+
+        [Fact]
+        public void OnRestartStartsTheTimersTheSettingsAskFor()
+        {
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsWorkerProcess=1, IsAutoRecalculateAttendance=1, AutoRecalculateAttendanceInterval=30, IsSendDeviceStatusOnMail=0, IsTriggerGetAllUsersCommand=1, IsAutoBackUp=0");
+            Db.SetGlobalMasterDetails();
+            try
+            {
+                new PushDataCollector_Service().OnRestart();
+
+                Assert.True(PushDataCollector_Service.objPushCollectorTimer.Enabled);
+                Assert.Equal(10000, PushDataCollector_Service.objPushCollectorTimer.Interval);
+                Assert.Equal(30 * 60 * 1000, PushDataCollector_Service.AutoRecalculateimer.Interval);
+                Assert.True(PushDataCollector_Service.GetAllUsersComandTimer.Enabled);
+                Assert.True(PushDataCollector_Service.MigrateDeviceCommandTimer.Enabled);
+                Assert.False(PushDataCollector_Service.objDatabaseBackupTimer.Enabled);
+            }
+            finally
+            {
+                foreach (var objTimer in new[] { PushDataCollector_Service.objPushCollectorTimer, PushDataCollector_Service.objDatabaseBackupTimer, PushDataCollector_Service.ShrinkDatabaseTimer, PushDataCollector_Service.MigrateDeviceCommandTimer, PushDataCollector_Service.AutoRecalculateimer, PushDataCollector_Service.DeviceStatusTimerimer, PushDataCollector_Service.GetAllUsersComandTimer })
+                    objTimer.Stop();
+                Db.eTime_ExecuteNonQuery("update MasterSettings set IsWorkerProcess=0, IsAutoRecalculateAttendance=0, IsTriggerGetAllUsersCommand=0");
+            }
+        }
+
+        // The worker process's daily jobs started by RunDataCollectorService each queue their mail in WeeklyMails.
+        [Fact]
+        public void TheWorkerProcessQueuesTheRemindersEscalationAndOfflineDevicesMails()
+        {
+            DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            string strToday = DateTime.Today.ToString("yyyy-MM-dd");
+            AddEmployee(9710, "self97@example.com");
+            AddEmployee(9711, "manager97@example.com");
+            AddEmployee(9712, "agent97@example.com");
+            // A self-assessment due in 3 days, a manager with a pending leave request, a ticket open 10 days in a category escalating after 3.
+            Db.eTime_ExecuteNonQuery("update Perform_MasterSettings set RemindBeforeEmployee=5");
+            Db.eTime_ExecuteNonQueryWithParameters("insert into Perform_ReviewForm (ReviewFormId, ReviewFormName, SelfAssesmentEndDate) values (971, 'Review 97', @p0)", "", DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"));
+            Db.eTime_ExecuteNonQuery("insert into Perform_EmployeesPerformReview (MainEmployeeId, ReviewFormId, EmployeeId, ManagerId, ParticipantType) values (9710, 971, 9710, 0, 'Self')");
+            Db.eTime_ExecuteNonQuery("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId) values (9710, 9711)");
+            Db.eTime_ExecuteNonQuery("insert into LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName) values (971, 'CL97', 'Casual 97')");
+            Db.eTime_ExecuteNonQueryWithParameters("insert into EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, LeaveApplicationStatus, AppliedDate) values (9710, 971, @p0, 'Applied', @p0)", "", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"));
+            Db.eTime_ExecuteNonQuery("insert into Onboarding_HelpdeskCategory (HelpDeskCategoryId, HelpDeskCategoryName, EmployeeIds, EscalationMailIds, EscalateAfterDays) values (971, 'IT 97', '9712,', 'lead97@example.com', 3)");
+            Db.eTime_ExecuteNonQueryWithParameters("insert into Onboarding_EmployeeHelpDeskTicket (EmployeeHelpDeskTicketId, TicketNo, EmployeeId, HelpDeskCategoryId, IssueDescription, TicketStatus, CreatedOn) values (971, 'T971', 9710, 971, 'Laptop broken', 'Open', @p0)", "", DateTime.Today.AddDays(-10).ToString("yyyy-MM-dd 10:00:00"));
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, email, LastPing) VALUES (975, 'Store 975', 'S975', 'SN975', 'devices97@example.com', '2020-01-01 10:00:00')");
+            string strTemplateFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts97");
+            Directory.CreateDirectory(strTemplateFolder);
+            File.WriteAllText(Path.Combine(strTemplateFolder, "DeviceOffline97.html"), "$$DeviceCount$$ offline: $$table$$");
+            var objService = new DataCollectorService
+            {
+                CloudAccountName = "TestOffice", LastLogin = DateTime.Now, IsSendOfflineDeviceMail = "True", SendOfflineDeviceMailLastRun = new DateTime(2020, 1, 1),
+                IsSendPerformenceReminderMail = 1, SendPerformenceReminderLastRun = "2020-01-01", IsSendReminderForReportingManager = 1, SendReportingManagerReminderLastRun = "2020-01-01",
+                CloseAndEscalateTicketLastRun = "2020-01-01", DocumentExpirationMailLastRun = DateTime.Today
+            };
+            DatabaseGlobal.objListDataCollectorService = new List<DataCollectorService> { objService };
+            var objWorker = new DataCollectorWorkerProcessDAL { strHTMLTemplateDeviceOffline = Path.Combine(strTemplateFolder, "DeviceOffline97.html") };
+
+            objWorker.RunDataCollectorService();
+
+            for (int intWait = 0; intWait < 600 && (objService.IsSendOfflineDeviceMailRunning || objService.IsSendPerformenceReminderRunning || objService.IsReportingManagerReminderRunning || objService.IsCloseAndEscalateTicketRunning); intWait++)
+                Thread.Sleep(100);
+            Db.eTime_ExecuteNonQuery("update Perform_MasterSettings set RemindBeforeEmployee=0");
+            Func<string, DataRow> Mail = strTo => Db.eTime_ReturnDataTableWithParameters("select * from WeeklyMails where toMailId=@p0", "", strTo).Rows.Cast<DataRow>().Single();
+            Assert.Equal("Due days for Performence form Review 97 Due days -3", Mail("self97@example.com")["Subject"]);
+            Assert.Equal("Pending approvals - Employee 9711", Mail("manager97@example.com")["Subject"]);
+            Assert.Equal("agent97@example.com,", Mail("lead97@example.com")["CMailIds"]);
+            Assert.Equal("Escalated", Db.eTime_ExecuteScalarStr("select TicketStatus from Onboarding_EmployeeHelpDeskTicket where EmployeeHelpDeskTicketId=971", ""));
+            Assert.Contains("Store 975", (string)Mail("devices97@example.com")["BodyContent"]);
+            Assert.Equal(strToday, Convert.ToDateTime(Db.eTime_ExecuteScalarStr("select CloseAndEscalateTicketLastRun from DataCollectorService", "")).ToString("yyyy-MM-dd"));
+        }
+
+        [Fact]
+        public void TheAllInOutSmsJobSendsEachNewPunchAndLogsTheGatewaysAnswer()
+        {
+            using (var objGateway = new HttpListener())
+            {
+                var objPortFinder = new TcpListener(IPAddress.Loopback, 0);
+                objPortFinder.Start();
+                int intPort = ((IPEndPoint)objPortFinder.LocalEndpoint).Port;
+                objPortFinder.Stop();
+                objGateway.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
+                objGateway.Start();
+                string strRequest = "";
+                var objServer = new Thread(() =>
+                {
+                    try
+                    {
+                        var objContext = objGateway.GetContext();
+                        strRequest = objContext.Request.Url.PathAndQuery;
+                        byte[] arrAnswer = System.Text.Encoding.ASCII.GetBytes("Message sent");
+                        objContext.Response.OutputStream.Write(arrAnswer, 0, arrAnswer.Length);
+                        objContext.Response.Close();
+                    }
+                    catch (HttpListenerException) { }
+                }) { IsBackground = true };
+                objServer.Start();
+                Db.eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='HR', AllInOutText='$$EmployeeName$$ $$AttDirection$$ $$LogTime$$', SuccessStatusValue='sent'", "", "http://127.0.0.1:" + intPort + "/send?to=$$MobileNumber$$##text=$$MessageText$$");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceLocation) VALUES (977, 'Gate 977', 'G977', 'SN977', 1)");
+                AddEmployee(9715, "");
+                Db.eTime_ExecuteNonQuery("update Employees set ContactNo='9000975', Location=1 where EmployeeId=9715");
+                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", 977 }, { "DownloadDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm") }, { "UserId", "9715" }, { "LogDate", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00" }, { "Direction", "in" }, { "AttDirection", "in" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+                var objService = new DataCollectorService { CloudAccountName = "TestOffice", LastLogin = DateTime.Now, SendSMSAllInOut = 1, SendSMSForAllInOutLastRun = DateTime.Today.ToString("yyyy-MM-dd") };
+                DatabaseGlobal.objListDataCollectorService = new List<DataCollectorService> { objService };
+
+                new DataCollectorWorkerProcessDAL().RunDataCollectorService_SendSMSAllInOut();
+
+                for (int intWait = 0; intWait < 300 && Db.eTime_ExecuteScalarInt("select count(*) from MessageLogs where SMSLogMobileNumber='9000975'") == 0; intWait++)
+                    Thread.Sleep(100);
+                Assert.Equal("/send?to=9000975&text=Employee%209715%20in%2000:01:00", strRequest);
+                var objLog = Db.eTime_ReturnDataTable("select * from MessageLogs where SMSLogMobileNumber='9000975'").Rows.Cast<DataRow>().Single();
+                Assert.Equal("Employee 9715 in 00:01:00", objLog["MessageText"]);
+                Assert.Equal("Message sent", objLog["Status"]);
+                Assert.Equal(1, Convert.ToInt32(objLog["IsSuccess"]));
+                Assert.Equal(1, Db.eTime_ExecuteScalarInt("select SMSFlag from DeviceLogs_" + DateTime.Today.ToString("M_yyyy") + " where UserId='9715'"));
+            }
+        }
+
+        [Fact]
+        public void AReviewFormIsSavedWithItsGoalsWeightedPerStarOverItsStructureAndCompetency()
+        {
+            var objPerformence = new PerformenceSystemManagement();
+            Assert.Equal("Competency Saved Successfully.", objPerformence.AddEditCompetencyRepositary(new Perform_CompetencyRepositary { CompetencyName = "Delivery 97", CompetencyDescription = "On time" }));
+            Assert.Equal("Competency is already exist.", objPerformence.AddEditCompetencyRepositary(new Perform_CompetencyRepositary { CompetencyName = "Delivery 97" }));
+            Assert.Equal("ReviewStructure Saved Successfully.", objPerformence.AddEditReviewStructure(new Perform_ReviewStructure { ReviewStructureName = "Yearly 97", ReviewPeroid = "Annually", IsEmployeeReviewHimself = 1, IsManagerReviewEmployee = 1 }));
+            Assert.Equal("ReviewStructure is already exist.", objPerformence.AddEditReviewStructure(new Perform_ReviewStructure { ReviewStructureName = "Yearly 97" }));
+            objPerformence.AddEditRatingScale(new Perform_RatingScale { ScaleName = "Four point 97", TotalStarNumber = 4 });
+            int intCompetencyId = Db.eTime_ExecuteScalarInt("select CompetencyRepositaryId from Perform_CompetencyRepositary where CompetencyName='Delivery 97'");
+            int intStructureId = Db.eTime_ExecuteScalarInt("select ReviewStructureId from Perform_ReviewStructure where ReviewStructureName='Yearly 97'");
+            int intScaleId = Db.eTime_ExecuteScalarInt("select RatingScaleId from Perform_RatingScale where ScaleName='Four point 97'");
+
+            var objForm = objPerformence.GetReviewForm("0");
+            objForm.ReviewFormName = "Annual 97";
+            objForm.ReviewStructureId = intStructureId;
+            objForm.ReviewPeriodBeginMonth = "2032-01-01";
+            objForm.ReviewPeriodEndMonth = "2032-12-31";
+            objForm.objPerform_ReviewFormQuestionaireList[0] = new Perform_ReviewFormQuestionaire { Question = "Ships on time", CompetencyRepositaryId = intCompetencyId, RatingScaleId = intScaleId, Weightage = 60, IsBelongToSelf = 1 };
+            objForm.objPerform_ReviewFormQuestionaireList[1] = new Perform_ReviewFormQuestionaire { Question = "Helps the team", RatingScaleId = intScaleId, Weightage = 40 };
+            Assert.Equal("ReviewForm Saved Successfully.", objPerformence.SaveReviewForm(objForm));
+            Assert.Equal("Review Form is already exist.", objPerformence.SaveReviewForm(new Perform_ReviewForm { ReviewFormName = "Annual 97" }));
+
+            var objSaved = objPerformence.GetReviewForm(Db.eTime_ExecuteScalarInt("select ReviewFormId from Perform_ReviewForm where ReviewFormName='Annual 97'").ToString());
+            Assert.Equal(intStructureId, objSaved.ReviewStructureId);
+            Assert.Equal("2032-12-31", objSaved.ReviewPeriodEndMonth);
+            Assert.Equal(new[] { "Ships on time|15", "Helps the team|10" }, Db.eTime_ReturnDataTableWithParameters("select Question, PerStarWeightage from Perform_ReviewFormQuestionaire where ReviewFormId=@p0 order by ReviewFormQuestionaireId", "", objSaved.ReviewFormId).Rows.Cast<DataRow>().Select(r => r[0] + "|" + Convert.ToDecimal(r[1]).ToString("0.##")));
+            Assert.Equal("Competency is already assigned to review form.", objPerformence.DeleteCompetencyRepositary(intCompetencyId.ToString()));
+            Assert.Equal("ReviewStructure is already assigned.", objPerformence.DeleteReviewStructure(intStructureId.ToString()));
         }
 
         static readonly object Gate = new object();

@@ -198,6 +198,7 @@ namespace SqlServerOnSqlite
 
         void Backup(string target)
         {
+            target = target.Replace('\\', Path.DirectorySeparatorChar);   // the program writes Windows paths
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "PRAGMA wal_checkpoint(FULL)"; cmd.ExecuteNonQuery();

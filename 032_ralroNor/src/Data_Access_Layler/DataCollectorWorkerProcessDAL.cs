@@ -1046,7 +1046,7 @@ namespace ralroNor.Data_Access_Layler
                     SMTPMailSetting objSMTPMailSetting = objSettingsDAL.GetMailSettingsDetails(CompanyName);
                     MasterDetail objMasterDetail = objSettingsDAL.GetMasterSettingsDetails(CompanyName);
 
-                    foreach (DataRow drEmail in objDeviceDataTable.AsDataView().ToTable(true, new[] { "email" }).Rows)
+                    foreach (DataRow drEmail in objDeviceDataTable.DefaultView.ToTable(true, new[] { "email" }).Rows)
                     {
                         string toMailId = drEmail["email"].ToString();
                         WriteLogFile("SendOfflineDeviceMail email - " + toMailId, objDataCollectorService.CloudAccountName, "SendOfflineDeviceMail");
@@ -1938,7 +1938,7 @@ namespace ralroNor.Data_Access_Layler
                     SMTPMailSetting objSMTPMailSetting = objSettingsDAL.GetMailSettingsDetails(CompanyName);
 
 
-                    DataTable resultFilterByEmployeeIds = dt.AsDataView().ToTable(true, new[] { "EmployeeId" });
+                    DataTable resultFilterByEmployeeIds = dt.DefaultView.ToTable(true, new[] { "EmployeeId" });
 
                     string FooterTemplateImg = "https://" + eTimeMate.DatabaseGlobal.CloudURL + "/smartapp/images/logo-RGB.jpg";
                     string FooterTemplateActualPhoto = FooterTemplateImg;
