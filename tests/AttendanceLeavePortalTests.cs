@@ -490,6 +490,48 @@ namespace Tests
         }
 
         /// <summary>
+        /// Row 33: the manager sees where a team member is now and the day's route, from the tracked locations read
+        /// through the MultiDomain connection string the portal's start hands on. Of the account's rows only (the
+        /// session's DBName, empty here), the route keeps the points more than 50 m from the last kept one.
+        /// </summary>
+        [Fact]
+        public void MyTeamLocationShowsLastPlaceAndRouteOfTheDay()
+        {
+            new SettingsDAL().UpdateMultiDomainConnectionString("Data Source=testdata;Initial Catalog=TestOffice");
+            Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:00", 12.9716, 77.5946);
+            Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:30", 12.98, 77.6);
+            Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:35", 12.98001, 77.60001);
+            Track("EmployeeWatchGeoLocation", "", "2034-03-13 10:00", 12.99, 77.61);
+            Track("EmployeeWatchGeoLocation", "other", "2034-03-13 11:00", 13.5, 78.5);
+            var objController = SignedIn<MyTeamLocationController>(8801);
+
+            Assert.Equal("12.99,77.61", ((PartialViewResult)objController.Read(8802)).Model);
+            string strRoute = (string)((PartialViewResult)objController.ReadRoutes(8802, "2034-03-13")).Model;
+            Assert.Equal(new[] { "09:00", "09:30", "10:00" }, Regex.Matches(strRoute, @"T(\d\d:\d\d):00").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Equal("[]", ((PartialViewResult)objController.ReadRoutes(8802, "2034-03-14")).Model);
+        }
+
+        /// <summary>Older locations are read from the _bck table when the current one has none; none at all is a message.</summary>
+        [Fact]
+        public void MyTeamLocationFallsBackToOlderLocations()
+        {
+            new SettingsDAL().UpdateMultiDomainConnectionString("Data Source=testdata;Initial Catalog=TestOffice");
+            Track("EmployeeWatchGeoLocation_bck", "", "2034-02-01 08:00", 12.5, 77.5, 8801);
+            var objController = SignedIn<MyTeamLocationController>(8801);
+
+            Assert.Equal("12.5,77.5", ((PartialViewResult)objController.Read(8801)).Model);
+            Assert.Contains("\"lat\":12.5", (string)((PartialViewResult)objController.ReadRoutes(8801, "2034-02-01")).Model);
+            Assert.Equal("No Location Found", Answer(objController.Read(8899), "Message"));
+        }
+
+        // A location as the mobile app's tracking stores it.
+        static void Track(string strTable, string strAccountName, string strTime, double dblLattitude, double dblLongitude, int intEmployeeId = 8802)
+        {
+            Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO " + strTable + " (APIAccountName, EmployeeId, Lattitude, Longitude, Speed, ActivityType, BatteryLevel, ActionEvent, odometer, CaptureTimeStamp, LastUpdatedOn) VALUES (@p0, @p1, @p2, @p3, 0, 'in_vehicle', '80', 'motion', '0', @p4, @p5)", "",
+                strAccountName, intEmployeeId, dblLattitude, dblLongitude, strTime + ":00", strTime + ":00");
+        }
+
+        /// <summary>
         /// Mails sent to 127.0.0.1 on a port below 32768 (the mail code reads the port as an Int16), each kept as the
         /// client sent it, envelope and data.
         /// </summary>

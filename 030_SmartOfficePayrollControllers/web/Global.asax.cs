@@ -11,6 +11,7 @@ namespace SmartOfficePayroll
         {
             // The controllers log through log4net; its appenders are in Web.config.
             log4net.Config.XmlConfigurator.Configure();
+            new ralroNor.Data_Access_Layler.SettingsDAL().UpdateMultiDomainConnectionString(System.Configuration.ConfigurationManager.ConnectionStrings["MultiDomain"].ConnectionString);
             AreaRegistration.RegisterAllAreas();
             GlobalConfiguration.Configure(WebApiConfig.Register);
             FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);

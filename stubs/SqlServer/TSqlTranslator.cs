@@ -248,8 +248,8 @@ namespace SqlServerOnSqlite
         List<SqlStep> StatementSteps(List<Node> st)
         {
             var one = new List<SqlStep>();
-            // a query statement written in parentheses: (SELECT ..)
-            while (st.Count == 1 && st[0].IsGroup && st[0].Items.Count > 0 && st[0].Items[0].Is("SELECT")) st = st[0].Items;
+            // a query statement written in parentheses: (SELECT ..) [ORDER BY ..]
+            while (st[0].IsGroup && st[0].Items.Count > 0 && st[0].Items[0].Is("SELECT") && (st.Count == 1 || st[1].Is("ORDER"))) st = st[0].Items.Concat(st.Skip(1)).ToList();
             string head = st[0].IsGroup ? "" : st[0].Text.ToUpperInvariant();
             string second = st.Count > 1 && !st[1].IsGroup ? st[1].Text.ToUpperInvariant() : "";
             if (head == "BACKUP")

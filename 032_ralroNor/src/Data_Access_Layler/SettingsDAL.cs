@@ -354,8 +354,7 @@ namespace ralroNor.Data_Access_Layler
 
             List<LiveEmployeeLocationData> aa = new List<LiveEmployeeLocationData>();
 
-            var dbString =
-            "Data Source=dbhost.example;Initial Catalog=MultiDomain;User ID=hr;Password=<password>;";
+            var dbString = DatabaseGlobal.MultiDomainConnectionString;
             if (DatabaseGlobal.MachineName == "DESKTOP-O77AS2J")
             {
                 dbString = "Data Source=DESKTOP-O77AS2J\\SQLEXPRESS;Initial Catalog=MultiDomain;User id=sa;Password=<password>;";
