@@ -19,23 +19,17 @@ namespace Tests
     /// </summary>
     public class AttendanceCalculationTests
     {
-        static readonly object Gate = new object();
-        static bool MastersMade;
-
         public AttendanceCalculationTests()
         {
-            TestDatabase.EnsureCreated();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(AttendanceCalculationTests), () =>
             {
-                if (MastersMade) return;
                 Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (901, 'Day', 'D9', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (902, 'Night', 'N9', '22:00', '06:00', 0, 0, 480, 1, '10', 1, 120, 1, 180, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (901, 'C901', 'Attendance tests', 1, 901, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
                 Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType) VALUES (901, 'Gate 901', 'G901', 'SN901', 'Alternate In\\Out Device', 'Attendance')");
                 Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, RecordStatus) VALUES (901, 'CL', 'Casual Leave', 1)");
                 Execute("INSERT INTO Holidays (CompanyId, HolidayGroupId, HolidayName, HolidayType, HolidayDate, RecordStatus) VALUES (0, 901, 'Festival', 'Mandatory', '2031-03-09', 1)");
-                MastersMade = true;
-            }
+            });
         }
 
         [Fact]

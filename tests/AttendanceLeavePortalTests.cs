@@ -27,8 +27,6 @@ namespace Tests
     /// </summary>
     public class AttendanceLeavePortalTests
     {
-        static readonly object Gate = new object();
-        static bool MastersMade;
         static readonly SettingsDAL Db = new SettingsDAL();
         const string Password = "Emp@1234";
 
@@ -37,9 +35,8 @@ namespace Tests
             TestDatabase.EnsureCreated();
             // The mail code takes the port as an Int16: mails of these jobs go to a port it can hold (nothing listens on 25).
             Db.eTime_ExecuteNonQuery("update MailDetails set email='hr@example.com', DisplayName='HR', SMTPHost='127.0.0.1', Port='25', EnableSSL=0, SMTPUserName='', SMTPPassword=''");
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(AttendanceLeavePortalTests), () =>
             {
-                if (MastersMade) return;
                 Db.eTime_ExecuteNonQuery("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (8801, 'General', 'G8801', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Db.eTime_ExecuteNonQuery("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (8802, 'Second', 'S8802', '14:00', '23:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur, ApplicableLeaves) VALUES (8801, 'C8801', 'Portal tests', 1, 8801, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1, ',8801')");
@@ -54,8 +51,7 @@ namespace Tests
                 Db.eTime_ExecuteNonQuery("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance, Credited) VALUES (8802, 8801, 2034, 20, 20)");
                 Punch(8802, "2025-03-03 09:00", "2025-03-03 18:10", "2025-03-04 09:25", "2025-03-04 18:00", "2025-03-06 09:00", "2025-03-07 09:00");
                 Calculate("2025-03-01", "2025-03-09", 8802);
-                MastersMade = true;
-            }
+            });
         }
 
         static void AddEmployee(int intEmployeeId, string strName, string strGender)
@@ -96,7 +92,7 @@ namespace Tests
         {
             ESSEmployee objESSEmployee;
             new LoginDAL().ESSEmployeeLogin("p8." + intEmployeeId, CommonFunction.Encrypt(Password), out objESSEmployee, false);
-            var objContext = new SignedInContext();
+            var objContext = new PortalHttpContext();
             objContext.Session["objESSEmployee"] = objESSEmployee;
             var objController = new T();
             objController.ControllerContext = new ControllerContext(objContext, new RouteData(), objController);
@@ -266,7 +262,7 @@ namespace Tests
         [Fact]
         public void ALeaveAppliedForAReporteeIsApprovedFromTheMailLinkAndLeavesTheBalance()
         {
-            using (var objServer = new MailCatcher())
+            using (var objServer = new SmtpServer(true))
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
@@ -279,14 +275,12 @@ namespace Tests
 
                     // The manager's mail carries the approve link; the link's values approve the leave.
                     new ComposeAndSendMail().SendLeaveMailToManager("8801", "", new EmployeeLeaveEntryDAL().GetEmployeeLeaveEntryDetails(objLeave.EmployeeLeaveEntryId), "20", "");
-                    string strMail = objServer.WaitFor(1).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>"));
-                    string strLink = Regex.Match(Regex.Replace(strMail, "=\r?\n", "").Replace("=3D", "="), "href='([^']*LeaveApproveDeclined[^']*Status=Approved[^']*)'").Groups[1].Value;
-                    var objQuery = HttpUtility.ParseQueryString(new Uri(strLink).Query);
+                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "LeaveApproveDeclined[^']*Status=Approved");
                     string strAnswer = (string)((JsonResult)new ManagerDetailController().LeaveApproveDeclined(Convert.ToInt32(objQuery["LeaveTypeId"]), objQuery["eMail"], objQuery["LeaveStatus"], objQuery["Reason"], objQuery["ContactNumber"],
                         Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"], objQuery["Status"], objQuery["ApplicableSession"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"])).Data;
                     Assert.Equal("Leave Approved Successfully.", strAnswer);
                     Assert.Equal("Approved", LeaveState("2034-03-13"));
-                    Assert.Single(objServer.WaitFor(2).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Leave Application-Approved")));
+                    Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Leave Application-Approved")));
 
                     var objSummary = ((DataSourceResult)((JsonResult)SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveSummaryIndexAsyc("2034")).Data).Data.Cast<EmployeeLeaveSummary>().Single(s => s.LeaveTypeId == 8801);
                     Assert.Equal(Balance(), objSummary.LeaveBalance);
@@ -320,7 +314,7 @@ namespace Tests
         [Fact]
         public void ARegularisedPunchApprovedFromTheMailMakesTheDayPresentAndTellsTheEmployee()
         {
-            using (var objServer = new MailCatcher())
+            using (var objServer = new SmtpServer(true))
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("update MasterSettings set IsCalculateAttRealTime=1");
@@ -332,7 +326,7 @@ namespace Tests
                     var objAnswer = (JsonResult)new ManagerDetailController().EmployeeAttRegularizeApprovedDeclined(8802, "2025-03-07", "2025-03-07", "18:05", "out", 1, 8801, "p8.8801", Password, null);
                     Assert.Equal("AttRegularization updated successfully.", objAnswer.Data);
                     Assert.Equal("P", Status("2025-03-07"));
-                    Assert.Single(objServer.WaitFor(1).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Att Regularize Application-Approved")));
+                    Assert.Single(objServer.WaitFor(1, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Att Regularize Application-Approved")));
                 }
                 finally
                 {
@@ -370,7 +364,7 @@ namespace Tests
         [Fact]
         public void AnOutdoorRequestIsApprovedFromTheMailLinkAndTheEmployeeIsTold()
         {
-            using (var objServer = new MailCatcher())
+            using (var objServer = new SmtpServer(true))
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
@@ -379,13 +373,13 @@ namespace Tests
                     new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(new Hashtable { { "EmployeeId", 8802 }, { "Duration", 4 }, { "SpecialEntryDate", "2025-03-18" }, { "ToDate", "2025-03-19" }, { "BeginTime", "10:00" }, { "EndTime", "14:00" },
                         { "IsApproved", 0 }, { "ApprovedBy", "" }, { "Remarks", "Client visit" }, { "LastModifiedBy", "p8.8802" }, { "ApplicableSession", "All" }, { "ODApplicationStatus", "Applied" }, { "OutDoorType", "Official" }, { "AppliedDate", "2025-03-17" } }, "");
                     new ComposeAndSendMail().SendMailToManager_OutDoor("8801", new DateTime(2025, 3, 18), new DateTime(2025, 3, 19), "10:00", "14:00", "8802", "Official", "4", "Client visit");
-                    var objQuery = MailLink(objServer.WaitFor(1).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "OutDoorApprovedDeclined[^']*Status=Approved");
+                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "OutDoorApprovedDeclined[^']*Status=Approved");
 
                     var objAnswer = (JsonResult)new ManagerDetailController().OutDoorApprovedDeclined(objQuery["eMail"], objQuery["Duration"], objQuery["Remarks"], objQuery["BeginTime"], objQuery["EndTime"], Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"],
                         objQuery["Status"], objQuery["ApplicableSession"], objQuery["OutDoorType"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"]);
                     Assert.Equal("OutDoor Approved Successfully.", objAnswer.Data);
                     Assert.Equal("Approved|1|E8801|Client visit", Db.eTime_ExecuteScalarStr("select ODApplicationStatus || '|' || IsApproved || '|' || ApprovedBy || '|' || Remarks from EmployeeSpecialEntries where EmployeeId=8802 and BeginTime='10:00' and EndTime='14:00'"));
-                    Assert.Single(objServer.WaitFor(2).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("OutDoor Application-Approved")));
+                    Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("OutDoor Application-Approved")));
                 }
                 finally
                 {
@@ -397,7 +391,7 @@ namespace Tests
         [Fact]
         public void ALeaveEncashmentRequestIsApprovedFromTheMailLinkAndCountsAsEncashed()
         {
-            using (var objServer = new MailCatcher())
+            using (var objServer = new SmtpServer(true))
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
@@ -406,7 +400,7 @@ namespace Tests
                     Db.eTime_ExecuteNonQuery("INSERT INTO EmpLeaveEncashRequest (EmployeeId, LeaveTypeId, LeaveYear, LeaveEncash, EmployeeRemarks, ApplicationStatus, AppliedDate) VALUES (8802, 8801, 2034, 2.5, 'School fees', 'Applied', '2034-02-10')");
                     int intRequestId = Db.eTime_ExecuteScalarInt("select max(EmpLeaveEncashRequestId) from EmpLeaveEncashRequest where EmployeeId=8802");
                     new ComposeAndSendMail().SendMailEmployeeLeaveEncash_Manager("8801", "8802", "8801", "2.5", "School fees", intRequestId);
-                    var objQuery = MailLink(objServer.WaitFor(1).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "ApproveDeclineEnployeeLeaveEncashment[^']*IsApproved=1");
+                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "ApproveDeclineEnployeeLeaveEncashment[^']*IsApproved=1");
 
                     var objController = SignedIn<ManagerDetailController>(8801);
                     Assert.Equal("Leave Encashment Approved Successfully.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(Convert.ToInt32(objQuery["EmpLeaveEncashRequestId"]), objQuery["ManagerRemarks"], Convert.ToInt32(objQuery["IsApproved"])), "Message"));
@@ -529,90 +523,6 @@ namespace Tests
         {
             Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO " + strTable + " (APIAccountName, EmployeeId, Lattitude, Longitude, Speed, ActivityType, BatteryLevel, ActionEvent, odometer, CaptureTimeStamp, LastUpdatedOn) VALUES (@p0, @p1, @p2, @p3, 0, 'in_vehicle', '80', 'motion', '0', @p4, @p5)", "",
                 strAccountName, intEmployeeId, dblLattitude, dblLongitude, strTime + ":00", strTime + ":00");
-        }
-
-        /// <summary>
-        /// Mails sent to 127.0.0.1 on a port below 32768 (the mail code reads the port as an Int16), each kept as the
-        /// client sent it, envelope and data.
-        /// </summary>
-        sealed class MailCatcher : IDisposable
-        {
-            readonly System.Net.Sockets.TcpListener objListener;
-            readonly List<string> lstMessages = new List<string>();
-
-            public MailCatcher()
-            {
-                var objRandom = new Random();
-                while (true)
-                {
-                    objListener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, objRandom.Next(20000, 32000));
-                    try { objListener.Start(); break; } catch (System.Net.Sockets.SocketException) { }
-                }
-                new System.Threading.Thread(Accept) { IsBackground = true }.Start();
-            }
-
-            public int Port { get { return ((System.Net.IPEndPoint)objListener.LocalEndpoint).Port; } }
-
-            public string[] WaitFor(int intCount)
-            {
-                for (int i = 0; i < 200; i++)
-                {
-                    lock (lstMessages) if (lstMessages.Count >= intCount) break;
-                    System.Threading.Thread.Sleep(100);
-                }
-                lock (lstMessages) return lstMessages.ToArray();
-            }
-
-            void Accept()
-            {
-                try
-                {
-                    while (true)
-                    {
-                        using (var objClient = objListener.AcceptTcpClient())
-                        using (var objStream = objClient.GetStream())
-                        using (var objReader = new System.IO.StreamReader(objStream))
-                        using (var objWriter = new System.IO.StreamWriter(objStream) { AutoFlush = true, NewLine = "\r\n" })
-                        {
-                            var sbMessage = new StringBuilder();
-                            objWriter.WriteLine("220 localhost");
-                            string strLine;
-                            while ((strLine = objReader.ReadLine()) != null)
-                            {
-                                sbMessage.Append(strLine).Append("\r\n");
-                                if (strLine.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
-                                {
-                                    objWriter.WriteLine("354 go on");
-                                    while ((strLine = objReader.ReadLine()) != null && strLine != ".") sbMessage.Append(strLine).Append("\r\n");
-                                    objWriter.WriteLine("250 kept");
-                                }
-                                else if (strLine.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase)) { objWriter.WriteLine("221 bye"); break; }
-                                else objWriter.WriteLine("250 ok");
-                            }
-                            lock (lstMessages) lstMessages.Add(sbMessage.ToString());
-                        }
-                    }
-                }
-                catch (Exception) { }
-            }
-
-            public void Dispose() { objListener.Stop(); }
-        }
-
-        /// <summary>The request a portal controller runs in: the session the sign-in fills.</summary>
-        class SignedInContext : HttpContextBase
-        {
-            readonly SignedInSession objSession = new SignedInSession();
-            readonly Hashtable objItems = new Hashtable();
-            public override HttpSessionStateBase Session { get { return objSession; } }
-            public override IDictionary Items { get { return objItems; } }
-        }
-
-        class SignedInSession : HttpSessionStateBase
-        {
-            readonly Hashtable objValues = new Hashtable();
-            public override object this[string name] { get { return objValues[name]; } set { objValues[name] = value; } }
-            public override void Remove(string name) { objValues.Remove(name); }
         }
     }
 }

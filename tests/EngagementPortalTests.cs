@@ -497,5 +497,6 @@ namespace Tests
     {
         readonly Hashtable objValues = new Hashtable();
         public override object this[string name] { get { return objValues[name]; } set { objValues[name] = value; } }
+        public override void Remove(string name) { objValues.Remove(name); }
     }
 }

@@ -134,14 +134,14 @@ namespace Tests
         [Fact]
         public void TheDeviceStatusJobMailsTheOfflineDevicesThroughTheConfiguredServer()
         {
-            using (var objServer = new SmtpListener())
+            using (var objServer = new SmtpServer())
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set email=@p0, SMTPHost='127.0.0.1', Port=@p1, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", "hr@example.com", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, email, TimeOut, LastPing) VALUES (951, 'Gate 951', 'G951', 'SN951', 'admin@example.com', 30, '2020-01-01 10:00:00')");
 
                 new PushDataCollector_Service().timer5_SendDeviceStatus(null, null);
 
-                string strMail = objServer.Received();
+                string strMail = objServer.WaitFor(1, 20).First();
                 Assert.Contains("RCPT TO:<admin@example.com>", strMail);
                 Assert.Contains("Biometrics Devices Status", strMail);
                 Assert.Contains("G951", strMail);
@@ -542,65 +542,6 @@ namespace Tests
             if (Db.eTime_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0", "", intEmployeeId) > 0) return;
             Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, RecordStatus, DOJ, DOR, Status, EMail) VALUES (@p0, @p1, @p2, @p3, 1, 1, 1, 1, '2020-01-01', '3000-01-01', 'Working', @p4)",
                 "", intEmployeeId, "E" + intEmployeeId, "Employee " + intEmployeeId, intEmployeeId.ToString(), strEMail);
-        }
-
-        /// <summary>A one-message SMTP server on 127.0.0.1 that keeps what the client sent.</summary>
-        sealed class SmtpListener : IDisposable
-        {
-            readonly TcpListener objListener = new TcpListener(IPAddress.Loopback, 0);
-            readonly Thread objThread;
-            string strReceived = "";
-
-            public SmtpListener()
-            {
-                objListener.Start();
-                objThread = new Thread(Serve) { IsBackground = true };
-                objThread.Start();
-            }
-
-            public int Port { get { return ((IPEndPoint)objListener.LocalEndpoint).Port; } }
-
-            public string Received()
-            {
-                objThread.Join(TimeSpan.FromSeconds(20));
-                return strReceived;
-            }
-
-            void Serve()
-            {
-                try
-                {
-                    using (var objClient = objListener.AcceptTcpClient())
-                    using (var objStream = objClient.GetStream())
-                    using (var objReader = new StreamReader(objStream))
-                    using (var objWriter = new StreamWriter(objStream) { AutoFlush = true, NewLine = "\r\n" })
-                    {
-                        objWriter.WriteLine("220 localhost");
-                        bool blInData = false;
-                        string strLine;
-                        while ((strLine = objReader.ReadLine()) != null)
-                        {
-                            strReceived += strLine + "\n";
-                            if (blInData)
-                            {
-                                if (strLine == ".") { blInData = false; objWriter.WriteLine("250 OK"); }
-                                continue;
-                            }
-                            string strVerb = strLine.Length >= 4 ? strLine.Substring(0, 4).ToUpperInvariant() : strLine.ToUpperInvariant();
-                            if (strVerb == "EHLO") objWriter.WriteLine("250 localhost");
-                            else if (strVerb == "DATA") { blInData = true; objWriter.WriteLine("354 go on"); }
-                            else if (strVerb == "QUIT") { objWriter.WriteLine("221 bye"); break; }
-                            else objWriter.WriteLine("250 OK");
-                        }
-                    }
-                }
-                catch (Exception) { }
-            }
-
-            public void Dispose()
-            {
-                objListener.Stop();
-            }
         }
     }
 }

@@ -17,15 +17,11 @@ namespace Tests
     /// </summary>
     public class PayrollAdjustmentTests
     {
-        static readonly object Gate = new object();
-        static bool MastersMade;
-
         public PayrollAdjustmentTests()
         {
             new PayrollStatutoryTests();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(PayrollAdjustmentTests), () =>
             {
-                if (MastersMade) return;
                 Head(15, "Arrear", 15);
                 Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, IsActualDaysPerMonth, IsOnlyWorkingDays, IsFixed30DaysInMonth, IsEditableDaysInMonth, SalaryCalendarDays, IsMidOfMonth, FormulaId, SalaryCalendarFormulaId) VALUES (9401, 'Staff with arrears', 1, 0, 0, 0, 0, 30, 0, 0, 0)");
                 StructureHead(9301, "PayDays", "Formula", 9301, 0, 1, 9401);
@@ -37,8 +33,7 @@ namespace Tests
                 Execute("INSERT INTO PRoll_Incentive (IncentiveId, IncentiveName, IsPFDependOn, PFPercentage, IsESICDependOn, ESICPercentage, IsPTDependOn, IsVolPFDependOn, IsTaxable) VALUES (9402, 'Retention 9402', 0, 0, 0, 0, 0, 0, 1)");
                 Execute("INSERT INTO PRoll_Loan (LoanId, LoanName, Description) VALUES (9402, 'Vehicle 9402', 'Vehicle')");
                 Execute("INSERT INTO PRoll_AdditionalDeductions (AdditionalDeductionId, AdditionalDeductionName, Description, IsFine, JVID) VALUES (9401, 'Canteen 9401', 'Canteen', 0, 0)");
-                MastersMade = true;
-            }
+            });
         }
 
         [Fact]

@@ -18,15 +18,11 @@ namespace Tests
     /// </summary>
     public class PayrollStatutoryTests
     {
-        static readonly object Gate = new object();
-        static bool MastersMade;
-
         public PayrollStatutoryTests()
         {
             new PayrollTests();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(PayrollStatutoryTests), () =>
             {
-                if (MastersMade) return;
                 for (DateTime dtMonth = new DateTime(2032, 6, 1); dtMonth <= new DateTime(2033, 3, 1); dtMonth = dtMonth.AddMonths(1))
                     Execute("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, SalaryCalendayDays, DailyHours, IsAttendanceLocked) VALUES (" + dtMonth.ToString("yyMM") + ", '" + dtMonth.ToString("yyyy-MM-dd") + "', '" + dtMonth.ToString("yyyy-MM-dd") + "', '" + dtMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "', 30, 8, 0)");
                 var objITSlabManagement = new ITSlabManagement();
@@ -48,8 +44,7 @@ namespace Tests
                 Execute("INSERT INTO PRoll_Formula (FormulaId, FormulaName, Expression, Component) VALUES (9351, 'Day wage when present', '{DailyWage1}*{DailyPresent}', '{DailyWage1}$')");
                 Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, SalaryCalendarDays, FormulaId, SalaryCalendarFormulaId) VALUES (9351, 'Daily wages', 0, 30, 0, 0)");
                 StructureHead(9351, "PayDays", "Formula", 9351, 0, 1, 9351);
-                MastersMade = true;
-            }
+            });
         }
 
         [Fact]

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR;
@@ -59,7 +58,7 @@ namespace Tests
         public void ForgottenPasswordIsMailedAndTheNewOneSignsIn()
         {
             int intEmployeeId = AddEmployee("E8701", "emp8701", "Old@1234", "emp8701@example.com");
-            using (var objServer = new SmtpCapture())
+            using (var objServer = new SmtpServer(true))
             {
                 Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set email='hr@example.com', SMTPHost='127.0.0.1', Port=@p0, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", objServer.Port.ToString());
                 // LoginController.GetNewPassword
@@ -69,7 +68,7 @@ namespace Tests
                 string strResult = CommonFunction.SendmailString(objMaildetail.email, objMaildetail.SMTPHost, Convert.ToInt16(objMaildetail.Port), Convert.ToBoolean(objMaildetail.EnableSSL), objMaildetail.SMTPUserName, objMaildetail.SMTPPassword, strToEmail, "Smart Office – Your HRIS Password", "The password is: New#5678", true, false);
                 Assert.Equal("Test Mail Sent Successfully.", strResult);
                 objEmployeeDAL.UpdateEmployeeePassword("emp8701", CommonFunction.Encrypt("New#5678"));
-                Assert.Contains("RCPT TO:<emp8701@example.com>", objServer.Received());
+                Assert.Contains("RCPT TO:<emp8701@example.com>", objServer.WaitFor(1, 20).First());
             }
             ESSEmployee objESSEmployee;
             new LoginDAL().ESSEmployeeLogin("emp8701", CommonFunction.Encrypt("New#5678"), out objESSEmployee, false);
@@ -364,47 +363,6 @@ namespace Tests
             public event Action<ISubscriber, string> EventKeyRemoved { add { } remove { } }
             public Action<TextWriter> WriteCursor { get; set; }
             public Subscription Subscription { get; set; }
-        }
-
-        /// <summary>A one-message SMTP server on 127.0.0.1 that keeps the client's lines.</summary>
-        sealed class SmtpCapture : IDisposable
-        {
-            readonly TcpListener objListener;
-            readonly Task objServe;
-            string strReceived = "";
-
-            public SmtpCapture()
-            {
-                // The portal reads the port with Convert.ToInt16, so the server takes a free port below 32768.
-                for (int intPort = 20000 + new Random().Next(5000); ; intPort++)
-                {
-                    try { objListener = new TcpListener(IPAddress.Loopback, intPort); objListener.Start(); break; }
-                    catch (SocketException) { }
-                }
-                objServe = Task.Run(() =>
-                {
-                    using (var objClient = objListener.AcceptTcpClient())
-                    using (var objReader = new StreamReader(objClient.GetStream()))
-                    using (var objWriter = new StreamWriter(objClient.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-                    {
-                        objWriter.WriteLine("220 localhost");
-                        bool blData = false;
-                        for (string strLine; (strLine = objReader.ReadLine()) != null;)
-                        {
-                            strReceived += strLine + "\n";
-                            if (blData) { if (strLine == ".") { blData = false; objWriter.WriteLine("250 OK"); } continue; }
-                            string strVerb = strLine.Length >= 4 ? strLine.Substring(0, 4).ToUpperInvariant() : strLine;
-                            if (strVerb == "DATA") { blData = true; objWriter.WriteLine("354 go on"); }
-                            else if (strVerb == "QUIT") { objWriter.WriteLine("221 bye"); break; }
-                            else objWriter.WriteLine("250 OK");
-                        }
-                    }
-                });
-            }
-
-            public int Port { get { return ((IPEndPoint)objListener.LocalEndpoint).Port; } }
-            public string Received() { objServe.Wait(TimeSpan.FromSeconds(20)); return strReceived; }
-            public void Dispose() { objListener.Stop(); }
         }
     }
 }

@@ -17,15 +17,10 @@ namespace Tests
     /// </summary>
     public class ReportTests
     {
-        static readonly object Gate = new object();
-        static bool MastersMade;
-
         public ReportTests()
         {
-            TestDatabase.EnsureCreated();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(ReportTests), () =>
             {
-                if (MastersMade) return;
                 Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (961, 'Report day', 'R9', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (961, 'C961', 'Report tests', 1, 961, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
                 Execute("INSERT INTO Designations (DesignationId, DesignationCode, DesignationsName, RecordStatus) VALUES (961, 'ENG', 'Engineer', 1)");
@@ -37,8 +32,7 @@ namespace Tests
                 Execute("INSERT INTO CanteenMenu (CanteenMenuId, CanteenMenuCode, CanteenMenuName, WorkCode, EmpContri, EmprContri) VALUES (962, 'LU', 'Lunch', '2', 25, 50)");
                 Execute("INSERT INTO CanteenTimings (CanteenTimingName, CanteenTimingShortName, BeginTime, EndTime, CanteenMenuId) VALUES ('Breakfast', 'BF', '07:30', '10:00', 961)");
                 Execute("INSERT INTO CanteenTimings (CanteenTimingName, CanteenTimingShortName, BeginTime, EndTime, CanteenMenuId) VALUES ('Lunch', 'LU', '12:30', '14:30', 962)");
-                MastersMade = true;
-            }
+            });
         }
 
         [Fact]

@@ -1,12 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ralroNor.Data_Access_Layler;
-using WindowsService1;
 using Xunit;
+using static Tests.ServiceTests;
 
 namespace Tests
 {
@@ -18,8 +16,6 @@ namespace Tests
     /// </summary>
     public class ServiceMailTests
     {
-        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
-        static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
         static readonly string MailDay = Yesterday.ToString("dd-MMM-yyyy");
 
         public ServiceMailTests()
@@ -42,21 +38,10 @@ namespace Tests
         [Fact]
         public void MailAllSendsEachEmployeeTheirDayAndEachManagerTheTeamsFile()
         {
-            int intMia = AddEmployee(55701, "Mia", "mia@example.com");
-            int intRaj = AddEmployee(55702, "Raj", "raj@example.com");
-            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intMia + ", " + intRaj + ", '1')");
+            AddTeam(55701, "Mia", 55702, "Raj");
             Punch("127.0.0.151", "55701|" + Day + " 09:00:00|0", "55701|" + Day + " 18:00:00|1");
-            Execute("update DataCollectorService set SendMailAll=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAllLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'");
-            using (var objServer = MailServer())
+            using (var objServer = RunMailJob("SendMailToAllEmployees", "SendMailAll=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAllLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'", "SendMailAll=0, SendMailReportToAbsent=0"))
             {
-                try
-                {
-                    Run("SendMailToAllEmployees");
-                }
-                finally
-                {
-                    Execute("update DataCollectorService set SendMailAll=0, SendMailReportToAbsent=0");
-                }
                 string strMia = objServer.To("mia@example.com", 1).Single();
                 Assert.Contains("Subject: Attendance of Mia on " + MailDay, strMia);
                 Assert.Contains("Your attendance:", strMia);
@@ -73,21 +58,10 @@ namespace Tests
         [Fact]
         public void AbsentMailGoesToTheEmployeeWithoutPunchesAndTheTeamFileToTheManager()
         {
-            int intAna = AddEmployee(55703, "Ana", "ana@example.com");
-            int intLeo = AddEmployee(55704, "Leo", "leo@example.com");
-            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intAna + ", " + intLeo + ", '1')");
+            AddTeam(55703, "Ana", 55704, "Leo");
             Punch("127.0.0.152", "55704|" + Day + " 09:00:00|0", "55704|" + Day + " 18:00:00|1");
-            Execute("update DataCollectorService set SendMailAbsent=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAbsentLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'");
-            using (var objServer = MailServer())
+            using (var objServer = RunMailJob("SendMailToAbsentees", "SendMailAbsent=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, SendMailAbsentLastRun='Last Run at " + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + "'", "SendMailAbsent=0, SendMailReportToAbsent=0"))
             {
-                try
-                {
-                    Run("SendMailToAbsentees");
-                }
-                finally
-                {
-                    Execute("update DataCollectorService set SendMailAbsent=0, SendMailReportToAbsent=0");
-                }
                 string strAna = objServer.To("ana@example.com", 1).Single();
                 Assert.Contains("Subject: Absent: Ana on " + MailDay, strAna);
                 Assert.Contains("Ana (E55703) was absent on " + MailDay, strAna);
@@ -104,21 +78,10 @@ namespace Tests
         [Fact]
         public void LateEarlyMailGoesToTheEmployeeWhoCameLateOrLeftEarlyAndTheTeamFileToTheManager()
         {
-            int intEva = AddEmployee(55705, "Eva", "eva@example.com");
-            int intOla = AddEmployee(55706, "Ola", "ola@example.com");
-            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + intEva + ", " + intOla + ", '1')");
+            AddTeam(55705, "Eva", 55706, "Ola");
             Punch("127.0.0.153", "55705|" + Day + " 09:30:00|0", "55705|" + Day + " 17:00:00|1", "55706|" + Day + " 09:00:00|0", "55706|" + Day + " 18:00:00|1");
-            Execute("update DataCollectorService set SendMailLateEarly=1, SendMailReportToLate=1, SendMailLateEarlyLastRun='Last Run at " + Day + "'");
-            using (var objServer = MailServer())
+            using (var objServer = RunMailJob("SendMailLateComingEarlyGoing", "SendMailLateEarly=1, SendMailReportToLate=1, SendMailLateEarlyLastRun='Last Run at " + Day + "'", "SendMailLateEarly=0, SendMailReportToLate=0"))
             {
-                try
-                {
-                    Run("SendMailLateComingEarlyGoing");
-                }
-                finally
-                {
-                    Execute("update DataCollectorService set SendMailLateEarly=0, SendMailReportToLate=0");
-                }
                 string strEva = objServer.To("eva@example.com", 1).Single();
                 Assert.Contains("Subject: Late or early: Eva on " + MailDay, strEva);
                 Assert.Contains("<td style='border: 1px solid black;'>E55705</td><td style='border: 1px solid black;'>Eva</td><td style='border: 1px solid black;'>" + MailDay + "</td><td style='border: 1px solid black;'>09:30:00</td><td style='border: 1px solid black;'>17:00:00</td><td style='border: 1px solid black;'>30</td><td style='border: 1px solid black;'>60</td>", strEva);
@@ -309,6 +272,28 @@ namespace Tests
             return objServer;
         }
 
+        /// <summary>An employee reporting to a manager, each with the mail address of their name at example.com.</summary>
+        static void AddTeam(int intCode, string strName, int intManagerCode, string strManagerName)
+        {
+            Execute("insert into EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) values (" + AddEmployee(intCode, strName, strName.ToLower() + "@example.com") + ", " + AddEmployee(intManagerCode, strManagerName, strManagerName.ToLower() + "@example.com") + ", '1')");
+        }
+
+        /// <summary>A mail job run with its settings set and its switches turned off again after; the SMTP server keeps what it sent.</summary>
+        static SmtpServer RunMailJob(string strMethod, string strSettings, string strSwitchesOff)
+        {
+            Execute("update DataCollectorService set " + strSettings);
+            var objServer = MailServer();
+            try
+            {
+                Run(strMethod);
+            }
+            finally
+            {
+                Execute("update DataCollectorService set " + strSwitchesOff);
+            }
+            return objServer;
+        }
+
         /// <summary>The text of the file attached to a message (sent base64-encoded).</summary>
         static string Attachment(string strMessage)
         {
@@ -326,11 +311,6 @@ namespace Tests
             File.WriteAllText(Path.Combine(strAppPath, strRelativePath), strText);
         }
 
-        static void SmsSettings(SmsGateway objGateway, string strText)
-        {
-            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', " + strText, "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
-        }
-
         /// <summary>A customer's database: a second SQLite file beside the program's, which the stand-in opens for "SQL Server" at that folder.</summary>
         static string CustomerDatabase(string strName, string strCreateTable)
         {
@@ -338,12 +318,6 @@ namespace Tests
             File.Delete(strFile);
             Sqlite(strFile, strCreateTable);
             return strFile;
-        }
-
-        /// <summary>Every setting of a single-row settings table emptied (texts) or off (numbers), as on a new installation.</summary>
-        static string Blank(string strTable)
-        {
-            return string.Join(", ", Table("select * from " + strTable).Columns.Cast<DataColumn>().Select(c => c.ColumnName + "=" + (c.DataType == typeof(string) ? "''" : "0")));
         }
 
         static string[] Sqlite(string strFile, string strSQL)
@@ -354,54 +328,6 @@ namespace Tests
                 string strOutput = objProcess.StandardOutput.ReadToEnd();
                 objProcess.WaitForExit();
                 return strOutput.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            }
-        }
-
-        /// <summary>
-        /// An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query. It answers on a thread
-        /// of its own, so a busy thread pool never leaves the job's request waiting.
-        /// </summary>
-        sealed class SmsGateway : IDisposable
-        {
-            readonly System.Net.HttpListener objListener = new System.Net.HttpListener();
-            public readonly List<string> Requests = new List<string>();
-            public readonly string Url;
-
-            public SmsGateway()
-            {
-                var objPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-                objPort.Start();
-                int intPort = ((System.Net.IPEndPoint)objPort.LocalEndpoint).Port;
-                objPort.Stop();
-                Url = "http://127.0.0.1:" + intPort + "/sms";
-                objListener.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
-                objListener.Start();
-                new System.Threading.Thread(Answer) { IsBackground = true }.Start();
-            }
-
-            void Answer()
-            {
-                while (objListener.IsListening)
-                {
-                    System.Net.HttpListenerContext objContext;
-                    try { objContext = objListener.GetContext(); } catch (Exception) { return; }
-                    try
-                    {
-                        lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
-                        byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
-                        objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
-                    }
-                    catch (Exception) { }
-                    finally
-                    {
-                        try { objContext.Response.Close(); } catch (Exception) { }
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                objListener.Close();
             }
         }
 
@@ -416,72 +342,7 @@ namespace Tests
         /// <summary>Punches ("code|yyyy-MM-dd HH:mm:ss|state") on a device of their own, downloaded by the service's collection job.</summary>
         static int Punch(string strAddress, params string[] arrPunches)
         {
-            Execute("insert into Devices(DeviceFName,DeviceSName,IpAddress,DeviceDirection,DeviceType,LastLogDownloadDate,CommKey,DeviceLocation,CompanyId) values('Gate " + strAddress + "','G" + strAddress.Split('.').Last() + "','" + strAddress + "','System Direction(In\\Out Device)','Attendance','" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00','0',1,1)");
-            int intDeviceId = Convert.ToInt32(Scalar("select max(DeviceId) from Devices"));
-            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices", strAddress + "_4370.txt");
-            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
-            File.WriteAllLines(strFile, new[] { "OPT|TFT|1" }.Concat(arrPunches.Select(p => p.Split('|')).Select(p => "PUNCH|" + p[0] + "|" + p[1] + "|1|" + p[2] + "|0")));
-            Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
-            Run("backgroundWorker_ExportDeviceLogs_DoWork");
-            return intDeviceId;
-        }
-
-        /// <summary>
-        /// A new Service1 with the settings loaded as OnStart loads them, then the job method run as its scheduler runs
-        /// it: under the scheduler's lock, so no scheduler tick runs a job at the same time. The test runs the job itself,
-        /// so the scheduler timer the constructor starts is stopped.
-        /// </summary>
-        static void Run(string strMethod, params object[] arrArguments)
-        {
-            var objService = new Service1();
-            using (var objTimer = (System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService))
-            {
-                objTimer.Stop();
-                object objLock = typeof(Service1).GetField("thisLock", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                Assert.True(System.Threading.Monitor.TryEnter(objLock, TimeSpan.FromSeconds(60)), "A scheduler tick held the lock for a minute.");
-                try
-                {
-                    Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
-                    Invoke(objService, strMethod, arrArguments);
-                }
-                finally
-                {
-                    System.Threading.Monitor.Exit(objLock);
-                }
-            }
-        }
-
-        static object Invoke(Service1 objService, string strMethod, params object[] arrArguments)
-        {
-            try
-            {
-                return typeof(Service1).GetMethod(strMethod, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(objService, arrArguments);
-            }
-            catch (TargetInvocationException ex)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
-                throw;
-            }
-        }
-
-        static string Setting(string strField)
-        {
-            return Convert.ToString(Scalar("select " + strField + " from DataCollectorService")).Replace("Last Run at ", "");
-        }
-
-        static void Execute(string strSQL)
-        {
-            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
-        }
-
-        static object Scalar(string strSQL)
-        {
-            return new SettingsDAL().eTime_ExecuteScalar(strSQL, "");
-        }
-
-        static DataTable Table(string strSQL)
-        {
-            return new DataGridDAL().getDataGridRecordsWithSQL(strSQL);
+            return Download(strAddress, arrPunches.Select(p => p.Split('|')).Select(p => "PUNCH|" + p[0] + "|" + p[1] + "|1|" + p[2] + "|0").ToArray());
         }
     }
 }

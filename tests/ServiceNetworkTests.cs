@@ -5,10 +5,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using ralroNor.Data_Access_Layler;
-using WindowsService1;
 using Xunit;
+using static Tests.ServiceTests;
 
 namespace Tests
 {
@@ -20,8 +19,6 @@ namespace Tests
     /// </summary>
     public class ServiceNetworkTests : IClassFixture<ServiceNetworkTests.Servers>
     {
-        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
-        static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
         readonly Servers objServers;
 
         public ServiceNetworkTests(Servers objServers)
@@ -97,38 +94,8 @@ namespace Tests
             }
 
             Assert.Equal(new[] { "E59811|Lena Park|C598|D598|L598|2024-03-01|Working", "E59812|Raj Iyer|C598|D598|L598|2023-01-01|Resigned" },
-                new DataGridDAL().getDataGridRecordsWithSQL("select e.EmployeeCode, e.EmployeeName, c.CompanySName, d.DepartmentSName, l.LocationCode, e.DOJ, e.Status from Employees e join Companies c on c.CompanyId=e.CompanyId join Departments d on d.DepartmentId=e.DepartmentId join Locations l on l.LocationId=e.Location where e.EmployeeCode like 'E5981%' order by e.EmployeeCode")
+                Table("select e.EmployeeCode, e.EmployeeName, c.CompanySName, d.DepartmentSName, l.LocationCode, e.DOJ, e.Status from Employees e join Companies c on c.CompanyId=e.CompanyId join Departments d on d.DepartmentId=e.DepartmentId join Locations l on l.LocationId=e.Location where e.EmployeeCode like 'E5981%' order by e.EmployeeCode")
                 .Rows.Cast<DataRow>().Select(r => string.Join("|", r[0], r[1], r[2], r[3], r[4], Convert.ToDateTime(r[5]).ToString("yyyy-MM-dd"), r[6])).ToArray());
-        }
-
-        // ---- helpers ----
-
-        /// <summary>The collection job for a new device holding the given lines, as ServiceTests runs it.</summary>
-        static void Download(string strAddress, params string[] arrLines)
-        {
-            Execute("insert into Devices(DeviceFName,DeviceSName,IpAddress,DeviceDirection,DeviceType,LastLogDownloadDate,CommKey,DeviceLocation,CompanyId) values('Gate " + strAddress + "','G" + strAddress.Split('.').Last() + "','" + strAddress + "','System Direction(In\\Out Device)','Attendance','" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00','0',1,1)");
-            int intDeviceId = Convert.ToInt32(new SettingsDAL().eTime_ExecuteScalar("select max(DeviceId) from Devices", ""));
-            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "devices", strAddress + "_4370.txt");
-            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
-            File.WriteAllLines(strFile, new[] { "OPT|TFT|1" }.Concat(arrLines));
-            Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
-            Run("backgroundWorker_ExportDeviceLogs_DoWork");
-        }
-
-        static void Run(string strMethod)
-        {
-            ServiceTests.Run(strMethod);
-        }
-
-        /// <summary>Every column of the one-row settings table emptied, so settings other tests left do not count.</summary>
-        static string Blank(string strTable)
-        {
-            return string.Join(", ", new DataGridDAL().getDataGridRecordsWithSQL("select * from " + strTable).Columns.Cast<DataColumn>().Select(c => c.ColumnName + "=" + (c.DataType == typeof(string) ? "''" : "0")));
-        }
-
-        static void Execute(string strSQL)
-        {
-            new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace Tests
     /// </summary>
     public class ServiceTests
     {
-        static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
-        static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
+        internal static readonly DateTime Yesterday = DateTime.Today.AddDays(-1);
+        internal static readonly string Day = Yesterday.ToString("yyyy-MM-dd");
         static readonly string MonthTable = "_" + Yesterday.ToString("M_yyyy");
 
         public ServiceTests()
@@ -174,8 +174,7 @@ namespace Tests
             Download(intDeviceId);
             using (var objGateway = new SmsGateway())
             {
-                // "##" in the template stands for "&" (the settings page stores it so).
-                new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', FirstInText='$$EmployeeName$$ in at $$LogTime$$'", "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
+                SmsSettings(objGateway, "FirstInText='$$EmployeeName$$ in at $$LogTime$$'");
                 Execute("update DataCollectorService set SendSMSIsFirstIn=1, SendSMSFirstInScheduledTime='00:00', SendSMSForFirstInLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
 
                 Run("SendDailySMS");
@@ -187,8 +186,11 @@ namespace Tests
             Assert.Equal("Ivo in at 08:55:00|1|5550001", string.Join("|", Table("select MessageText, IsSuccess, SMSLogMobileNumber from MessageLogs where EmployeeCode='E55921'").Rows.Cast<DataRow>().Single().ItemArray));
         }
 
-        /// <summary>An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query.</summary>
-        sealed class SmsGateway : IDisposable
+        /// <summary>
+        /// An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query. It answers on a thread
+        /// of its own, so a busy thread pool never leaves the job's request waiting.
+        /// </summary>
+        internal sealed class SmsGateway : IDisposable
         {
             readonly System.Net.HttpListener objListener = new System.Net.HttpListener();
             public readonly List<string> Requests = new List<string>();
@@ -203,18 +205,27 @@ namespace Tests
                 Url = "http://127.0.0.1:" + intPort + "/sms";
                 objListener.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
                 objListener.Start();
-                objListener.BeginGetContext(Answer, null);
+                new System.Threading.Thread(Answer) { IsBackground = true }.Start();
             }
 
-            void Answer(IAsyncResult objResult)
+            void Answer()
             {
-                System.Net.HttpListenerContext objContext;
-                try { objContext = objListener.EndGetContext(objResult); } catch (Exception) { return; }
-                lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
-                byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
-                objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
-                objContext.Response.Close();
-                objListener.BeginGetContext(Answer, null);
+                while (objListener.IsListening)
+                {
+                    System.Net.HttpListenerContext objContext;
+                    try { objContext = objListener.GetContext(); } catch (Exception) { return; }
+                    try
+                    {
+                        lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
+                        byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
+                        objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
+                    }
+                    catch (Exception) { }
+                    finally
+                    {
+                        try { objContext.Response.Close(); } catch (Exception) { }
+                    }
+                }
             }
 
             public void Dispose()
@@ -225,15 +236,35 @@ namespace Tests
 
         // ---- helpers ----
 
-        /// <summary>A new Service1 with the settings loaded as OnStart loads them, then the job method run.</summary>
-        internal static Service1 Run(string strMethod, params object[] arrArguments)
+        /// <summary>The gateway's URL and the texts set in the SMS settings ("##" in the URL stands for "&", as the settings page stores it).</summary>
+        internal static void SmsSettings(SmsGateway objGateway, string strText)
+        {
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', " + strText, "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
+        }
+
+        /// <summary>
+        /// A new Service1 with the settings loaded as OnStart loads them, then the job method run as its scheduler runs
+        /// it: under the scheduler's lock, so no scheduler tick runs a job at the same time. The test runs the job itself,
+        /// so the scheduler timer the constructor starts is stopped.
+        /// </summary>
+        internal static void Run(string strMethod, params object[] arrArguments)
         {
             var objService = new Service1();
-            // The test runs the job itself: the scheduler timer the constructor starts would run jobs behind later tests.
-            ((System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService)).Stop();
-            Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
-            Invoke(objService, strMethod, arrArguments);
-            return objService;
+            using (var objTimer = (System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService))
+            {
+                objTimer.Stop();
+                object objLock = typeof(Service1).GetField("thisLock", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                Assert.True(System.Threading.Monitor.TryEnter(objLock, TimeSpan.FromSeconds(60)), "A scheduler tick held the lock for a minute.");
+                try
+                {
+                    Invoke(objService, "LoadDataCollectorAndParallelDatabaseSettings");
+                    Invoke(objService, strMethod, arrArguments);
+                }
+                finally
+                {
+                    System.Threading.Monitor.Exit(objLock);
+                }
+            }
         }
 
         static object Invoke(Service1 objService, string strMethod, params object[] arrArguments)
@@ -254,6 +285,15 @@ namespace Tests
         {
             Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",'");
             Run("backgroundWorker_ExportDeviceLogs_DoWork");
+        }
+
+        /// <summary>The collection job for a new device, last downloaded the day before yesterday, holding the given lines.</summary>
+        internal static int Download(string strAddress, params string[] arrLines)
+        {
+            int intDeviceId = AddDevice(strAddress, Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00");
+            WriteDevice(strAddress, new[] { "OPT|TFT|1" }.Concat(arrLines).ToArray());
+            Download(intDeviceId);
+            return intDeviceId;
         }
 
         static int AddDevice(string strAddress, string strLastLogDownloadDate, string strDirection = "System Direction(In\\Out Device)")
@@ -285,24 +325,30 @@ namespace Tests
             return Convert.ToInt32(Scalar("select count(*) from DeviceLogs_" + dtDay.ToString("M_yyyy") + " where DeviceId=" + intDeviceId));
         }
 
-        static string Setting(string strField)
+        internal static string Setting(string strField)
         {
             return Convert.ToString(Scalar("select " + strField + " from DataCollectorService")).Replace("Last Run at ", "");
         }
 
-        static void Execute(string strSQL)
+        internal static void Execute(string strSQL)
         {
             new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
         }
 
-        static object Scalar(string strSQL)
+        internal static object Scalar(string strSQL)
         {
             return new SettingsDAL().eTime_ExecuteScalar(strSQL, "");
         }
 
-        static DataTable Table(string strSQL)
+        internal static DataTable Table(string strSQL)
         {
             return new DataGridDAL().getDataGridRecordsWithSQL(strSQL);
+        }
+
+        /// <summary>Every setting of a single-row settings table emptied (texts) or off (numbers), as on a new installation.</summary>
+        internal static string Blank(string strTable)
+        {
+            return string.Join(", ", Table("select * from " + strTable).Columns.Cast<DataColumn>().Select(c => c.ColumnName + "=" + (c.DataType == typeof(string) ? "''" : "0")));
         }
     }
 }

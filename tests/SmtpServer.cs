@@ -14,12 +14,18 @@ namespace Tests
     /// </summary>
     public sealed class SmtpServer : IDisposable
     {
-        readonly TcpListener objListener = new TcpListener(IPAddress.Loopback, 0);
+        readonly TcpListener objListener;
         readonly List<string> lstMessages = new List<string>();
 
-        public SmtpServer()
+        /// <summary>A free port; with blnInt16Port one below 32768, for the mail code that reads the port as an Int16.</summary>
+        public SmtpServer(bool blnInt16Port = false)
         {
-            objListener.Start();
+            var objRandom = new Random();
+            while (true)
+            {
+                objListener = new TcpListener(IPAddress.Loopback, blnInt16Port ? objRandom.Next(20000, 32000) : 0);
+                try { objListener.Start(); break; } catch (SocketException) { }
+            }
             new Thread(Accept) { IsBackground = true }.Start();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -57,6 +58,20 @@ namespace Tests
                     "SQL Server", "", "testdata", "TestOffice", "SQL Server Authentication", "sa", "unused", "", "false", "", "false"
                 });
                 Made = true;
+            }
+        }
+
+        static readonly HashSet<Type> MastersMade = new HashSet<Type>();
+
+        /// <summary>The database, then the masters of a test class, made once for the run.</summary>
+        public static void EnsureMasters(Type objTestClass, Action MakeMasters)
+        {
+            EnsureCreated();
+            lock (MastersMade)
+            {
+                if (MastersMade.Contains(objTestClass)) return;
+                MakeMasters();
+                MastersMade.Add(objTestClass);
             }
         }
 

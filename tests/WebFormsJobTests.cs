@@ -18,15 +18,12 @@ namespace Tests
     public class WebFormsJobTests
     {
         static readonly object Gate = new object();
-        static bool MastersMade;
         static readonly DataGridDAL Db = new DataGridDAL();
 
         public WebFormsJobTests()
         {
-            TestDatabase.EnsureCreated();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(WebFormsJobTests), () =>
             {
-                if (MastersMade) return;
                 Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, Gender, AvailFrom, AvailAfterDaysEmployment, IsAllowNegativeBalance, IsEarnedLeave, IsLossOfPay, MaxTakePerMonth, RecordStatus) VALUES (861, 'WCL', 'CL', 'Casual Leave', 'All', 'JoiningDate', 0, 0, 0, 0, 0, 1)");
                 Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, Gender, AvailFrom, AvailAfterDaysEmployment, IsAllowNegativeBalance, IsEarnedLeave, IsLossOfPay, MaxTakePerMonth, RecordStatus) VALUES (862, 'WML', 'ML', 'Maternity Leave', 'Female', 'JoiningDate', 0, 0, 0, 0, 0, 1)");
                 Execute("UPDATE Categories SET IsWeeklyOff1=1, WeeklyOff1Day='Sunday', IsWeeklyOff2=0 WHERE CategoryId=1");
@@ -37,8 +34,7 @@ namespace Tests
                     Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, StringCode, NumericCode, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, Gender, DOJ, DOC, DOR, Status, RecordStatus, HolidayGroup) VALUES ("
                         + intId + ", 'WF" + (intId - 8600).ToString("00") + "', 'Employee " + intId + "', '" + intId + "', 'WF', " + (intId - 8600) + ", 1, 1, 1, 1, 1, 1, 1, 1, '" + (intId % 2 == 0 ? "Female" : "Male") + "', '2020-01-01', '2020-07-01', '3000-01-01', 'Working', 1, 0)");
                 }
-                MastersMade = true;
-            }
+            });
         }
 
         // ------------------------------------------------------------------ one test per job

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 
@@ -28,90 +29,24 @@ namespace TorroTec
 
         public DataTable SmartOfficePayroll_FillDataTableWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            DataTable objDataTable = new DataTable();
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
+            return SmartOfficePayroll_RunWithParameters(cmdText, AccountName, objValues, objCommand =>
             {
-                SqlConnection objSqlConnection = ConnctToDBSQLClient("", AccountName);
-                SqlCommand objSqlCommand = new SqlCommand(cmdText, objSqlConnection);
-                objSqlCommand.CommandTimeout = 0;
-                AddSqlParameters(objSqlCommand, objValues);
-                SqlDataAdapter objSqlDataAdapter = new SqlDataAdapter(objSqlCommand);
-                objSqlDataAdapter.Fill(objDataTable);
-                objSqlDataAdapter.Dispose();
-                objSqlCommand.Dispose();
-                CloseSQLClientConnection(objSqlConnection);
+                DataTable objDataTable = new DataTable();
+                DbDataAdapter objDataAdapter = objCommand is SqlCommand ? (DbDataAdapter)new SqlDataAdapter((SqlCommand)objCommand) : new OleDbDataAdapter((OleDbCommand)objCommand);
+                objDataAdapter.Fill(objDataTable);
+                objDataAdapter.Dispose();
                 return objDataTable;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == ConnectionState.Broken || objOleDbConnection.State == ConnectionState.Closed)
-            {
-                ConnctToDB();
-            }
-            OleDbCommand objADONetCommand = new OleDbCommand(cmdText, objOleDbConnection);
-            objADONetCommand.CommandTimeout = 0;
-            AddOleDbParameters(objADONetCommand, objValues);
-            OleDbDataAdapter objADONetDataAdapter = new OleDbDataAdapter(objADONetCommand);
-            objADONetDataAdapter.Fill(objDataTable);
-            objADONetDataAdapter.Dispose();
-            objADONetCommand.Dispose();
-            return objDataTable;
+            });
         }
 
         public int SmartOfficePayroll_ExecuteNonQueryWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            int intRows;
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
-            {
-                SqlConnection objSqlConnection = ConnctToDBSQLClient("", AccountName);
-                SqlCommand objSqlCommand = new SqlCommand(cmdText, objSqlConnection);
-                objSqlCommand.CommandTimeout = 0;
-                AddSqlParameters(objSqlCommand, objValues);
-                intRows = objSqlCommand.ExecuteNonQuery();
-                objSqlCommand.Dispose();
-                CloseSQLClientConnection(objSqlConnection);
-                return intRows;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == ConnectionState.Broken || objOleDbConnection.State == ConnectionState.Closed)
-            {
-                ConnctToDB();
-            }
-            OleDbCommand objADONetCommand = new OleDbCommand(cmdText, objOleDbConnection);
-            objADONetCommand.CommandTimeout = 0;
-            AddOleDbParameters(objADONetCommand, objValues);
-            intRows = objADONetCommand.ExecuteNonQuery();
-            objADONetCommand.Dispose();
-            return intRows;
+            return SmartOfficePayroll_RunWithParameters(cmdText, AccountName, objValues, objCommand => objCommand.ExecuteNonQuery());
         }
 
         public object SmartOfficePayroll_ExecuteScalarWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            object obj;
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
-            {
-                SqlConnection objSqlConnection = ConnctToDBSQLClient("", AccountName);
-                SqlCommand objSqlCommand = new SqlCommand(cmdText, objSqlConnection);
-                objSqlCommand.CommandTimeout = 0;
-                AddSqlParameters(objSqlCommand, objValues);
-                obj = objSqlCommand.ExecuteScalar();
-                objSqlCommand.Dispose();
-                CloseSQLClientConnection(objSqlConnection);
-                return obj;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == ConnectionState.Broken || objOleDbConnection.State == ConnectionState.Closed)
-            {
-                ConnctToDB();
-            }
-            OleDbCommand objADONetCommand = new OleDbCommand(cmdText, objOleDbConnection);
-            objADONetCommand.CommandTimeout = 0;
-            AddOleDbParameters(objADONetCommand, objValues);
-            obj = objADONetCommand.ExecuteScalar();
-            objADONetCommand.Dispose();
-            return obj;
+            return SmartOfficePayroll_RunWithParameters(cmdText, AccountName, objValues, objCommand => objCommand.ExecuteScalar());
         }
 
         public string SmartOfficePayroll_ExecuteScalarStringWithParameters(string cmdText, string AccountName, params object[] objValues)
@@ -146,24 +81,32 @@ namespace TorroTec
             return Convert.ToBoolean(obj);
         }
 
-        static void AddOleDbParameters(OleDbCommand objCommand, object[] objValues)
+        // Runs objRun on the command built for cmdText and its values.
+        T SmartOfficePayroll_RunWithParameters<T>(string cmdText, string AccountName, object[] objValues, Func<DbCommand, T> objRun)
         {
-            if (objValues == null)
-                return;
-            for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
+            SqlConnection objSqlConnection = null;
+            DbCommand objCommand;
+            cmdText = FilterCommand(cmdText);
+            if (IsCloudApp || IsSQLClientApp)
             {
-                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+                objSqlConnection = ConnctToDBSQLClient("", AccountName);
+                objCommand = new SqlCommand(cmdText, objSqlConnection);
             }
-        }
-
-        static void AddSqlParameters(SqlCommand objCommand, object[] objValues)
-        {
-            if (objValues == null)
-                return;
-            for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
+            else
             {
-                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+                if (objOleDbConnection == null || objOleDbConnection.State == ConnectionState.Broken || objOleDbConnection.State == ConnectionState.Closed)
+                {
+                    ConnctToDB();
+                }
+                objCommand = new OleDbCommand(cmdText, objOleDbConnection);
             }
+            objCommand.CommandTimeout = 0;
+            eTimeMate.DatabaseGlobal.AddParameters(objCommand, objValues);
+            T objResult = objRun(objCommand);
+            objCommand.Dispose();
+            if (objSqlConnection != null)
+                CloseSQLClientConnection(objSqlConnection);
+            return objResult;
         }
         #endregion
     }

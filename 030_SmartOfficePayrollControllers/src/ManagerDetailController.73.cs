@@ -19,48 +19,22 @@ namespace SmartOfficePayroll.Controllers
         /// </summary>
         public ActionResult LeaveApproveDeclined(int LeaveTypeId, string eMail, string LeaveStatus, string Reason, string ContactNumber, int EmployeeId, string FromDate, string ToDate, string Status, string ApplicableSession, int ManagerId, string LoginName, string LoginPassword, string APIAccoutName)
         {
-            if (System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail") != null)
-            {
-                if (!Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail")))
-                {
-                    return Json("Mail aproval is not Set in Config file.", JsonRequestBehavior.AllowGet);
-                }
-            }
-
-            SettingsDAL objSettings = new SettingsDAL();
-            objSettings.RemoveLoginWindowSession();
-            objSettings.CreateLoginSession(APIAccoutName);
-
-            string Password = CommonFunction.Encrypt(LoginPassword);
-            LoginDAL objLogin = new LoginDAL();
-            ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(LoginName, Password, out objesslogin, false);
-            if (objesslogin == null)
-            {
-                objSettings.RemoveSession();
-                return Json("Invalid Details", JsonRequestBehavior.AllowGet);
-            }
+            SettingsDAL objSettings;
+            ESSEmployee objesslogin;
+            ActionResult objResult = MailLinkLogin(LoginName, LoginPassword, APIAccoutName, out objSettings, out objesslogin);
+            if (objResult != null) return objResult;
 
             bool IsApproved = Status == "Approved";
             EmployeeLeaveEntryDAL objEmployeeLeaveEntryDAL = new EmployeeLeaveEntryDAL();
             DataTable dtLeave = objEmployeeLeaveEntryDAL.GetEmployeeLeaveEntryByDates(EmployeeId, LeaveTypeId, Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate));
             if (dtLeave.Rows.Count == 0)
-            {
-                objSettings.RemoveSession();
-                return Json("Leave request does not exist.", JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, "Leave request does not exist.");
             DataRow drLeave = dtLeave.Rows[0];
             string LeaveApplicationStatus = Convert.ToString(drLeave["LeaveApplicationStatus"]);
             if (LeaveApplicationStatus == "Approved" || LeaveApplicationStatus == "Declined")
-            {
-                objSettings.RemoveSession();
-                return Json("Leave has already been " + LeaveApplicationStatus + ".", JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, "Leave has already been " + LeaveApplicationStatus + ".");
             if (new AttMonthDAL().IsAttendanceLocked(Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd"), Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd"), EmployeeId.ToString()))
-            {
-                objSettings.RemoveSession();
-                return Json("Attendance has been locked for the given date range", JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, "Attendance has been locked for the given date range");
 
             long EmployeeLeaveEntryId = Convert.ToInt64(drLeave["EmployeeLeaveEntryId"]);
             EmployeeLeaveEntry objEmployeeLeaveEntry = new EmployeeLeaveEntry()
@@ -95,15 +69,46 @@ namespace SmartOfficePayroll.Controllers
             objEmployeeLeaveEntryDAL.DeleteEmployeeLeaveEntry(EmployeeLeaveEntryId, false, false);
             string strResult = objEmployeeLeaveEntryDAL.AssignEmployeeLeaveEntryForFinalcialYear(objEmployeeLeaveEntry, "");
             if (!string.IsNullOrWhiteSpace(strResult) && !strResult.Contains("Success"))
-            {
-                objSettings.RemoveSession();
-                return Json(strResult, JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, strResult);
 
             new ComposeAndSendMail().SendLeaveMailToEmployee(objEmployeeLeaveEntry, EmployeeId.ToString(), ManagerId.ToString(), false);
 
+            return EndMailLink(objSettings, "Leave " + objEmployeeLeaveEntry.LeaveApplicationStatus + " Successfully.");
+        }
+
+        /// <summary>
+        /// Signs the manager in with the login name and password of a mail link, for the account the link names, when
+        /// approval through mail is on. Gives the answer to send back when the link can go no further, else null.
+        /// </summary>
+        private ActionResult MailLinkLogin(string LoginName, string LoginPassword, string APIAccoutName, out SettingsDAL objSettings, out ESSEmployee objesslogin)
+        {
+            objSettings = null;
+            objesslogin = null;
+            if (System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail") != null)
+            {
+                if (!Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail")))
+                {
+                    return Json("Mail aproval is not Set in Config file.", JsonRequestBehavior.AllowGet);
+                }
+            }
+
+            objSettings = new SettingsDAL();
+            objSettings.RemoveLoginWindowSession();
+            objSettings.CreateLoginSession(APIAccoutName);
+
+            string Password = CommonFunction.Encrypt(LoginPassword);
+            LoginDAL objLogin = new LoginDAL();
+            objLogin.ESSEmployeeLogin(LoginName, Password, out objesslogin, false);
+            if (objesslogin == null)
+                return EndMailLink(objSettings, "Invalid Details");
+            return null;
+        }
+
+        /// <summary>Closes the session a mail link opened and gives its answer.</summary>
+        private ActionResult EndMailLink(SettingsDAL objSettings, string strMessage)
+        {
             objSettings.RemoveSession();
-            return Json("Leave " + objEmployeeLeaveEntry.LeaveApplicationStatus + " Successfully.", JsonRequestBehavior.AllowGet);
+            return Json(strMessage, JsonRequestBehavior.AllowGet);
         }
     }
 }

@@ -1,4 +1,3 @@
-using ralroNor;
 using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using System;
@@ -20,42 +19,19 @@ namespace SmartOfficePayroll.Controllers
         /// </summary>
         public ActionResult OutDoorApprovedDeclined(string eMail, string Duration, string Remarks, string BeginTime, string EndTime, int EmployeeId, string FromDate, string ToDate, string Status, string ApplicableSession, string OutDoorType, int ManagerId, string LoginName, string LoginPassword, string APIAccoutName)
         {
-            if (System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail") != null)
-            {
-                if (!Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings.Get("IsAppDeThroughMail")))
-                {
-                    return Json("Mail aproval is not Set in Config file.", JsonRequestBehavior.AllowGet);
-                }
-            }
-
-            SettingsDAL objSettings = new SettingsDAL();
-            objSettings.RemoveLoginWindowSession();
-            objSettings.CreateLoginSession(APIAccoutName);
-
-            string Password = CommonFunction.Encrypt(LoginPassword);
-            LoginDAL objLogin = new LoginDAL();
-            ESSEmployee objesslogin = new ESSEmployee();
-            objLogin.ESSEmployeeLogin(LoginName, Password, out objesslogin, false);
-            if (objesslogin == null)
-            {
-                objSettings.RemoveSession();
-                return Json("Invalid Details", JsonRequestBehavior.AllowGet);
-            }
+            SettingsDAL objSettings;
+            ESSEmployee objesslogin;
+            ActionResult objResult = MailLinkLogin(LoginName, LoginPassword, APIAccoutName, out objSettings, out objesslogin);
+            if (objResult != null) return objResult;
 
             DateTime tmpFromDate = Convert.ToDateTime(FromDate);
             DateTime tmpToDate = Convert.ToDateTime(ToDate);
             DataRow drOutDoor = new EmployeeSpecialEntryDAL().GetEmployeeAppliedODEntryBwFromDate(EmployeeId.ToString(), tmpFromDate.ToString("yyyy-MM-dd"), tmpFromDate.ToString("yyyy-MM-dd")).Rows.Cast<DataRow>()
                 .FirstOrDefault(dr => Convert.ToDateTime(dr["ToDate"]).Date == tmpToDate.Date && Convert.ToDateTime(BeginTime).TimeOfDay == Convert.ToDateTime(dr["BeginTime"]).TimeOfDay);
             if (drOutDoor == null)
-            {
-                objSettings.RemoveSession();
-                return Json("OutDoor request does not exist or has already been Approved/Declined.", JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, "OutDoor request does not exist or has already been Approved/Declined.");
             if (new AttMonthDAL().IsAttendanceLocked(tmpFromDate.ToString("yyyy-MM-dd"), tmpToDate.ToString("yyyy-MM-dd"), EmployeeId.ToString()))
-            {
-                objSettings.RemoveSession();
-                return Json("Attendance has been locked for the given date range", JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, "Attendance has been locked for the given date range");
 
             bool IsApproved = Status == "Approved";
             Hashtable ht = new Hashtable();
@@ -79,16 +55,12 @@ namespace SmartOfficePayroll.Controllers
 
             string msg = new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(ht, "");
             if (!string.IsNullOrWhiteSpace(msg))
-            {
-                objSettings.RemoveSession();
-                return Json(msg, JsonRequestBehavior.AllowGet);
-            }
+                return EndMailLink(objSettings, msg);
 
             new ComposeAndSendMail().SendMailOutDoor_Employee(ManagerId.ToString(), EmployeeId.ToString(), tmpFromDate, tmpToDate,
                 Convert.ToString(drOutDoor["BeginTime"]), Convert.ToString(drOutDoor["EndTime"]), IsApproved, Convert.ToString(drOutDoor["Duration"]), "", true);
 
-            objSettings.RemoveSession();
-            return Json("OutDoor " + (IsApproved ? "Approved" : "Declined") + " Successfully.", JsonRequestBehavior.AllowGet);
+            return EndMailLink(objSettings, "OutDoor " + (IsApproved ? "Approved" : "Declined") + " Successfully.");
         }
 
         /// <summary>

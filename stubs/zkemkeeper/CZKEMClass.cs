@@ -150,6 +150,20 @@ namespace zkemkeeper
             return logBuffer[logIndex++];
         }
 
+        /// <summary>The fields of a punch in the SDK's form, as both log calls hand them out.</summary>
+        private static void ReadPunch(DevicePunch punch, out int dwVerifyMode, out int dwInOutMode, out int dwYear, out int dwMonth, out int dwDay, out int dwHour, out int dwMinute, out int dwSecond, out int dwWorkCode)
+        {
+            dwVerifyMode = punch.VerifyMode;
+            dwInOutMode = punch.InOutMode;
+            dwYear = punch.Time.Year;
+            dwMonth = punch.Time.Month;
+            dwDay = punch.Time.Day;
+            dwHour = punch.Time.Hour;
+            dwMinute = punch.Time.Minute;
+            dwSecond = punch.Time.Second;
+            dwWorkCode = punch.WorkCode;
+        }
+
         /// <summary>Next punch with a string enroll number (TFT devices); false when the buffer is exhausted.</summary>
         public bool SSR_GetGeneralLogData(int dwMachineNumber, out string dwEnrollNumber, out int dwVerifyMode, out int dwInOutMode, out int dwYear, out int dwMonth, out int dwDay, out int dwHour, out int dwMinute, out int dwSecond, ref int dwWorkCode)
         {
@@ -161,15 +175,7 @@ namespace zkemkeeper
                 return false;
             }
             dwEnrollNumber = punch.EnrollNumber;
-            dwVerifyMode = punch.VerifyMode;
-            dwInOutMode = punch.InOutMode;
-            dwYear = punch.Time.Year;
-            dwMonth = punch.Time.Month;
-            dwDay = punch.Time.Day;
-            dwHour = punch.Time.Hour;
-            dwMinute = punch.Time.Minute;
-            dwSecond = punch.Time.Second;
-            dwWorkCode = punch.WorkCode;
+            ReadPunch(punch, out dwVerifyMode, out dwInOutMode, out dwYear, out dwMonth, out dwDay, out dwHour, out dwMinute, out dwSecond, out dwWorkCode);
             return true;
         }
 
@@ -180,15 +186,7 @@ namespace zkemkeeper
             if (punch == null)
                 return false;
             dwEnrollNumber = DeviceFile.NumericEnroll(punch.EnrollNumber);
-            dwVerifyMode = punch.VerifyMode;
-            dwInOutMode = punch.InOutMode;
-            dwYear = punch.Time.Year;
-            dwMonth = punch.Time.Month;
-            dwDay = punch.Time.Day;
-            dwHour = punch.Time.Hour;
-            dwMinute = punch.Time.Minute;
-            dwSecond = punch.Time.Second;
-            dwWorkCode = punch.WorkCode;
+            ReadPunch(punch, out dwVerifyMode, out dwInOutMode, out dwYear, out dwMonth, out dwDay, out dwHour, out dwMinute, out dwSecond, out dwWorkCode);
             return true;
         }
 

@@ -42,17 +42,15 @@ public partial class Reports_ReportViewerPage : System.Web.UI.Page
         {
             lstReportParameter.AddRange(objGlobalReportViewerClass.objReportParameterList);
         }
-        lstReportParameter.Add(objGlobalReportViewerClass.objReportParameter);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpEmployeeHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpEmpCodeHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpEmpNameHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpCompanyHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpDepartmentHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpCategoryHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpGradeHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpTeamHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpEmploymentTypeHeaderText);
-        lstReportParameter.Add(objGlobalReportViewerClass.RpDesignationHeaderText);
+        lstReportParameter.AddRange(new ReportParameter[]
+        {
+            objGlobalReportViewerClass.objReportParameter, objGlobalReportViewerClass.RpEmployeeHeaderText,
+            objGlobalReportViewerClass.RpEmpCodeHeaderText, objGlobalReportViewerClass.RpEmpNameHeaderText,
+            objGlobalReportViewerClass.RpCompanyHeaderText, objGlobalReportViewerClass.RpDepartmentHeaderText,
+            objGlobalReportViewerClass.RpCategoryHeaderText, objGlobalReportViewerClass.RpGradeHeaderText,
+            objGlobalReportViewerClass.RpTeamHeaderText, objGlobalReportViewerClass.RpEmploymentTypeHeaderText,
+            objGlobalReportViewerClass.RpDesignationHeaderText
+        });
         // SetParameters skips the ones a report page did not set.
         ReportViewer1.LocalReport.SetParameters(lstReportParameter);
 

@@ -35,19 +35,26 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public int GetTDSRef(string SalaryMonthYear, int SalaryStructureId, int SalaryHeadId)
         {
-            int TDSRefId = 0;
+            string strQuery = "select top 1 TDSExemptionReferenceId from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                              " and @p2 between ValidFrom and ValidTo order by ValidFrom desc";
+            return GetStructureHeadInt(strQuery, SalaryMonthYear, SalaryStructureId, SalaryHeadId);
+        }
+
+        /// <summary>
+        /// Runs a query over the head's structure rows that names the structure @p0, the head @p1
+        /// and the month @p2; its value as a whole number, 0 when it gives none.
+        /// </summary>
+        int GetStructureHeadInt(string strQuery, string SalaryMonthYear, int SalaryStructureId, int SalaryHeadId)
+        {
             try
             {
                 OpenConnection();
-                string strQuery = "select top 1 TDSExemptionReferenceId from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
-                                  " and @p2 between ValidFrom and ValidTo order by ValidFrom desc";
-                TDSRefId = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
+                return SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
             }
             finally
             {
                 CloseConnection();
             }
-            return TDSRefId;
         }
 
         /// <summary>
@@ -84,20 +91,10 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public bool IsManulAndNotCarryForward(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
         {
-            int isexist = 0;
-            try
-            {
-                OpenConnection();
-                string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
-                                  " and CalcType='Manual' and (IsCarryForwardValueNextMonth=0 or IsCarryForwardValueNextMonth is null)" +
-                                  " and @p2 between ValidFrom and ValidTo";
-                isexist = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
-            }
-            finally
-            {
-                CloseConnection();
-            }
-            return isexist > 0;
+            string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                              " and CalcType='Manual' and (IsCarryForwardValueNextMonth=0 or IsCarryForwardValueNextMonth is null)" +
+                              " and @p2 between ValidFrom and ValidTo";
+            return GetStructureHeadInt(strQuery, SalaryMonthYear, SalaryStructureId, SalaryHeadId) > 0;
         }
 
         /// <summary>
@@ -105,19 +102,9 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public bool IsSalaryHeadValid(string SalaryMonthYear, int SalaryHeadId, int SalaryStructureId)
         {
-            int isexist = 0;
-            try
-            {
-                OpenConnection();
-                string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
-                                  " and @p2 between ValidFrom and ValidTo";
-                isexist = SmartOfficePayroll_ExecuteScalarIntWithParameters(strQuery, "", SalaryStructureId, SalaryHeadId, Convert.ToDateTime(SalaryMonthYear));
-            }
-            finally
-            {
-                CloseConnection();
-            }
-            return isexist > 0;
+            string strQuery = "select count(*) from PRoll_SalaryStructureHeads where SalaryStructureId=@p0 and SalaryHeadId=@p1" +
+                              " and @p2 between ValidFrom and ValidTo";
+            return GetStructureHeadInt(strQuery, SalaryMonthYear, SalaryStructureId, SalaryHeadId) > 0;
         }
 
         /// <summary>

@@ -17,22 +17,6 @@ namespace TorroTec.DataAccessLayer
         const string AdvanceSelect = "SELECT PRoll_EmployeeExpenseAdvance.*, Employees.EmployeeCode, Employees.EmployeeName, Proll_EmployeeTravelRequest.TripName FROM (PRoll_EmployeeExpenseAdvance INNER JOIN Employees ON PRoll_EmployeeExpenseAdvance.EmployeeId = Employees.EmployeeId) LEFT OUTER JOIN Proll_EmployeeTravelRequest ON PRoll_EmployeeExpenseAdvance.EmployeeTravelRequestID = Proll_EmployeeTravelRequest.EmployeeTravelRequestID";
         const string ReceiptSelect = "SELECT PRoll_EmployeeExpenseAdvanceReceipt.*, Employees.EmployeeCode, Employees.EmployeeName, PRoll_EmployeeExpenseAdvance.AdvanceType FROM (PRoll_EmployeeExpenseAdvanceReceipt INNER JOIN Employees ON PRoll_EmployeeExpenseAdvanceReceipt.EmployeeId = Employees.EmployeeId) LEFT OUTER JOIN PRoll_EmployeeExpenseAdvance ON PRoll_EmployeeExpenseAdvanceReceipt.EmployeeExpenseAdvanceId = PRoll_EmployeeExpenseAdvance.EmployeeExpenseAdvanceId";
 
-        /// <summary>
-        /// Keeps only the whole numbers of a comma-separated id list, for example "3, 7,x" gives
-        /// 3 and 7.
-        /// </summary>
-        private static List<int> ParseIdList(string EmployeeIds)
-        {
-            List<int> Ids = new List<int>();
-            foreach (string Item in (EmployeeIds ?? "").Split(','))
-            {
-                int Id;
-                if (int.TryParse(Item.Trim(), out Id))
-                    Ids.Add(Id);
-            }
-            return Ids;
-        }
-
         private static string ParameterList(int Count, int First = 0)
         {
             return string.Join(",", Enumerable.Range(First, Count).Select(Index => "@p" + Index.ToString()));
@@ -44,6 +28,76 @@ namespace TorroTec.DataAccessLayer
             return decimal.TryParse(Value, out Amount) ? Amount : 0;
         }
 
+        /// <summary>
+        /// Rows of Query for a comma-separated employee id list, of which only the whole numbers
+        /// count (for example "3, 7,x" gives 3 and 7); the ids go in as parameters at the {0} of
+        /// Query. An empty list gives no rows.
+        /// </summary>
+        internal List<T> GetRowsOfEmployees<T>(string Query, string EmployeeIds) where T : new()
+        {
+            List<int> Ids = new List<int>();
+            foreach (string Item in (EmployeeIds ?? "").Split(','))
+            {
+                int Id;
+                if (int.TryParse(Item.Trim(), out Id))
+                    Ids.Add(Id);
+            }
+            if (Ids.Count == 0)
+                return new List<T>();
+            try
+            {
+                OpenConnection();
+                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(string.Format(Query, ParameterList(Ids.Count)), "", Ids.Cast<object>().ToArray());
+                return CommonFunction.ConvertDataTable<T>(dt);
+            }
+            finally
+            {
+                CloseConnection();
+            }
+        }
+
+        /// <summary>
+        /// The row of Query (which names the id @p0) as T; an empty T, id 0, when none exists.
+        /// With a ManagerId the row shows as approved when that manager's approval level has
+        /// approved it.
+        /// </summary>
+        internal T GetEntityById<T>(string Query, int Id, int ManagerId = 0, string EntityName = "", string ApproverTableName = "") where T : class, new()
+        {
+            T objEntity;
+            try
+            {
+                OpenConnection();
+                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(Query, "", Id);
+                objEntity = CommonFunction.ConvertDataTable<T>(dt).FirstOrDefault();
+            }
+            finally
+            {
+                CloseConnection();
+            }
+            if (objEntity == null)
+                return new T();
+            if (ManagerId > 0)
+                new EmployeeManagement().GetEntityApproverStatus(new List<T> { objEntity }, EntityName, ApproverTableName, ManagerId.ToString(), false);
+            return objEntity;
+        }
+
+        /// <summary>
+        /// Records a manager's decision at his approval levels and, when it is final (declined,
+        /// or approved by every level the workflow needs), writes it to the request's row with
+        /// UpdateQuery: @p0 to @p4 take IsApproved, "Approved" or "Decline", ApprovedBy,
+        /// ApprovedOn (now when not given) and the remarks, the further parameters Values.
+        /// Returns whether the decision was final.
+        /// </summary>
+        internal bool SaveFinalDecision(string EntityName, string ApproverTableName, int EmployeeId, object objStored, bool IsApproved, string ManagerId,
+                                        string ApprovedBy, DateTime ApprovedOn, string ManagerRemarks, string UpdateQuery, params object[] Values)
+        {
+            if (!new EmployeeManagement().ApproveMultiApproverEntity(EntityName, ApproverTableName, EmployeeId, objStored, IsApproved, ManagerId, ManagerRemarks))
+                return false;
+            object[] DecisionValues = { IsApproved, IsApproved ? "Approved" : "Decline", ApprovedBy ?? "", ApprovedOn == DateTime.MinValue ? DateTime.Now : ApprovedOn, ManagerRemarks ?? "" };
+            SmartOfficePayroll_ExecuteNonQueryWithParameters(UpdateQuery, "", DecisionValues.Concat(Values).ToArray());
+            return true;
+        }
+
         #region Expense advance
 
         /// <summary>
@@ -51,20 +105,7 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public List<AdvanceExpenseClaimDetails> GetAdvanceExpenseClaimDetails(string EmployeeIds)
         {
-            List<int> Ids = ParseIdList(EmployeeIds);
-            if (Ids.Count == 0)
-                return new List<AdvanceExpenseClaimDetails>();
-            try
-            {
-                OpenConnection();
-                string Query = AdvanceSelect + " WHERE PRoll_EmployeeExpenseAdvance.EmployeeId in (" + ParameterList(Ids.Count) + ") ORDER BY PRoll_EmployeeExpenseAdvance.AppliedOn DESC";
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(Query, "", Ids.Cast<object>().ToArray());
-                return CommonFunction.ConvertDataTable<AdvanceExpenseClaimDetails>(dt);
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            return GetRowsOfEmployees<AdvanceExpenseClaimDetails>(AdvanceSelect + " WHERE PRoll_EmployeeExpenseAdvance.EmployeeId in ({0}) ORDER BY PRoll_EmployeeExpenseAdvance.AppliedOn DESC", EmployeeIds);
         }
 
         /// <summary>
@@ -131,22 +172,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public AdvanceExpenseClaimDetails GetEmployeeAdvanceExpenseClaimDetails(int EmployeeExpenseAdvanceId, int ManagerId)
         {
-            AdvanceExpenseClaimDetails objAdvance;
-            try
-            {
-                OpenConnection();
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(AdvanceSelect + " WHERE PRoll_EmployeeExpenseAdvance.EmployeeExpenseAdvanceId=@p0", "", EmployeeExpenseAdvanceId);
-                objAdvance = CommonFunction.ConvertDataTable<AdvanceExpenseClaimDetails>(dt).FirstOrDefault();
-            }
-            finally
-            {
-                CloseConnection();
-            }
-            if (objAdvance == null)
-                return new AdvanceExpenseClaimDetails { EmployeeExpenseAdvanceId = 0 };
-            if (ManagerId > 0)
-                new EmployeeManagement().GetEntityApproverStatus(new List<AdvanceExpenseClaimDetails> { objAdvance }, "AdvanceExpenseClaim", "PRoll_EmployeeExpenseAdvance_Approver", ManagerId.ToString(), false);
-            return objAdvance;
+            return GetEntityById<AdvanceExpenseClaimDetails>(AdvanceSelect + " WHERE PRoll_EmployeeExpenseAdvance.EmployeeExpenseAdvanceId=@p0", EmployeeExpenseAdvanceId,
+                ManagerId, "AdvanceExpenseClaim", "PRoll_EmployeeExpenseAdvance_Approver");
         }
 
         /// <summary>
@@ -186,9 +213,6 @@ namespace TorroTec.DataAccessLayer
                     return "Payroll is locked for the selected Month.";
 
                 string ManagerId = string.IsNullOrWhiteSpace(objAdvance.LastModifiedBy_EmployeeId) ? "0" : objAdvance.LastModifiedBy_EmployeeId;
-                bool IsFinal = new EmployeeManagement().ApproveMultiApproverEntity("AdvanceExpenseClaim", "PRoll_EmployeeExpenseAdvance_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId, objAdvance.ManagerRemarks);
-                if (!IsFinal)
-                    return "Advance Expense Claim Updated Successfully.";
 
                 // Only the admin web may change the advance amount while deciding; the pending
                 // receipt amount follows it.
@@ -196,8 +220,8 @@ namespace TorroTec.DataAccessLayer
                 string PendingReceiptAmount = IsCameFromWeb && objAdvance.Amount > 0 ? (objAdvance.Amount - (objStored.Amount - ToDecimal(objStored.PendingReceiptAmount))).ToString() : objStored.PendingReceiptAmount;
 
                 string Query = "UPDATE PRoll_EmployeeExpenseAdvance SET IsApproved=@p0, EmployeeClaimStatus=@p1, ApprovedBy=@p2, ApprovedOn=@p3, ManagerRemarks=@p4, PayrollMonth=@p5, ModeOfPayment=@p6, LastModifiedBy_EmployeeId=@p7, Amount=@p8, PendingReceiptAmount=@p9 WHERE EmployeeExpenseAdvanceId=@p10";
-                SmartOfficePayroll_ExecuteNonQueryWithParameters(Query, "", IsApproved, IsApproved ? "Approved" : "Decline", objAdvance.ApprovedBy ?? "",
-                    objAdvance.ApprovedOn == DateTime.MinValue ? DateTime.Now : objAdvance.ApprovedOn, objAdvance.ManagerRemarks ?? "", PayrollMonth,
+                SaveFinalDecision("AdvanceExpenseClaim", "PRoll_EmployeeExpenseAdvance_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId,
+                    objAdvance.ApprovedBy, objAdvance.ApprovedOn, objAdvance.ManagerRemarks, Query, PayrollMonth,
                     string.IsNullOrWhiteSpace(objAdvance.ModeOfPayment) ? (objStored.ModeOfPayment ?? "") : objAdvance.ModeOfPayment, ManagerId, Amount, PendingReceiptAmount,
                     objStored.EmployeeExpenseAdvanceId);
                 return "Advance Expense Claim Updated Successfully.";
@@ -262,23 +286,11 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public List<EmployeeExpenseAdvanceReceipt> GetAdvanceExpenseClaimReceiptDetailsByEmployeeIds(string EmployeeIds, bool IsShowPendingEntries)
         {
-            List<int> Ids = ParseIdList(EmployeeIds);
-            if (Ids.Count == 0)
-                return new List<EmployeeExpenseAdvanceReceipt>();
-            try
-            {
-                OpenConnection();
-                string Query = ReceiptSelect + " WHERE PRoll_EmployeeExpenseAdvanceReceipt.EmployeeId in (" + ParameterList(Ids.Count) + ")";
-                if (IsShowPendingEntries)
-                    Query = Query + " and PRoll_EmployeeExpenseAdvanceReceipt.ReceiptClaimStatus='Applied'";
-                Query = Query + " ORDER BY PRoll_EmployeeExpenseAdvanceReceipt.AppliedOn DESC";
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(Query, "", Ids.Cast<object>().ToArray());
-                return CommonFunction.ConvertDataTable<EmployeeExpenseAdvanceReceipt>(dt);
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            string Query = ReceiptSelect + " WHERE PRoll_EmployeeExpenseAdvanceReceipt.EmployeeId in ({0})";
+            if (IsShowPendingEntries)
+                Query = Query + " and PRoll_EmployeeExpenseAdvanceReceipt.ReceiptClaimStatus='Applied'";
+            Query = Query + " ORDER BY PRoll_EmployeeExpenseAdvanceReceipt.AppliedOn DESC";
+            return GetRowsOfEmployees<EmployeeExpenseAdvanceReceipt>(Query, EmployeeIds);
         }
 
         /// <summary>
@@ -338,22 +350,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public EmployeeExpenseAdvanceReceipt GetEmployeeExpenseAdvanceReceipt(int EmployeeExpenseAdvanceReceiptId, int ManagerId)
         {
-            EmployeeExpenseAdvanceReceipt objReceipt;
-            try
-            {
-                OpenConnection();
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(ReceiptSelect + " WHERE PRoll_EmployeeExpenseAdvanceReceipt.EmployeeExpenseAdvanceReceiptId=@p0", "", EmployeeExpenseAdvanceReceiptId);
-                objReceipt = CommonFunction.ConvertDataTable<EmployeeExpenseAdvanceReceipt>(dt).FirstOrDefault();
-            }
-            finally
-            {
-                CloseConnection();
-            }
-            if (objReceipt == null)
-                return new EmployeeExpenseAdvanceReceipt { EmployeeExpenseAdvanceReceiptId = 0 };
-            if (ManagerId > 0)
-                new EmployeeManagement().GetEntityApproverStatus(new List<EmployeeExpenseAdvanceReceipt> { objReceipt }, "AdvanceExpenseClaimReceipt", "PRoll_EmployeeExpenseAdvanceReceipt_Approver", ManagerId.ToString(), false);
-            return objReceipt;
+            return GetEntityById<EmployeeExpenseAdvanceReceipt>(ReceiptSelect + " WHERE PRoll_EmployeeExpenseAdvanceReceipt.EmployeeExpenseAdvanceReceiptId=@p0", EmployeeExpenseAdvanceReceiptId,
+                ManagerId, "AdvanceExpenseClaimReceipt", "PRoll_EmployeeExpenseAdvanceReceipt_Approver");
         }
 
         /// <summary>
@@ -373,16 +371,10 @@ namespace TorroTec.DataAccessLayer
 
                 bool IsApproved = objReceipt.IsApproved;
                 string ManagerId = string.IsNullOrWhiteSpace(objReceipt.LastModifiedBy_EmployeeId) ? "0" : objReceipt.LastModifiedBy_EmployeeId;
-                bool IsFinal = new EmployeeManagement().ApproveMultiApproverEntity("AdvanceExpenseClaimReceipt", "PRoll_EmployeeExpenseAdvanceReceipt_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId, objReceipt.ManagerRemarks);
-                if (!IsFinal)
-                    return "Advance Receipt Claim Updated Successfully.";
-
                 string Query = "UPDATE PRoll_EmployeeExpenseAdvanceReceipt SET IsApproved=@p0, ReceiptClaimStatus=@p1, ApproveOrDeclinedBy=@p2, ApprovedOrDeclineOn=@p3, ManagerRemarks=@p4, LastModifiedBy_EmployeeId=@p5 WHERE EmployeeExpenseAdvanceReceiptId=@p6";
-                SmartOfficePayroll_ExecuteNonQueryWithParameters(Query, "", IsApproved, IsApproved ? "Approved" : "Decline", objReceipt.ApproveOrDeclinedBy ?? "",
-                    objReceipt.ApprovedOrDeclineOn == DateTime.MinValue ? DateTime.Now : objReceipt.ApprovedOrDeclineOn, objReceipt.ManagerRemarks ?? "", ManagerId,
-                    objStored.EmployeeExpenseAdvanceReceiptId);
-
-                UpdatePendingReceiptAmount(objStored.EmployeeExpenseAdvanceId);
+                if (SaveFinalDecision("AdvanceExpenseClaimReceipt", "PRoll_EmployeeExpenseAdvanceReceipt_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId,
+                        objReceipt.ApproveOrDeclinedBy, objReceipt.ApprovedOrDeclineOn, objReceipt.ManagerRemarks, Query, ManagerId, objStored.EmployeeExpenseAdvanceReceiptId))
+                    UpdatePendingReceiptAmount(objStored.EmployeeExpenseAdvanceId);
                 return "Advance Receipt Claim Updated Successfully.";
             }
             finally

@@ -2,7 +2,6 @@ using TorroTec.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 
 namespace TorroTec.DataAccessLayer
 {
@@ -15,22 +14,6 @@ namespace TorroTec.DataAccessLayer
     public class EmployeeAdvanceManagement : DatabaseGlobal
     {
         const string EmployeeAdvanceSelect = "SELECT PRoll_EmployeeAdvance.*, Employees.EmployeeCode, Employees.EmployeeName, PRoll_Advance.AdvanceName FROM (PRoll_EmployeeAdvance INNER JOIN Employees ON PRoll_EmployeeAdvance.EmployeeId = Employees.EmployeeId) LEFT OUTER JOIN PRoll_Advance ON PRoll_EmployeeAdvance.AdvanceId = PRoll_Advance.AdvanceId";
-
-        /// <summary>
-        /// Keeps only the whole numbers of a comma-separated id list, for example "3, 7,x" gives
-        /// 3 and 7.
-        /// </summary>
-        private static List<int> ParseIdList(string EmployeeIds)
-        {
-            List<int> Ids = new List<int>();
-            foreach (string Item in (EmployeeIds ?? "").Split(','))
-            {
-                int Id;
-                if (int.TryParse(Item.Trim(), out Id))
-                    Ids.Add(Id);
-            }
-            return Ids;
-        }
 
         /// <summary>
         /// Stores a new application. It starts unapproved; the recovery months must not be in a
@@ -121,21 +104,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public List<EmployeeAdvance> GetEmployeeAdvanceDetails_ESS(string EmployeeIds)
         {
-            List<int> Ids = ParseIdList(EmployeeIds);
-            if (Ids.Count == 0)
-                return new List<EmployeeAdvance>();
-            try
-            {
-                OpenConnection();
-                string Query = EmployeeAdvanceSelect + " WHERE Employees.RecordStatus=1 and PRoll_EmployeeAdvance.EmployeeId in (" +
-                               string.Join(",", Ids.Select((Id, Index) => "@p" + Index.ToString())) + ") ORDER BY PRoll_EmployeeAdvance.AppliedOn DESC";
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(Query, "", Ids.Cast<object>().ToArray());
-                return CommonFunction.ConvertDataTable<EmployeeAdvance>(dt);
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            return new EmployeeAdvanceExpenseClaimManagement().GetRowsOfEmployees<EmployeeAdvance>(EmployeeAdvanceSelect +
+                " WHERE Employees.RecordStatus=1 and PRoll_EmployeeAdvance.EmployeeId in ({0}) ORDER BY PRoll_EmployeeAdvance.AppliedOn DESC", EmployeeIds);
         }
 
         /// <summary>
@@ -143,17 +113,7 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public EmployeeAdvance GetEmployeeAdvanceDetails(int EmployeeAdvanceId)
         {
-            try
-            {
-                OpenConnection();
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters(EmployeeAdvanceSelect + " WHERE PRoll_EmployeeAdvance.EmployeeAdvanceId=@p0", "", EmployeeAdvanceId);
-                EmployeeAdvance objEmployeeAdvance = CommonFunction.ConvertDataTable<EmployeeAdvance>(dt).FirstOrDefault();
-                return objEmployeeAdvance ?? new EmployeeAdvance { EmployeeAdvanceId = 0 };
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            return new EmployeeAdvanceExpenseClaimManagement().GetEntityById<EmployeeAdvance>(EmployeeAdvanceSelect + " WHERE PRoll_EmployeeAdvance.EmployeeAdvanceId=@p0", EmployeeAdvanceId);
         }
 
         /// <summary>
@@ -187,15 +147,13 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("Payroll is locked for the selected Month.");
 
                 string ManagerId = string.IsNullOrWhiteSpace(objEmployeeAdvance.LastModifiedBy_EmployeeId) ? "0" : objEmployeeAdvance.LastModifiedBy_EmployeeId;
-                bool IsFinal = new EmployeeManagement().ApproveMultiApproverEntity("SalaryAdvance", "PRoll_EmployeeAdvance_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId, objEmployeeAdvance.ManagerRemarks);
-                if (!IsFinal)
-                    return "Advance Updated Successfully.";
-
                 string Query = "UPDATE PRoll_EmployeeAdvance SET IsApproved=@p0, ApprovalStatus=@p1, ApprovedBy=@p2, ApprovedOn=@p3, ManagerRemarks=@p4, LastModifiedBy=@p5, LastModifiedOn=@p6, PrincipalAmount=@p7, LumpSum=@p8, NoOfInstallement=@p9, RecoverFrom=@p10 WHERE EmployeeAdvanceId=@p11";
-                SmartOfficePayroll_ExecuteNonQueryWithParameters(Query, "", IsApproved, IsApproved ? "Approved" : "Decline", objEmployeeAdvance.ApprovedBy ?? "",
-                    objEmployeeAdvance.ApprovedOn == DateTime.MinValue ? DateTime.Now : objEmployeeAdvance.ApprovedOn, objEmployeeAdvance.ManagerRemarks ?? "",
+                bool IsFinal = new EmployeeAdvanceExpenseClaimManagement().SaveFinalDecision("SalaryAdvance", "PRoll_EmployeeAdvance_Approver", objStored.EmployeeId, objStored, IsApproved, ManagerId,
+                    objEmployeeAdvance.ApprovedBy, objEmployeeAdvance.ApprovedOn, objEmployeeAdvance.ManagerRemarks, Query,
                     objEmployeeAdvance.LastModifiedBy ?? "", objEmployeeAdvance.LastModifiedOn == DateTime.MinValue ? DateTime.Now : objEmployeeAdvance.LastModifiedOn,
                     objStored.PrincipalAmount, objStored.LumpSum, objStored.NoOfInstallement, objStored.RecoverFrom.Date, objStored.EmployeeAdvanceId);
+                if (!IsFinal)
+                    return "Advance Updated Successfully.";
 
                 // The schedule is rebuilt on every final decision, so a declined advance has none.
                 SmartOfficePayroll_ExecuteNonQueryWithParameters("DELETE FROM PRoll_EmployeeAdvancePaymentDetails WHERE EmployeeAdvanceId=@p0 and IsRecovered=0", "", objStored.EmployeeAdvanceId);

@@ -35,10 +35,22 @@ namespace TorroTec.DataAccessLayer
             return !dr.Table.Columns.Contains(Column) || dr[Column] == DBNull.Value ? 0 : Convert.ToInt32(dr[Column]);
         }
 
-        DataRow GetYearRow(string TableName, int EmployeeId, int FinancialYear)
+        /// <summary>
+        /// The employee's row of the year in one of the yearly declaration tables; null when
+        /// none is stored.
+        /// </summary>
+        internal DataRow GetYearRow(string TableName, int EmployeeId, int FinancialYear)
         {
-            DataTable dt = SmartOfficePayroll_FillDataTableWithParameters("select * from " + TableName + " where EmployeeId=@p0 and FinancialYear=@p1", "", EmployeeId, FinancialYear);
-            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+            try
+            {
+                OpenConnection();
+                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters("select * from " + TableName + " where EmployeeId=@p0 and FinancialYear=@p1", "", EmployeeId, FinancialYear);
+                return dt.Rows.Count > 0 ? dt.Rows[0] : null;
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         /// <summary>
@@ -48,14 +60,22 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         void SaveYearRow(string TableName, int EmployeeId, int FinancialYear, string[] Columns, object[] Values)
         {
-            string Query;
-            if (GetYearRow(TableName, EmployeeId, FinancialYear) != null)
-                Query = "UPDATE " + TableName + " SET " + string.Join(", ", Columns.Select((Column, Index) => Column + "=@p" + (Index + 2).ToString())) +
-                        " WHERE EmployeeId=@p0 and FinancialYear=@p1";
-            else
-                Query = "INSERT INTO " + TableName + " (EmployeeId, FinancialYear, " + string.Join(", ", Columns) + ") VALUES (" +
-                        string.Join(", ", Enumerable.Range(0, Columns.Length + 2).Select(Index => "@p" + Index.ToString())) + ")";
-            SmartOfficePayroll_ExecuteNonQueryWithParameters(Query, "", new object[] { EmployeeId, FinancialYear }.Concat(Values).ToArray());
+            try
+            {
+                OpenConnection();
+                string Query;
+                if (GetYearRow(TableName, EmployeeId, FinancialYear) != null)
+                    Query = "UPDATE " + TableName + " SET " + string.Join(", ", Columns.Select((Column, Index) => Column + "=@p" + (Index + 2).ToString())) +
+                            " WHERE EmployeeId=@p0 and FinancialYear=@p1";
+                else
+                    Query = "INSERT INTO " + TableName + " (EmployeeId, FinancialYear, " + string.Join(", ", Columns) + ") VALUES (" +
+                            string.Join(", ", Enumerable.Range(0, Columns.Length + 2).Select(Index => "@p" + Index.ToString())) + ")";
+                SmartOfficePayroll_ExecuteNonQueryWithParameters(Query, "", new object[] { EmployeeId, FinancialYear }.Concat(Values).ToArray());
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         #region Other income
@@ -63,42 +83,26 @@ namespace TorroTec.DataAccessLayer
         public EmployeeOtherIncome GetEmployeeOtherIncomeDetails(int EmployeeId, int FinancialYear)
         {
             EmployeeOtherIncome objEmployeeOtherIncome = new EmployeeOtherIncome { EmployeeId = EmployeeId, FinancialYear = FinancialYear, OtherIncome1Name = "", OtherIncome2Name = "" };
-            try
+            DataRow dr = GetYearRow("PRoll_EmployeeOtherIncome", EmployeeId, FinancialYear);
+            if (dr != null)
             {
-                OpenConnection();
-                DataRow dr = GetYearRow("PRoll_EmployeeOtherIncome", EmployeeId, FinancialYear);
-                if (dr != null)
-                {
-                    objEmployeeOtherIncome.OtherIncomeId = Id(dr, "OtherIncomeId");
-                    objEmployeeOtherIncome.OtherIncome1 = Amount(dr, "OtherIncome1");
-                    objEmployeeOtherIncome.OtherIncome2 = Amount(dr, "OtherIncome2");
-                    objEmployeeOtherIncome.OtherIncome1Name = Text(dr, "OtherIncome1Name");
-                    objEmployeeOtherIncome.OtherIncome2Name = Text(dr, "OtherIncome2Name");
-                    objEmployeeOtherIncome.IncomeFromHouseProperty = Amount(dr, "IncomeFromHouseProperty");
-                    objEmployeeOtherIncome.InterestOnHousingLoan = Amount(dr, "InterestOnHousingLoan");
-                }
-            }
-            finally
-            {
-                CloseConnection();
+                objEmployeeOtherIncome.OtherIncomeId = Id(dr, "OtherIncomeId");
+                objEmployeeOtherIncome.OtherIncome1 = Amount(dr, "OtherIncome1");
+                objEmployeeOtherIncome.OtherIncome2 = Amount(dr, "OtherIncome2");
+                objEmployeeOtherIncome.OtherIncome1Name = Text(dr, "OtherIncome1Name");
+                objEmployeeOtherIncome.OtherIncome2Name = Text(dr, "OtherIncome2Name");
+                objEmployeeOtherIncome.IncomeFromHouseProperty = Amount(dr, "IncomeFromHouseProperty");
+                objEmployeeOtherIncome.InterestOnHousingLoan = Amount(dr, "InterestOnHousingLoan");
             }
             return objEmployeeOtherIncome;
         }
 
         public void UpdateEmployeeOtherIncome(EmployeeOtherIncome objEmployeeOtherIncome)
         {
-            try
-            {
-                OpenConnection();
-                SaveYearRow("PRoll_EmployeeOtherIncome", objEmployeeOtherIncome.EmployeeId, objEmployeeOtherIncome.FinancialYear,
-                    new[] { "OtherIncome1", "OtherIncome2", "OtherIncome1Name", "OtherIncome2Name", "IncomeFromHouseProperty", "InterestOnHousingLoan" },
-                    new object[] { objEmployeeOtherIncome.OtherIncome1, objEmployeeOtherIncome.OtherIncome2, objEmployeeOtherIncome.OtherIncome1Name ?? "",
-                                   objEmployeeOtherIncome.OtherIncome2Name ?? "", objEmployeeOtherIncome.IncomeFromHouseProperty, objEmployeeOtherIncome.InterestOnHousingLoan });
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            SaveYearRow("PRoll_EmployeeOtherIncome", objEmployeeOtherIncome.EmployeeId, objEmployeeOtherIncome.FinancialYear,
+                new[] { "OtherIncome1", "OtherIncome2", "OtherIncome1Name", "OtherIncome2Name", "IncomeFromHouseProperty", "InterestOnHousingLoan" },
+                new object[] { objEmployeeOtherIncome.OtherIncome1, objEmployeeOtherIncome.OtherIncome2, objEmployeeOtherIncome.OtherIncome1Name ?? "",
+                               objEmployeeOtherIncome.OtherIncome2Name ?? "", objEmployeeOtherIncome.IncomeFromHouseProperty, objEmployeeOtherIncome.InterestOnHousingLoan });
         }
 
         #endregion
@@ -108,45 +112,29 @@ namespace TorroTec.DataAccessLayer
         public EmployeeLetOutHouseProperty GetEmployeeLetOutHousePropertyDetails(int EmployeeId, int FinancialYear)
         {
             EmployeeLetOutHouseProperty objProperty = new EmployeeLetOutHouseProperty { EmployeeId = EmployeeId, FinancialYear = FinancialYear, Address = "" };
-            try
+            DataRow dr = GetYearRow("PRoll_EmployeeLetOutHouseProperty", EmployeeId, FinancialYear);
+            if (dr != null)
             {
-                OpenConnection();
-                DataRow dr = GetYearRow("PRoll_EmployeeLetOutHouseProperty", EmployeeId, FinancialYear);
-                if (dr != null)
-                {
-                    objProperty.EmployeeLetOutHousePropertyId = Id(dr, "EmployeeLetOutHousePropertyId");
-                    objProperty.Address = Text(dr, "Address");
-                    objProperty.GrossAnnualValue = Amount(dr, "GrossAnnualValue");
-                    objProperty.IsLetOut = Flag(dr, "IsLetOut");
-                    objProperty.MuncipalTaxPaid = Amount(dr, "MuncipalTaxPaid");
-                    objProperty.LetOutInterest = Amount(dr, "LetOutInterest");
-                    objProperty.NetAnnualValue = Amount(dr, "NetAnnualValue");
-                    objProperty.IncomeFromHP = Amount(dr, "IncomeFromHP");
-                    objProperty.ITDeductionAmount = Amount(dr, "ITDeductionAmount");
-                    objProperty.RepairMaintainceCharge = Amount(dr, "RepairMaintainceCharge");
-                }
-            }
-            finally
-            {
-                CloseConnection();
+                objProperty.EmployeeLetOutHousePropertyId = Id(dr, "EmployeeLetOutHousePropertyId");
+                objProperty.Address = Text(dr, "Address");
+                objProperty.GrossAnnualValue = Amount(dr, "GrossAnnualValue");
+                objProperty.IsLetOut = Flag(dr, "IsLetOut");
+                objProperty.MuncipalTaxPaid = Amount(dr, "MuncipalTaxPaid");
+                objProperty.LetOutInterest = Amount(dr, "LetOutInterest");
+                objProperty.NetAnnualValue = Amount(dr, "NetAnnualValue");
+                objProperty.IncomeFromHP = Amount(dr, "IncomeFromHP");
+                objProperty.ITDeductionAmount = Amount(dr, "ITDeductionAmount");
+                objProperty.RepairMaintainceCharge = Amount(dr, "RepairMaintainceCharge");
             }
             return objProperty;
         }
 
         public void UpdateEmployeeLetOutHouseProperty(EmployeeLetOutHouseProperty objProperty)
         {
-            try
-            {
-                OpenConnection();
-                SaveYearRow("PRoll_EmployeeLetOutHouseProperty", objProperty.EmployeeId, objProperty.FinancialYear,
-                    new[] { "Address", "GrossAnnualValue", "IsLetOut", "MuncipalTaxPaid", "LetOutInterest", "NetAnnualValue", "IncomeFromHP", "ITDeductionAmount", "RepairMaintainceCharge" },
-                    new object[] { objProperty.Address ?? "", objProperty.GrossAnnualValue, objProperty.IsLetOut, objProperty.MuncipalTaxPaid, objProperty.LetOutInterest,
-                                   objProperty.NetAnnualValue, objProperty.IncomeFromHP, objProperty.ITDeductionAmount, objProperty.RepairMaintainceCharge });
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            SaveYearRow("PRoll_EmployeeLetOutHouseProperty", objProperty.EmployeeId, objProperty.FinancialYear,
+                new[] { "Address", "GrossAnnualValue", "IsLetOut", "MuncipalTaxPaid", "LetOutInterest", "NetAnnualValue", "IncomeFromHP", "ITDeductionAmount", "RepairMaintainceCharge" },
+                new object[] { objProperty.Address ?? "", objProperty.GrossAnnualValue, objProperty.IsLetOut, objProperty.MuncipalTaxPaid, objProperty.LetOutInterest,
+                               objProperty.NetAnnualValue, objProperty.IncomeFromHP, objProperty.ITDeductionAmount, objProperty.RepairMaintainceCharge });
         }
 
         #endregion
@@ -159,34 +147,26 @@ namespace TorroTec.DataAccessLayer
         public EmployeeSelfOccupiedHouseProperty GetEmployeeSelfOccupiedHousePropertyDetails(int EmployeeId, int FinancialYear)
         {
             EmployeeSelfOccupiedHouseProperty objProperty = new EmployeeSelfOccupiedHouseProperty { EmployeeId = EmployeeId, FinancialYear = FinancialYear, PropertyAddress = "", JointOwnerName = "", JointOwnerRelationShip = "" };
-            try
+            DataRow dr = GetYearRow("PRoll_EmployeeSelfOccupiedHouseProperty", EmployeeId, FinancialYear);
+            if (dr != null)
             {
-                OpenConnection();
-                DataRow dr = GetYearRow("PRoll_EmployeeSelfOccupiedHouseProperty", EmployeeId, FinancialYear);
-                if (dr != null)
-                {
-                    objProperty.EmployeeSelfOccupiedHousePropertyId = Id(dr, "EmployeeSelfOccupiedHousePropertyId");
-                    objProperty.IsLoanSanctionBefore2016 = Flag(dr, "IsLoanSanctionBefore2016");
-                    objProperty.PropertyAddress = Text(dr, "PropertyAddress");
-                    objProperty.LoanSanctionAmount = Amount(dr, "LoanSanctionAmount");
-                    objProperty.InterestPaidDuringYear = Amount(dr, "InterestPaidDuringYear");
-                    objProperty.InterestPaidDuringYearJointApplicant = Amount(dr, "InterestPaidDuringYearJointApplicant");
-                    objProperty.PropertyValueAmount = Amount(dr, "PropertyValueAmount");
-                    objProperty.TotalEligibleDeduction = Amount(dr, "TotalEligibleDeduction");
-                    objProperty.EightyEEExemptedAmount = Amount(dr, "EightyEEExemptedAmount");
-                    if (dr["ConstructionCompletionDate"] != DBNull.Value)
-                        objProperty.ConstructionCompletionDate = Convert.ToDateTime(dr["ConstructionCompletionDate"]);
-                    if (dr["PosessionDate"] != DBNull.Value)
-                        objProperty.PosessionDate = Convert.ToDateTime(dr["PosessionDate"]);
-                    objProperty.IsJointLoan = Flag(dr, "IsJointLoan");
-                    objProperty.ContributionPer = Amount(dr, "ContributionPer");
-                    objProperty.JointOwnerName = Text(dr, "JointOwnerName");
-                    objProperty.JointOwnerRelationShip = Text(dr, "JointOwnerRelationShip");
-                }
-            }
-            finally
-            {
-                CloseConnection();
+                objProperty.EmployeeSelfOccupiedHousePropertyId = Id(dr, "EmployeeSelfOccupiedHousePropertyId");
+                objProperty.IsLoanSanctionBefore2016 = Flag(dr, "IsLoanSanctionBefore2016");
+                objProperty.PropertyAddress = Text(dr, "PropertyAddress");
+                objProperty.LoanSanctionAmount = Amount(dr, "LoanSanctionAmount");
+                objProperty.InterestPaidDuringYear = Amount(dr, "InterestPaidDuringYear");
+                objProperty.InterestPaidDuringYearJointApplicant = Amount(dr, "InterestPaidDuringYearJointApplicant");
+                objProperty.PropertyValueAmount = Amount(dr, "PropertyValueAmount");
+                objProperty.TotalEligibleDeduction = Amount(dr, "TotalEligibleDeduction");
+                objProperty.EightyEEExemptedAmount = Amount(dr, "EightyEEExemptedAmount");
+                if (dr["ConstructionCompletionDate"] != DBNull.Value)
+                    objProperty.ConstructionCompletionDate = Convert.ToDateTime(dr["ConstructionCompletionDate"]);
+                if (dr["PosessionDate"] != DBNull.Value)
+                    objProperty.PosessionDate = Convert.ToDateTime(dr["PosessionDate"]);
+                objProperty.IsJointLoan = Flag(dr, "IsJointLoan");
+                objProperty.ContributionPer = Amount(dr, "ContributionPer");
+                objProperty.JointOwnerName = Text(dr, "JointOwnerName");
+                objProperty.JointOwnerRelationShip = Text(dr, "JointOwnerRelationShip");
             }
             objProperty.ConstructionCompletionDateStr = objProperty.ConstructionCompletionDate == DateTime.MinValue ? "" : objProperty.ConstructionCompletionDate.ToString("dd-MMM-yyyy");
             objProperty.PosessionDateStr = objProperty.PosessionDate == DateTime.MinValue ? "" : objProperty.PosessionDate.ToString("dd-MMM-yyyy");
@@ -195,21 +175,13 @@ namespace TorroTec.DataAccessLayer
 
         public void UpdateEmployeeSelfOccupiedHouseProperty(EmployeeSelfOccupiedHouseProperty objProperty)
         {
-            try
-            {
-                OpenConnection();
-                SaveYearRow("PRoll_EmployeeSelfOccupiedHouseProperty", objProperty.EmployeeId, objProperty.FinancialYear,
-                    new[] { "IsLoanSanctionBefore2016", "PropertyAddress", "LoanSanctionAmount", "InterestPaidDuringYear", "InterestPaidDuringYearJointApplicant", "PropertyValueAmount",
-                            "TotalEligibleDeduction", "EightyEEExemptedAmount", "ConstructionCompletionDate", "PosessionDate", "IsJointLoan", "ContributionPer", "JointOwnerName", "JointOwnerRelationShip" },
-                    new object[] { objProperty.IsLoanSanctionBefore2016, objProperty.PropertyAddress ?? "", objProperty.LoanSanctionAmount, objProperty.InterestPaidDuringYear,
-                                   objProperty.InterestPaidDuringYearJointApplicant, objProperty.PropertyValueAmount, objProperty.TotalEligibleDeduction, objProperty.EightyEEExemptedAmount,
-                                   objProperty.ConstructionCompletionDate.Date, objProperty.PosessionDate.Date, objProperty.IsJointLoan, objProperty.ContributionPer,
-                                   objProperty.JointOwnerName ?? "", objProperty.JointOwnerRelationShip ?? "" });
-            }
-            finally
-            {
-                CloseConnection();
-            }
+            SaveYearRow("PRoll_EmployeeSelfOccupiedHouseProperty", objProperty.EmployeeId, objProperty.FinancialYear,
+                new[] { "IsLoanSanctionBefore2016", "PropertyAddress", "LoanSanctionAmount", "InterestPaidDuringYear", "InterestPaidDuringYearJointApplicant", "PropertyValueAmount",
+                        "TotalEligibleDeduction", "EightyEEExemptedAmount", "ConstructionCompletionDate", "PosessionDate", "IsJointLoan", "ContributionPer", "JointOwnerName", "JointOwnerRelationShip" },
+                new object[] { objProperty.IsLoanSanctionBefore2016, objProperty.PropertyAddress ?? "", objProperty.LoanSanctionAmount, objProperty.InterestPaidDuringYear,
+                               objProperty.InterestPaidDuringYearJointApplicant, objProperty.PropertyValueAmount, objProperty.TotalEligibleDeduction, objProperty.EightyEEExemptedAmount,
+                               objProperty.ConstructionCompletionDate.Date, objProperty.PosessionDate.Date, objProperty.IsJointLoan, objProperty.ContributionPer,
+                               objProperty.JointOwnerName ?? "", objProperty.JointOwnerRelationShip ?? "" });
         }
 
         #endregion

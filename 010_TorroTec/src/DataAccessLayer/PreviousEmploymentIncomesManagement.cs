@@ -18,28 +18,19 @@ namespace TorroTec.DataAccessLayer
         public PreviousEmploymentIncomes GetPreviousEmploymentIncomesDetails(int EmployeeId, int FinancialYear)
         {
             PreviousEmploymentIncomes objPreviousEmploymentIncomes = new PreviousEmploymentIncomes { EmployeeId = EmployeeId, FinancialYear = FinancialYear };
-            try
+            DataRow dr = new EmployeeOtherIncomeManagement().GetYearRow("PRoll_PreviousEmploymentIncomes", EmployeeId, FinancialYear);
+            if (dr != null)
             {
-                OpenConnection();
-                DataTable dt = SmartOfficePayroll_FillDataTableWithParameters("select * from PRoll_PreviousEmploymentIncomes where EmployeeId=@p0 and FinancialYear=@p1", "", EmployeeId, FinancialYear);
-                if (dt.Rows.Count > 0)
-                {
-                    DataRow dr = dt.Rows[0];
-                    if (dt.Columns.Contains("PreviousEmploymentIncomeId") && dr["PreviousEmploymentIncomeId"] != DBNull.Value)
-                        objPreviousEmploymentIncomes.PreviousEmploymentIncomeId = Convert.ToInt32(dr["PreviousEmploymentIncomeId"]);
-                    objPreviousEmploymentIncomes.IncomeAfterExemption = Amount(dr, "IncomeAfterExemption");
-                    objPreviousEmploymentIncomes.ProfessionalTax = Amount(dr, "ProfessionalTax");
-                    objPreviousEmploymentIncomes.ProvidentFund = Amount(dr, "ProvidentFund");
-                    objPreviousEmploymentIncomes.RawTax = Amount(dr, "RawTax");
-                    objPreviousEmploymentIncomes.SurCharge = Amount(dr, "SurCharge");
-                    // The cess is stored as EducationCess, the name the tax calculation reads.
-                    objPreviousEmploymentIncomes.Cess = Amount(dr, "EducationCess");
-                    objPreviousEmploymentIncomes.IncomeTax = Amount(dr, "IncomeTax");
-                }
-            }
-            finally
-            {
-                CloseConnection();
+                if (dr.Table.Columns.Contains("PreviousEmploymentIncomeId") && dr["PreviousEmploymentIncomeId"] != DBNull.Value)
+                    objPreviousEmploymentIncomes.PreviousEmploymentIncomeId = Convert.ToInt32(dr["PreviousEmploymentIncomeId"]);
+                objPreviousEmploymentIncomes.IncomeAfterExemption = Amount(dr, "IncomeAfterExemption");
+                objPreviousEmploymentIncomes.ProfessionalTax = Amount(dr, "ProfessionalTax");
+                objPreviousEmploymentIncomes.ProvidentFund = Amount(dr, "ProvidentFund");
+                objPreviousEmploymentIncomes.RawTax = Amount(dr, "RawTax");
+                objPreviousEmploymentIncomes.SurCharge = Amount(dr, "SurCharge");
+                // The cess is stored as EducationCess, the name the tax calculation reads.
+                objPreviousEmploymentIncomes.Cess = Amount(dr, "EducationCess");
+                objPreviousEmploymentIncomes.IncomeTax = Amount(dr, "IncomeTax");
             }
             return objPreviousEmploymentIncomes;
         }

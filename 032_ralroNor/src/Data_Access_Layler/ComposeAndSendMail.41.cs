@@ -64,6 +64,11 @@ namespace ralroNor.Data_Access_Layler
             {
                 return;
             }
+            string DetailRows = "";
+            foreach (KeyValuePair<string, string> objDetail in lstDetails)
+            {
+                DetailRows += "<tr><td>" + objDetail.Key + "</td><td>" + objDetail.Value + "</td></tr>";
+            }
             foreach (string EmpId in ReportingManagersMailIds.Split(','))
             {
                 int intManagerId;
@@ -76,43 +81,7 @@ namespace ralroNor.Data_Access_Layler
 
                 if (objEmployee1.Email != "" && Convert.ToBoolean(objEmployee1.IsRecieveNotification))
                 {
-                    #region Send Mail
-
-                    string Body = "";
-                    Body += "<table border='0' cellspacing='0' cellpadding='0' align='center'><tr><td style='font-size:15px;'><b>" + Heading + ":</b> </td></tr></table>";
-                    Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'>" +
-                            "<tr><td><hr /></td></tr>" +
-                            "<tr><td> Dear " + objEmployee1.EmployeeName + ",</td></tr>" +
-                           "<tr><td><br />" + objEmployee.EmployeeName + " has applied for " + RequestName + ". " + RequestName + " Details are as Below<br /><br /></td></tr></table>";
-                    Body += "<table align='center'>";
-                    foreach (KeyValuePair<string, string> objDetail in lstDetails)
-                    {
-                        Body += "<tr><td>" + objDetail.Key + "</td><td>" + objDetail.Value + "</td></tr>";
-                    }
-                    Body += "</table>";
-
-                    string url = objSetting.GetApplicationURL();
-                    if (objSetting.GetIsCloudApp()) { url = MainApplicationWebUrl; }
-                    if (!string.IsNullOrWhiteSpace(url))
-                    {
-                        Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'><tr><td><br />You Can also use the below link to Login to Portal.</td></tr></table>";
-                        Body += "<table align='center'><tr><td><a href='" + url + "' shape='poly' target='_blank' style='display: block;width: 100px;height: 30px;border-radius: 25px;background-color: #0000ff; font-family: Arial, Helvetica, sans-serif; font-size: 15px; color: #FFFFFF; text-align: center;vertical-align:middle;'>Login</a></td></tr></table>";
-                    }
-
-                    Body += " <table align='center' border='0' cellspacing='0' cellpadding='0'><tr><td><br />Note: This is an auto-generated mail do not reply.</td></tr></table>";
-                    Maildetail mailDetail = new Maildetail();
-                    mailDetail = objSetting.GetMailSettingsDetails();
-
-                    CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, objEmployee1.Email, Subject, Body, true);
-
-                    #region Sensd Push Notifiations
-
-                    string pushtext = objEmployee.EmployeeName + " " + PushText;
-                    SendPushNotification(objEmployee1, objEmployee1.EmployeeDeviceToken, pushtext);
-
-                    #endregion
-
-                    #endregion
+                    SendDetailsMail(objSetting, objEmployee1, Heading, objEmployee.EmployeeName + " has applied for " + RequestName + ". " + RequestName, DetailRows, true, Subject, objEmployee.EmployeeName + " " + PushText);
                 }
             }
         }
@@ -128,31 +97,50 @@ namespace ralroNor.Data_Access_Layler
             Employee objEmployee1 = new Employee();
             objEmployee1 = objDal.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
 
-            string Body = "";
+            string DetailRows = "<tr><td> Amount </td><td>" + Amount.ToString("0.00") + "</td> </tr>";
+            DetailRows += "<tr><td> Remarks </td><td>" + ManagerRemarks + "</td> </tr>";
+            DetailRows += "<tr><td> Approver Name</td><td>" + objEmployee.EmployeeName + "</td> </tr>";
 
-            Body += "<table border='0' cellspacing='0' cellpadding='0' align='center'><tr><td style='font-size:15px;'><b>Expense Advance Receipt Application:</b> </td></tr></table>";
+            SendDetailsMail(objSetting, objEmployee1, "Expense Advance Receipt Application", "Your Expense Advance Receipt has been " + (IsApproved ? "Approved" : "Declined") + ".", DetailRows, false,
+                "Your Expense Advance Receipt has been - " + (IsApproved ? "Approved" : "Declined"), "Your Expense Advance Receipt of " + Amount.ToString("0.00") + " has been " + (IsApproved ? "Approved" : "Declined"));
+        }
+
+        /// <summary>
+        /// Mails one employee the details of a request (DetailRows, rows of a table) under Heading
+        /// and Message, with the portal's login link when IsLoginLink, and sends the push notification.
+        /// </summary>
+        private void SendDetailsMail(SettingsDAL objSetting, Employee objEmployee1, string Heading, string Message, string DetailRows, bool IsLoginLink, string Subject, string PushText)
+        {
+            #region Send Mail
+
+            string Body = "";
+            Body += "<table border='0' cellspacing='0' cellpadding='0' align='center'><tr><td style='font-size:15px;'><b>" + Heading + ":</b> </td></tr></table>";
             Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'>" +
                     "<tr><td><hr /></td></tr>" +
                     "<tr><td> Dear " + objEmployee1.EmployeeName + ",</td></tr>" +
-                   "<tr><td><br />Your Expense Advance Receipt has been " + (IsApproved ? "Approved" : "Declined") + ". Details are as Below<br /><br /></td></tr></table>";
-            Body += "<table align='center'>";
-            Body += "<tr><td> Amount </td><td>" + Amount.ToString("0.00") + "</td> </tr>";
-            Body += "<tr><td> Remarks </td><td>" + ManagerRemarks + "</td> </tr>";
-            Body += "<tr><td> Approver Name</td><td>" + objEmployee.EmployeeName + "</td> </tr>";
-            Body += "</table>";
+                   "<tr><td><br />" + Message + " Details are as Below<br /><br /></td></tr></table>";
+            Body += "<table align='center'>" + DetailRows + "</table>";
+
+            if (IsLoginLink)
+            {
+                string url = objSetting.GetApplicationURL();
+                if (objSetting.GetIsCloudApp()) { url = MainApplicationWebUrl; }
+                if (!string.IsNullOrWhiteSpace(url))
+                {
+                    Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'><tr><td><br />You Can also use the below link to Login to Portal.</td></tr></table>";
+                    Body += "<table align='center'><tr><td><a href='" + url + "' shape='poly' target='_blank' style='display: block;width: 100px;height: 30px;border-radius: 25px;background-color: #0000ff; font-family: Arial, Helvetica, sans-serif; font-size: 15px; color: #FFFFFF; text-align: center;vertical-align:middle;'>Login</a></td></tr></table>";
+                }
+            }
 
             Body += " <table align='center' border='0' cellspacing='0' cellpadding='0'><tr><td><br />Note: This is an auto-generated mail do not reply.</td></tr></table>";
             Maildetail mailDetail = new Maildetail();
             mailDetail = objSetting.GetMailSettingsDetails();
 
-            #region Send Mail
-
-            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, objEmployee1.Email, "Your Expense Advance Receipt has been - " + (IsApproved ? "Approved" : "Declined"), Body, true);
+            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, objEmployee1.Email, Subject, Body, true);
 
             #region Sensd Push Notifiations
 
-            string pushtext = "Your Expense Advance Receipt of " + Amount.ToString("0.00") + " has been " + (IsApproved ? "Approved" : "Declined");
-            SendPushNotification(objEmployee1, objEmployee1.EmployeeDeviceToken, pushtext);
+            SendPushNotification(objEmployee1, objEmployee1.EmployeeDeviceToken, PushText);
 
             #endregion
 

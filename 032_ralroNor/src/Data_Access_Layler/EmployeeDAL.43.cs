@@ -46,9 +46,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public Candidate GetCandidate(int CandidateId)
         {
-            DataTable dt = eTime_ReturnDataTableWithParameters("SELECT * FROM Onboarding_Candidate WHERE CandidateId=@p0", "", CandidateId);
-            List<Candidate> lstCandidate = CommonFunction.ConvertDataTable<Candidate>(dt);
-            return lstCandidate.Count > 0 ? lstCandidate[0] : new Candidate();
+            return GetProfileRow<Candidate>("Onboarding_Candidate", "CandidateId", CandidateId);
         }
 
         /// <summary>
@@ -127,9 +125,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public CandidateEducation GetCandidateEducationDetails(int CandidateEducationId)
         {
-            DataTable dt = eTime_ReturnDataTableWithParameters("SELECT * FROM proll_CandidateEducation WHERE CandidateEducationId=@p0", "", CandidateEducationId);
-            List<CandidateEducation> lst = CommonFunction.ConvertDataTable<CandidateEducation>(dt);
-            return lst.Count > 0 ? lst[0] : new CandidateEducation();
+            return GetProfileRow<CandidateEducation>("proll_CandidateEducation", "CandidateEducationId", CandidateEducationId);
         }
 
         public void Addproll_CandidateEducation(CandidateEducation objCandidateEducation)
@@ -171,9 +167,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public CandidateExperience GetCandidateExperienceDetails(int CandidateExperienceId)
         {
-            DataTable dt = eTime_ReturnDataTableWithParameters("SELECT * FROM proll_CandidateExperience WHERE CandidateExperienceId=@p0", "", CandidateExperienceId);
-            List<CandidateExperience> lst = CommonFunction.ConvertDataTable<CandidateExperience>(dt);
-            return lst.Count > 0 ? lst[0] : new CandidateExperience();
+            return GetProfileRow<CandidateExperience>("proll_CandidateExperience", "CandidateExperienceId", CandidateExperienceId);
         }
 
         public void Addproll_CandidateExperience(CandidateExperience objCandidateExperience)
@@ -256,9 +250,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public CandidateUploadDocument Get_CandidateUploadDocumentDetails(int CandidateUploadDocumentId)
         {
-            DataTable dt = eTime_ReturnDataTableWithParameters("SELECT * FROM CandidateUploadDocument WHERE CandidateUploadDocumentId=@p0", "", CandidateUploadDocumentId);
-            List<CandidateUploadDocument> lst = CommonFunction.ConvertDataTable<CandidateUploadDocument>(dt);
-            return lst.Count > 0 ? lst[0] : new CandidateUploadDocument();
+            return GetProfileRow<CandidateUploadDocument>("CandidateUploadDocument", "CandidateUploadDocumentId", CandidateUploadDocumentId);
         }
 
         public void Add_CandidateUploadDocument(CandidateUploadDocument objCandidateUploadDocument)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Text.RegularExpressions;
 using ralroNor.ClassObj;
 
 namespace ralroNor.Data_Access_Layler
@@ -223,8 +222,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public void DeleteOnboardingData(string ModelName, string Identity, string ColValue)
         {
-            Regex objName = new Regex("^[A-Za-z_][A-Za-z0-9_]*$");
-            if (ModelName == null || Identity == null || !objName.IsMatch(ModelName) || !objName.IsMatch(Identity) || ModelName.IndexOf("Candidate", StringComparison.OrdinalIgnoreCase) < 0)
+            if (!IsSqlName(ModelName) || !IsSqlName(Identity) || ModelName.IndexOf("Candidate", StringComparison.OrdinalIgnoreCase) < 0)
             {
                 throw new ArgumentException("Invalid onboarding data: " + ModelName + "." + Identity);
             }

@@ -45,8 +45,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public MasterDetail GetMasterSettingsDetails(string AccountName = "")
         {
-            DataTable dtMasterSettings = eTime_ReturnDataTableWithParameters("Select * from MasterSettings", AccountName);
-            return CommonFunction.ConvertDataTable<MasterDetail>(dtMasterSettings).FirstOrDefault() ?? new MasterDetail();
+            return GetSettingsRow<MasterDetail>("Select * from MasterSettings", AccountName);
         }
 
         /// <summary>
@@ -54,8 +53,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public DataCollectorService GetDataCollectorServiceDetails(string AccountName = "")
         {
-            DataTable dtDataCollectorService = eTime_ReturnDataTableWithParameters("Select * from DataCollectorService", AccountName);
-            return CommonFunction.ConvertDataTable<DataCollectorService>(dtDataCollectorService).FirstOrDefault() ?? new DataCollectorService();
+            return GetSettingsRow<DataCollectorService>("Select * from DataCollectorService", AccountName);
         }
 
         /// <summary>
@@ -64,8 +62,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public ParallelAttExport GetParallelAttExportDetails(string AccountName = "")
         {
-            DataTable dtParallelAttExport = eTime_ReturnDataTableWithParameters("Select * from ParallelAttExportDetails", AccountName);
-            return CommonFunction.ConvertDataTable<ParallelAttExport>(dtParallelAttExport).FirstOrDefault() ?? new ParallelAttExport();
+            return GetSettingsRow<ParallelAttExport>("Select * from ParallelAttExportDetails", AccountName);
         }
 
         /// <summary>
@@ -74,8 +71,16 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public ManagerReminderDetails GetManagerReminderDetails(string AccountName = "")
         {
-            DataTable dtManagerReminder = eTime_ReturnDataTableWithParameters("Select ManagerReminderSubject,ManagerReminderBody,ManagerReminderSignature from ManagerReminderSettings", AccountName);
-            return CommonFunction.ConvertDataTable<ManagerReminderDetails>(dtManagerReminder).FirstOrDefault() ?? new ManagerReminderDetails();
+            return GetSettingsRow<ManagerReminderDetails>("Select ManagerReminderSubject,ManagerReminderBody,ManagerReminderSignature from ManagerReminderSettings", AccountName);
+        }
+
+        /// <summary>
+        /// The first row of a settings query (an empty T when there is none).
+        /// </summary>
+        private T GetSettingsRow<T>(string strSQL, string AccountName) where T : class, new()
+        {
+            DataTable dt = eTime_ReturnDataTableWithParameters(strSQL, AccountName);
+            return CommonFunction.ConvertDataTable<T>(dt).FirstOrDefault() ?? new T();
         }
 
         /// <summary>

@@ -1,6 +1,3 @@
-using System;
-using System.Data;
-using System.Linq;
 using eTimeMate;
 using ralroNor.ClassObj;
 
@@ -14,8 +11,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public EmployeeSynchronization LoadEmployeeSynchronization(string AccountName = "")
         {
-            DataTable dtEmployeeSynchronization = eTime_ReturnDataTableWithParameters("Select * from EmployeeSynchronization", AccountName);
-            return CommonFunction.ConvertDataTable<EmployeeSynchronization>(dtEmployeeSynchronization).FirstOrDefault() ?? new EmployeeSynchronization();
+            return GetSettingsRow<EmployeeSynchronization>("Select * from EmployeeSynchronization", AccountName);
         }
 
         /// <summary>
@@ -24,8 +20,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public ParallelDatabaseImport GetParallelDatabaseImportDetails(string AccountName = "")
         {
-            DataTable dtParallelDatabaseImport = eTime_ReturnDataTableWithParameters("Select * from ParallelDatabaseImportDetails", AccountName);
-            return CommonFunction.ConvertDataTable<ParallelDatabaseImport>(dtParallelDatabaseImport).FirstOrDefault() ?? new ParallelDatabaseImport();
+            return GetSettingsRow<ParallelDatabaseImport>("Select * from ParallelDatabaseImportDetails", AccountName);
         }
 
         /// <summary>
@@ -34,8 +29,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public ExcelAttendanceLogs_Report GetAttendanceCustomizeReportSettingsDetails(string AccountName = "")
         {
-            DataTable dtAttendanceCustomizeReport = eTime_ReturnDataTableWithParameters("Select * from ExcelAttendanceLogs_Report", AccountName);
-            return CommonFunction.ConvertDataTable<ExcelAttendanceLogs_Report>(dtAttendanceCustomizeReport).FirstOrDefault() ?? new ExcelAttendanceLogs_Report();
+            return GetSettingsRow<ExcelAttendanceLogs_Report>("Select * from ExcelAttendanceLogs_Report", AccountName);
         }
 
         /// <summary>

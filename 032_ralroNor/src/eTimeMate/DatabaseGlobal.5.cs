@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 
@@ -35,71 +36,20 @@ namespace eTimeMate
 
         public DataTable eTime_ReturnDataTableWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            DataTable objDataTable = new DataTable();
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
+            return eTime_RunWithParameters(cmdText, AccountName, objValues, objCmd =>
             {
-                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
+                DataTable objDataTable = new DataTable();
+                using (DbDataAdapter objAdapter = objCmd is SqlCommand ? (DbDataAdapter)new SqlDataAdapter((SqlCommand)objCmd) : new OleDbDataAdapter((OleDbCommand)objCmd))
                 {
-                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
-                    {
-                        objCmd.CommandTimeout = 0;
-                        AddSqlParameters(objCmd, objValues);
-                        using (SqlDataAdapter objAdapter = new SqlDataAdapter(objCmd))
-                        {
-                            objAdapter.Fill(objDataTable);
-                        }
-                    }
-                    CloseSQLClientConnection(objCon);
+                    objAdapter.Fill(objDataTable);
                 }
                 return objDataTable;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
-            {
-                ConnctToDB(""); // for Live
-            }
-            OleDbCommand oleCommand = new OleDbCommand(cmdText, objOleDbConnection);
-            oleCommand.CommandTimeout = 0;
-            AddOleDbParameters(oleCommand, objValues);
-            OleDbDataAdapter objAdapter2 = new OleDbDataAdapter(oleCommand);
-            objAdapter2.Fill(objDataTable);
-            oleCommand.Dispose();
-            objAdapter2.Dispose();
-            return objDataTable;
+            });
         }
 
         public object eTime_ExecuteScalarWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            object objectValue;
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
-            {
-                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
-                {
-                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
-                    {
-                        objCmd.CommandTimeout = 0;
-                        AddSqlParameters(objCmd, objValues);
-                        objectValue = objCmd.ExecuteScalar();
-                    }
-                    CloseSQLClientConnection(objCon);
-                }
-                return objectValue;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
-            {
-                ConnctToDB(""); // for Live
-            }
-            OleDbCommand selectCmd = new OleDbCommand(cmdText, objOleDbConnection)
-            {
-                CommandTimeout = 0
-            };
-            AddOleDbParameters(selectCmd, objValues);
-            objectValue = selectCmd.ExecuteScalar();
-            selectCmd.Dispose();
-            return objectValue;
+            return eTime_RunWithParameters(cmdText, AccountName, objValues, objCmd => objCmd.ExecuteScalar());
         }
 
         public string eTime_ExecuteScalarStrWithParameters(string cmdText, string AccountName, params object[] objValues)
@@ -124,35 +74,7 @@ namespace eTimeMate
 
         public int eTime_ExecuteNonQueryWithParameters(string cmdText, string AccountName, params object[] objValues)
         {
-            int intRows;
-            cmdText = FilterCommand(cmdText);
-            if (IsCloudApp || IsSQLClientApp)
-            {
-                using (SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
-                {
-                    using (SqlCommand objCmd = new SqlCommand(cmdText, objCon))
-                    {
-                        objCmd.CommandTimeout = 0;
-                        AddSqlParameters(objCmd, objValues);
-                        intRows = objCmd.ExecuteNonQuery();
-                    }
-                    CloseSQLClientConnection(objCon);
-                }
-                return intRows;
-            }
-
-            if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
-            {
-                ConnctToDB(""); // for Live
-            }
-            OleDbCommand objCommand = new OleDbCommand(cmdText, objOleDbConnection)
-            {
-                CommandTimeout = 0
-            };
-            AddOleDbParameters(objCommand, objValues);
-            intRows = objCommand.ExecuteNonQuery();
-            objCommand.Dispose();
-            return intRows;
+            return eTime_RunWithParameters(cmdText, AccountName, objValues, objCmd => objCmd.ExecuteNonQuery());
         }
 
         /// <summary>
@@ -199,19 +121,44 @@ namespace eTimeMate
             return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
         }
 
-        static void AddOleDbParameters(OleDbCommand objCommand, object[] objValues)
+        // Runs objRun on the command built for cmdText and its values.
+        T eTime_RunWithParameters<T>(string cmdText, string AccountName, object[] objValues, Func<DbCommand, T> objRun)
         {
-            if (objValues == null)
+            T objResult;
+            SqlConnection objCon = null;
+            DbCommand objCmd;
+            cmdText = FilterCommand(cmdText);
+            if (IsCloudApp || IsSQLClientApp)
             {
-                return;
+                objCon = ConnctToDBSQLClient("", AccountName);
+                objCmd = new SqlCommand(cmdText, objCon);
             }
-            for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
+            else
             {
-                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+                if (objOleDbConnection == null || objOleDbConnection.State == System.Data.ConnectionState.Closed || (objOleDbConnection.State == System.Data.ConnectionState.Broken))
+                {
+                    ConnctToDB(""); // for Live
+                }
+                objCmd = new OleDbCommand(cmdText, objOleDbConnection);
             }
+            using (objCon)
+            {
+                using (objCmd)
+                {
+                    objCmd.CommandTimeout = 0;
+                    AddParameters(objCmd, objValues);
+                    objResult = objRun(objCmd);
+                }
+                if (objCon != null)
+                {
+                    CloseSQLClientConnection(objCon);
+                }
+            }
+            return objResult;
         }
 
-        static void AddSqlParameters(SqlCommand objCommand, object[] objValues)
+        // Adds objValues to the command as @p0, @p1, ... (null as DBNull).
+        public static void AddParameters(DbCommand objCommand, object[] objValues)
         {
             if (objValues == null)
             {
@@ -219,7 +166,10 @@ namespace eTimeMate
             }
             for (int intIndex = 0; intIndex < objValues.Length; intIndex++)
             {
-                objCommand.Parameters.AddWithValue("@p" + intIndex.ToString(), objValues[intIndex] ?? DBNull.Value);
+                DbParameter objParameter = objCommand.CreateParameter();
+                objParameter.ParameterName = "@p" + intIndex.ToString();
+                objParameter.Value = objValues[intIndex] ?? DBNull.Value;
+                objCommand.Parameters.Add(objParameter);
             }
         }
         #endregion
