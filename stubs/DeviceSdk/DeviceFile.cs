@@ -209,8 +209,7 @@ namespace DeviceSdk
         /// <summary>An OPT value read as a number, or defaultValue.</summary>
         public int OptionNumber(string name, int defaultValue)
         {
-            string value = Option(name);
-            return string.IsNullOrEmpty(value) ? defaultValue : int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
+            return Number(Option(name) ?? "", defaultValue);
         }
 
         /// <summary>An enroll number as the numeric SDK calls need it.</summary>

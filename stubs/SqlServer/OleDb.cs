@@ -16,7 +16,7 @@ namespace System.Data.OleDb
 
         public string Provider
         {
-            get { var b = new DbConnectionStringBuilder { ConnectionString = ConnectionString }; object v; return b.TryGetValue("Provider", out v) ? Convert.ToString(v) : ""; }
+            get { return new OleDbConnectionStringBuilder(ConnectionString).Provider; }
         }
 
         internal override void CheckProvider()

@@ -123,9 +123,8 @@ namespace SqlServerOnSqlite
 
         static List<List<Node>> Args(List<Node> l)
         {
-            var r = new List<List<Node>> { new List<Node>() };
-            foreach (var x in l) { if (x.IsOp(",")) r.Add(new List<Node>()); else r[r.Count - 1].Add(x); }
-            if (r.Count > 0 && r[0].Count > 0 && r[0][0].Is("DISTINCT")) r[0].RemoveAt(0);
+            var r = TSqlTranslator.SplitCommas(l);
+            if (r[0].Count > 0 && r[0][0].Is("DISTINCT")) r[0].RemoveAt(0);
             return r;
         }
 

@@ -45,7 +45,7 @@ namespace SqlServerOnSqlite
             TSql.Register();
             var c = new SqliteConnection("Data Source=" + FilePath + ";Version=3;Pooling=False;Journal Mode=WAL;Default Timeout=60");
             c.Open();
-            using (var cmd = c.CreateCommand()) { cmd.CommandText = "PRAGMA busy_timeout=60000; PRAGMA journal_mode=WAL;"; cmd.ExecuteNonQuery(); }
+            using (var cmd = c.CreateCommand()) { cmd.CommandText = "PRAGMA busy_timeout=60000;"; cmd.ExecuteNonQuery(); }
             conn = c;
         }
 
@@ -250,12 +250,12 @@ namespace SqlServerOnSqlite
             int n = rd.FieldCount;
             var rows = new List<object[]>();
             string[] decl = new string[n];
+            for (int i = 0; i < n; i++) { try { decl[i] = rd.GetDataTypeName(i); } catch { decl[i] = null; } }
             while (rd.Read())
             {
                 var row = new object[n];
                 for (int i = 0; i < n; i++)
                 {
-                    if (rows.Count == 0) { try { decl[i] = rd.GetDataTypeName(i); } catch { decl[i] = null; } }
                     object v;
                     try { v = rd.GetValue(i); }
                     catch (Exception) { try { v = rd.GetString(i); } catch (Exception) { v = DBNull.Value; } }
@@ -263,7 +263,6 @@ namespace SqlServerOnSqlite
                 }
                 rows.Add(row);
             }
-            if (rows.Count == 0) for (int i = 0; i < n; i++) { try { decl[i] = rd.GetDataTypeName(i); } catch { decl[i] = null; } }
             var table = new DataTable();
             table.Locale = CultureInfo.InvariantCulture;
             var types = new Type[n];

@@ -134,7 +134,7 @@ namespace SqlServerOnSqlite
             "WHEN","THEN","ELSE","END","IN","IS","LIKE","BETWEEN","EXISTS","ASC","DESC","LIMIT","WITH","OVER","PARTITION","INDEX",
             "ADD","COLUMN","DROP","PRIMARY","KEY","CONSTRAINT","DEFAULT","REFERENCES","UNIQUE","IF","BEGIN","ESCAPE","COLLATE","EXCEPT","INTERSECT","USING" };
 
-        static List<List<Node>> SplitCommas(List<Node> l)
+        internal static List<List<Node>> SplitCommas(List<Node> l)
         {
             var r = new List<List<Node>> { new List<Node>() };
             foreach (var x in l) { if (x.IsOp(",")) r.Add(new List<Node>()); else r[r.Count - 1].Add(x); }
