@@ -2,14 +2,12 @@
 // The report layout (.rdlc) is not rendered: Render writes the bound data sources and parameters as plain rows,
 // CSV for the Excel and CSV formats and an HTML page (which says so) for every other format.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Text;
 
 namespace Microsoft.Reporting.WebForms
@@ -26,11 +24,6 @@ namespace Microsoft.Reporting.WebForms
         public ReportDataSourceCollection DataSources
         {
             get { return dataSources; }
-        }
-
-        public void SetParameters(ReportParameter parameter)
-        {
-            SetParameters(new[] { parameter });
         }
 
         /// <summary>Sets the parameters; one set again under the same name takes the new value.</summary>
@@ -188,7 +181,7 @@ namespace Microsoft.Reporting.WebForms
             return Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
-        /// <summary>Reads a data source value (DataTable, DataView or list of objects) as columns and rows.</summary>
+        /// <summary>Reads a data source value (a DataTable or DataView, as the report pages bind) as columns and rows.</summary>
         private static void ReadRows(object value, out List<string> columns, out List<object[]> rows)
         {
             columns = new List<string>();
@@ -200,53 +193,19 @@ namespace Microsoft.Reporting.WebForms
 
             DataTable table = value as DataTable;
             DataView view = value as DataView;
-            if (table != null || view != null)
+            if (table == null && view == null)
             {
-                DataTable schema = table ?? view.Table;
-                columns.AddRange(schema.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-                IEnumerable<DataRow> dataRows = table != null
-                    ? table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
-                    : view.Cast<DataRowView>().Select(r => r.Row);
-                foreach (DataRow row in dataRows)
-                {
-                    rows.Add(row.ItemArray);
-                }
-                return;
+                throw new NotSupportedException("A report data source must be a DataTable or a DataView, not " + value.GetType().FullName + ".");
             }
-
-            IEnumerable items = value is string ? new[] { value } : (value as IEnumerable ?? new[] { value });
-            Type elementType = value is IEnumerable && !(value is string)
-                ? value.GetType().GetInterfaces().Concat(new[] { value.GetType() })
-                    .Where(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IEnumerable<>))
-                    .Select(t => t.GetGenericArguments()[0]).FirstOrDefault()
-                : value.GetType();
-            PropertyInfo[] properties = elementType == null || elementType == typeof(object) ? null : Properties(elementType);
-            if (properties != null)
+            DataTable schema = table ?? view.Table;
+            columns.AddRange(schema.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            IEnumerable<DataRow> dataRows = table != null
+                ? table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
+                : view.Cast<DataRowView>().Select(r => r.Row);
+            foreach (DataRow row in dataRows)
             {
-                columns.AddRange(properties.Select(p => p.Name));
+                rows.Add(row.ItemArray);
             }
-            foreach (object item in items)
-            {
-                if (properties == null)
-                {
-                    // An untyped list: its first item tells the columns.
-                    properties = Properties(item == null ? typeof(object) : item.GetType());
-                    columns.AddRange(properties.Select(p => p.Name));
-                }
-                object[] row = new object[properties.Length];
-                for (int i = 0; i < properties.Length; i++)
-                {
-                    row[i] = item == null || !properties[i].DeclaringType.IsInstanceOfType(item) ? null : properties[i].GetValue(item, null);
-                }
-                rows.Add(row);
-            }
-        }
-
-        private static PropertyInfo[] Properties(Type type)
-        {
-            return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.CanRead && p.GetIndexParameters().Length == 0)
-                .ToArray();
         }
     }
 }

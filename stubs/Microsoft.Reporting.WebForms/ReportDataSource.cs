@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 
 namespace Microsoft.Reporting.WebForms
 {
-    /// <summary>Data for one dataset of the report: a DataTable, DataView or list of objects.</summary>
+    /// <summary>Data for one dataset of the report: a DataTable or DataView.</summary>
     public class ReportDataSource
     {
         public ReportDataSource(string name, object dataSourceValue)

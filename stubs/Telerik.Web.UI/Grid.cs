@@ -65,16 +65,7 @@ namespace Telerik.Web.UI
             : base(item, commandSource, originalArgs) { }
 
         public string SortExpression { get { return Convert.ToString(CommandArgument); } }
-        public GridSortOrder OldSortOrder { get; internal set; }
         public GridSortOrder NewSortOrder { get; internal set; }
-    }
-
-    public class GridPageChangedEventArgs : GridCommandEventArgs
-    {
-        public GridPageChangedEventArgs(GridItem item, object commandSource, CommandEventArgs originalArgs, int newPageIndex)
-            : base(item, commandSource, originalArgs) { NewPageIndex = newPageIndex; }
-
-        public int NewPageIndex { get; private set; }
     }
 
     // ---------------------------------------------------------------- settings
@@ -89,21 +80,10 @@ namespace Telerik.Web.UI
 
     public class GridCommandItemSettings
     {
-        public GridCommandItemSettings()
-        {
-            ShowAddNewRecordButton = true;
-            ShowRefreshButton = true;
-            AddNewRecordText = "Add new record";
-            RefreshText = "Refresh";
-            ExportToExcelText = "Export to Excel";
-        }
+        public GridCommandItemSettings() { ShowAddNewRecordButton = true; }
 
         public bool ShowAddNewRecordButton { get; set; }
-        public bool ShowRefreshButton { get; set; }
         public bool ShowExportToExcelButton { get; set; }
-        public string AddNewRecordText { get; set; }
-        public string RefreshText { get; set; }
-        public string ExportToExcelText { get; set; }
     }
 
     [ParseChildren(true)]
@@ -410,14 +390,12 @@ namespace Telerik.Web.UI
     {
         public string DataField { get { return (string)ViewState["DataField"] ?? ""; } set { ViewState["DataField"] = value; } }
         public string DataFormatString { get; set; }
-        public bool HtmlEncode { get; set; }
 
         internal override string DataFieldName { get { return string.IsNullOrEmpty(DataField) ? null : DataField; } }
 
         internal override void PopulateCell(TableCell cell, GridItem item, object dataItem)
         {
-            string text = Format(Eval(dataItem, DataField), DataFormatString);
-            cell.Text = HtmlEncode ? HttpUtility.HtmlEncode(text) : text;
+            cell.Text = Format(Eval(dataItem, DataField), DataFormatString);
         }
     }
 
@@ -446,38 +424,14 @@ namespace Telerik.Web.UI
         }
     }
 
+    /// <summary>A link per row; the page sets its NavigateUrl when the row is created.</summary>
     public class GridHyperLinkColumn : GridColumn
     {
         public string Text { get; set; }
-        public string NavigateUrl { get; set; }
-        public string Target { get; set; }
-        public string DataTextField { get; set; }
-        public string DataTextFormatString { get; set; }
-
-        [TypeConverter(typeof(StringArrayConverter))]
-        public string[] DataNavigateUrlFields { get; set; }
-
-        public string DataNavigateUrlFormatString { get; set; }
-
-        internal override string DataFieldName { get { return string.IsNullOrEmpty(DataTextField) ? null : DataTextField; } }
 
         internal override void InitializeCell(TableCell cell, GridItem item)
         {
-            cell.Controls.Add(new HyperLink { Text = Text ?? "", NavigateUrl = NavigateUrl ?? "", Target = Target ?? "" });
-        }
-
-        internal override void PopulateCell(TableCell cell, GridItem item, object dataItem)
-        {
-            HyperLink link = (HyperLink)cell.Controls[0];
-            if (!string.IsNullOrEmpty(DataTextField))
-                link.Text = Format(Eval(dataItem, DataTextField), DataTextFormatString);
-            if (DataNavigateUrlFields != null && DataNavigateUrlFields.Length > 0)
-            {
-                object[] values = DataNavigateUrlFields.Select(f => Eval(dataItem, f.Trim())).ToArray();
-                link.NavigateUrl = string.IsNullOrEmpty(DataNavigateUrlFormatString)
-                    ? Convert.ToString(values[0], CultureInfo.InvariantCulture)
-                    : string.Format(CultureInfo.InvariantCulture, DataNavigateUrlFormatString, values);
-            }
+            cell.Controls.Add(new HyperLink { Text = Text ?? "" });
         }
     }
 
@@ -502,11 +456,9 @@ namespace Telerik.Web.UI
     public class GridButtonColumn : GridColumn
     {
         public string CommandName { get; set; }
-        public string CommandArgument { get; set; }
         public string Text { get; set; }
         public string ImageUrl { get; set; }
         public string ConfirmText { get; set; }
-        public string DataTextField { get; set; }
         public GridButtonColumnType ButtonType { get; set; }
 
         internal override bool IsDataColumn { get { return false; } }
@@ -515,35 +467,23 @@ namespace Telerik.Web.UI
         {
             // A fixed id: an automatic one can come out differently when the row is rebuilt on the postback (template
             // cells before it), and then the click does not find its button.
-            Control button = CreateButton(ButtonType, CommandName, CommandArgument, Text ?? CommandName, ImageUrl, ConfirmText);
+            Control button = CreateButton(ButtonType, CommandName, Text ?? CommandName, ImageUrl, ConfirmText);
             button.ID = UniqueName;
             cell.Controls.Add(button);
         }
 
-        internal override void PopulateCell(TableCell cell, GridItem item, object dataItem)
-        {
-            if (string.IsNullOrEmpty(DataTextField))
-                return;
-            string text = Format(Eval(dataItem, DataTextField), null);
-            Control button = cell.Controls[0];
-            if (button is LinkButton) ((LinkButton)button).Text = text;
-            else if (button is Button) ((Button)button).Text = text;
-            else if (button is ImageButton) ((ImageButton)button).AlternateText = text;
-        }
-
-        internal static Control CreateButton(GridButtonColumnType type, string commandName, string commandArgument,
-            string text, string imageUrl, string confirmText)
+        internal static Control CreateButton(GridButtonColumnType type, string commandName, string text, string imageUrl, string confirmText)
         {
             string onClick = string.IsNullOrEmpty(confirmText) ? null
                 : "if(!confirm('" + HttpUtility.JavaScriptStringEncode(confirmText) + "')) return false;";
             switch (type)
             {
                 case GridButtonColumnType.ImageButton:
-                    return new ImageButton { CommandName = commandName ?? "", CommandArgument = commandArgument ?? "", ImageUrl = imageUrl ?? "", AlternateText = text ?? "", ToolTip = text ?? "", OnClientClick = onClick, CausesValidation = false };
+                    return new ImageButton { CommandName = commandName ?? "", ImageUrl = imageUrl ?? "", AlternateText = text ?? "", ToolTip = text ?? "", OnClientClick = onClick, CausesValidation = false };
                 case GridButtonColumnType.PushButton:
-                    return new Button { CommandName = commandName ?? "", CommandArgument = commandArgument ?? "", Text = text ?? "", OnClientClick = onClick, CausesValidation = false };
+                    return new Button { CommandName = commandName ?? "", Text = text ?? "", OnClientClick = onClick, CausesValidation = false };
                 default:
-                    return new LinkButton { CommandName = commandName ?? "", CommandArgument = commandArgument ?? "", Text = text ?? "", OnClientClick = onClick, CausesValidation = false };
+                    return new LinkButton { CommandName = commandName ?? "", Text = text ?? "", OnClientClick = onClick, CausesValidation = false };
             }
         }
     }
@@ -551,9 +491,6 @@ namespace Telerik.Web.UI
     /// <summary>A button per row that opens the row's edit form (command "Edit").</summary>
     public class GridEditCommandColumn : GridColumn
     {
-        public GridEditCommandColumn() { EditText = "Edit"; }
-
-        public string EditText { get; set; }
         public string EditImageUrl { get; set; }
         public GridButtonColumnType ButtonType { get; set; }
 
@@ -561,7 +498,7 @@ namespace Telerik.Web.UI
 
         internal override void InitializeCell(TableCell cell, GridItem item)
         {
-            cell.Controls.Add(GridButtonColumn.CreateButton(ButtonType, "Edit", "", EditText, EditImageUrl, null));
+            cell.Controls.Add(GridButtonColumn.CreateButton(ButtonType, "Edit", "Edit", EditImageUrl, null));
         }
     }
 
@@ -704,12 +641,6 @@ namespace Telerik.Web.UI
         {
             get { object o = ViewState["VirtualItemCount"]; return o == null ? 0 : (int)o; }
             set { ViewState["VirtualItemCount"] = value; }
-        }
-
-        public string NoMasterRecordsText
-        {
-            get { return (string)ViewState["NoMasterRecordsText"] ?? "No records to display."; }
-            set { ViewState["NoMasterRecordsText"] = value; }
         }
 
         /// <summary>The column filters as a where-clause fragment, e.g. "(EmployeeCode LIKE '%12%')".</summary>
@@ -892,11 +823,7 @@ namespace Telerik.Web.UI
         {
             if (dataSource == null)
                 return new List<object>();
-            if (dataSource is DataSet)
-                dataSource = ((DataSet)dataSource).Tables.Count > 0 ? ((DataSet)dataSource).Tables[0] : null;
-            if (dataSource is IListSource)
-                dataSource = ((IListSource)dataSource).GetList();
-            IEnumerable items = dataSource as IEnumerable;
+            IEnumerable items = RadComboBox.DataList(dataSource) as IEnumerable;
             if (items == null || dataSource is string)
                 throw new InvalidOperationException("The grid's DataSource must be a list, a DataTable, a DataView or a DataSet.");
             return items.Cast<object>().ToList();
@@ -904,10 +831,9 @@ namespace Telerik.Web.UI
 
         private static string[] FieldNames(object dataSource, List<object> rows)
         {
-            DataTable table = dataSource as DataTable ?? (dataSource is DataView ? ((DataView)dataSource).Table : null)
-                ?? (dataSource is DataSet && ((DataSet)dataSource).Tables.Count > 0 ? ((DataSet)dataSource).Tables[0] : null);
-            if (table != null)
-                return table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+            DataView view = RadComboBox.DataList(dataSource) as DataView;
+            if (view != null)
+                return view.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
             if (rows.Count == 0)
                 return new string[0];
             return TypeDescriptor.GetProperties(rows[0]).Cast<PropertyDescriptor>().Select(p => p.Name).ToArray();
@@ -1133,14 +1059,6 @@ namespace Telerik.Web.UI
                         Rebind();
                     }
                     break;
-                case "PerformInsert":
-                    OwnerGrid.RaiseInsertCommand(e);
-                    if (!e.Canceled)
-                    {
-                        IsItemInserted = false;
-                        Rebind();
-                    }
-                    break;
                 case "Delete":
                     OwnerGrid.RaiseDeleteCommand(e);
                     if (!e.Canceled)
@@ -1169,11 +1087,6 @@ namespace Telerik.Web.UI
             else if (argument == "Last") index = PageCount - 1;
             else if (int.TryParse(argument, out index)) index = index - 1;
             index = Math.Max(0, Math.Min(index, PageCount - 1));
-
-            GridPageChangedEventArgs args = new GridPageChangedEventArgs(e.Item, e.CommandSource, e, index);
-            OwnerGrid.RaisePageIndexChanged(args);
-            if (args.Canceled)
-                return;
             CurrentPageIndex = index;
             Rebind();
         }
@@ -1186,11 +1099,7 @@ namespace Telerik.Web.UI
             GridSortOrder newOrder = oldOrder == GridSortOrder.None ? GridSortOrder.Ascending
                 : oldOrder == GridSortOrder.Ascending ? GridSortOrder.Descending : GridSortOrder.None;
 
-            GridSortCommandEventArgs args = new GridSortCommandEventArgs(e.Item, e.CommandSource, e)
-            {
-                OldSortOrder = oldOrder,
-                NewSortOrder = newOrder
-            };
+            GridSortCommandEventArgs args = new GridSortCommandEventArgs(e.Item, e.CommandSource, e) { NewSortOrder = newOrder };
             OwnerGrid.RaiseSortCommand(args);
             if (args.Canceled)
                 return;
@@ -1317,8 +1226,8 @@ namespace Telerik.Web.UI
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
-            if (ID == null)
-                writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+            // The table is rendered with its id, which the header's select-all box looks for.
+            EnsureID();
             base.AddAttributesToRender(writer);
         }
 
@@ -1355,7 +1264,7 @@ namespace Telerik.Web.UI
                 }
             }
             if (!anyRow)
-                writer.Write("<tr><td colspan=\"" + span + "\">" + HttpUtility.HtmlEncode(NoMasterRecordsText) + "</td></tr>");
+                writer.Write("<tr><td colspan=\"" + span + "\">No records to display.</td></tr>");
 
             GridPagerItem pager = items.OfType<GridPagerItem>().FirstOrDefault();
             if (pager != null)
@@ -1389,11 +1298,10 @@ namespace Telerik.Web.UI
         {
             StringBuilder bar = new StringBuilder();
             if (CommandItemSettings.ShowAddNewRecordButton)
-                bar.Append(PostBackLink(CommandItemSettings.AddNewRecordText, "InitInsert"));
-            if (CommandItemSettings.ShowRefreshButton)
-                bar.Append(PostBackLink(CommandItemSettings.RefreshText, "RebindGrid"));
+                bar.Append(PostBackLink("Add new record", "InitInsert"));
+            bar.Append(PostBackLink("Refresh", "RebindGrid"));
             if (CommandItemSettings.ShowExportToExcelButton)
-                bar.Append(PostBackLink(CommandItemSettings.ExportToExcelText, "ExportToExcel"));
+                bar.Append(PostBackLink("Export to Excel", "ExportToExcel"));
             return bar.ToString();
         }
 
@@ -1478,10 +1386,8 @@ namespace Telerik.Web.UI
         public event EventHandler<GridItemEventArgs> ItemCreated;
         public event EventHandler<GridItemEventArgs> ItemDataBound;
         public event EventHandler<GridCommandEventArgs> UpdateCommand;
-        public event EventHandler<GridCommandEventArgs> InsertCommand;
         public event EventHandler<GridCommandEventArgs> DeleteCommand;
         public event EventHandler<GridSortCommandEventArgs> SortCommand;
-        public event EventHandler<GridPageChangedEventArgs> PageIndexChanged;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public GridTableView MasterTableView { get { return _masterTableView; } }
@@ -1544,9 +1450,7 @@ namespace Telerik.Web.UI
         internal void RaiseItemDataBound(GridItem item) { if (ItemDataBound != null) ItemDataBound(this, new GridItemEventArgs(item)); }
         internal void RaiseItemCommand(GridCommandEventArgs e) { if (ItemCommand != null) ItemCommand(this, e); }
         internal void RaiseUpdateCommand(GridCommandEventArgs e) { if (UpdateCommand != null) UpdateCommand(this, e); }
-        internal void RaiseInsertCommand(GridCommandEventArgs e) { if (InsertCommand != null) InsertCommand(this, e); }
         internal void RaiseDeleteCommand(GridCommandEventArgs e) { if (DeleteCommand != null) DeleteCommand(this, e); }
         internal void RaiseSortCommand(GridSortCommandEventArgs e) { if (SortCommand != null) SortCommand(this, e); }
-        internal void RaisePageIndexChanged(GridPageChangedEventArgs e) { if (PageIndexChanged != null) PageIndexChanged(this, e); }
     }
 }

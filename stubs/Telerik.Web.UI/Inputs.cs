@@ -45,18 +45,6 @@ namespace Telerik.Web.UI
 
     public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
     {
-        public RadComboBoxSelectedIndexChangedEventArgs(string text, string oldText, string value, string oldValue)
-        {
-            Text = text;
-            OldText = oldText;
-            Value = value;
-            OldValue = oldValue;
-        }
-
-        public string Text { get; private set; }
-        public string OldText { get; private set; }
-        public string Value { get; private set; }
-        public string OldValue { get; private set; }
     }
 
     /// <summary>A drop-down list (a &lt;select&gt;), or with CheckBoxes a list of check boxes.</summary>
@@ -65,7 +53,6 @@ namespace Telerik.Web.UI
     {
         private RadComboBoxItemCollection _items = new RadComboBoxItemCollection();
         private string _pendingValue;
-        private string _oldText, _oldValue;
 
         public event EventHandler<RadComboBoxSelectedIndexChangedEventArgs> SelectedIndexChanged;
 
@@ -76,21 +63,15 @@ namespace Telerik.Web.UI
         public object DataSource { get; set; }
         public string DataTextField { get; set; }
         public string DataValueField { get; set; }
-        public bool AppendDataBoundItems { get; set; }
         public bool CheckBoxes { get; set; }
         public bool AutoPostBack { get; set; }
-
-        /// <summary>Text of a blank first entry, shown while nothing is chosen.</summary>
-        public string EmptyMessage { get; set; }
-
-        public IList<RadComboBoxItem> CheckedItems { get { return _items.Where(i => i.Checked).ToList(); } }
 
         public int SelectedIndex
         {
             get
             {
                 int index = _items.FindIndex(i => i.Selected);
-                if (index < 0 && !CheckBoxes && string.IsNullOrEmpty(EmptyMessage) && _items.Count > 0)
+                if (index < 0 && !CheckBoxes && _items.Count > 0)
                     index = 0;
                 return index;
             }
@@ -151,9 +132,8 @@ namespace Telerik.Web.UI
             base.OnDataBinding(e);
             if (DataSource == null)
                 return;
-            if (!AppendDataBoundItems)
-                _items.Clear();
-            foreach (object row in DataRows(DataSource))
+            _items.Clear();
+            foreach (object row in DataList(DataSource) as IEnumerable ?? new object[0])
             {
                 string text = string.IsNullOrEmpty(DataTextField) ? Convert.ToString(row, CultureInfo.CurrentCulture)
                     : Convert.ToString(DataBinder.GetPropertyValue(row, DataTextField), CultureInfo.CurrentCulture);
@@ -165,13 +145,14 @@ namespace Telerik.Web.UI
                 SelectedValue = _pendingValue;
         }
 
-        internal static IEnumerable DataRows(object dataSource)
+        /// <summary>The list a data source binds: a DataSet's first table's view, a DataTable's view, any other as it is.</summary>
+        internal static object DataList(object dataSource)
         {
             if (dataSource is DataSet)
                 dataSource = ((DataSet)dataSource).Tables.Count > 0 ? ((DataSet)dataSource).Tables[0] : null;
             if (dataSource is IListSource)
                 dataSource = ((IListSource)dataSource).GetList();
-            return dataSource as IEnumerable ?? new object[0];
+            return dataSource;
         }
 
         protected override object SaveViewState()
@@ -210,8 +191,6 @@ namespace Telerik.Web.UI
         {
             if (!IsEnabled)
                 return false;
-            _oldText = Text;
-            _oldValue = SelectedValue;
             if (CheckBoxes)
             {
                 HashSet<string> posted = new HashSet<string>(postCollection.GetValues(postDataKey) ?? new string[0]);
@@ -227,13 +206,14 @@ namespace Telerik.Web.UI
             string value = postCollection[postDataKey];
             if (value == null)
                 return false;
+            string oldValue = SelectedValue;
             SelectedIndex = _items.FindIndex(i => i.PostValue == value);
-            return SelectedValue != _oldValue;
+            return SelectedValue != oldValue;
         }
 
         void IPostBackDataHandler.RaisePostDataChangedEvent()
         {
-            OnSelectedIndexChanged(new RadComboBoxSelectedIndexChangedEventArgs(Text, _oldText, SelectedValue, _oldValue));
+            OnSelectedIndexChanged(new RadComboBoxSelectedIndexChangedEventArgs());
         }
 
         protected virtual void OnSelectedIndexChanged(RadComboBoxSelectedIndexChangedEventArgs e)
@@ -285,13 +265,6 @@ namespace Telerik.Web.UI
             AddAttributesToRender(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Select);
             int selected = SelectedIndex;
-            if (!string.IsNullOrEmpty(EmptyMessage))
-            {
-                writer.AddAttribute(HtmlTextWriterAttribute.Value, "");
-                writer.RenderBeginTag(HtmlTextWriterTag.Option);
-                writer.WriteEncodedText(EmptyMessage);
-                writer.RenderEndTag();
-            }
             for (int i = 0; i < _items.Count; i++)
             {
                 RadComboBoxItem item = _items[i];
@@ -320,9 +293,6 @@ namespace Telerik.Web.UI
             get { return (DateTime?)ViewState["SelectedDate"]; }
             set { ViewState["SelectedDate"] = value.HasValue ? value.Value.Date : (DateTime?)null; }
         }
-
-        public DateTime? MinDate { get; set; }
-        public DateTime? MaxDate { get; set; }
 
         /// <summary>The date as text, for validators.</summary>
         [Browsable(false)]
@@ -353,10 +323,6 @@ namespace Telerik.Web.UI
             writer.AddAttribute(HtmlTextWriterAttribute.Type, "date");
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedDateText);
-            if (MinDate.HasValue)
-                writer.AddAttribute("min", MinDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-            if (MaxDate.HasValue)
-                writer.AddAttribute("max", MaxDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             AddAttributesToRender(writer);
             writer.RenderBeginTag(HtmlTextWriterTag.Input);
             writer.RenderEndTag();

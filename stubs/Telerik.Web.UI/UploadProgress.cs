@@ -23,7 +23,6 @@ namespace Telerik.Web.UI
         /// <summary>The name the browser sent (some browsers send the full client path).</summary>
         public string FileName { get { return _file.FileName; } }
         public string ContentType { get { return _file.ContentType; } }
-        public long ContentLength { get { return _file.ContentLength; } }
         public Stream InputStream { get { return _file.InputStream; } }
 
         /// <summary>The file name without any client folder.</summary>
@@ -50,16 +49,12 @@ namespace Telerik.Web.UI
         internal UploadedFileCollection(IList<UploadedFile> files) : base(files) { }
     }
 
-    /// <summary>A file input; UploadedFiles holds the files posted with it that have an allowed extension.</summary>
+    /// <summary>A file input; UploadedFiles holds the files posted with it.</summary>
     public class RadAsyncUpload : WebControl
     {
         private UploadedFileCollection _uploadedFiles;
 
         public RadAsyncUpload() : base(HtmlTextWriterTag.Input) { MaxFileInputsCount = 1; }
-
-        /// <summary>Extensions such as ".csv"; empty allows any file.</summary>
-        [TypeConverter(typeof(StringArrayConverter))]
-        public string[] AllowedFileExtensions { get; set; }
 
         /// <summary>How many files can be chosen at once; 0 means any number.</summary>
         public int MaxFileInputsCount { get; set; }
@@ -83,20 +78,12 @@ namespace Telerik.Web.UI
                             if (files.GetKey(i) == UniqueID) posted.Add(files[i]);
                     }
                     _uploadedFiles = new UploadedFileCollection(posted
-                        .Where(f => f != null && !string.IsNullOrEmpty(f.FileName) && IsAllowed(f.FileName))
+                        .Where(f => f != null && !string.IsNullOrEmpty(f.FileName))
                         .Take(MaxFileInputsCount > 0 ? MaxFileInputsCount : int.MaxValue)
                         .Select(f => new UploadedFile(f)).ToList());
                 }
                 return _uploadedFiles;
             }
-        }
-
-        private bool IsAllowed(string fileName)
-        {
-            if (AllowedFileExtensions == null || AllowedFileExtensions.Length == 0)
-                return true;
-            string extension = Path.GetExtension(fileName.Substring(Math.Max(fileName.LastIndexOf('\\'), fileName.LastIndexOf('/')) + 1));
-            return AllowedFileExtensions.Any(a => string.Equals(a.Trim(), extension, StringComparison.OrdinalIgnoreCase));
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -112,8 +99,6 @@ namespace Telerik.Web.UI
             writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             if (MaxFileInputsCount != 1)
                 writer.AddAttribute("multiple", "multiple");
-            if (AllowedFileExtensions != null && AllowedFileExtensions.Length > 0)
-                writer.AddAttribute("accept", string.Join(",", AllowedFileExtensions.Select(a => a.Trim())));
             base.AddAttributesToRender(writer);
         }
     }
@@ -140,7 +125,6 @@ namespace Telerik.Web.UI
         public object PrimaryTotal { get; set; }
         public object PrimaryValue { get; set; }
         public object PrimaryPercent { get; set; }
-        public object SecondaryTotal { get; set; }
         public object SecondaryValue { get; set; }
         public object SecondaryPercent { get; set; }
         public string CurrentOperationText { get; set; }

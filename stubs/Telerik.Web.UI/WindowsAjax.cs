@@ -56,8 +56,6 @@ namespace Telerik.Web.UI
             set { ViewState["VisibleOnPageLoad"] = value; }
         }
 
-        public bool Modal { get; set; }
-
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
