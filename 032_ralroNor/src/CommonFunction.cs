@@ -81,7 +81,7 @@ namespace ralroNor
         /// <returns></returns>
         public static long DateDiff_Long(DateInterval objDateInterval, object FromDate, object ToDate)
         {
-            return Convert.ToInt64(DateDiff_Double(objDateInterval, ToDateTime(FromDate), ToDateTime(ToDate)));
+            return Convert.ToInt64(DateDiff(objDateInterval, FromDate, ToDate));
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace ralroNor
         /// <returns></returns>
         public static double ExcatDateDiff(DateInterval objDateInterval, object FromDate, object ToDate)
         {
-            return DateDiff_Double(objDateInterval, ToDateTime(FromDate), ToDateTime(ToDate));
+            return DateDiff(objDateInterval, FromDate, ToDate);
         }
 
         /// <summary>
@@ -900,16 +900,7 @@ namespace ralroNor
         public static string SendmailString_Async(string FromEmail, string SMTPHost, int Port, bool EnableSSL, string DisplayName, string UserName, string Password,
             string ToEmail, string Subject, string Body, bool IsBodyHtml, bool IsHighPriority = false, string AttachmentPath = "")
         {
-            Task.Run(() =>
-            {
-                try
-                {
-                    SendMailMessage(FromEmail, DisplayName, SMTPHost, Port, EnableSSL, UserName, Password, ToEmail, Subject, Body, IsBodyHtml, IsHighPriority, "", "", "", AttachmentPath);
-                }
-                catch (Exception)
-                {
-                }
-            });
+            Task.Run(() => SendmailWithAttachment(FromEmail, SMTPHost, Port, EnableSSL, UserName, Password, ToEmail, Subject, Body, "", AttachmentPath, DisplayName, IsBodyHtml, IsHighPriority, "", ""));
             return "Mail queued for sending.";
         }
 

@@ -31,18 +31,8 @@ namespace ralroNor.Data_Access_Layler
                 {
                     FilterExpression = "EmployeeId=" + intEmployeeId.ToString();
                 }
-                List<string> lstSet = new List<string>();
                 List<object> lstValues = new List<object>();
-                foreach (DictionaryEntry de in objHashtable)
-                {
-                    if (de.Value == null)
-                    {
-                        continue;
-                    }
-                    lstSet.Add(de.Key.ToString() + "=@p" + lstValues.Count.ToString());
-                    lstValues.Add(de.Value);
-                }
-                string sqlString = "Update Employees set " + string.Join(",", lstSet) + " where " + FilterExpression;
+                string sqlString = generateUpdateCommandWithParameters("Employees", objHashtable, lstValues) + " where " + FilterExpression;
                 eTime_ExecuteNonQueryWithParameters(sqlString, "", lstValues.ToArray());
                 objLoggingDAL.InserLog(" Employee updated - " + EmployeeCode, intEmployeeId.ToString(), Convert.ToString(objHashtable["EmployeeCodeInDevice"]));
             }

@@ -37,12 +37,7 @@ namespace ralroNor.Data_Access_Layler
                 return "";
             }
             DataTable dt = eTime_ReturnDataTableWithParameters("select distinct Peers.EmployeeId from EmployeeReportingManagers Peers inner join EmployeeReportingManagers Mine on Peers.ReportingManagerId=Mine.ReportingManagerId inner join Employees on Peers.EmployeeId=Employees.EmployeeId where Mine.EmployeeId=@p0 and Peers.EmployeeId<>@p1 and Employees.Status='Working' and Employees.RecordStatus=1", "", intEmployeeId, intEmployeeId);
-            List<string> lstIds = new List<string>();
-            foreach (DataRow dr in dt.Rows)
-            {
-                lstIds.Add(Convert.ToString(dr["EmployeeId"]));
-            }
-            return string.Join(",", lstIds);
+            return JoinColumn(dt, "EmployeeId");
         }
 
         /// <summary>
@@ -122,7 +117,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 return DesignationId ?? "";
             }
-            return eTime_ExecuteScalarStrWithParameters("select DesignationsName from Designations where DesignationId=@p0", "", intDesignationId);
+            return GetDesignationnByDesignationId(DesignationId);
         }
 
         /// <summary>
@@ -143,25 +138,6 @@ namespace ralroNor.Data_Access_Layler
                 return;
             }
             eTime_ExecuteNonQueryWithParameters("Update Employees set " + string.Join(",", lstSet) + " where " + strWhere, "", lstValues.ToArray());
-        }
-
-        /// <summary>
-        /// Turns comma-separated ids into "@pN,@pN+1,..." and adds the numbers to lstValues
-        /// (values that are not numbers are left out).
-        /// </summary>
-        static string ParameterList(string CommaSeparatedIds, List<object> lstValues)
-        {
-            List<string> lstNames = new List<string>();
-            foreach (string strId in (CommaSeparatedIds ?? "").Split(','))
-            {
-                long lngId;
-                if (long.TryParse(strId.Trim(), out lngId))
-                {
-                    lstNames.Add("@p" + lstValues.Count.ToString());
-                    lstValues.Add(lngId);
-                }
-            }
-            return string.Join(",", lstNames);
         }
 
         static string JoinColumn(DataTable dt, string ColumnName)

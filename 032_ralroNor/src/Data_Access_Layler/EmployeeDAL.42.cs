@@ -397,19 +397,9 @@ namespace ralroNor.Data_Access_Layler
             objData.Dispose();
 
             List<object> lstValues = new List<object>();
-            List<string> lstPlaceholders = new List<string>();
-            foreach (string strEmployeeId in objESSEmployee.ReportingEmployees)
+            string strIn = ParameterList(string.Join(",", objESSEmployee.ReportingEmployees), lstValues);
+            if (strIn != "")
             {
-                int intEmployeeId;
-                if (int.TryParse(strEmployeeId, out intEmployeeId))
-                {
-                    lstPlaceholders.Add("@p" + lstValues.Count.ToString());
-                    lstValues.Add(intEmployeeId);
-                }
-            }
-            if (lstValues.Count > 0)
-            {
-                string strIn = string.Join(",", lstPlaceholders);
                 objPendingList.PendingLeaveApprovalCount = eTime_ExecuteScalarIntWithParameters("select count(*) from EmployeeLeaveEntries where LeaveApplicationStatus='Applied' and EmployeeId in (" + strIn + ")", "", lstValues.ToArray());
                 objPendingList.PendingOutDoorApprovalCount = eTime_ExecuteScalarIntWithParameters("select count(*) from EmployeeSpecialEntries where ODApplicationStatus='Applied' and EmployeeId in (" + strIn + ")", "", lstValues.ToArray());
             }

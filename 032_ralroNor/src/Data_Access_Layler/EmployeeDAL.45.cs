@@ -374,19 +374,8 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         int InsertOnboardingRowReturnIdentity(string TableName, Hashtable objHashtable)
         {
-            List<string> lstColumns = new List<string>();
             List<object> lstValues = new List<object>();
-            foreach (DictionaryEntry de in objHashtable)
-            {
-                if (de.Value == null)
-                {
-                    continue;
-                }
-                lstColumns.Add(de.Key.ToString());
-                lstValues.Add(de.Value);
-            }
-            string strPlaceholders = string.Join(",", Enumerable.Range(0, lstValues.Count).Select(i => "@p" + i.ToString()));
-            return eTime_ExecuteScalarIntWithParameters("Insert into " + TableName + "(" + string.Join(",", lstColumns) + ") values(" + strPlaceholders + "); SELECT @@IDENTITY", "", lstValues.ToArray());
+            return eTime_ExecuteScalarIntWithParameters(generateInsertCommandWithParameters(TableName, objHashtable, lstValues) + "; SELECT @@IDENTITY", "", lstValues.ToArray());
         }
     }
 }

@@ -99,21 +99,12 @@ namespace ralroNor.Data_Access_Layler
         {
             List<SelectListItem> objList = new List<SelectListItem>();
             List<object> lstValues = new List<object>() { EndDate.ToString("yyyy-MM-dd"), StartDate.ToString("yyyy-MM-dd") };
-            List<string> lstPlaceholders = new List<string>();
-            foreach (string strProjectId in (ProjectIds ?? "").Split(','))
-            {
-                int intProjectId;
-                if (int.TryParse(strProjectId.Trim(), out intProjectId))
-                {
-                    lstPlaceholders.Add("@p" + lstValues.Count.ToString());
-                    lstValues.Add(intProjectId);
-                }
-            }
-            if (lstPlaceholders.Count == 0)
+            string strProjectIdList = ParameterList(ProjectIds, lstValues);
+            if (strProjectIdList == "")
             {
                 return objList;
             }
-            string strSQLQuery = "SELECT ProjectTaskId, TaskName FROM HRMS_ProjectTask WHERE (TaskStartDate IS NULL OR TaskStartDate<=@p0) AND (TaskEndDate IS NULL OR TaskEndDate>=@p1) AND ProjectId IN (" + string.Join(",", lstPlaceholders) + ") ORDER BY TaskName";
+            string strSQLQuery = "SELECT ProjectTaskId, TaskName FROM HRMS_ProjectTask WHERE (TaskStartDate IS NULL OR TaskStartDate<=@p0) AND (TaskEndDate IS NULL OR TaskEndDate>=@p1) AND ProjectId IN (" + strProjectIdList + ") ORDER BY TaskName";
             DataTable objData = eTime_ReturnDataTableWithParameters(strSQLQuery, "", lstValues.ToArray());
             foreach (DataRow dr in objData.Rows)
             {

@@ -23,9 +23,10 @@ namespace ralroNor.Data_Access_Layler
                 return;
             }
             DataTable dt;
+            string strSQL = "select EmployeeId,EmployeeCode,EmployeeName,Gender,Designation,CompanyId,CategoryId,HolidayGroup,LoginName,LoginPassword,WebTokenId from Employees where Status='Working' and RecordStatus=1 and ";
             if (IsSingleSignOn)
             {
-                dt = eTime_ReturnDataTableWithParameters("select EmployeeId,EmployeeCode,EmployeeName,Gender,Designation,CompanyId,CategoryId,HolidayGroup,LoginName,LoginPassword,WebTokenId from Employees where (LoginName=@p0 or Email=@p1) and Status='Working' and RecordStatus=1", "", LoginName.Trim(), LoginName.Trim());
+                dt = eTime_ReturnDataTableWithParameters(strSQL + "(LoginName=@p0 or Email=@p1)", "", LoginName.Trim(), LoginName.Trim());
             }
             else
             {
@@ -33,7 +34,7 @@ namespace ralroNor.Data_Access_Layler
                 {
                     return;
                 }
-                dt = eTime_ReturnDataTableWithParameters("select EmployeeId,EmployeeCode,EmployeeName,Gender,Designation,CompanyId,CategoryId,HolidayGroup,LoginName,LoginPassword,WebTokenId from Employees where LoginName=@p0 and LoginPassword=@p1 and Status='Working' and RecordStatus=1", "", LoginName.Trim(), LoginPassword);
+                dt = eTime_ReturnDataTableWithParameters(strSQL + "LoginName=@p0 and LoginPassword=@p1", "", LoginName.Trim(), LoginPassword);
             }
             if (dt.Rows.Count == 0)
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
@@ -81,21 +83,10 @@ namespace eTimeMate
         /// Inserts one row; the keys of objHashtable are the column names (they come from the
         /// code), the values go as parameters. Null values are left out.
         /// </summary>
-        public int eTime_InsertWithParameters(string TableName, System.Collections.Hashtable objHashtable, string AccountName = "")
+        public int eTime_InsertWithParameters(string TableName, Hashtable objHashtable, string AccountName = "")
         {
-            System.Collections.Generic.List<string> lstColumns = new System.Collections.Generic.List<string>();
-            System.Collections.Generic.List<object> lstValues = new System.Collections.Generic.List<object>();
-            foreach (System.Collections.DictionaryEntry de in objHashtable)
-            {
-                if (de.Value == null)
-                {
-                    continue;
-                }
-                lstColumns.Add(de.Key.ToString());
-                lstValues.Add(de.Value);
-            }
-            string strPlaceholders = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, lstValues.Count), i => "@p" + i.ToString()));
-            string strSQL = "Insert into " + TableName + "(" + string.Join(",", lstColumns) + ") values(" + strPlaceholders + ")";
+            List<object> lstValues = new List<object>();
+            string strSQL = generateInsertCommandWithParameters(TableName, objHashtable, lstValues);
             return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
         }
 
@@ -103,11 +94,39 @@ namespace eTimeMate
         /// Updates the rows whose KeyColumn equals KeyValue with the columns of objHashtable (null
         /// values are left out); all values go as parameters.
         /// </summary>
-        public int eTime_UpdateWithParameters(string TableName, System.Collections.Hashtable objHashtable, string KeyColumn, object KeyValue, string AccountName = "")
+        public int eTime_UpdateWithParameters(string TableName, Hashtable objHashtable, string KeyColumn, object KeyValue, string AccountName = "")
         {
-            System.Collections.Generic.List<string> lstSet = new System.Collections.Generic.List<string>();
-            System.Collections.Generic.List<object> lstValues = new System.Collections.Generic.List<object>();
-            foreach (System.Collections.DictionaryEntry de in objHashtable)
+            List<object> lstValues = new List<object>();
+            string strSQL = generateUpdateCommandWithParameters(TableName, objHashtable, lstValues) + " where " + KeyColumn + "=@p" + lstValues.Count.ToString();
+            lstValues.Add(KeyValue);
+            return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
+        }
+
+        // "Insert into TableName(...) values(@pN,...)" for the columns of objHashtable whose value is
+        // not null; the values are added to lstValues, numbered on from its count.
+        protected static string generateInsertCommandWithParameters(string TableName, Hashtable objHashtable, List<object> lstValues)
+        {
+            List<string> lstColumns = new List<string>();
+            List<string> lstPlaceholders = new List<string>();
+            foreach (DictionaryEntry de in objHashtable)
+            {
+                if (de.Value == null)
+                {
+                    continue;
+                }
+                lstColumns.Add(de.Key.ToString());
+                lstPlaceholders.Add("@p" + lstValues.Count.ToString());
+                lstValues.Add(de.Value);
+            }
+            return "Insert into " + TableName + "(" + string.Join(",", lstColumns) + ") values(" + string.Join(",", lstPlaceholders) + ")";
+        }
+
+        // "Update TableName set Column=@pN,..." (no where) for the columns of objHashtable whose value
+        // is not null; the values are added to lstValues, numbered on from its count.
+        protected static string generateUpdateCommandWithParameters(string TableName, Hashtable objHashtable, List<object> lstValues)
+        {
+            List<string> lstSet = new List<string>();
+            foreach (DictionaryEntry de in objHashtable)
             {
                 if (de.Value == null)
                 {
@@ -116,9 +135,26 @@ namespace eTimeMate
                 lstSet.Add(de.Key.ToString() + "=@p" + lstValues.Count.ToString());
                 lstValues.Add(de.Value);
             }
-            string strSQL = "Update " + TableName + " set " + string.Join(",", lstSet) + " where " + KeyColumn + "=@p" + lstValues.Count.ToString();
-            lstValues.Add(KeyValue);
-            return eTime_ExecuteNonQueryWithParameters(strSQL, AccountName, lstValues.ToArray());
+            return "Update " + TableName + " set " + string.Join(",", lstSet);
+        }
+
+        /// <summary>
+        /// Turns comma-separated ids into "@pN,@pN+1,..." and adds the numbers to lstValues
+        /// (values that are not numbers are left out).
+        /// </summary>
+        protected static string ParameterList(string CommaSeparatedIds, List<object> lstValues)
+        {
+            List<string> lstNames = new List<string>();
+            foreach (string strId in (CommaSeparatedIds ?? "").Split(','))
+            {
+                long lngId;
+                if (long.TryParse(strId.Trim(), out lngId))
+                {
+                    lstNames.Add("@p" + lstValues.Count.ToString());
+                    lstValues.Add(lngId);
+                }
+            }
+            return string.Join(",", lstNames);
         }
 
         // Runs objRun on the command built for cmdText and its values.
