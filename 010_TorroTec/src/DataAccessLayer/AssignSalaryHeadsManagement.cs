@@ -19,14 +19,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public bool udf_IsAnyMonthIsLocked(DateTime PayrollMonth)
         {
-            bool blnIsAnyMonths = false;
-            string strsql = "select COUNT(*) from PRoll_Month where PayrollMonth>=@p0 and IsAttendanceLocked=1";
-            int IficntAnyMonths = SmartOfficePayroll_ExecuteScalarIntWithParameters(strsql, "", PayrollMonth.Date);
-            if (IficntAnyMonths > 0)
-            {
-                blnIsAnyMonths = true;
-            }
-            return blnIsAnyMonths;
+            EmployeeVolPFManagement objEmployeeVolPFManagement = new EmployeeVolPFManagement();
+            return objEmployeeVolPFManagement.udf_IsAnyMonthIsLocked(PayrollMonth);
         }
 
         /// <summary>

@@ -58,6 +58,16 @@ namespace TorroTec.DataAccessLayer
             return dt.Rows.Count > 0 ? dt.Rows[dt.Rows.Count - 1] : null;
         }
 
+        bool IsHeadEmployee(int ManagerEmployeeId, string HeadColumn)
+        {
+            return SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0 and " + HeadColumn + "=1", "", ManagerEmployeeId) > 0;
+        }
+
+        bool IsReportingManager(int ManagerEmployeeId, int EmployeeId, string ManagerLevel)
+        {
+            return SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from EmployeeReportingManagers where ReportingManagerId=@p0 and EmployeeId=@p1 and ManagerLevel=@p2", "", ManagerEmployeeId, EmployeeId, ManagerLevel) > 0;
+        }
+
         static int LevelFlag(DataRow dr, string Column)
         {
             if (dr == null || !dr.Table.Columns.Contains(Column) || dr[Column] == DBNull.Value)
@@ -135,8 +145,8 @@ namespace TorroTec.DataAccessLayer
             }
 
             string[] KeyColumns = GetApproverKeyColumns(EntityName);
-            bool IsCompHead = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0 and IsCompnayHead=1", "", ManagerEmployeeId) > 0;
-            bool IsDeptHead = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0 and IsDepartmentHead=1", "", ManagerEmployeeId) > 0;
+            bool IsCompHead = IsHeadEmployee(ManagerEmployeeId, "IsCompnayHead");
+            bool IsDeptHead = IsHeadEmployee(ManagerEmployeeId, "IsDepartmentHead");
 
             List<T> objResultList = new List<T>();
             foreach (T objItem in objEntityList)
@@ -160,8 +170,8 @@ namespace TorroTec.DataAccessLayer
                 bool IsCompanyHead = LevelFlag(drWorkFlow, "IsCompanyHead") == 1;
                 bool IsDepartmentHead = LevelFlag(drWorkFlow, "IsDepartmentHead") == 1;
 
-                bool IsPrimaryMgr = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from EmployeeReportingManagers where ReportingManagerId=@p0 and EmployeeId=@p1 and ManagerLevel='Primary'", "", ManagerEmployeeId, EmployeeId) > 0;
-                bool IsSecondaryMgr = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from EmployeeReportingManagers where ReportingManagerId=@p0 and EmployeeId=@p1 and ManagerLevel='Secondary'", "", ManagerEmployeeId, EmployeeId) > 0;
+                bool IsPrimaryMgr = IsReportingManager(ManagerEmployeeId, EmployeeId, "Primary");
+                bool IsSecondaryMgr = IsReportingManager(ManagerEmployeeId, EmployeeId, "Secondary");
 
                 DataRow drApprover = GetApproverRow(ApproverTableName, KeyColumns, GetApproverKeyValues(objItem, KeyColumns));
                 int PrimaryFlag = LevelFlag(drApprover, "IsPrimaryManagerApproved");
@@ -240,10 +250,10 @@ namespace TorroTec.DataAccessLayer
             int ManagerEmployeeId;
             int.TryParse(ManagerId, out ManagerEmployeeId);
 
-            bool IsCompHead = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0 and IsCompnayHead=1", "", ManagerEmployeeId) > 0;
-            bool IsDeptHead = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from Employees where EmployeeId=@p0 and IsDepartmentHead=1", "", ManagerEmployeeId) > 0;
-            bool IsPrimaryMgr = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from EmployeeReportingManagers where ReportingManagerId=@p0 and EmployeeId=@p1 and ManagerLevel='Primary'", "", ManagerEmployeeId, EmployeeId) > 0;
-            bool IsSecondaryMgr = SmartOfficePayroll_ExecuteScalarIntWithParameters("select count(*) from EmployeeReportingManagers where ReportingManagerId=@p0 and EmployeeId=@p1 and ManagerLevel='Secondary'", "", ManagerEmployeeId, EmployeeId) > 0;
+            bool IsCompHead = IsHeadEmployee(ManagerEmployeeId, "IsCompnayHead");
+            bool IsDeptHead = IsHeadEmployee(ManagerEmployeeId, "IsDepartmentHead");
+            bool IsPrimaryMgr = IsReportingManager(ManagerEmployeeId, EmployeeId, "Primary");
+            bool IsSecondaryMgr = IsReportingManager(ManagerEmployeeId, EmployeeId, "Secondary");
 
             string KeyFilter = string.Join(" and ", KeyColumns.Select((Column, Index) => Column + "=@p" + (Index + 4).ToString()));
 

@@ -29,14 +29,12 @@ namespace TorroTec.DataAccessLayer
                 OpenConnection();
                 if (EntityName == "FinancialYear")
                 {
-                    DateTime Today = DateTime.Now;
-                    SortedSet<int> Years = new SortedSet<int> { Today.Month >= 4 ? Today.Year : Today.Year - 1 };
+                    SortedSet<int> Years = new SortedSet<int> { CommonFunction.GetFinancialYearByPayrollMonth(DateTime.Now) };
                     foreach (DataRow dr in SmartOfficePayroll_FillDataTableWithParameters("select distinct PayrollMonth from PRoll_Month", "").Rows)
                     {
                         if (dr["PayrollMonth"] == DBNull.Value)
                             continue;
-                        DateTime PayrollMonth = Convert.ToDateTime(dr["PayrollMonth"]);
-                        Years.Add(PayrollMonth.Month >= 4 ? PayrollMonth.Year : PayrollMonth.Year - 1);
+                        Years.Add(CommonFunction.GetFinancialYearByPayrollMonth(Convert.ToDateTime(dr["PayrollMonth"])));
                     }
                     foreach (int Year in Years.Reverse())
                         objSelectList.Add(new SelectListItem { Value = Year.ToString(), Text = Year.ToString() + "-" + (Year + 1).ToString() });

@@ -3,7 +3,6 @@ using ralroNor;
 using System;
 using System.Data;
 using System.Linq;
-using System.Text;
 using NCalc;
 using TorroTec.Models;
 #endregion
@@ -28,8 +27,6 @@ namespace TorroTec.DataAccessLayer
         DataTable objLeaveTypesDataTable;
         DataTable objShiftsDataTable;
         DataTable objPRoll_PF_ESICRatesDataTable;
-        int IsShowPrint = 0;
-        StringBuilder LogStringBuilder = new StringBuilder();
         #endregion
 
         #region "Recalculate Payroll"
@@ -44,8 +41,6 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                IsShowPrint = IsShowLogPrint;
-                LogStringBuilder = new StringBuilder();
                 return_Message = ProcessEmployeeDailyPayroll(EmployeeId, Convert.ToDateTime(FromDate).Date, Convert.ToDateTime(ToDate).Date);
             }
             finally
@@ -94,7 +89,6 @@ namespace TorroTec.DataAccessLayer
                 DataRow drAttendance = objAttendanceDataTable.AsEnumerable().FirstOrDefault(r => r["AttendanceDate"] != DBNull.Value && Convert.ToDateTime(r["AttendanceDate"]).Date == AttendanceDate);
                 ProcessDay(iEmployeeId, objEmployee, AttendanceDate, drAttendance);
             }
-            writelog("End------------------------------------------------------------------------------------------");
             return "";
         }
 
@@ -187,7 +181,6 @@ namespace TorroTec.DataAccessLayer
                 if (!string.IsNullOrWhiteSpace(Expression))
                 {
                     Expression = FillDailyExpression(Expression, EmployeeId, objEmployee, AttendanceDate, drAttendance, objTheoriticalDataTable, objEarnedDataTable, objCompanyDepartmentDailyWageDataTable);
-                    writelog("EmployeeCode-" + objEmployee.EmployeeCode + " AttendanceDate-" + AttendanceDate.ToString("yyyy-MM-dd") + " SalaryHead-" + SalaryHeadName + " FormulaExpression-" + Expression);
                     try
                     {
                         DayAmount = Convert.ToDecimal(new Expression(Expression).Evaluate());
@@ -363,12 +356,6 @@ namespace TorroTec.DataAccessLayer
         #endregion
 
         #region "Common function"
-        private void writelog(string strMessage)
-        {
-            strMessage = "{" + DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss") + "}-" + strMessage;
-            LogStringBuilder.AppendLine(strMessage + Environment.NewLine);
-        }
-
         private static decimal ToDecimal(object objval)
         {
             if (objval == null || objval == DBNull.Value || Convert.ToString(objval).Trim() == "")
