@@ -64,8 +64,6 @@ ALTER TABLE MasterSettings ADD IsCheckCateroryWiseDevice int DEFAULT 0;
 ALTER TABLE MasterSettings ADD IsCloudApp int DEFAULT 0;
 -- Read by the service's recalculation job before it calculates (a header row in its export files).
 ALTER TABLE MasterSettings ADD IsAttShowHeader int DEFAULT 0;
--- The attendance year is read as "day-month" (CalculateAttendance splits it on '-'; the leave pages parse it as a date).
-UPDATE MasterSettings SET AttendanceYearStartOn = '1-Jan' WHERE AttendanceYearStartOn IS NULL;
 
 -- Export of calculated attendance to a customer's database (the service creates the same table when it is missing; the
 -- calculation reads it first): off on a new installation, seeded as the service seeds it.

@@ -10,7 +10,6 @@ ALTER TABLE MasterSettings ADD GetAllUsersCommandLastRun datetime;
 -- devices seen in the last 15 days stay. The parameters of a command as the push collector keeps them.
 ALTER TABLE DataCollectorService ADD DeviceCommandMigrationLastRun datetime;
 ALTER TABLE DataCollectorService ADD DeviceCommandMigrationScheduleOn nvarchar(10) DEFAULT '00:00';
-UPDATE DataCollectorService SET DeviceCommandMigrationScheduleOn='00:00';
 ALTER TABLE DeviceCommands ADD CmdParmStr1 nvarchar(4000);
 ALTER TABLE DeviceCommands ADD CmdParmStr2 nvarchar(4000);
 ALTER TABLE DeviceCommands ADD CmdParmStr3 nvarchar(4000);

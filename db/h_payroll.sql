@@ -722,11 +722,6 @@ CREATE TABLE PRoll_EmployeeSelfOccupiedHouseProperty (
     Lender3PANNo nvarchar(255),
     TotalEligibleDeduction decimal(18,2)
 );
-CREATE TABLE Proll_EmployeeShiftAllowance (
-    AttendanceDate datetime,
-    EmployeeId int,
-    IsApproved bit
-);
 CREATE TABLE PRoll_EmployeesVolPF (
     EffectiveFrom datetime,
     EffectiveTo datetime,

@@ -35,8 +35,7 @@ CREATE TABLE EmployeeOTApproved (
 );
 
 -- Shift-allowance claims, as the upgrade in LoginDAL creates the table (claim id, shift, remarks, approval); the
--- payroll reads the approved ones. Made here in full: an earlier file holds only three of its columns.
-DROP TABLE IF EXISTS Proll_EmployeeShiftAllowance;
+-- payroll reads the approved ones.
 CREATE TABLE Proll_EmployeeShiftAllowance (
     EmployeeShiftAllowanceId int IDENTITY(1,1) PRIMARY KEY,
     AttendanceDate datetime,
@@ -57,7 +56,3 @@ ALTER TABLE MasterSettings ADD ApplicationURL nvarchar(255);
 
 -- Leave mails also go out as SMS when this is on (ComposeAndSendMail; off by default).
 ALTER TABLE MasterSettings ADD IsSendSMSforLeave int DEFAULT 0;
-
--- The attendance period starts on this day of the month (the portal's date filters, the attendance lock, the payroll
--- month build a date from it). A new installation counts from the 1st, as the settings reader does for an unset value.
-UPDATE MasterSettings SET AttendanceLockOn = 1 WHERE AttendanceLockOn IS NULL OR AttendanceLockOn = 0;

@@ -7,30 +7,6 @@ ALTER TABLE MasterSettings ADD WEBURL nvarchar(500);
 -- Employee lists (vw_Employees) show the initial before the name.
 ALTER TABLE Employees ADD EmployeeInitial nvarchar(50);
 
--- Grade, team and employment type masters: the code names them Grade, Team and EmploymentType (the employee
--- import adds a row for a code it does not know; id 1 is 'None').
-CREATE TABLE Grade (
-    GradeId INTEGER PRIMARY KEY AUTOINCREMENT,
-    GradeCode nvarchar(50) COLLATE NOCASE,
-    GradeName nvarchar(255) COLLATE NOCASE,
-    RecordStatus int DEFAULT 1
-);
-CREATE TABLE Team (
-    TeamId INTEGER PRIMARY KEY AUTOINCREMENT,
-    TeamCode nvarchar(50) COLLATE NOCASE,
-    TeamName nvarchar(255) COLLATE NOCASE,
-    RecordStatus int DEFAULT 1
-);
-CREATE TABLE EmploymentType (
-    EmploymentTypeId INTEGER PRIMARY KEY AUTOINCREMENT,
-    EmploymentTypeCode nvarchar(50) COLLATE NOCASE,
-    EmploymentTypeName nvarchar(255) COLLATE NOCASE,
-    RecordStatus int DEFAULT 1
-);
-INSERT INTO Grade (GradeId, GradeCode, GradeName, RecordStatus) VALUES (1, 'None', 'None', 1);
-INSERT INTO Team (TeamId, TeamCode, TeamName, RecordStatus) VALUES (1, 'None', 'None', 1);
-INSERT INTO EmploymentType (EmploymentTypeId, EmploymentTypeCode, EmploymentTypeName, RecordStatus) VALUES (1, 'None', 'None', 1);
-
 -- Employee import: validate codes against the existing masters instead of adding them (off by default).
 ALTER TABLE MasterSettings ADD IsValidateEmpcodeByLocation int DEFAULT 0;
 
@@ -107,9 +83,6 @@ ALTER TABLE EmployeesBio ADD QRCode nvarchar(255) COLLATE NOCASE;
 -- Leave types: the yearly cap on instances and the negative-balance limit the leave assignment checks.
 ALTER TABLE LeaveTypes ADD MaxAllowInstYear float DEFAULT 0;
 ALTER TABLE LeaveTypes ADD MaxNegativeBalance float DEFAULT 0;
-
--- The leave pages read the leave year's first day; a new installation counts its leave year from January.
-UPDATE MasterSettings SET AttendanceYearStartOn = '2000-01-01' WHERE AttendanceYearStartOn IS NULL OR AttendanceYearStartOn = '';
 
 -- Attendance category settings the category page (AddEditCategoryDetails) saves and the attendance rules read.
 ALTER TABLE Categories ADD IsRoundOTtoNearestHour int DEFAULT 0;

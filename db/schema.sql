@@ -535,11 +535,11 @@ CREATE TABLE Designations (
     RecordStatus int
 );
 
-CREATE TABLE Grades (
+CREATE TABLE Grade (
     GradeId INTEGER PRIMARY KEY AUTOINCREMENT,
-    GradeCode nvarchar(255) COLLATE NOCASE,
+    GradeCode nvarchar(50) COLLATE NOCASE,
     GradeName nvarchar(255) COLLATE NOCASE,
-    RecordStatus int
+    RecordStatus int DEFAULT 1
 );
 
 CREATE TABLE Categories (
@@ -599,18 +599,18 @@ CREATE TABLE Categories (
     WeeklyOff2days nvarchar(255) COLLATE NOCASE
 );
 
-CREATE TABLE EmploymentTypes (
+CREATE TABLE EmploymentType (
     EmploymentTypeId INTEGER PRIMARY KEY AUTOINCREMENT,
-    EmploymentTypeCode nvarchar(255) COLLATE NOCASE,
+    EmploymentTypeCode nvarchar(50) COLLATE NOCASE,
     EmploymentTypeName nvarchar(255) COLLATE NOCASE,
-    RecordStatus int
+    RecordStatus int DEFAULT 1
 );
 
-CREATE TABLE Teams (
+CREATE TABLE Team (
     TeamId INTEGER PRIMARY KEY AUTOINCREMENT,
+    TeamCode nvarchar(50) COLLATE NOCASE,
     TeamName nvarchar(255) COLLATE NOCASE,
-    TeamCode nvarchar(255) COLLATE NOCASE,
-    RecordStatus int
+    RecordStatus int DEFAULT 1
 );
 
 CREATE TABLE Locations (
@@ -1018,8 +1018,10 @@ CREATE TABLE DeviceLogs (DeviceLogId INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL,
 CREATE TABLE AttendanceLogs (AttendanceLogId INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, AttendanceDate datetime NOT NULL, EmployeeId int NOT NULL, InTime nvarchar(255) COLLATE NOCASE NULL, InDeviceId nvarchar(255) COLLATE NOCASE NULL, OutTime nvarchar(255) COLLATE NOCASE NULL, OutDeviceId nvarchar(255) COLLATE NOCASE NULL, Duration float NOT NULL, LateBy int NOT NULL, EarlyBy int NOT NULL, IsOnLeave int NOT NULL, LeaveTypeId int NULL, LeaveTypeId2 int NULL, LeaveStatus2 float NULL, LeaveType nvarchar(50) COLLATE NOCASE NULL, LeaveDuration float NULL, LeaveStatus float NULL, LeaveRemarks nvarchar(4000) COLLATE NOCASE NULL, IsonSpecialOff int NOT NULL, SpecialOffType nvarchar(255) COLLATE NOCASE NULL, SpecialOffRemark nvarchar(4000) COLLATE NOCASE NULL, SpecialOffDuration int NULL, WeeklyOff int NOT NULL, Holiday int NOT NULL, PunchRecords ntext COLLATE NOCASE NOT NULL, PunchDirections ntext COLLATE NOCASE NULL, PunchDevicesName ntext COLLATE NOCASE NULL, ShiftId int NOT NULL, Present float NOT NULL, Absent float NOT NULL, DailyLateLOP float NOT NULL, DailyEarlyLOP float NOT NULL, DetailedStatus varchar(500) COLLATE NOCASE NULL, Status varchar(255) COLLATE NOCASE NOT NULL, DetailedStatusCode varchar(500) COLLATE NOCASE NULL, StatusCode nvarchar(255) COLLATE NOCASE NOT NULL, P1Status nvarchar(255) COLLATE NOCASE NULL, P2Status nvarchar(255) COLLATE NOCASE NULL, P3Status nvarchar(255) COLLATE NOCASE NULL, OverTime int NOT NULL, OverTimeE int NOT NULL, MissedOutPunch int NOT NULL, MissedInPunch int NULL, Remarks nvarchar(4000) COLLATE NOCASE NULL, IsOnRestrictedHoliday int NULL, IsOnCompOff int NULL, IsPartialDay int NULL, ReportPunchRecords varchar(4000) COLLATE NOCASE NULL, SMSFlag int NULL, CompOff float NULL, EarlyByAdjustment int NULL, LateByAdjustment int NULL, ApplicableSession varchar(50) COLLATE NOCASE NULL, LateComEarlygoingAdjustment int NULL, IsOverTimeOverride int NULL, IsPreverseOverTimeOverride int NULL, TotalDuration int Null, OverTime1 int Null, OverTime2 int Null, OverTime3 int Null, ProductionIncentive int Null, ProductionIncentiveHHMM varchar(50) COLLATE NOCASE Null, BeginTime varchar(50) COLLATE NOCASE, EndTime varchar(50) COLLATE NOCASE, TotalDurationInHHMM varchar(50) COLLATE NOCASE, DeductedBreakDuration int, LateGoingInHHMM varchar(50) COLLATE NOCASE, DurationHHMM varchar(50) COLLATE NOCASE, AttendanceDateStr varchar(50) COLLATE NOCASE, OverTimeHHMM varchar(50) COLLATE NOCASE, EarlyComingInHHMM varchar(50) COLLATE NOCASE, ShiftDuration int, InTimeDateTime DateTime, OutTimeDateTime DateTime, Penalty float, Break1InTime varchar(50) COLLATE NOCASE, Break1OutTime varchar(50) COLLATE NOCASE, InTimeTemptature varchar(50) COLLATE NOCASE, OutTimeTemptature varchar(50) COLLATE NOCASE, BreakHourDuration int, P1InTime varchar(50) COLLATE NOCASE, P1OutTime varchar(50) COLLATE NOCASE, P1Duration int, P2InTime varchar(50) COLLATE NOCASE, P2OutTime varchar(50) COLLATE NOCASE, P2Duration int, ComplinFreeInTime Varchar(50) COLLATE NOCASE, ComplinFreeTotalDurationInHHMM Varchar(50) COLLATE NOCASE, ComplinFreeOutTime Varchar(50) COLLATE NOCASE, ComplinFreeDuration int, ComplinFreeLateBy int, ComplinFreeEarlyBy int, ComplinFreePunchDirections Varchar(3900) COLLATE NOCASE, ComplinFreePunchRecords Varchar(3900) COLLATE NOCASE, ComplinFreeDetailedStatus Varchar(50) COLLATE NOCASE, ComplinFreeStatus Varchar(50) COLLATE NOCASE, ComplinFreeDetailedStatusCode Varchar(50) COLLATE NOCASE, ComplinFreeStatusCode Varchar(50) COLLATE NOCASE, ComplinFreeOverTime1 int, ComplinFreeOverTime2 int, ComplinFreeOverTime int, ComplinFreeInTimeDateTime DateTime, ComplinFreeOutTimeDateTime DateTime, ComplinFreeDurationHHMM Varchar(50) COLLATE NOCASE, ComplinFreeOverTimeHHMM Varchar(50) COLLATE NOCASE, ComplinFreeOverTime3 int, ComplinLateGoingInHHMM Varchar(50) COLLATE NOCASE, ComplinEarlyComingInHHMM Varchar(50) COLLATE NOCASE, ComplinReportPunchRecords Varchar(3900) COLLATE NOCASE);
 
 -- Default rows a new installation needs.
--- Single-row settings tables. An empty TrialDate makes the first sign-in start the product's own trial.
-INSERT INTO MasterSettings (Version, TrialDate) VALUES ('Smart Office Suite 20.40', '');
+-- Single-row settings tables. An empty TrialDate makes the first sign-in start the product's own trial; the
+-- attendance year starts on 1 January (read as "day-month": CalculateAttendance splits it on '-') and the attendance
+-- period on the 1st of the month (AttendanceLockOn: the portal's date filters, the lock and the payroll month use it).
+INSERT INTO MasterSettings (Version, TrialDate, AttendanceYearStartOn, AttendanceLockOn) VALUES ('Smart Office Suite 20.40', '', '1-Jan', 1);
 INSERT INTO SMSSettings DEFAULT VALUES;
 INSERT INTO DataCollectorService DEFAULT VALUES;
 
@@ -1037,7 +1039,7 @@ INSERT INTO Companies (CompanyId, CompanySName, CompanyFName, RecordStatus) VALU
 INSERT INTO Departments (DepartmentId, DepartmentSName, DepartmentFName, RecordStatus) VALUES (1, 'Default', 'Default Department', 1);
 INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus) VALUES (1, 'Default', 'Default Category', 1);
 INSERT INTO Designations (DesignationId, DesignationCode, DesignationsName, RecordStatus) VALUES (1, 'None', 'None', 1);
-INSERT INTO Grades (GradeId, GradeCode, GradeName, RecordStatus) VALUES (1, 'None', 'None', 1);
-INSERT INTO Teams (TeamId, TeamCode, TeamName, RecordStatus) VALUES (1, 'None', 'None', 1);
-INSERT INTO EmploymentTypes (EmploymentTypeId, EmploymentTypeCode, EmploymentTypeName, RecordStatus) VALUES (1, 'None', 'None', 1);
+INSERT INTO Grade (GradeId, GradeCode, GradeName, RecordStatus) VALUES (1, 'None', 'None', 1);
+INSERT INTO Team (TeamId, TeamCode, TeamName, RecordStatus) VALUES (1, 'None', 'None', 1);
+INSERT INTO EmploymentType (EmploymentTypeId, EmploymentTypeCode, EmploymentTypeName, RecordStatus) VALUES (1, 'None', 'None', 1);
 INSERT INTO Locations (LocationId, LocationCode, LocationName, IsActive) VALUES (1, 'None', 'None', 1);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -155,19 +154,11 @@ namespace Tests
         static void Punch(int intEmployeeId, params string[] arrLogDates)
         {
             foreach (string strLogDate in arrLogDates)
-            {
-                var objHashtable = new Hashtable
-                {
-                    { "DeviceId", 901 }, { "DownloadDate", "2031-03-20 10:00" }, { "UserId", intEmployeeId.ToString() },
-                    { "LogDate", strLogDate + ":00" }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" },
-                    { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" }
-                };
-                new DeviceDAL().AddDeviceLogs(objHashtable, true, "");
-            }
+                TestDatabase.AddDeviceLog(901, "2031-03-20 10:00", intEmployeeId.ToString(), strLogDate + ":00");
         }
 
         /// <summary>As the service's recalculation runs it (Service1.11, .13): one instance for the range, then each employee.</summary>
-        static void Calculate(string strFromDate, string strToDate, params int[] arrEmployeeIds)
+        internal static void Calculate(string strFromDate, string strToDate, params int[] arrEmployeeIds)
         {
             string strEmployeeIds = string.Join(",", arrEmployeeIds);
             var objCalculateAttendance = new CalculateAttendance(strFromDate + " 00:00:01", strToDate + " 23:59:59", "1", strEmployeeIds, "");

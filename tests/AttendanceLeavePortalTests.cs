@@ -50,7 +50,7 @@ namespace Tests
                 Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) VALUES (8802, 8801, 'Primary')");
                 Db.eTime_ExecuteNonQuery("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance, Credited) VALUES (8802, 8801, 2034, 20, 20)");
                 Punch(8802, "2025-03-03 09:00", "2025-03-03 18:10", "2025-03-04 09:25", "2025-03-04 18:00", "2025-03-06 09:00", "2025-03-07 09:00");
-                Calculate("2025-03-01", "2025-03-09", 8802);
+                AttendanceCalculationTests.Calculate("2025-03-01", "2025-03-09", 8802);
             });
         }
 
@@ -69,17 +69,7 @@ namespace Tests
         // A punch as the service stores a downloaded one; "0" is a punch the employee asked to regularise.
         static void Punch(int intEmployeeId, string strLogDate, string strIsApproved)
         {
-            new DeviceDAL().AddDeviceLogs(new Hashtable
-            {
-                { "DeviceId", 8801 }, { "DownloadDate", "2025-03-10 10:00" }, { "UserId", intEmployeeId.ToString() },
-                { "LogDate", strLogDate + ":00" }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" },
-                { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", strIsApproved }
-            }, true, "");
-        }
-
-        static void Calculate(string strFromDate, string strToDate, int intEmployeeId)
-        {
-            new CalculateAttendance(strFromDate + " 00:00:01", strToDate + " 23:59:59", "1", intEmployeeId.ToString(), "").CalculateEmployeeAttendance(strFromDate, strToDate, intEmployeeId.ToString(), false);
+            TestDatabase.AddDeviceLog(8801, "2025-03-10 10:00", intEmployeeId.ToString(), strLogDate + ":00", "0", strIsApproved);
         }
 
         static string Status(string strDate)
@@ -99,7 +89,7 @@ namespace Tests
             return objController;
         }
 
-        static object Answer(ActionResult objResult, string strName)
+        internal static object Answer(ActionResult objResult, string strName)
         {
             object objData = ((JsonResult)objResult).Data;
             return objData.GetType().GetProperty(strName).GetValue(objData, null);
@@ -262,34 +252,25 @@ namespace Tests
         [Fact]
         public void ALeaveAppliedForAReporteeIsApprovedFromTheMailLinkAndLeavesTheBalance()
         {
-            using (var objServer = new SmtpServer(true))
+            WithMailLinks(objServer =>
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
-                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
-                try
-                {
-                    Assert.Equal("Leave Applied Successfully.", ApplyLeave("2034-03-13", "2034-03-15"));
-                    var objLeave = Rows(SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveEntryIndexAsyc(new DataSourceRequest(), "8801", "2034")).Cast<EmployeeLeaveEntry>().Single(l => l.LeaveDate == "13-Mar-2034");
-                    Assert.Equal("Applied", objLeave.LeaveApplicationStatus);
-                    Assert.Single(Rows(SignedIn<ManagerDetailController>(8801).EmployeeLeaveEntryDetailsAsyc(new DataSourceRequest(), "8801", "2034-03-13", "2034-03-13")));
+                Assert.Equal("Leave Applied Successfully.", ApplyLeave("2034-03-13", "2034-03-15"));
+                var objLeave = Rows(SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveEntryIndexAsyc(new DataSourceRequest(), "8801", "2034")).Cast<EmployeeLeaveEntry>().Single(l => l.LeaveDate == "13-Mar-2034");
+                Assert.Equal("Applied", objLeave.LeaveApplicationStatus);
+                Assert.Single(Rows(SignedIn<ManagerDetailController>(8801).EmployeeLeaveEntryDetailsAsyc(new DataSourceRequest(), "8801", "2034-03-13", "2034-03-13")));
 
-                    // The manager's mail carries the approve link; the link's values approve the leave.
-                    new ComposeAndSendMail().SendLeaveMailToManager("8801", "", new EmployeeLeaveEntryDAL().GetEmployeeLeaveEntryDetails(objLeave.EmployeeLeaveEntryId), "20", "");
-                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "LeaveApproveDeclined[^']*Status=Approved");
-                    string strAnswer = (string)((JsonResult)new ManagerDetailController().LeaveApproveDeclined(Convert.ToInt32(objQuery["LeaveTypeId"]), objQuery["eMail"], objQuery["LeaveStatus"], objQuery["Reason"], objQuery["ContactNumber"],
-                        Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"], objQuery["Status"], objQuery["ApplicableSession"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"])).Data;
-                    Assert.Equal("Leave Approved Successfully.", strAnswer);
-                    Assert.Equal("Approved", LeaveState("2034-03-13"));
-                    Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Leave Application-Approved")));
+                // The manager's mail carries the approve link; the link's values approve the leave.
+                new ComposeAndSendMail().SendLeaveMailToManager("8801", "", new EmployeeLeaveEntryDAL().GetEmployeeLeaveEntryDetails(objLeave.EmployeeLeaveEntryId), "20", "");
+                var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "LeaveApproveDeclined[^']*Status=Approved");
+                string strAnswer = (string)((JsonResult)new ManagerDetailController().LeaveApproveDeclined(Convert.ToInt32(objQuery["LeaveTypeId"]), objQuery["eMail"], objQuery["LeaveStatus"], objQuery["Reason"], objQuery["ContactNumber"],
+                    Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"], objQuery["Status"], objQuery["ApplicableSession"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"])).Data;
+                Assert.Equal("Leave Approved Successfully.", strAnswer);
+                Assert.Equal("Approved", LeaveState("2034-03-13"));
+                Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("Leave Application-Approved")));
 
-                    var objSummary = ((DataSourceResult)((JsonResult)SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveSummaryIndexAsyc("2034")).Data).Data.Cast<EmployeeLeaveSummary>().Single(s => s.LeaveTypeId == 8801);
-                    Assert.Equal(Balance(), objSummary.LeaveBalance);
-                }
-                finally
-                {
-                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
-                }
-            }
+                var objSummary = ((DataSourceResult)((JsonResult)SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveSummaryIndexAsyc("2034")).Data).Data.Cast<EmployeeLeaveSummary>().Single(s => s.LeaveTypeId == 8801);
+                Assert.Equal(Balance(), objSummary.LeaveBalance);
+            });
         }
 
         [Fact]
@@ -314,9 +295,8 @@ namespace Tests
         [Fact]
         public void ARegularisedPunchApprovedFromTheMailMakesTheDayPresentAndTellsTheEmployee()
         {
-            using (var objServer = new SmtpServer(true))
+            using (var objServer = SmtpServer.ProgramMailServer(true))
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("update MasterSettings set IsCalculateAttRealTime=1");
                 try
                 {
@@ -354,6 +334,26 @@ namespace Tests
             Assert.Equal("Ravi Kumar|" + strSummary, Field(objTeamWeek, "EmployeeName") + "|" + Field(objTeamWeek, "TimeSheetSummary"));
         }
 
+        /// <summary>
+        /// A test of the managers' mails: they go to an SMTP server of the test's own and carry approve and decline links
+        /// to the portal's address.
+        /// </summary>
+        static void WithMailLinks(Action<SmtpServer> Test)
+        {
+            using (var objServer = SmtpServer.ProgramMailServer(true))
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
+                try
+                {
+                    Test(objServer);
+                }
+                finally
+                {
+                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
+                }
+            }
+        }
+
         /// <summary>The query of the link in the manager's mail whose href holds strText.</summary>
         static System.Collections.Specialized.NameValueCollection MailLink(string strMail, string strText)
         {
@@ -364,54 +364,36 @@ namespace Tests
         [Fact]
         public void AnOutdoorRequestIsApprovedFromTheMailLinkAndTheEmployeeIsTold()
         {
-            using (var objServer = new SmtpServer(true))
+            WithMailLinks(objServer =>
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
-                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
-                try
-                {
-                    new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(new Hashtable { { "EmployeeId", 8802 }, { "Duration", 4 }, { "SpecialEntryDate", "2025-03-18" }, { "ToDate", "2025-03-19" }, { "BeginTime", "10:00" }, { "EndTime", "14:00" },
-                        { "IsApproved", 0 }, { "ApprovedBy", "" }, { "Remarks", "Client visit" }, { "LastModifiedBy", "p8.8802" }, { "ApplicableSession", "All" }, { "ODApplicationStatus", "Applied" }, { "OutDoorType", "Official" }, { "AppliedDate", "2025-03-17" } }, "");
-                    new ComposeAndSendMail().SendMailToManager_OutDoor("8801", new DateTime(2025, 3, 18), new DateTime(2025, 3, 19), "10:00", "14:00", "8802", "Official", "4", "Client visit");
-                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "OutDoorApprovedDeclined[^']*Status=Approved");
+                new EmployeeSpecialEntryDAL().AssignEmployeeSpecialEntry(new Hashtable { { "EmployeeId", 8802 }, { "Duration", 4 }, { "SpecialEntryDate", "2025-03-18" }, { "ToDate", "2025-03-19" }, { "BeginTime", "10:00" }, { "EndTime", "14:00" },
+                    { "IsApproved", 0 }, { "ApprovedBy", "" }, { "Remarks", "Client visit" }, { "LastModifiedBy", "p8.8802" }, { "ApplicableSession", "All" }, { "ODApplicationStatus", "Applied" }, { "OutDoorType", "Official" }, { "AppliedDate", "2025-03-17" } }, "");
+                new ComposeAndSendMail().SendMailToManager_OutDoor("8801", new DateTime(2025, 3, 18), new DateTime(2025, 3, 19), "10:00", "14:00", "8802", "Official", "4", "Client visit");
+                var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "OutDoorApprovedDeclined[^']*Status=Approved");
 
-                    var objAnswer = (JsonResult)new ManagerDetailController().OutDoorApprovedDeclined(objQuery["eMail"], objQuery["Duration"], objQuery["Remarks"], objQuery["BeginTime"], objQuery["EndTime"], Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"],
-                        objQuery["Status"], objQuery["ApplicableSession"], objQuery["OutDoorType"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"]);
-                    Assert.Equal("OutDoor Approved Successfully.", objAnswer.Data);
-                    Assert.Equal("Approved|1|E8801|Client visit", Db.eTime_ExecuteScalarStr("select ODApplicationStatus || '|' || IsApproved || '|' || ApprovedBy || '|' || Remarks from EmployeeSpecialEntries where EmployeeId=8802 and BeginTime='10:00' and EndTime='14:00'"));
-                    Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("OutDoor Application-Approved")));
-                }
-                finally
-                {
-                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
-                }
-            }
+                var objAnswer = (JsonResult)new ManagerDetailController().OutDoorApprovedDeclined(objQuery["eMail"], objQuery["Duration"], objQuery["Remarks"], objQuery["BeginTime"], objQuery["EndTime"], Convert.ToInt32(objQuery["EmployeeId"]), objQuery["FromDate"], objQuery["ToDate"],
+                    objQuery["Status"], objQuery["ApplicableSession"], objQuery["OutDoorType"], Convert.ToInt32(objQuery["ManagerId"]), objQuery["LoginName"], objQuery["LoginPassword"], objQuery["APIAccoutName"]);
+                Assert.Equal("OutDoor Approved Successfully.", objAnswer.Data);
+                Assert.Equal("Approved|1|E8801|Client visit", Db.eTime_ExecuteScalarStr("select ODApplicationStatus || '|' || IsApproved || '|' || ApprovedBy || '|' || Remarks from EmployeeSpecialEntries where EmployeeId=8802 and BeginTime='10:00' and EndTime='14:00'"));
+                Assert.Single(objServer.WaitFor(2, 20).Where(m => m.Contains("RCPT TO:<p8.8802@example.com>") && m.Contains("OutDoor Application-Approved")));
+            });
         }
 
         [Fact]
         public void ALeaveEncashmentRequestIsApprovedFromTheMailLinkAndCountsAsEncashed()
         {
-            using (var objServer = new SmtpServer(true))
+            WithMailLinks(objServer =>
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set Port=@p0", "", objServer.Port.ToString());
-                Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL='http://portal.example'");
-                try
-                {
-                    Db.eTime_ExecuteNonQuery("INSERT INTO EmpLeaveEncashRequest (EmployeeId, LeaveTypeId, LeaveYear, LeaveEncash, EmployeeRemarks, ApplicationStatus, AppliedDate) VALUES (8802, 8801, 2034, 2.5, 'School fees', 'Applied', '2034-02-10')");
-                    int intRequestId = Db.eTime_ExecuteScalarInt("select max(EmpLeaveEncashRequestId) from EmpLeaveEncashRequest where EmployeeId=8802");
-                    new ComposeAndSendMail().SendMailEmployeeLeaveEncash_Manager("8801", "8802", "8801", "2.5", "School fees", intRequestId);
-                    var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "ApproveDeclineEnployeeLeaveEncashment[^']*IsApproved=1");
+                Db.eTime_ExecuteNonQuery("INSERT INTO EmpLeaveEncashRequest (EmployeeId, LeaveTypeId, LeaveYear, LeaveEncash, EmployeeRemarks, ApplicationStatus, AppliedDate) VALUES (8802, 8801, 2034, 2.5, 'School fees', 'Applied', '2034-02-10')");
+                int intRequestId = Db.eTime_ExecuteScalarInt("select max(EmpLeaveEncashRequestId) from EmpLeaveEncashRequest where EmployeeId=8802");
+                new ComposeAndSendMail().SendMailEmployeeLeaveEncash_Manager("8801", "8802", "8801", "2.5", "School fees", intRequestId);
+                var objQuery = MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), "ApproveDeclineEnployeeLeaveEncashment[^']*IsApproved=1");
 
-                    var objController = SignedIn<ManagerDetailController>(8801);
-                    Assert.Equal("Leave Encashment Approved Successfully.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(Convert.ToInt32(objQuery["EmpLeaveEncashRequestId"]), objQuery["ManagerRemarks"], Convert.ToInt32(objQuery["IsApproved"])), "Message"));
-                    Assert.Equal(2.5, new EmployeeLeaveEntryDAL().GetEmployeeLeaveEncashCountByDate("8802", "2034-02-01", "2034-02-28"));
-                    Assert.Equal("Leave Encashment has already been Approved.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(intRequestId, "", 0), "Message"));
-                }
-                finally
-                {
-                    Db.eTime_ExecuteNonQuery("update MasterSettings set MailApprovalURL=''");
-                }
-            }
+                var objController = SignedIn<ManagerDetailController>(8801);
+                Assert.Equal("Leave Encashment Approved Successfully.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(Convert.ToInt32(objQuery["EmpLeaveEncashRequestId"]), objQuery["ManagerRemarks"], Convert.ToInt32(objQuery["IsApproved"])), "Message"));
+                Assert.Equal(2.5, new EmployeeLeaveEntryDAL().GetEmployeeLeaveEncashCountByDate("8802", "2034-02-01", "2034-02-28"));
+                Assert.Equal("Leave Encashment has already been Approved.", Answer(objController.ApproveDeclineEnployeeLeaveEncashment(intRequestId, "", 0), "Message"));
+            });
         }
 
         // Rules the leave jobs rest on.

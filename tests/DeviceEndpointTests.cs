@@ -132,6 +132,12 @@ namespace Tests
             return strFile;
         }
 
+        /// <summary>A command's parameters as the collector keeps them: the UTF-8 bytes of the text, each followed by '$'.</summary>
+        static string Parameters(object objCmdParmStr)
+        {
+            return Encoding.UTF8.GetString(objCmdParmStr.ToString().Split('$').Where(s => !string.IsNullOrWhiteSpace(s)).Select(s => (byte)Convert.ToInt16(s)).ToArray());
+        }
+
         [Fact]
         public void ReceiveCmdHandsTheDeviceItsCommandFileAndMarksTheCommandRunning()
         {
@@ -204,8 +210,7 @@ namespace Tests
             Assert.Equal("Success", Status(intCommand));
             DataTable dtQueued = Rows("select DeviceCommandId,CmdParmStr from DeviceCommands where SerialNumber='" + AIDevice + "' and HDeviceCommand='GET_USER_INFO' and Status='Pending' and DeviceCommandId>" + intCommand);
             Assert.Single(dtQueued.Rows);
-            string strUsers = Encoding.UTF8.GetString(dtQueued.Rows[0]["CmdParmStr"].ToString().Split('$').Where(s => !string.IsNullOrWhiteSpace(s)).Select(s => (byte)Convert.ToInt16(s)).ToArray());
-            Assert.Equal("{\"usersId\":[\"21\",\"22\"]}", strUsers);
+            Assert.Equal("{\"usersId\":[\"21\",\"22\"]}", Parameters(dtQueued.Rows[0]["CmdParmStr"]));
             string strFile = Directory.GetFiles(Path.Combine(Account, "BiometricCommands"), AIDevice + "*").Single();
             Assert.StartsWith(dtQueued.Rows[0]["DeviceCommandId"] + "$$GET_USER_INFO$$", File.ReadAllText(strFile));
             File.Delete(strFile);
@@ -252,21 +257,20 @@ namespace Tests
 
             Assert.Equal("Success", Status(intCommand));
             DataTable dtQueued = Rows("select CmdParmStr from DeviceCommands where SerialNumber='" + AIDevice + "' and HDeviceCommand='GET_USER_INFO' and Status='Pending' and DeviceCommandId>" + intCommand);
-            string strUsers = Encoding.UTF8.GetString(dtQueued.Rows.Cast<DataRow>().Single()["CmdParmStr"].ToString().Split('$').Where(s => !string.IsNullOrWhiteSpace(s)).Select(s => (byte)Convert.ToInt16(s)).ToArray());
-            Assert.Equal("{\"usersId\":[\"61\"]}", strUsers);
+            Assert.Equal("{\"usersId\":[\"61\"]}", Parameters(dtQueued.Rows.Cast<DataRow>().Single()["CmdParmStr"]));
             foreach (string strFile in Directory.GetFiles(Path.Combine(Account, "BiometricCommands"), AIDevice + "*")) File.Delete(strFile);
         }
 
-        /// <summary>
-        /// One device request to AIData.aspx: the page gets the request's context as ProcessRequest gives it, then
-        /// handles the device's headers and body in Page_Load; the response headers and body it flushes are kept.
-        /// </summary>
         /// <summary>The page as the device reaches it: its Page_Load on the request's context.</summary>
         class DevicePage : AIData
         {
             public void Load() { Page_Load(this, EventArgs.Empty); }
         }
 
+        /// <summary>
+        /// One device request to AIData.aspx: the page gets the request's context as ProcessRequest gives it, then
+        /// handles the device's headers and body in Page_Load; the response headers and body it flushes are kept.
+        /// </summary>
         class DeviceCall : HttpWorkerRequest
         {
             readonly Dictionary<string, string> Sent = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

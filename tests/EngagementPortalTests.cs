@@ -8,6 +8,7 @@ using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using SmartOfficePayroll.Controllers;
 using Xunit;
+using static Tests.AttendanceLeavePortalTests;
 
 namespace Tests
 {
@@ -84,11 +85,6 @@ namespace Tests
             objController.ControllerContext = new ControllerContext(objHttpContext, new RouteData(), objController);
             objController.Url = new UrlHelper(new RequestContext(objHttpContext, new RouteData()), new RouteCollection());
             return objController;
-        }
-
-        static object Answer(JsonResult objResult, string strName)
-        {
-            return objResult.Data.GetType().GetProperty(strName).GetValue(objResult.Data, null);
         }
 
         [Fact]

@@ -5,7 +5,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using eTimeMate;
 using ralroNor;
@@ -134,9 +133,8 @@ namespace Tests
         [Fact]
         public void TheDeviceStatusJobMailsTheOfflineDevicesThroughTheConfiguredServer()
         {
-            using (var objServer = new SmtpServer())
+            using (var objServer = SmtpServer.ProgramMailServer())
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set email=@p0, SMTPHost='127.0.0.1', Port=@p1, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", "hr@example.com", objServer.Port.ToString());
                 Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, email, TimeOut, LastPing) VALUES (951, 'Gate 951', 'G951', 'SN951', 'admin@example.com', 30, '2020-01-01 10:00:00')");
 
                 new PushDataCollector_Service().timer5_SendDeviceStatus(null, null);
@@ -209,25 +207,21 @@ namespace Tests
         [InlineData(9534, "22:20,+05:30", "", "", "22:20|05:30|430|20|30")]
         public void EachSlotOfAMultiShiftDayTakesThePunchesInItsWindowAndTheNightSlotEndsNextDay(int intEmployeeId, string strPunches, string strMorning, string strEvening, string strNight)
         {
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(LibraryTests), () =>
             {
-                if (!MultiShiftMastersMade)
-                {
-                    Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, IsConsiderEarlyComingPunch, IsConsiderLateGoingPunch, ForSinglePunch) VALUES (953, 'C953', 'Multi shift', 1, 1, 1, 'No System Entry (S.E) +Absent')");
-                    Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (951, 'M', '06:00', '10:00', 1, 60, 1, 60, 1, 5, 1)");
-                    Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (952, 'E', '17:00', '21:00', 1, 60, 1, 60, 1, 5, 1)");
-                    Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (953, 'N', '22:00', '06:00', 1, 60, 1, 60, 1, 5, 1)");
-                    Db.eTime_ExecuteNonQuery("INSERT INTO MultiShiftGroups (MultiShiftGroupId, MultiShiftGroupSName, MultiShiftGroupFName, ShiftIds) VALUES (953, 'MSG', 'Three shifts', '951,952,953,')");
-                    Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber) VALUES (954, 'Gate 954', 'G954', 'SN954')");
-                    MultiShiftMastersMade = true;
-                }
-            }
+                Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, IsConsiderEarlyComingPunch, IsConsiderLateGoingPunch, ForSinglePunch) VALUES (953, 'C953', 'Multi shift', 1, 1, 1, 'No System Entry (S.E) +Absent')");
+                Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (951, 'M', '06:00', '10:00', 1, 60, 1, 60, 1, 5, 1)");
+                Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (952, 'E', '17:00', '21:00', 1, 60, 1, 60, 1, 5, 1)");
+                Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (953, 'N', '22:00', '06:00', 1, 60, 1, 60, 1, 5, 1)");
+                Db.eTime_ExecuteNonQuery("INSERT INTO MultiShiftGroups (MultiShiftGroupId, MultiShiftGroupSName, MultiShiftGroupFName, ShiftIds) VALUES (953, 'MSG', 'Three shifts', '951,952,953,')");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber) VALUES (954, 'Gate 954', 'G954', 'SN954')");
+            });
             AddEmployee(intEmployeeId, "");
             Db.eTime_ExecuteNonQueryWithParameters("update Employees set CategoryId=953, MultiShiftGroupId=953 where EmployeeId=@p0", "", intEmployeeId);
             foreach (string strPunch in strPunches.Split(','))
             {
                 string strLogDate = (strPunch.StartsWith("+") ? "2032-05-11 " : "2032-05-10 ") + strPunch.TrimStart('+');
-                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", 954 }, { "DownloadDate", "2032-05-12 10:00" }, { "UserId", intEmployeeId.ToString() }, { "LogDate", strLogDate + ":00" }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+                TestDatabase.AddDeviceLog(954, "2032-05-12 10:00", intEmployeeId.ToString(), strLogDate + ":00");
             }
 
             var objLogs = new MultiShiftAttendanceLogs { EmployeeId = intEmployeeId, AttendanceDate = "2032-05-10" };
@@ -370,7 +364,7 @@ namespace Tests
             Db.eTime_ExecuteNonQuery("update Employees set CategoryId=971, ShiftType='Single Shift in a Day', Location=1 where EmployeeId=9706");
             DateTime dtYesterday = DateTime.Today.AddDays(-1);
             foreach (string strTime in new[] { " 09:00:00", " 17:30:00" })
-                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", 976 }, { "DownloadDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm") }, { "UserId", "9706" }, { "LogDate", dtYesterday.ToString("yyyy-MM-dd") + strTime }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+                TestDatabase.AddDeviceLog(976, DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "9706", dtYesterday.ToString("yyyy-MM-dd") + strTime);
 
             new PushDataCollector_Service().timer5_AutoRecalculateAttendance(null, null);
 
@@ -456,10 +450,7 @@ namespace Tests
         {
             using (var objGateway = new HttpListener())
             {
-                var objPortFinder = new TcpListener(IPAddress.Loopback, 0);
-                objPortFinder.Start();
-                int intPort = ((IPEndPoint)objPortFinder.LocalEndpoint).Port;
-                objPortFinder.Stop();
+                int intPort = ServiceTests.FreePort();
                 objGateway.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
                 objGateway.Start();
                 string strRequest = "";
@@ -480,7 +471,7 @@ namespace Tests
                 Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceLocation) VALUES (977, 'Gate 977', 'G977', 'SN977', 1)");
                 AddEmployee(9715, "");
                 Db.eTime_ExecuteNonQuery("update Employees set ContactNo='9000975', Location=1 where EmployeeId=9715");
-                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", 977 }, { "DownloadDate", DateTime.Now.ToString("yyyy-MM-dd HH:mm") }, { "UserId", "9715" }, { "LogDate", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00" }, { "Direction", "in" }, { "AttDirection", "in" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
+                TestDatabase.AddDeviceLog(977, DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "9715", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00", "0", "1", "in");
                 var objService = new DataCollectorService { CloudAccountName = "TestOffice", LastLogin = DateTime.Now, SendSMSAllInOut = 1, SendSMSForAllInOutLastRun = DateTime.Today.ToString("yyyy-MM-dd") };
                 DatabaseGlobal.objListDataCollectorService = new List<DataCollectorService> { objService };
 
@@ -528,8 +519,6 @@ namespace Tests
             Assert.Equal("ReviewStructure is already assigned.", objPerformence.DeleteReviewStructure(intStructureId.ToString()));
         }
 
-        static readonly object Gate = new object();
-        static bool MultiShiftMastersMade;
         static readonly SettingsDAL Db = new SettingsDAL();
 
         static string Slot(string strIn, string strOut, int intDuration, int intLateBy, int intEarlyBy)

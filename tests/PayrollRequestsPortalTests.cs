@@ -17,16 +17,13 @@ namespace Tests
     /// </summary>
     public class PayrollRequestsPortalTests
     {
-        static readonly object Gate = new object();
         static int ManagerId, EmployeeId, AdvanceId, ExpenseSubCategoryId, FBPHeadId;
         const int Year = 2034;
 
         public PayrollRequestsPortalTests()
         {
-            TestDatabase.EnsureCreated();
-            lock (Gate)
+            TestDatabase.EnsureMasters(typeof(PayrollRequestsPortalTests), () =>
             {
-                if (ManagerId > 0) return;
                 ManagerId = AddEmployee("Meera Das", "E9501", "1975-02-01");
                 EmployeeId = AddEmployee("Vikram Sen", "E9502", "1990-06-15");
                 Execute("Insert into EmployeeReportingManagers(EmployeeId,ReportingManagerId,ManagerLevel) values(@p0,@p1,'Primary')", EmployeeId, ManagerId);
@@ -37,7 +34,7 @@ namespace Tests
                 Execute("insert into PRoll_SalaryHeads(SalaryHeadName,IsEarning,IsFBP,FBPType) values('T95 fuel',1,1,'Monthly')");
                 FBPHeadId = Scalar("select SalaryHeadId from PRoll_SalaryHeads where SalaryHeadName='T95 fuel'");
                 Execute("insert into PRoll_TDSExemption(ExemptionName,SeprateExemptionLimit,ExemptionCategory,MaxExemptionLimit,EffectiveFinancialYear,Description) values('T95 80C',0,'C. Deduction Under Chapter VI-A',150000,@p0,'')", Year);
-            }
+            });
         }
 
         static int AddEmployee(string Name, string Code, string DOB)

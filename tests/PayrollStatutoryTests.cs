@@ -56,7 +56,7 @@ namespace Tests
             for (DateTime dtMonth = new DateTime(2032, 4, 1); dtMonth <= new DateTime(2033, 3, 1); dtMonth = dtMonth.AddMonths(1))
                 new OverrideManagement().AddOverridePayDays(9351, dtMonth, 30);
 
-            TaxEveryMonth(() => ProcessYear("9351"));
+            TaxEveryMonth(() => Process("9351", "2032-04-01", true, "2033-03-01"));
 
             // 1200000 a year less PT 2400, the declaration and the standard deduction: 1047600. Slabs: 12500 + 100000 +
             // 30% of 47600 = 126780; no rebate above 500000; cess 4% = 5071; 131851 spread over twelve months.
@@ -182,19 +182,6 @@ namespace Tests
             Execute("update PRoll_MasterCompany set TaxCalculationMonth=','");
             try { objRun(); }
             finally { Execute("update PRoll_MasterCompany set TaxCalculationMonth=''"); }
-        }
-
-        static void ProcessYear(string strEmployeeIds)
-        {
-            var objSystemUser = new ralroNor.ClassObj.SystemUser { IsAdmin = 1 };
-            new EmployeePayRollProcessManagement { objSystemUser = objSystemUser }.ProcessMonthlyPayroll(new EmployeePayRollProcess
-            {
-                EmployeeID = strEmployeeIds,
-                SalaryFromMonth = new DateTime(2032, 4, 1),
-                SalaryToMonth = new DateTime(2033, 3, 1),
-                IsTheoriticalCalculated = true,
-                IsRecalculated = true
-            }, objSystemUser, "Payroll Process");
         }
     }
 }

@@ -58,9 +58,8 @@ namespace Tests
         public void ForgottenPasswordIsMailedAndTheNewOneSignsIn()
         {
             int intEmployeeId = AddEmployee("E8701", "emp8701", "Old@1234", "emp8701@example.com");
-            using (var objServer = new SmtpServer(true))
+            using (var objServer = SmtpServer.ProgramMailServer(true))
             {
-                Db.eTime_ExecuteNonQueryWithParameters("update MailDetails set email='hr@example.com', SMTPHost='127.0.0.1', Port=@p0, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", objServer.Port.ToString());
                 // LoginController.GetNewPassword
                 var objEmployeeDAL = new EmployeeDAL();
                 string strToEmail = objEmployeeDAL.GetEmployeeeMailByLogin("emp8701");

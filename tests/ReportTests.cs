@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using ralroNor.Data_Access_Layler;
@@ -41,7 +39,7 @@ namespace Tests
             AddEmployee(9601);
             Punch(9601, 961, "0", "2030-06-10 09:05:00", "2030-06-10 18:02:00");
             string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
-            Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "DROP TABLE IF EXISTS Punches; CREATE TABLE Punches (EmpCode varchar(20), LogDate varchar(30), LogTime varchar(10), DeviceId varchar(10), DownloadDate varchar(30));");
+            TestDatabase.Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "DROP TABLE IF EXISTS Punches; CREATE TABLE Punches (EmpCode varchar(20), LogDate varchar(30), LogTime varchar(10), DeviceId varchar(10), DownloadDate varchar(30));");
             Execute("UPDATE ParallelDatabaseExportDetails SET IsParallelDatabaseExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer='" + strFolder + "', DatabaseName='CustomerPunches', UserName='sa', DatabasePassword='unused', TableNameMappedField='Punches', EmployeeCodeMappedField='EmpCode', EmployeeCodeLength='8', IsEmployeeCodePrefix=1, EmployeeCodePrefixText='0', LogDateMappedField='LogDate', LogTimeMappedField='LogTime', DeviceIdMappedField='DeviceId', DownloadDateMappedField='DownloadDate', IsEmpDeviceCodeUnique=1, IsLogDateUnique=1, IsLogTimeUnique=1");
             try
             {
@@ -53,7 +51,7 @@ namespace Tests
             {
                 Execute("UPDATE ParallelDatabaseExportDetails SET IsParallelDatabaseExport=0, DatabaseType='', TableNameMappedField=''");
             }
-            string[] arrRows = Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "SELECT EmpCode, LogDate, LogTime, DeviceId FROM Punches WHERE EmpCode LIKE '%E9601' ORDER BY LogTime;");
+            string[] arrRows = TestDatabase.Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "SELECT EmpCode, LogDate, LogTime, DeviceId FROM Punches WHERE EmpCode LIKE '%E9601' ORDER BY LogTime;");
             Assert.Equal(new[] { "000E9601|2030-06-10 00:00:00|09:05:00|961", "000E9601|2030-06-10 00:00:00|18:02:00|961" }, arrRows);
         }
 
@@ -165,29 +163,7 @@ namespace Tests
         static void Punch(int intEmployeeId, int intDeviceId, string strWorkCode, params string[] arrLogDates)
         {
             foreach (string strLogDate in arrLogDates)
-            {
-                var objHashtable = new Hashtable
-                {
-                    { "DeviceId", intDeviceId }, { "DownloadDate", "2030-06-20 10:00:00" }, { "UserId", intEmployeeId.ToString() },
-                    { "LogDate", strLogDate }, { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", strWorkCode },
-                    { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" }
-                };
-                new DeviceDAL().AddDeviceLogs(objHashtable, true, "");
-            }
-        }
-
-        /// <summary>The customer's own database, read and made with the sqlite3 tool.</summary>
-        static string[] Sqlite(string strFile, string strSQL)
-        {
-            var objStart = new ProcessStartInfo("sqlite3", "\"" + strFile + "\"") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
-            using (var objProcess = Process.Start(objStart))
-            {
-                objProcess.StandardInput.WriteLine(strSQL);
-                objProcess.StandardInput.Close();
-                string strOut = objProcess.StandardOutput.ReadToEnd();
-                objProcess.WaitForExit();
-                return strOut.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            }
+                TestDatabase.AddDeviceLog(intDeviceId, "2030-06-20 10:00:00", intEmployeeId.ToString(), strLogDate, strWorkCode);
         }
     }
 }

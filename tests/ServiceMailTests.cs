@@ -20,17 +20,16 @@ namespace Tests
 
         public ServiceMailTests()
         {
-            TestDatabase.EnsureCreated();
-            // The attendance memos send their manager's team as a file in the program's OutPutFile folder.
-            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OutPutFile"));
-            if (Convert.ToInt32(Scalar("select count(*) from Shifts where ShiftId=5570")) == 0)
+            TestDatabase.EnsureMasters(typeof(ServiceMailTests), () =>
             {
                 Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (5570, 'Day', 'S557', '09:00', '18:00', 0, 0, 540, 0, '0', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, IsUseHHmmss) VALUES (5570, 'C5570', 'Service mail tests', 1, 5570, 1)");
                 Execute("update MasterSettings set MemoAllEmpSubject='Attendance of $$EmployeeName$$ on $$AttendanceDate$$', MemoAllEmpText='Your attendance:', MemoAllEmpSignature='HR desk', " +
                     "MemoAbsentSubject='Absent: $$EmployeeName$$ on $$AttendanceDate$$', MemoAbsentText='$$EmployeeName$$ ($$EmployeeCode$$) was absent on $$AttendanceDate$$', " +
                     "MemoLateEarlySubject='Late or early: $$EmployeeName$$ on $$AttendanceDate$$', MemoLateEarlyText='Late coming / early going:'");
-            }
+            });
+            // The attendance memos send their manager's team as a file in the program's OutPutFile folder.
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OutPutFile"));
         }
 
         // ---- attendance memos ----
@@ -102,7 +101,7 @@ namespace Tests
             WriteTemplate("HTML Template/BootStrapTable.html", "<p>$$CompanyName$$ $$FromDate$$ to $$ToDate$$: present $$PresentDays$$, absent $$AbsentDays$$</p>");
             Execute("update DataCollectorService set SendWeeklyMailLastRun='1900-01-01'");
             var objSettings = new SettingsDAL().GetDataCollectorServiceDetails("");
-            using (var objServer = MailServer())
+            using (var objServer = SmtpServer.ProgramMailServer())
             {
                 Run("SendWeeklyMailToEmployees", objSettings);
 
@@ -127,7 +126,7 @@ namespace Tests
             WriteTemplate("HRReportTemplate/" + strType + "557.txt", "Dear $$EmployeeName$$ ($$EmployeeCode$$), [EmploymentCompletedInYears] years with us.");
             Execute("update DataCollectorService set BirthdayMailBCCclassification='None', AnnivarsaryMailBCCclassification='None', ProbationMailBCCclassification='None'");
             var objSettings = new SettingsDAL().GetDataCollectorServiceDetails("");
-            using (var objServer = MailServer())
+            using (var objServer = SmtpServer.ProgramMailServer())
             {
                 Run("SendNotificationMailToEmployees", objSettings, strType);
 
@@ -232,7 +231,7 @@ namespace Tests
                 Execute("update ParallelDatabaseExportDetails set " + Blank("ParallelDatabaseExportDetails"));
             }
 
-            Assert.Equal(new[] { "55731|" + Day + " 09:00:00|IN|G160", "55731|" + Day + " 18:00:00|OUT|G160" }, Sqlite(strCustomerDb, "select EmpCode||'|'||PunchTime||'|'||Dir||'|'||Gate from PunchLog order by PunchTime"));
+            Assert.Equal(new[] { "55731|" + Day + " 09:00:00|IN|G160", "55731|" + Day + " 18:00:00|OUT|G160" }, TestDatabase.Sqlite(strCustomerDb, "select EmpCode||'|'||PunchTime||'|'||Dir||'|'||Gate from PunchLog order by PunchTime"));
         }
 
         [Fact]
@@ -259,18 +258,10 @@ namespace Tests
             }
 
             // The second run recalculates the day again (P) and updates the row the first run wrote.
-            Assert.Equal(new[] { "09:15|18:00|15|P" }, Sqlite(strCustomerDb, "select InTime||'|'||OutTime||'|'||LateBy||'|'||Status from AttLog where EmpCode='E55732' and AttDate like '" + Day + "%'"));
+            Assert.Equal(new[] { "09:15|18:00|15|P" }, TestDatabase.Sqlite(strCustomerDb, "select InTime||'|'||OutTime||'|'||LateBy||'|'||Status from AttLog where EmpCode='E55732' and AttDate like '" + Day + "%'"));
         }
 
         // ---- helpers ----
-
-        /// <summary>The SMTP server on 127.0.0.1, set as the program's outgoing mail server.</summary>
-        static SmtpServer MailServer()
-        {
-            var objServer = new SmtpServer();
-            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update MailDetails set email='hr@example.com', DisplayName='HR', SMTPHost='127.0.0.1', Port=@p0, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", objServer.Port.ToString());
-            return objServer;
-        }
 
         /// <summary>An employee reporting to a manager, each with the mail address of their name at example.com.</summary>
         static void AddTeam(int intCode, string strName, int intManagerCode, string strManagerName)
@@ -282,7 +273,7 @@ namespace Tests
         static SmtpServer RunMailJob(string strMethod, string strSettings, string strSwitchesOff)
         {
             Execute("update DataCollectorService set " + strSettings);
-            var objServer = MailServer();
+            var objServer = SmtpServer.ProgramMailServer();
             try
             {
                 Run(strMethod);
@@ -316,19 +307,8 @@ namespace Tests
         {
             string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", strName + ".db");
             File.Delete(strFile);
-            Sqlite(strFile, strCreateTable);
+            TestDatabase.Sqlite(strFile, strCreateTable);
             return strFile;
-        }
-
-        static string[] Sqlite(string strFile, string strSQL)
-        {
-            var objStart = new System.Diagnostics.ProcessStartInfo("sqlite3", "\"" + strFile + "\" \"" + strSQL + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            using (var objProcess = System.Diagnostics.Process.Start(objStart))
-            {
-                string strOutput = objProcess.StandardOutput.ReadToEnd();
-                objProcess.WaitForExit();
-                return strOutput.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            }
         }
 
         /// <summary>A working employee of the test category with a mail address and a mobile number.</summary>

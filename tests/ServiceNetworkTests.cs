@@ -208,15 +208,6 @@ namespace Tests
                 throw new TimeoutException("no server on port " + intPort);
             }
 
-            static int FreePort()
-            {
-                var objListener = new TcpListener(System.Net.IPAddress.Loopback, 0);
-                objListener.Start();
-                int intPort = ((System.Net.IPEndPoint)objListener.LocalEndpoint).Port;
-                objListener.Stop();
-                return intPort;
-            }
-
             public void Dispose()
             {
                 foreach (Process objProcess in lstProcesses)

@@ -198,10 +198,7 @@ namespace Tests
 
             public SmsGateway()
             {
-                var objPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-                objPort.Start();
-                int intPort = ((System.Net.IPEndPoint)objPort.LocalEndpoint).Port;
-                objPort.Stop();
+                int intPort = FreePort();
                 Url = "http://127.0.0.1:" + intPort + "/sms";
                 objListener.Prefixes.Add("http://127.0.0.1:" + intPort + "/");
                 objListener.Start();
@@ -235,6 +232,16 @@ namespace Tests
         }
 
         // ---- helpers ----
+
+        /// <summary>A port on 127.0.0.1 that nothing listens on, for a server a test starts.</summary>
+        internal static int FreePort()
+        {
+            var objListener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            objListener.Start();
+            int intPort = ((System.Net.IPEndPoint)objListener.LocalEndpoint).Port;
+            objListener.Stop();
+            return intPort;
+        }
 
         /// <summary>The gateway's URL and the texts set in the SMS settings ("##" in the URL stands for "&", as the settings page stores it).</summary>
         internal static void SmsSettings(SmsGateway objGateway, string strText)

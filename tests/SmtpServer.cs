@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using ralroNor.Data_Access_Layler;
 
 namespace Tests
 {
@@ -30,6 +31,14 @@ namespace Tests
         }
 
         public int Port { get { return ((IPEndPoint)objListener.LocalEndpoint).Port; } }
+
+        /// <summary>A server set as the program's outgoing mail server, sending as hr@example.com.</summary>
+        public static SmtpServer ProgramMailServer(bool blnInt16Port = false)
+        {
+            var objServer = new SmtpServer(blnInt16Port);
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update MailDetails set email='hr@example.com', DisplayName='HR', SMTPHost='127.0.0.1', Port=@p0, EnableSSL=0, SMTPUserName='', SMTPPassword=''", "", objServer.Port.ToString());
+            return objServer;
+        }
 
         /// <summary>The messages received once there are intCount of them, or those received within the wait.</summary>
         public string[] WaitFor(int intCount, int intSeconds = 10)

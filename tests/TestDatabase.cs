@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using ralroNor.Data_Access_Layler;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -72,6 +74,31 @@ namespace Tests
                 if (MastersMade.Contains(objTestClass)) return;
                 MakeMasters();
                 MastersMade.Add(objTestClass);
+            }
+        }
+
+        /// <summary>A punch as the service stores a downloaded one (DeviceDAL.AddDeviceLogs): the direction is left to the calculation.</summary>
+        public static void AddDeviceLog(int intDeviceId, string strDownloadDate, string strUserId, string strLogDate, string strWorkCode = "0", string strIsApproved = "1", string strAttDirection = "")
+        {
+            new DeviceDAL().AddDeviceLogs(new Hashtable
+            {
+                { "DeviceId", intDeviceId }, { "DownloadDate", strDownloadDate }, { "UserId", strUserId },
+                { "LogDate", strLogDate }, { "Direction", "in" }, { "AttDirection", strAttDirection }, { "WorkCode", strWorkCode },
+                { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", strIsApproved }
+            }, true, "");
+        }
+
+        /// <summary>Another SQLite file (a customer's database), read and made with the sqlite3 tool: its output lines.</summary>
+        public static string[] Sqlite(string strFile, string strSQL)
+        {
+            var objStart = new ProcessStartInfo("sqlite3", "\"" + strFile + "\"") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var objProcess = Process.Start(objStart))
+            {
+                objProcess.StandardInput.WriteLine(strSQL);
+                objProcess.StandardInput.Close();
+                string strOut = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                return strOut.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 

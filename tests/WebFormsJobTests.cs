@@ -205,11 +205,8 @@ namespace Tests
         public void DeletingAManualPunchRemovesItFromTheMonthTable()
         {
             // 028: the manual punch (device 5) of WF08 on 9 May 2033 goes, the terminal punch stays
-            foreach (var punch in new[] { new object[] { 5, "2033-05-09 09:00:00" }, new object[] { 861, "2033-05-09 18:00:00" } })
-            {
-                new DeviceDAL().AddDeviceLogs(new Hashtable { { "DeviceId", punch[0] }, { "DownloadDate", "2033-05-09 19:00" }, { "UserId", "8608" }, { "LogDate", punch[1] },
-                    { "Direction", "in" }, { "AttDirection", "" }, { "WorkCode", "0" }, { "StatusCode", "0" }, { "VerificationMode", "FP" }, { "IsApproved", "1" } }, true, "");
-            }
+            TestDatabase.AddDeviceLog(5, "2033-05-09 19:00", "8608", "2033-05-09 09:00:00");
+            TestDatabase.AddDeviceLog(861, "2033-05-09 19:00", "8608", "2033-05-09 18:00:00");
             Assert.Equal("5,861", Scalar("SELECT group_concat(DeviceId) FROM (SELECT DeviceId FROM DeviceLogs_5_2033 WHERE UserId = '8608' ORDER BY LogDate)"));
 
             new DeviceDAL().DeleteDeviceLogs("8608", Convert.ToDateTime("2033-05-09 09:00:00"));
