@@ -34,18 +34,18 @@ namespace Tests
         }
 
         [Fact]
-        public void TheManualParallelExportCopiesEachPunchOfTheMonthsOnceIntoTheCustomerTable()
+        public void TheManualParallelExportCopiesEachPunchBetweenTheDatesOnceIntoTheCustomerTable()
         {
             AddEmployee(9601);
-            Punch(9601, 961, "0", "2030-06-10 09:05:00", "2030-06-10 18:02:00");
+            Punch(9601, 961, "0", "2030-06-10 09:05:00", "2030-06-10 18:02:00", "2030-06-11 09:00:00");
             string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
             TestDatabase.Sqlite(Path.Combine(strFolder, "CustomerPunches.db"), "DROP TABLE IF EXISTS Punches; CREATE TABLE Punches (EmpCode varchar(20), LogDate varchar(30), LogTime varchar(10), DeviceId varchar(10), DownloadDate varchar(30));");
             Execute("UPDATE ParallelDatabaseExportDetails SET IsParallelDatabaseExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer='" + strFolder + "', DatabaseName='CustomerPunches', UserName='sa', DatabasePassword='unused', TableNameMappedField='Punches', EmployeeCodeMappedField='EmpCode', EmployeeCodeLength='8', IsEmployeeCodePrefix=1, EmployeeCodePrefixText='0', LogDateMappedField='LogDate', LogTimeMappedField='LogTime', DeviceIdMappedField='DeviceId', DownloadDateMappedField='DownloadDate', IsEmpDeviceCodeUnique=1, IsLogDateUnique=1, IsLogTimeUnique=1");
             try
             {
                 // Twice, as a user clicking again: the duplicate check keeps one row per punch.
-                ExportAsThePageDoes("2030-06-01", "2030-06-30");
-                ExportAsThePageDoes("2030-06-01", "2030-06-30");
+                ExportAsThePageDoes("2030-06-01", "2030-06-10");
+                ExportAsThePageDoes("2030-06-01", "2030-06-10");
             }
             finally
             {
@@ -135,10 +135,10 @@ namespace Tests
             Assert.Equal(new[] { "17 P 09:20:00-18:00:00 late 20 OT 0 R9", "18 P 09:00:00-19:00:00 late 0 OT 60 R9" }, lstDays);
         }
 
-        /// <summary>btn_ExportToDB_Click: every punch of the months the dates fall in, one insert each.</summary>
+        /// <summary>btn_ExportToDB_Click: every punch between the two dates, one insert each.</summary>
         static void ExportAsThePageDoes(string strFromDate, string strToDate)
         {
-            DataTable dt = new DataGridDAL().getDataGridRecordsWithMaxRecords("DeviceLog", "", 0, strFromDate, strToDate, "");
+            DataTable dt = new DataGridDAL().getDataGridRecordsWithMaxRecords("DeviceLog", "LogDate between #" + strFromDate + " 00:00# and #" + strToDate + " 23:59#", 0, strFromDate, strToDate, "");
             SettingsDAL objSettingsDAL = new SettingsDAL();
             var objParallelDatabaseExport = objSettingsDAL.GetParallelDatabaseExportDetails();
             foreach (DataRow dr in dt.Rows)

@@ -13,7 +13,8 @@ namespace Tests
     /// The jobs of the WebForms administrator pages, each through the data-layer calls its page makes, in the order
     /// the page makes them. The tests keep to 2033 and to rows of their own: employees 8601-8612 (codes WF01-WF12,
     /// category 1, company 1, in-device codes 8601-8612), leave types 861 (CL) and 862 (ML, female only), terminal
-    /// 861, and a mandatory holiday on Monday 2033-03-14. Category 1 has Sunday as weekly off.
+    /// 861, and a mandatory holiday on Monday 2033-03-14. Category 1 has Sunday as weekly off. Deleting a terminal
+    /// with its logs reaches only the months around today, so terminal 863 gets a punch of today.
     /// </summary>
     public class WebFormsJobTests
     {
@@ -202,6 +203,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ADeviceWithLogsIsRefusedAndOnConfirmationDeletedWithItsLogs()
+        {
+            // 014: the refusal text the page answers with a confirmation, then HiddenButton's delete with the logs
+            string strNow = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (863, 'Gate 863', 'G863', 'SN863', 'Smart2', 'In Device', 'Attendance', 1, 1)");
+            TestDatabase.AddDeviceLog(863, strNow, "8610", strNow);
+            string strTable = "DeviceLogs_" + DateTime.Now.ToString("M_yyyy");
+
+            Assert.Equal("Device Logs exists for this device, You can not delete", new DeviceDAL().DeleteDevice(863));
+            Assert.Equal("Device Deleted Successfully.", new DeviceDAL().DeleteDeviceWithLogs(863));
+            Assert.Equal("0|0", Scalar("SELECT (SELECT Count(*) FROM Devices WHERE DeviceId = 863) || '|' || (SELECT Count(*) FROM " + strTable + " WHERE DeviceId = 863)"));
+        }
+
+        [Fact]
         public void DeletingAManualPunchRemovesItFromTheMonthTable()
         {
             // 028: the manual punch (device 5) of WF08 on 9 May 2033 goes, the terminal punch stays
@@ -212,6 +227,16 @@ namespace Tests
             new DeviceDAL().DeleteDeviceLogs("8608", Convert.ToDateTime("2033-05-09 09:00:00"));
 
             Assert.Equal("861", Scalar("SELECT group_concat(DeviceId) FROM DeviceLogs_5_2033 WHERE UserId = '8608'"));
+        }
+
+        [Fact]
+        public void AMonthTableMadeByTheCalculationIsRepairedByTheFirstViewAndListedByTheNext()
+        {
+            // 028: the calculation makes DeviceLogs_2_2033 without the location, approval and API columns the list reads
+            new CalculateAttendance("2033-02-15 00:00", "2033-02-15 23:59", "1", "8609", "8609").CalculateEmployeeAttendance("2033-02-15 00:00", "2033-02-15 23:59", "8609", false);
+            TestDatabase.AddDeviceLog(861, "2033-02-15 19:00", "8609", "2033-02-15 09:00:00");
+
+            Assert.Equal(new[] { 0, 1 }, new[] { ListMonthLogsAsThePageDoes("DeviceLogs_2_2033"), ListMonthLogsAsThePageDoes("DeviceLogs_2_2033") });
         }
 
         [Fact]
@@ -461,6 +486,23 @@ namespace Tests
             if (blnApprove) dal.UpdateEmployeeCompOffRequestEntries(strDate, strDate, 1, 1, intEmployeeId.ToString());
             else dal.UpdateDeclineEmployeeCompOffRequestEntries(strDate, intEmployeeId.ToString());
             return dal.AssignEmployeeLeaveEntryForFinalcialYear(objEntry, "");
+        }
+
+        /// <summary>EmployeesDeviceLogs.GetDeviceLogs for WF09: the month's punches, or, when the read fails, the repair of its catch and no rows.</summary>
+        static int ListMonthLogsAsThePageDoes(string strTable)
+        {
+            string strSQL = ("SELECT TOP 20 BiometricVerifyMode.VerifyModeText,DeviceLogs_6_2021.DownloadDate,DeviceLogs_6_2021.DeviceId as BiometricId, DeviceLogs_6_2021.attdirection as PunchAttDirection, DeviceLogs_6_2021.LogDate as SwipeDateTime, Devices.SerialNumber, Devices.DeviceSName,DeviceLogs_6_2021.UserId,DeviceLogs_6_2021.LogRecordLocation,DeviceLogs_6_2021.IsApproved,DeviceLogs_6_2021.Remarks,DeviceLogs_6_2021.ManagerRemarks,DeviceLogs_6_2021.ApprovedBy,DeviceLogs_6_2021.LogsApproveDeclineDateTime,DeviceLogs_6_2021.Temperature,DeviceLogs_6_2021.TemperatureState,DeviceLogs_6_2021.Lattitude,DeviceLogs_6_2021.Longitude,DeviceLogs_6_2021.IsSuccessAPI,DeviceLogs_6_2021.APIResponseText, Devices.DeviceDirection, Devices.SerialNumber, Employees.EmployeeName, Employees.EmployeeCode, Employees.EmployeeCodeInDevice, Locations.LocationName as GeoFenceLocationName "
+                + " FROM DeviceLogs_6_2021 INNER JOIN  Devices ON DeviceLogs_6_2021.DeviceId = Devices.DeviceId INNER JOIN  Employees ON DeviceLogs_6_2021.UserId = Employees.EmployeeCodeInDevice LEFT OUTER JOIN "
+                + " Locations ON DeviceLogs_6_2021.GeoFenceLocationId = Locations.LocationId LEFT OUTER JOIN  BiometricVerifyMode ON DeviceLogs_6_2021.VerificationMode = BiometricVerifyMode.VerifyModeValue "
+                + " where Employees.RecordStatus=1 and Employees.EmployeeId = 8609 order by logdate desc").Replace("DeviceLogs_6_2021", strTable);
+            var dtLogs = new DataTable();
+            try { Db.getDataGridRecordsWithSQL(strSQL, ref dtLogs, ""); }
+            catch (Exception ex)
+            {
+                new DeviceDAL().CreateMissedColumn(strTable, ex.Message);
+                new DeviceDAL().CreateDeviceLogsMissingColumns(strTable);
+            }
+            return dtLogs.Rows.Count;
         }
 
         static void WithWeeklyOffHolidayCheck(Action action)

@@ -18,6 +18,12 @@
     <asp:HiddenField ID="hdn_AllDevicesSerialNumber" runat="server" />
     <asp:HiddenField ID="hdn_ActionName" runat="server" />
     <asp:Button ID="HiddenButton" runat="server" Style="display:none" OnClick="HiddenButton_Click" />
+    <script type="text/javascript">
+        // RadConfirm's answer on deleting a device that has logs: yes posts HiddenButton (delete with the logs).
+        function DeleteDeviceWithLogs(arg) {
+            if (arg) document.getElementById('<%= HiddenButton.ClientID %>').click();
+        }
+    </script>
     <telerik:RadMenu ID="RadMenu1" runat="server" OnItemClick="RadMenu1_ItemClick">
         <Items>
             <telerik:RadMenuItem Text="Device Commands">

@@ -27,7 +27,8 @@
     <li><a href="ESSOptionSettings.aspx">ESS Option Settings</a></li>
     <li><a href="HRMS-ManageTrainingParticipant.aspx">Training Participants</a></li>
     <li><a href="HRMS/EmployeeTimeSheets.aspx">Employee Time Sheets</a></li>
-    <li><a href="importemployeedetails.aspx">Import / Export Employee Details</a></li>
+    <li><a href="importemployeedetails.aspx?ActionName=ImportEmployeeDetails">Import Employee Details</a></li>
+    <li><a href="importemployeedetails.aspx?ActionName=ImportEmployeeOtherDetails">Import Employee Other Details</a></li>
     <li><a href="editlicensekey.aspx">Licence Key</a></li>
     <li><a href="UpdateCompoffBalance.aspx">Update Comp-Off Balance</a></li>
     <li><a href="seprateemployeecode.aspx">Separate Employee Codes</a></li>

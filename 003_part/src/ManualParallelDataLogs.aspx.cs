@@ -56,7 +56,7 @@ public partial class ManualParallelDataLogs : System.Web.UI.Page
         ralroNor.Data_Access_Layler.DataGridDAL objDataGridDAL = new ralroNor.Data_Access_Layler.DataGridDAL();
         // SelectedDate is nullable; .Value throws when either picker is empty, so both dates are
         // required before the click.
-        DataTable dt = objDataGridDAL.getDataGridRecordsWithMaxRecords("DeviceLog", "", 0, dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd"), dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd"), "");
+        DataTable dt = objDataGridDAL.getDataGridRecordsWithMaxRecords("DeviceLog", "LogDate between #" + dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 00:00# and #" + dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 23:59#", 0, dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd"), dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd"), "");
 
         ralroNor.Data_Access_Layler.SettingsDAL objSettingsDAL = new ralroNor.Data_Access_Layler.SettingsDAL();
         objParallelDatabaseExport = objSettingsDAL.GetParallelDatabaseExportDetails();

@@ -196,6 +196,12 @@ public partial class Devices : System.Web.UI.Page
 
         Grid_Device.Rebind();
        
+        if (status == "Device Logs exists for this device, You can not delete")
+        {
+            Session["DeviceId"] = deviceId;
+            RadWindowManager1.RadConfirm("Device Logs exists for this device. Delete the device together with its logs?", "DeleteDeviceWithLogs", 400, 100, null, "Device");
+            return;
+        }
         MessageBox(status);
     }
 
@@ -210,7 +216,7 @@ public partial class Devices : System.Web.UI.Page
             foreach (string item in DeviceIdAndSerialNo.Split('\n'))
             {
                 if (!string.IsNullOrWhiteSpace(item))
-                    objDeviceSerialNumberList.Add(item);
+                    objDeviceSerialNumberList.Add(item.Trim());
 
             }
         }

@@ -535,6 +535,7 @@ public class EmployeesDeviceLogs : System.Web.UI.Page
         {
             log.Info("Error Message  -  " + ex.Message);
             objDeviceDAL.CreateMissedColumn(strDeviceLogsTableName, ex.Message);
+            objDeviceDAL.CreateDeviceLogsMissingColumns(strDeviceLogsTableName);
             objDataGridDAL.getDataGridRecordsWithSQL("select * from DeviceLogs where DeviceLogId=0", ref dtFilteredDeviceLogs, "");
         }
         var lstBiometricLogs = CommonFunction.ConvertDataTable<BiometricLogs>(dtFilteredDeviceLogs);

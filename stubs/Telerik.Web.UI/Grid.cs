@@ -807,7 +807,7 @@ namespace Telerik.Web.UI
             {
                 Hashtable key = new Hashtable();
                 foreach (string name in keyNames)
-                    key[name] = GridColumn.Eval(row, name.Trim());
+                    key[name] = DataBinder.Eval(row, name.Trim()); // a NULL key stays DBNull, as the grid gives it
                 keys.Add(key);
             }
             ViewState["_keys"] = keys;

@@ -1,7 +1,7 @@
 // Plain stand-in for the vendor's window, alert and AJAX-container controls, written from the WebForms pages'
 // calls. RadWindow renders a plain block (its content or an iframe) that page scripts open and close through
-// $find(id).show()/.close(); RadAlert shows a browser alert; the AJAX controls are plain containers, so the
-// pages post back normally.
+// $find(id).show()/.close(); RadAlert and RadConfirm show a browser alert and confirm; the AJAX controls are plain
+// containers, so the pages post back normally.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -106,7 +106,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    /// <summary>Shows messages for the page (RadAlert).</summary>
+    /// <summary>Shows messages for the page (RadAlert) and asks for a confirmation (RadConfirm).</summary>
     public class RadWindowManager : WebControl
     {
         private int _alertCount;
@@ -127,6 +127,15 @@ namespace Telerik.Web.UI
                 script += "if(typeof window['" + HttpUtility.JavaScriptStringEncode(callBackFn) + "']==='function')window['"
                     + HttpUtility.JavaScriptStringEncode(callBackFn) + "'](true);";
             script += "},0);";
+            ScriptManager.RegisterStartupScript(Page, typeof(RadWindowManager), ClientID + "_alert" + (_alertCount++), script, true);
+        }
+
+        /// <summary>Asks the text in a browser confirm and passes the answer (true or false) to the named client function.</summary>
+        public void RadConfirm(string text, string callBackFn, int? width, int? height, Control callerControl, string title)
+        {
+            string fn = HttpUtility.JavaScriptStringEncode(callBackFn ?? "");
+            string script = "window.setTimeout(function(){var a=confirm('" + HttpUtility.JavaScriptStringEncode(text ?? "") + "');"
+                + "if(typeof window['" + fn + "']==='function')window['" + fn + "'](a);},0);";
             ScriptManager.RegisterStartupScript(Page, typeof(RadWindowManager), ClientID + "_alert" + (_alertCount++), script, true);
         }
 
