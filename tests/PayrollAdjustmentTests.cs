@@ -171,6 +171,27 @@ namespace Tests
             Assert.Equal(strExpected, Value("select (select ifnull(sum(Amount),0) from PRoll_ActualEmployeeIncentive where EmployeeId=" + intEmployeeId + "), (select ifnull(sum(AmountRecovered),0) from PRoll_ActualEmployeeLoanPaymentDetails where EmployeeId=" + intEmployeeId + ")"));
         }
 
+        /// <summary>The settlement run pays, once, the run's month to those resigned whose salary was held in the month three
+        /// months back: run on the 15th, with February as the held month, and with February as the look-back's last month.
+        /// Each has left by the end of the look-back and had the run's month processed before resigning.</summary>
+        [Theory]
+        [InlineData(9431, 15, "2032-08-20", "2032-05-20", "2032-07-31")]
+        [InlineData(9432, 1, "2032-05-20", "2032-02-15", "2032-04-30")]
+        [InlineData(9433, 1, "2033-03-10", "2032-12-10", "2033-02-28")]
+        public void FinalSettlementPaysTheMonthOfTheRunOnce(int intEmployeeId, int intRunOn, string strExecution, string strHoldFrom, string strDOR)
+        {
+            string strMonth = strExecution.Substring(0, 8) + "01";
+            AddEmployee(intEmployeeId, 20000, "Male", false);
+            Process(intEmployeeId.ToString(), strMonth, true);
+            Execute("UPDATE Employees SET DOR='" + strDOR + "', Status='Resigned', SalaryHoldFrom='" + strHoldFrom + "' WHERE EmployeeId=" + intEmployeeId);
+            Execute("UPDATE PRoll_MasterCompany SET FinalSettlementRunOn=" + intRunOn);
+
+            new RecalculatePayrollManagement().RecalculateFullandFinalSettlement(strExecution);
+            new RecalculatePayrollManagement().RecalculateFullandFinalSettlement(strExecution);
+
+            Assert.Equal("1|1", Value("select IsFinalSettlementDone, (select count(*) from PRoll_ActualEmployeeAdditionalEarning where EmployeeId=" + intEmployeeId + " and SalaryMonthYear like '" + strMonth + "%') from Employees where EmployeeId=" + intEmployeeId));
+        }
+
         /// <summary>An employee of structure 9401 (the heads of 9301 and the arrear head).</summary>
         static void AddArrearEmployee(int intEmployeeId, int intGross)
         {

@@ -155,11 +155,14 @@ namespace Tests
         [Fact]
         public void ResetCommandQueuesACheckForTerminalsThatPingedInTheLastTwoMinutes()
         {
+            // A U-Series terminal is asked for its records; the terminal after it still gets CHECK.
+            Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,LastPing,DeviceLocation,DeviceModel) values('Push U','PU','SV53U','In Device','Attendance','" + DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss") + "',1,'U Series')");
             Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,LastPing,DeviceLocation) values('Push A','PA','SV53A','In Device','Attendance','" + DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss") + "',1)");
             Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,LastPing,DeviceLocation) values('Push B','PB','SV53B','In Device','Attendance','" + DateTime.Now.AddHours(-3).ToString("yyyy-MM-dd HH:mm:ss") + "',1)");
 
             Run("backgroundWorker_ResetTransStamp_DoWork");
 
+            Assert.Equal("findRecords", Scalar("select DeviceCommand from DeviceCommands where SerialNumber='SV53U'"));
             Assert.Equal("CHECK|Pending", string.Join("|", Table("select DeviceCommand, Status from DeviceCommands where SerialNumber='SV53A'").Rows.Cast<DataRow>().Single().ItemArray));
             Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from DeviceCommands where SerialNumber='SV53B'")));
             Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("ResetCommandLastRun")).Date);

@@ -152,8 +152,6 @@ namespace WindowsService1
             DataTable dt_Device = new DataTable();
             objDataGridDAL.getDataGridRecords("Device", "", ref dt_Device, "",0);
 
-            string strCommand = "CHECK";
-
             log.Info("{" + DateTime.Now.ToString() + "}backgroundWorker_ResetTransStamp_DoWork Started.");
 
             foreach (DataRow dr in dt_Device.Rows)
@@ -163,12 +161,10 @@ namespace WindowsService1
                 string Title = "Get All LogRecords for Device-" + dr["DeviceSName"].ToString();
                 string strCmdParmStr = "";
                 string strHDeviceCommand = "";
+                string strCommand = "CHECK";
 
 
 
-                // strCommand is declared outside the loop, so once a "U Series" or specific-date
-                // row changes it, later plain devices inherit that command instead of "CHECK"; the
-                // order of rows therefore affects what each device receives.
                 if (DeviceModel == "U Series")
                 {
                     Title = "Download Att logs for Device-" + dr["DeviceSName"]?.ToString() + " and Employee-";

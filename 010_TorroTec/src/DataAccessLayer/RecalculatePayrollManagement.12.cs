@@ -314,7 +314,7 @@ namespace TorroTec.DataAccessLayer
                 DateTime endDate = Convert.ToDateTime(ExecutionDate.ToString("yyyy-MM") + "-01");
                 DateTime startdate = dtrunon.AddMonths(-3);
                 DateTime checkStartDate = Convert.ToDateTime(startdate.ToString("yyyy-MM") + "-01");
-                DateTime checkEndDate = Convert.ToDateTime(startdate.ToString("yyyy-MM") + "-30");
+                DateTime checkEndDate = Convert.ToDateTime(startdate.ToString("yyyy-MM") + "-" + DateTime.DaysInMonth(startdate.Year, startdate.Month));
 
 
                 DataTable objEmployeeDataTable = new DataTable();
@@ -325,7 +325,7 @@ namespace TorroTec.DataAccessLayer
                     string EmployeeId = drEmployee["EmployeeId"].ToString();
 
                     checkStartDate = Convert.ToDateTime(startdate.ToString("yyyy-MM") + "-01");
-                    checkEndDate = Convert.ToDateTime(startdate.Year.ToString() + "-" + dtrunon.AddMonths(-1).Month.ToString() + "-30");
+                    checkEndDate = Convert.ToDateTime(dtrunon.AddMonths(-1).Year.ToString() + "-" + dtrunon.AddMonths(-1).Month.ToString() + "-" + DateTime.DaysInMonth(dtrunon.AddMonths(-1).Year, dtrunon.AddMonths(-1).Month));
                     DateTime DOR=Convert.ToDateTime(drEmployee["DOR"]);
                     for (; checkStartDate <= checkEndDate; checkStartDate = checkStartDate.AddMonths(1))
                     {
@@ -352,7 +352,7 @@ namespace TorroTec.DataAccessLayer
                     SqlStr = "insert into PRoll_ActualEmployeeAdditionalDeduction(EmployeeId, AdditionalDeductionId, SalaryMonthYear, Amount)  values (" + EmployeeId + ",1,'" + endDate.ToString() + "'," + LoanPremiumAmount + ")";
                     SmartOfficePayroll_ExecuteNonQuery(SqlStr, "");
                     ResetAllDataTable();
-                    ProcessEmployeePayroll(EmployeeId, dtrunon.ToString("yyyy-MM-dd"), 1);
+                    ProcessEmployeePayroll(EmployeeId, endDate.ToString("yyyy-MM-dd"), 1);
 
                     SqlStr = "update Employees set IsFinalSettlementDone='true',SettlementDate='" + DateTime.Now.ToString("yyyy-MM-dd") + "' where EmployeeId=" + EmployeeId;
                     SmartOfficePayroll_ExecuteNonQuery(SqlStr,"");
