@@ -142,6 +142,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TheAttendanceGraphReadsAHalfDayInWholeDays()
+        {
+            // The portal's settings here read the single AttendanceLogs table: a full day and a half day in it.
+            foreach (var arrDay in new[] { new object[] { "2025-03-10", 1, 0 }, new object[] { "2025-03-11", 0.5, 0.5 } })
+            {
+                Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO AttendanceLogs (AttendanceDate, EmployeeId, Duration, LateBy, EarlyBy, IsOnLeave, IsonSpecialOff, WeeklyOff, Holiday, PunchRecords, ShiftId, Present, Absent, DailyLateLOP, DailyEarlyLOP, Status, StatusCode, OverTime, OverTimeE, MissedOutPunch) " +
+                    "VALUES (@p0, 8802, 0, 0, 0, 0, 0, 0, 0, '', 8801, @p1, @p2, 0, 0, 'Present', 'P', 0, 0, 0)", "", Convert.ToDateTime(arrDay[0]), arrDay[1], arrDay[2]);
+            }
+            Assert.Equal("2,1,0,0,0", Answer(SignedIn<EmployeeAttendanceDetailsController>(8802).DashBoardGraph("2025-03-10", "2025-03-11"), "message"));
+        }
+
+        [Fact]
         public void TheHolidayCalendarHoldsTheHolidaysOfTheEmployeesGroupForTheYear()
         {
             var lstHolidays = Rows(SignedIn<HolidayListController>(8802).IndexAsyc("2025")).Select(h => Field(h, "HolidayName") + "|" + Convert.ToDateTime(Field(h, "HolidayDate")).ToString("yyyy-MM-dd")).ToList();
@@ -156,7 +168,8 @@ namespace Tests
             var objController = SignedIn<ShiftController>(8802);
             Assert.Equal("Shift Applied Successfully", Answer(objController.ApplyEmployeeShift_Click(8802, new DateTime(2025, 3, 17), new DateTime(2025, 3, 19), "", 0), "Message"));
             var lstShifts = Rows(objController.ReadEmployeeShiftDataSource(new DataSourceRequest(), new DateTime(2025, 3, 16), new DateTime(2025, 3, 20)));
-            Assert.Equal("S8802|17-Mar-2025|19-Mar-2025", string.Join(";", lstShifts.Select(s => Field(s, "ShiftCode") + "|" + Field(s, "Shiftdate") + "|" + Field(s, "ToDate"))));
+            // The employee's own request waits for the manager (IsApproved 0).
+            Assert.Equal("S8802|17-Mar-2025|19-Mar-2025|0", string.Join(";", lstShifts.Select(s => Field(s, "ShiftCode") + "|" + Field(s, "Shiftdate") + "|" + Field(s, "ToDate") + "|" + Field(s, "IsApproved"))));
         }
 
         [Fact]
@@ -327,11 +340,14 @@ namespace Tests
 
             var objWeek = new HRMS_EmployeeTimeSheet { TimeSheetStartDate = new DateTime(2034, 3, 5), TimeSheetEndDate = new DateTime(2034, 3, 11), MonProjectId1 = 8801, MonProjectTaskId1 = 8801, MonBurnHours1 = 7.5 };
             Assert.Equal("TimeSheet Saved Successfully.", ((JsonResult)objController.SaveEmployeeTimeSheet(objWeek)).Data);
-            string strSummary = "Day Name - Monday and Project Name P8801 and TaskName - Design and Hours Worked - 7.5\n";
-            Assert.Equal(strSummary, Field(Rows(objController.ReadEmployeeSheetDataSource(new DataSourceRequest())).Single(), "TimeSheetSummary"));
+            // The next week with other hours: each row of both lists shows its own week's hours.
+            var objNextWeek = new HRMS_EmployeeTimeSheet { TimeSheetStartDate = new DateTime(2034, 3, 12), TimeSheetEndDate = new DateTime(2034, 3, 18), MonProjectId1 = 8801, MonProjectTaskId1 = 8801, MonBurnHours1 = 6 };
+            Assert.Equal("TimeSheet Saved Successfully.", ((JsonResult)objController.SaveEmployeeTimeSheet(objNextWeek)).Data);
+            string strSummary = "Day Name - Monday and Project Name P8801 and TaskName - Design and Hours Worked - ";
+            Assert.Equal(new[] { strSummary + "6\n", strSummary + "7.5\n" }, Rows(objController.ReadEmployeeSheetDataSource(new DataSourceRequest())).Select(r => (string)Field(r, "TimeSheetSummary")).OrderBy(t => t));
 
-            var objTeamWeek = Rows(SignedIn<ManagerDetailController>(8801).ReadEmployeesTimeSheetDataSource(new DataSourceRequest(), new DateTime(2034, 3, 6), new DateTime(2034, 3, 6))).Single();
-            Assert.Equal("Ravi Kumar|" + strSummary, Field(objTeamWeek, "EmployeeName") + "|" + Field(objTeamWeek, "TimeSheetSummary"));
+            var lstTeamWeeks = Rows(SignedIn<ManagerDetailController>(8801).ReadEmployeesTimeSheetDataSource(new DataSourceRequest(), new DateTime(2034, 3, 6), new DateTime(2034, 3, 13)));
+            Assert.Equal(new[] { "Ravi Kumar|" + strSummary + "6\n", "Ravi Kumar|" + strSummary + "7.5\n" }, lstTeamWeeks.Select(w => Field(w, "EmployeeName") + "|" + Field(w, "TimeSheetSummary")).OrderBy(t => t));
         }
 
         /// <summary>

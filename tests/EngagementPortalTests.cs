@@ -447,6 +447,19 @@ namespace Tests
         }
 
         [Fact]
+        public void HelpdeskAndChecklistAttachmentsAreDownloadedFromTheDocumentFolder()
+        {
+            // The folder as the sign-in stores it: under the program's folder, with no closing separator.
+            string strFolder = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments";
+            System.IO.Directory.CreateDirectory(strFolder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(strFolder, "20340101090000.txt"), "chat file");
+            objSettingsDAL.eTime_ExecuteNonQueryWithParameters("update MasterSettings set EmployeeDocumentRepository=@p0", "", strFolder);
+
+            Assert.Equal("chat file", System.Text.Encoding.UTF8.GetString(((FileContentResult)new HelpDeskController().download("20340101090000.txt")).FileContents));
+            Assert.Equal("chat file", System.Text.Encoding.UTF8.GetString(((FileContentResult)new CheckListController().download("20340101090000.txt")).FileContents));
+        }
+
+        [Fact]
         public void AnEmployeeCompletesAChecklistActivity()
         {
             int intEmployeeId = Employee("Ravi");

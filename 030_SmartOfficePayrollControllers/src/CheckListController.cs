@@ -88,7 +88,7 @@ namespace SmartOfficePayroll.Controllers
             {
                 var masterSettingDetails = objSettingsDAL.GetMasterSettingsDetails();
                 documentFolder = masterSettingDetails.EmployeeDocumentRepository;
-                FilePath_repository = documentFolder + DownlaodPath;
+                FilePath_repository = Path.Combine(documentFolder, DownlaodPath);
             }
             else
             {

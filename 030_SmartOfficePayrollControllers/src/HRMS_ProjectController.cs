@@ -45,756 +45,756 @@ namespace SmartOfficePayroll.Controllers
                 obj.TimeSheetEndDate = Convert.ToDateTime(dr["TimeSheetEndDate"]);
                 obj.ApprovedDeclinedOn = dr["ApprovedDeclinedOn"] == DBNull.Value ? Convert.ToDateTime("1900-01-01") : Convert.ToDateTime(dr["ApprovedDeclinedOn"]);
                 obj.ApprovedBy = dr["ApprovedBy"] == DBNull.Value ? "" : Convert.ToString(dr["ApprovedBy"]);
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours1 = dtbl.Rows[0]["SunBurnHours1"].ToString();
+                    obj.SunBurnHours1 = dr["SunBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId1 + " and TaskName - " + obj.SunProjectTaskId1 + " and Hours Worked -" + obj.SunBurnHours1 + "\n";
                     }
 
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours2 = dtbl.Rows[0]["SunBurnHours2"].ToString();
+                    obj.SunBurnHours2 = dr["SunBurnHours2"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours2"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId2 + " and TaskName - " + obj.SunProjectTaskId2 + " and Hours Worked -" + obj.SunBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours3 = dtbl.Rows[0]["SunBurnHours3"].ToString();
+                    obj.SunBurnHours3 = dr["SunBurnHours3"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours3"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId3 + " and TaskName - " + obj.SunProjectTaskId3 + " and Hours Worked -" + obj.SunBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours4 = dtbl.Rows[0]["SunBurnHours4"].ToString();
+                    obj.SunBurnHours4 = dr["SunBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId4 + " and TaskName - " + obj.SunProjectTaskId4 + " and Hours Worked -" + obj.SunBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours5 = dtbl.Rows[0]["SunBurnHours5"].ToString();
+                    obj.SunBurnHours5 = dr["SunBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId5 + " and TaskName - " + obj.SunProjectTaskId5 + " and Hours Worked -" + obj.SunBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SunProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["SunProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SunProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SunProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SunProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SunProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SunProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SunProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.SunBurnHours6 = dtbl.Rows[0]["SunBurnHours6"].ToString();
+                    obj.SunBurnHours6 = dr["SunBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SunBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["SunBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Sunday and Project Name " + obj.SunProjectId6 + " and TaskName - " + obj.SunProjectTaskId6 + " and Hours Worked -" + obj.SunBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours1 = dtbl.Rows[0]["MonBurnHours1"].ToString();
+                    obj.MonBurnHours1 = dr["MonBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId1 + " and TaskName - " + obj.MonProjectTaskId1 + " and Hours Worked - " + obj.MonBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours2 = dtbl.Rows[0]["MonBurnHours2"].ToString();
+                    obj.MonBurnHours2 = dr["MonBurnHours2"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours2"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId2 + " and TaskName - " + obj.MonProjectTaskId2 + " and Hours Worked - " + obj.MonBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours3 = dtbl.Rows[0]["MonBurnHours3"].ToString();
+                    obj.MonBurnHours3 = dr["MonBurnHours3"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours3"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId3 + " and TaskName - " + obj.MonProjectTaskId3 + " and Hours Worked - " + obj.MonBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours4 = dtbl.Rows[0]["MonBurnHours4"].ToString();
+                    obj.MonBurnHours4 = dr["MonBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId4 + " and TaskName - " + obj.MonProjectTaskId4 + " and Hours Worked - " + obj.MonBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours5 = dtbl.Rows[0]["MonBurnHours5"].ToString();
+                    obj.MonBurnHours5 = dr["MonBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId5 + " and TaskName - " + obj.MonProjectTaskId5 + " and Hours Worked - " + obj.MonBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["MonProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["MonProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["MonProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["MonProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.MonProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["MonProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["MonProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.MonProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.MonBurnHours6 = dtbl.Rows[0]["MonBurnHours6"].ToString();
+                    obj.MonBurnHours6 = dr["MonBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["MonBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["MonBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Monday and Project Name " + obj.MonProjectId6 + " and TaskName - " + obj.MonProjectTaskId6 + " and Hours Worked - " + obj.MonBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours1 = dtbl.Rows[0]["TueBurnHours1"].ToString();
+                    obj.TueBurnHours1 = dr["TueBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["TueBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId1 + " and TaskName - " + obj.TueProjectTaskId1 + " and Hours Worked - " + obj.TueBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours2 = dtbl.Rows[0]["TueBurnHours2"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours2"]) > 0)
+                    obj.TueBurnHours2 = dr["TueBurnHours2"].ToString();
+                    if (Convert.ToDouble(dr["TueBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId2 + " and TaskName - " + obj.TueProjectTaskId2 + " and Hours Worked - " + obj.TueBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours3 = dtbl.Rows[0]["TueBurnHours3"].ToString();
+                    obj.TueBurnHours3 = dr["TueBurnHours3"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours3"]) > 0)
+                    if (Convert.ToDouble(dr["TueBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId3 + " and TaskName - " + obj.TueProjectTaskId3 + " and Hours Worked - " + obj.TueBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours4 = dtbl.Rows[0]["TueBurnHours4"].ToString();
+                    obj.TueBurnHours4 = dr["TueBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["TueBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId4 + " and TaskName - " + obj.TueProjectTaskId4 + " and Hours Worked - " + obj.TueBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours5 = dtbl.Rows[0]["TueBurnHours5"].ToString();
+                    obj.TueBurnHours5 = dr["TueBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["TueBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId5 + " and TaskName - " + obj.TueProjectTaskId5 + " and Hours Worked - " + obj.TueBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["TueProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["TueProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["TueProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["TueProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.TueProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["TueProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["TueProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.TueProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.TueBurnHours6 = dtbl.Rows[0]["TueBurnHours6"].ToString();
+                    obj.TueBurnHours6 = dr["TueBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["TueBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["TueBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Tuesday and Project Name " + obj.TueProjectId6 + " and TaskName - " + obj.TueProjectTaskId6 + " and Hours Worked - " + obj.TueBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours1 = dtbl.Rows[0]["WedBurnHours1"].ToString();
+                    obj.WedBurnHours1 = dr["WedBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId1 + " and TaskName - " + obj.WedProjectTaskId1 + " and Hours Worked - " + obj.WedBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours2 = dtbl.Rows[0]["WedBurnHours2"].ToString();
+                    obj.WedBurnHours2 = dr["WedBurnHours2"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours2"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId2 + " and TaskName - " + obj.WedProjectTaskId2 + " and Hours Worked - " + obj.WedBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours3 = dtbl.Rows[0]["WedBurnHours3"].ToString();
+                    obj.WedBurnHours3 = dr["WedBurnHours3"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours3"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId3 + " and TaskName - " + obj.WedProjectTaskId3 + " and Hours Worked - " + obj.WedBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours4 = dtbl.Rows[0]["WedBurnHours4"].ToString();
+                    obj.WedBurnHours4 = dr["WedBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId4 + " and TaskName - " + obj.WedProjectTaskId4 + " and Hours Worked - " + obj.WedBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours5 = dtbl.Rows[0]["WedBurnHours5"].ToString();
+                    obj.WedBurnHours5 = dr["WedBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId5 + " and TaskName - " + obj.WedProjectTaskId5 + " and Hours Worked - " + obj.WedBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["WedProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["WedProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["WedProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["WedProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.WedProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["WedProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["WedProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.WedProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.WedBurnHours6 = dtbl.Rows[0]["WedBurnHours6"].ToString();
+                    obj.WedBurnHours6 = dr["WedBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["WedBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["WedBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Wednesday and Project Name " + obj.WedProjectId6 + " and TaskName - " + obj.WedProjectTaskId6 + " and Hours Worked - " + obj.WedBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours1 = dtbl.Rows[0]["ThuBurnHours1"].ToString();
+                    obj.ThuBurnHours1 = dr["ThuBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId1 + " and TaskName - " + obj.ThuProjectTaskId1 + " and Hours Worked - " + obj.ThuBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours2 = dtbl.Rows[0]["ThuBurnHours2"].ToString();
+                    obj.ThuBurnHours2 = dr["ThuBurnHours2"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours2"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId2 + " and TaskName - " + obj.ThuProjectTaskId2 + " and Hours Worked - " + obj.ThuBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours3 = dtbl.Rows[0]["ThuBurnHours3"].ToString();
+                    obj.ThuBurnHours3 = dr["ThuBurnHours3"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours3"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId3 + " and TaskName - " + obj.ThuProjectTaskId3 + " and Hours Worked - " + obj.ThuBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours4 = dtbl.Rows[0]["ThuBurnHours4"].ToString();
+                    obj.ThuBurnHours4 = dr["ThuBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId4 + " and TaskName - " + obj.ThuProjectTaskId4 + " and Hours Worked - " + obj.ThuBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours5 = dtbl.Rows[0]["ThuBurnHours5"].ToString();
+                    obj.ThuBurnHours5 = dr["ThuBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId5 + " and TaskName - " + obj.ThuProjectTaskId5 + " and Hours Worked - " + obj.ThuBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["ThuProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["ThuProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["ThuProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["ThuProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.ThuProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["ThuProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["ThuProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.ThuProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.ThuBurnHours6 = dtbl.Rows[0]["ThuBurnHours6"].ToString();
+                    obj.ThuBurnHours6 = dr["ThuBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["ThuBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["ThuBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Thursday and Project Name " + obj.ThuProjectId6 + " and TaskName - " + obj.ThuProjectTaskId6 + " and Hours Worked - " + obj.ThuBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours1 = dtbl.Rows[0]["FriBurnHours1"].ToString();
+                    obj.FriBurnHours1 = dr["FriBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["FriBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId1 + " and TaskName - " + obj.FriProjectTaskId1 + " and Hours Worked - " + obj.FriBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours2 = dtbl.Rows[0]["FriBurnHours2"].ToString();
+                    obj.FriBurnHours2 = dr["FriBurnHours2"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours2"]) > 0)
+                    if (Convert.ToDouble(dr["FriBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId2 + " and TaskName - " + obj.FriProjectTaskId2 + " and Hours Worked - " + obj.FriBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours3 = dtbl.Rows[0]["FriBurnHours3"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours3"]) > 0)
+                    obj.FriBurnHours3 = dr["FriBurnHours3"].ToString();
+                    if (Convert.ToDouble(dr["FriBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId3 + " and TaskName - " + obj.FriProjectTaskId3 + " and Hours Worked - " + obj.FriBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours4 = dtbl.Rows[0]["FriBurnHours4"].ToString();
+                    obj.FriBurnHours4 = dr["FriBurnHours4"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours4"]) > 0)
+                    if (Convert.ToDouble(dr["FriBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId4 + " and TaskName - " + obj.FriProjectTaskId4 + " and Hours Worked - " + obj.FriBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours5 = dtbl.Rows[0]["FriBurnHours5"].ToString();
+                    obj.FriBurnHours5 = dr["FriBurnHours5"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours5"]) > 0)
+                    if (Convert.ToDouble(dr["FriBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId5 + " and TaskName - " + obj.FriProjectTaskId5 + " and Hours Worked - " + obj.FriBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["FriProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["FriProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["FriProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["FriProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.FriProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["FriProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["FriProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.FriProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.FriBurnHours6 = dtbl.Rows[0]["FriBurnHours6"].ToString();
+                    obj.FriBurnHours6 = dr["FriBurnHours6"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["FriBurnHours6"]) > 0)
+                    if (Convert.ToDouble(dr["FriBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Friday and Project Name " + obj.FriProjectId6 + " and TaskName - " + obj.FriProjectTaskId6 + " and Hours Worked - " + obj.FriBurnHours6 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId1"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId1"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId1"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId1"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId1 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId1"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId1"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId1 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours1 = dtbl.Rows[0]["SatBurnHours1"].ToString();
+                    obj.SatBurnHours1 = dr["SatBurnHours1"].ToString();
 
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours1"]) > 0)
+                    if (Convert.ToDouble(dr["SatBurnHours1"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId1 + " and TaskName - " + obj.SatProjectTaskId1 + " and Hours Worked - " + obj.SatBurnHours1 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId2"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId2"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId2"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId2"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId2 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId2"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId2"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId2 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours2 = dtbl.Rows[0]["SatBurnHours2"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours2"]) > 0)
+                    obj.SatBurnHours2 = dr["SatBurnHours2"].ToString();
+                    if (Convert.ToDouble(dr["SatBurnHours2"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId2 + " and TaskName - " + obj.SatProjectTaskId2 + " and Hours Worked - " + obj.SatBurnHours2 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId3"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId3"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId3"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId3"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId3 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId3"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId3"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId3 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours3 = dtbl.Rows[0]["SatBurnHours3"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours3"]) > 0)
+                    obj.SatBurnHours3 = dr["SatBurnHours3"].ToString();
+                    if (Convert.ToDouble(dr["SatBurnHours3"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId3 + " and TaskName - " + obj.SatProjectTaskId3 + " and Hours Worked - " + obj.SatBurnHours3 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId4"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId4"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId4"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId4"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId4 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId4"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId4"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId4 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours4 = dtbl.Rows[0]["SatBurnHours4"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours4"]) > 0)
+                    obj.SatBurnHours4 = dr["SatBurnHours4"].ToString();
+                    if (Convert.ToDouble(dr["SatBurnHours4"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId4 + " and TaskName - " + obj.SatProjectTaskId4 + " and Hours Worked - " + obj.SatBurnHours4 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId5"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId5"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId5"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId5"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId5 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId5"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId5"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId5 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours5 = dtbl.Rows[0]["SatBurnHours5"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours5"]) > 0)
+                    obj.SatBurnHours5 = dr["SatBurnHours5"].ToString();
+                    if (Convert.ToDouble(dr["SatBurnHours5"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId5 + " and TaskName - " + obj.SatProjectTaskId5 + " and Hours Worked - " + obj.SatBurnHours5 + "\n";
                     }
                 }
 
-                if (Convert.ToInt32(dtbl.Rows[0]["SatProjectId6"]) > 0)
+                if (Convert.ToInt32(dr["SatProjectId6"]) > 0)
                 {
-                    var Project = dtblProject.Select("ProjectId=" + dtbl.Rows[0]["SatProjectId6"].ToString()).FirstOrDefault();
+                    var Project = dtblProject.Select("ProjectId=" + dr["SatProjectId6"].ToString()).FirstOrDefault();
                     if (Project != null)
                         obj.SatProjectId6 = Project["ProjectCode"].ToString();
 
-                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dtbl.Rows[0]["SatProjectTaskId6"].ToString()).FirstOrDefault();
+                    var ProjectTask = dtblProjectTask.Select("ProjectTaskId=" + dr["SatProjectTaskId6"].ToString()).FirstOrDefault();
                     if (ProjectTask != null)
                         obj.SatProjectTaskId6 = ProjectTask["TaskName"].ToString();
 
-                    obj.SatBurnHours6 = dtbl.Rows[0]["SatBurnHours6"].ToString();
-                    if (Convert.ToDouble(dtbl.Rows[0]["SatBurnHours6"]) > 0)
+                    obj.SatBurnHours6 = dr["SatBurnHours6"].ToString();
+                    if (Convert.ToDouble(dr["SatBurnHours6"]) > 0)
                     {
                         SummaryText += "Day Name - Saturday and Project Name " + obj.SatProjectId6 + " and TaskName - " + obj.SatProjectTaskId6 + " and Hours Worked - " + obj.SatBurnHours6 + "\n";
                     }
                 }
-                obj.IsApproved = Convert.ToInt16(dtbl.Rows[0]["IsApproved"]);
+                obj.IsApproved = Convert.ToInt16(dr["IsApproved"]);
                 obj.TimeSheetSummary = SummaryText;
                 objList.Add(obj);
             }

@@ -124,7 +124,7 @@ namespace SmartOfficePayroll.Controllers
             {
                 documentFolder = objSettingsDAL.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + "\\EmployeesDocuments\\";
             }
-            filePath = documentFolder + DownlaodPath;
+            filePath = Path.Combine(documentFolder, DownlaodPath);
             if (!IsInsideFolder(documentFolder, filePath))
             {
                 throw new HttpException(404, "File not found.");
@@ -141,7 +141,7 @@ namespace SmartOfficePayroll.Controllers
             {
                 root = Path.GetDirectoryName(root) ?? root;
             }
-            root = root.TrimEnd('\\', '/') + "\\";
+            root = root.TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(filePath);
             return fullPath.Length > root.Length && fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }

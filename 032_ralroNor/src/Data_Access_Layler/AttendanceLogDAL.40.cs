@@ -13,9 +13,8 @@ namespace ralroNor.Data_Access_Layler
     {
         /// <summary>
         /// Attendance summary of one employee between two dates (inclusive) from the single
-        /// AttendanceLogs table: "present,absent,late,early,leave", where present and absent are
-        /// the day values added up (a half day counts 0.5) and late, early and leave are numbers
-        /// of days.
+        /// AttendanceLogs table: "present,absent,late,early,leave", each a whole number of days
+        /// (the portal reads them as integers; a half day counts as a present and an absent day).
         /// </summary>
         public string GetEmployeeDashBoardData(int EmployeeId, string FromDate, string ToDate)
         {
@@ -48,14 +47,13 @@ namespace ralroNor.Data_Access_Layler
                 lstTables.Add("AttendanceLogs");
             }
 
-            double dblPresent = 0, dblAbsent = 0;
-            int intLate = 0, intEarly = 0, intLeave = 0;
+            int intPresent = 0, intAbsent = 0, intLate = 0, intEarly = 0, intLeave = 0;
             foreach (string strTable in lstTables)
             {
                 DataTable dt;
                 try
                 {
-                    dt = eTime_ReturnDataTableWithParameters("select sum(Present) as TotalPresent,sum(Absent) as TotalAbsent," +
+                    dt = eTime_ReturnDataTableWithParameters("select sum(case when Present>0 then 1 else 0 end) as TotalPresent,sum(case when Absent>0 then 1 else 0 end) as TotalAbsent," +
                         "sum(case when LateBy>0 then 1 else 0 end) as TotalLate,sum(case when EarlyBy>0 then 1 else 0 end) as TotalEarly," +
                         "sum(case when IsOnLeave>0 then 1 else 0 end) as TotalLeave from " + strTable +
                         " where EmployeeId=@p0 and AttendanceDate>=@p1 and AttendanceDate<=@p2", "", EmployeeId, FromDate, ToDate.AddDays(1).AddSeconds(-1));
@@ -74,13 +72,13 @@ namespace ralroNor.Data_Access_Layler
                     continue;
                 }
                 DataRow dr = dt.Rows[0];
-                dblPresent += dr["TotalPresent"] == DBNull.Value ? 0 : Convert.ToDouble(dr["TotalPresent"]);
-                dblAbsent += dr["TotalAbsent"] == DBNull.Value ? 0 : Convert.ToDouble(dr["TotalAbsent"]);
+                intPresent += dr["TotalPresent"] == DBNull.Value ? 0 : Convert.ToInt32(dr["TotalPresent"]);
+                intAbsent += dr["TotalAbsent"] == DBNull.Value ? 0 : Convert.ToInt32(dr["TotalAbsent"]);
                 intLate += dr["TotalLate"] == DBNull.Value ? 0 : Convert.ToInt32(dr["TotalLate"]);
                 intEarly += dr["TotalEarly"] == DBNull.Value ? 0 : Convert.ToInt32(dr["TotalEarly"]);
                 intLeave += dr["TotalLeave"] == DBNull.Value ? 0 : Convert.ToInt32(dr["TotalLeave"]);
             }
-            return dblPresent.ToString() + "," + dblAbsent.ToString() + "," + intLate.ToString() + "," + intEarly.ToString() + "," + intLeave.ToString();
+            return intPresent.ToString() + "," + intAbsent.ToString() + "," + intLate.ToString() + "," + intEarly.ToString() + "," + intLeave.ToString();
         }
 
         /// <summary>

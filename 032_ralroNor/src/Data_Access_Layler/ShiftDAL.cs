@@ -56,12 +56,23 @@ namespace ralroNor.Data_Access_Layler
         }
 
         /// <summary>
-        /// Assigns the shift through EmployeeShiftDAL; an empty result means success.
+        /// Assigns the shift through EmployeeShiftDAL; an empty result means success. Its insert
+        /// stores the rows as approved, so they are then given the IsApproved of objEmployeeShift
+        /// (0 for an employee's own request).
         /// </summary>
         public string AssignEmployeeShift(EmployeeShift objEmployeeShift, string FilterExpression)
         {
             EmployeeShiftDAL objEmployeeShiftDAL = new EmployeeShiftDAL();
-            return objEmployeeShiftDAL.AssignEmployeeShift(objEmployeeShift, FilterExpression);
+            string strResult = objEmployeeShiftDAL.AssignEmployeeShift(objEmployeeShift, FilterExpression);
+            if (strResult == "")
+            {
+                foreach (string strEmployeeId in objEmployeeShift.EmployeeIds)
+                {
+                    eTime_ExecuteNonQueryWithParameters("UPDATE EmployeeShift SET IsApproved=@p0 WHERE EmployeeId=@p1 AND ShiftId=@p2 AND ShiftDate=@p3 AND ToDate=@p4", "",
+                        objEmployeeShift.IsApproved, strEmployeeId, objEmployeeShift.ShiftId, Convert.ToDateTime(objEmployeeShift.Shiftdate), Convert.ToDateTime(objEmployeeShift.ToDate));
+                }
+            }
+            return strResult;
         }
 
         public string DeleteEmployeeeShiftId(long EmployeeShiftId)
