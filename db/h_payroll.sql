@@ -1083,8 +1083,12 @@ CREATE TABLE PRoll_MasterCompany (
     TracesPassword nvarchar(255),
     isConsiderasmastercoinpayslip nvarchar(255)
 );
-CREATE TABLE Proll_MonthCheckBoxList (
+CREATE TABLE Proll_CheckBoxList (
     CheckBoxListID int IDENTITY(1,1) PRIMARY KEY,
+    IsCarryForward bit
+);
+CREATE TABLE Proll_MonthCheckBoxList (
+    CheckBoxListID int,
     IsCarryForward bit,
     PayrollMonth datetime
 );
@@ -1261,7 +1265,6 @@ CREATE TABLE PRoll_SalaryStructureHeads (
     PFPercentage decimal(18,2),
     ESICPercentage decimal(18,2),
     TDSExemptionReferenceId int,
-    TDSRefId int,
     IsTaxable bit,
     IsDisplayInFormSec10Exemption bit,
     IsFullyExempted bit,

@@ -123,3 +123,48 @@ CREATE TABLE ExcludeSMSDays (
     IsPresent int DEFAULT 0, IsAbsent int DEFAULT 0
 );
 INSERT INTO ExcludeSMSDays (ExcludeDays) VALUES ('');
+
+-- Layout of the attendance export file the recalculation job writes (SettingsDAL.GetAttendanceCustomizeReportSettingsDetails):
+-- Field1 to Field34 are the file's columns in order, each "true$<column>$<header>" when written ('' when not); then the
+-- first serial number, the date formats and the texts written for an empty time or duration.
+CREATE TABLE ExcelAttendanceLogs_Report (
+    Field1 nvarchar(255) COLLATE NOCASE, Field2 nvarchar(255) COLLATE NOCASE, Field3 nvarchar(255) COLLATE NOCASE,
+    Field4 nvarchar(255) COLLATE NOCASE, Field5 nvarchar(255) COLLATE NOCASE, Field6 nvarchar(255) COLLATE NOCASE,
+    Field7 nvarchar(255) COLLATE NOCASE, Field8 nvarchar(255) COLLATE NOCASE, Field9 nvarchar(255) COLLATE NOCASE,
+    Field10 nvarchar(255) COLLATE NOCASE, Field11 nvarchar(255) COLLATE NOCASE, Field12 nvarchar(255) COLLATE NOCASE,
+    Field13 nvarchar(255) COLLATE NOCASE, Field14 nvarchar(255) COLLATE NOCASE, Field15 nvarchar(255) COLLATE NOCASE,
+    Field16 nvarchar(255) COLLATE NOCASE, Field17 nvarchar(255) COLLATE NOCASE, Field18 nvarchar(255) COLLATE NOCASE,
+    Field19 nvarchar(255) COLLATE NOCASE, Field20 nvarchar(255) COLLATE NOCASE, Field21 nvarchar(255) COLLATE NOCASE,
+    Field22 nvarchar(255) COLLATE NOCASE, Field23 nvarchar(255) COLLATE NOCASE, Field24 nvarchar(255) COLLATE NOCASE,
+    Field25 nvarchar(255) COLLATE NOCASE, Field26 nvarchar(255) COLLATE NOCASE, Field27 nvarchar(255) COLLATE NOCASE,
+    Field28 nvarchar(255) COLLATE NOCASE, Field29 nvarchar(255) COLLATE NOCASE, Field30 nvarchar(255) COLLATE NOCASE,
+    Field31 nvarchar(255) COLLATE NOCASE, Field32 nvarchar(255) COLLATE NOCASE, Field33 nvarchar(255) COLLATE NOCASE,
+    Field34 nvarchar(255) COLLATE NOCASE,
+    SlNoStartFrom nvarchar(50) COLLATE NOCASE, AttDateFormat nvarchar(50) COLLATE NOCASE,
+    InDateTimeFormat nvarchar(50) COLLATE NOCASE, OutDateTimeFormat nvarchar(50) COLLATE NOCASE,
+    AttInTimeNullValue nvarchar(50) COLLATE NOCASE, AttOutTimeNullValue nvarchar(50) COLLATE NOCASE,
+    AttInTimeFieldNullValue nvarchar(50) COLLATE NOCASE, AttOutTimeFieldNullValue nvarchar(50) COLLATE NOCASE,
+    WorkDurationNullValue nvarchar(50) COLLATE NOCASE, LateByNullValue nvarchar(50) COLLATE NOCASE, EarlyByNullValue nvarchar(50) COLLATE NOCASE
+);
+INSERT INTO ExcelAttendanceLogs_Report VALUES ('true$EmployeeCode$Employee Code', 'true$EmployeeName$Employee Name',
+    'true$AttendanceDate$Date', 'true$InTime$In Time', 'true$OutTime$Out Time', 'true$Duration$Duration', 'true$StatusCode$Status',
+    '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '',
+    '0', 'dd-MMM-yyyy', 'dd-MMM-yyyy HH:mm', 'dd-MMM-yyyy HH:mm', '', '', '', '', '', '', '');
+
+-- Import of punches from a customer's database (SettingsDAL.GetParallelDatabaseImportDetails): the database, its punch
+-- table and columns, the optional table mapping its device ids, the optional address each punch is sent on to. The job
+-- is switched by DataCollectorService.IsImportParallelLog (off on a new installation).
+CREATE TABLE ParallelDatabaseImportDetails (
+    DatabaseType nvarchar(50) COLLATE NOCASE, Authentication nvarchar(50) COLLATE NOCASE,
+    DatabaseServer nvarchar(255) COLLATE NOCASE, DatabaseName nvarchar(255) COLLATE NOCASE,
+    UserName nvarchar(255) COLLATE NOCASE, DatabasePassword nvarchar(255) COLLATE NOCASE,
+    PortNumber nvarchar(50) COLLATE NOCASE, ServiceName nvarchar(255) COLLATE NOCASE, FilePath nvarchar(255) COLLATE NOCASE,
+    TableNameMappedField nvarchar(255) COLLATE NOCASE, LogDateTimeMappedField nvarchar(255) COLLATE NOCASE,
+    SerialNumberMappedField nvarchar(255) COLLATE NOCASE, EmpCodeInDeviceMappedField nvarchar(255) COLLATE NOCASE,
+    PunchDirectionMappedField nvarchar(255) COLLATE NOCASE, PunchDirectionInName nvarchar(255) COLLATE NOCASE,
+    MappedBiometricTableName nvarchar(255) COLLATE NOCASE, MappedBiometricBiometricId nvarchar(255) COLLATE NOCASE,
+    MappedBiometricSerialNumber nvarchar(255) COLLATE NOCASE, MappedBiometricBiometricCode nvarchar(255) COLLATE NOCASE,
+    APIURl nvarchar(255) COLLATE NOCASE
+);
+INSERT INTO ParallelDatabaseImportDetails VALUES ('SQL Server', 'SQL Server Authentication', '', '', '', '', '', '', '',
+    '', '', '', '', '', '', '', '', '', '', '');

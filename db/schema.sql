@@ -551,7 +551,7 @@ CREATE TABLE Categories (
     CategorySName nvarchar(255) COLLATE NOCASE,
     CHalfForLessDMins nvarchar(255) COLLATE NOCASE,
     CHalfForLessDMins_P nvarchar(255) COLLATE NOCASE,
-    ConsiderWP_HPInOT nvarchar(255) COLLATE NOCASE,
+    ConsiderWP_HPInOT int,
     ForSinglePunch nvarchar(255) COLLATE NOCASE,
     GracetimeForEarlyGoing nvarchar(255) COLLATE NOCASE,
     GraceTimeForLateComing nvarchar(255) COLLATE NOCASE,
@@ -1021,7 +1021,13 @@ CREATE TABLE AttendanceLogs (AttendanceLogId INTEGER PRIMARY KEY AUTOINCREMENT N
 -- Single-row settings tables. An empty TrialDate makes the first sign-in start the product's own trial; the
 -- attendance year starts on 1 January (read as "day-month": CalculateAttendance splits it on '-') and the attendance
 -- period on the 1st of the month (AttendanceLockOn: the portal's date filters, the lock and the payroll month use it).
-INSERT INTO MasterSettings (Version, TrialDate, AttendanceYearStartOn, AttendanceLockOn) VALUES ('Smart Office Suite 20.40', '', '1-Jan', 1);
+-- The service's attendance memos fill the $$...$$ fields of their subjects; no screen sets their texts.
+INSERT INTO MasterSettings (Version, TrialDate, AttendanceYearStartOn, AttendanceLockOn,
+    MemoAllEmpSubject, MemoAllEmpText, MemoAllEmpSignature, MemoAbsentSubject, MemoAbsentText,
+    MemoLateEarlySubject, MemoLateEarlyText, MemoMissedPunchSubject, MemoMissedPunchText)
+    VALUES ('Smart Office Suite 20.40', '', '1-Jan', 1,
+    'Attendance memo: $$EmployeeName$$ on $$AttendanceDate$$', '', '', 'Absent memo: $$EmployeeName$$ on $$AttendanceDate$$', '',
+    'Late coming / early going memo: $$EmployeeName$$ on $$AttendanceDate$$', '', 'Missed punch memo: $$EmployeeName$$', '');
 INSERT INTO SMSSettings DEFAULT VALUES;
 INSERT INTO DataCollectorService DEFAULT VALUES;
 

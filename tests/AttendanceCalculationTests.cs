@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -136,6 +137,29 @@ namespace Tests
             Calculate("2033-07-13", "2033-07-13", 9108);
 
             Assert.Equal("901|00:00|00:00|0|0|0|0|A|0", Rows(9108, "AttendanceLogs_7_2033")["2033-07-13"]);
+        }
+
+        [Fact]
+        public void AnEmployeeImportedWithACategoryOfItsOwnIsCalculated()
+        {
+            // 029: a category the import does not know is made with the import's defaults.
+            var ht = new Hashtable
+            {
+                { "EmployeeCode", "E9109" }, { "EmployeeName", "Employee 9109" }, { "EmployeeCodeInDevice", "9109" }, { "Company", "Default" },
+                { "Department", "Default" }, { "Location", "None" }, { "Designation", "None" }, { "Grade", "None" }, { "Team", "None" },
+                { "Category", "IMP9109" }, { "EmployementType", "None" }, { "Gender", "Male" }, { "DOJ", "2020-01-01" },
+                { "DOC", "2020-01-01" }, { "DOB", "1990-01-01" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", "Working" }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", "2031-03-01 10:00:00" }
+            };
+            Assert.Equal("", new EmployeeDAL().ImportEmployee(ht, ""));
+            int intEmployeeId = new SettingsDAL().eTime_ExecuteScalarInt("select EmployeeId from Employees where EmployeeCode='E9109'");
+            Punch(9109, "2031-03-18 09:00", "2031-03-18 18:00");
+
+            Calculate("2031-03-18", "2031-03-18", intEmployeeId);
+
+            DataRow objRow = Row(intEmployeeId, "2031-03-18");
+            Assert.Equal("09:00|18:00|540|P", string.Join("|", objRow["InTime"], objRow["OutTime"], objRow["Duration"], objRow["StatusCode"]));
         }
 
         static void Execute(string strSQL)

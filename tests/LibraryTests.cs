@@ -326,6 +326,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheShrinkTimerCompactsTheDatabaseFile()
+        {
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", "TestOffice.db");
+            Func<int> FreePages = () => int.Parse(TestDatabase.Sqlite(strFile, "PRAGMA freelist_count;").Single());
+            TestDatabase.Sqlite(strFile, "CREATE TABLE Shrink97 (Filler blob); WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 500) INSERT INTO Shrink97 SELECT randomblob(4000) FROM n; DROP TABLE Shrink97;");
+            Assert.True(FreePages() > 0);
+
+            new PushDataCollector_Service().timer3_Elapsed_ShrinkDatabase(null, null);
+
+            Assert.Equal(0, FreePages());
+        }
+
+        [Fact]
         public void TheDailyCommandMigrationKeepsPendingCommandsOfLiveDevicesAndBacksUpTheRest()
         {
             Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, LastPing) VALUES (972, 'Live', 'L972', 'SN972', @p0)", "", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));

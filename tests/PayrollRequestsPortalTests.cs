@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Web.Mvc;
+using System.Web.Routing;
 using ralroNor;
+using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
+using SmartOfficePayroll.Controllers;
 using TorroTec.DataAccessLayer;
 using TorroTec.Models;
 using Xunit;
@@ -160,6 +164,22 @@ namespace Tests
             Assert.Equal("fuel.pdf", objBill.AttchedFileName);
             objManagement.DeleteFBPEmployeeProfSubmissionDetails(objBill.FBPEmployeeProfSubmissionId);
             Assert.Empty(objManagement.GetFBPEmployeeProfSubmissionDetailsByEmployeeId(ManagerId, FBPHeadId));
+        }
+
+        // Row 52: the page offers the benefits claimed against a bill, for every designation or the employee's own.
+        [Fact]
+        public void TheBillsPageOffersTheFlexibleBenefitsThatNeedABill()
+        {
+            Execute("insert into PRoll_SalaryHeads(SalaryHeadName,IsEarning,IsFBP,IsProfSubmissionRequired,FBPType,ApplicableDesignation) values('T95 phone',1,1,1,'Yearly','0')");
+            var objController = new FBPEmployeeProfSubmissionDetailsController();
+            objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+            objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = EmployeeId, Designation = "1" };
+
+            objController.Index();
+
+            var lstBenefits = ((List<SelectListItem>)objController.ViewData["FBPReimbrusmentList"]).Select(obj => obj.Text).ToList();
+            Assert.Contains("T95 phone", lstBenefits);
+            Assert.DoesNotContain("T95 fuel", lstBenefits);
         }
 
         // Rows 53 and 54

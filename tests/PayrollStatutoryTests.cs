@@ -170,6 +170,32 @@ namespace Tests
             Assert.Equal(strExpected, Rows("select TaxableAmount, RebateAmount, TotalTaxDeducted from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + intEmployeeId));
         }
 
+        [Fact]
+        public void EachNewPayrollMonthTakesTheCarriedForwardChecklistItems()
+        {
+            Execute("INSERT INTO Proll_CheckBoxList (CheckBoxListID, IsCarryForward) VALUES (9357, 1)");
+
+            foreach (DateTime dtMonth in new[] { new DateTime(2037, 1, 1), new DateTime(2037, 2, 1) })
+                new PRoll_MonthManagement().AddPRoll_Month(new PRoll_Month { PayrollMonth = dtMonth, PayrollBeginDate = dtMonth, PayrollEndDate = dtMonth.AddMonths(1).AddDays(-1), SalaryCalendayDays = 30, DailyHours = 8 });
+
+            Assert.Equal("2037-01|False;2037-02|False", Rows("select PayrollMonth, IsCarryForward from Proll_MonthCheckBoxList where CheckBoxListID=9357 order by PayrollMonth"));
+        }
+
+        [Fact]
+        public void TheITProjectionOfTheYearTakesTheProcessedMonth()
+        {
+            AddEmployee(9356, 60000, "Male", false);
+            new OverrideManagement().AddOverridePayDays(9356, new DateTime(2032, 6, 1), 30);
+            TaxEveryMonth(() => Process("9356", "2032-06-01", true));
+
+            DataSet objProjection = new EmployeeTDSExemptionManagement().GetEmployeeITProjection(9356, new DateTime(2032, 4, 1), new DateTime(2033, 3, 1), 2032, false);
+
+            // June's pay of 60000 as earned; PF (12% of the 15000 ceiling) and PT 200 for every month of the year, the months
+            // not paid yet worked out from the structure.
+            DataRow objTotals = objProjection.Tables[objProjection.Tables.Count - 1].Rows[0];
+            Assert.Equal("P9356|60000|21600|2400", string.Join("|", objTotals["EmployeeCode"], objTotals["TotalGrossSalary_A"], objTotals["TotalPFDeductionFor80C"], objTotals["TotalPTDeduction_C"]));
+        }
+
         static string Rows(string strSQL)
         {
             DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);

@@ -12,11 +12,14 @@ namespace Tests
     /// The data-collector service's mail and SMS jobs and its parallel exports, each run through the Service1 method
     /// its scheduler calls after the settings load of start-up (as tests/ServiceTests.cs does). Mails go to an SMTP
     /// server on 127.0.0.1 named in the mail settings, SMS to a gateway on 127.0.0.1; punches come from the device
-    /// stand-in files. Employee codes 557xx and device addresses 127.0.0.151-161 are this file's own.
+    /// stand-in files. Employee codes 557xx and device addresses 127.0.0.151-163 are this file's own.
     /// </summary>
     public class ServiceMailTests
     {
         static readonly string MailDay = Yesterday.ToString("dd-MMM-yyyy");
+        const string MemoSettings = "update MasterSettings set MemoAllEmpSubject='Attendance of $$EmployeeName$$ on $$AttendanceDate$$', MemoAllEmpText='Your attendance:', MemoAllEmpSignature='HR desk', " +
+            "MemoAbsentSubject='Absent: $$EmployeeName$$ on $$AttendanceDate$$', MemoAbsentText='$$EmployeeName$$ ($$EmployeeCode$$) was absent on $$AttendanceDate$$', " +
+            "MemoLateEarlySubject='Late or early: $$EmployeeName$$ on $$AttendanceDate$$', MemoLateEarlyText='Late coming / early going:'";
 
         public ServiceMailTests()
         {
@@ -24,9 +27,7 @@ namespace Tests
             {
                 Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (5570, 'Day', 'S557', '09:00', '18:00', 0, 0, 540, 0, '0', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
                 Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, IsUseHHmmss) VALUES (5570, 'C5570', 'Service mail tests', 1, 5570, 1)");
-                Execute("update MasterSettings set MemoAllEmpSubject='Attendance of $$EmployeeName$$ on $$AttendanceDate$$', MemoAllEmpText='Your attendance:', MemoAllEmpSignature='HR desk', " +
-                    "MemoAbsentSubject='Absent: $$EmployeeName$$ on $$AttendanceDate$$', MemoAbsentText='$$EmployeeName$$ ($$EmployeeCode$$) was absent on $$AttendanceDate$$', " +
-                    "MemoLateEarlySubject='Late or early: $$EmployeeName$$ on $$AttendanceDate$$', MemoLateEarlyText='Late coming / early going:'");
+                Execute(MemoSettings);
             });
             // The attendance memos send their manager's team as a file in the program's OutPutFile folder.
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OutPutFile"));
@@ -90,6 +91,27 @@ namespace Tests
                 Assert.Contains(Environment.NewLine + "E55705,Eva," + MailDay + ",09:30:00,17:00:00,30,60,", Attachment(strOla));
             }
             Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailLateEarlyLastRun")).Date);
+        }
+
+        [Fact]
+        public void AMemoGoesOutWithTheMemoSettingsOfANewDatabase()
+        {
+            AddEmployee(55734, "Zoe", "zoe@example.com");
+            Punch("127.0.0.163", "55734|" + Day + " 09:40:00|0", "55734|" + Day + " 18:00:00|1");
+            // The memo subjects, texts and signature as db/schema.sql gives them to a new database.
+            string strNewDatabase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", "New557.db");
+            File.Delete(strNewDatabase);
+            Execute("update MasterSettings set " + TestDatabase.Sqlite(strNewDatabase, File.ReadAllText(Path.Combine(TestDatabase.Root, "db", "schema.sql")) + Environment.NewLine +
+                "select 'MemoLateEarlySubject=' || quote(MemoLateEarlySubject) || ', MemoLateEarlyText=' || quote(MemoLateEarlyText) || ', MemoAllEmpSignature=' || quote(MemoAllEmpSignature) from MasterSettings;").Last());
+            try
+            {
+                using (var objServer = RunMailJob("SendMailLateComingEarlyGoing", "SendMailLateEarly=1, SendMailReportToLate=0, SendMailLateEarlyLastRun='Last Run at " + Day + "'", "SendMailLateEarly=0"))
+                    Assert.Contains("Subject: Late coming / early going memo: Zoe on " + MailDay, objServer.To("zoe@example.com", 1).Single());
+            }
+            finally
+            {
+                Execute(MemoSettings);
+            }
         }
 
         // ---- weekly summary and HR notifications ----
@@ -259,6 +281,31 @@ namespace Tests
 
             // The second run recalculates the day again (P) and updates the row the first run wrote.
             Assert.Equal(new[] { "09:15|18:00|15|P" }, TestDatabase.Sqlite(strCustomerDb, "select InTime||'|'||OutTime||'|'||LateBy||'|'||Status from AttLog where EmpCode='E55732' and AttDate like '" + Day + "%'"));
+        }
+
+        // ---- the day's attendance file ----
+
+        [Fact]
+        public void TheTickWritesTheDaysAttendanceFileInTheLayoutOfANewInstallation()
+        {
+            AddEmployee(55733, "Uma", "");
+            Punch("127.0.0.162", "55733|" + Day + " 09:00:00|0", "55733|" + Day + " 18:00:00|1");
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "attfiles557");
+            string strFile = Path.Combine(strFolder, Yesterday.ToString("yyyyMMdd") + ".csv");
+            Directory.CreateDirectory(strFolder);
+            File.Delete(strFile);
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update DataCollectorService set SendAttendanceLogs=1, SendAttendanceLogsInterval=0, SendAttLogSchedule='00:00', BackDaysRecalculation=0, StartFromLastRunForAttLogs=0, " +
+                "SendAttLogLastRun='Last Run at " + Day + " 06:00:00', ExportAttlogsPath=@p0, AttFieldSeparator='Comma', AttFileNameFormat='yyyyMMdd', AttIsPrefix=0, AttFileExtension='csv'", "", strFolder);
+            try
+            {
+                Run("RunScheduler");
+            }
+            finally
+            {
+                Execute("update DataCollectorService set SendAttendanceLogs=0, ExportAttlogsPath=''");
+            }
+
+            Assert.Contains("E55733,Uma," + MailDay + ",09:00:00,18:00:00,09:00,P", File.ReadAllLines(strFile));
         }
 
         // ---- helpers ----

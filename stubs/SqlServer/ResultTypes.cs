@@ -81,7 +81,8 @@ namespace SqlServerOnSqlite
         static string Type(List<Node> e, bool top = false)
         {
             while (e.Count == 1 && e[0].IsGroup && e[0].Items.Count > 0 && !e[0].Items[0].Is("SELECT")) e = e[0].Items;
-            if (e.Count == 2 && (e[0].IsOp("-") || e[0].IsOp("+")) && !e[1].IsGroup && e[1].Kind == TokKind.Num) e = e.GetRange(1, 1);
+            // a sign before a number or a column: the type of what it signs
+            if ((e.Count == 2 || e.Count == 4 && e[2].IsOp(".")) && (e[0].IsOp("-") || e[0].IsOp("+")) && !e[1].IsGroup) { e = e.GetRange(1, e.Count - 1); top = false; }
             if (e.Count == 1 && !e[0].IsGroup)
             {
                 var x = e[0];

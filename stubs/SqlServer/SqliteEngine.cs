@@ -1,9 +1,11 @@
 // Part of the stand-in for SQL Server (System.Data.OleDb with Provider=SQLOLEDB, System.Data.SqlClient): the
 // shared engine under both. The connection string names a file: Initial Catalog is the database, Data Source
 // the folder that holds <Initial Catalog>.db ("(local)", "." or empty: the program's folder; a relative path
-// starts at the program's folder). Each command's T-SQL is translated and run on SQLite through Mono.Data.Sqlite;
-// results come back as DataTables with the column types SQL Server would give, and errors with SQL Server's
-// wording where the program looks at it ("Invalid object name 'X'.", "Invalid column name 'X'.").
+// starts at the program's folder). The Master catalog is the server itself, with no file of its own: its
+// sys.databases and sys.master_files name the database files of that folder. Each command's T-SQL is translated
+// and run on SQLite through Mono.Data.Sqlite; results come back as DataTables with the column types SQL Server
+// would give, and errors with SQL Server's wording where the program looks at it ("Invalid object name 'X'.",
+// "Invalid column name 'X'.").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +21,7 @@ namespace SqlServerOnSqlite
 {
     internal sealed class SqliteDatabase
     {
-        public readonly string Name, DataSource, FilePath;
+        public readonly string Name, DataSource, FilePath, Folder;
         SqliteConnection conn;
 
         public SqliteDatabase(string connectionString)
@@ -31,22 +33,53 @@ namespace SqlServerOnSqlite
             string baseDir = AppDomain.CurrentDomain.BaseDirectory;
             string host = DataSource.Split('\\')[0].Trim();
             bool local = host == "" || host == "." || host.Equals("(local)", StringComparison.OrdinalIgnoreCase) || host.Equals("localhost", StringComparison.OrdinalIgnoreCase) || host.Equals("127.0.0.1");
-            string folder = local ? baseDir : Path.GetFullPath(Path.Combine(baseDir, DataSource.Replace('\\', Path.DirectorySeparatorChar)));
-            FilePath = Path.Combine(folder, Name + ".db");
+            Folder = local ? baseDir : Path.GetFullPath(Path.Combine(baseDir, DataSource.Replace('\\', Path.DirectorySeparatorChar)));
+            FilePath = Path.Combine(Folder, Name + ".db");
         }
 
         public bool IsOpen { get { return conn != null; } }
 
+        bool IsServer { get { return Name.Equals("master", StringComparison.OrdinalIgnoreCase); } }
+
         public void Open()
         {
             if (conn != null) return;
-            if (Name == "" || !File.Exists(FilePath))
+            if (!IsServer && (Name == "" || !File.Exists(FilePath)))
                 throw new DatabaseError("Cannot open database \"" + Name + "\" requested by the login. The login failed. (no database file " + FilePath + ")", null);
             TSql.Register();
-            var c = new SqliteConnection("Data Source=" + FilePath + ";Version=3;Pooling=False;Journal Mode=WAL;Default Timeout=60");
+            conn = IsServer ? Catalog() : Connect(FilePath);
+        }
+
+        static SqliteConnection Connect(string file)
+        {
+            var c = new SqliteConnection("Data Source=" + file + ";Version=3;Pooling=False;Journal Mode=WAL;Default Timeout=60");
             c.Open();
             using (var cmd = c.CreateCommand()) { cmd.CommandText = "PRAGMA busy_timeout=60000;"; cmd.ExecuteNonQuery(); }
-            conn = c;
+            return c;
+        }
+
+        // The server's own connection: sys.databases and sys.master_files (its data and its log) for each database file of the folder.
+        SqliteConnection Catalog()
+        {
+            var c = new SqliteConnection("Data Source=:memory:;Version=3;Pooling=False");
+            c.Open();
+            using (var cmd = c.CreateCommand())
+            {
+                cmd.CommandText = "ATTACH ':memory:' AS sys; CREATE TABLE sys.databases (database_id int, name nvarchar(128) COLLATE NOCASE);" +
+                    " CREATE TABLE sys.master_files (database_id int, file_id int, name nvarchar(128) COLLATE NOCASE, type_desc nvarchar(60), physical_name nvarchar(260));";
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "INSERT INTO sys.databases VALUES (@id, @n); INSERT INTO sys.master_files VALUES (@id, 1, @n, 'ROWS', @f), (@id, 2, @n, 'LOG', @f);";
+                int id = 0;
+                foreach (var f in Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*.db").OrderBy(x => x) : Enumerable.Empty<string>())
+                {
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.Add(new SqliteParameter("@id", ++id));
+                    cmd.Parameters.Add(new SqliteParameter("@n", Path.GetFileNameWithoutExtension(f)));
+                    cmd.Parameters.Add(new SqliteParameter("@f", f));
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            return c;
         }
 
         public void Close()
@@ -83,6 +116,7 @@ namespace SqlServerOnSqlite
                 if (s.NoOp) continue;
                 if (s.Procedure != null) throw new DatabaseError("Could not find stored procedure '" + s.Procedure.Trim('"') + "'.", null);
                 if (s.BackupTo != null) { Backup(s.BackupTo); continue; }
+                if (s.Shrink != null) { Shrink(s.Shrink); continue; }
                 if (s.Then != null)
                 {
                     var cond = new List<DataTable>(); int dummy = -1;
@@ -209,6 +243,16 @@ namespace SqlServerOnSqlite
             }
         }
 
+        // DBCC SHRINKFILE/SHRINKDATABASE: the database file of that name in the folder compacted.
+        void Shrink(string name)
+        {
+            string file = Path.Combine(Folder, name + ".db");
+            if (!File.Exists(file)) throw new DatabaseError("Could not locate file '" + name + "' for database '" + Name + "' in sys.database_files.", null);
+            if (file == FilePath) { using (var cmd = conn.CreateCommand()) { cmd.CommandText = "VACUUM"; cmd.ExecuteNonQuery(); } return; }
+            using (var c = Connect(file))
+            using (var cmd = c.CreateCommand()) { cmd.CommandText = "VACUUM"; cmd.ExecuteNonQuery(); }
+        }
+
         // ------------------------------------------------------------------ results with SQL Server's types
         static Type ClrType(string decl)
         {
@@ -270,7 +314,8 @@ namespace SqlServerOnSqlite
             for (int i = 0; i < n; i++)
             {
                 types[i] = ClrType(decl[i]) ?? (result != null ? known(result.At(i, n)) : null) ?? Guess(rows, i);
-                string name = rd.GetName(i) ?? "";
+                // SQLite numbers a repeated column of a parenthesised join "Name:1"; SQL Server gives the column's own name
+                string name = Regex.Replace(rd.GetName(i) ?? "", @":\d+$", "");
                 // a column without alias has no name in SQL Server; the adapter calls it Column1, Column2, ...
                 if (name == "" || string.IsNullOrEmpty(decl[i]) && Regex.IsMatch(name, @"^[\d'.-]|^null$|[()'|+*/=<>]", RegexOptions.IgnoreCase)) name = "Column" + (++unnamed);
                 string unique = name; int k = 1;

@@ -3,7 +3,8 @@
 // become nested groups, and the forms the program uses are rewritten on that tree: TOP n, ISNULL, GETDATE(),
 // DATEDIFF/DATEADD/DATEPART/DATENAME, CONVERT/CAST, string + string, WITH (NOLOCK), FOR XML PATH(''),
 // @@IDENTITY, nested JOIN .. ON .. ON, [brackets], N'..', dbo., several statements in one text, IF [NOT] EXISTS .. BEGIN .. END,
-// CREATE TABLE/INDEX and ALTER TABLE with several columns, BACKUP DATABASE (a copy of the file).
+// CREATE TABLE/INDEX and ALTER TABLE with several columns, BACKUP DATABASE (a copy of the file), DBCC SHRINKFILE and
+// SHRINKDATABASE (VACUUM of the file), a value compared with 'true'/'false' (as a bit with 1/0).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +38,7 @@ namespace SqlServerOnSqlite
         public string Sql;                 // SQLite text, or the condition query of an IF
         public List<SqlStep> Then, Else;   // set for an IF
         public string BackupTo;            // set for BACKUP DATABASE
+        public string Shrink;              // set for DBCC SHRINKFILE/SHRINKDATABASE: the file or database named
         public bool NoOp;                  // server administration without meaning for a file database
         public string Procedure;           // EXEC of a stored procedure
         public List<string> Params;        // @names and ? in the order the statement uses them
@@ -258,6 +260,11 @@ namespace SqlServerOnSqlite
                 one.Add(new SqlStep { BackupTo = str == null ? null : str.Text });
                 return one;
             }
+            if (head == "DBCC" && (second == "SHRINKFILE" || second == "SHRINKDATABASE") && st.Count > 2 && st[2].IsGroup && st[2].Items.Count > 0 && !st[2].Items[0].IsGroup)
+            {
+                one.Add(new SqlStep { Shrink = st[2].Items[0].Text });
+                return one;
+            }
             if (head == "DBCC" || head == "USE" || (head == "ALTER" && second == "DATABASE") || (head == "SET" && !(st.Count > 1 && st[1].Kind == TokKind.Param))
                 || (head == "BEGIN" || head == "COMMIT" || head == "ROLLBACK") && (second == "TRAN" || second == "TRANSACTION" || second == ""))
             {
@@ -453,10 +460,13 @@ namespace SqlServerOnSqlite
             l = NestedJoins(Names(l));
             var r = new List<Node>();
             string limit = null;
+            bool assigning = false;
             for (int i = 0; i < l.Count; i++)
             {
                 var x = l[i];
                 var next = i + 1 < l.Count ? l[i + 1] : null;
+                if (x.Is("SET")) assigning = true;
+                else if (x.Is("WHERE") || x.Is("FROM")) assigning = false;
                 if (x.IsGroup)
                 {
                     if (x.Items.Count > 0 && x.Items.All(n => !n.IsGroup && (Hints.Contains(n.Text) || n.IsOp(",")))) continue; // (NOLOCK)
@@ -481,6 +491,21 @@ namespace SqlServerOnSqlite
                     continue;
                 }
                 if (x.Kind == TokKind.Param) { ParameterOrder.Add(x.Text); r.Add(x); continue; }
+                if (x.Kind == TokKind.Str && !assigning && (x.Text.Equals("true", StringComparison.OrdinalIgnoreCase) || x.Text.Equals("false", StringComparison.OrdinalIgnoreCase))
+                    && r.Count > 1 && (r[r.Count - 1].IsOp("=") || r[r.Count - 1].IsOp("<>") || r[r.Count - 1].IsOp("!=")))
+                {
+                    // SQL Server compares with 'true'/'false' as the bit 1/0; a column is read as a bit whichever form it holds
+                    int k = r.Count - 2;
+                    if (IsName(r[k]))
+                    {
+                        while (k >= 2 && r[k - 1].IsOp(".") && IsName(r[k - 2])) k -= 2;
+                        var value = r.GetRange(k, r.Count - 1 - k);
+                        r.RemoveRange(k, value.Count);
+                        r.InsertRange(k, new[] { Node.W("tsql_bit"), new Node(value) });
+                    }
+                    r.Add(new Node(TokKind.Num, x.Text.Length == 4 ? "1" : "0"));
+                    continue;
+                }
                 if (x.Kind == TokKind.Str) { r.Add(Node.S(SqlDates.NormalizeLiteral(x.Text))); continue; }
                 if (x.Kind == TokKind.Word && next != null && next.IsGroup && !Keywords.Contains(x.Text) || x.Is("LEFT") && next != null && next.IsGroup || x.Is("RIGHT") && next != null && next.IsGroup)
                 {
@@ -492,6 +517,11 @@ namespace SqlServerOnSqlite
             r = Plus(r);
             if (limit != null) { r.Add(Node.W("LIMIT")); r.Add(Node.W(limit)); }
             return r;
+        }
+
+        static bool IsName(Node n)
+        {
+            return !n.IsGroup && (n.Kind == TokKind.QId || n.Kind == TokKind.Word && !Keywords.Contains(n.Text) && !n.Text.StartsWith("@@"));
         }
 
         // A JOIN B JOIN C ON c1 ON c2 (SQL Server pairs each ON with the latest open JOIN, so B JOIN C is the right
