@@ -237,7 +237,7 @@ public class EmployeesDeviceLogs : System.Web.UI.Page
 
         foreach (var item in lstDevicsLogs)
         {
-            item.Remarks = item.Remarks.Replace(",", " ").Replace("\n", " ");
+            item.Remarks = (item.Remarks ?? "").Replace(",", " ").Replace("\n", " ");
             csv.AppendLine(item.SwipeDateTime.ToString("dd-MMM-yyyy HH:mm:ss") + "," +
                 item.EmployeeCodeInDevice.ToString() + "," +
                                      item.EmployeeCode.ToString() + "," +
