@@ -545,5 +545,38 @@ namespace Tests
             object obj = Db.eTime_ExecuteScalar(strSql, "");
             return obj == null || obj == DBNull.Value ? "" : Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        #region 014 devices: users in a device, device edit
+
+        [Fact]
+        public void DeviceUsersPageListsTheUsersOfTheLinkedDevice()
+        {
+            // 014's "Users in Device" link of terminal 8651: WF01 is on it, WF02 on terminal 8652
+            Execute("INSERT INTO EmployeesBio (EmployeeCodeInDevice, EmployeeName, Privilege, DeviceId, BioId, CardNumber) VALUES ('8601', 'WF ONE', '0', 8651, '0', ''), ('8602', 'WF TWO', '0', 8652, '0', '')");
+
+            string strPage = WebFormsSite.SignIn().Get("DeviceUsersWithAttPhoto.aspx?DeviceId=8651&SerialNumber=SN8651&DeviceModel=Smart2&DeviceSeries=");
+
+            Assert.Contains("SN8651", strPage);
+            Assert.Contains("Employee 8601", strPage);
+            Assert.DoesNotContain("Employee 8602", strPage);
+        }
+
+        [Fact]
+        public void EditDevicePageSavesTheIpAddressAndRefusesAnEmptySerialNumber()
+        {
+            // 014's Edit link of terminal 8653: a new IP address is saved with its other columns kept, then an empty serial is refused
+            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, ConnectionType, IpAddress, CompanyId, DeviceLocation) VALUES (8653, 'Gate 8653', 'G8653', 'SN8653', 'Smart2', 'In Device', 'TCP / IP', '10.0.0.53', 1, 1)");
+            var objSite = WebFormsSite.SignIn();
+            Assert.Contains("10.0.0.53", objSite.Get("AddEditDevice.aspx?DeviceId=8653"));
+
+            Assert.Contains("Device Updated Successfully.", objSite.Post("AddEditDevice.aspx?DeviceId=8653", "txt_DeviceSName", "G8653", "txt_DeviceFName", "Gate 8653", "txt_SerialNumber", "SN8653",
+                "drp_ConnectionType", "TCP / IP", "txt_IpAddress", "10.0.0.99", "drp_DeviceDirection", "In Device", "btn_Save", "Save"));
+            Assert.Contains("Please enter the Device SerialNumber.", objSite.Post("AddEditDevice.aspx?DeviceId=8653", "txt_DeviceSName", "G8653", "txt_DeviceFName", "Gate 8653", "txt_SerialNumber", "",
+                "drp_ConnectionType", "TCP / IP", "txt_IpAddress", "10.0.0.98", "drp_DeviceDirection", "In Device", "btn_Save", "Save"));
+
+            Assert.Equal("SN8653|10.0.0.99|Smart2", Scalar("SELECT SerialNumber || '|' || IpAddress || '|' || DeviceModel FROM Devices WHERE DeviceId = 8653"));
+        }
+
+        #endregion
     }
 }
