@@ -545,5 +545,31 @@ namespace Tests
             object obj = Db.eTime_ExecuteScalar(strSql, "");
             return obj == null || obj == DBNull.Value ? "" : Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        #region ChangePassword.aspx (system user 8641)
+
+        [Fact]
+        public void AnExpiredPasswordIsChangedOnChangePasswordAndTheNextSignInReachesMain()
+        {
+            // 011: under the strong password policy a user without a password change of the last 30 days is sent to ChangePassword
+            Execute("INSERT INTO SystemUsers (UserId, IsAdmin, LoginName, LoginPassword, RecordStatus) VALUES (8641, 1, 'wfpw', '" + CommonFunction.Encrypt("Old@1234") + "', 1)");
+            object objPolicy = Db.eTime_ExecuteScalar("SELECT IsStrongPasswordPolicy FROM MasterSettings", ""), objAge = Db.eTime_ExecuteScalar("SELECT PasswordAge FROM MasterSettings", "");
+            Execute("UPDATE MasterSettings SET IsStrongPasswordPolicy = 1, PasswordAge = 30");
+            try
+            {
+                var objSite = WebFormsSite.SignIn("wfpw", "Old@1234");
+                Assert.Equal("/ChangePassword.aspx", objSite.Url);
+
+                string strPage = objSite.Post("ChangePassword.aspx", "txt_OldPassword", "Old@1234", "txt_NewPassword", "weakpass", "btn_ChangePassword", "Change Password");
+                Assert.Contains("Password Should be having one digit from 0-9 and one lowercase characters and one uppercase characters and one special symbols in the list @#$%", strPage);
+                objSite.Post("ChangePassword.aspx", "txt_OldPassword", "Old@1234", "txt_NewPassword", "New@2033x", "btn_ChangePassword", "Change Password");
+                Assert.Equal("/Main.aspx", objSite.Url);
+
+                Assert.Equal("/Main.aspx", WebFormsSite.SignIn("wfpw", "New@2033x").Url);
+            }
+            finally { Db.eTime_ExecuteNonQueryWithParameters("UPDATE MasterSettings SET IsStrongPasswordPolicy = @p0, PasswordAge = @p1", "", objPolicy, objAge); }
+        }
+
+        #endregion
     }
 }
