@@ -545,5 +545,42 @@ namespace Tests
             object obj = Db.eTime_ExecuteScalar(strSql, "");
             return obj == null || obj == DBNull.Value ? "" : Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        // ------------------------------------------------------------------ served pages: report employee selection, log-off
+
+        [Fact]
+        public void TheMonthlyReportRunsForTheEmployeesTickedOnFilterEmployees()
+        {
+            // 012: "Select Multiple Employees", WF31 and WF33 ticked, then the report of this month recalculated
+            for (int intId = 8631; intId <= 8633; intId++)
+            {
+                Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, StringCode, NumericCode, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, Gender, DOJ, DOC, DOR, Status, RecordStatus, HolidayGroup, ShiftType) VALUES ("
+                    + intId + ", 'WF" + (intId - 8600) + "', 'Employee " + intId + "', '" + intId + "', 'WF', " + (intId - 8600) + ", 1, 1, 1, 1, 1, 1, 1, 1, 'Male', '2020-01-01', '2020-07-01', '3000-01-01', 'Working', 1, 0, 'Single Shift in a Day')");
+            }
+            var objSite = WebFormsSite.SignIn();
+            objSite.Get("Reports/MonthlyAttendanceReport.aspx?ReportType=Basic%20Report&ReportName=Monthly%20Attendance%20Report");
+            string strList = objSite.Post("Reports/MonthlyAttendanceReport.aspx?ReportType=Basic%20Report&ReportName=Monthly%20Attendance%20Report", "__EVENTTARGET", "lnk_SelectMultipleEmployee");
+            Func<string, string> CheckBoxOf = strId => System.Text.RegularExpressions.Regex.Match(strList, "name=\"([^\"]+)\" value=\"" + strId + "\"").Groups[1].Value;
+
+            objSite.Post("Reports/FilterEmployees.aspx?Report=MonthlyAttendanceReport&ReportType=Basic%20Report", CheckBoxOf("8631"), "8631", CheckBoxOf("8633"), "8633", "btn_Ok", "OK");
+            Assert.Equal("/Reports/MonthlyAttendanceReport.aspx?ReportType=Basic+Report&EmployeeIds=8631,8633", objSite.Url);
+            objSite.Post(objSite.Url, "drp_ReportType", "Basic Report", "dtp_FromDate", DateTime.Today.ToString("yyyy-MM-01"), "dtp_ToDate", DateTime.Today.ToString("yyyy-MM-dd"),
+                "drp_GroupBy", "Employee Wise", "drp_SortBy", "Employee Code", "chk_IsRecalculateAttendance", "on", "rbtn_ReportFormat", "PDF", "btn_Generate", "Generate");
+            string strReport = objSite.Get("Reports/ReportViewer.aspx");
+
+            Assert.Equal(new[] { "WF31", "WF33" }, System.Text.RegularExpressions.Regex.Matches(strReport, "WF3\\d").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).Distinct().OrderBy(v => v));
+        }
+
+        [Fact]
+        public void LogOffEndsTheSessionAndShowsTheLoginPage()
+        {
+            // 021: PendingApproval sends a user without a session here
+            var objSite = WebFormsSite.SignIn();
+            Assert.Equal("/Main.aspx", objSite.Url);
+
+            Assert.Contains("txt_Login", objSite.Get("LogOff.aspx"));
+            objSite.Get("Main.aspx");
+            Assert.Equal("/Default.aspx", objSite.Url);
+        }
     }
 }
