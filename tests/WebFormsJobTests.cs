@@ -240,21 +240,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheMonthsPunchesAreExportedToCsvWithAnEmptyRemark()
-        {
-            // 028 on the served site: a downloaded punch of this month (no remark), exported from the grid's command row
-            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (8661, 'Gate 8661', 'G8661', 'SN8661', 'Smart2', 'In Device', 'Attendance', 1, 1)");
-            TestDatabase.AddDeviceLog(8661, DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "8601", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00");
-            var objSite = WebFormsSite.SignIn();
-            string strPage = objSite.Get("employeesdevicelogs.aspx");
-            string strExport = System.Text.RegularExpressions.Regex.Match(strPage, "[\\w$]+\\$lnk_ExportToExcel").Value;
-
-            string strCsv = objSite.Post("employeesdevicelogs.aspx", "__EVENTTARGET", strExport, "drp_Month", DateTime.Today.ToString("MM"), "drp_Year", DateTime.Today.ToString("yyyy"));
-
-            Assert.Contains(DateTime.Today.ToString("dd-MMM-yyyy") + " 00:01:00,8601,WF01,Employee 8601,G8661,SN8661, , ,", strCsv);
-        }
-
-        [Fact]
         public void SavingANewCategoryStoresItsWeeklyOffsAndGrace()
         {
             // 001 with CategoryId 0
@@ -546,7 +531,22 @@ namespace Tests
             return obj == null || obj == DBNull.Value ? "" : Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        #region 014 devices: users in a device, device edit
+        // ------------------------------------------------------------------ pages on the served site
+
+        [Fact]
+        public void TheMonthsPunchesAreExportedToCsvWithAnEmptyRemark()
+        {
+            // 028 on the served site: a downloaded punch of this month (no remark), exported from the grid's command row
+            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (8661, 'Gate 8661', 'G8661', 'SN8661', 'Smart2', 'In Device', 'Attendance', 1, 1)");
+            TestDatabase.AddDeviceLog(8661, DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "8601", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00");
+            var objSite = WebFormsSite.SignIn();
+            string strPage = objSite.Get("employeesdevicelogs.aspx");
+            string strExport = System.Text.RegularExpressions.Regex.Match(strPage, "[\\w$]+\\$lnk_ExportToExcel").Value;
+
+            string strCsv = objSite.Post("employeesdevicelogs.aspx", "__EVENTTARGET", strExport, "drp_Month", DateTime.Today.ToString("MM"), "drp_Year", DateTime.Today.ToString("yyyy"));
+
+            Assert.Contains(DateTime.Today.ToString("dd-MMM-yyyy") + " 00:01:00,8601,WF01,Employee 8601,G8661,SN8661, , ,", strCsv);
+        }
 
         [Fact]
         public void DeviceUsersPageListsTheUsersOfTheLinkedDevice()
@@ -577,10 +577,6 @@ namespace Tests
             Assert.Equal("SN8653|10.0.0.99|Smart2", Scalar("SELECT SerialNumber || '|' || IpAddress || '|' || DeviceModel FROM Devices WHERE DeviceId = 8653"));
         }
 
-        #endregion
-
-        #region ChangePassword.aspx (system user 8641)
-
         [Fact]
         public void AnExpiredPasswordIsChangedOnChangePasswordAndTheNextSignInReachesMain()
         {
@@ -603,6 +599,39 @@ namespace Tests
             finally { Db.eTime_ExecuteNonQueryWithParameters("UPDATE MasterSettings SET IsStrongPasswordPolicy = @p0, PasswordAge = @p1", "", objPolicy, objAge); }
         }
 
-        #endregion
+        [Fact]
+        public void TheMonthlyReportRunsForTheEmployeesTickedOnFilterEmployees()
+        {
+            // 012: "Select Multiple Employees", WF31 and WF33 ticked, then the report of this month recalculated
+            for (int intId = 8631; intId <= 8633; intId++)
+            {
+                Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, StringCode, NumericCode, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, Gender, DOJ, DOC, DOR, Status, RecordStatus, HolidayGroup, ShiftType) VALUES ("
+                    + intId + ", 'WF" + (intId - 8600) + "', 'Employee " + intId + "', '" + intId + "', 'WF', " + (intId - 8600) + ", 1, 1, 1, 1, 1, 1, 1, 1, 'Male', '2020-01-01', '2020-07-01', '3000-01-01', 'Working', 1, 0, 'Single Shift in a Day')");
+            }
+            var objSite = WebFormsSite.SignIn();
+            objSite.Get("Reports/MonthlyAttendanceReport.aspx?ReportType=Basic%20Report&ReportName=Monthly%20Attendance%20Report");
+            string strList = objSite.Post("Reports/MonthlyAttendanceReport.aspx?ReportType=Basic%20Report&ReportName=Monthly%20Attendance%20Report", "__EVENTTARGET", "lnk_SelectMultipleEmployee");
+            Func<string, string> CheckBoxOf = strId => System.Text.RegularExpressions.Regex.Match(strList, "name=\"([^\"]+)\" value=\"" + strId + "\"").Groups[1].Value;
+
+            objSite.Post("Reports/FilterEmployees.aspx?Report=MonthlyAttendanceReport&ReportType=Basic%20Report", CheckBoxOf("8631"), "8631", CheckBoxOf("8633"), "8633", "btn_Ok", "OK");
+            Assert.Equal("/Reports/MonthlyAttendanceReport.aspx?ReportType=Basic+Report&EmployeeIds=8631,8633", objSite.Url);
+            objSite.Post(objSite.Url, "drp_ReportType", "Basic Report", "dtp_FromDate", DateTime.Today.ToString("yyyy-MM-01"), "dtp_ToDate", DateTime.Today.ToString("yyyy-MM-dd"),
+                "drp_GroupBy", "Employee Wise", "drp_SortBy", "Employee Code", "chk_IsRecalculateAttendance", "on", "rbtn_ReportFormat", "PDF", "btn_Generate", "Generate");
+            string strReport = objSite.Get("Reports/ReportViewer.aspx");
+
+            Assert.Equal(new[] { "WF31", "WF33" }, System.Text.RegularExpressions.Regex.Matches(strReport, "WF3\\d").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).Distinct().OrderBy(v => v));
+        }
+
+        [Fact]
+        public void LogOffEndsTheSessionAndShowsTheLoginPage()
+        {
+            // 021: PendingApproval sends a user without a session here
+            var objSite = WebFormsSite.SignIn();
+            Assert.Equal("/Main.aspx", objSite.Url);
+
+            Assert.Contains("txt_Login", objSite.Get("LogOff.aspx"));
+            objSite.Get("Main.aspx");
+            Assert.Equal("/Default.aspx", objSite.Url);
+        }
     }
 }
