@@ -110,7 +110,8 @@ namespace Tests
             Execute("INSERT INTO LeaveTypes (LeaveTypeId, FullLeaveName, LeaveTypeCode, RecordStatus, IsLeaveEncashment, LeaveEncashmentMinBalance) VALUES (9371, 'Earned leave 9371', 'EL9371', 1, 1, 1)");
             Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance) VALUES (9371, 9371, 2032, 12)");
             new OverrideManagement().AddOverridePayDays(9371, new DateTime(2032, 5, 1), 20);
-            Process("9371", "2032-05-01", true);
+            // May to August processed with their attendance, as the monthly runs would have; the settlement run reads them.
+            Process("9371", "2032-05-01", true, "2032-08-01");
 
             // The settlement screen records 10 of the 12 days encashed and gratuity of 15/26 of Basic for 6 full years.
             new EmployeeLeaveEncashmentManagement().AddEmployeeLeaveEncashment(new EmployeeLeaveEncashment { EmployeeId = 9371, LeaveTypeId = 9371, LeaveYear = 2032, NoOfEncashLeave = 10, EncashmentAmount = 5000, ExemptedAmount = 5000, TaxableAmount = 0, PayMonth = new DateTime(2032, 5, 1), PaymentMode = "Include in FFS", ChequeDDNo = "" });

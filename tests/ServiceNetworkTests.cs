@@ -13,9 +13,9 @@ namespace Tests
 {
     /// <summary>
     /// The data-collector service's jobs that reach other servers: the export file uploaded by SFTP, the copy of each
-    /// downloaded punch into a customer's MySQL database, and the employee sync from an HR MySQL database. Each server is
-    /// started for this class on 127.0.0.1 on a port of its own, from a temporary folder, and stopped afterwards
-    /// (openssh-server's sshd, MariaDB's mariadbd).
+    /// downloaded punch into a customer's MySQL database, the import of punches from one, and the employee sync from an
+    /// HR MySQL database. Each server is started for this class on 127.0.0.1 on a port of its own, from a temporary
+    /// folder, and stopped afterwards (openssh-server's sshd, MariaDB's mariadbd).
     /// </summary>
     public class ServiceNetworkTests : IClassFixture<ServiceNetworkTests.Servers>
     {
@@ -96,6 +96,30 @@ namespace Tests
             Assert.Equal(new[] { "E59811|Lena Park|C598|D598|L598|2024-03-01|Working", "E59812|Raj Iyer|C598|D598|L598|2023-01-01|Resigned" },
                 Table("select e.EmployeeCode, e.EmployeeName, c.CompanySName, d.DepartmentSName, l.LocationCode, e.DOJ, e.Status from Employees e join Companies c on c.CompanyId=e.CompanyId join Departments d on d.DepartmentId=e.DepartmentId join Locations l on l.LocationId=e.Location where e.EmployeeCode like 'E5981%' order by e.EmployeeCode")
                 .Rows.Cast<DataRow>().Select(r => string.Join("|", r[0], r[1], r[2], r[3], r[4], Convert.ToDateTime(r[5]).ToString("yyyy-MM-dd"), r[6])).ToArray());
+        }
+
+        [Fact]
+        public void ImportFromTheCustomersDatabaseStoresANewSerialsPunchUnderTheDeviceItAdds()
+        {
+            Execute("insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,DeviceLocation) values('Import K','IK','SV599K','In Device','Attendance',1)");
+            objServers.MySql("create table customer598.ImportLog (LogTime datetime, SerialNo varchar(20), EmpCode varchar(20), Dir varchar(5));" +
+                " insert into customer598.ImportLog values ('" + Day + " 08:30:00', 'SV599K', '59901', 'IN'), ('" + Day + " 08:40:00', 'SV599N', '59902', 'IN');");
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update ParallelDatabaseImportDetails set " + Blank("ParallelDatabaseImportDetails") + ", DatabaseType='MY SQL', DatabaseServer='127.0.0.1', PortNumber=@p0, DatabaseName='customer598', UserName=@p1, DatabasePassword=@p2, " +
+                "TableNameMappedField='ImportLog', LogDateTimeMappedField='LogTime', SerialNumberMappedField='SerialNo', EmpCodeInDeviceMappedField='EmpCode', PunchDirectionMappedField='Dir', PunchDirectionInName='IN'", "",
+                objServers.MySqlPort.ToString(), Servers.MySqlUser, Servers.MySqlPassword);
+            Execute("update DataCollectorService set ImportParallelLogLastRun='" + Day + " 00:00', ImportParallelBackDays=0");
+            try
+            {
+                Run("Process_ParallelImportDatabase");
+            }
+            finally
+            {
+                Execute("update ParallelDatabaseImportDetails set " + Blank("ParallelDatabaseImportDetails"));
+            }
+
+            Assert.Equal(new[] { "59901|SV599K", "59902|SV599N" }, Table("select l.UserId, d.SerialNumber from DeviceLogs_" + Yesterday.ToString("M_yyyy") + " l join Devices d on d.DeviceId=l.DeviceId where l.UserId in ('59901','59902') order by l.UserId")
+                .Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]).ToArray());
+            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("ImportParallelLogLastRun")).Date);
         }
 
         /// <summary>

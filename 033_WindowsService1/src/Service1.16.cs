@@ -599,6 +599,7 @@ namespace WindowsService1
                                     Biometric bm= objDeviceDAL.GetDeviceDetailsbySerialNumber(SerialNumber);
                                     DataRow drDF = dtDeviceMasterData.NewRow();
                                     drDF["DeviceId"] = bm.BiometricId;
+                                    DeviceDBId = bm.BiometricId.ToString();
                                     drDF["SerialNumber"] = SerialNumber;
                                     drDF["DeviceSName"] = DeviceCode;
                                     drDF["DeviceFName"] = DeviceCode;
