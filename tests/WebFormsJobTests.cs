@@ -536,16 +536,16 @@ namespace Tests
         [Fact]
         public void TheMonthsPunchesAreExportedToCsvWithAnEmptyRemark()
         {
-            // 028 on the served site: a downloaded punch of this month (no remark), exported from the grid's command row
+            // 028 on the served site: a downloaded punch of November 2035 (no remark), exported from the grid's command row
             Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (8661, 'Gate 8661', 'G8661', 'SN8661', 'Smart2', 'In Device', 'Attendance', 1, 1)");
-            TestDatabase.AddDeviceLog(8661, DateTime.Now.ToString("yyyy-MM-dd HH:mm"), "8601", DateTime.Today.ToString("yyyy-MM-dd") + " 00:01:00");
+            TestDatabase.AddDeviceLog(8661, "2035-11-05 19:00", "8601", "2035-11-05 09:00:00");
             var objSite = WebFormsSite.SignIn();
             string strPage = objSite.Get("employeesdevicelogs.aspx");
             string strExport = System.Text.RegularExpressions.Regex.Match(strPage, "[\\w$]+\\$lnk_ExportToExcel").Value;
 
-            string strCsv = objSite.Post("employeesdevicelogs.aspx", "__EVENTTARGET", strExport, "drp_Month", DateTime.Today.ToString("MM"), "drp_Year", DateTime.Today.ToString("yyyy"));
+            string strCsv = objSite.Post("employeesdevicelogs.aspx", "__EVENTTARGET", strExport, "drp_Month", "11", "drp_Year", "2035");
 
-            Assert.Contains(DateTime.Today.ToString("dd-MMM-yyyy") + " 00:01:00,8601,WF01,Employee 8601,G8661,SN8661, , ,", strCsv);
+            Assert.Contains("05-Nov-2035 09:00:00,8601,WF01,Employee 8601,G8661,SN8661, , ,", strCsv);
         }
 
         [Fact]
