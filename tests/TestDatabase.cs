@@ -102,7 +102,7 @@ namespace Tests
             }
         }
 
-        static void Run(string strProgram, string strArguments)
+        internal static void Run(string strProgram, string strArguments)
         {
             var start = new ProcessStartInfo(strProgram, strArguments) { UseShellExecute = false, RedirectStandardError = true };
             start.EnvironmentVariables["FORCE"] = "1";

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -32,7 +31,7 @@ namespace Tests
             string strRoot = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site", "webforms");
             if (Directory.Exists(strRoot)) Directory.Delete(strRoot, true);
             Directory.CreateDirectory(strRoot);
-            Run("cp", "-a \"" + Path.Combine(TestDatabase.Root, "webforms") + "/.\" \"" + strRoot + "\"");
+            TestDatabase.Run("cp", "-a \"" + Path.Combine(TestDatabase.Root, "webforms") + "/.\" \"" + strRoot + "\"");
             File.WriteAllLines(Path.Combine(strRoot, "DatabaseSettings.txt"), new[]
             {
                 "SQL Server", "", Path.Combine("..", "..", "testdata"), "TestOffice", "SQL Server Authentication", "sa", "unused", "", "false", "", "false"
@@ -42,8 +41,8 @@ namespace Tests
             int intPort = ((IPEndPoint)objListener.LocalEndpoint).Port;
             objListener.Stop();
             string strServe = "\"" + Path.Combine(TestDatabase.Root, "scripts", "serve.sh") + "\" \"" + strRoot + "\" " + intPort;
-            Run("bash", strServe);
-            EventHandler Stop = (s, e) => Run("bash", strServe + " stop");
+            TestDatabase.Run("bash", strServe);
+            EventHandler Stop = (s, e) => TestDatabase.Run("bash", strServe + " stop");
             AppDomain.CurrentDomain.DomainUnload += Stop;
             AppDomain.CurrentDomain.ProcessExit += Stop;
             return "http://127.0.0.1:" + intPort + "/";
@@ -114,16 +113,6 @@ namespace Tests
                 }
             }
             return strLastBody;
-        }
-
-        static void Run(string strProgram, string strArguments)
-        {
-            using (var objProcess = Process.Start(new ProcessStartInfo(strProgram, strArguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
-            {
-                string strError = objProcess.StandardError.ReadToEnd() + objProcess.StandardOutput.ReadToEnd();
-                objProcess.WaitForExit();
-                if (objProcess.ExitCode != 0) throw new InvalidOperationException(strProgram + " " + strArguments + " failed: " + strError);
-            }
         }
     }
 }

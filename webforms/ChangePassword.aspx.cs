@@ -13,11 +13,6 @@ public class ChangePassword : System.Web.UI.Page
     protected Label lbl_Message;
     protected HtmlForm form1;
 
-    protected void Page_Load(object sender, EventArgs e)
-    {
-
-    }
-
     protected void btn_ChangePassword_Click(object sender, EventArgs e)
     {
         SystemUser objSystemUser = Session["objSystemUser"] as SystemUser;
