@@ -22,4 +22,12 @@ for extra in "$here"/*.sql; do
             s/\((max)\)/(4000)/gi; s/DEFAULT\s*\(?\s*getdate\(\)\s*\)?/DEFAULT CURRENT_TIMESTAMP/gi; s/^\s*GO\s*$//i' "$extra" \
     | sqlite3 -bail "$file" > /dev/null
 done
+# The stored procedures: each file of procedures/ is the T-SQL body of the procedure of its name, kept in the table
+# StoredProcedures, where the SQL Server stand-in finds it.
+sqlite3 -bail "$file" "CREATE TABLE StoredProcedures (Name nvarchar(128) PRIMARY KEY COLLATE NOCASE, Definition ntext)"
+for proc in "$here"/procedures/*.sql; do
+  [ -e "$proc" ] || continue
+  sqlite3 -bail "$file" ".parameter set @name '$(basename "$proc" .sql)'" ".parameter set @file '$proc'" \
+    "INSERT INTO StoredProcedures VALUES (@name, CAST(readfile(@file) AS TEXT))"
+done
 echo "created $file"

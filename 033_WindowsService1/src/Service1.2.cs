@@ -390,7 +390,7 @@ namespace WindowsService1
                     var SMTPMailSetting = objSettingDAL.GetMailSettingsDetails();
                     // A distinct list of EmployeeIds, so each employee gets exactly one mail for
                     // the block.
-                    var dt = dtData.AsDataView().ToTable(true, "EmployeeId");
+                    var dt = dtData.DefaultView.ToTable(true, "EmployeeId");
                     string HrefLink = "https://" + CloudURL + "/smartapp/images/logo-RGB.jpg";
                     string ReplaceLink = HrefLink;
                     // The logo is checked on the local disk, but the link points at the cloud URL.

@@ -91,8 +91,7 @@ namespace SqlServerOnSqlite
         public List<DataTable> Execute(string text, CommandType type, IList<DbParameter> parameters, out int affected)
         {
             affected = -1;
-            if (type == CommandType.StoredProcedure)
-                throw new DatabaseError("Could not find stored procedure '" + text + "'.", null);
+            if (type == CommandType.StoredProcedure) text = ProcedureBody(text);
             if (type == CommandType.TableDirect) text = "SELECT * FROM " + text;
             var tr = new TSqlTranslator(Name);
             List<SqlStep> steps;
@@ -109,12 +108,30 @@ namespace SqlServerOnSqlite
             return results;
         }
 
+        // A stored procedure is the T-SQL body that db/create.sh keeps under its name in the table StoredProcedures;
+        // it runs with the command's parameters, bound by name.
+        string ProcedureBody(string name)
+        {
+            lock (this)
+            {
+                Open();
+                using (var cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT Definition FROM StoredProcedures WHERE Name = @n";
+                    cmd.Parameters.Add(new SqliteParameter("@n", name));
+                    var body = cmd.ExecuteScalar() as string;
+                    if (body == null) throw new DatabaseError("Could not find stored procedure '" + name + "'.", null);
+                    return body;
+                }
+            }
+        }
+
         void Run(List<SqlStep> steps, TSqlTranslator tr, IList<DbParameter> ps, List<DataTable> results, ref int affected)
         {
             foreach (var s in steps)
             {
                 if (s.NoOp) continue;
-                if (s.Procedure != null) throw new DatabaseError("Could not find stored procedure '" + s.Procedure.Trim('"') + "'.", null);
+                if (s.Procedure != null) { Run(tr.Translate(ProcedureBody(s.Procedure.Trim('"'))), tr, ps, results, ref affected); continue; }
                 if (s.BackupTo != null) { Backup(s.BackupTo); continue; }
                 if (s.Shrink != null) { Shrink(s.Shrink); continue; }
                 if (s.Then != null)

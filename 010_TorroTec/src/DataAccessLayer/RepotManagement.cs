@@ -88,7 +88,7 @@ namespace TorroTec.DataAccessLayer
                 string strQry = "Select  * from PayrollCustomizeReport_Header where CustomizePayrollReportId=" + CustomizePayrollReportId.ToString() + " order by HeaderType desc";
                 DataTable dtb = SmartOfficePayroll_ReturnDataTable(strQry, "");
 
-                DataTable dtHeader = dtb.AsDataView().ToTable(true, "HeaderType");
+                DataTable dtHeader = dtb.DefaultView.ToTable(true, "HeaderType");
                 foreach (DataRow row in dtHeader.Rows)
                 {
                     string HeaderType = row["HeaderType"].ToString();

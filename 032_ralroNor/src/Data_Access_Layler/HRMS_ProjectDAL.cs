@@ -209,7 +209,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string strSQLQuery = "SELECT * FROM HRMS_EmployeeProject";
             DataTable dtAll = eTime_ReturnDataTable(strSQLQuery);
-            DataTable dt = dtAll.AsDataView().ToTable(true, "EmployeeId");
+            DataTable dt = dtAll.DefaultView.ToTable(true, "EmployeeId");
             foreach (DataRow dr in dt.Rows)
             {
                 string strEmployeeId = dr["EmployeeId"].ToString();
