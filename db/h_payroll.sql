@@ -1347,7 +1347,11 @@ ALTER TABLE PRoll_TDSExemption ADD ExemptionSubCategoryMaxLimit decimal(18,2);
 
 -- Tables of the payroll library that carry no PRoll_ prefix.
 CREATE TABLE DASlabsRates (
-    DASlabRateId int
+    DASlabRateId int IDENTITY(1,1) PRIMARY KEY,
+    BasicEnd decimal(18,2),
+    BasicMultiplication decimal(18,2),
+    BasicStart decimal(18,2),
+    PayrollMonth datetime
 );
 CREATE TABLE DepartmentWiseBasicRate (
     DepartmentWiseBasicRateId int IDENTITY(1,1) PRIMARY KEY,
@@ -1393,7 +1397,21 @@ CREATE TABLE MonthlyPF_PT_ESI_ITChallanDetails (
 );
 CREATE TABLE PayrollCustomizeReport_Header (
     CustomizePayrollReportId int,
-    HeaderType nvarchar(255)
+    CellFontSize int,
+    CellHeight int,
+    CellMergeColumns int,
+    CellNumber int,
+    CellTextAlign nvarchar(255),
+    CellValue nvarchar(255),
+    HeaderType nvarchar(255),
+    IsShowBorder bit,
+    background nvarchar(255),
+    bold bit,
+    color nvarchar(255),
+    fontName nvarchar(255),
+    hAlign nvarchar(255),
+    italic bit,
+    vAlign nvarchar(255)
 );
 CREATE TABLE ReplacementDepartment (
     ReplacementDepartmentId int IDENTITY(1,1) PRIMARY KEY,

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -209,6 +210,42 @@ namespace Tests
             Execute("update PRoll_MasterCompany set TaxCalculationMonth=','");
             try { objRun(); }
             finally { Execute("update PRoll_MasterCompany set TaxCalculationMonth=''"); }
+        }
+
+        /// <summary>The header and footer rows of a customised payroll export: cells in their order, the employee and
+        /// month filled in, and a ColumnSum cell asking for the sum of its column.</summary>
+        [Fact]
+        public void TheCustomisedExportHeaderFillsItsFieldsAndAsksForTheColumnSum()
+        {
+            AddEmployee(9386, 20000, "Male", false);
+            foreach (string strCell in new[] { "header1|2|{PayrollMonth}", "header1|1|Salary register", "header2|1|{EmployeeName}", "Footer1|2|ColumnSum3", "Footer1|1|Total" })
+            {
+                string[] arrCell = strCell.Split('|');
+                Execute("INSERT INTO PayrollCustomizeReport_Header (CustomizePayrollReportId, HeaderType, CellNumber, CellValue, CellHeight, CellMergeColumns, CellFontSize, CellTextAlign, bold, italic, color, background, fontName, hAlign, vAlign, IsShowBorder) VALUES (9386, '"
+                    + arrCell[0] + "', " + arrCell[1] + ", '" + arrCell[2] + "', 20, 2, 11, 'left', 1, 0, 'black', 'white', 'Calibri', 'left', 'center', 1)");
+            }
+
+            KendoExcelExportModel objModel = new RepotManagement().GetKendoExcelHeaderList(9386, "2032-05-01", "P9386", "0", "0");
+
+            Func<List<KendoExcelHeader>, IEnumerable<string>> Cells = lst => lst.Select(h => string.Join("|", h.objKendoExcelCellList.Select(c => c.value)));
+            Assert.Equal(new[] { "Employee 9386", "Salary register|May-2032" }, Cells(objModel.objKendoExcelHeader));
+            Assert.Equal(new[] { "Total|ColumnSum3" }, Cells(objModel.objKendoExcelFooter));
+            KnedoColumnSum objSum = Assert.Single(objModel.objKnedoColumnSumList);
+            Assert.Equal("ColumnSum3|3", objSum.ColumnSumName + "|" + objSum.CellNumber);
+        }
+
+        /// <summary>The DA slab master: a slab added, then edited, reads back as last saved.</summary>
+        [Fact]
+        public void ADASlabIsAddedEditedAndReadBack()
+        {
+            var objManagement = new ManufacturingManagement();
+            Assert.Equal("DA Slabs Rate Added Successfully.", objManagement.AddorEditDASlabsRates(new Hashtable { { "DASlabRateId", 0 }, { "BasicStart", 0 }, { "BasicEnd", 9386 }, { "BasicMultiplication", 1.5 }, { "PayrollMonth", "2031-09-01" } }, ""));
+            int intId = Convert.ToInt32(objManagement.LoadDataGridDASlabsRates().Select("BasicEnd=9386")[0]["DASlabRateId"]);
+
+            Assert.Equal("DA Slabs Rate Updated Successfully.", objManagement.AddorEditDASlabsRates(new Hashtable { { "DASlabRateId", intId }, { "BasicStart", 9387 }, { "BasicEnd", 19386 }, { "BasicMultiplication", 2.25 }, { "PayrollMonth", "2031-10-01" } }, "DASlabRateId=" + intId));
+
+            DASlabsRates objSlab = objManagement.GetDASlabRatesDetails(intId);
+            Assert.Equal(intId + "|9387|19386|2.25|2031-10-01", objSlab.DASlabRateId + "|" + objSlab.BasicStart.ToString("0.##") + "|" + objSlab.BasicEnd.ToString("0.##") + "|" + objSlab.BasicMultiplication.ToString("0.##") + "|" + objSlab.PayrollMonth.ToString("yyyy-MM-dd"));
         }
     }
 }
