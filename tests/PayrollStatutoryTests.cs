@@ -197,6 +197,66 @@ namespace Tests
             Assert.Equal("P9356|60000|21600|2400", string.Join("|", objTotals["EmployeeCode"], objTotals["TotalGrossSalary_A"], objTotals["TotalPFDeductionFor80C"], objTotals["TotalPTDeduction_C"]));
         }
 
+        [Fact]
+        public void PFForm5ListsTheListedEmployeesWhoJoinedThePFInTheMonth()
+        {
+            PFFormEmployeesPaid();
+            Assert.Equal("P9385|MH/9385|UAN9385|Father 9385|1990-01-01|Male|2032-07-10", Cells(new RepotManagement().PFForm5("9385,9386", "2032-07-01"), "EmployeeCode", "PFNo", "UANNo", "FatherHusbandName", "DOB", "Gender", "DateOfJoiningPF"));
+        }
+
+        [Fact]
+        public void PFForm10ListsTheListedEmployeesWhoLeftThePFInTheMonth()
+        {
+            PFFormEmployeesPaid();
+            Assert.Equal("P9386|Employee 9386|Husband 9386|2032-07-31|Retirement", Cells(new RepotManagement().PFForm10("9385,9386", "2032-07-01"), "EmployeeCode", "EmployeeName", "FatherHusbandName", "DateOfExitPF", "ReasonForLeaving"));
+        }
+
+        [Fact]
+        public void PFForm3AHasTheStoredPFOfEachMonthOfTheFinancialYear()
+        {
+            PFFormEmployeesPaid();
+            // PF wages, the employee's 12%, the employer's EPF and the pension fund's 8.33%, as the run stored them.
+            Assert.Equal("P9385|2032-07-01|12000|1440|440|1000;P9385|2033-03-01|12000|1440|440|1000;P9386|2032-07-01|15000|1800|550|1250",
+                Cells(new RepotManagement().PFForm3A("9385,9386", "2032"), "EmployeeCode", "SalaryMonthYear", "PFGrossAmount", "PF_EmployeePFAmount", "PFEmployeerPFAmount", "PFEmployeerPensionFundAmount"));
+        }
+
+        [Fact]
+        public void PFForm6AHasTheYearsTotalsOfTheStoredPF()
+        {
+            PFFormEmployeesPaid();
+            Assert.Equal("P9385|Employee 9385|24000|2880|880|2000;P9386|Employee 9386|15000|1800|550|1250",
+                Cells(new RepotManagement().PFForm6A("9385,9386", "2032"), "EmployeeCode", "EmployeeName", "PFGrossAmount", "PF_EmployeePFAmount", "PFEmployeerPFAmount", "PFEmployeerPensionFundAmount"));
+        }
+
+        static bool blnPFFormEmployeesPaid;
+
+        /// <summary>The employees of the PF forms, paid for 30 days by the monthly run: 9385 (PF wages 12000) joined the PF
+        /// on 10 July 2032 and is paid July 2032, March 2033 and April 2033; 9386 (PF wages held at 15000), in the PF since
+        /// 2030, left it on 31 July 2032 and is paid July; 9387, not listed, joined and left in July and is paid July.</summary>
+        static void PFFormEmployeesPaid()
+        {
+            if (blnPFFormEmployeesPaid) return;
+            Execute("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, SalaryCalendayDays, DailyHours, IsAttendanceLocked) VALUES (3304, '2033-04-01', '2033-04-01', '2033-04-30', 30, 8, 0)");
+            AddEmployee(9385, 24000, "Male", false);
+            AddEmployee(9386, 40000, "Female", false);
+            AddEmployee(9387, 24000, "Male", false);
+            Execute("UPDATE Employees SET PFNo='MH/9385', UANNo='UAN9385', FatherName='Father 9385', DateOfJoiningPF='2032-07-10' WHERE EmployeeId=9385");
+            Execute("UPDATE Employees SET FatherName='Father 9386', HusbandName='Husband 9386', DateOfJoiningPF='2030-01-01', DateOfExitPF='2032-07-31', ReasonForLeaving='Retirement' WHERE EmployeeId=9386");
+            Execute("UPDATE Employees SET DateOfJoiningPF='2032-07-01', DateOfExitPF='2032-07-31' WHERE EmployeeId=9387");
+            foreach (string strPaid in new[] { "9385 2032-07", "9386 2032-07", "9387 2032-07", "9385 2033-03", "9385 2033-04" })
+            {
+                new OverrideManagement().AddOverridePayDays(int.Parse(strPaid.Substring(0, 4)), DateTime.Parse(strPaid.Substring(5) + "-01"), 30);
+                Process(strPaid.Substring(0, 4), strPaid.Substring(5) + "-01", true);
+            }
+            blnPFFormEmployeesPaid = true;
+        }
+
+        /// <summary>The rows of a form's first table: the given columns joined by "|", dates as yyyy-MM-dd.</summary>
+        static string Cells(DataSet objDataSet, params string[] arrColumns)
+        {
+            return string.Join(";", objDataSet.Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", arrColumns.Select(c => r[c] is DateTime ? ((DateTime)r[c]).ToString("yyyy-MM-dd") : r[c] is decimal || r[c] is double ? Convert.ToDecimal(r[c]).ToString("0.##") : Convert.ToString(r[c])))));
+        }
+
         static string Rows(string strSQL)
         {
             DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);
