@@ -277,18 +277,18 @@ namespace Tests
         [Fact]
         public void TheCustomisedExportHeaderFillsItsFieldsAndAsksForTheColumnSum()
         {
-            AddEmployee(9386, 20000, "Male", false);
+            AddEmployee(9388, 20000, "Male", false);
             foreach (string strCell in new[] { "header1|2|{PayrollMonth}", "header1|1|Salary register", "header2|1|{EmployeeName}", "Footer1|2|ColumnSum3", "Footer1|1|Total" })
             {
                 string[] arrCell = strCell.Split('|');
-                Execute("INSERT INTO PayrollCustomizeReport_Header (CustomizePayrollReportId, HeaderType, CellNumber, CellValue, CellHeight, CellMergeColumns, CellFontSize, CellTextAlign, bold, italic, color, background, fontName, hAlign, vAlign, IsShowBorder) VALUES (9386, '"
+                Execute("INSERT INTO PayrollCustomizeReport_Header (CustomizePayrollReportId, HeaderType, CellNumber, CellValue, CellHeight, CellMergeColumns, CellFontSize, CellTextAlign, bold, italic, color, background, fontName, hAlign, vAlign, IsShowBorder) VALUES (9388, '"
                     + arrCell[0] + "', " + arrCell[1] + ", '" + arrCell[2] + "', 20, 2, 11, 'left', 1, 0, 'black', 'white', 'Calibri', 'left', 'center', 1)");
             }
 
-            KendoExcelExportModel objModel = new RepotManagement().GetKendoExcelHeaderList(9386, "2032-05-01", "P9386", "0", "0");
+            KendoExcelExportModel objModel = new RepotManagement().GetKendoExcelHeaderList(9388, "2032-05-01", "P9388", "0", "0");
 
             Func<List<KendoExcelHeader>, IEnumerable<string>> Cells = lst => lst.Select(h => string.Join("|", h.objKendoExcelCellList.Select(c => c.value)));
-            Assert.Equal(new[] { "Employee 9386", "Salary register|May-2032" }, Cells(objModel.objKendoExcelHeader));
+            Assert.Equal(new[] { "Employee 9388", "Salary register|May-2032" }, Cells(objModel.objKendoExcelHeader));
             Assert.Equal(new[] { "Total|ColumnSum3" }, Cells(objModel.objKendoExcelFooter));
             KnedoColumnSum objSum = Assert.Single(objModel.objKnedoColumnSumList);
             Assert.Equal("ColumnSum3|3", objSum.ColumnSumName + "|" + objSum.CellNumber);
