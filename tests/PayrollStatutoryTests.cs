@@ -210,5 +210,63 @@ namespace Tests
             try { objRun(); }
             finally { Execute("update PRoll_MasterCompany set TaxCalculationMonth=''"); }
         }
+
+        /// <summary>Stored results for the ESI and PT forms: 9396 (PC, 12000) paid in April, September, October (27 days)
+        /// and March of 2032-33; 9397 (PC, Female 20000), 9395 (Capped Co) and 9394 (PC, not listed) paid in October.</summary>
+        static bool blnFormMonthsMade;
+        static void FormMonths()
+        {
+            if (blnFormMonthsMade) return;
+            AddEmployee(9394, 15000, "Male", true); AddEmployee(9395, 15000, "Male", true, 9302); AddEmployee(9396, 12000, "Male", true); AddEmployee(9397, 20000, "Female", true);
+            Execute("UPDATE Employees SET ESINo='IP9396' WHERE EmployeeId=9396");
+            foreach (int intEmployeeId in new[] { 9394, 9395, 9396, 9397 })
+                new OverrideManagement().AddOverridePayDays(intEmployeeId, new DateTime(2032, 10, 1), intEmployeeId == 9396 ? 27 : 30);
+            Process("9394,9395,9396,9397", "2032-10-01", true);
+            foreach (string strMonth in new[] { "2032-04-01", "2032-09-01", "2033-03-01" })
+            {
+                new OverrideManagement().AddOverridePayDays(9396, DateTime.Parse(strMonth), 30);
+                Process("9396", strMonth, true);
+            }
+            blnFormMonthsMade = true;
+        }
+
+        static string Form(DataSet objDataSet, params string[] arrColumns)
+        {
+            return string.Join(";", objDataSet.Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", arrColumns.Select(c => r[c] is DateTime ? ((DateTime)r[c]).ToString("yyyy-MM") : r[c] is string || r[c] is DBNull ? Convert.ToString(r[c]) : Convert.ToDecimal(r[c]).ToString("0.##")))));
+        }
+
+        [Fact]
+        public void ESIForm6GivesEachListedEmployeesDaysWagesAndContributionsOfTheHalfYear()
+        {
+            FormMonths();
+            var objRepotManagement = new RepotManagement();
+            string[] arrColumns = { "EmployeeCode", "EmployeeName", "ESINo", "PayDays", "ESIGrossAmount", "EmployeeESIContri", "EmployerESIContri" };
+
+            // April to September: 9396's two months of 12000 (ESI 0.75% rounded up, 3.25% as it is).
+            Assert.Equal("P9396|Employee 9396|IP9396|60|24000|180|780", Form(objRepotManagement.ESIForm6("9395,9396,9397", 1, 2032), arrColumns));
+            // October to March: October's 27 of 30 days (10960) and March's 12000 for 9396; 9394 is not listed.
+            Assert.Equal("P9395|Employee 9395||30|15000|113|487.5;P9396|Employee 9396|IP9396|57|22960|173|746.2;P9397|Employee 9397||30|20000|150|650",
+                Form(objRepotManagement.ESIForm6("9395,9396,9397", 2, 2032), arrColumns));
+        }
+
+        [Fact]
+        public void PTForm5AGivesTheCompanysListedEmployeesOfTheMonth()
+        {
+            FormMonths();
+
+            // 9395 is of another company, 9394 not listed; 9396's other months are left out.
+            Assert.Equal("P9396|2032-10|10960|200;P9397|2032-10|20000|0",
+                Form(new RepotManagement().PTForm5A("9395,9396,9397", "2032-10-01", 9301), "EmployeeCode", "SalaryMonthYear", "PTGrossAmount", "PTAmount"));
+        }
+
+        [Fact]
+        public void PTForm5GivesTheCompanysTotalsForEachMonthOfTheFinancialYear()
+        {
+            FormMonths();
+
+            // April 2032 to March 2033 of 9396 and 9397 (PC); 9395 is of another company, 9394 not listed.
+            Assert.Equal("2032-04|1|12000|200;2032-09|1|12000|200;2032-10|2|30960|200;2033-03|1|12000|200",
+                Form(new RepotManagement().PTForm5("9395,9396,9397", 2032, 9301), "SalaryMonthYear", "TotalEmployeeCount", "TotalPTGross", "TotalPT"));
+        }
     }
 }
