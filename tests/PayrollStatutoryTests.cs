@@ -327,11 +327,6 @@ namespace Tests
             blnFormMonthsMade = true;
         }
 
-        static string Form(DataSet objDataSet, params string[] arrColumns)
-        {
-            return string.Join(";", objDataSet.Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", arrColumns.Select(c => r[c] is DateTime ? ((DateTime)r[c]).ToString("yyyy-MM") : r[c] is string || r[c] is DBNull ? Convert.ToString(r[c]) : Convert.ToDecimal(r[c]).ToString("0.##")))));
-        }
-
         [Fact]
         public void ESIForm6GivesEachListedEmployeesDaysWagesAndContributionsOfTheHalfYear()
         {
@@ -340,10 +335,10 @@ namespace Tests
             string[] arrColumns = { "EmployeeCode", "EmployeeName", "ESINo", "PayDays", "ESIGrossAmount", "EmployeeESIContri", "EmployerESIContri" };
 
             // April to September: 9396's two months of 12000 (ESI 0.75% rounded up, 3.25% as it is).
-            Assert.Equal("P9396|Employee 9396|IP9396|60|24000|180|780", Form(objRepotManagement.ESIForm6("9395,9396,9397", 1, 2032), arrColumns));
+            Assert.Equal("P9396|Employee 9396|IP9396|60|24000|180|780", Cells(objRepotManagement.ESIForm6("9395,9396,9397", 1, 2032), arrColumns));
             // October to March: October's 27 of 30 days (10960) and March's 12000 for 9396; 9394 is not listed.
             Assert.Equal("P9395|Employee 9395||30|15000|113|487.5;P9396|Employee 9396|IP9396|57|22960|173|746.2;P9397|Employee 9397||30|20000|150|650",
-                Form(objRepotManagement.ESIForm6("9395,9396,9397", 2, 2032), arrColumns));
+                Cells(objRepotManagement.ESIForm6("9395,9396,9397", 2, 2032), arrColumns));
         }
 
         [Fact]
@@ -352,8 +347,8 @@ namespace Tests
             FormMonths();
 
             // 9395 is of another company, 9394 not listed; 9396's other months are left out.
-            Assert.Equal("P9396|2032-10|10960|200;P9397|2032-10|20000|0",
-                Form(new RepotManagement().PTForm5A("9395,9396,9397", "2032-10-01", 9301), "EmployeeCode", "SalaryMonthYear", "PTGrossAmount", "PTAmount"));
+            Assert.Equal("P9396|2032-10-01|10960|200;P9397|2032-10-01|20000|0",
+                Cells(new RepotManagement().PTForm5A("9395,9396,9397", "2032-10-01", 9301), "EmployeeCode", "SalaryMonthYear", "PTGrossAmount", "PTAmount"));
         }
 
         [Fact]
@@ -362,8 +357,8 @@ namespace Tests
             FormMonths();
 
             // April 2032 to March 2033 of 9396 and 9397 (PC); 9395 is of another company, 9394 not listed.
-            Assert.Equal("2032-04|1|12000|200;2032-09|1|12000|200;2032-10|2|30960|200;2033-03|1|12000|200",
-                Form(new RepotManagement().PTForm5("9395,9396,9397", 2032, 9301), "SalaryMonthYear", "TotalEmployeeCount", "TotalPTGross", "TotalPT"));
+            Assert.Equal("2032-04-01|1|12000|200;2032-09-01|1|12000|200;2032-10-01|2|30960|200;2033-03-01|1|12000|200",
+                Cells(new RepotManagement().PTForm5("9395,9396,9397", 2032, 9301), "SalaryMonthYear", "TotalEmployeeCount", "TotalPTGross", "TotalPT"));
         }
     }
 }
