@@ -22,6 +22,9 @@ for extra in "$here"/*.sql; do
             s/\((max)\)/(4000)/gi; s/DEFAULT\s*\(?\s*getdate\(\)\s*\)?/DEFAULT CURRENT_TIMESTAMP/gi; s/^\s*GO\s*$//i' "$extra" \
     | sqlite3 -bail "$file" > /dev/null
 done
+# MasterSettings.AppPhysicalPath: the WebForms site's folder, which holds the mail templates (HTML Template) and
+# EmployeesDocuments.
+sqlite3 -bail "$file" ".parameter set @path '$(cd "$here/../webforms" && pwd)'" "UPDATE MasterSettings SET AppPhysicalPath = @path"
 # The stored procedures: each file of procedures/ is the T-SQL body of the procedure of its name, kept in the table
 # StoredProcedures, where the SQL Server stand-in finds it.
 sqlite3 -bail "$file" "CREATE TABLE StoredProcedures (Name nvarchar(128) PRIMARY KEY COLLATE NOCASE, Definition ntext)"

@@ -518,10 +518,10 @@ namespace WindowsService1
                         string InsertQuery = "Insert into WeeklyMails(" +
                             "FromMailId,SMTPHost,Port,EnableSSL,DisplayName,SMTPUserName,SMTPPassword,toMailId,Subject,BodyContent,IsHTML,IsHighPriority,FileNameWithFullPath,IsMailSent,CloudAccountName,BCCMailIds,InsertedOn,ReplytoMailIds,CMailIds)" +
                             " values('" + EscapeSql(FromMailId) + "','" + EscapeSql(SMTPHost) + "','" + EscapeSql(Port) + "','" + EnableSSL.ToString() + "','" + EscapeSql(DisplayName) + "','" + EscapeSql(SMTPUserName) + "','" + EscapeSql(SMTPPassword) + "','" + EscapeSql(toMailId) +
-                            "','" + EscapeSql(Subject) + "','" + EscapeSql(BodyContent) + "','" + IsHTML.ToString() + "','" + IsHighPriority.ToString() + "','" + EscapeSql(FileNameWithFullPath) + "',0,'" + EscapeSql(CloudAccountName) +
+                            "','" + EscapeSql(Subject) + "',@p0,'" + IsHTML.ToString() + "','" + IsHighPriority.ToString() + "','" + EscapeSql(FileNameWithFullPath) + "',0,'" + EscapeSql(CloudAccountName) +
                             "','" + EscapeSql(BBCLassificationMailIds) + "','" + DateTime.Now.ToString("yyyy-MM-d HH:mm:ss") + "','" + EscapeSql(ReplytoMailIds) + "','" + EscapeSql(CMailIds) + "')";
 
-                        objSettingsDAL.ExecuteNonQuery(InsertQuery);
+                        objSettingsDAL.eTime_ExecuteNonQueryWithParameters(InsertQuery, "", BodyContent);
                     }
                     catch (Exception)
                     {
