@@ -119,8 +119,16 @@ CREATE TABLE PRoll_Arrear (
     IsVolPFDependOn bit
 );
 CREATE TABLE PRoll_BankTransferDetails (
+    BankTransferId int IDENTITY(1,1) PRIMARY KEY,
+    DebitAccountNumber nvarchar(255),
+    EmployeeIds nvarchar(max),
+    FileNameStart nvarchar(255),
     IsVoidTransfer bit,
-    PayrollMonth datetime
+    Naration nvarchar(255),
+    NetEarning decimal(18,2),
+    PayrollMonth datetime,
+    TotalEmployeesIncluded int,
+    ValueDate nvarchar(255)
 );
 CREATE TABLE PRoll_CompanyDepartmentDailyWage (
     Amount decimal(18,2),
@@ -944,7 +952,8 @@ CREATE TABLE PRoll_Formula (
 CREATE TABLE PRoll_HoldEmployeesSalary (
     EmployeeId int,
     HoldPayrollMonth datetime,
-    ReleaseMode nvarchar(255)
+    ReleaseMode nvarchar(255),
+    ReleasePayrollMonth datetime
 );
 CREATE TABLE PRoll_ImportExcelLogs (
     ExcelFormatName nvarchar(255),

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,7 +18,8 @@ namespace Tests
     /// <summary>
     /// Library classes no screen of the repository reaches, run through their own entry methods: the master screens'
     /// add/validate/edit/delete, holiday import, moving punches into month tables, the scheduled mail jobs, the visitor
-    /// card upload, the appraisal set-up, and the multi-shift attendance (May 2032, employees 95xx, masters 95x).
+    /// card upload, the appraisal set-up, the multi-shift attendance and the stored procedures the SQL Server stand-in runs
+    /// (May 2032, employees 95xx, masters 95x).
     /// </summary>
     public class LibraryTests
     {
@@ -530,6 +532,49 @@ namespace Tests
             Assert.Equal(new[] { "Ships on time|15", "Helps the team|10" }, Db.eTime_ReturnDataTableWithParameters("select Question, PerStarWeightage from Perform_ReviewFormQuestionaire where ReviewFormId=@p0 order by ReviewFormQuestionaireId", "", objSaved.ReviewFormId).Rows.Cast<DataRow>().Select(r => r[0] + "|" + Convert.ToDecimal(r[1]).ToString("0.##")));
             Assert.Equal("Competency is already assigned to review form.", objPerformence.DeleteCompetencyRepositary(intCompetencyId.ToString()));
             Assert.Equal("ReviewStructure is already assigned.", objPerformence.DeleteReviewStructure(intStructureId.ToString()));
+        }
+
+        /// <summary>The SQL Server stand-in runs a procedure the database keeps (db/procedures): the command's
+        /// parameters bind to the body's by name, whatever their order (the body reads @PayrollMonth first).</summary>
+        [Fact]
+        public void AStoredProcedureTakesTheCommandsParametersByName()
+        {
+            AddEmployee(9592, "");
+            Db.eTime_ExecuteNonQueryWithParameters("UPDATE Employees SET ModeOfPayment='BankTransfer' WHERE EmployeeId=@p0", "", 9592);
+            Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO PRoll_EmployeeNetEarnings (EmployeeId, PayrollMonth, NetEarning) VALUES (@p0, '2035-08-01', 1234)", "", 9592);
+
+            DataTable objTable = Procedure("usp_PRoll_GetBankTransferEmployees", "@EmployeeIds", "9592", "@PayrollMonth", "2035-08-01");
+
+            Assert.Equal(new[] { "9592|1234" }, objTable.Rows.Cast<DataRow>().Select(r => r["EmployeeId"] + "|" + Convert.ToDecimal(r["NetEarning"]).ToString("0.##")));
+        }
+
+        /// <summary>A procedure the database does not keep is refused, called by name or by EXEC.</summary>
+        [Fact]
+        public void AProcedureTheDatabaseDoesNotKeepIsRefused()
+        {
+            Assert.Equal("Could not find stored procedure 'usp_NoSuchProcedure'.", Assert.ThrowsAny<DbException>(() => Procedure("usp_NoSuchProcedure")).Message);
+            Assert.Equal("Could not find stored procedure 'usp_NoSuchProcedure'.", Assert.ThrowsAny<DbException>(() => new TorroTec.DataAccessLayer.BankTransferManagement().SmartOfficePayroll_ExecuteNonQuery("EXEC usp_NoSuchProcedure")).Message);
+        }
+
+        /// <summary>A stored procedure called as the payroll library calls one: CommandType.StoredProcedure on its connection, values by name.</summary>
+        static DataTable Procedure(string strName, params string[] arrNamesAndValues)
+        {
+            new TorroTec.DataAccessLayer.BankTransferManagement().OpenConnection();
+            using (DbCommand objCommand = ((DbConnection)TorroTec.DatabaseGlobal.objOleDbConnection).CreateCommand())
+            {
+                objCommand.CommandText = strName;
+                objCommand.CommandType = CommandType.StoredProcedure;
+                for (int i = 0; i < arrNamesAndValues.Length; i += 2)
+                {
+                    DbParameter objParameter = objCommand.CreateParameter();
+                    objParameter.ParameterName = arrNamesAndValues[i];
+                    objParameter.Value = arrNamesAndValues[i + 1];
+                    objCommand.Parameters.Add(objParameter);
+                }
+                var objTable = new DataTable();
+                using (DbDataReader objReader = objCommand.ExecuteReader()) objTable.Load(objReader);
+                return objTable;
+            }
         }
 
         static readonly SettingsDAL Db = new SettingsDAL();

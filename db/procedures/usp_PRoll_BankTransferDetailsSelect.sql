@@ -1,0 +1,2 @@
+-- The bank transfer @BankTransferId.
+SELECT * FROM PRoll_BankTransferDetails WHERE BankTransferId = @BankTransferId
