@@ -181,7 +181,8 @@ CREATE TABLE PRoll_DailyLOPSettings (
     EarlyDuration1Min int DEFAULT 0, EarlyDuration1Max int DEFAULT 0, EarlyDuration1DeductionPer float DEFAULT 0,
     EarlyDuration2Min int DEFAULT 0, EarlyDuration2Max int DEFAULT 0, EarlyDuration2DeductionPer float DEFAULT 0,
     EarlyDuration3Min int DEFAULT 0, EarlyDuration3Max int DEFAULT 0, EarlyDuration3DeductionPer float DEFAULT 0,
-    EarlyDuration4Min int DEFAULT 0, EarlyDuration4Max int DEFAULT 0, EarlyDuration4DeductionPer float DEFAULT 0
+    EarlyDuration4Min int DEFAULT 0, EarlyDuration4Max int DEFAULT 0, EarlyDuration4DeductionPer float DEFAULT 0,
+    SalaryHeadIds nvarchar(255)
 );
 
 -- Built-in rows the calculation refers to by id (the shift, leave-type and device lists show only the ids above them).

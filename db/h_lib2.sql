@@ -52,7 +52,8 @@ CREATE TABLE DeviceSettings (
     IsAutoClearLogs int DEFAULT 0,
     IsDownLoadingFromBegining int DEFAULT 0,
     DownloadInterval int DEFAULT 30,
-    CheckedDeviceIds nvarchar(1000) DEFAULT ''
+    CheckedDeviceIds nvarchar(1000) DEFAULT '',
+    IsParallelDatabaseDownload int DEFAULT 0
 );
 INSERT INTO DeviceSettings (IsAutoDownLoading, IsAutoClearLogs, IsDownLoadingFromBegining, DownloadInterval, CheckedDeviceIds) VALUES (0, 0, 0, 30, '');
 

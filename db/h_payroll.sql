@@ -662,6 +662,7 @@ CREATE TABLE Proll_EmployeePayslips (
     Payslip nvarchar(255)
 );
 CREATE TABLE PRoll_EmployeePOIOtherIncome (
+    OtherIncomeId int IDENTITY(1,1) PRIMARY KEY,
     Approved bit,
     Approved1 bit,
     EmployeeId int,
@@ -1081,7 +1082,15 @@ CREATE TABLE PRoll_MasterCompany (
     TaxCalculationMonth nvarchar(255),
     TracesLoginName nvarchar(255),
     TracesPassword nvarchar(255),
-    isConsiderasmastercoinpayslip nvarchar(255)
+    isConsiderasmastercoinpayslip nvarchar(255),
+    ResPersonAddress nvarchar(255),
+    ResPersonEmail nvarchar(255),
+    ResPersonMobileNumber nvarchar(255),
+    ManagerName nvarchar(255),
+    ManagerDesignation nvarchar(255),
+    ManagerAddress nvarchar(255),
+    ManagerEmail nvarchar(255),
+    ManagerMobileNumber nvarchar(255)
 );
 CREATE TABLE Proll_CheckBoxList (
     CheckBoxListID int IDENTITY(1,1) PRIMARY KEY,

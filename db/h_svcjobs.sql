@@ -105,7 +105,9 @@ CREATE TABLE EmployeesBio (
     DeviceId int,
     BioVersion nvarchar(10) COLLATE NOCASE,
     BioId nvarchar(10) COLLATE NOCASE,
-    Bio ntext COLLATE NOCASE
+    Bio ntext COLLATE NOCASE,
+    ValidFromDate datetime,
+    ValidToDate datetime
 );
 CREATE TABLE UsersFP (
     UsersFPId INTEGER PRIMARY KEY AUTOINCREMENT,
@@ -113,7 +115,9 @@ CREATE TABLE UsersFP (
     BioVersion nvarchar(10) COLLATE NOCASE,
     FID nvarchar(10) COLLATE NOCASE,
     FingerPrint ntext COLLATE NOCASE,
-    DeviceId int
+    DeviceId int,
+    Size int,
+    FaceId nvarchar(10) COLLATE NOCASE
 );
 
 -- Days (yyyy-MM-dd, comma separated) on which the chosen daily SMS are not sent: none on a new installation.

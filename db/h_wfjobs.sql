@@ -70,7 +70,10 @@ CREATE TABLE EmployeesAudit (
     RecordStatus int,
     LastModifiedBy nvarchar(255) COLLATE NOCASE,
     LastUpdatedOn datetime,
-    EffectiveFrom datetime
+    EffectiveFrom datetime,
+    ContactNo nvarchar(255) COLLATE NOCASE,
+    PlaceOfBirth nvarchar(255) COLLATE NOCASE,
+    Remarks nvarchar(255) COLLATE NOCASE
 );
 
 -- What each device holds for an employee (EmployeesBio, made by the device-service file): the page and device views

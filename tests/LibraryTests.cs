@@ -532,6 +532,79 @@ namespace Tests
             Assert.Equal("ReviewStructure is already assigned.", objPerformence.DeleteReviewStructure(intStructureId.ToString()));
         }
 
+        [Fact]
+        public void APushedBioFileStoresTheUserWithItsValidityAndTheTemplateWithItsSize()
+        {
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmployeeBio");
+            Directory.CreateDirectory(strFolder);
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeviceLogs"));
+            string strFile = Path.Combine(strFolder, "SN978_978_2032-05-02 08-15-30");
+            File.WriteAllText(strFile, "USER PIN=9720\tName=Asha Rao\tPasswd=\tCard=\tGrp=1\tPri=0\tValidFromDate=2032-01-01\tValidToDate=2032-12-31\nFP PIN=9720\tFID=3\tsize=1280\tValid=1\tTMP=TPL97\n");
+
+            new PushDataCollector_Service().timer1_Elapsed(null, null);
+
+            Assert.False(File.Exists(strFile));
+            Assert.Equal(new DateTime(2032, 12, 31), Convert.ToDateTime(Db.eTime_ExecuteScalar("select ValidToDate from EmployeesBio where EmployeeCodeInDevice='9720' and DeviceId=978")));
+            Assert.Equal("3|1280|TPL97", Db.eTime_ExecuteScalarStr("select FID || '|' || Size || '|' || FingerPrint from UsersFP where EmployeeCodeInDevice='9720' and DeviceId=978"));
+        }
+
+        [Fact]
+        public void TheDeviceSettingsAndACategorysDailyLopBandsAreReadBack()
+        {
+            Db.eTime_ExecuteNonQuery("update DeviceSettings set IsParallelDatabaseDownload=1");
+            Assert.Equal(1, Db.GetDeviceSettingsDetails().IsParallelDatabaseDownload);
+
+            Db.eTime_ExecuteNonQuery("INSERT INTO PRoll_DailyLOPSettings (CategoryId, IsDailyLateEarlySettings, LateDuration1Max, LateDuration1DeductionPer, SalaryHeadIds) VALUES (979, 1, 30, 25, '1,2')");
+            DailyLOPSettings objSettings = Db.GetDailyLOPSettingsDetails(979);
+            Assert.Equal("30|25|1,2", objSettings.LateDuration1Max + "|" + objSettings.LateDuration1DeductionPer + "|" + objSettings.SalaryHeadIds);
+        }
+
+        [Fact]
+        public void TheCloudSubscriptionCountsTheActiveEmployeesAndBillsAtLeastOne()
+        {
+            CloudSubscriptionDetails objSubscription = Db.GetCloudSubscriptionDetails();
+
+            Assert.Equal(new EmployeeDAL().GetActiveEmployeeCount().ToString(), objSubscription.TotalEmployee);
+            Assert.Equal(1m, objSubscription.BillingAmount);
+            Assert.Equal("", objSubscription.BillingPeriod);
+        }
+
+        [Fact]
+        public void TheSelectedDetailsImportSetsAnEmployeesMultiShiftGroup()
+        {
+            AddEmployee(9721, "");
+            Db.eTime_ExecuteNonQuery("INSERT INTO MultiShiftGroups (MultiShiftGroupId, MultiShiftGroupSName, MultiShiftGroupFName, ShiftIds) VALUES (978, 'MSG978', 'Two shifts', '951,952,')");
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelectedDetails9721.csv");
+            File.WriteAllText(strFile, "EmployeeCode,MultiShiftGroup\nE9721,MSG978\n");
+
+            Assert.Equal("Total 1 Employees Updated Successfully.", new EmployeeDAL().ImportEmployeeSelectedDetails(strFile, "admin", new List<string> { "EmployeeCode", "MultiShiftGroup" }));
+            Assert.Equal(978, Db.eTime_ExecuteScalarInt("select MultiShiftGroup from Employees where EmployeeId=9721"));
+        }
+
+        [Fact]
+        public void TheWorkbookImportUpdatesAnEmployeeWithTheContactPlaceAndRemarksInItsAuditRow()
+        {
+            // The row as ImportEmployeeDetailsFromExcelXLSX builds it from a sheet line; the second import carries the
+            // sheet's contact, place of birth and remarks cells for the employee the first one added.
+            Func<Hashtable> Row = () => new Hashtable
+            {
+                { "EmployeeCode", "E9722" }, { "EmployeeName", "Employee 9722" }, { "EmployeeCodeInDevice", "9722" }, { "Company", "Default" },
+                { "Department", "Default" }, { "Location", "None" }, { "Designation", "None" }, { "Grade", "None" }, { "Team", "None" },
+                { "Category", "Default" }, { "EmployementType", "None" }, { "Gender", "Female" }, { "DOJ", "2032-02-01" },
+                { "DOC", "2032-08-01" }, { "DOB", "1994-05-06" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", "Working" }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", "2032-05-01 10:00:00" }
+            };
+            Assert.Equal("", new EmployeeDAL().ImportEmployee(Row(), ""));
+            Hashtable objRow = Row();
+            objRow.Add("ContactNo", "9000097");
+            objRow.Add("PlaceOfBirth", "Pune");
+            objRow.Add("Remarks", "Rejoined");
+
+            Assert.Equal("", new EmployeeDAL().ImportEmployee(objRow, ""));
+            Assert.Equal("9000097|Pune|Rejoined", Db.eTime_ExecuteScalarStr("select a.ContactNo || '|' || a.PlaceOfBirth || '|' || a.Remarks from EmployeesAudit a join Employees e on e.EmployeeId=a.EmployeeId where e.EmployeeCode='E9722'"));
+        }
+
         static readonly SettingsDAL Db = new SettingsDAL();
 
         static string Slot(string strIn, string strOut, int intDuration, int intLateBy, int intEarlyBy)

@@ -197,6 +197,29 @@ namespace Tests
             Assert.Equal("P9356|60000|21600|2400", string.Join("|", objTotals["EmployeeCode"], objTotals["TotalGrossSalary_A"], objTotals["TotalPFDeductionFor80C"], objTotals["TotalPTDeduction_C"]));
         }
 
+        [Fact]
+        public void FormUCountsTheYearsWorkforceUnderTheCompanysResponsiblePersonAndManager()
+        {
+            AddEmployee(9394, 30000, "Female", false);
+            Execute("update PRoll_MasterCompany set ResPersonEmail='hr@example.com', ManagerName='Ravi Menon', ManagerMobileNumber='9000094'");
+
+            Payroll.FormURow objRow = new ReportControllerManagement().FormUReportDataTable("9394", "2032-04-01", "2033-03-01")[0];
+
+            Assert.Equal("hr@example.com|Ravi Menon|9000094|0|1", string.Join("|", objRow.ResPersonEmail, objRow.ManagerName, objRow.ManagerMobileNumber, objRow.MenCount, objRow.FemaleCount));
+        }
+
+        [Fact]
+        public void AnEmployeesOtherIncomeOfTheYearIsSavedAndReadBackWithItsId()
+        {
+            var objManagement = new EmployeeProofofInvestmentManagement();
+            objManagement.UpdateEmployeePOIOtherIncome(new EmployeePOIOtherIncome { EmployeeId = 9395, FinancialYear = 2032, OtherIncome1Name = "Interest", OtherIncome1 = 12000, IncomeFromHouseProperty = 0, InterestOnHousingLoan = 150000, Status = "Pending" });
+
+            EmployeePOIOtherIncome objIncome = objManagement.GetEmployeePOIOtherIncomeDetails(9395, 2032);
+
+            Assert.True(objIncome.OtherIncomeId > 0);
+            Assert.Equal("Interest|12000|150000|Pending", string.Join("|", objIncome.OtherIncome1Name, objIncome.OtherIncome1.ToString("0"), objIncome.InterestOnHousingLoan.ToString("0"), objIncome.Status));
+        }
+
         static string Rows(string strSQL)
         {
             DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);
