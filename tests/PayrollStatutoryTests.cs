@@ -258,6 +258,29 @@ namespace Tests
             return string.Join(";", objDataSet.Tables[0].Rows.Cast<DataRow>().Select(r => string.Join("|", arrColumns.Select(c => r[c] is DateTime ? ((DateTime)r[c]).ToString("yyyy-MM-dd") : r[c] is decimal || r[c] is double ? Convert.ToDecimal(r[c]).ToString("0.##") : Convert.ToString(r[c])))));
         }
 
+        [Fact]
+        public void FormUCountsTheYearsWorkforceUnderTheCompanysResponsiblePersonAndManager()
+        {
+            AddEmployee(9383, 30000, "Female", false);
+            Execute("update PRoll_MasterCompany set ResPersonEmail='hr@example.com', ManagerName='Ravi Menon', ManagerMobileNumber='9000094'");
+
+            Payroll.FormURow objRow = new ReportControllerManagement().FormUReportDataTable("9383", "2032-04-01", "2033-03-01")[0];
+
+            Assert.Equal("hr@example.com|Ravi Menon|9000094|0|1", string.Join("|", objRow.ResPersonEmail, objRow.ManagerName, objRow.ManagerMobileNumber, objRow.MenCount, objRow.FemaleCount));
+        }
+
+        [Fact]
+        public void AnEmployeesOtherIncomeOfTheYearIsSavedAndReadBackWithItsId()
+        {
+            var objManagement = new EmployeeProofofInvestmentManagement();
+            objManagement.UpdateEmployeePOIOtherIncome(new EmployeePOIOtherIncome { EmployeeId = 9384, FinancialYear = 2032, OtherIncome1Name = "Interest", OtherIncome1 = 12000, IncomeFromHouseProperty = 0, InterestOnHousingLoan = 150000, Status = "Pending" });
+
+            EmployeePOIOtherIncome objIncome = objManagement.GetEmployeePOIOtherIncomeDetails(9384, 2032);
+
+            Assert.True(objIncome.OtherIncomeId > 0);
+            Assert.Equal("Interest|12000|150000|Pending", string.Join("|", objIncome.OtherIncome1Name, objIncome.OtherIncome1.ToString("0"), objIncome.InterestOnHousingLoan.ToString("0"), objIncome.Status));
+        }
+
         static string Rows(string strSQL)
         {
             DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);
