@@ -117,7 +117,10 @@ CREATE TABLE UsersFP (
     FingerPrint ntext COLLATE NOCASE,
     DeviceId int,
     Size int,
-    FaceId nvarchar(10) COLLATE NOCASE
+    FaceId nvarchar(10) COLLATE NOCASE,
+    BioType nvarchar(10) COLLATE NOCASE,
+    MajorVer int,
+    MinorVer int
 );
 
 -- Days (yyyy-MM-dd, comma separated) on which the chosen daily SMS are not sent: none on a new installation.

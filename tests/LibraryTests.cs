@@ -591,6 +591,10 @@ namespace Tests
             Assert.False(File.Exists(strFile));
             Assert.Equal(new DateTime(2032, 12, 31), Convert.ToDateTime(Db.eTime_ExecuteScalar("select ValidToDate from EmployeesBio where EmployeeCodeInDevice='9720' and DeviceId=978")));
             Assert.Equal("3|1280|TPL97", Db.eTime_ExecuteScalarStr("select FID || '|' || Size || '|' || FingerPrint from UsersFP where EmployeeCodeInDevice='9720' and DeviceId=978"));
+            // The stored template is the one an upload to other devices sends.
+            string strBioIds = "", strFPs = "", strFPVersions = "", strFaceVersions = "";
+            new EmployeeDAL().GetEmployeeTemplates_AllModel("9720", ref strBioIds, ref strFPs, ref strFPVersions, ref strFaceVersions, "978");
+            Assert.Equal("3$|TPL97$", strBioIds + "|" + strFPs.Trim());
         }
 
         [Fact]
