@@ -331,9 +331,10 @@ namespace Tests
             Assert.Equal(intId + "|9387|19386|2.25|2031-10-01", objSlab.DASlabRateId + "|" + objSlab.BasicStart.ToString("0.##") + "|" + objSlab.BasicEnd.ToString("0.##") + "|" + objSlab.BasicMultiplication.ToString("0.##") + "|" + objSlab.PayrollMonth.ToString("yyyy-MM-dd"));
         }
 
+        static bool blnFormMonthsMade;
+
         /// <summary>Stored results for the ESI and PT forms: 9396 (PC, 12000) paid in April, September, October (27 days)
         /// and March of 2032-33; 9397 (PC, Female 20000), 9395 (Capped Co) and 9394 (PC, not listed) paid in October.</summary>
-        static bool blnFormMonthsMade;
         static void FormMonths()
         {
             if (blnFormMonthsMade) return;
