@@ -111,3 +111,71 @@ CREATE TABLE ParallelDatabaseExportDetails (
 INSERT INTO ParallelDatabaseExportDetails VALUES (0, '', '', '', '', '', '', '', '', '', '', '', '', 0, '', '', '', '',
     '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', 0, '', '', '', 0, '', '', '', 0, 0, 0, 0, 0,
     0, 0, '', '', '', '', '', '', '');
+
+-- Times a device was away for 30 minutes or more, written when it pings again (DeviceDAL.10 InsertDeviceOfflineLogs
+-- from the LastPing updates), listed by the "DeviceOfflineLogs" grid (vw_DeviceOfflineLogs).
+CREATE TABLE DeviceOfflineLogs (
+    SerialNumber nvarchar(255) COLLATE NOCASE,
+    PreviousOnline datetime,
+    CurrentOnline datetime,
+    OfflineMins int
+);
+
+-- A device user's privilege changes (DeviceDAL.11 InsertDeviceUserChangePrivilege), listed by the
+-- "DeviceUserChangePrivilege" grid (vw_DeviceUserChangePrivilege).
+CREATE TABLE DeviceUserChangePrivilege (
+    DeviceId int,
+    UserId nvarchar(255) COLLATE NOCASE,
+    PreviousPrivilege nvarchar(50) COLLATE NOCASE,
+    NewPrivilege nvarchar(50) COLLATE NOCASE,
+    LastModifiedBy nvarchar(255) COLLATE NOCASE,
+    ModifiedDate datetime
+);
+
+-- Firmware versions reported by devices not yet in Devices, given to the device when it is added
+-- (DeviceDAL.7 UpdateDeviceFirmwareVersion, DeviceDAL UpdateNSeriesDeviceFirmware).
+CREATE TABLE VSeriesDeviceFirmware (
+    DeviceSerialNumber nvarchar(255) COLLATE NOCASE,
+    DeviceFirmwareVersion nvarchar(255) COLLATE NOCASE
+);
+
+-- Names of the device's error codes, of its operation-log codes and of the punches' work codes
+-- (DeviceDAL.10 GetReasonForTriggerByErrorCode, DeviceDAL GetOperationLogTypeNameByOperationLogTypeCode and the
+-- "DeviceOperationLogs" grid, WorkCodeDAL GetworkCodeNameByCode and the "WorkCode" grid).
+CREATE TABLE SpeedFaceErrorMessage (
+    ErrorCode nvarchar(50) COLLATE NOCASE,
+    ReasonForTrigger nvarchar(500) COLLATE NOCASE
+);
+CREATE TABLE DeviceOperationLogTypes (
+    OperationLogTypeCode int,
+    OperationLogTypeName nvarchar(255) COLLATE NOCASE
+);
+CREATE TABLE WorkCodes (
+    WorkCode nvarchar(50) COLLATE NOCASE,
+    WorkCodeName nvarchar(255) COLLATE NOCASE
+);
+
+-- Punches already sent to SAP (DeviceDAL.9 CheckforSAPDuplicate).
+CREATE TABLE SAPCheckDuplicate (
+    EmployeeCodeInDevice nvarchar(255) COLLATE NOCASE,
+    LogDate datetime,
+    DeviceId int
+);
+
+-- The devices' access time groups (ClassObj.DeviceTimeGroups), listed by the "DeviceTimeGroups" grid and list.
+CREATE TABLE DeviceTimeGroups (
+    DeviceTimeGroupId INTEGER PRIMARY KEY AUTOINCREMENT,
+    TimeGroupName nvarchar(50) COLLATE NOCASE,
+    Period1InTime nvarchar(50) COLLATE NOCASE,
+    Period1OutTime nvarchar(50) COLLATE NOCASE,
+    Period2InTime nvarchar(50) COLLATE NOCASE,
+    Period2OutTime nvarchar(50) COLLATE NOCASE,
+    Period3InTime nvarchar(50) COLLATE NOCASE,
+    Period3OutTime nvarchar(50) COLLATE NOCASE,
+    Period4InTime nvarchar(50) COLLATE NOCASE,
+    Period4OutTime nvarchar(50) COLLATE NOCASE,
+    Period5InTime nvarchar(50) COLLATE NOCASE,
+    Period5OutTime nvarchar(50) COLLATE NOCASE,
+    Period6InTime nvarchar(50) COLLATE NOCASE,
+    Period6OutTime nvarchar(50) COLLATE NOCASE
+);

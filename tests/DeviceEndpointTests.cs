@@ -261,6 +261,70 @@ namespace Tests
             foreach (string strFile in Directory.GetFiles(Path.Combine(Account, "BiometricCommands"), AIDevice + "*")) File.Delete(strFile);
         }
 
+        // ---- the device library's own calls, which no page or endpoint of the repository makes: offline and privilege
+        //      records, firmware versions, code names and their grids and lists (DeviceDAL, WorkCodeDAL) ----
+
+        static int AddDevice(string strSerialNumber, string strLastPing)
+        {
+            new DeviceDAL().eTime_ExecuteNonQuery("Insert into Devices(DeviceFName,DeviceSName,SerialNumber,DeviceDirection,DeviceType,DeviceLocation,CompanyId,LastPing) values('Gate " + strSerialNumber + "','G" + strSerialNumber + "','" + strSerialNumber + "','In Device','Attendance',1,1," + strLastPing + ")");
+            return Convert.ToInt32(Rows("select DeviceId from Devices where SerialNumber='" + strSerialNumber + "'").Rows[0][0]);
+        }
+
+        [Fact]
+        public void ADevicePingingAfterHalfAnHourAwayIsLoggedOfflineAndListed()
+        {
+            AddDevice("OFF6401", "'" + DateTime.Now.AddMinutes(-120).ToString("yyyy-MM-dd HH:mm:ss") + "'");
+            AddDevice("OFF6402", "'" + DateTime.Now.AddMinutes(-10).ToString("yyyy-MM-dd HH:mm:ss") + "'");
+
+            new DeviceDAL().UpdateDeviceLastPing("OFF6401", "SpeedFace");
+            new DeviceDAL().UpdateDeviceLastPing("OFF6402", "SpeedFace");
+
+            DataRow drOffline = new DataGridDAL().getDataGridRecords("DeviceOfflineLogs", "DeviceOfflineLogs.SerialNumber like 'OFF64%'").Rows.Cast<DataRow>().Single();
+            Assert.Equal("OFF6401|GOFF6401|None", drOffline["SerialNumber"] + "|" + drOffline["DeviceSName"] + "|" + drOffline["LocationCode"]);
+            Assert.InRange(Convert.ToInt32(drOffline["OfflineMins"]), 119, 121);
+        }
+
+        [Fact]
+        public void ADeviceUsersPrivilegeChangeIsRecordedAndListed()
+        {
+            int intDeviceId = AddDevice("PRV6403", "null");
+
+            new DeviceDAL().InsertDeviceUserChangePrivilege(intDeviceId.ToString(), "6403", "USER", "MANAGER", "admin");
+
+            DataRow drChange = new DataGridDAL().getDataGridRecords("DeviceUserChangePrivilege", "DeviceUserChangePrivilege.DeviceId=" + intDeviceId).Rows.Cast<DataRow>().Single();
+            Assert.Equal("PRV6403|None|6403|USER|MANAGER|admin", string.Join("|", drChange["SerialNumber"], drChange["LocationCode"], drChange["UserId"], drChange["PreviousPrivilege"], drChange["NewPrivilege"], drChange["LastModifiedBy"]));
+        }
+
+        [Fact]
+        public void AFirmwareVersionGoesOnItsDeviceOrWaitsUntilTheDeviceIsAdded()
+        {
+            AddDevice("FW6404", "null");
+
+            new DeviceDAL().UpdateDeviceFirmwareVersion("FW6404", "Ver 8.0.4");
+            new DeviceDAL().UpdateDeviceFirmwareVersion("FW6405", "Ver 6.60");
+            AddDevice("FW6405", "null");
+            new DeviceDAL().UpdateNSeriesDeviceFirmware("FW6405");
+
+            Assert.Equal(new[] { "FW6404 Ver 8.0.4", "FW6405 Ver 6.60" }, Rows("select SerialNumber, FirmwareVersion from Devices where SerialNumber like 'FW64%' order by SerialNumber").Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1]).ToArray());
+        }
+
+        [Fact]
+        public void TheDeviceCodesAreNamedAndTheTimeGroupsListed()
+        {
+            Run("Insert into WorkCodes(WorkCode,WorkCodeName) values('64','Site visit')");
+            Run("Insert into DeviceOperationLogTypes(OperationLogTypeCode,OperationLogTypeName) values(6406,'Enroll user')");
+            Run("Insert into SpeedFaceErrorMessage(ErrorCode,ReasonForTrigger) values('E6407','Face not matched')");
+            Run("Insert into SAPCheckDuplicate(EmployeeCodeInDevice,LogDate,DeviceId) values('6408','2031-05-06 09:00:00',6408)");
+            Run("Insert into DeviceTimeGroups(DeviceTimeGroupId,TimeGroupName,Period1InTime,Period1OutTime) values(6409,'Day staff','08:00','18:00')");
+
+            Assert.Equal("Site visit", new WorkCodeDAL().GetworkCodeNameByCode(" 64 "));
+            Assert.Equal("Enroll user", new DeviceDAL().GetOperationLogTypeNameByOperationLogTypeCode(6406));
+            Assert.Equal("Face not matched", new DeviceDAL().GetReasonForTriggerByErrorCode("E6407"));
+            Assert.True(new DeviceDAL().CheckforSAPDuplicate("6408", "2031-05-06 09:00:00", "6408"));
+            Assert.False(new DeviceDAL().CheckforSAPDuplicate("6408", "2031-05-06 18:00:00", "6408"));
+            Assert.Contains(new ListDAL().GetSelectList("DeviceTimeGroups", false), i => i.Value == "6409" && i.Text == "Day staff");
+        }
+
         /// <summary>The page as the device reaches it: its Page_Load on the request's context.</summary>
         class DevicePage : AIData
         {
