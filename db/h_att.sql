@@ -202,3 +202,67 @@ INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, DeviceDirection, Serial
 INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, DeviceDirection, SerialNumber) VALUES (3, 'No Punch', 'NP', 'Alternate In\Out Device', 'NOPUNCH');
 INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, DeviceDirection, SerialNumber) VALUES (4, 'System Entry', 'SE', 'Alternate In\Out Device', 'SYSTEM');
 INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, DeviceDirection, SerialNumber) VALUES (5, 'Manual Entry', 'ME', 'Alternate In\Out Device', 'MANUAL');
+
+-- Comp off the calculation grants by itself for an off day worked, in a category with IsAutoGrantCompOff (it adds
+-- the approved request and the comp-off balance beside it); the program's upgrade from version 8.7 makes the same table.
+CREATE TABLE EmployeeCompOffAutoGrant (
+    EmployeeCompOffAutoGrantId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CompOffGrantDate datetime,
+    EmployeeId int,
+    EligibleCompOff float
+);
+
+-- A day of an employee whose ShiftType is not 'Single Shift in a Day': up to nine shift slots (the MultiShifts of the
+-- employee's multi-shift group), each with its punches, times, devices, minutes and status, then the day's leave,
+-- special off, weekly off and holiday as in AttendanceLogs. The payroll run counts an employee's pay days from these
+-- rows (the slot of PRoll_MasterCompany.FullPayMultiShiftId, weekly offs, holidays, leave) and the other slots'
+-- minutes as overtime; the grids vw_MultiShiftAttendanceLogs1..9 read them.
+CREATE TABLE MultiShiftAttendanceLogs (
+    MultiShiftAttendanceLogsId INTEGER PRIMARY KEY AUTOINCREMENT,
+    AttendanceDate datetime,
+    EmployeeId int,
+    MultiShiftId1 int, MultiShift1PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId1InTime nvarchar(50) COLLATE NOCASE, MultiShiftId1InDeviceId int, MultiShiftId1OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId1OutDeviceId int,
+    MultiShiftId1Duration int DEFAULT 0, MultiShiftId1LateBy int DEFAULT 0, MultiShiftId1EarlyBy int DEFAULT 0, MultiShift1Remarks nvarchar(4000) COLLATE NOCASE, MultiShift1StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift1DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift1Status nvarchar(255) COLLATE NOCASE, MultiShift1DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId2 int, MultiShift2PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId2InTime nvarchar(50) COLLATE NOCASE, MultiShiftId2InDeviceId int, MultiShiftId2OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId2OutDeviceId int,
+    MultiShiftId2Duration int DEFAULT 0, MultiShiftId2LateBy int DEFAULT 0, MultiShiftId2EarlyBy int DEFAULT 0, MultiShift2Remarks nvarchar(4000) COLLATE NOCASE, MultiShift2StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift2DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift2Status nvarchar(255) COLLATE NOCASE, MultiShift2DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId3 int, MultiShift3PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId3InTime nvarchar(50) COLLATE NOCASE, MultiShiftId3InDeviceId int, MultiShiftId3OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId3OutDeviceId int,
+    MultiShiftId3Duration int DEFAULT 0, MultiShiftId3LateBy int DEFAULT 0, MultiShiftId3EarlyBy int DEFAULT 0, MultiShift3Remarks nvarchar(4000) COLLATE NOCASE, MultiShift3StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift3DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift3Status nvarchar(255) COLLATE NOCASE, MultiShift3DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId4 int, MultiShift4PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId4InTime nvarchar(50) COLLATE NOCASE, MultiShiftId4InDeviceId int, MultiShiftId4OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId4OutDeviceId int,
+    MultiShiftId4Duration int DEFAULT 0, MultiShiftId4LateBy int DEFAULT 0, MultiShiftId4EarlyBy int DEFAULT 0, MultiShift4Remarks nvarchar(4000) COLLATE NOCASE, MultiShift4StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift4DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift4Status nvarchar(255) COLLATE NOCASE, MultiShift4DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId5 int, MultiShift5PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId5InTime nvarchar(50) COLLATE NOCASE, MultiShiftId5InDeviceId int, MultiShiftId5OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId5OutDeviceId int,
+    MultiShiftId5Duration int DEFAULT 0, MultiShiftId5LateBy int DEFAULT 0, MultiShiftId5EarlyBy int DEFAULT 0, MultiShift5Remarks nvarchar(4000) COLLATE NOCASE, MultiShift5StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift5DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift5Status nvarchar(255) COLLATE NOCASE, MultiShift5DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId6 int, MultiShift6PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId6InTime nvarchar(50) COLLATE NOCASE, MultiShiftId6InDeviceId int, MultiShiftId6OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId6OutDeviceId int,
+    MultiShiftId6Duration int DEFAULT 0, MultiShiftId6LateBy int DEFAULT 0, MultiShiftId6EarlyBy int DEFAULT 0, MultiShift6Remarks nvarchar(4000) COLLATE NOCASE, MultiShift6StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift6DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift6Status nvarchar(255) COLLATE NOCASE, MultiShift6DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId7 int, MultiShift7PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId7InTime nvarchar(50) COLLATE NOCASE, MultiShiftId7InDeviceId int, MultiShiftId7OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId7OutDeviceId int,
+    MultiShiftId7Duration int DEFAULT 0, MultiShiftId7LateBy int DEFAULT 0, MultiShiftId7EarlyBy int DEFAULT 0, MultiShift7Remarks nvarchar(4000) COLLATE NOCASE, MultiShift7StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift7DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift7Status nvarchar(255) COLLATE NOCASE, MultiShift7DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId8 int, MultiShift8PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId8InTime nvarchar(50) COLLATE NOCASE, MultiShiftId8InDeviceId int, MultiShiftId8OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId8OutDeviceId int,
+    MultiShiftId8Duration int DEFAULT 0, MultiShiftId8LateBy int DEFAULT 0, MultiShiftId8EarlyBy int DEFAULT 0, MultiShift8Remarks nvarchar(4000) COLLATE NOCASE, MultiShift8StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift8DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift8Status nvarchar(255) COLLATE NOCASE, MultiShift8DetailedStatus nvarchar(500) COLLATE NOCASE,
+    MultiShiftId9 int, MultiShift9PunchRecords nvarchar(4000) COLLATE NOCASE, MultiShiftId9InTime nvarchar(50) COLLATE NOCASE, MultiShiftId9InDeviceId int, MultiShiftId9OutTime nvarchar(50) COLLATE NOCASE, MultiShiftId9OutDeviceId int,
+    MultiShiftId9Duration int DEFAULT 0, MultiShiftId9LateBy int DEFAULT 0, MultiShiftId9EarlyBy int DEFAULT 0, MultiShift9Remarks nvarchar(4000) COLLATE NOCASE, MultiShift9StatusCode nvarchar(255) COLLATE NOCASE,
+    MultiShift9DetailedStatusCode nvarchar(500) COLLATE NOCASE, MultiShift9Status nvarchar(255) COLLATE NOCASE, MultiShift9DetailedStatus nvarchar(500) COLLATE NOCASE,
+    IsOnLeave int DEFAULT 0, LeaveTypeId int, LeaveType nvarchar(50) COLLATE NOCASE, LeaveDuration float, LeaveStatus float, LeaveRemarks nvarchar(4000) COLLATE NOCASE,
+    IsonSpecialOff int DEFAULT 0, SpecialOffType nvarchar(255) COLLATE NOCASE, SpecialOffRemark nvarchar(4000) COLLATE NOCASE, SpecialOffDuration int,
+    WeeklyOff int DEFAULT 0, Holiday int DEFAULT 0, IsOnRestrictedHoliday int DEFAULT 0, IsOnCompOff int DEFAULT 0,
+    PunchRecords ntext COLLATE NOCASE, PunchDirections ntext COLLATE NOCASE, PunchDevicesName ntext COLLATE NOCASE, ReportPunchRecords nvarchar(4000) COLLATE NOCASE
+);
+
+-- Absent days whose loss of pay is reversed in a later payroll month, as an operator's sheet overrides them
+-- (AttendanceLogDAL.OverrideEmployeeLOPReversalFromExcel), listed by the EmployeeLOPReversal grid and deleted by id.
+CREATE TABLE EmployeeLOPReversalDetails (
+    EmployeeLOPReversalId INTEGER PRIMARY KEY AUTOINCREMENT,
+    AttendanceDate datetime,
+    EmployeeId int,
+    PayrollMonth datetime,
+    UnitValue float,
+    Status nvarchar(255) COLLATE NOCASE,
+    LastupdatedOn datetime,
+    LastUpdatedBy nvarchar(255) COLLATE NOCASE
+);

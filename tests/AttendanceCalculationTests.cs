@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using Xunit;
 
@@ -16,6 +17,8 @@ namespace Tests
     /// on when unset set on), day shift 901 09:00-18:00 and night
     /// shift 902 22:00-06:00 (grace 10 minutes, punches accepted from 120 minutes before the begin), terminal 901, leave
     /// type 901 (CL) and a holiday of holiday group 901 on Sunday 9th.
+    /// The comp-off, loss-of-pay reversal and multi-shift pay-day tests use ids 61xx (category 6101 grants comp off by
+    /// itself) and the payroll month January 2034.
     /// </summary>
     public class AttendanceCalculationTests
     {
@@ -162,9 +165,100 @@ namespace Tests
             Assert.Equal("09:00|18:00|540|P", string.Join("|", objRow["InTime"], objRow["OutTime"], objRow["Duration"], objRow["StatusCode"]));
         }
 
+        [Fact]
+        public void AWeeklyOffWorkedInACategoryThatGrantsCompOffRecordsTheGrantAndTheCompOffBalance()
+        {
+            AddCompOffCategory();
+            AddEmployee(6101);
+            Execute("UPDATE Employees SET CategoryId=6101 WHERE EmployeeId=6101");
+            Punch(6101, "2031-03-16 09:00", "2031-03-16 15:00", "2031-03-23 09:00", "2031-03-23 11:00");
+
+            Calculate("2031-03-16", "2031-03-23", 6101);
+
+            Assert.Equal("2031-03-16|1,2031-03-23|0.5", string.Join(",", new DataGridDAL().getDataGridRecordsWithSQL("select CompOffGrantDate, EligibleCompOff from EmployeeCompOffAutoGrant where EmployeeId=6101 order by CompOffGrantDate")
+                .Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r[0]).ToString("yyyy-MM-dd") + "|" + Convert.ToDouble(r[1]))));
+            Assert.Equal(1.5, new SettingsDAL().eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6101"));
+        }
+
+        [Fact]
+        public void AHalfDayApprovedOverAWeeklyOffWorkedHalvesItsCompOffGrantAndBalance()
+        {
+            AddCompOffCategory();
+            AddEmployee(6102);
+            Execute("UPDATE Employees SET CategoryId=6101 WHERE EmployeeId=6102");
+            Punch(6102, "2031-03-16 09:00", "2031-03-16 15:00");
+            Calculate("2031-03-16", "2031-03-16", 6102);
+
+            // As the manager's portal approves an attendance override of "Half Day" (ManagerDetailController.ApproveDeclineAttendanceOverride).
+            new AttendanceLogDAL().SaveOverrideEmployeeAttendance(new ProcessAttLogs
+            {
+                ProcessAttDate = "2031-03-16", ToDate = "2031-03-16", EmployeeId = 6102, CategoryId = 6101, Status = "½P", AttStatus = "½P", StatusCode = "½P",
+                Present = 0.5, Absent = 0.5, IsPreserveAttendance = 1, IsApproved = 1, AppStatus = "Approved"
+            });
+
+            Assert.Equal(0.5, new SettingsDAL().eTime_ExecuteScalarDouble("select EligibleCompOff from EmployeeCompOffAutoGrant where EmployeeId=6102"));
+            Assert.Equal(0.5, new SettingsDAL().eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6102"));
+            Assert.Equal("WOP", Row(6102, "2031-03-16")["StatusCode"]);
+        }
+
+        [Fact]
+        public void AnImportedCompOffGrantIsAddedThenReplacedForTheSameDay()
+        {
+            AddEmployee(6103);
+            var objLeaveEntryDAL = new EmployeeLeaveEntryDAL();
+            objLeaveEntryDAL.ImportAutoGrantComOff(new Hashtable { { "EmployeeCode", "E6103" }, { "CompOffGrantDate", "2031-03-16" }, { "EligibleCompOff", "1" } });
+            objLeaveEntryDAL.ImportAutoGrantComOff(new Hashtable { { "EmployeeCode", "E6103" }, { "CompOffGrantDate", "2031-03-16" }, { "EligibleCompOff", "0.5" } });
+
+            Assert.Equal("1|0.5", new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from EmployeeCompOffAutoGrant where EmployeeId=6103") + "|"
+                + new SettingsDAL().eTime_ExecuteScalarDouble("select EligibleCompOff from EmployeeCompOffAutoGrant where EmployeeId=6103 and CompOffGrantDate='2031-03-16'"));
+        }
+
+        [Fact]
+        public void ThePayrollRunCountsAMultiShiftEmployeesPayDaysFromTheFullPayShiftOfItsMultiShiftDays()
+        {
+            // An employee whose ShiftType is not the single shift (the employee sheet import writes the column as it is).
+            AddEmployee(6110);
+            Execute("UPDATE Employees SET ShiftType='Multi Shift in a Day', SalaryCalculateFrom='2030-01-01' WHERE EmployeeId=6110");
+            Execute("UPDATE PRoll_MasterCompany SET FullPayMultiShiftId=6110");
+            Execute("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, SalaryCalendayDays, DailyHours, IsAttendanceLocked) VALUES (6110, '2034-01-01', '2034-01-01', '2034-01-31', 31, 8, 0)");
+            // A weekly off; the full-pay shift present and another shift worked; the full-pay shift half present; a day's leave.
+            Execute("INSERT INTO MultiShiftAttendanceLogs (AttendanceDate, EmployeeId, WeeklyOff, Holiday) VALUES ('2034-01-01', 6110, 1, 0)");
+            Execute("INSERT INTO MultiShiftAttendanceLogs (AttendanceDate, EmployeeId, WeeklyOff, Holiday, MultiShiftId1, MultiShift1StatusCode, MultiShiftId1Duration, MultiShiftId2, MultiShift2StatusCode, MultiShiftId2Duration) VALUES ('2034-01-02', 6110, 0, 0, 6110, 'P', 480, 6111, 'P', 240)");
+            Execute("INSERT INTO MultiShiftAttendanceLogs (AttendanceDate, EmployeeId, WeeklyOff, Holiday, MultiShiftId1, MultiShift1StatusCode, MultiShiftId1Duration) VALUES ('2034-01-03', 6110, 0, 0, 6110, '½P', 240)");
+            Execute("INSERT INTO MultiShiftAttendanceLogs (AttendanceDate, EmployeeId, WeeklyOff, Holiday, IsOnLeave, LeaveStatus) VALUES ('2034-01-04', 6110, 0, 0, 1, 1)");
+
+            Assert.Equal("", new TorroTec.DataAccessLayer.RecalculatePayrollManagement().RecalculatePayroll("6110", "2034-01-01"));
+
+            Assert.Equal(3.5, new SettingsDAL().eTime_ExecuteScalarDouble("select SalaryPayDays from PRoll_EmployeeActualPresentDays where EmployeeId=6110 and SalaryMonthYear='2034-01-01'"));
+        }
+
+        [Fact]
+        public void ALossOfPayReversalOverriddenFromASheetIsListedOnceAndDeleted()
+        {
+            AddEmployee(6120);
+            Execute("UPDATE Employees SET Location=1 WHERE EmployeeId=6120");
+            var objAttendanceLogDAL = new AttendanceLogDAL();
+            // The same day overridden twice: the second row replaces the first.
+            objAttendanceLogDAL.OverrideEmployeeLOPReversalFromExcel("6120", "2031-03-05", "2031-04-01", "1", "A", "2031-04-02 10:00", "admin");
+            objAttendanceLogDAL.OverrideEmployeeLOPReversalFromExcel("6120", "2031-03-05", "2031-04-01", "0.5", "½P", "2031-04-03 10:00", "admin");
+
+            DataTable objGrid = new DataGridDAL().getDataGridRecordsWithMaxRecords("EmployeeLOPReversal", "EmployeeLOPReversalDetails.EmployeeId=6120", 0);
+            Assert.Equal("E6120|2031-03-05|0.5|½P", string.Join(",", objGrid.Rows.Cast<DataRow>().Select(r => r["EmployeeCode"] + "|" + Convert.ToDateTime(r["AttendanceDate"]).ToString("yyyy-MM-dd") + "|" + Convert.ToDouble(r["UnitValue"]) + "|" + r["Status"])));
+
+            Assert.Equal("Entry Deleted Successfully.", objAttendanceLogDAL.DeleteEmployeeLOPReversal(Convert.ToInt64(objGrid.Rows[0]["EmployeeLOPReversalId"])));
+            Assert.Equal(0, new DataGridDAL().getDataGridRecordsWithMaxRecords("EmployeeLOPReversal", "EmployeeLOPReversalDetails.EmployeeId=6120", 0).Rows.Count);
+        }
+
         static void Execute(string strSQL)
         {
             new SettingsDAL().eTime_ExecuteNonQuery(strSQL);
+        }
+
+        /// <summary>Category 6101: as 901, with comp off granted by itself, a full day from 240 minutes worked on an off day.</summary>
+        static void AddCompOffCategory()
+        {
+            if (new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from Categories where CategoryId=6101") > 0) return;
+            Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsAutoGrantCompOff, IsCalculateHalfCompOff, CalculateHalfCompOffMins) VALUES (6101, 'C6101', 'Comp off granted', 1, 901, 'Out Punch - Shift End Time', 1, 'Sunday', 1, 1, 1, 240)");
         }
 
         static void AddEmployee(int intEmployeeId, int intHolidayGroup = 0)
