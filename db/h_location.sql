@@ -34,3 +34,56 @@ CREATE TABLE EmployeeWatchGeoLocation_bck (
     CaptureTimeStamp datetime,
     LastUpdatedOn datetime
 );
+
+-- Distances between two addresses the program has already looked up (EmployeeDAL.Add_EmployeeTempLocation,
+-- GetDistance), so a route is not asked for twice.
+CREATE TABLE EmployeeTempLocation (
+    EmployeeTempLocationId int IDENTITY(1,1) PRIMARY KEY,
+    EmployeeId int,
+    UpdateDate datetime,
+    Distance float,
+    Duration nvarchar(50),
+    originAddress nvarchar(500) COLLATE NOCASE,
+    destinationAddress nvarchar(500) COLLATE NOCASE
+);
+
+-- The screen captures the desktop agent takes of a working employee (outside this program), and the minutes of each
+-- day without a capture, which EmployeeDAL.UpdateEmployeeIdealTimeByEmpIdDate works out from them and
+-- GetEmployeeIdealTimeList lists.
+CREATE TABLE EmployeeCaptureScreenShot (
+    EmployeeId int,
+    CreatedOn datetime
+);
+CREATE TABLE CaptureScreenHibernateTime (
+    EmployeeId int,
+    AttendanceDate datetime,
+    HiberNateTime int DEFAULT 0
+);
+
+-- The multi-domain database's register of the cloud accounts (domains), their dealers and payments, and the devices
+-- of each account (SettingsDAL UpdateDomainLastLogin, GetLastLoginByDomainName, GetDomainRegisteredMailId,
+-- GetDealerDetailsByDomainName, GetPaymentLogId, GetNextPaymentLogId, AddEditPaymentLogs; HCloudDeviceDAL). A new
+-- database registers none of them: no account, dealer or payment is here.
+CREATE TABLE DomainDetails (
+    DomainName nvarchar(200) COLLATE NOCASE,
+    OfficialEMail nvarchar(200),
+    DealerCode nvarchar(50) COLLATE NOCASE,
+    LastLogin datetime
+);
+CREATE TABLE Dealers (
+    DealerCode nvarchar(50) COLLATE NOCASE,
+    DealerName nvarchar(200),
+    DealerEMail nvarchar(200),
+    DealerMobileNumber nvarchar(50)
+);
+CREATE TABLE PaymentLogs (
+    PaymentLogId int,
+    razorpay_order_id nvarchar(100) COLLATE NOCASE
+);
+CREATE TABLE CloudDevices (
+    SerialNumber nvarchar(100) COLLATE NOCASE,
+    DeviceId int,
+    CustomerName nvarchar(200),
+    DeviceDirection nvarchar(100),
+    LastPing datetime
+);

@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Web;
+using System.Web.SessionState;
+using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using Xunit;
 using static Tests.ServiceTests;
@@ -13,6 +17,8 @@ namespace Tests
     /// its scheduler calls after the settings load of start-up (as tests/ServiceTests.cs does). Mails go to an SMTP
     /// server on 127.0.0.1 named in the mail settings, SMS to a gateway on 127.0.0.1; punches come from the device
     /// stand-in files. Employee codes 557xx and device addresses 127.0.0.151-163 are this file's own.
+    /// Below them, the logs, tickets and registers of the multi-domain database and the location and screen-capture
+    /// records, each through the library call that keeps them; their ids and codes 6500-6599 and 127.0.0.165.
     /// </summary>
     public class ServiceMailTests
     {
@@ -306,6 +312,141 @@ namespace Tests
             }
 
             Assert.Contains("E55733,Uma," + MailDay + ",09:00:00,18:00:00,09:00,P", File.ReadAllLines(strFile));
+        }
+
+        // ---- the multi-domain database: mail and push logs, support tickets, account register, cloud devices ----
+        // (the calls reach it through DatabaseGlobal.MultiDomainConnectionString, here the tests' own database)
+
+        [Fact]
+        public void TheMailLogsListQueuedAndArchivedMailsAndOpenEachBody()
+        {
+            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            new DataCollectorWorkerProcessDAL().InsertWeeklyMailEntries("hr@example.com", "127.0.0.1", "25", 0, "HR", "", "", "log6501@example.com", "Queued 6501", "It's queued", 1, 0, "", "acct6501", "");
+            Execute("insert into WeeklyMails_bck (WeeklyMailsId, toMailId, Subject, BodyContent, IsMailSent) values (6502, 'log6502@example.com', 'Archived 6502', 'Sent last year', 1)");
+            Execute("insert into SendMailESSRecords (SendMailESSRecordsId, toMailId, Subject, BodyContent, IsMailSent) values (6503, 'ess6503@example.com', 'Leave applied', 'Your leave', 1)");
+            Execute("insert into SendMailESSRecords_bck (SendMailESSRecordsId, toMailId, Subject, BodyContent, IsMailSent) values (6504, 'ess6504@example.com', 'Old leave', 'Approved', 1)");
+            var objSettingsDAL = new SettingsDAL();
+
+            DataTable dtWeekly = objSettingsDAL.GetWeeklyMailRecordsDetails("toMailId like 'log650%'");
+            Assert.Equal(new[] { "Queued 6501", "Archived 6502" }, dtWeekly.Rows.Cast<DataRow>().Select(r => r["Subject"].ToString()).ToArray());
+            Assert.Equal("It's queued", objSettingsDAL.GetWeeklyMailBodyRecordsDetails(dtWeekly.Rows[0]["WeeklyMailsId"].ToString()));
+            Assert.Equal("Sent last year", objSettingsDAL.GetWeeklyMailBodyRecordsDetails("6502"));
+            Assert.Equal(new[] { "Leave applied", "Old leave" }, objSettingsDAL.GetESSMailRecordsDetails("toMailId like 'ess650%'").Rows.Cast<DataRow>().Select(r => r["Subject"].ToString()).ToArray());
+            Assert.Equal("Approved", objSettingsDAL.GetESSMailBodyRecordsDetails("6504"));
+        }
+
+        [Fact]
+        public void APushSentInAPortalSessionIsLoggedUnderTheSessionsAccount()
+        {
+            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            var objContext = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(objContext, new HttpSessionStateContainer("s6505", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            objContext.Session["DBName"] = "acct6505";
+            HttpContext.Current = objContext;
+            try
+            {
+                new SettingsDAL().InsertPushNotificationDetails("E6505", "Pia", "token6505", "{\"id\":\"n6505\"}", "Your leave is approved");
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+
+            DataRow drPush = new SettingsDAL().GetPushNotificationDetails("EmployeeCode='E6505'").Rows.Cast<DataRow>().Single();
+            Assert.Equal("acct6505|token6505|{\"id\":\"n6505\"}|Your leave is approved", drPush["CloudAccountName"] + "|" + drPush["DeviceToken"] + "|" + drPush["result"] + "|" + drPush["body"]);
+        }
+
+        [Fact]
+        public void ASupportTicketIsRaisedOpenedAndMarkedResolved()
+        {
+            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            var objSettingsDAL = new SettingsDAL();
+            Assert.Equal("Ticket Created Successfully.", objSettingsDAL.AddSupportLogs(new SupportLogs { Subject = "Device offline 6506", AccountName = "acct6506", ContactNumber = "5556506", EmailAddress = "it6506@example.com", IssueContent = "Gate 2 does not ping", AttachedFilename = "gate2.png" }));
+            int intTicketId = Convert.ToInt32(Scalar("select SupportLogId from SupportLogs where AccountName='acct6506'"));
+
+            SupportLogs objTicket = objSettingsDAL.GetSupportLogsContent(intTicketId);
+            Assert.Equal("Device offline 6506|5556506|it6506@example.com|Gate 2 does not ping|gate2.png", string.Join("|", objTicket.Subject, objTicket.ContactNumber, objTicket.EmailAddress, objTicket.IssueContent, objTicket.AttachedFilename));
+            Assert.False(Convert.ToBoolean(Scalar("select IsIssueResolved from SupportLogs where SupportLogId=" + intTicketId)));
+            objSettingsDAL.Ticket_MarkAsResolved(intTicketId);
+            Assert.True(Convert.ToBoolean(Scalar("select IsIssueResolved from SupportLogs where SupportLogId=" + intTicketId)));
+        }
+
+        [Fact]
+        public void TheAccountRegisterAnswersForARegisteredAccountAndHasNoPaymentOfItsOwn()
+        {
+            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            Execute("insert into Dealers (DealerCode, DealerName, DealerEMail, DealerMobileNumber) values ('D6507', 'Dealer 6507', 'dealer6507@example.com', '5556507')");
+            Execute("insert into DomainDetails (DomainName, OfficialEMail, DealerCode) values ('acct6507', 'owner6507@example.com', 'D6507')");
+            var objSettingsDAL = new SettingsDAL();
+
+            objSettingsDAL.UpdateDomainLastLogin("acct6507");
+            Assert.Equal(DateTime.Today, objSettingsDAL.GetLastLoginByDomainName("ACCT6507").Date);
+            Assert.Equal("owner6507@example.com", objSettingsDAL.GetDomainRegisteredMailId("acct6507"));
+            Assert.Equal("Dealer 6507|dealer6507@example.com|5556507", string.Join("|", objSettingsDAL.GetDealerDetailsByDomainName("acct6507").Rows.Cast<DataRow>().Single().ItemArray));
+            // An account not in the register, and an order nothing has paid.
+            Assert.Equal(new DateTime(1900, 1, 1), objSettingsDAL.GetLastLoginByDomainName("acct6508"));
+            Assert.Equal("", objSettingsDAL.GetDomainRegisteredMailId("acct6508"));
+            Assert.Equal(0, objSettingsDAL.GetPaymentLogId("order_6507"));
+        }
+
+        [Fact]
+        public void EditingADeviceRegistersItsSerialNumberAmongTheCloudDevicesOnce()
+        {
+            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, ConnectionType, IpAddress, DeviceDirection) VALUES (6509, 'Gate 6509', 'G6509', 'SN6509', 'Tcp\\IP', '127.0.0.165', 'In Device')");
+            foreach (string strDirection in new[] { "Out Device", "In Device" })
+            {
+                var htDevice = new Hashtable { { "DeviceId", 6509 }, { "DeviceSName", "G6509" }, { "DeviceFName", "Gate 6509" }, { "SerialNumber", "SN6509" }, { "ConnectionType", "Tcp\\IP" }, { "IpAddress", "127.0.0.165" }, { "DeviceDirection", strDirection } };
+                Assert.Equal("Device Updated Successfully.", new DeviceDAL().AddorEditDevice(htDevice, "In Device", "DeviceId=6509"));
+            }
+
+            Assert.Equal(new[] { "6509|TestOffice|In Device" }, Table("select DeviceId, CustomerName, DeviceDirection from CloudDevices where SerialNumber='SN6509'").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)).ToArray());
+        }
+
+        // ---- location and screen-capture records ----
+
+        [Fact]
+        public void ARouteDistanceLookedUpOnceIsFoundAgainForTheSameAddresses()
+        {
+            var objEmployeeDAL = new EmployeeDAL();
+            objEmployeeDAL.Add_EmployeeTempLocation(new EmployeeTempLocation { EmployeeId = 6510, UpdateDate = DateTime.Now, Distance = "12.5", Duration = "25 mins", originAddress = "Office 6510, MG Road", destinationAddress = "Client's site 6510" });
+
+            Assert.Equal(12.5, objEmployeeDAL.GetDistance("office 6510, mg road", "Client's site 6510"));
+            Assert.Equal(0, objEmployeeDAL.GetDistance("Client's site 6510", "Office 6510, MG Road"));
+        }
+
+        [Fact]
+        public void TheIdleMinutesOfADayAreTheGapsBetweenScreenCapturesBeyondEightMinutes()
+        {
+            int intEmployeeId = AddEmployee(6511, "Ida", "");
+            foreach (string strTime in new[] { "10:00", "10:05", "10:20", "10:50" })
+                Execute("insert into EmployeeCaptureScreenShot (EmployeeId, CreatedOn) values (" + intEmployeeId + ", '" + Day + " " + strTime + ":00')");
+            Execute("insert into EmployeeCaptureScreenShot (EmployeeId, CreatedOn) values (" + intEmployeeId + ", '" + DateTime.Today.ToString("yyyy-MM-dd") + " 09:00:00')");
+            Execute("insert into CaptureScreenHibernateTime (EmployeeId, AttendanceDate, HiberNateTime) values (" + intEmployeeId + ", '" + Day + "', 0)");
+
+            new EmployeeDAL().UpdateEmployeeIdealTimeByEmpIdDate("E6511", Day);
+
+            // Gaps of 5, 15 and 30 minutes: 7 + 22 idle.
+            Assert.Equal(29, Convert.ToInt32(Scalar("select HiberNateTime from CaptureScreenHibernateTime where EmployeeId=" + intEmployeeId)));
+            // The list joins the day's attendance.
+            AttendanceCalculationTests.Calculate(Day, Day, intEmployeeId);
+            Assert.Single(new EmployeeDAL().GetEmployeeIdealTimeList(Day, Day, "Employees.EmployeeCode='E6511'"));
+        }
+
+        [Fact]
+        public void TheWeeklySettingsAreReadFromTheirRow()
+        {
+            Execute("delete from PRoll_WeeklySettings");
+            Execute("insert into PRoll_WeeklySettings (IsWeekly, FirstWeekMinDuration, FirstWeekMaxDuration, FirstWeekLOPDays, FifthWeekLOPDays, ThirdWeekConsiderWeeklyOffHolidayWork) values (1, 2400, 2880, 1, 2, 1)");
+            try
+            {
+                WeeklySettings objSettings = new SettingsDAL().GetWeeklySettingsDetails();
+                Assert.Equal("1|2400|2880|1|2|True|False", string.Join("|", objSettings.IsWeekly, objSettings.FirstWeekMinDuration, objSettings.FirstWeekMaxDuration, objSettings.FirstWeekLOPDays, objSettings.FifthWeekLOPDays, objSettings.ThirdWeekConsiderWeeklyOffHolidayWork, objSettings.FirstWeekConsiderWeeklyOffHolidayWork));
+            }
+            finally
+            {
+                Execute("delete from PRoll_WeeklySettings");
+            }
         }
 
         // ---- helpers ----
