@@ -13,3 +13,58 @@ ALTER TABLE proll_EmployeeArrear ADD ArrearPartialMonth datetime;
 ALTER TABLE PRoll_EmployeeLoanPaymentDetails ADD EmployeeLoanId int;
 ALTER TABLE PRoll_EmployeeLoanPaymentDetails ADD LoanRecoverMontYear datetime;
 ALTER TABLE PRoll_EmployeeLoanPaymentDetails ADD LastModifiedDate datetime;
+
+-- The payslip's hide/show switches (HideShowOptionManagement): one row, which the save updates; all off, as the
+-- read gives when there is none.
+CREATE TABLE PRoll_HideShowOption (
+    AdditionalEarning bit,
+    AdditionalDeduction bit,
+    ArrearBreakups bit,
+    Increment bit,
+    SalaryRevisionHistory bit,
+    HRABreakups bit,
+    AllDefaultedHeads bit
+);
+INSERT INTO PRoll_HideShowOption (AdditionalEarning, AdditionalDeduction, ArrearBreakups, Increment, SalaryRevisionHistory, HRABreakups, AllDefaultedHeads) VALUES (0, 0, 0, 0, 0, 0, 0);
+
+-- What the payroll screens added, changed and deleted (AuditLogManagement: additional earnings and deductions,
+-- voluntary PF, employees); the EmployeeAuditLogs and AppChangeLog grids read it.
+CREATE TABLE AuditLogDetails (
+    AuditLogDetailsId INTEGER PRIMARY KEY AUTOINCREMENT,
+    Entity nvarchar(255) COLLATE NOCASE,
+    EntityValues nvarchar(4000) COLLATE NOCASE,
+    EventDate datetime,
+    ModifiedBy nvarchar(255) COLLATE NOCASE,
+    ModifiedFromSystemIP nvarchar(255) COLLATE NOCASE,
+    OperationName nvarchar(50) COLLATE NOCASE,
+    EmpName nvarchar(255) COLLATE NOCASE,
+    EmpCode nvarchar(255) COLLATE NOCASE,
+    Command nvarchar(4000) COLLATE NOCASE
+);
+
+-- The exemption caps of leave encashment and gratuity (EmployeeGratuityDisbrusmentManagement
+-- .GetGratuityLeaveMaxAmountDetails reads the first row; none means no caps).
+CREATE TABLE PRoll_GratuityLeaveMaxAmountDetails (
+    FinancialYear int,
+    MaxLeaveEncashmentExemptedAmount decimal(18,2),
+    MaxGratuityExemptedAmount decimal(18,2)
+);
+
+-- Survey questions' rating scales: a scale one of them uses is not deleted (PerformenceSystemManagement.DeleteRatingScale).
+CREATE TABLE HRMS_Question (
+    RatingScaleId int
+);
+
+-- Expense policies and their limits per expense sub-category (ExpensePolicyManagement.GetExpensePolicy checks a
+-- claim against them; GetExpenseSubCategoryList offers the policy's sub-categories; the employee selected-details
+-- import and export give the policy by name).
+CREATE TABLE PRoll_ExpensePolicy (
+    ExpensePolicyId INTEGER PRIMARY KEY AUTOINCREMENT,
+    ExpensePolicyName nvarchar(255) COLLATE NOCASE
+);
+CREATE TABLE ExpensePolicy_SubCategory (
+    ExpensePolicyId int,
+    ExpenseSubCategoryId int,
+    PerMonthLimit decimal(18,2),
+    PerInstanceLimit decimal(18,2)
+);

@@ -1,6 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
+using ralroNor.ClassObj;
+using ralroNor.Data_Access_Layler;
 using TorroTec.DataAccessLayer;
 using TorroTec.Models;
 using Xunit;
@@ -13,7 +18,9 @@ namespace Tests
     /// (the run's arrear step pays them as head 15), incentives, loan instalments and additional earnings and
     /// deductions. Masters come from PayrollTests (heads 9301-9304: Basic half the gross, HRA 40% of Basic, Conveyance
     /// 1600, Special the rest) and PayrollStatutoryTests (months to March 2033). Structure 9401 holds the same heads
-    /// plus head 15, the arrear head. Employees here are numbered 9401 and up.
+    /// plus head 15, the arrear head. Employees here are numbered 9401 and up. The tests numbered 63xx take the tax run
+    /// over an FBP head's limit, and the employee and payroll masters beside the run: visas, passports, KYC documents,
+    /// asset types, employee documents, payslip switches, the audit log, exemption caps, rating scales, expense policies.
     /// </summary>
     public class PayrollAdjustmentTests
     {
@@ -190,6 +197,213 @@ namespace Tests
             new RecalculatePayrollManagement().RecalculateFullandFinalSettlement(strExecution);
 
             Assert.Equal("1|1", Value("select IsFinalSettlementDone, (select count(*) from PRoll_ActualEmployeeAdditionalEarning where EmployeeId=" + intEmployeeId + " and SalaryMonthYear like '" + strMonth + "%') from Employees where EmployeeId=" + intEmployeeId));
+        }
+
+        /// <summary>A fuel allowance of 5000 a month paid as an FBP head, exempt up to 2000 a month (its tax reference is not
+        /// taxable): the tax run of April counts the 3000 earned above the limit as income.</summary>
+        [Fact]
+        public void TheTaxRunCountsAnFBPHeadAboveItsLimit()
+        {
+            Head(6301, "Fuel 6301", 5);
+            Execute("UPDATE PRoll_SalaryHeads SET IsFBP=1 WHERE SalaryHeadId=6301");
+            Execute("INSERT INTO PRoll_TDSRef (TDSRefId, TDSRef, IsTaxable, IsDisplayInForm16Gross, IsDisplayInFormSec10Exemption) VALUES (6301, 'Fuel reimbursement', 0, 1, 1)");
+            Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, IsActualDaysPerMonth, IsOnlyWorkingDays, IsFixed30DaysInMonth, IsEditableDaysInMonth, SalaryCalendarDays, IsMidOfMonth, FormulaId, SalaryCalendarFormulaId) VALUES (6301, 'Staff with fuel', 1, 0, 0, 0, 0, 30, 0, 0, 0)");
+            StructureHead(9301, "PayDays", "Formula", 9301, 0, 1, 6301);
+            StructureHead(9302, "PayDays", "Formula", 9302, 0, 0, 6301);
+            StructureHead(9303, "Fixed", "LumpSum", 0, 1600, 0, 6301);
+            StructureHead(9304, "PayDays", "Formula", 9304, 0, 0, 6301);
+            StructureHead(6301, "Fixed", "LumpSum", 0, 5000, 0, 6301);
+            Execute("UPDATE PRoll_SalaryStructureHeads SET TDSExemptionReferenceId=16 WHERE SalaryStructureId=6301");
+            Execute("UPDATE PRoll_SalaryStructureHeads SET TDSExemptionReferenceId=6301, NonTaxableUpperLimit=2000 WHERE SalaryStructureId=6301 AND SalaryHeadId=6301");
+            AddEmployee(6301, 20000, "Male", false);
+            Execute("UPDATE Employees SET SalaryStructureId=6301 WHERE EmployeeId=6301");
+            new OverrideManagement().AddOverridePayDays(6301, new DateTime(2032, 4, 1), 30);
+
+            Execute("update PRoll_MasterCompany set TaxCalculationMonth=','");
+            try { Process("6301", "2032-04-01", true); }
+            finally { Execute("update PRoll_MasterCompany set TaxCalculationMonth=''"); }
+
+            Assert.Equal("5000", Value("select FBPAmount from PRoll_EmployeeEarnedFBPMonthWise where EmployeeId=6301"));
+            // The gross of 20000 for the year (April earned, eleven months projected) less PT 2400 and the standard deduction
+            // 50000, and the fuel allowance above its limit: 240000 - 2400 - 50000 + 3000.
+            Assert.Equal("190600|0|0", Value("select TaxableAmount, RebateAmount, TotalTaxDeducted from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=6301"));
+        }
+
+        /// <summary>The visa, passport, KYC and asset-type masters: a row added, changed where the master has an update,
+        /// read back and deleted.</summary>
+        [Theory]
+        [InlineData("Visa", "Japan|Work|V6302|2034-03-31")]
+        [InlineData("Passport", "P6303|Mumbai|2040-01-09")]
+        [InlineData("KYC", "2|ABCDE6304F")]
+        [InlineData("AssetType", "3|Laptop 6305|Returned on leaving")]
+        public void AMasterRowIsAddedChangedReadBackAndDeleted(string strMaster, string strExpected)
+        {
+            Func<int> Add; Action<int> Change = id => { }; Func<int, string> Read; Action<int> Delete;
+            switch (strMaster)
+            {
+                case "Visa":
+                    var objVisa = new EmployeeVisaManagement();
+                    Add = () =>
+                    {
+                        objVisa.AddEmployeeVisa(new EmployeeVisa { EmployeeId = 6302, Name = "Employee 6302", Country = "Japan", IssueDate = new DateTime(2032, 4, 1), ValidTill = new DateTime(2033, 3, 31), VisaType = "Business", VisaNumber = "V6302", VisaCopy = "v6302.pdf" });
+                        var dtVisas = new DataTable();
+                        objVisa.GetEmployeeVisaDetails(ref dtVisas, 6302);
+                        return Convert.ToInt32(dtVisas.Rows.Cast<DataRow>().Single()["EmployeeVisaId"]);
+                    };
+                    Change = id => { var o = objVisa.GetEmployeeVisaDetailsById(id, 6302); o.VisaType = "Work"; o.ValidTill = new DateTime(2034, 3, 31); objVisa.UpdateEmployeeVisa(o); };
+                    Read = id => { var o = objVisa.GetEmployeeVisaDetailsById(id, 6302); return o.EmployeeVisaId == 0 ? "" : o.Country + "|" + o.VisaType + "|" + o.VisaNumber + "|" + o.ValidTill.ToString("yyyy-MM-dd"); };
+                    Delete = objVisa.DeleteEmployeeVisa;
+                    break;
+                case "Passport":
+                    var objPassport = new EmployeePassportManagement();
+                    Add = () =>
+                    {
+                        objPassport.AddEmployeePassport(new EmployeePassport { EmployeeId = 6303, Name = "Employee 6303", SurName = "Rao", GivenName = "Asha", Country = "India", PassportNo = "P6303", PassportType = "P", IssuePlace = "Pune", IssueCity = "Pune", IssueDate = new DateTime(2030, 1, 10), ValidTill = new DateTime(2040, 1, 9) });
+                        var dtPassports = new DataTable();
+                        objPassport.GetEmployeePassportDetails(ref dtPassports, 6303);
+                        return Convert.ToInt32(dtPassports.Rows.Cast<DataRow>().Single()["EmployeePassportId"]);
+                    };
+                    Change = id => { var o = objPassport.GetEmployeePassportDetailsById(id, 6303); o.IssueCity = "Mumbai"; objPassport.UpdateEmployeePassport(o); };
+                    Read = id => { var o = objPassport.GetEmployeePassportDetailsById(id, 6303); return o.EmployeePassportId == 0 ? "" : o.PassportNo + "|" + o.IssueCity + "|" + o.ValidTill.ToString("yyyy-MM-dd"); };
+                    Delete = objPassport.DeleteEmployeePassport;
+                    break;
+                case "KYC":
+                    var objKYC = new EmployeeKYCDocumentDetailsManagement();
+                    Add = () =>
+                    {
+                        objKYC.AddEmployeeKYCDocumentDetails(new EmployeeKYCDocumentDetails { EmployeeId = 6304, DocumentTypeId = 2, DocumentNumber = "ABCDE6304F" });
+                        return objKYC.GetEmployeeKYCDocumentDetails(6304).Single().EmployeePFKYCDetailsId;
+                    };
+                    Read = id => string.Join(";", objKYC.GetEmployeeKYCDocumentDetails(6304).Select(o => o.DocumentTypeId + "|" + o.DocumentNumber));
+                    Delete = objKYC.DeleteEmployeeKYCDocumentDetails;
+                    break;
+                default:
+                    var objAssetType = new AssetTypeManagement();
+                    Add = () =>
+                    {
+                        objAssetType.AddAssetType(new AssetType { AssetGroupId = 3, AssetTypeName = "Laptop 6305", Remarks = "Issued on joining" });
+                        return objAssetType.GetAssetTypes().Single(o => o.AssetTypeName == "Laptop 6305").AssetTypeId;
+                    };
+                    Change = id => { var o = objAssetType.GetAssetTypeDetails(id); o.Remarks = "Returned on leaving"; objAssetType.UpdateAssetType(o); };
+                    Read = id => { var o = objAssetType.GetAssetTypeDetails(id); return o.AssetTypeId == 0 ? "" : o.AssetGroupId + "|" + o.AssetTypeName + "|" + o.Remarks; };
+                    Delete = objAssetType.DeleteAssetType;
+                    break;
+            }
+
+            int intId = Add();
+            Change(intId);
+            Assert.Equal(strExpected, Read(intId));
+            Delete(intId);
+            Assert.Equal("", Read(intId));
+        }
+
+        /// <summary>An employee's document is added (its id found again by the upload time), listed by the documents grid
+        /// and deleted.</summary>
+        [Fact]
+        public void AnEmployeeDocumentIsAddedListedAndDeleted()
+        {
+            var objEmployeeDAL = new EmployeeDAL();
+            string strId = objEmployeeDAL.AddEditDocument(new Hashtable { { "EmployeeId", 6306 }, { "DocumentTitle", "Offer letter" }, { "FileName", "offer6306.pdf" }, { "Extension", ".pdf" }, { "UploadedDate", "2032-06-01 10:15:00" }, { "LastModifiedBy", "admin" } });
+            Func<string> Listed = () => string.Join(";", new DataGridDAL().getDataGridRecordsWithMaxRecords("EmployeeDocuments", "EmployeeId=6306", 0).Rows.Cast<DataRow>().Select(r => r["EmployeeDocumentId"] + "|" + r["DocumentTitle"] + "|" + r["FileName"]));
+
+            Assert.Equal(strId + "|Offer letter|offer6306.pdf", Listed());
+            objEmployeeDAL.DeleteDocument(strId);
+            Assert.Equal("", Listed());
+        }
+
+        /// <summary>The payslip's hide/show switches are saved on the settings row and read back.</summary>
+        [Fact]
+        public void TheHideShowOptionsAreSavedAndReadBack()
+        {
+            var objManagement = new HideShowOptionManagement();
+            objManagement.SaveHideShowOptionDetails(new HideShowOption { AdditionalEarning = true, ArrearBreakups = true, HRABreakups = true, AllDefaultedHeads = true });
+
+            HideShowOption objOption = objManagement.GetHideShowOptionDetails();
+            Assert.Equal("True|False|True|False|False|True|True", string.Join("|", objOption.AdditionalEarning, objOption.AdditionalDeduction, objOption.ArrearBreakups, objOption.Increment, objOption.SalaryRevisionHistory, objOption.HRABreakups, objOption.AllDefaultedHeads));
+        }
+
+        /// <summary>An additional earning added and deleted leaves its two entries in the audit log, the first with the
+        /// employee, the second with the entry's id.</summary>
+        [Fact]
+        public void AnAdditionalEarningAddedAndDeletedIsAudited()
+        {
+            AddEmployee(6307, 20000, "Male", false);
+            var objManagement = new EmployeeAdditionalEarningManagement();
+            objManagement.AddEmployeeAdditionalEarnings(new EmployeeAdditionalEarning { EmployeeIds = "6307", AdditionalEarningId = 9401, PayMonth = new DateTime(2032, 7, 1), Amount = 1200, FromMonth = new DateTime(2032, 7, 1), ToMonth = new DateTime(2032, 7, 1) });
+            int intId = int.Parse(Value("select EmployeeAdditionalEarningId from PRoll_EmployeeAdditionalEarnings where EmployeeId=6307"));
+            objManagement.DeleteEmployeeAdditionalEarnings(intId);
+
+            DataTable dtLog = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable("select OperationName, Entity, EmpCode, EntityValues from AuditLogDetails where EmpCode='P6307' or EntityValues='EmployeeAdditionalEarningId-" + intId + "' order by AuditLogDetailsId");
+            Assert.Equal(new[] { "AddEdit|EmployeeAdditionalEarning|P6307", "Delete|EmployeeAdditionalEarning|" }, dtLog.Rows.Cast<DataRow>().Select(r => r["OperationName"] + "|" + r["Entity"] + "|" + r["EmpCode"]));
+        }
+
+        /// <summary>The exemption caps of leave encashment and gratuity are read from their settings row.</summary>
+        [Fact]
+        public void TheGratuityAndLeaveEncashmentExemptionCapsAreRead()
+        {
+            Execute("INSERT INTO PRoll_GratuityLeaveMaxAmountDetails (FinancialYear, MaxLeaveEncashmentExemptedAmount, MaxGratuityExemptedAmount) VALUES (2032, 2500000, 2000000)");
+            try
+            {
+                GratuityLeaveMaxAmountDetails objCaps = new EmployeeGratuityDisbrusmentManagement().GetGratuityLeaveMaxAmountDetails(2032);
+                Assert.Equal("2032|2500000|2000000", objCaps.FinancialYear + "|" + objCaps.MaxLeaveEncashmentExemptedAmount.ToString("0") + "|" + objCaps.MaxGratuityExemptedAmount.ToString("0"));
+            }
+            finally { Execute("DELETE FROM PRoll_GratuityLeaveMaxAmountDetails"); }
+        }
+
+        /// <summary>A rating scale is deleted unless a survey question uses it.</summary>
+        [Fact]
+        public void ARatingScaleInUseByASurveyQuestionIsKeptAndAnotherDeleted()
+        {
+            var objPerformence = new PerformenceSystemManagement();
+            objPerformence.AddEditRatingScale(new Perform_RatingScale { ScaleName = "Scale 6308", TotalStarNumber = 5 });
+            objPerformence.AddEditRatingScale(new Perform_RatingScale { ScaleName = "Scale 6309", TotalStarNumber = 3 });
+            Func<string, string> Id = strName => Value("select RatingScaleId from Perform_RatingScale where ScaleName='" + strName + "'");
+            string strUsed = Id("Scale 6308"), strFree = Id("Scale 6309");
+            Execute("INSERT INTO HRMS_Question (RatingScaleId) VALUES (" + strUsed + ")");
+
+            Assert.Equal("Rating Scale is already assigned to Survey  Question.", objPerformence.DeleteRatingScale(strUsed));
+            Assert.Equal("Rating scale deleted successfully.", objPerformence.DeleteRatingScale(strFree));
+            Assert.Equal("1|0", Value("select (select count(*) from Perform_RatingScale where RatingScaleId=" + strUsed + "), (select count(*) from Perform_RatingScale where RatingScaleId=" + strFree + ")"));
+        }
+
+        /// <summary>An employee's expense policy offers its sub-categories and refuses a claim above the per-instance limit
+        /// or one that takes the month above the monthly limit.</summary>
+        [Fact]
+        public void AnExpensePolicyLimitsTheEmployeesClaims()
+        {
+            AddEmployee(6310, 20000, "Male", false);
+            Execute("INSERT INTO PRoll_ExpenseSubCategory (ExpenseSubCategoryId, ExpenseSubCategory, IsPaidInSalary) VALUES (6310, 'Taxi 6310', 1)");
+            Execute("INSERT INTO PRoll_ExpensePolicy (ExpensePolicyId, ExpensePolicyName) VALUES (6310, 'Travel 6310')");
+            Execute("INSERT INTO ExpensePolicy_SubCategory (ExpensePolicyId, ExpenseSubCategoryId, PerMonthLimit, PerInstanceLimit) VALUES (6310, 6310, 3000, 2000)");
+            Execute("UPDATE Employees SET ExpensePolicyId=6310 WHERE EmployeeId=6310");
+            var objManagement = new EmployeeExpenseClaimManagement();
+            Func<string, int, string> Claim = (strInvoice, intAmount) => objManagement.AddEmployeeExpenseClaim(new EmployeeExpenseClaim { EmployeeId = 6310, InvoiceNumber = strInvoice, InvoiceDate = new DateTime(2032, 8, 5), PayrollMonth = new DateTime(2032, 8, 1), Amount = intAmount, EmployeeAmount = intAmount, ManagerAmount = intAmount, ExpenseSubCategoryId = 6310, EmployeeRemarks = "Taxi", FileName = "taxi.pdf", ApprovedOn = new DateTime(1900, 1, 1), AdminModifiedDate = new DateTime(1900, 1, 1), SubmissionDate = DateTime.Now, ApprovedBy = "", ManagerRemarks = "", EmployeeClaimStatus = "Applied" });
+
+            Assert.Equal("6310,", objManagement.GetExpenseSubCategoryList("6310"));
+            Assert.Equal("Per Instance Limit Exceeded.", Claim("T6310-1", 2500));
+            Claim("T6310-2", 1800);
+            Assert.Equal("Per Month Limit Exceeded.", Claim("T6310-3", 1500));
+            Assert.Equal("1800", Value("select sum(Amount) from PRoll_EmployeeExpenseClaim where EmployeeId=6310"));
+        }
+
+        /// <summary>The selected-details import sets an employee's expense policy by its name, refuses a name that is no
+        /// policy, and the export writes the name back.</summary>
+        [Fact]
+        public void TheSelectedDetailsImportAndExportGiveTheExpensePolicyByName()
+        {
+            AddEmployee(6311, 20000, "Male", false);
+            AddEmployee(6312, 20000, "Male", false);
+            Execute("INSERT INTO PRoll_ExpensePolicy (ExpensePolicyId, ExpensePolicyName) VALUES (6311, 'Sales 6311')");
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SelectedDetails6311.csv");
+            File.WriteAllText(strFile, "EmployeeCode,ExpensePolicy\nP6311,Sales 6311\nP6312,Nothing 6312\n");
+
+            string strResult = new EmployeeDAL().ImportEmployeeSelectedDetails(strFile, "admin", new List<string> { "EmployeeCode", "ExpensePolicy" });
+
+            Assert.Contains("ExpensePolicy is not exists Employeecode-P6312", strResult);
+            Assert.Equal("6311|0", Value("select (select ExpensePolicyId from Employees where EmployeeId=6311), (select ifnull(ExpensePolicyId,0) from Employees where EmployeeId=6312)"));
+            string strExport = new EmployeeDAL().ExportEmployeeSelectedDetails(new List<string> { "ExpensePolicy" }, "EmployeeCode,EmployeeName,ExpensePolicy", "0").ToString();
+            Assert.Contains("P6311,Employee 6311,Sales 6311", strExport);
+            Assert.Contains("P6312,Employee 6312,None", strExport);
         }
 
         /// <summary>An employee of structure 9401 (the heads of 9301 and the arrear head).</summary>

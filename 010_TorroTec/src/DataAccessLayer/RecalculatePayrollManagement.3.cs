@@ -161,7 +161,7 @@ namespace TorroTec.DataAccessLayer
                             foreach (DataRow row2 in objPRoll_EmployeeActualEarningSalaryHeads2.Rows)
                             {
                                 decimal TaxableAmount = default(decimal);
-                                decimal EarnedAmount = Convert.ToDecimal(row2["SalaryHeadAmount"]);
+                                decimal EarnedAmount = Convert.ToDecimal(row2["FBPAmount"]);
                                 decimal TotalEarnedAmount = EarnedAmount;
                                 DataRow rowArrearRow = objtmpPRoll_EmployeeArrearEarningSalaryAsOf.Select("ArrearEarnedMonth = '" + Convert.ToDateTime(row2["SalaryMonthYear"]).ToString("yyyy-MM-dd") + "' and SalaryHeadId=" + Convert.ToString(row2["SalaryHeadId"])).FirstOrDefault();
                                 decimal ArrearAmount = default(decimal);
