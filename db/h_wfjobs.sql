@@ -324,3 +324,130 @@ CREATE TABLE ShiftRegularizeCutOff (
     CutOffDay int,
     IsValid int
 );
+
+-- Approval workflows (EmployeeDAL UpdateApprovedEntries, GetWorkFlowEntities, DeleteApprovedEntries): the levels of
+-- approvers (EmployeeIds, a comma-wrapped list) that a leave or attendance correction of a company, department and
+-- location (0 for all) must pass. The multi-level approvals count one decision per level.
+CREATE TABLE EntriesWorkFlow (
+    EntriesWorkFlowId INTEGER PRIMARY KEY AUTOINCREMENT,
+    WorkFlowName nvarchar(255) COLLATE NOCASE,
+    DepartmentId int,
+    CompanyId int,
+    Location nvarchar(255) COLLATE NOCASE,
+    EntityType nvarchar(255) COLLATE NOCASE,
+    EmployeeIds nvarchar(4000) COLLATE NOCASE
+);
+
+-- Each approver's decision on a punch an employee asked to regularise (ApproveMultiApprovalAttRegularize), and the
+-- level-wise decisions the pending-approvals list checks for a decline.
+CREATE TABLE EmpAttRegularizeApprovers (
+    EmployeeAttRegularizeId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    LogDateTime datetime,
+    Direction nvarchar(50) COLLATE NOCASE,
+    IsApproved int,
+    ManagerId int,
+    LastModifiedDate datetime,
+    Remarks nvarchar(500) COLLATE NOCASE,
+    IsPrimaryManagerApproved int,
+    PrimaryManagerId int,
+    PrimaryManagerRemarks nvarchar(500) COLLATE NOCASE,
+    PrimaryManagerLastModified datetime,
+    IsSecondaryApproved int,
+    SecondaryManagerRemarks nvarchar(500) COLLATE NOCASE,
+    SecondaryManagerLastModified datetime,
+    IsDepartmentHeadApproved int,
+    DepartmentHeadId int,
+    DepartmentHeadRemarks nvarchar(500) COLLATE NOCASE,
+    DepartmentHeadLastModified datetime,
+    IsCompanyHeadApproved int,
+    CompanyHeadId int,
+    CompanyHeadRemarks nvarchar(500) COLLATE NOCASE,
+    CompanyHeadLastModified datetime
+);
+
+-- Leave entries awaiting more than one approval, which a new entry over the same days replaces
+-- (CheckEmployeeLeaveEntryMultiAproval).
+CREATE TABLE EmployeeLeaveEntryApprovals (
+    EmployeeLeaveEntryApprovalId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeLeaveEntryId int,
+    EmployeeId int,
+    LeaveTypeId int,
+    LeaveFromDate datetime,
+    LeaveToDate datetime,
+    LeaveDate datetime,
+    ToDate datetime,
+    LeaveStatus nvarchar(10),
+    IsApproved int
+);
+
+-- A leave credit of one cycle set by hand (overrideEmployeeLeaveBalance, the earned-leave credit): the automatic
+-- credit of that cycle takes this balance instead of its own.
+CREATE TABLE OveEmpLeavesBalance (
+    OveEmpLeavesBalanceId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    LeaveTypeId int,
+    CreditedCycle datetime,
+    LeaveBalance float,
+    Remarks nvarchar(500) COLLATE NOCASE
+);
+
+-- Each earned-leave credit made from the present days of locked payroll months (CreditEarnedLeaveBalance).
+CREATE TABLE CreditEarnedLeaveHistory (
+    CreditEarnedLeaveHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    TotalPresentDays float,
+    LeaveCreditPerPresentDay float,
+    PayrollMonth datetime,
+    PayrollToMonth datetime,
+    Remarks nvarchar(500) COLLATE NOCASE,
+    UpdatedOn datetime,
+    UpdatedBy nvarchar(255) COLLATE NOCASE,
+    MinPresentDay float,
+    MaxPresentDay float,
+    MaxLeaveToBeCredited float
+);
+
+-- The last automatic leave credit of each employee and leave type in a leave year (CreditEmployeeLeaveBalance counts
+-- the next credit from it; a new or imported employee's row is set back one period).
+CREATE TABLE EmpAutoLeaveAllotHistory (
+    EmpAutoLeaveAllotHistoryId INTEGER PRIMARY KEY AUTOINCREMENT,
+    EmployeeId int,
+    LeaveTypeId int,
+    AutoAllotedOn datetime,
+    LeaveAutoAllotYear int
+);
+
+-- A category's own allotment of a leave type, which replaces the leave type's yearly limit and seniority increase
+-- in the automatic credit (vw_LeaveAllotmentByCategory).
+CREATE TABLE LeaveAllotmentByCategoryId (
+    LeaveAllotmentByCategoryIdId INTEGER PRIMARY KEY AUTOINCREMENT,
+    CategoryId int,
+    LeaveTypeId int,
+    IsLeaveEncashment int,
+    LeaveEncashmentMinBalance float,
+    IsLossOfPay int,
+    AllotAfterDaysEmployment int,
+    IncreaseLeaveBy float,
+    EmploymentCompleted int,
+    YearlyLimit float,
+    CarryForwardLimit float
+);
+
+-- How the automatic credit allots a leave type: from which date (JoiningDate, ConfirmationDate, LeaveDate), how
+-- often (Monthly, Quarterly, Half Yearly, Yearly), prorated or not, and the increase after months of employment.
+ALTER TABLE LeaveTypes ADD AllotFrom nvarchar(50) COLLATE NOCASE;
+ALTER TABLE LeaveTypes ADD AllotmentType nvarchar(50) COLLATE NOCASE;
+ALTER TABLE LeaveTypes ADD IsAutoCredit_Leave int;
+ALTER TABLE LeaveTypes ADD IsProrated int DEFAULT 0;
+ALTER TABLE LeaveTypes ADD IsCheckProratedTillNexyYear int DEFAULT 0;
+ALTER TABLE LeaveTypes ADD EmploymentCompleted int DEFAULT 0;
+ALTER TABLE LeaveTypes ADD IncreaseLeaveBy float DEFAULT 0;
+
+-- Leave years closed for a leave type: the availed count of the financial year then starts in January.
+CREATE TABLE LockLeaveYear (
+    LockLeaveYearId INTEGER PRIMARY KEY AUTOINCREMENT,
+    LockYear int,
+    LeaveTypeId int,
+    IsLock int
+);

@@ -69,12 +69,12 @@ namespace ralroNor.Data_Access_Layler
                 eTime_FillDataTable(sSql, "", dtLeaveType, AccountName);
 
                 var dtEmployees = new DataTable();
-
+                string strEmployeesSQL = vw_LeaveAllotmentEmployees;
                 if (MainEmployeeId > 0)
                 {
-                    vw_LeaveAllotmentEmployees = vw_LeaveAllotmentEmployees + " and EmployeeId=" + MainEmployeeId;
+                    strEmployeesSQL = vw_LeaveAllotmentEmployees + " and EmployeeId=" + MainEmployeeId;
                 }
-                eTime_FillDataTable(vw_LeaveAllotmentEmployees, "", dtEmployees, AccountName);
+                eTime_FillDataTable(strEmployeesSQL, "", dtEmployees, AccountName);
 
                 var dtEmpLeaveAllotment = new DataTable();
                 eTime_FillDataTable(vw_LeaveAllotmentByCategory, "", dtEmpLeaveAllotment, AccountName);

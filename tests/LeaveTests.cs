@@ -1,0 +1,200 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using ralroNor;
+using ralroNor.ClassObj;
+using ralroNor.Data_Access_Layler;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The leave jobs of the library: approval workflows of several levels, leave balance overrides, the earned-leave
+    /// credit from present days, the automatic leave credit (sign-in's leave cycle, employee import) and the leave-year
+    /// upkeep. Masters and people of their own (62xx): department 6201, shift 6201 09:00-18:00 in category 6201, device
+    /// 6201, leave type 6201 (casual), employee 6201 with approvers 6202 and 6203, and one employee for each other test
+    /// (6204-6212). Workflows of the leave test are on department 6201, those of the regularisation test on 6209.
+    /// </summary>
+    public class LeaveTests
+    {
+        static readonly SettingsDAL Db = new SettingsDAL();
+
+        public LeaveTests()
+        {
+            TestDatabase.EnsureMasters(typeof(LeaveTests), () =>
+            {
+                Db.eTime_ExecuteNonQuery("INSERT INTO Departments (DepartmentId, DepartmentSName, DepartmentFName, RecordStatus) VALUES (6201, 'D6201', 'Leave tests', 1)");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (6201, 'Day', 'D6201', '09:00', '18:00', 0, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '00:00', '00:00', '00:00', '00:00', '00:00', '00:00')");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (6201, 'C6201', 'Leave tests', 1, 6201, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType) VALUES (6201, 'Gate 6201', 'G6201', 'SN6201', 'Alternate In\\Out Device', 'Attendance')");
+                Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay, YearlyLimit) VALUES (6201, 'CL62', 'Casual Leave', 'Casual Leave', 1, 'All', 0, 0, 12)");
+                AddEmployee(6201, "Employee 6201");
+                AddEmployee(6202, "Manager 6202");
+                AddEmployee(6203, "Manager 6203");
+                foreach (int intEmployeeId in new[] { 6204, 6205, 6206, 6207, 6208 }) AddEmployee(intEmployeeId, "Employee " + intEmployeeId);
+            });
+        }
+
+        static void AddEmployee(int intEmployeeId, string strName, string strDOJ = "2020-01-01")
+        {
+            Db.eTime_ExecuteNonQueryWithParameters("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, Location, RecordStatus, Status, Gender, DOJ, DOC, DOR) " +
+                "VALUES (@p0, @p1, @p2, @p3, 1, 6201, 6201, 1, 1, 'Working', 'Male', @p4, @p4, '3000-01-01')", "",
+                intEmployeeId, "E" + intEmployeeId, strName, intEmployeeId.ToString(), strDOJ);
+        }
+
+        [Fact]
+        public void ALeaveIsApprovedOnceEachLevelOfItsWorkflowHasApprovedItInTurn()
+        {
+            var objEmployeeDAL = new EmployeeDAL();
+            objEmployeeDAL.UpdateApprovedEntries("Leave level 1", "6201", "0", "0", "Leave", ",6202,");
+            objEmployeeDAL.UpdateApprovedEntries("Leave level 2", "6201", "0", "0", "Leave", ",6203,");
+            DataTable dtWorkFlows = objEmployeeDAL.GetWorkFlowEntities();
+            var lstMine = dtWorkFlows.Rows.Cast<DataRow>().Where(dr => dr["DepartmentId"].ToString() == "6201").ToList();
+            Assert.Equal(new[] { "D6201|All|Manager 6202-E6202,", "D6201|All|Manager 6203-E6203," }, lstMine.Select(dr => dr["DepartmentSName"] + "|" + dr["CompanySName"] + "|" + dr["Employees"]).ToArray());
+
+            Assert.False(objEmployeeDAL.ApproveMultiApprovalEmployeeLeaveEntry("6201", "6201", "1", "1", "2036-05-04", "2036-05-05", "6202", "6201", 1, "Level 1 agrees"));
+            Assert.True(objEmployeeDAL.ApproveMultiApprovalEmployeeLeaveEntry("6201", "6201", "1", "1", "2036-05-04", "2036-05-05", "6203", "6201", 1, "Level 2 agrees"));
+
+            foreach (DataRow dr in lstMine) objEmployeeDAL.DeleteApprovedEntries(Convert.ToInt64(dr["EntriesWorkFlowId"]));
+            Assert.Equal(0, Db.eTime_ExecuteScalarInt("select count(*) from EntriesWorkFlow where DepartmentId=6201"));
+        }
+
+        [Fact]
+        public void AnAttendanceRegularisationIsApprovedOnceEachLevelHasApprovedIt()
+        {
+            var objEmployeeDAL = new EmployeeDAL();
+            objEmployeeDAL.UpdateApprovedEntries("Regularise level 1", "6209", "0", "0", "AttRegularize", ",6202,");
+            objEmployeeDAL.UpdateApprovedEntries("Regularise level 2", "6209", "0", "0", "AttRegularize", ",6203,");
+            try
+            {
+                Assert.False(objEmployeeDAL.ApproveMultiApprovalAttRegularize("6201", "6201", "6209", "1", "1", "2036-05-06 09:05:00", "in", "6202", 1, "ok"));
+                Assert.True(objEmployeeDAL.ApproveMultiApprovalAttRegularize("6201", "6201", "6209", "1", "1", "2036-05-06 09:05:00", "in", "6203", 1, "ok"));
+                Assert.False(new AttendanceLogDAL().IsAttRegularizeDeclineeByAnyoneMiltiApprover("6201", "06-May-2036 09:05:00"));
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("delete from EntriesWorkFlow where DepartmentId=6209");
+            }
+        }
+
+        [Fact]
+        public void ALeaveBalanceOverrideIsSetReadBackInTheReconciliationAndDeleted()
+        {
+            // The override's credit is booked in the current leave year (the attendance year starts in January).
+            string strYear = DateTime.Now.Year.ToString();
+            var objLeaveDAL = new EmployeeLeaveEntryDAL();
+            objLeaveDAL.overrideEmployeeLeaveBalance("0", "3", strYear + "-01-01", "6204", "6201", "Agreed at hiring");
+            int intId = objLeaveDAL.GetOveEmpLeavesBalanceId(strYear + "-01-01", "6204", "6201");
+            OverrideEmpLeaveBalance objOverride = objLeaveDAL.GetoverrideEmployeeLeaveBalance(intId.ToString());
+            Assert.Equal("3|6204|6201|Agreed at hiring", objOverride.LeaveBalance + "|" + objOverride.EmployeeId + "|" + objOverride.LeaveTypeId + "|" + objOverride.Remarks);
+            Assert.Equal(3, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=6204 and LeaveTypeId=6201 and LeaveYear=" + strYear));
+            DataSet dsReco = objLeaveDAL.EmployeeLeaveReco("6204", "6201", strYear, strYear + "-01-01");
+            Assert.Equal("Override |3", string.Join(";", dsReco.Tables[0].Rows.Cast<DataRow>().Select(dr => dr["CreditType"] + "|" + dr["Credited"])));
+
+            objLeaveDAL.DeleteoverrideEmployeeLeaveBalance(intId.ToString());
+            Assert.Equal(0, objLeaveDAL.GetoverrideEmployeeLeaveBalance(intId.ToString()).OveEmpLeavesBalanceId);
+        }
+
+        [Fact]
+        public void EarnedLeaveIsCreditedFromThePresentDaysOfALockedPayrollMonth()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay) VALUES (6202, 'EL62', 'Earned Leave', 'Earned Leave', 1, 'All', 1, 0)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, IsAttendanceLocked) VALUES (6201, '2036-05-01', '2036-05-01', '2036-05-31', 1)");
+            foreach (string strDay in new[] { "2036-05-05", "2036-05-06", "2036-05-07" })
+            {
+                TestDatabase.AddDeviceLog(6201, "2036-06-01 10:00", "6205", strDay + " 09:00:00");
+                TestDatabase.AddDeviceLog(6201, "2036-06-01 10:00", "6205", strDay + " 18:00:00");
+            }
+            AttendanceCalculationTests.Calculate("2036-05-04", "2036-05-08", 6205);
+
+            string strMessage = new EmployeeLeaveEntryDAL().CreditEarnedLeaveBalance(new List<string> { "6205" }, "6201", "6201", 0.5, "May", 1, 0, 0);
+
+            Assert.Equal("", strMessage);
+            Assert.Equal("3.0|0.5|May", Db.eTime_ExecuteScalarStr("select TotalPresentDays || '|' || LeaveCreditPerPresentDay || '|' || Remarks from CreditEarnedLeaveHistory where EmployeeId=6205"));
+            Assert.Equal(1.5, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=6205 and LeaveTypeId=6202 and LeaveYear=2036"));
+            Assert.Equal(1.5, Db.eTime_ExecuteScalarDouble("select LeaveBalance from OveEmpLeavesBalance where EmployeeId=6205 and LeaveTypeId=6202"));
+        }
+
+        [Fact]
+        public void TheLeaveYearIsFilledInOnAutomaticAndManualCredits()
+        {
+            int intYear = DateTime.Now.Year;
+            Db.eTime_ExecuteNonQuery("insert into EmpAutoLeaveAllotHistory (EmployeeId, LeaveTypeId, AutoAllotedOn) values (6206, 6201, '" + intYear + "-02-01')");
+            Db.eTime_ExecuteNonQuery("insert into EmployeeLeaveManualEntry (EmployeeId, LeaveTypeId, CreditedCycle, Credited) values (6206, 6201, '" + intYear + "-02-01', 1)");
+            new EmployeeDAL().UpdateYearNullValue();
+            Assert.Equal(intYear + "|" + intYear, Db.eTime_ExecuteScalarStr("select a.LeaveAutoAllotYear || '|' || m.LeaveManualYear from EmpAutoLeaveAllotHistory a, EmployeeLeaveManualEntry m where a.EmployeeId=6206 and m.EmployeeId=6206"));
+        }
+
+        [Fact]
+        public void LeaveTakenInTheFinancialYearIsCounted()
+        {
+            int intYear = DateTime.Now.Year;
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (6207, 6201, '" + intYear + "-01-12', '" + intYear + "-01-13', 2, '1', 1)");
+            Assert.Equal(2, new EmployeeLeaveEntryDAL().GetEmployeeAvailedLeaveCountFromDateFinanicalYear("6207", "6201"));
+        }
+
+        [Fact]
+        public void ANewLeaveEntryCutsTheEndOfAnEarlierOneItOverlaps()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (6208, 6201, '2036-06-01', '2036-06-05', 5, '1', 0)");
+            new EmployeeLeaveEntryDAL().CheckEmployeeLeaveEntryMultiAproval(new EmployeeLeaveEntry { EmployeeId = 6208, EmployeeLeaveEntryId = 0, LeaveDate = "2036-06-04", ToDate = "2036-06-08", IsApproved = 0 });
+            Assert.Equal("2036-06-03", Convert.ToDateTime(Db.eTime_ExecuteScalarStr("select ToDate from EmployeeLeaveEntries where EmployeeId=6208")).ToString("yyyy-MM-dd"));
+        }
+
+        [Fact]
+        public void TheAutomaticCreditCreditsEachMonthOfTheYearAndRecordsTheLastCredit()
+        {
+            int intYear = DateTime.Now.Year;
+            AddEmployee(6210, "Employee 6210", intYear + "-01-01");
+            AddEmployee(6211, "Employee 6211", intYear + "-01-01");
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay, YearlyLimit, AllotFrom, AllotmentType, LeaveTypeEffFrom, LastLeaveCreditedOn, IsAutoCredit_Leave) VALUES (6210, 'ML62', 'Monthly Leave', 'Monthly Leave', 1, 'All', 0, 0, 1, 'JoiningDate', 'Monthly', '2020-01-01', '" + intYear + "-01-01', 1)");
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=1");
+            try
+            {
+                // One employee after another, as the leave cycle and each imported employee run it: the second is
+                // credited as the first.
+                new EmployeeLeaveEntryDAL().CreditEmployeeLeaveBalance(6210, 6210, "");
+                new EmployeeLeaveEntryDAL().CreditEmployeeLeaveBalance(6210, 6211, "");
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=0");
+            }
+            foreach (int intEmployeeId in new[] { 6210, 6211 })
+            {
+                Assert.Equal(DateTime.Now.Month, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=" + intEmployeeId + " and LeaveTypeId=6210 and LeaveYear=" + intYear));
+                Assert.Equal(DateTime.Now.ToString("yyyy-MM-01") + "|" + intYear, Db.eTime_ExecuteScalarStr("select substr(AutoAllotedOn, 1, 10) || '|' || LeaveAutoAllotYear from EmpAutoLeaveAllotHistory where EmployeeId=" + intEmployeeId));
+            }
+        }
+
+        [Fact]
+        public void AnEmployeeImportedWhileLeaveIsCreditedAutomaticallyGetsTheCreditsSinceJoining()
+        {
+            int intYear = DateTime.Now.Year;
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay, YearlyLimit, AllotFrom, AllotmentType, LeaveTypeEffFrom, LastLeaveCreditedOn, IsAutoCredit_Leave) VALUES (6212, 'IL62', 'Import Leave', 'Import Leave', 1, 'All', 0, 0, 1, 'JoiningDate', 'Monthly', '2020-01-01', '" + intYear + "-01-01', 1)");
+            var ht = new Hashtable
+            {
+                { "EmployeeCode", "E6212" }, { "EmployeeName", "Employee 6212" }, { "EmployeeCodeInDevice", "6212" }, { "Company", "Default" },
+                { "Department", "Default" }, { "Location", "None" }, { "Designation", "None" }, { "Grade", "None" }, { "Team", "None" },
+                { "Category", "Default" }, { "EmployementType", "None" }, { "Gender", "Male" }, { "DOJ", intYear + "-01-01" },
+                { "DOC", intYear + "-01-01" }, { "DOB", "1990-01-01" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", "Working" }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", intYear + "-01-01 10:00:00" }
+            };
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=1");
+            try
+            {
+                Assert.Equal("", new EmployeeDAL().ImportEmployee(ht, ""));
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=0");
+            }
+            int intEmployeeId = Db.eTime_ExecuteScalarInt("select EmployeeId from Employees where EmployeeCode='E6212'");
+            Assert.Equal(DateTime.Now.Month, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=" + intEmployeeId + " and LeaveTypeId=6212 and LeaveYear=" + intYear));
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-01"), Db.eTime_ExecuteScalarStr("select substr(AutoAllotedOn, 1, 10) from EmpAutoLeaveAllotHistory where LeaveTypeId=6212 and EmployeeId=" + intEmployeeId));
+        }
+    }
+}
