@@ -421,7 +421,6 @@ CREATE TABLE EmpAutoLeaveAllotHistory (
 -- A category's own allotment of a leave type, which replaces the leave type's yearly limit and seniority increase
 -- in the automatic credit (vw_LeaveAllotmentByCategory).
 CREATE TABLE LeaveAllotmentByCategoryId (
-    LeaveAllotmentByCategoryIdId INTEGER PRIMARY KEY AUTOINCREMENT,
     CategoryId int,
     LeaveTypeId int,
     IsLeaveEncashment int,
@@ -443,6 +442,8 @@ ALTER TABLE LeaveTypes ADD IsProrated int DEFAULT 0;
 ALTER TABLE LeaveTypes ADD IsCheckProratedTillNexyYear int DEFAULT 0;
 ALTER TABLE LeaveTypes ADD EmploymentCompleted int DEFAULT 0;
 ALTER TABLE LeaveTypes ADD IncreaseLeaveBy float DEFAULT 0;
+-- The day of the sign-in's last leave cycle (RunEmployeeLeaveCycle).
+ALTER TABLE MasterSettings ADD LastLeaveRunOn datetime;
 
 -- Leave years closed for a leave type: the availed count of the financial year then starts in January.
 CREATE TABLE LockLeaveYear (

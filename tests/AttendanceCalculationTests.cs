@@ -233,6 +233,18 @@ namespace Tests
         }
 
         [Fact]
+        public void APunchOfAMonthWhoseTableTheCalculationMadeIsListedByThePunchGrid()
+        {
+            // The calculation of a month without a punch table makes the table (CheckExistenceofDeviceLogsTable); the
+            // punch grid, which the SMS jobs read, names the columns that the full definition has.
+            AddEmployee(6121);
+            Calculate("2047-03-03", "2047-03-03", 6121);
+            Punch(6121, "2047-03-03 09:00");
+
+            Assert.Single(new DataGridDAL().getDataGridRecords("DeviceLog", "DeviceLogs.UserId='6121'", "2047-03-03", "2047-03-03").Rows);
+        }
+
+        [Fact]
         public void ALossOfPayReversalOverriddenFromASheetIsListedOnceAndDeleted()
         {
             AddEmployee(6120);

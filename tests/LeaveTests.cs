@@ -109,7 +109,11 @@ namespace Tests
             }
             AttendanceCalculationTests.Calculate("2036-05-04", "2036-05-08", 6205);
 
-            string strMessage = new EmployeeLeaveEntryDAL().CreditEarnedLeaveBalance(new List<string> { "6205" }, "6201", "6201", 0.5, "May", 1, 0, 0);
+            string strMessage;
+            // The recalculation timer starts no earlier than a locked month (FetchPayrollBeginDateFromLockedMonth), so the
+            // month of the shared database is locked only for the credit.
+            try { strMessage = new EmployeeLeaveEntryDAL().CreditEarnedLeaveBalance(new List<string> { "6205" }, "6201", "6201", 0.5, "May", 1, 0, 0); }
+            finally { Db.eTime_ExecuteNonQuery("UPDATE PRoll_Month SET IsAttendanceLocked=0 WHERE PayrollMonthId=6201"); }
 
             Assert.Equal("", strMessage);
             Assert.Equal("3.0|0.5|May", Db.eTime_ExecuteScalarStr("select TotalPresentDays || '|' || LeaveCreditPerPresentDay || '|' || Remarks from CreditEarnedLeaveHistory where EmployeeId=6205"));

@@ -329,7 +329,7 @@ namespace Tests
         {
             AddEmployee(6307, 20000, "Male", false);
             var objManagement = new EmployeeAdditionalEarningManagement();
-            objManagement.AddEmployeeAdditionalEarnings(new EmployeeAdditionalEarning { EmployeeIds = "6307", AdditionalEarningId = 9401, PayMonth = new DateTime(2032, 7, 1), Amount = 1200, FromMonth = new DateTime(2032, 7, 1), ToMonth = new DateTime(2032, 7, 1) });
+            objManagement.AddEmployeeAdditionalEarnings(new EmployeeAdditionalEarning { EmployeeIds = "6307", AdditionalEarningId = 9401, PayMonth = new DateTime(2043, 7, 1), Amount = 1200, FromMonth = new DateTime(2043, 7, 1), ToMonth = new DateTime(2043, 7, 1) });
             int intId = int.Parse(Value("select EmployeeAdditionalEarningId from PRoll_EmployeeAdditionalEarnings where EmployeeId=6307"));
             objManagement.DeleteEmployeeAdditionalEarnings(intId);
 
