@@ -71,8 +71,8 @@ namespace ralroNor.Data_Access_Layler
                             "CREATE TABLE dbo." + TableName +
                             "(DeviceLogId int IDENTITY(1,1) NOT NULL,AttenndanceMarkingType varchar(50) Null,	DownloadDate datetime NOT NULL,DeviceId int NOT NULL,UserId varchar(50) NOT NULL,LogDate datetime NOT NULL,Direction varchar(10) NOT NULL,AttDirection varchar(10) NOT NULL,AlternateAttDirection varchar(10) NULL,StatusCode varchar(10) NULL,WorkCode varchar(10) NULL,Duration int NULL,Remarks varchar(500) NULL,SMSFlag int NULL,VerificationMode varchar(50) NULL,IsApproved int NULL,LogRecordLocation varchar(200) NULL,ManagerRemarks varchar(200) NULL,AttMarkAndroidIMEINo varchar(50) NULL)";
                     eTime_ExecuteNonQuery(sql, string.Empty);
-                    // This definition stops at AttMarkAndroidIMEINo and the full one below then finds the table made, so the
-                    // columns that the punch views read (Temperature, TemperatureState, Lattitude, ...) are added as the punch page adds them.
+                    // This definition ends at AttMarkAndroidIMEINo, and the full one below then finds the table already made, so
+                    // the columns that the punch views read (Temperature, TemperatureState, ...) are added as the punch page adds them.
                     new DeviceDAL().CreateDeviceLogsMissingColumns(TableName);
                     // This block uses the same fallback as the block above: it first tries the
                     // index with INCLUDE, then tries it without.
