@@ -489,7 +489,7 @@ namespace Tests
         [Fact]
         public void MyTeamLocationShowsLastPlaceAndRouteOfTheDay()
         {
-            new SettingsDAL().UpdateMultiDomainConnectionString("Data Source=testdata;Initial Catalog=TestOffice");
+            TestDatabase.UseAsMultiDomainDatabase();
             Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:00", 12.9716, 77.5946);
             Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:30", 12.98, 77.6);
             Track("EmployeeWatchGeoLocation", "", "2034-03-13 09:35", 12.98001, 77.60001);
@@ -507,7 +507,7 @@ namespace Tests
         [Fact]
         public void MyTeamLocationFallsBackToOlderLocations()
         {
-            new SettingsDAL().UpdateMultiDomainConnectionString("Data Source=testdata;Initial Catalog=TestOffice");
+            TestDatabase.UseAsMultiDomainDatabase();
             Track("EmployeeWatchGeoLocation_bck", "", "2034-02-01 08:00", 12.5, 77.5, 8801);
             var objController = SignedIn<MyTeamLocationController>(8801);
 

@@ -151,7 +151,7 @@ namespace Tests
         [Fact]
         public void TheDocumentExpiryJobQueuesAReminderForADocumentAboutToExpire()
         {
-            DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             AddEmployee(9510, "doc@example.com");
             Db.eTime_ExecuteNonQuery("insert into DocumentMaster (DocumentMasterId, DocumentName) values (951, 'Passport')");
             Db.eTime_ExecuteNonQueryWithParameters("insert into EmployeeDocumentMaster (EmployeeId, DocumentMasterId, DocumentNumber, DocumentStartDate, DocumentExpiredOnDate, EmailAlertSentBeforeDays, EmailNotificationMailIds) values (9510, 951, 'P-77', '2020-01-01', @p0, 10, 'hr@example.com')", "", DateTime.Today.AddDays(5).ToString("yyyy-MM-dd"));
@@ -419,7 +419,7 @@ namespace Tests
         [Fact]
         public void TheWorkerProcessQueuesTheRemindersEscalationAndOfflineDevicesMails()
         {
-            DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             string strToday = DateTime.Today.ToString("yyyy-MM-dd");
             AddEmployee(9710, "self97@example.com");
             AddEmployee(9711, "manager97@example.com");

@@ -30,11 +30,7 @@ namespace Tests
             TestDatabase.EnsureMasters(typeof(PayrollAdjustmentTests), () =>
             {
                 Head(15, "Arrear", 15);
-                Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, IsActualDaysPerMonth, IsOnlyWorkingDays, IsFixed30DaysInMonth, IsEditableDaysInMonth, SalaryCalendarDays, IsMidOfMonth, FormulaId, SalaryCalendarFormulaId) VALUES (9401, 'Staff with arrears', 1, 0, 0, 0, 0, 30, 0, 0, 0)");
-                StructureHead(9301, "PayDays", "Formula", 9301, 0, 1, 9401);
-                StructureHead(9302, "PayDays", "Formula", 9302, 0, 0, 9401);
-                StructureHead(9303, "Fixed", "LumpSum", 0, 1600, 0, 9401);
-                StructureHead(9304, "PayDays", "Formula", 9304, 0, 0, 9401);
+                StaffStructure(9401, "Staff with arrears");
                 StructureHead(15, "Fixed", "LumpSum", 0, 0, 0, 9401);
                 Execute("INSERT INTO PRoll_AdditionalEarning (AdditionalEarningId, AdditionalEarningName, IsTaxable, IsPaidInSalary, IsPFDependOn, PFPercentage, IsESICDependOn, IsPTDependOn) VALUES (9401, 'Bonus 9401', 1, 1, 0, 0, 0, 0)");
                 Execute("INSERT INTO PRoll_Incentive (IncentiveId, IncentiveName, IsPFDependOn, PFPercentage, IsESICDependOn, ESICPercentage, IsPTDependOn, IsVolPFDependOn, IsTaxable) VALUES (9402, 'Retention 9402', 0, 0, 0, 0, 0, 0, 1)");
@@ -207,11 +203,7 @@ namespace Tests
             Head(6301, "Fuel 6301", 5);
             Execute("UPDATE PRoll_SalaryHeads SET IsFBP=1 WHERE SalaryHeadId=6301");
             Execute("INSERT INTO PRoll_TDSRef (TDSRefId, TDSRef, IsTaxable, IsDisplayInForm16Gross, IsDisplayInFormSec10Exemption) VALUES (6301, 'Fuel reimbursement', 0, 1, 1)");
-            Execute("INSERT INTO PRoll_SalaryStructure (SalaryStructureId, SalaryStructureName, IsSalaryRateDefinedOnGross, IsActualDaysPerMonth, IsOnlyWorkingDays, IsFixed30DaysInMonth, IsEditableDaysInMonth, SalaryCalendarDays, IsMidOfMonth, FormulaId, SalaryCalendarFormulaId) VALUES (6301, 'Staff with fuel', 1, 0, 0, 0, 0, 30, 0, 0, 0)");
-            StructureHead(9301, "PayDays", "Formula", 9301, 0, 1, 6301);
-            StructureHead(9302, "PayDays", "Formula", 9302, 0, 0, 6301);
-            StructureHead(9303, "Fixed", "LumpSum", 0, 1600, 0, 6301);
-            StructureHead(9304, "PayDays", "Formula", 9304, 0, 0, 6301);
+            StaffStructure(6301, "Staff with fuel");
             StructureHead(6301, "Fixed", "LumpSum", 0, 5000, 0, 6301);
             Execute("UPDATE PRoll_SalaryStructureHeads SET TDSExemptionReferenceId=16 WHERE SalaryStructureId=6301");
             Execute("UPDATE PRoll_SalaryStructureHeads SET TDSExemptionReferenceId=6301, NonTaxableUpperLimit=2000 WHERE SalaryStructureId=6301 AND SalaryHeadId=6301");

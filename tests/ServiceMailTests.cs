@@ -320,7 +320,7 @@ namespace Tests
         [Fact]
         public void TheMailLogsListQueuedAndArchivedMailsAndOpenEachBody()
         {
-            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             new DataCollectorWorkerProcessDAL().InsertWeeklyMailEntries("hr@example.com", "127.0.0.1", "25", 0, "HR", "", "", "log6501@example.com", "Queued 6501", "It's queued", 1, 0, "", "acct6501", "");
             Execute("insert into WeeklyMails_bck (WeeklyMailsId, toMailId, Subject, BodyContent, IsMailSent) values (6502, 'log6502@example.com', 'Archived 6502', 'Sent last year', 1)");
             Execute("insert into SendMailESSRecords (SendMailESSRecordsId, toMailId, Subject, BodyContent, IsMailSent) values (6503, 'ess6503@example.com', 'Leave applied', 'Your leave', 1)");
@@ -338,7 +338,7 @@ namespace Tests
         [Fact]
         public void APushSentInAPortalSessionIsLoggedUnderTheSessionsAccount()
         {
-            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             var objContext = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
             SessionStateUtility.AddHttpSessionStateToContext(objContext, new HttpSessionStateContainer("s6505", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             objContext.Session["DBName"] = "acct6505";
@@ -359,7 +359,7 @@ namespace Tests
         [Fact]
         public void ASupportTicketIsRaisedOpenedAndMarkedResolved()
         {
-            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             var objSettingsDAL = new SettingsDAL();
             Assert.Equal("Ticket Created Successfully.", objSettingsDAL.AddSupportLogs(new SupportLogs { Subject = "Device offline 6506", AccountName = "acct6506", ContactNumber = "5556506", EmailAddress = "it6506@example.com", IssueContent = "Gate 2 does not ping", AttachedFilename = "gate2.png" }));
             int intTicketId = Convert.ToInt32(Scalar("select SupportLogId from SupportLogs where AccountName='acct6506'"));
@@ -374,7 +374,7 @@ namespace Tests
         [Fact]
         public void TheAccountRegisterAnswersForARegisteredAccountAndHasNoPaymentOfItsOwn()
         {
-            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             Execute("insert into Dealers (DealerCode, DealerName, DealerEMail, DealerMobileNumber) values ('D6507', 'Dealer 6507', 'dealer6507@example.com', '5556507')");
             Execute("insert into DomainDetails (DomainName, OfficialEMail, DealerCode) values ('acct6507', 'owner6507@example.com', 'D6507')");
             var objSettingsDAL = new SettingsDAL();
@@ -392,7 +392,7 @@ namespace Tests
         [Fact]
         public void EditingADeviceRegistersItsSerialNumberAmongTheCloudDevicesOnce()
         {
-            eTimeMate.DatabaseGlobal.MultiDomainConnectionString = "Data Source=testdata;Initial Catalog=TestOffice";
+            TestDatabase.UseAsMultiDomainDatabase();
             Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, ConnectionType, IpAddress, DeviceDirection) VALUES (6509, 'Gate 6509', 'G6509', 'SN6509', 'Tcp\\IP', '127.0.0.165', 'In Device')");
             foreach (string strDirection in new[] { "Out Device", "In Device" })
             {

@@ -63,6 +63,13 @@ namespace Tests
             }
         }
 
+        /// <summary>The multi-domain connection on the tests' database, as the portal's start-up (Global.asax) sets it from
+        /// its Web.config.</summary>
+        public static void UseAsMultiDomainDatabase()
+        {
+            new SettingsDAL().UpdateMultiDomainConnectionString("Data Source=testdata;Initial Catalog=TestOffice");
+        }
+
         static readonly HashSet<Type> MastersMade = new HashSet<Type>();
 
         /// <summary>The database, then the masters of a test class, made once for the run.</summary>
