@@ -19,6 +19,7 @@ namespace Tests
             string strMessage = "";
             var objSystemUser = new SystemUser();
             var objMasterDetail = new MasterDetail();
+            new SettingsDAL().eTime_ExecuteNonQuery("update MasterSettings set TrialDate=''");
             // The first sign-in on a new database stores today as the trial's start; every sign-in reads it back.
             for (int intLogin = 0; intLogin < 2; intLogin++)
             {

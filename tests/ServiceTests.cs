@@ -65,6 +65,21 @@ namespace Tests
             Assert.Equal(intExpectedPunches, Punches(intDeviceId).Length + PunchesOfMonth(intDeviceId, Yesterday.AddDays(-1)));
         }
 
+        [Fact]
+        public void ADownloadIntoAMonthWhoseTableTheCalculationMadeKeepsItsFirstPunch()
+        {
+            // The calculation makes a month's missing punch table without the network columns a download writes; the
+            // first downloaded punch meets that gap.
+            Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, RecordStatus, DOJ, DOR, Status) VALUES (5565, 'E5565', 'Uma', '5565', 1, 1, 1, 1, '2020-01-01', '3000-01-01', 'Working')");
+            AttendanceCalculationTests.Calculate("2024-05-06", "2024-05-06", 5565);
+            int intDeviceId = AddDevice("127.0.0.65", "2024-05-01 00:00:00");
+            WriteDevice("127.0.0.65", "PUNCH|5565|2024-05-06 08:00:00|1|0|0", "PUNCH|5565|2024-05-06 17:00:00|1|1|0");
+
+            Download(intDeviceId);
+
+            Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from DeviceLogs_5_2024 where DeviceId=" + intDeviceId)));
+        }
+
         [Theory]
         [InlineData(1, 0)]
         [InlineData(0, 1)]

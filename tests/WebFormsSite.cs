@@ -51,6 +51,9 @@ namespace Tests
         /// <summary>A new browser signed in through Default.aspx, the password sent AES-encrypted as the page's script sends it.</summary>
         public static WebFormsSite SignIn(string strLogin = "admin", string strPassword = "admin")
         {
+            // Sign-in counts the trial's days from its start rounded to whole days, and refuses a count of 0: a trial begun
+            // today is refused until noon. The site's sign-ins are made on the trial's second day.
+            new ralroNor.Data_Access_Layler.SettingsDAL().eTime_ExecuteNonQuery("update MasterSettings set TrialDate='" + ralroNor.CommonFunction.Encrypt(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd")) + "'");
             var objSite = new WebFormsSite();
             objSite.Get("Default.aspx");
             byte[] abyKey = Encoding.ASCII.GetBytes("YOUR_AES_KEY_16B");

@@ -121,6 +121,8 @@ namespace ralroNor.Data_Access_Layler
                         }
 
                         eTime_ExecuteNonQuery(strSQL,"");
+                        // The punch whose insert met the missing column is stored once the column is there.
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToUpper().Contains("NETWORKLATTITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -133,6 +135,7 @@ namespace ralroNor.Data_Access_Layler
                         }
 
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToUpper().Contains("LATTITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -145,6 +148,7 @@ namespace ralroNor.Data_Access_Layler
                         }
 
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToUpper().Contains("LONGITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -157,6 +161,7 @@ namespace ralroNor.Data_Access_Layler
                         }
 
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.Contains("cannot find the input table or query 'DeviceLogs_") && DatabaseType == "MS Access")
                     {
