@@ -836,8 +836,6 @@ CREATE TABLE Employees (
     ResignationCode nvarchar(255) COLLATE NOCASE,
     ReasonForLeaving nvarchar(255) COLLATE NOCASE,
     SalaryHoldFrom datetime,
-    CTC decimal(18,2),
-    NetEarning decimal(18,2),
     FinalSettlementSalaryHoldFrom datetime,
     NoticePeriodDays int,
     ShortFallInNotice int,

@@ -329,6 +329,21 @@ namespace Tests
             Assert.Equal(new[] { "AddEdit|EmployeeAdditionalEarning|P6307", "Delete|EmployeeAdditionalEarning|" }, dtLog.Rows.Cast<DataRow>().Select(r => r["OperationName"] + "|" + r["Entity"] + "|" + r["EmpCode"]));
         }
 
+        /// <summary>The month list of additional earnings gives that month's earnings with the employee, company,
+        /// department and earning name.</summary>
+        [Fact]
+        public void TheMonthListOfAdditionalEarningsHoldsThatMonthsEarningsOnly()
+        {
+            AddEmployee(6313, 20000, "Male", false);
+            AddEmployee(6314, 20000, "Female", false);
+            var objManagement = new EmployeeAdditionalEarningManagement();
+            objManagement.AddEmployeeAdditionalEarnings(new EmployeeAdditionalEarning { EmployeeIds = "6313,6314", AdditionalEarningId = 9401, PayMonth = new DateTime(2043, 8, 1), Amount = 1500, FromMonth = new DateTime(2043, 8, 1), ToMonth = new DateTime(2043, 8, 1) });
+            objManagement.AddEmployeeAdditionalEarnings(new EmployeeAdditionalEarning { EmployeeIds = "6313", AdditionalEarningId = 9401, PayMonth = new DateTime(2043, 9, 1), Amount = 900, FromMonth = new DateTime(2043, 9, 1), ToMonth = new DateTime(2043, 9, 1) });
+
+            Assert.Equal(new[] { "P6313|Employee 6313|Bonus 9401|1500", "P6314|Employee 6314|Bonus 9401|1500" },
+                objManagement.GetEmployeeAdditionalEarnings(new DateTime(2043, 8, 1)).Select(e => e.EmployeeCode + "|" + e.EmployeeName + "|" + e.AdditionalEarningName + "|" + e.Amount.ToString("0")).OrderBy(s => s));
+        }
+
         /// <summary>The exemption caps of leave encashment and gratuity are read from their settings row.</summary>
         [Fact]
         public void TheGratuityAndLeaveEncashmentExemptionCapsAreRead()

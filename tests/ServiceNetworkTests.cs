@@ -32,22 +32,9 @@ namespace Tests
         {
             string strExportFolder = Path.Combine(objServers.Folder, "export");
             Directory.CreateDirectory(strExportFolder);
-            Execute("update CustomizeFormatSettings set " + Blank("CustomizeFormatSettings") + ", IsThirdPartyFormat=1, DataField1='EmployeeCodeInDevice', DataField1Format='8', DataField1PrefixText='', DataField2='LogDate', DataField2Format='yyyyMMddHHmm', DataField2PrefixText='', FieldSeparator='Comma', FileNameFormat='yyyyMMdd', IsPrefix=1, PrefixText='SV', FileExtension='txt', EmpCodeSuffixText='', EmpDCodeSuffixText=''");
-            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update DataCollectorService set IsExportLogs=1, DeviceLogsLastRun='" + Day + " 00:00', DaysBeforeExportFile=0, IsMakeSinglefile=0, SinglefileDeviceLogs_FileName='', IsValidateSAPDuplicate=0, IsDownloadFromLastRun=0, IsSetDirection=0, IsValidateEmployeeCode=0, IsFTPUpload=1, IsSFTPUpload=1, SSHHostName='127.0.0.1', SSHPort=@p0, FTPUserName=@p1, FTPPassword=@p2, FTPDeviceLogsPath=@p3, ExportDevicelogsPath=@p4", "",
-                objServers.SshPort, Servers.SftpUser, Servers.SftpPassword, objServers.SftpFolder, strExportFolder);
-            try
-            {
-                Download("127.0.0.197", "PUNCH|59701|" + Day + " 08:45:00|1|0|0");
-                // The month's first export adds the IsFTPUpload column to the month table and finds no rows; the next
-                // tick exports them.
-                Execute("update DataCollectorService set DeviceLogsLastRun='" + Day + " 00:00'");
-                Run("backgroundWorker_ExportDeviceLogs_DoWork");
-            }
-            finally
-            {
-                Execute("update CustomizeFormatSettings set " + Blank("CustomizeFormatSettings") + ", DataField1='None', DataField2='None', DataField3='None', DataField4='None', DataField5='None', DataField6='None', DataField7='None', DataField8='None', DataField9='None', FieldSeparator='Comma', FileNameFormat='yyyyMMdd', FileExtension='txt', InText='in', OutText='out'");
-                Execute("update DataCollectorService set IsExportLogs=0, DaysBeforeExportFile=0, IsFTPUpload=0, IsSFTPUpload=0, SSHHostName='', SSHPort=0, FTPUserName='', FTPPassword='', FTPDeviceLogsPath='', ExportDevicelogsPath=''");
-            }
+            DownloadAndExport("DataField1='EmployeeCodeInDevice', DataField1Format='8', DataField1PrefixText='', DataField2='LogDate', DataField2Format='yyyyMMddHHmm', DataField2PrefixText='', FieldSeparator='Comma', FileNameFormat='yyyyMMdd', IsPrefix=1, PrefixText='SV', FileExtension='txt', EmpCodeSuffixText='', EmpDCodeSuffixText=''",
+                "IsFTPUpload=1, IsSFTPUpload=1, SSHHostName='127.0.0.1', SSHPort=@p0, FTPUserName=@p1, FTPPassword=@p2, FTPDeviceLogsPath=@p3, ExportDevicelogsPath=@p4",
+                new object[] { objServers.SshPort, Servers.SftpUser, Servers.SftpPassword, objServers.SftpFolder, strExportFolder }, "127.0.0.197", "PUNCH|59701|" + Day + " 08:45:00|1|0|0");
 
             string strUploaded = Path.Combine(objServers.SftpFolder, "SV" + Yesterday.ToString("yyyyMMdd") + ".txt");
             Assert.True(File.Exists(strUploaded), "no upload in " + objServers.SftpFolder);

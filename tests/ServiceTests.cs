@@ -80,6 +80,18 @@ namespace Tests
             Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from DeviceLogs_5_2024 where DeviceId=" + intDeviceId)));
         }
 
+        [Fact]
+        public void TheExportsWorkCodeNameFieldWritesTheNameOfThePunchsWorkCode()
+        {
+            string strExportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "export355");
+            Directory.CreateDirectory(strExportFolder);
+            Execute("insert into WorkCodes(WorkCode,WorkCodeName) values('35','Client meeting')");
+            DownloadAndExport("DataField1='EmployeeCodeInDevice', DataField1Format='8', DataField2='WorkCodeName', FieldSeparator='Comma', FileNameFormat='yyyyMMdd', IsPrefix=1, PrefixText='WC', FileExtension='txt'",
+                "IsFTPUpload=0, ExportDevicelogsPath=@p0", new object[] { strExportFolder }, "127.0.0.35", "PUNCH|35501|" + Day + " 10:30:00|1|0|35");
+
+            Assert.Contains("00035501,Client meeting", File.ReadAllLines(Path.Combine(strExportFolder, "WC" + Yesterday.ToString("yyyyMMdd") + ".txt")));
+        }
+
         [Theory]
         [InlineData(1, 0)]
         [InlineData(0, 1)]
@@ -319,6 +331,26 @@ namespace Tests
             WriteDevice(strAddress, new[] { "OPT|TFT|1" }.Concat(arrLines).ToArray());
             Download(intDeviceId);
             return intDeviceId;
+        }
+
+        /// <summary>The collection job for a new device holding the given lines, exporting the downloaded punches in the
+        /// given custom format with the given collector settings, then the next tick's export: the month's first export
+        /// adds the IsFTPUpload column to the month table and finds no rows. The format and the export are reset after.</summary>
+        internal static void DownloadAndExport(string strFormat, string strCollectorSettings, object[] arrParameters, string strAddress, params string[] arrLines)
+        {
+            Execute("update CustomizeFormatSettings set " + Blank("CustomizeFormatSettings") + ", IsThirdPartyFormat=1, " + strFormat);
+            new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update DataCollectorService set IsExportLogs=1, DeviceLogsLastRun='" + Day + " 00:00', DaysBeforeExportFile=0, IsMakeSinglefile=0, SinglefileDeviceLogs_FileName='', IsValidateSAPDuplicate=0, IsDownloadFromLastRun=0, IsSetDirection=0, IsValidateEmployeeCode=0, " + strCollectorSettings, "", arrParameters);
+            try
+            {
+                Download(strAddress, arrLines);
+                Execute("update DataCollectorService set DeviceLogsLastRun='" + Day + " 00:00'");
+                Run("backgroundWorker_ExportDeviceLogs_DoWork");
+            }
+            finally
+            {
+                Execute("update CustomizeFormatSettings set " + Blank("CustomizeFormatSettings") + ", DataField1='None', DataField2='None', DataField3='None', DataField4='None', DataField5='None', DataField6='None', DataField7='None', DataField8='None', DataField9='None', FieldSeparator='Comma', FileNameFormat='yyyyMMdd', FileExtension='txt', InText='in', OutText='out'");
+                Execute("update DataCollectorService set IsExportLogs=0, DaysBeforeExportFile=0, IsFTPUpload=0, IsSFTPUpload=0, SSHHostName='', SSHPort=0, FTPUserName='', FTPPassword='', FTPDeviceLogsPath='', ExportDevicelogsPath=''");
+            }
         }
 
         static int AddDevice(string strAddress, string strLastLogDownloadDate, string strDirection = "System Direction(In\\Out Device)")
