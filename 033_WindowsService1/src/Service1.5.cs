@@ -307,9 +307,10 @@ namespace WindowsService1
                 DataGridDAL objDataGrid = new DataGridDAL();
                 objDataGrid.getDataGridRecordsWithSQL(strsql, ref objResultedDataTable, "");
                 objResultedDataTable.Columns.Add("WorkCodeName", typeof(string));
+                WorkCodeDAL objWorkCodeDAL = new WorkCodeDAL();
                 foreach (DataRow dr in objResultedDataTable.Rows)
                 {
-                    dr["WorkCodeName"] = new WorkCodeDAL().GetworkCodeNameByCode(Convert.ToString(dr["WorkCode"]).Trim());
+                    dr["WorkCodeName"] = objWorkCodeDAL.GetworkCodeNameByCode(Convert.ToString(dr["WorkCode"]).Trim());
                 }
                 log.Info("GetDeviceLogsDataTable_New Total Records Count->" + objResultedDataTable.Rows.Count.ToString());
             }
