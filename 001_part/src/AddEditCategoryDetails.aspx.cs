@@ -184,8 +184,8 @@ public partial class AddEditCategoryDetails : System.Web.UI.Page
         HT_BasicDetails.Add("WeeklyOff2Days", weeklyOff2Days);
         HT_BasicDetails.Add("LateEarlyRecurringType", drp_LateEarlyRecurringType.Text);
         HT_BasicDetails.Add("IsPerformSameConsecutiveLate", (chk_IsPerformSameConsecutiveLate.Checked ? 1 : 0));
-        HT_BasicDetails.Add("RecurringLateAbsentValue", Convert.ToDouble(txt_RecurringLateAbsentValue.Text));   
-        HT_BasicDetails.Add("RecurringEarlyAbsentValue", Convert.ToDouble(txt_RecurringEarlyAbsentValue.Text));
+        HT_BasicDetails.Add("RecurringLateAbsentValue", Convert.ToDouble(txt_RecurringLateAbsentValue.Text == "" ? "0" : txt_RecurringLateAbsentValue.Text));   
+        HT_BasicDetails.Add("RecurringEarlyAbsentValue", Convert.ToDouble(txt_RecurringEarlyAbsentValue.Text == "" ? "0" : txt_RecurringEarlyAbsentValue.Text));
         HT_BasicDetails.Add("IsDeductCon_Le_Ab_LateByDays", (chk_IsDeductCon_Le_Ab_LateByDays.Checked ? 1 : 0));
         HT_BasicDetails.Add("IsDeductContiLateLeave", (rbtn_DeductLeaveforContinuous.Checked ? 1 : 0));
         HT_BasicDetails.Add("DeductContiLateLeaveDay", drp_DeductLeaveDayforContinuous.Text);
