@@ -83,7 +83,7 @@ public class EditEmployeeLeaveEntry : System.Web.UI.Page, System.Web.SessionStat
             else
             {
                 DateTime PreviousMonth = DateTime.Now.AddMonths(-1);
-                LockDateTime = Convert.ToDateTime(PreviousMonth.Year + "-" + PreviousMonth.Month + "-" + AttendanceLockOnDay);
+                LockDateTime = new DateTime(PreviousMonth.Year, PreviousMonth.Month, Math.Min(AttendanceLockOnDay, DateTime.DaysInMonth(PreviousMonth.Year, PreviousMonth.Month)));
             }
             if (DTP_FromDate.SelectedDate <= LockDateTime)
             {
