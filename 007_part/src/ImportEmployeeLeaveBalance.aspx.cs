@@ -155,7 +155,7 @@ public partial class ImportEmployeeLeaveBalance : System.Web.UI.Page
 
     protected void btn_Close_OnClick(object sender, EventArgs e)
     {
-        string script = "function f(){$find(\"" + RadWindow_ImportLeaves.ClientID + "\").close(); ";
+        string script = "function f(){$find(\"" + RadWindow_ImportLeaves.ClientID + "\").close(); Sys.Application.remove_load(f);} Sys.Application.add_load(f);";
         ScriptManager.RegisterStartupScript(Page, Page.GetType(), "CloseRadWindow", script, true);
     }
 
