@@ -68,7 +68,10 @@ namespace TorroTec.DataAccessLayer
             }
             IsSQLClientApp = Convert.ToBoolean(strIsSQLClientApp);
 
-            WebApp_ConnectionString_SQLClient = "Data Source=" + SQLClientDataSource + ";Initial Catalog=" + SQLClientDBName + ";UID=" + UserName + ";password=" + Password;
+            if (IsWindowAuthentication == "Windows Authentication")
+                WebApp_ConnectionString_SQLClient = "Data Source=" + SQLClientDataSource + ";Initial Catalog=" + SQLClientDBName + ";Integrated Security=SSPI";
+            else
+                WebApp_ConnectionString_SQLClient = "Data Source=" + SQLClientDataSource + ";Initial Catalog=" + SQLClientDBName + ";UID=" + UserName + ";password=" + Password;
         }
 
         public void UpdateMultiDomainConnectionString(string ConnectionString)
