@@ -60,11 +60,12 @@ namespace TorroTec.DataAccessLayer
 				string sql = " UPDATE PRoll_EmployeeAdditionalDeductions SET EmployeeId ="
 												+ objEmployeeAdditionalDeductions.EmployeeId.ToString() + ", AdditionalDeductionId = "
 												+ objEmployeeAdditionalDeductions.AdditionalDeductionId.ToString() + ", PayMonth ='"
-												+ objEmployeeAdditionalDeductions.PayMonth.ToString() + "', IsTaxable ='"
+												+ objEmployeeAdditionalDeductions.PayMonth.ToString("yyyy-MM-dd") + "', IsTaxable ='"
 												+ objEmployeeAdditionalDeductions.IsTaxable.ToString() + "', Amount ='"
                                                 + objEmployeeAdditionalDeductions.Amount.ToString()
                                                 + "',IsIncludeInFFS='" + objEmployeeAdditionalDeductions.IsIncludeInFFS.ToString()
-                                                + "' ,FromMonth= '" + objEmployeeAdditionalDeductions.FromMonth.ToString("yyyy-MM-dd")
+                                                + "' ,FormulaId= " + objEmployeeAdditionalDeductions.FormulaId.ToString()
+                                                + " ,FromMonth= '" + objEmployeeAdditionalDeductions.FromMonth.ToString("yyyy-MM-dd")
                                                 + "' ,ToMonth= '" + objEmployeeAdditionalDeductions.ToMonth.ToString("yyyy-MM-dd")
                                                 + "' WHERE  EmployeeAdditionalDeductionId =" + objEmployeeAdditionalDeductions.EmployeeAdditionalDeductionId.ToString();
                 SmartOfficePayroll_ExecuteNonQuery(sql, "");
@@ -90,7 +91,7 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataset(sql, "",dataset, "");
 				if (dataset.Tables[0].Rows.Count > 0)
 				{
-					objEmployeeAdditionalDeduction.EmployeeAdditionalDeductionId = Convert.ToInt16(dataset.Tables[0].Rows[0]["EmployeeAdditionalDeductionId"]);
+					objEmployeeAdditionalDeduction.EmployeeAdditionalDeductionId = Convert.ToInt32(dataset.Tables[0].Rows[0]["EmployeeAdditionalDeductionId"]);
 					objEmployeeAdditionalDeduction.EmployeeId = Convert.ToInt16(dataset.Tables[0].Rows[0]["EmployeeId"]);
 					objEmployeeAdditionalDeduction.AdditionalDeductionId = Convert.ToInt16(dataset.Tables[0].Rows[0]["AdditionalDeductionId"]);                    
 					objEmployeeAdditionalDeduction.PayMonth = Convert.ToDateTime(dataset.Tables[0].Rows[0]["PayMonth"]);
