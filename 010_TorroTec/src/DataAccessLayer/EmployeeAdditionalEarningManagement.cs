@@ -161,9 +161,8 @@ namespace TorroTec.DataAccessLayer
                 if (dssalaryhead.Tables[0].Rows.Count > 0)
                 {
 
-                    // Convert.ToInt16 throws OverflowException for ids above 32767, while
-                    // EmployeeId is read as Int32.
-                    objlistEmployeeAdditionalEarnings.EmployeeAdditionalEarningId = Convert.ToInt16(dssalaryhead.Tables[0].Rows[0]["EmployeeAdditionalEarningId"]);
+                    // The id is read as Int32, like EmployeeId.
+                    objlistEmployeeAdditionalEarnings.EmployeeAdditionalEarningId = Convert.ToInt32(dssalaryhead.Tables[0].Rows[0]["EmployeeAdditionalEarningId"]);
                     objlistEmployeeAdditionalEarnings.EmployeeId = Convert.ToInt32(dssalaryhead.Tables[0].Rows[0]["EmployeeId"]);
                     objlistEmployeeAdditionalEarnings.AdditionalEarningId = Convert.ToInt16(dssalaryhead.Tables[0].Rows[0]["AdditionalEarningId"]);
                     objlistEmployeeAdditionalEarnings.PayMonth = Convert.ToDateTime(dssalaryhead.Tables[0].Rows[0]["PayMonth"]);
