@@ -133,10 +133,10 @@ namespace TorroTec.DataAccessLayer
                         // throw FormatException.
                         if (Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime) != DateTime.MinValue && Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime).Year != (1900))
                         {
-                            // Both ends are exclusive: departing on the trip's first or last day
-                            // fails. For example, for a trip running from day 10 to day 14, only
-                            // days 11 to 13 pass.
-                            if (!(Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime).Date > FromDate.Date && Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime).Date < ToDate.Date))
+                            // Both ends are inclusive: departing on the trip's first or last day
+                            // passes. For example, for a trip running from day 10 to day 14,
+                            // days 10 to 14 pass.
+                            if (!(Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime).Date >= FromDate.Date && Convert.ToDateTime(objEmployeeExpenseClaim.DepartureDateTime).Date <= ToDate.Date))
                             {
                                 throw new Exception("DepartureDate should be between trip date.");
                             }
@@ -155,10 +155,9 @@ namespace TorroTec.DataAccessLayer
                 bool IsSystemGenerated = SmartOfficePayroll_ExecuteScalarBool(str, "");
                 if (IsSystemGenerated)
                 {
-                    // Finds the new row by subcategory, employee and invoice number. ExecuteScalar
-                    // takes the first matching row, so earlier claims with the same three values
-                    // can be picked instead of the new one.
-                    str = "Select EmployeeExpenseClaimId from PRoll_EmployeeExpenseClaim where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + " and EmployeeId=" + objEmployeeExpenseClaim.EmployeeId.ToString() + " and InvoiceNumber='" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "'";
+                    // Finds the new row by subcategory, employee and invoice number, taking the
+                    // highest id so the row just inserted is chosen over earlier claims.
+                    str = "Select max(EmployeeExpenseClaimId) from PRoll_EmployeeExpenseClaim where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + " and EmployeeId=" + objEmployeeExpenseClaim.EmployeeId.ToString() + " and InvoiceNumber='" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "'";
                     int PayClaimId = SmartOfficePayroll_ExecuteScalarInt(str, "");
                     str = "Select ExpenseSubCategory from PRoll_ExpenseSubCategory where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString();
                     string ExpenseSubCategory = SmartOfficePayroll_ExecuteScalarString(str, "");
@@ -338,6 +337,7 @@ namespace TorroTec.DataAccessLayer
                 EmployeeId = SqlNumber(EmployeeId);
                 ExpenseSubCategoryId = SqlNumber(ExpenseSubCategoryId);
                 ManagerId = SqlNumber(ManagerId);
+                int CategoryId = new EmployeeManagement().GetCategoryIdByEmployeeId(EmployeeId);
                 // Roles are looked up for this manager. One manager can hold several roles and
                 // will then set several level flags in the same call.
                 str = "select count(*) from Employees where EmployeeId=" + ManagerId + " and IsCompnayHead=1";
@@ -364,7 +364,7 @@ namespace TorroTec.DataAccessLayer
                 }
 
                 //Primary Manager Approval Check
-                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsPrimaryManager=1";
+                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsPrimaryManager=1 and CategoryId in (0," + CategoryId.ToString() + ")";
                 int IsPrimaryCount = SmartOfficePayroll_ExecuteScalarInt(str, "");
                 // A level is written only if the workflow requires it and this manager holds that
                 // role for the employee. A manager with no matching role changes nothing.
@@ -384,7 +384,7 @@ namespace TorroTec.DataAccessLayer
                     }
                 }
                 //Secondary Manager Approved Check
-                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsSecondaryManager=1";
+                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsSecondaryManager=1 and CategoryId in (0," + CategoryId.ToString() + ")";
                 int IsSeconCount = SmartOfficePayroll_ExecuteScalarInt(str, "");
 
                 if (IsSeconCount > 0 && IsSecondaryMgr)
@@ -402,7 +402,7 @@ namespace TorroTec.DataAccessLayer
                 }
 
                 //Company Head Approval Check
-                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsCompanyHead=1";
+                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsCompanyHead=1 and CategoryId in (0," + CategoryId.ToString() + ")";
                 int IsCompCount = SmartOfficePayroll_ExecuteScalarInt(str, "");
                 if (IsCompCount > 0 && IsCompHead)
                 {
@@ -419,7 +419,7 @@ namespace TorroTec.DataAccessLayer
 
                 }
                 //Department Head Approval Check
-                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsDepartmentHead=1";
+                str = "select count(*) from ApprovalWorkFlow where WorkFlowType='ExpenseClaim' and IsDepartmentHead=1 and CategoryId in (0," + CategoryId.ToString() + ")";
                 int IsDeptIdCount = SmartOfficePayroll_ExecuteScalarInt(str, "");
                 if (IsDeptIdCount > 0 && IsDeptHead)
                 {
@@ -535,9 +535,9 @@ namespace TorroTec.DataAccessLayer
                 CloseConnection();
                 if (objds.Tables[0].Rows.Count > 0)
                 {
-                    // Convert.ToInt16 throws OverflowException for ids above 32767.
-                    objSalDef.EmployeeExpenseClaimId = Convert.ToInt16(objds.Tables[0].Rows[0]["EmployeeExpenseClaimId"]);
-                    objSalDef.EmployeeId = Convert.ToInt16(objds.Tables[0].Rows[0]["EmployeeId"]);
+                    // Ids are read as 32-bit integers.
+                    objSalDef.EmployeeExpenseClaimId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeExpenseClaimId"]);
+                    objSalDef.EmployeeId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeId"]);
                     objSalDef.EmployeeCode = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeCode"]);
                     objSalDef.EmployeeName = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeName"]);
                     objSalDef.PayrollMonth = Convert.ToDateTime(objds.Tables[0].Rows[0]["PayrollMonth"]);
