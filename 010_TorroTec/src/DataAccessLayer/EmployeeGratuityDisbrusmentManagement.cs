@@ -144,9 +144,8 @@ namespace TorroTec.DataAccessLayer
 
                 if (dsEmployeeLeaveMapping.Tables[0].Rows.Count > 0)
                 {
-                    // Convert.ToInt16 throws OverflowException for ids above 32767, even though
-                    // the parameter is an int.
-                    objEmployeeGratuityDisbrusment.EmployeeGratuityDisbrusmentId = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["EmployeeGratuityDisbrusmentId"]);
+                    // The id is read as a 32-bit value, matching the int parameter.
+                    objEmployeeGratuityDisbrusment.EmployeeGratuityDisbrusmentId = Convert.ToInt32(dsEmployeeLeaveMapping.Tables[0].Rows[0]["EmployeeGratuityDisbrusmentId"]);
                     objEmployeeGratuityDisbrusment.EmployeeId = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["EmployeeId"]);
                     objEmployeeGratuityDisbrusment.FormulaId = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["FormulaId"]);
                     objEmployeeGratuityDisbrusment.SalaryConsidered = Convert.ToString(dsEmployeeLeaveMapping.Tables[0].Rows[0]["SalaryConsidered"]);
