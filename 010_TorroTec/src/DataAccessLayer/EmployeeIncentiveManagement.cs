@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TorroTec.Models;
 using TorroTec;
 using System.Data;
+using System.Globalization;
 
 namespace TorroTec.DataAccessLayer
 {
@@ -61,8 +62,8 @@ namespace TorroTec.DataAccessLayer
         }
 
         /// <summary>
-        /// Amount is written without quotes here, unlike in the insert. A culture that uses a comma
-        /// as the decimal separator would therefore produce invalid SQL.
+        /// Amount is written without quotes here, unlike in the insert, and is formatted with the
+        /// invariant culture.
         /// </summary>
         public void UpdateEmployeeIncentives(EmployeeIncentive objEmployeeIncentives)
         {
@@ -79,7 +80,7 @@ namespace TorroTec.DataAccessLayer
 		                        "PayFromMonth = '" + objEmployeeIncentives.PayFromMonth.ToString("yyyy-MM-dd") + "', " +
                             "PayToMonth =' " + objEmployeeIncentives.PayToMonth.ToString("yyyy-MM-dd") + "', " +
 		                        "IssueDate = '" + objEmployeeIncentives.IssueDate.ToString("yyyy-MM-dd") + "', " +
-		                        "Amount = " + objEmployeeIncentives.Amount.ToString() + " " +
+		                        "Amount = " + objEmployeeIncentives.Amount.ToString(CultureInfo.InvariantCulture) + " " +
 		                        "WHERE  EmployeeIncentiveId = " + objEmployeeIncentives.EmployeeIncentiveId.ToString() + " ";
                   SmartOfficePayroll_ExecuteNonQuery(strQuery);
 
@@ -92,8 +93,7 @@ namespace TorroTec.DataAccessLayer
         }
 
         /// <summary>
-        /// Returns an object with EmployeeIncentiveId 0 when no row matches. Ids above 32767
-        /// overflow Convert.ToInt16.
+        /// Returns an object with EmployeeIncentiveId 0 when no row matches.
         /// </summary>
         public EmployeeIncentive GetEmployeeIncentivesDetails(int EmployeeIncentiveId)
         {
@@ -119,7 +119,7 @@ namespace TorroTec.DataAccessLayer
 
                 if (dsEmployeeIncentive.Tables[0].Rows.Count > 0)
                 {
-                    objEmployeeIncentive.EmployeeIncentiveId = Convert.ToInt16(dsEmployeeIncentive.Tables[0].Rows[0]["EmployeeIncentiveId"]);
+                    objEmployeeIncentive.EmployeeIncentiveId = Convert.ToInt32(dsEmployeeIncentive.Tables[0].Rows[0]["EmployeeIncentiveId"]);
                     objEmployeeIncentive.EmployeeId = Convert.ToInt16(dsEmployeeIncentive.Tables[0].Rows[0]["EmployeeId"]);
                     objEmployeeIncentive.IncentiveId = Convert.ToInt16(dsEmployeeIncentive.Tables[0].Rows[0]["IncentiveId"]);
                     objEmployeeIncentive.PayFromMonth = Convert.ToDateTime(dsEmployeeIncentive.Tables[0].Rows[0]["PayFromMonth"]);
@@ -142,8 +142,7 @@ namespace TorroTec.DataAccessLayer
         }
         /// <summary>
         /// Lists incentives for active employees whose pay range includes PayMonth. The #...#
-        /// literal uses the default DateTime.ToString, so the text of the date depends on the
-        /// current culture.
+        /// literal is written in the invariant yyyy-MM-dd HH:mm:ss form.
         /// </summary>
         public List<EmployeeIncentive> GetEmployeeIncentives(DateTime PayMonth)
         {
@@ -163,7 +162,7 @@ namespace TorroTec.DataAccessLayer
                             	" Departments ON Employees.DepartmentId = Departments.DepartmentId) INNER JOIN " +
                             	" PRoll_Incentive ON PRoll_EmployeeIncentives.IncentiveId = PRoll_Incentive.IncentiveId" +
                                 " WHERE  Employees.RecordStatus=1 and  "+
-                                " #" + PayMonth.ToString() + "# between PayFromMonth and PayToMonth";
+                                " #" + PayMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# between PayFromMonth and PayToMonth";
 
 
 
@@ -203,7 +202,7 @@ namespace TorroTec.DataAccessLayer
                             "              Companies ON Employees.CompanyId = Companies.CompanyId) INNER JOIN  " +
                             "              Departments ON Employees.DepartmentId = Departments.DepartmentId) INNER JOIN  " +
                             "              PRoll_Incentive ON PRoll_EmployeeIncentives.IncentiveId = PRoll_Incentive.IncentiveId WHERE  " +
-                            " #" + PayMonth.ToString() + "# between PayFromMonth and PayToMonth"; 
+                            " #" + PayMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# between PayFromMonth and PayToMonth"; 
 
 
 
