@@ -65,6 +65,17 @@ namespace Tests
             Assert.Equal(new[] { "2032-04|Basic|1000", "2032-04|HRA|400", "2032-04|Special|600", "2032-05|Basic|900", "2032-05|HRA|360", "2032-05|Special|540" }, Breakup(9401, "2032-06-01"));
         }
 
+        /// <summary>The increments list of a financial year holds an increment effective within that year.</summary>
+        [Fact]
+        public void TheIncrementsOfAFinancialYearAreListed()
+        {
+            AddEmployee(4302, 20000, "Male", false);
+            new EmployeeIncrementManagement().AddEmployeeIncrement(new EmployeeIncrement { EmployeeId = 4302, SalaryHeadId = 9301, EffectiveFrom = new DateTime(2032, 6, 1), IncrementByAmount = 1500, OldGross = 20000, OldCTC = 240000, NewGross = 21500, NewCTC = 258000 });
+
+            DataTable objIncrements = new EmployeeIncrementManagement().GetEmployeeIncrementsDataTable("2032");
+            Assert.Equal(new[] { "P4302|1500" }, objIncrements.Rows.Cast<DataRow>().Where(r => Convert.ToString(r["EmployeeCode"]) == "P4302").Select(r => r["EmployeeCode"] + "|" + Convert.ToDecimal(r["IncrementByAmount"]).ToString("0")));
+        }
+
         [Fact]
         public void AnAbsentDayReversedLaterIsPaidAtTheRateOfTheMonthItWasLost()
         {

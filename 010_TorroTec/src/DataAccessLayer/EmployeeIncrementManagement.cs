@@ -215,7 +215,7 @@ namespace TorroTec.DataAccessLayer
 "((PRoll_EmployeeIncrement INNER JOIN Employees ON (PRoll_EmployeeIncrement.EmployeeId = Employees.EmployeeId) AND " +
 "(PRoll_EmployeeIncrement.EmployeeId = Employees.EmployeeId)) INNER JOIN PRoll_SalaryHeads ON " +
 "PRoll_EmployeeIncrement.SalaryHeadId = PRoll_SalaryHeads.SalaryHeadId) INNER JOIN Departments ON " +
-"Employees.DepartmentId = Departments.DepartmentId where PRoll_EmployeeIncrement.EffectiveFrom between " + financialyearbegindate + " and  " + financialyearenddate + "   ";
+"Employees.DepartmentId = Departments.DepartmentId where PRoll_EmployeeIncrement.EffectiveFrom between #" + financialyearbegindate + "# and  #" + financialyearenddate + "#   ";
 
 
 
