@@ -43,7 +43,7 @@ namespace TorroTec.DataAccessLayer
                 DateTime refMonth;
                 // The input text is read with the current culture before it is reformatted.
                 string refMonthText = DateTime.TryParse(LOPReversalRefMonth, out refMonth) ? refMonth.ToString("yyyy-MM-dd") : "";
-                string queryString = "SELECT Employees.EmployeeName, Employees.EmployeeCode, PRoll_SalaryHeads.SalaryHeadName, PRoll_EmployeeLOPReversalAmount.EmployeeId,PRoll_EmployeeLOPReversalAmount.LOPReversalAmount, PRoll_EmployeeLOPReversalAmount.LOPReversalRefMonth FROM PRoll_EmployeeLOPReversalAmount INNER JOIN Employees ON PRoll_EmployeeLOPReversalAmount.EmployeeId = Employees.EmployeeId INNER JOIN PRoll_SalaryHeads ON PRoll_EmployeeLOPReversalAmount.SalaryHeadId = PRoll_SalaryHeads.SalaryHeadId where  Employees.RecordStatus=1 and  LOPReversalRefMonth=#" + refMonthText + "#";
+                string queryString = "SELECT Employees.EmployeeName, Employees.EmployeeCode, PRoll_SalaryHeads.SalaryHeadName, PRoll_EmployeeLOPReversalAmount.EmployeeId,PRoll_EmployeeLOPReversalAmount.LOPReversalAmount, PRoll_EmployeeLOPReversalAmount.LOPReversalRefMonth FROM (PRoll_EmployeeLOPReversalAmount INNER JOIN Employees ON PRoll_EmployeeLOPReversalAmount.EmployeeId = Employees.EmployeeId) INNER JOIN PRoll_SalaryHeads ON PRoll_EmployeeLOPReversalAmount.SalaryHeadId = PRoll_SalaryHeads.SalaryHeadId where  Employees.RecordStatus=1 and  LOPReversalRefMonth=#" + refMonthText + "#";
 
                 SmartOfficePayroll_FillDataset(queryString, "", ds, "");
 
