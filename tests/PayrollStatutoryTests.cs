@@ -136,6 +136,27 @@ namespace Tests
             Assert.Equal("1", Rows("select IsFinalSettlementDone from Employees where EmployeeId=9371"));
         }
 
+        /// <summary>A cash-out of 2031's leave paid in January 2032, changed from 3 days to 4: the 3 days go back to the
+        /// 2031 balance they came from and the 4 days come off it; 2032's balance is not touched.</summary>
+        [Fact]
+        public void ChangingALeaveCashOutGivesTheOldDaysBackToItsLeaveYear()
+        {
+            AddEmployee(4301, 30000, "Male", false);
+            Execute("INSERT INTO LeaveTypes (LeaveTypeId, FullLeaveName, LeaveTypeCode, RecordStatus, IsLeaveEncashment, LeaveEncashmentMinBalance) VALUES (4301, 'Earned leave 4301', 'EL4301', 1, 1, 1)");
+            foreach (int intYear in new[] { 2030, 2031, 2032 })
+                Execute("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance) VALUES (4301, 4301, " + intYear + ", " + (intYear == 2032 ? 5 : 10) + ")");
+            var objManagement = new EmployeeLeaveEncashmentManagement();
+            var objCashOut = new EmployeeLeaveEncashment { EmployeeId = 4301, LeaveTypeId = 4301, LeaveYear = 2031, NoOfEncashLeave = 3, MaxAmount = 10000, EncashmentAmount = 1500, ExemptedAmount = 1500, TaxableAmount = 0, PayMonth = new DateTime(2032, 1, 1), PaymentMode = "Cash", ChequeDDNo = "" };
+            objManagement.AddEmployeeLeaveEncashment(objCashOut);
+            Assert.Equal("7|5", Value("select (select LeaveBalance from EmployeesLeavesBalance where EmployeeId=4301 and LeaveYear=2031), (select LeaveBalance from EmployeesLeavesBalance where EmployeeId=4301 and LeaveYear=2032)"));
+
+            objCashOut.EmployeeLeaveEncashmentId = Convert.ToInt32(Value("select EmployeeLeaveEncashmentId from PRoll_EmployeeLeaveEncashment where EmployeeId=4301"));
+            objCashOut.NoOfEncashLeave = 4;
+            objCashOut.EncashmentAmount = objCashOut.ExemptedAmount = 2000;
+            objManagement.UpdateEmployeeLeaveEncashment(objCashOut);
+            Assert.Equal("6|5", Value("select (select LeaveBalance from EmployeesLeavesBalance where EmployeeId=4301 and LeaveYear=2031), (select LeaveBalance from EmployeesLeavesBalance where EmployeeId=4301 and LeaveYear=2032)"));
+        }
+
         [Fact]
         public void ThePFRegisterFillsThePayrollDataSetFromTheProcessedMonth()
         {

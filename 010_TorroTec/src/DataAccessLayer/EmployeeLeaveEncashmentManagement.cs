@@ -109,28 +109,36 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                // These start at zero and the minimum date, so if no row matches the id, the
-                // credit-back below adds 0 and targets that date's year.
+                // These start at zero and the new key values, so if no row matches the id, the
+                // credit-back below adds 0 to the new balance row.
                 decimal oldleaveforcredit=0;
                 DateTime leaveyear=DateTime.MinValue;
+                string oldemployeeid = objEmployeeLeaveEncashment.EmployeeId.ToString();
+                string oldleavetypeid = objEmployeeLeaveEncashment.LeaveTypeId.ToString();
+                string oldleaveyear = objEmployeeLeaveEncashment.LeaveYear.ToString();
                 // Read the stored day count and pay month before anything changes, so the old
                 // deduction can be given back first.
-                string strselect = "select NoOfEncashLeave,PayMonth from PRoll_EmployeeLeaveEncashment where EmployeeLeaveEncashmentId=" + objEmployeeLeaveEncashment.EmployeeLeaveEncashmentId.ToString() + " ";       
+                string strselect = "select NoOfEncashLeave,PayMonth,EmployeeId,LeaveTypeId,LeaveYear from PRoll_EmployeeLeaveEncashment where EmployeeLeaveEncashmentId=" + objEmployeeLeaveEncashment.EmployeeLeaveEncashmentId.ToString() + " ";       
                 DataTable dt = new DataTable();
                 SmartOfficePayroll_FillDataTable(strselect,"",dt,"");
                 foreach (DataRow dr in dt.Rows)
                 {
                     oldleaveforcredit= Convert.ToDecimal(dr["NoOfEncashLeave"]);
                     leaveyear = Convert.ToDateTime(dr["PayMonth"]);
+                    oldemployeeid = dr["EmployeeId"].ToString();
+                    oldleavetypeid = dr["LeaveTypeId"].ToString();
+                    oldleaveyear = dr["LeaveYear"].ToString();
                 }
-                // The old days are credited to the year of the stored PayMonth, not to LeaveYear.
+                // The old days are credited to the stored employee, leave type and LeaveYear.
                 // The new days are deducted by LeaveYear further down.
-                string strsql1 = " update EmployeesLeavesBalance set LeaveBalance = LeaveBalance + " +  oldleaveforcredit.ToString() + " where LeaveYear=" + leaveyear.Year.ToString() + " and EmployeeId=" + objEmployeeLeaveEncashment.EmployeeId.ToString() + " and LeaveTypeId=" + objEmployeeLeaveEncashment.LeaveTypeId.ToString() + "";
+                string strsql1 = " update EmployeesLeavesBalance set LeaveBalance = LeaveBalance + " +  oldleaveforcredit.ToString() + " where LeaveYear=" + oldleaveyear + " and EmployeeId=" + oldemployeeid + " and LeaveTypeId=" + oldleavetypeid + "";
 
                 // The credit runs before the balance is read again, so the checks below see the
                 // balance as if the old cash-out never happened. For example, balance 4 with 3 old
                 // days gives 7, so asking for 5 new days leaves 2 and passes.
                 SmartOfficePayroll_ExecuteNonQuery(strsql1,"");
+                try
+                {
                 EmployeeLeaveEntryDAL objDeal = new EmployeeLeaveEntryDAL();
                 // This uses a different balance lookup from the one AddEmployeeLeaveEncashment
                 // uses.
@@ -154,6 +162,12 @@ namespace TorroTec.DataAccessLayer
                 if (noofleavebalancetoencash < 0)
                 {
                     throw new Exception("Leave cannot be encash more than his balance.");
+                }
+                }
+                catch
+                {
+                    SmartOfficePayroll_ExecuteNonQuery(" update EmployeesLeavesBalance set LeaveBalance = LeaveBalance - " + oldleaveforcredit.ToString() + " where LeaveYear=" + oldleaveyear + " and EmployeeId=" + oldemployeeid + " and LeaveTypeId=" + oldleavetypeid + "", "");
+                    throw;
                 }
                 #region Update Employee Leave Encashment Detail
 
@@ -266,8 +280,8 @@ namespace TorroTec.DataAccessLayer
                 OpenConnection();
 
                 // Only cash-outs of employees with RecordStatus=1 are listed.
-                string commandText = "SELECT PRoll_EmployeeLeaveEncashment.*,EmployeeCode,EmployeeName,LeaveTypeCode,CompanyId FROM " +
-                                       "PRoll_EmployeeLeaveEncashment  inner join Employees on PRoll_EmployeeLeaveEncashment.EmployeeId=Employees.EmployeeId " +
+                string commandText = "SELECT PRoll_EmployeeLeaveEncashment.*,EmployeeCode,EmployeeName,LeaveTypeCode,CompanyId FROM ( " +
+                                       "PRoll_EmployeeLeaveEncashment  inner join Employees on PRoll_EmployeeLeaveEncashment.EmployeeId=Employees.EmployeeId ) " +
                                        "inner join LeaveTypes ON PRoll_EmployeeLeaveEncashment.LeaveTypeId = LeaveTypes.LeaveTypeId where Employees.RecordStatus=1";
 
                 SmartOfficePayroll_FillDataset(commandText,"",dataset,"");
