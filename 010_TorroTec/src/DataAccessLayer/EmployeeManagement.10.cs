@@ -240,16 +240,19 @@ namespace TorroTec.DataAccessLayer
                                                 // The custom Min, Max and SOIf handlers are attached
                                                 // only when the name appears in the text.
                                                 if (expressionHelper.Contains("Min"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Min);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
 
                                                 if (expressionHelper.Contains("Max"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Max);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
 
                                                 if (expressionHelper.Contains("SOIf"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(SOIf);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
                                                 object vv = ex.Evaluate();
 
-                                                drv["SalaryHeadAmount"] = Convert.ToDecimal(vv);
+                                                if (vv is double && (double.IsNaN((double)vv) || double.IsInfinity((double)vv)))
+                                                    drv["SalaryHeadAmount"] = 0;
+                                                else
+                                                    drv["SalaryHeadAmount"] = Convert.ToDecimal(vv);
                                             }
                                 }
                             }
@@ -277,7 +280,7 @@ namespace TorroTec.DataAccessLayer
                                             // components it depends on are known. For example,
                                             // "Component{Basic}$EmpDetails{IsPF}$" becomes empty
                                             // once Basic is resolved.
-                                            tempcom = tempcom.Replace("EmpDetails{IsPF}$", "").Replace("{Salary Calendar Days}$", "").Replace("EmpDetails{IsESI}$", "").Replace("EmpDetails{IsMetro}$", "").Replace("EmpDetails{EmployementType}$", "").Replace("EmpDetails{Designation}$", "").Replace("EmpDetails{Grade}$", "").Replace("EmpDetails{Team}$", "").Replace("{DayName}", "''").Replace("{Gross Salary}$", "").Replace("{CTC}$", "");
+                                            tempcom = tempcom.Replace("EmpDetails{IsPF}$", "").Replace("{Salary Calendar Days}$", "").Replace("EmpDetails{IsESI}$", "").Replace("EmpDetails{IsMetro}$", "").Replace("EmpDetails{EmployementType}$", "").Replace("EmpDetails{Designation}$", "").Replace("EmpDetails{Grade}$", "").Replace("EmpDetails{Team}$", "").Replace("{DayName}$", "").Replace("{Gross Salary}$", "").Replace("{CTC}$", "");
                                             tempcom = tempcom.Replace("Component{" + dr["SalaryHeadName"].ToString() + "}$", "");
                                         }
                                         if (tempcom.Trim() == "")
@@ -303,18 +306,18 @@ namespace TorroTec.DataAccessLayer
                                                 NCalc.Expression ex = new NCalc.Expression(tempexp);
 
                                                 if (tempexp.Contains("Min"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Min);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
 
                                                 if (tempexp.Contains("Max"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Max);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
 
                                                 if (tempexp.Contains("SOIf"))
-                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(SOIf);
+                                                    ex.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
                                                 object vv = ex.Evaluate();
-                                                // A NaN result, such as 0/0 when gross is zero, is
-                                                // stored as 0 instead of failing the conversion to
-                                                // decimal.
-                                                if (vv.ToString().ToLower() == "nan")
+                                                // A NaN or infinite result, such as 0/0 or x/0 when
+                                                // gross is zero, is stored as 0 instead of failing
+                                                // the conversion to decimal.
+                                                if (vv.ToString().ToLower() == "nan" || vv is double && double.IsInfinity((double)vv))
                                                     drv["SalaryHeadAmount"] =0;
                                                 else
                                                     drv["SalaryHeadAmount"] = Convert.ToDecimal(vv);
