@@ -58,6 +58,7 @@ namespace TorroTec.DataAccessLayer
 
                         strQuery = "Update Employees set DepartmentId='" + DeptId.ToString() + "' where EmployeeId=" + EmployeeId.ToString();
                         base.SmartOfficePayroll_ExecuteNonQuery(strQuery);
+                        base.CloseConnection();
                         return "";
                     }
 
@@ -68,7 +69,7 @@ namespace TorroTec.DataAccessLayer
 
                         strQuery = "Update Employees set CompanyId='" + Company.ToString() + "' where EmployeeId=" + EmployeeId.ToString();
                         base.SmartOfficePayroll_ExecuteNonQuery(strQuery);
-
+                        base.CloseConnection();
                         return "";
                     }
 
