@@ -14,6 +14,8 @@ namespace TorroTec.DataAccessLayer
         public string UpdateEmployee(ralroNor.ClassObj.Employee objEmployee)
         {
             OpenConnection();
+            try
+            {
             if (objEmployee.PANNo != null)
                 objEmployee.PANNo = objEmployee.PANNo.Trim();
             if (objEmployee.PFNo != null)
@@ -114,8 +116,12 @@ namespace TorroTec.DataAccessLayer
                 objEmployee.EmployeeCode.ToString(), StrEmployeeUpdate, 0);
 
 
-            CloseConnection();
             return "";
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
 
         public void validateEmployee(ralroNor.ClassObj.Employee objEmployee)
