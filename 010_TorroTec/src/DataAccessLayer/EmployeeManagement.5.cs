@@ -169,8 +169,8 @@ namespace TorroTec.DataAccessLayer
                         int i = FilterExpression.ToLower().IndexOf(" order by");
                         FilterExpression = FilterExpression.Insert(i, " and " + strFilter);
                     }
-                    else if (FilterExpression != "" && !string.IsNullOrWhiteSpace(strFilter))
-                        FilterExpression = FilterExpression + " and " + strFilter;
+                    else if (!string.IsNullOrWhiteSpace(strFilter))
+                        FilterExpression = FilterExpression != "" ? FilterExpression + " and " + strFilter : strFilter;
 
 
 
@@ -191,8 +191,8 @@ namespace TorroTec.DataAccessLayer
                             int i = FilterExpression.ToLower().IndexOf(" order by");
                             FilterExpression = FilterExpression.Insert(i, " and " + strFilterDepartment);
                         }
-                        else if (FilterExpression != "" && !string.IsNullOrWhiteSpace(strFilterDepartment))
-                            FilterExpression = FilterExpression + " and " + strFilterDepartment;
+                        else if (!string.IsNullOrWhiteSpace(strFilterDepartment))
+                            FilterExpression = FilterExpression != "" ? FilterExpression + " and " + strFilterDepartment : strFilterDepartment;
                     }
 
 
@@ -208,8 +208,8 @@ namespace TorroTec.DataAccessLayer
                             int i = FilterExpression.ToLower().IndexOf(" order by");
                             FilterExpression = FilterExpression.Insert(i, " and " + strFilterLocation);
                         }
-                        else if (FilterExpression != "" && !string.IsNullOrWhiteSpace(strFilterLocation))
-                            FilterExpression = FilterExpression + " and " + strFilterLocation;
+                        else if (!string.IsNullOrWhiteSpace(strFilterLocation))
+                            FilterExpression = FilterExpression != "" ? FilterExpression + " and " + strFilterLocation : strFilterLocation;
                     }
 
 
