@@ -192,9 +192,8 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                // This query ignores SalaryMonthYear and uses the no-salary-structure filter, so
-                // it returns the same rows as EmployeeListHavingNoSalaryStrcuture.
-                string Qry = "select Employees.*,DepartmentSName,CompanySName from (Employees inner join Departments on  Employees.DepartmentId=Departments.DepartmentId)  inner join Companies on  Employees.CompanyId=Companies.CompanyId where (SalaryStructureId is null or  SalaryStructureId=0) and Status='working' and Employees.RecordStatus=1";
+                // The same filter as EmployeeListHavingNoSalarySheetDataTable for the given month.
+                string Qry = "select Employees.*,DepartmentSName,CompanySName from (Employees inner join Departments on  Employees.DepartmentId=Departments.DepartmentId) inner join Companies on  Employees.CompanyId=Companies.CompanyId where  Status='working' and Employees.RecordStatus=1 and EmployeeId not in(select distinct EmployeeId from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#)  and DOR>=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
                 SmartOfficePayroll_FillDataset(Qry, "", Ds, "");
                 EmployeeList = CommonFunction.ConvertDataTable<Employee>(Ds.Tables[0]);
             }
@@ -256,9 +255,9 @@ namespace TorroTec.DataAccessLayer
         }
         public int GetTotalEmployeesCountBySalaryMonth(string SalaryMonthYear, int SalaryStructureId)
         {
-            // Counts CTC rows, not distinct employees, whose EffectiveFrom is on or before the
-            // month. An employee with two past revisions is counted twice.
-            String Qry = "SELECT  COUNT(*) FROM  EmployeesGrossCTC INNER JOIN Employees ON EmployeesGrossCTC.EmployeeId = Employees.EmployeeId where RecordStatus=1 and SalaryStructureId=" + SalaryStructureId.ToString() + " and #" + SqlDate(SalaryMonthYear) + "# >= EmployeesGrossCTC.EffectiveFrom";
+            // Counts distinct employees having a CTC row whose EffectiveFrom is on or before the
+            // month.
+            String Qry = "select count(*) from (SELECT distinct EmployeesGrossCTC.EmployeeId FROM  EmployeesGrossCTC INNER JOIN Employees ON EmployeesGrossCTC.EmployeeId = Employees.EmployeeId where RecordStatus=1 and SalaryStructureId=" + SalaryStructureId.ToString() + " and #" + SqlDate(SalaryMonthYear) + "# >= EmployeesGrossCTC.EffectiveFrom) as a";
             int Count = Convert.ToInt32(SmartOfficePayroll_ExecuteScalar(Qry, ""));
             return Count;
         }
