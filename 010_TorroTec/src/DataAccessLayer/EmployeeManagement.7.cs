@@ -162,11 +162,14 @@ namespace TorroTec.DataAccessLayer
                                 // The custom Min, Max and SOIf handlers are attached only when the
                                 // name appears in the formula; a formula calling one without its
                                 // handler attached cannot be evaluated by NCalc.
-                                if (Expression.Contains("Min") ) c2.EvaluateFunction += Min;
-                                if (Expression.Contains("Max"))     c2.EvaluateFunction += Max;
-                                if (Expression.Contains("SOIf")) c2.EvaluateFunction += SOIf;
+                                if (Expression.Contains("Min") ) c2.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
+                                if (Expression.Contains("Max"))     c2.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
+                                if (Expression.Contains("SOIf")) c2.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
                                 object obj = c2.Evaluate();
-                                dr["SalaryHeadAmount"] = Convert.ToDecimal(obj);
+                                if (obj is double && (double.IsNaN((double)obj) || double.IsInfinity((double)obj)))
+                                    dr["SalaryHeadAmount"] = 0;
+                                else
+                                    dr["SalaryHeadAmount"] = Convert.ToDecimal(obj);
 
                             }
                         }
@@ -198,7 +201,7 @@ namespace TorroTec.DataAccessLayer
                                             .Replace("EmpDetails{IsMetro}$", "")
                                             .Replace("EmpDetails{Designation}$", "")
                                             .Replace("EmpDetails{Grade}$", "")
-                                            .Replace("{DayName}", "''")
+                                            .Replace("{DayName}$", "")
                                             .Replace("EmpDetails{Team}$", "")
                                             .Replace("EmpDetails{EmployementType}$", "")
                                             .Replace("{Gross Salary}$", "")
@@ -249,9 +252,9 @@ namespace TorroTec.DataAccessLayer
                                         else
                                         {
                                             NCalc.Expression c2 = new NCalc.Expression(Expression);
-                                            if (Expression.Contains("Min")) c2.EvaluateFunction += Min;
-                                            if (Expression.Contains("Max")) c2.EvaluateFunction += Max;
-                                            if (Expression.Contains("SOIf")) c2.EvaluateFunction += SOIf;
+                                            if (Expression.Contains("Min")) c2.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
+                                            if (Expression.Contains("Max")) c2.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
+                                            if (Expression.Contains("SOIf")) c2.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
                                             object obj = c2.Evaluate();
                                              Result = obj.ToString();
                                         }
@@ -373,7 +376,7 @@ namespace TorroTec.DataAccessLayer
             EmployeeId = Convert.ToInt32(EmployeeId).ToString();
             SalaryHeadId = Convert.ToInt32(SalaryHeadId).ToString();
             EffectiveFrom = Convert.ToDateTime(EffectiveFrom).ToString("yyyy-MM-dd");
-            string Qry = "Select SalaryHeadAmount from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId + " and SalaryMonthYear>=#" + EffectiveFrom + "#";
+            string Qry = "Select top 1 SalaryHeadAmount from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId + " and SalaryMonthYear<=#" + EffectiveFrom + "# order by SalaryMonthYear desc";
             decimal CurrentSalaryHeadAmount = SmartOfficePayroll_ExecuteScalarDecimal(Qry);
             CurrentSalaryHeadAmount = CurrentSalaryHeadAmount + Convert.ToDecimal(SalaryHeadAmount);
             Qry = "Delete from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId + " and SalaryMonthYear>=#" + EffectiveFrom + "#";
