@@ -32,10 +32,11 @@ namespace TorroTec.DataAccessLayer
 
                 // Skipped when no ids remain; an empty "not in ()" list would be invalid SQL, and
                 // without this guard every head for the month would be removed.
-                if (!string.IsNullOrWhiteSpace(MainSalaryHeadIds))
+                string NotInHeadIds = string.Join(",", MainSalaryHeadIds.Split(',').Where(s => !string.IsNullOrWhiteSpace(s)));
+                if (!string.IsNullOrWhiteSpace(NotInHeadIds))
                 {
                     strQry = "delete from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails "
-                                     + " where EmployeeId=" + EmployeeId + " and   SalaryMonthYear=#" + SalarymonthYear + "# and SalaryHeadId not in (" + MainSalaryHeadIds + ")";
+                                     + " where EmployeeId=" + EmployeeId + " and   SalaryMonthYear=#" + SalarymonthYear + "# and SalaryHeadId not in (" + NotInHeadIds + ")";
                     SmartOfficePayroll_ExecuteNonQuery(strQry);
                 }
 
@@ -300,7 +301,7 @@ namespace TorroTec.DataAccessLayer
                                 // it stays 0 when salary starts on or before the year start.
                                 if (EmployeeDetails.SalaryCalculateFrom > extFinStartYear)
                                 {
-                                    iYearDiffYearly = CommonFunction.DateDiff_int(DateInterval.Month, EmployeeDetails.SalaryCalculateFrom.ToString("yyyy-MM-dd"), extFinStartYear.ToString("yyyy-MM-dd"));
+                                    iYearDiffYearly = CommonFunction.DateDiff_int(DateInterval.Month, extFinStartYear.ToString("yyyy-MM-dd"), EmployeeDetails.SalaryCalculateFrom.ToString("yyyy-MM-dd"));
                                 }
                                 CurrentMonthSalarySpentTotalYearly = iYearDiffYearly * MaximumDeductionAmount;
 
@@ -558,10 +559,9 @@ namespace TorroTec.DataAccessLayer
                                 if (Manual_variable["CalcType"].ToString() == "Manual")
                                 {
                                     MaximumDeductionAmount = amount;
-                                    // Unlike the other variant, the cap applies even when the
-                                    // limit is 0, so a Manual head without a limit gets an FBP
-                                    // amount of 0 or less.
-                                    if (MaximumDeductionAmount > Deductable)
+                                    // As in the other variant, the cap applies only when a
+                                    // limit is set.
+                                    if (MaximumDeductionAmount > Deductable && Deductable > 0)
                                         MaximumDeductionAmount = Deductable;
 
                                 }
@@ -654,7 +654,7 @@ namespace TorroTec.DataAccessLayer
                                 int iYearDiffYearly = 0;
                                 if (EmployeeDetails.SalaryCalculateFrom > extFinStartYear)
                                 {
-                                    iYearDiffYearly = CommonFunction.DateDiff_int(DateInterval.Month, EmployeeDetails.SalaryCalculateFrom.ToString("yyyy-MM-dd"), extFinStartYear.ToString("yyyy-MM-dd"));
+                                    iYearDiffYearly = CommonFunction.DateDiff_int(DateInterval.Month, extFinStartYear.ToString("yyyy-MM-dd"), EmployeeDetails.SalaryCalculateFrom.ToString("yyyy-MM-dd"));
                                 }
                                 CurrentMonthSalarySpentTotalYearly = iYearDiffYearly * MaximumDeductionAmount;
 
