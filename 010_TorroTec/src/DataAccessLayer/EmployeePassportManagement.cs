@@ -1,6 +1,7 @@
 using TorroTec.Models;
 using System;
 using System.Data;
+using System.Globalization;
 
 
 namespace TorroTec.DataAccessLayer
@@ -108,13 +109,12 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                // The dates are concatenated using DateTime's default ToString, so the text
-                // follows the current culture's format. The database has to parse that format
-                // back.
+                // The dates are concatenated in a culture-independent ISO 8601 format, so the
+                // database parses them the same way whatever the current culture.
                 string sqlQuery = @"INSERT INTO EmployeePassport (EmployeeId, Name, SurName,MiddleName,GivenName,Address1,Address2,Address3,CurrentlyWith,Country,PassportNo,PassportType,IssuePlace,IssueCity,PassportCopy,IssueDate,ValidTill)
                 SELECT '" + objEmployeePassport.EmployeeId + "', '" + SqlText(objEmployeePassport.Name) + "', '" + SqlText(objEmployeePassport.SurName) + "', '" + SqlText(objEmployeePassport.MiddleName) + "', '" + SqlText(objEmployeePassport.GivenName) + "', '" + SqlText(objEmployeePassport.Address1) + "'," +
                 "'" + SqlText(objEmployeePassport.Address2) + "', '" + SqlText(objEmployeePassport.Address3) + "', '" + SqlText(objEmployeePassport.CurrentlyWith) + "', '" + SqlText(objEmployeePassport.Country) + "', '" + SqlText(objEmployeePassport.PassportNo) + "', '" + SqlText(objEmployeePassport.PassportType) + "'," +
-                "'" + SqlText(objEmployeePassport.IssuePlace) + "','" + SqlText(objEmployeePassport.IssueCity) + "','" + SqlText(objEmployeePassport.PassportCopy) + "','" + objEmployeePassport.IssueDate + "','" + objEmployeePassport.ValidTill + "'";
+                "'" + SqlText(objEmployeePassport.IssuePlace) + "','" + SqlText(objEmployeePassport.IssueCity) + "','" + SqlText(objEmployeePassport.PassportCopy) + "','" + SqlDate(objEmployeePassport.IssueDate) + "','" + SqlDate(objEmployeePassport.ValidTill) + "'";
                 SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
             }
             finally
@@ -134,10 +134,10 @@ namespace TorroTec.DataAccessLayer
                 OpenConnection();
 
                 // EmployeeId is also rewritten, so this update can move a passport to another
-                // employee. The dates follow the culture-dependent formatting used in the insert.
+                // employee. The dates follow the culture-independent formatting used in the insert.
                 string sqlQuery = @"UPDATE EmployeePassport SET EmployeeId ='" + objEmployeePassport.EmployeeId + "', Name ='" + SqlText(objEmployeePassport.Name) + "', SurName = '" + SqlText(objEmployeePassport.SurName) + "', MiddleName ='" + SqlText(objEmployeePassport.MiddleName) + "', GivenName = '" + SqlText(objEmployeePassport.GivenName) + "', Address1 ='" + SqlText(objEmployeePassport.Address1) + "'," +
                 " Address2 = '" + SqlText(objEmployeePassport.Address2) + "', Address3 ='" + SqlText(objEmployeePassport.Address3) + "', CurrentlyWith = '" + SqlText(objEmployeePassport.CurrentlyWith) + "', Country ='" + SqlText(objEmployeePassport.Country) + "', PassportNo = '" + SqlText(objEmployeePassport.PassportNo) + "', PassportType ='" + SqlText(objEmployeePassport.PassportType) + "'," +
-                "IssuePlace='" + SqlText(objEmployeePassport.IssuePlace) + "',IssueCity='" + SqlText(objEmployeePassport.IssueCity) + "',IssueDate='" + objEmployeePassport.IssueDate + "',PassportCopy='" + SqlText(objEmployeePassport.PassportCopy) + "',ValidTill='" + objEmployeePassport.ValidTill + "' WHERE  EmployeePassportId = '" + objEmployeePassport.EmployeePassportId + "'";
+                "IssuePlace='" + SqlText(objEmployeePassport.IssuePlace) + "',IssueCity='" + SqlText(objEmployeePassport.IssueCity) + "',IssueDate='" + SqlDate(objEmployeePassport.IssueDate) + "',PassportCopy='" + SqlText(objEmployeePassport.PassportCopy) + "',ValidTill='" + SqlDate(objEmployeePassport.ValidTill) + "' WHERE  EmployeePassportId = '" + objEmployeePassport.EmployeePassportId + "'";
                 SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
             }
             finally
@@ -153,6 +153,14 @@ namespace TorroTec.DataAccessLayer
         private static string SqlText(string value)
         {
             return value == null ? null : value.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Formats a date as culture-independent ISO 8601 text. A null value becomes an empty string.
+        /// </summary>
+        private static string SqlDate(object value)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss}", value);
         }
     }
 }
