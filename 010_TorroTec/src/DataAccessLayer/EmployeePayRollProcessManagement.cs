@@ -95,12 +95,12 @@ namespace TorroTec.DataAccessLayer
             ralroNor.ClassObj.AttMonth objAttMonth = objAttMonthDAL.GetAttMonthDetailsByMonth(PayrollFromMonth.ToString("yyyy-MM-dd"));
             string PayrollBeginDate = objAttMonth.PayrollBeginDate;
             string PayrollEndDate = objAttMonth.PayrollEndDate;
-            // Daily wage staff are calculated over the exact selected date range instead of the
-            // attendance month's cycle.
+            // Daily wage staff are calculated over the same range as their payroll, from the
+            // selected from date to the to-date's month end, instead of the attendance month's cycle.
             if (objEmployeePayRollProcess.ModeOfCalculation == "Daily")
             {
-                PayrollBeginDate = objEmployeePayRollProcess.SalaryFromMonth.ToString("yyyy-MM-dd");
-                PayrollEndDate = objEmployeePayRollProcess.SalaryToMonth.ToString("yyyy-MM-dd");
+                PayrollBeginDate = objEmployeePayRollProcess.Fromdatepicker.ToString("yyyy-MM-dd");
+                PayrollEndDate = objEmployeePayRollProcess.Todatepicker.ToString("yyyy-MM") + "-" + DateTime.DaysInMonth(objEmployeePayRollProcess.Todatepicker.Year, objEmployeePayRollProcess.Todatepicker.Month).ToString("00");
             }
             ralroNor.Data_Access_Layler.CalculateAttendance objCalculateAttendance =
                 new ralroNor.Data_Access_Layler.CalculateAttendance(
