@@ -302,6 +302,21 @@ namespace Tests
             Assert.Equal("Interest|12000|150000|Pending", string.Join("|", objIncome.OtherIncome1Name, objIncome.OtherIncome1.ToString("0"), objIncome.InterestOnHousingLoan.ToString("0"), objIncome.Status));
         }
 
+        /// <summary>Employee 4411 declared a medical insurance premium (an exemption of every year) in 2031 and again in
+        /// 2032: the proofs of 2032 show the 2032 declaration.</summary>
+        [Fact]
+        public void TheProofsOfAYearShowThatYearsDeclaration()
+        {
+            Execute("INSERT INTO PRoll_TDSExemption (TDSExemptionId, ExemptionName, ExemptionCategory, ExcelExemptionCategory, MaxExemptionLimit, SeprateExemptionLimit, EffectiveFinancialYear) VALUES (4411, '80D - Medical insurance premium', 'B. Section 80D', '80D_MED', 25000, 25000, 0)");
+            var objManagement = new EmployeeProofofInvestmentManagement();
+            objManagement.AddEmployeeTDSExemption(new EmployeeProofofInvestment { EmployeeId = 4411, FinancialYear = 2031, TDSExemptionId = 4411, DeclaredAmount = 18000, IsProofSubmitted = true, Remarks = "", Status = "Approved", Approved = "Yes" });
+            objManagement.AddEmployeeTDSExemption(new EmployeeProofofInvestment { EmployeeId = 4411, FinancialYear = 2032, TDSExemptionId = 4411, DeclaredAmount = 24000, IsProofSubmitted = false, Remarks = "", Status = "Pending", Approved = "" });
+
+            EmployeeProofofInvestment objProof = objManagement.GetEmployeeProofofInvestmentDetails(4411, 2032).Single(o => o.TDSExemptionId == 4411);
+
+            Assert.Equal("2032|24000|False|Pending", string.Join("|", objProof.FinancialYear, objProof.DeclaredAmount.ToString("0"), objProof.IsProofSubmitted, objProof.Status));
+        }
+
         static string Rows(string strSQL)
         {
             DataTable objDataTable = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable(strSQL);

@@ -98,10 +98,10 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                // The left join is filtered on EmployeeId, so exemptions the employee has no row
-                // for are dropped from the result. EffectiveFinancialYear 0 marks exemptions that
+                // The left join is filtered on EmployeeId and FinancialYear, so exemptions the
+                // employee has no row for in that year are dropped from the result. EffectiveFinancialYear 0 marks exemptions that
                 // apply in every year. The 'PF Deduction' name is returned as 'PFDeduction'.
-                String sSelect = "SELECT     PRoll_TDSExemption.TDSExemptionId, Replace(PRoll_TDSExemption.ExemptionName,'PF Deduction','PFDeduction') as ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber,[Description],'' as DescriptionHeader FROM         PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId  where (EffectiveFinancialYear=" + FinancialYear.ToString() + " or EffectiveFinancialYear=0) and EmployeeId=" + EmployeeId.ToString() + "";
+                String sSelect = "SELECT     PRoll_TDSExemption.TDSExemptionId, Replace(PRoll_TDSExemption.ExemptionName,'PF Deduction','PFDeduction') as ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber,[Description],'' as DescriptionHeader FROM         PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId  where (EffectiveFinancialYear=" + FinancialYear.ToString() + " or EffectiveFinancialYear=0) and EmployeeId=" + EmployeeId.ToString() + " and PRoll_EmployeeTDSExemption.FinancialYear=" + FinancialYear.ToString() + "";
                 SmartOfficePayroll_FillDataTable(sSelect, "", dsEmp, "");
             }
             finally
@@ -397,9 +397,9 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                // AND binds tighter than OR, so every row with EffectiveFinancialYear 0 is
-                // returned whatever its FinancialYear.
-                string sSelect = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber " + "FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON " + "PRoll_TDSExemption.TDSExemptionId =PRoll_EmployeeTDSExemption.TDSExemptionId WHERE PRoll_EmployeeTDSExemption.FinancialYear = " + FinancialYear.ToString() + " and EffectiveFinancialYear=" + FinancialYear.ToString() + " or EffectiveFinancialYear=0 ";
+                // The OR is grouped, so rows with EffectiveFinancialYear 0 are returned only for
+                // the requested FinancialYear.
+                string sSelect = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber " + "FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON " + "PRoll_TDSExemption.TDSExemptionId =PRoll_EmployeeTDSExemption.TDSExemptionId WHERE PRoll_EmployeeTDSExemption.FinancialYear = " + FinancialYear.ToString() + " and (EffectiveFinancialYear=" + FinancialYear.ToString() + " or EffectiveFinancialYear=0) ";
                 SmartOfficePayroll_FillDataset(sSelect, "", ds, "");
                 objEmployeeTDSExemptionList = CommonFunction.ConvertDataTable<EmployeeTDSExemption>(ds.Tables[0]);
             }
@@ -425,11 +425,11 @@ namespace TorroTec.DataAccessLayer
                 String sSelect = "SELECT * FROM PRoll_TDSExemption where  EffectiveFinancialYear=" + FinancialYear.ToString() + " or EffectiveFinancialYear=0";
                 SmartOfficePayroll_FillDataTable(sSelect, "", dtTDSExemption, "");
 
-                sSelect = "SELECT * FROM PRoll_EmployeeProofofInvestment where   EmployeeId=" + EmployeeId.ToString() + "";
+                sSelect = "SELECT * FROM PRoll_EmployeeProofofInvestment where   EmployeeId=" + EmployeeId.ToString() + " and FinancialYear=" + FinancialYear.ToString() + "";
                 SmartOfficePayroll_FillDataTable(sSelect, "", dtEmployeeTDSExemption, "");
                 // The result has one entry per exemption that applies this year. Employee fields
-                // are filled only when a proof row exists for it. The proof rows are not filtered
-                // by year, so the first matching row for the exemption wins.
+                // are filled only when a proof row exists for it. The proof rows are filtered
+                // by year, so the first matching row of that year for the exemption wins.
                 foreach (DataRow dr in dtTDSExemption.Rows)
                 {
                     var drProofofInvestment = dtEmployeeTDSExemption.Select("TDSExemptionId=" + dr["TDSExemptionId"]?.ToString()).FirstOrDefault();
@@ -478,7 +478,7 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                String sSelect = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber " + "FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId where PRoll_EmployeeTDSExemption.FinancialYear = '" + FinancialYear.ToString() + "' and EffectiveFinancialYear='" + FinancialYear.ToString() + "' or EffectiveFinancialYear=0";
+                String sSelect = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber " + "FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId where PRoll_EmployeeTDSExemption.FinancialYear = '" + FinancialYear.ToString() + "' and (EffectiveFinancialYear='" + FinancialYear.ToString() + "' or EffectiveFinancialYear=0)";
                 SmartOfficePayroll_FillDataset(sSelect, "", ds, "");
             }
             finally
@@ -550,13 +550,17 @@ namespace TorroTec.DataAccessLayer
 
 
 
-            // The deducted total is treated as raw tax plus 3% cess, so raw tax is total / 103 *
-            // 100 rounded to two places. For a total of 1030 this gives raw tax 1000.00 and cess
-            // 30.00.
-            CurentMonthRawTax = Math.Round((Convert.ToDecimal(TotalTaxDeducted) / 103) * 100, 2);
+            // The deducted total is treated as raw tax plus the year's cess (3% where none is
+            // set), so with 3% raw tax is total / 103 * 100 rounded to two places. For a total of
+            // 1030 this gives raw tax 1000.00 and cess 30.00.
+            DateTime SalaryMonthDate = Convert.ToDateTime(SalaryMonthYear);
+            int TaxFinancialYear = SalaryMonthDate.Month >= 4 ? SalaryMonthDate.Year : SalaryMonthDate.Year - 1;
+            decimal CessPercentage = SmartOfficePayroll_ExecuteScalarDecimal("select EducationCessPercentage from PRoll_TaxRebate where FinancialYear=" + TaxFinancialYear);
+            if (CessPercentage <= 0) CessPercentage = 3;
+            CurentMonthRawTax = Math.Round((Convert.ToDecimal(TotalTaxDeducted) / (100 + CessPercentage)) * 100, 2);
 
-            // Cess is taken as the remainder rather than computed as 3% of raw tax, so raw tax
-            // plus cess adds back to the deducted total after rounding. For a total of 1000, raw
+            // Cess is taken as the remainder rather than computed from raw tax, so raw tax plus
+            // cess adds back to the deducted total after rounding. For a total of 1000 at 3%, raw
             // tax is 970.87 and cess is 29.13.
             CurentMonthEducationCess = Math.Round(Convert.ToDecimal(TotalTaxDeducted) - CurentMonthRawTax, 2);
             // Temp catches any rounding gap between the total and the two parts. Only a positive
