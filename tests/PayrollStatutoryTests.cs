@@ -86,6 +86,15 @@ namespace Tests
         }
 
         [Fact]
+        public void AnOverriddenMonthsTaxIsSplitIntoTaxAndTheYearsCess()
+        {
+            // April 2032's tax of employee 4502 is overridden to 10400: 10000 tax and 400 cess at the year's 4%.
+            Execute("INSERT INTO PRoll_ActualEmployeePF_ESI_PT_Deductions (EmployeeId, SalaryMonthYear, TotalTaxDeducted, CurentMonthRawTax, CurentMonthEducationCess) VALUES (4502, '2032-04-01', 0, 0, 0)");
+            new EmployeeTDSExemptionManagement().UpdateTDSDeductedAmount("4502", "2032-04-01", "10400");
+            Assert.Equal("10400|10000|400", Value("select TotalTaxDeducted, CurentMonthRawTax, CurentMonthEducationCess from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=4502"));
+        }
+
+        [Fact]
         public void DailyWagesArePaidForEachDayPresentWithPFOnTheDaysCeiling()
         {
             Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, CompanyId, DepartmentId, CategoryId, SalaryStructureId, Location, RecordStatus, DOJ, DOR, DOB, SalaryCalculateFrom, Status, Gender, ISPFNo, ISESINo, ModeOfSalaryCalculation, ShiftType, DailyWage1) VALUES (9361, 'P9361', 'Employee 9361', '9361', 9301, 1, 9301, 9351, 1, 1, '2030-01-01', '3000-01-01', '1990-01-01', '2030-01-01', 'Working', 'Male', 1, 0, 'Daily', 'Single Shift in a Day', 800)");

@@ -288,10 +288,11 @@ namespace TorroTec.DataAccessLayer
                 }
                 else if (objEmployeeTDSExemption.DeclaredAmount != -1)
                 {
-                    string MethodCmd = " update PRoll_EmployeeTDSExemption set DeclaredAmount=@DeclaredAmount where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + " and FinancialYear='" + objEmployeeTDSExemption.FinancialYear + "' and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + "  ";
+                    string MethodCmd = " update PRoll_EmployeeTDSExemption set DeclaredAmount='" + objEmployeeTDSExemption.DeclaredAmount + "' where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + " and FinancialYear='" + objEmployeeTDSExemption.FinancialYear + "' and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + "  ";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
+                    monthHRADeclaredAmount = objEmployeeTDSExemption.DeclaredAmount / 12;
 
-                    string HRASelectedCmd = "Select 1 from PRoll_MasterCompany where IsCalculateHRAMonthly=1 and @TDSExemptionId=1";
+                    string HRASelectedCmd = "Select 1 from PRoll_MasterCompany where IsCalculateHRAMonthly=1 and " + objEmployeeTDSExemption.TDSExemptionId + "=1";
                     int ISHRASelectedCmd = Convert.ToInt16(SmartOfficePayroll_ExecuteScalar(HRASelectedCmd));
                     if (ISHRASelectedCmd > 0)
                     {
@@ -307,14 +308,15 @@ namespace TorroTec.DataAccessLayer
                 {
                     string MethodCmd = "update PRoll_EmployeeTDSExemption set ActualAmount='" + objEmployeeTDSExemption.ActualAmount + "' where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + " and FinancialYear='" + objEmployeeTDSExemption.FinancialYear + "' and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + " ";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
+                    monthHRAActualAmount = objEmployeeTDSExemption.ActualAmount / 12;
 
-                    string HRASelectedCmd = "Select 1 from PRoll_MasterCompany where IsCalculateHRAMonthly=1 and @TDSExemptionId=1";
+                    string HRASelectedCmd = "Select 1 from PRoll_MasterCompany where IsCalculateHRAMonthly=1 and " + objEmployeeTDSExemption.TDSExemptionId + "=1";
                     int ISHRASelectedCmd = Convert.ToInt16(SmartOfficePayroll_ExecuteScalar(HRASelectedCmd));
                     if (ISHRASelectedCmd > 0)
                     {
                         while (dtEffectiveDate <= enddt)
                         {
-                            string MethodCompanyLevel = " update Proll_EmployeeMonthlyRentPaid set RentPaidMonth='" + monthHRAActualAmount + "' where EmployeeId='" + objEmployeeTDSExemption.EmployeeId + "' and RentPaidMonth='" + dtEffectiveDate + "'";
+                            string MethodCompanyLevel = " update Proll_EmployeeMonthlyRentPaid set RentPaidAmount='" + monthHRAActualAmount + "' where EmployeeId='" + objEmployeeTDSExemption.EmployeeId + "' and RentPaidMonth='" + dtEffectiveDate + "'";
                             SmartOfficePayroll_ExecuteNonQuery(MethodCompanyLevel);
                             dtEffectiveDate = dtEffectiveDate.AddMonths(1);
                         }
@@ -351,7 +353,7 @@ namespace TorroTec.DataAccessLayer
                 }
                 else if (objEmployeeTDSExemption.DeclaredAmount != -1)
                 {
-                    string MethodCmd = " update PRoll_EmployeeTDSExemption set DeclaredAmount=DeclaredAmount where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + " and FinancialYear='" + objEmployeeTDSExemption.FinancialYear + "' and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + "  ";
+                    string MethodCmd = " update PRoll_EmployeeTDSExemption set DeclaredAmount='" + objEmployeeTDSExemption.DeclaredAmount + "' where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + " and FinancialYear='" + objEmployeeTDSExemption.FinancialYear + "' and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + "  ";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
                     writelog(MethodCmd);
                 }
@@ -419,7 +421,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string cmdText = @"SELECT     PRoll_TDSExemption.TDSExemptionId, Replace(PRoll_TDSExemption.ExemptionName,'PF Deduction','PFDeduction') as ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber,[Description],'' as DescriptionHeader FROM         PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId  where (EffectiveFinancialYear=" + FinancialYear + " or EffectiveFinancialYear=0) and EmployeeId=" + EmployeeId + "";
+                string cmdText = @"SELECT     PRoll_TDSExemption.TDSExemptionId, Replace(PRoll_TDSExemption.ExemptionName,'PF Deduction','PFDeduction') as ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber,[Description],'' as DescriptionHeader FROM         PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId  where (EffectiveFinancialYear=" + FinancialYear + " or EffectiveFinancialYear=0) and EmployeeId=" + EmployeeId + " and PRoll_EmployeeTDSExemption.FinancialYear=" + FinancialYear + "";
 
                 SmartOfficePayroll_FillDataTable(cmdText, dtEmployeeTDSExemption);
             }
@@ -465,8 +467,8 @@ namespace TorroTec.DataAccessLayer
                         DataRow dr = EmpHRA.Rows[0];
                         DeclaredAmount = Convert.ToDouble(dr["DeclaredAmount"]);
                         ActualAmount = Convert.ToDouble(dr["ActualAmount"]);
-                        double MonthAmonut = DeclaredAmount / 12;
-                        double MonthActual = ActualAmount / 12;
+                        double MonthAmonut = ActualAmount / 12;
+                        double MonthActual = DeclaredAmount / 12;
                         objEmployeeMonthlyRentPaid.YearlyRentPaidActualAmount = ActualAmount;
                         objEmployeeMonthlyRentPaid.YearlyRentPaidDeclaredAmount = DeclaredAmount;
 
@@ -1553,7 +1555,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string cmdText = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory,ExemptionSubCategory,ExemptionSubCategoryMaxLimit, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ONPRoll_TDSExemption.TDSExemptionId =PRoll_EmployeeTDSExemption.TDSExemptionId WHERE PRoll_EmployeeTDSExemption.FinancialYear = " + FinancialYear + " and EffectiveFinancialYear=" + FinancialYear + " or EffectiveFinancialYear=0 ";
+                string cmdText = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory,ExemptionSubCategory,ExemptionSubCategoryMaxLimit, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId =PRoll_EmployeeTDSExemption.TDSExemptionId WHERE PRoll_EmployeeTDSExemption.FinancialYear = " + FinancialYear + " and (EffectiveFinancialYear=" + FinancialYear + " or EffectiveFinancialYear=0) ";
 
                 SmartOfficePayroll_FillDataset(cmdText, dsEmployeeTDSExemption);
 
@@ -1589,7 +1591,7 @@ namespace TorroTec.DataAccessLayer
 
                 SmartOfficePayroll_FillDataTable(cmdText, dtTDS);
                 
-                cmdText = "SELECT * FROM PRoll_EmployeeTDSExemption where   EmployeeId=" + EmployeeId;
+                cmdText = "SELECT * FROM PRoll_EmployeeTDSExemption where   EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear;
                 SmartOfficePayroll_FillDataTable(cmdText,dtEmployeeTDSExemption);
 
 
@@ -1651,7 +1653,7 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string cmdText = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId where PRoll_EmployeeTDSExemption.FinancialYear = '" + FinancialYear + "' and EffectiveFinancialYear='" + FinancialYear + "' or EffectiveFinancialYear=0";
+                string cmdText = "SELECT PRoll_TDSExemption.TDSExemptionId, ExemptionName, ExemptionCategory, MaxExemptionLimit,SeprateExemptionLimit, EmployeeId, FinancialYear, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber FROM PRoll_TDSExemption LEFT OUTER JOIN PRoll_EmployeeTDSExemption ON PRoll_TDSExemption.TDSExemptionId = PRoll_EmployeeTDSExemption.TDSExemptionId where PRoll_EmployeeTDSExemption.FinancialYear = '" + FinancialYear + "' and (EffectiveFinancialYear='" + FinancialYear + "' or EffectiveFinancialYear=0)";
                 SmartOfficePayroll_FillDataset(cmdText, dsEmployeeTDSExemption);
                 
 
@@ -1725,7 +1727,11 @@ namespace TorroTec.DataAccessLayer
             decimal RawTax = 0;
             decimal EducationCess = 0;
 
-            RawTax = Math.Round(Convert.ToDecimal(TotalTaxDeducted) / 103 * 100, 2);
+            DateTime SalaryMonthDate = Convert.ToDateTime(SalaryMonthYear);
+            int TaxFinancialYear = SalaryMonthDate.Month >= 4 ? SalaryMonthDate.Year : SalaryMonthDate.Year - 1;
+            decimal CessPercentage = SmartOfficePayroll_ExecuteScalarDecimal("select EducationCessPercentage from PRoll_TaxRebate where FinancialYear=" + TaxFinancialYear);
+            if (CessPercentage <= 0) CessPercentage = 3;
+            RawTax = Math.Round(Convert.ToDecimal(TotalTaxDeducted) / (100 + CessPercentage) * 100, 2);
             EducationCess = Math.Round(Convert.ToDecimal(TotalTaxDeducted)-RawTax,2);
 
             // Paise round-off correction when the split does not add up to the total
