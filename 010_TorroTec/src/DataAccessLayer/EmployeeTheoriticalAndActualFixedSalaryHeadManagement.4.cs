@@ -334,16 +334,17 @@ namespace TorroTec.DataAccessLayer
                     // deduction still uses up its position number.
                     incr = incr + 1;
                 }
-                // Only earning slots 1 to 10 are added here. Amounts placed in slots 11 to 15 are
-                // set on the object but are not part of this total. Empty slots add their default
+                // Earning slots 1 to 15 are added here. Empty slots add their default
                 // value.
                 objFixedEarningHead.EarningTheoriticalTotal = objFixedEarningHead.SalaryHeadId1Amount + objFixedEarningHead.SalaryHeadId10Amount + objFixedEarningHead.SalaryHeadId2Amount
                 + objFixedEarningHead.SalaryHeadId3Amount + objFixedEarningHead.SalaryHeadId4Amount + objFixedEarningHead.SalaryHeadId5Amount + objFixedEarningHead.SalaryHeadId6Amount + objFixedEarningHead.SalaryHeadId7Amount
-                + objFixedEarningHead.SalaryHeadId8Amount + objFixedEarningHead.SalaryHeadId9Amount;
-                // The deduction total follows the same rule and sums slots 1 to 10 only.
+                + objFixedEarningHead.SalaryHeadId8Amount + objFixedEarningHead.SalaryHeadId9Amount
+                + objFixedEarningHead.SalaryHeadId11Amount + objFixedEarningHead.SalaryHeadId12Amount + objFixedEarningHead.SalaryHeadId13Amount + objFixedEarningHead.SalaryHeadId14Amount + objFixedEarningHead.SalaryHeadId15Amount;
+                // The deduction total follows the same rule and sums slots 1 to 15.
                 objFixedEarningHead.DeductionTheoriticalTotal = objFixedEarningHead.SalaryHeadDeductionId1Amount + objFixedEarningHead.SalaryHeadDeductionId10Amount + objFixedEarningHead.SalaryHeadDeductionId2Amount
                 + objFixedEarningHead.SalaryHeadDeductionId3Amount + objFixedEarningHead.SalaryHeadDeductionId4Amount + objFixedEarningHead.SalaryHeadDeductionId5Amount + objFixedEarningHead.SalaryHeadDeductionId6Amount
-                + objFixedEarningHead.SalaryHeadDeductionId7Amount + objFixedEarningHead.SalaryHeadDeductionId8Amount + objFixedEarningHead.SalaryHeadDeductionId9Amount;
+                + objFixedEarningHead.SalaryHeadDeductionId7Amount + objFixedEarningHead.SalaryHeadDeductionId8Amount + objFixedEarningHead.SalaryHeadDeductionId9Amount
+                + objFixedEarningHead.SalaryHeadDeductionId11Amount + objFixedEarningHead.SalaryHeadDeductionId12Amount + objFixedEarningHead.SalaryHeadDeductionId13Amount + objFixedEarningHead.SalaryHeadDeductionId14Amount + objFixedEarningHead.SalaryHeadDeductionId15Amount;
                 // Net amount equals the earning total minus the deduction total. For example,
                 // earnings of 20000 and 5000 with a deduction of 1800 give 25000 - 1800 = 23200.
                 // The result can be negative when deductions exceed earnings.
