@@ -440,18 +440,18 @@ namespace TorroTec.DataAccessLayer
 
         public DataTable GetEmployeeIdsBySalaryStructureId(string SalaryStructureId, string PayrollMonth, string FilterExpression, DateTime SalaryMonthYear, int PageSize = 0)
         {
-            string strCommand = "select EmployeeId from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + SalaryStructureId + " and DOR>=#" + PayrollMonth + "#   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
+            string strCommand = "select EmployeeId from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + Convert.ToInt32(SalaryStructureId) + " and DOR>=#" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "#   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
             if (!string.IsNullOrWhiteSpace(FilterExpression))
-                strCommand = "select EmployeeId from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + SalaryStructureId + " and DOR>=#" + PayrollMonth + "# and " + FilterExpression + "   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
+                strCommand = "select EmployeeId from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + Convert.ToInt32(SalaryStructureId) + " and DOR>=#" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "# and " + FilterExpression + "   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
             if (PageSize > 0)
                 strCommand = strCommand.Replace("select EmployeeId", "select top " + PageSize + " EmployeeId");
             return SmartOfficePayroll_FillDataTable(strCommand, "");
         }
         public int GetTotalRecordsBySalaryStructureId(string SalaryStructureId, string PayrollMonth, string FilterExpression, DateTime SalaryMonthYear)
         {
-            string strCommand = "select count(*) from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + SalaryStructureId + " and DOR>='" + PayrollMonth + "'  and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
+            string strCommand = "select count(*) from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + Convert.ToInt32(SalaryStructureId) + " and DOR>='" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "'  and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
             if (!string.IsNullOrWhiteSpace(FilterExpression))
-                strCommand = "select count(*) from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + SalaryStructureId + " and DOR>='" + PayrollMonth + "' and " + FilterExpression + "   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
+                strCommand = "select count(*) from Employees where Employees.RecordStatus=1 and SalaryStructureId=" + Convert.ToInt32(SalaryStructureId) + " and DOR>='" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "' and " + FilterExpression + "   and EmployeeId in (select distinct EmployeeId from PRoll_EmployeeNetEarnings where PayrollMonth=#" + SalaryMonthYear.ToString("yyyy-MM-dd") + "#)";
             return SmartOfficePayroll_ExecuteScalarInt(strCommand, "");
         }
 
