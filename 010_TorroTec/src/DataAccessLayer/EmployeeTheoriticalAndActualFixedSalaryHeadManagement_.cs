@@ -188,17 +188,17 @@ namespace TorroTec.DataAccessLayer
             }
 
 
-            EmployeeArnedSalariesData.Columns.Add("PF", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("Vol_PF", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("ESI", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("PT", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("TDS", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("SUP_PF", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("SUP_ESI", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("SUP_VOL_PF", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("LWFEmployeeContri", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("EmployerPF", typeof(decimal));
-            EmployeeArnedSalariesData.Columns.Add("EmployerESIC", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("PF") < 0) EmployeeArnedSalariesData.Columns.Add("PF", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("Vol_PF") < 0) EmployeeArnedSalariesData.Columns.Add("Vol_PF", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("ESI") < 0) EmployeeArnedSalariesData.Columns.Add("ESI", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("PT") < 0) EmployeeArnedSalariesData.Columns.Add("PT", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("TDS") < 0) EmployeeArnedSalariesData.Columns.Add("TDS", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_PF") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_PF", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_ESI") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_ESI", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_VOL_PF") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_VOL_PF", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("LWFEmployeeContri") < 0) EmployeeArnedSalariesData.Columns.Add("LWFEmployeeContri", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("EmployerPF") < 0) EmployeeArnedSalariesData.Columns.Add("EmployerPF", typeof(decimal));
+            if (EmployeeArnedSalariesData.Columns.IndexOf("EmployerESIC") < 0) EmployeeArnedSalariesData.Columns.Add("EmployerESIC", typeof(decimal));
 
             EmployeeArnedSalariesData.Columns.Add("Component{EmployeePF}", typeof(decimal));
             EmployeeArnedSalariesData.Columns.Add("Component{PT}", typeof(decimal));
@@ -354,10 +354,10 @@ namespace TorroTec.DataAccessLayer
                     dr["CategorySName"] = EmployeeCategory.Replace(",", "");
                     dr["DepartmentSName"] = DepartmentName.Replace(",", "");
                     dr["EmployementTypeId"] = EmployeeEmployementType.Replace(",", "");
-                    dr["GradeId"] = EmployeeGrade.Replace(",", "");
-                    dr["TeamId"] = EmployeeTeam.Replace(",", "");
+                    dr["GradeId"] = EmployeeGrade == "" ? "0" : EmployeeGrade.Replace(",", "");
+                    dr["TeamId"] = EmployeeTeam == "" ? "0" : EmployeeTeam.Replace(",", "");
                     dr["CategoryId"] = EmployeeCategoryId == "" ? "0" : EmployeeCategoryId.Replace(",", "");
-                    dr["LocationId"] = EmployeeLocation.Replace(",", "");
+                    dr["LocationId"] = EmployeeLocation == "" ? "0" : EmployeeLocation.Replace(",", "");
 
                     dr["Grade"] = GradeId.Replace(",", "");
                     dr["EmploymentTypeName"] = EmploymentTypeId.Replace(",", "");
@@ -411,7 +411,7 @@ namespace TorroTec.DataAccessLayer
                         DataRow[] drEmpExp = dtEmployeeExpenseClaim.Select("EmployeeId=" + item + " AND ExpenseSubCategoryId=" + ExpenseSubCategoryId);
                         string Amount = "0";
                         foreach (DataRow empExp in drEmpExp)
-                            Amount = empExp["EmployeeAmount"].ToString();
+                            Amount = (Convert.ToDecimal(Amount) + (empExp["EmployeeAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(empExp["EmployeeAmount"]))).ToString();
                         dr[drExp["ExpenseSubCategory"].ToString().Replace(" ", "")] = Amount;
                     }
 
@@ -468,6 +468,8 @@ namespace TorroTec.DataAccessLayer
                     {
                         foreach (var SalaryHeadName in TheoriticalEarnedSalaryRateHeads.Split(','))
                         {
+                            if (SalaryHeads.Split(',').Contains(SalaryHeadName))
+                                continue;
                             var EmployeeActualEarnedFixedSalaryNames = EmployeeTheoriticalFixedEarning.Where(obj => obj["SalaryHeadName"].ToString().Replace(" ", "").Equals(SalaryHeadName)).FirstOrDefault();
                             string EmployeeActualEarnedFixedSalaryAmount = "0";
 
