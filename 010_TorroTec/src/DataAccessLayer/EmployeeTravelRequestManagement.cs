@@ -16,11 +16,10 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                // Flags any existing trip of this employee that contains the new start or the new
-                // end date. A stored trip lying wholly inside the new range touches neither date,
-                // so it is not counted.
+                // Flags any existing trip of this employee whose range overlaps the new range,
+                // including a stored trip lying wholly inside the new range.
                 string query =
-                "Select count(*) from Proll_EmployeeTravelRequest where EmployeeId=" + objEmployeeTravelRequest.EmployeeId + " and (#" + SqlDate(objEmployeeTravelRequest.TripFromDate) + "# between TripFromDate and TripToDate or #" + SqlDate(objEmployeeTravelRequest.TripToDate) + "# between TripFromDate and TripToDate)";
+                "Select count(*) from Proll_EmployeeTravelRequest where EmployeeId=" + objEmployeeTravelRequest.EmployeeId + " and (TripFromDate <= #" + SqlDate(objEmployeeTravelRequest.TripToDate) + "# and TripToDate >= #" + SqlDate(objEmployeeTravelRequest.TripFromDate) + "#)";
                 // The overlap check runs before the date-order check, so a request that has both
                 // faults reports the overlap.
                 int TravelRequestCount = SmartOfficePayroll_ExecuteScalarInt(query);
@@ -64,7 +63,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string query = "Select EmployeeTravelRequestID from PRoll_EmployeeTravelRequest where " +
-                                         " EmployeeId=" + objEmployeeTravelRequest.EmployeeId + " and TripFromDate='" + Convert.ToDateTime(objEmployeeTravelRequest.TripFromDate).ToString("yyyy-MM-dd") + "'";
+                                         " EmployeeId=" + objEmployeeTravelRequest.EmployeeId + " and TripFromDate=#" + Convert.ToDateTime(objEmployeeTravelRequest.TripFromDate).ToString("yyyy-MM-dd") + "#";
                 return SmartOfficePayroll_ExecuteScalarInt(query);
             }
             finally
@@ -121,10 +120,9 @@ namespace TorroTec.DataAccessLayer
 
                 if (dsEmployeeTravelRequest.Tables[0].Rows.Count > 0)
                 {
-                    // Convert.ToInt16 throws OverflowException for values above 32767, so IDs
-                    // larger than that fail here.
-                    objEmployeeTravelRequest.EmployeeTravelRequestID = Convert.ToInt16(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeTravelRequestId"]);
-                    objEmployeeTravelRequest.EmployeeId = Convert.ToInt16(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeId"]);
+                    // IDs are read as 32-bit integers.
+                    objEmployeeTravelRequest.EmployeeTravelRequestID = Convert.ToInt32(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeTravelRequestId"]);
+                    objEmployeeTravelRequest.EmployeeId = Convert.ToInt32(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeId"]);
                     objEmployeeTravelRequest.EmployeeCode = Convert.ToString(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeCode"]);
                     objEmployeeTravelRequest.EmployeeName = Convert.ToString(dsEmployeeTravelRequest.Tables[0].Rows[0]["EmployeeName"]);
                     objEmployeeTravelRequest.IsApproved = Convert.ToInt16(dsEmployeeTravelRequest.Tables[0].Rows[0]["IsApproved"]);
