@@ -86,9 +86,10 @@ namespace TorroTec.DataAccessLayer
                 {
                     throw new Exception("Employee Date of joining is later than EffectiveFrom Month. EmployeeCode- '" + EmployeeCode + "' , 18, 0");
                 }
+                EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(objEmployeesVolPF.EmployeeVolPFId);
+                OpenConnection();
                 string sql = "UPDATE PRoll_EmployeesVolPF SET EmployeeId = " + objEmployeesVolPF.EmployeeId + ", EffectiveFrom = '" + objEmployeesVolPF.EffectiveFrom.ToString("yyyy-MM-dd") + "', EffectiveTo = '" + objEmployeesVolPF.EffectiveTo.ToString("yyyy-MM-dd") + "', IsPFVolPercent = '" + objEmployeesVolPF.IsPFVolPercent + "', PFVolPercent = '" + objEmployeesVolPF.PFVolPercent + "', PFVolAmount = '" + objEmployeesVolPF.PFVolAmount + "' WHERE  EmployeeVolPFId = " + objEmployeesVolPF.EmployeeVolPFId + " ";
                 SmartOfficePayroll_ExecuteNonQuery(sql, "");
-                EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(objEmployeesVolPF.EmployeeVolPFId);
                 objAuditLogManagement.AddAuditLogEntry(objEmployeesVolPF, staleDetail, "", "", "", Convert.ToInt32(objEmployeesVolPF.EmployeeId));
             }
             finally
@@ -113,8 +114,8 @@ namespace TorroTec.DataAccessLayer
                 CloseConnection();
                 if (dsData.Tables[0].Rows.Count > 0)
                 {
-                    objEmployeesVolPF.EmployeeVolPFId = Convert.ToInt16(dsData.Tables[0].Rows[0]["EmployeeVolPFId"]);
-                    objEmployeesVolPF.EmployeeId = Convert.ToInt16(dsData.Tables[0].Rows[0]["EmployeeId"]);
+                    objEmployeesVolPF.EmployeeVolPFId = Convert.ToInt32(dsData.Tables[0].Rows[0]["EmployeeVolPFId"]);
+                    objEmployeesVolPF.EmployeeId = Convert.ToInt32(dsData.Tables[0].Rows[0]["EmployeeId"]);
                     objEmployeesVolPF.EffectiveFrom = Convert.ToDateTime(dsData.Tables[0].Rows[0]["EffectiveFrom"]);
                     objEmployeesVolPF.EffectiveTo = Convert.ToDateTime(dsData.Tables[0].Rows[0]["EffectiveTo"]);
                     objEmployeesVolPF.IsPFVolPercent = Convert.ToBoolean(dsData.Tables[0].Rows[0]["IsPFVolPercent"]);
@@ -211,9 +212,10 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("payroll has been locked for this Month., 18, 0");
                 }
 
+                EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(EmployeeVolPFId);
+                OpenConnection();
                 string sql = "update PRoll_EmployeesVolPF set RecordStatus=0 where EmployeeVolPFId=" + EmployeeVolPFId;
                 SmartOfficePayroll_ExecuteNonQuery(sql, "");
-                EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(EmployeeVolPFId);
                 objAuditLogManagement.DeleteLogAuditLogEntry("EmployeesVolPF", "EmployeeVolPFId-" + EmployeeVolPFId, "", "", "", staleDetail.EmployeeId);
             }
             finally
