@@ -77,6 +77,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AnIncrementRecordedAgainForTheSameDateReplacesTheFirst()
+        {
+            // An increment of employee 4501 from June 2032 is recorded, then recorded again with the corrected gross.
+            var objManagement = new EmployeesGrossCTCManagement();
+            objManagement.AddEmployeesIncrement(new EmployeeGrossCTC { EmployeeId = 4501, EffectiveFrom = new DateTime(2032, 6, 1), GrossSalary = 22000, CTC = 264000 });
+            objManagement.AddEmployeesIncrement(new EmployeeGrossCTC { EmployeeId = 4501, EffectiveFrom = new DateTime(2032, 6, 1), GrossSalary = 23000, CTC = 276000 });
+            Assert.Equal("1|23000|276000", Value("select count(*), max(GrossSalary), max(CTC) from EmployeesGrossCTC where EmployeeId=4501"));
+        }
+
+        [Fact]
         public void AnAbsentDayReversedLaterIsPaidAtTheRateOfTheMonthItWasLost()
         {
             // Absent on 10 May 2032 by the punches: 29 of 30 days paid.

@@ -29,8 +29,8 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataTable(sql, "",dt);
                 if (dt.Rows.Count > 0)
                 {
-                    // A null SalaryCalculateFrom is skipped here; the sibling methods convert it
-                    // directly, and Convert.ToDateTime on DBNull throws InvalidCastException.
+                    // A null SalaryCalculateFrom is skipped here, as Convert.ToDateTime on DBNull
+                    // throws InvalidCastException.
                     if (dt.Rows[0]["SalaryCalculateFrom"] != DBNull.Value)
                         SalaryCalculateFrom = Convert.ToDateTime(dt.Rows[0]["SalaryCalculateFrom"]);
 
@@ -75,9 +75,10 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataTable(sql, "",dsEmp);
                 if (dsEmp.Rows.Count > 0)
                 {
-                    // Unlike AddEmployeesGrossCTC, a null SalaryCalculateFrom is not guarded and
-                    // makes this conversion throw.
-                    SalaryCalculateFrom = Convert.ToDateTime(dsEmp.Rows[0]["SalaryCalculateFrom"]);
+                    // As in AddEmployeesGrossCTC, a null SalaryCalculateFrom is skipped and the
+                    // MinValue fallback stays.
+                    if (dsEmp.Rows[0]["SalaryCalculateFrom"] != DBNull.Value)
+                        SalaryCalculateFrom = Convert.ToDateTime(dsEmp.Rows[0]["SalaryCalculateFrom"]);
                     EmployeeCode = Convert.ToString(dsEmp.Rows[0]["EmployeeCode"]);
                 }
                 if (objEmployeesGrossCTC.EffectiveFrom < SalaryCalculateFrom)
@@ -113,7 +114,8 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataTable(sql, "",dsEmp);
                 if (dsEmp.Rows.Count > 0)
                 {
-                    SalaryCalculateFrom = Convert.ToDateTime(dsEmp.Rows[0]["SalaryCalculateFrom"]);
+                    if (dsEmp.Rows[0]["SalaryCalculateFrom"] != DBNull.Value)
+                        SalaryCalculateFrom = Convert.ToDateTime(dsEmp.Rows[0]["SalaryCalculateFrom"]);
                     EmployeeCode = Convert.ToString(dsEmp.Rows[0]["EmployeeCode"]);
                 }
                 if (objEmployeesGrossCTC.EffectiveFrom < SalaryCalculateFrom)
@@ -122,7 +124,7 @@ namespace TorroTec.DataAccessLayer
                 }
                 // Only a row with exactly the same EffectiveFrom is replaced; later rows are kept,
                 // unlike the two add methods, which clear everything from that date on.
-                string sqldelete = "delete from EmployeesGrossCTC where  EmployeeId=" + objEmployeesGrossCTC.EmployeeId + " and  EffectiveFrom=" + objEmployeesGrossCTC.EffectiveFrom;
+                string sqldelete = "delete from EmployeesGrossCTC where  EmployeeId=" + objEmployeesGrossCTC.EmployeeId + " and  EffectiveFrom=#" + objEmployeesGrossCTC.EffectiveFrom.ToString("yyyy-MM-dd") + "#";
                 SmartOfficePayroll_ExecuteNonQuery(sqldelete, "");
                 string sql1 = "INSERT INTO EmployeesGrossCTC (EmployeeId, CTC, GrossSalary, EffectiveFrom) Values (" + objEmployeesGrossCTC.EmployeeId + ", '" + objEmployeesGrossCTC.CTC + "','" + objEmployeesGrossCTC.GrossSalary + "', '" + objEmployeesGrossCTC.EffectiveFrom + "' )";
                 SmartOfficePayroll_ExecuteNonQuery(sql1, "");
@@ -145,16 +147,20 @@ namespace TorroTec.DataAccessLayer
                 DateTime SalaryCalculateFrom = DateTime.MinValue;
                 string EmployeeCode = "";
                 string sql = "select SalaryCalculateFrom from Employees where EmployeeId=" + objEmployeesGrossCTC.EmployeeId;
-                SalaryCalculateFrom = Convert.ToDateTime(SmartOfficePayroll_ExecuteScalar(sql, ""));
+                object objSalaryCalculateFrom = SmartOfficePayroll_ExecuteScalar(sql, "");
+                if (objSalaryCalculateFrom != DBNull.Value)
+                    SalaryCalculateFrom = Convert.ToDateTime(objSalaryCalculateFrom);
 
-                string sql1 = "select 1 from PRoll_Month where PayrollMonth>=" + objEmployeesGrossCTC.EffectiveFrom + " and IsAttendanceLocked='true'";
+                string sql1 = "select 1 from PRoll_Month where PayrollMonth>=#" + objEmployeesGrossCTC.EffectiveFrom.ToString("yyyy-MM-dd") + "# and IsAttendanceLocked='true'";
                 int icount = Convert.ToInt16(SmartOfficePayroll_ExecuteScalar(sql1, ""));
+                string sqlMonth = "select 1 from PRoll_Month where PayrollMonth>=#" + objEmployeesGrossCTC.EffectiveFrom.ToString("yyyy-MM-dd") + "#";
+                int imonthCount = Convert.ToInt16(SmartOfficePayroll_ExecuteScalar(sqlMonth, ""));
 
                 if (icount > 0)
                 {
                     throw new Exception("Any of the month from EffectiveFrom is locked. Please unlocked the months. EmployeeCode- '" + EmployeeCode + "' , 18, 0");
                 }
-                else if (!(icount > 0))
+                else if (!(imonthCount > 0))
                 {
                     throw new Exception("EffectiveFrom payroll month is not exists, 18, 0");
                 }
