@@ -327,11 +327,11 @@ namespace TorroTec.DataAccessLayer
                 // The custom functions are hooked up only when their names appear in the text.
                 // NCalc also has built-in Min and Max, which take exactly two arguments.
                 if (FormulaExpression.Contains("Min"))
-                    expr.EvaluateFunction += Min;
+                    expr.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
                 if (FormulaExpression.Contains("Max"))
-                    expr.EvaluateFunction += Max;
+                    expr.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
                 if (FormulaExpression.Contains("SOIf"))
-                    expr.EvaluateFunction += SOIf;
+                    expr.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
                 // The value itself is not used; only the absence of an exception counts as
                 // success.
                 var result2 = expr.Evaluate();
