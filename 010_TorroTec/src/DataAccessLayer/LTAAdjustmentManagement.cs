@@ -266,10 +266,9 @@ namespace TorroTec.DataAccessLayer
 
                 SmartOfficePayroll_ExecuteNonQuery(query);
 
-                // Clears every actual-earning head for the whole payroll month, not only the
-                // exemption head.
+                // Clears the exemption head's actual earnings for the whole payroll month.
                 query = " delete from PRoll_EmployeeActualEarningSalaryHeads where EmployeeId=" + EmployeeId.ToString() +
-                        " and  SalaryMonthYear between #" + PayrollMonth + "# and #"+ToDate+"#";
+                        " and  SalaryMonthYear between #" + PayrollMonth + "# and #"+ToDate+"# and SalaryHeadId=" + SalaryHeadId.ToString();
 
                 SmartOfficePayroll_ExecuteNonQuery(query);
 
