@@ -32,7 +32,7 @@ namespace TorroTec.DataAccessLayer
                 +            "IsRestrictEmployeerShare, IsRestrictEmployeeShare,"
                  +            "ESIC_EmployeePercentage, ESIC_EmployeerPercentage, ESIC_CutOff,"
                  +     "GratuityPercentage,GratuityMinServiceCompleted,AccNo2MinCharges,AccNo21MinCharges,AccNo22MinCharges,GratuityDisbursementFormulaId)"
-                 +                    " Values ('" + objPF_ESICRate.EffectiveFrom + "', '"
+                 +                    " Values ('" + objPF_ESICRate.EffectiveFrom.ToString("yyyy-MM-dd") + "', '"
                    + objPF_ESICRate.PF_EmployeePercentage + "', '" + objPF_ESICRate.PF_EmployeeCutOff + "', '"
                   + objPF_ESICRate.IsApplySpecialCutOff + "', '"
                       + objPF_ESICRate.SpecialCutOff + "',  '" + objPF_ESICRate.PF_Employeer_PensionfundPercentage + "',"
