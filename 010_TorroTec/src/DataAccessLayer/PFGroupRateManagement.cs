@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Data.OleDb;
+using System.Globalization;
 using TorroTec.Models; 
 namespace TorroTec.DataAccessLayer
 {
@@ -18,8 +19,8 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();                
               string  strQuery =   "INSERT INTO PRoll_PFGroupRates (PFGroupId, EffectiveFrom, AccNumber2Percentage, AccNumber21Percentage, "
-                +"AccNumber22Percentage)Values ('" + objPFGroupRate.PFGroupId + "', '" + objPFGroupRate.EffectiveFrom + "', '" + objPFGroupRate.AccNumber2Percentage + "', '" + objPFGroupRate.AccNumber21Percentage
-                      + "', '" + objPFGroupRate.AccNumber22Percentage + "'  )";
+                +"AccNumber22Percentage)Values ('" + objPFGroupRate.PFGroupId + "', #" + string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss}", objPFGroupRate.EffectiveFrom) + "#, " + Convert.ToString(objPFGroupRate.AccNumber2Percentage, CultureInfo.InvariantCulture) + ", " + Convert.ToString(objPFGroupRate.AccNumber21Percentage, CultureInfo.InvariantCulture)
+                      + ", " + Convert.ToString(objPFGroupRate.AccNumber22Percentage, CultureInfo.InvariantCulture) + "  )";
                 SmartOfficePayroll_ExecuteNonQuery(strQuery);
             }
             finally
@@ -37,7 +38,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string strQuery = "UPDATE PRoll_PFGroupRates " +
-                        "SET PFGroupId = '" + objPFGroupRate.PFGroupId + "', EffectiveFrom = '" + objPFGroupRate.EffectiveFrom + "', AccNumber2Percentage = '" + objPFGroupRate.AccNumber2Percentage + "', AccNumber21Percentage = '" + objPFGroupRate.AccNumber21Percentage + "', AccNumber22Percentage = '" + objPFGroupRate.AccNumber22Percentage + "'  " +
+                        "SET PFGroupId = '" + objPFGroupRate.PFGroupId + "', EffectiveFrom = #" + string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss}", objPFGroupRate.EffectiveFrom) + "#, AccNumber2Percentage = " + Convert.ToString(objPFGroupRate.AccNumber2Percentage, CultureInfo.InvariantCulture) + ", AccNumber21Percentage = " + Convert.ToString(objPFGroupRate.AccNumber21Percentage, CultureInfo.InvariantCulture) + ", AccNumber22Percentage = " + Convert.ToString(objPFGroupRate.AccNumber22Percentage, CultureInfo.InvariantCulture) + "  " +
                             "WHERE  PFGroupRateId = '" + objPFGroupRate.PFGroupRateId + "'";
              
 
