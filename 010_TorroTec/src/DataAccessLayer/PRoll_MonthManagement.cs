@@ -203,6 +203,7 @@ namespace TorroTec.DataAccessLayer
                     Temp_PRoll_Month.PayrollBeginDate = dsc.Tables[0].Rows[0]["PayrollBeginDate"] == DBNull.Value ? Convert.ToDateTime("1900-01-01") : Convert.ToDateTime(dsc.Tables[0].Rows[0]["PayrollBeginDate"]);
                     Temp_PRoll_Month.PayrollEndDate = dsc.Tables[0].Rows[0]["PayrollEndDate"] == DBNull.Value ? Convert.ToDateTime("1900-01-01") : Convert.ToDateTime(dsc.Tables[0].Rows[0]["PayrollEndDate"]);
                     Temp_PRoll_Month.SalaryCalendayDays = Convert.ToDecimal(dsc.Tables[0].Rows[0]["SalaryCalendayDays"]);
+                    Temp_PRoll_Month.DailyHours = dsc.Tables[0].Rows[0]["DailyHours"] == DBNull.Value ? 0 : Convert.ToDecimal(dsc.Tables[0].Rows[0]["DailyHours"]);
                     Temp_PRoll_Month.IsAttendanceLocked = Convert.ToBoolean(dsc.Tables[0].Rows[0]["IsAttendanceLocked"]);
                     Temp_PRoll_Month.IsPublishPayslip = dsc.Tables[0].Rows[0]["IsPublishPayslip"] == DBNull.Value ? false : Convert.ToBoolean(dsc.Tables[0].Rows[0]["IsPublishPayslip"]);
 
@@ -390,10 +391,17 @@ namespace TorroTec.DataAccessLayer
         }
         public int GetFirstdayOfMonth()
         {
-            OpenConnection();
-            string sqlstr = "select top 1  DatePart(day,PayrollBeginDate) as day from proll_Month order by PayrollMonth desc";
-            int day = this.SmartOfficePayroll_ExecuteScalarInt(sqlstr, "");
-            return day;
+            try
+            {
+                OpenConnection();
+                string sqlstr = "select top 1  DatePart(day,PayrollBeginDate) as day from proll_Month order by PayrollMonth desc";
+                int day = this.SmartOfficePayroll_ExecuteScalarInt(sqlstr, "");
+                return day;
+            }
+            finally
+            {
+                CloseConnection();
+            }
         }
         public DataTable GetPRoll_MonthsDataTable()
         {
@@ -726,7 +734,7 @@ namespace TorroTec.DataAccessLayer
                 CloseConnection();
 
             }
-            DateTime EndDate = PayrollMonthEndDate.AddMonths(1);
+            DateTime EndDate = PayrollMonthEndDate;
             return EndDate.ToString("yyyy-MM-dd");
 
         }
