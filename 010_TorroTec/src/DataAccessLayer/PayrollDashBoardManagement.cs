@@ -154,15 +154,29 @@ namespace TorroTec.DataAccessLayer
 
 
                 string qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='BankTransfer'";
+                Boolean IsAdmin = true;
+                string CompanyIds = "";
+                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
+                {
+                    SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
+                    IsAdmin = Convert.ToBoolean(objSystemUser.IsAdmin);
+                    CompanyIds = objSystemUser.strCompanyIds;
+                }
+                if (!IsAdmin)
+                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
                  BankTransferPayoutPendingemployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
 
                  qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='Cheque'";
+                if (!IsAdmin)
+                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
                 ChequePayoutPendingEmployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
                 qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='Cash' ";
+                if (!IsAdmin)
+                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
                 CashPayoutPendingEmployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
@@ -201,6 +215,12 @@ namespace TorroTec.DataAccessLayer
 
 
                 string qry = "select NetEarning,PRoll_EmployeeNetEarnings.EmployeeId,EmployeeCode,EmployeeName from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId Where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and NetEarning<0 ";
+                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
+                {
+                    SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
+                    if (!Convert.ToBoolean(objSystemUser.IsAdmin))
+                        qry = qry + " and Employees.CompanyId in (" + objSystemUser.strCompanyIds + ")";
+                }
                 SmartOfficePayroll_FillDataset(qry, "", ds_CurrentMonthCal, "");
 
                 if (ds_CurrentMonthCal.Tables[0].Rows.Count > 0)
