@@ -167,6 +167,7 @@ namespace TorroTec.DataAccessLayer
                             // StartDate to past EndDate.
                             StartDate = Convert.ToDateTime(FromMonth).Date;
                             EndDate = Convert.ToDateTime(ToMonth).Date;
+                            TotalPTGrossAmount = 0; TotalPTAmount = 0;
                             decimal TotalValue = 0;
                             string SalaryHeadId = sdr2["SalaryHeadId"].ToString();
                             string SalaryHeadName = sdr2["SalaryHeadName"].ToString();
@@ -212,7 +213,7 @@ namespace TorroTec.DataAccessLayer
                             SalaryHeadName = "TotalEarned{" + SalaryHeadName + "}";
                             formula = formula.Replace(SalaryHeadName, TotalValue.ToString());
                         }
-                        formula = formula.Replace("{TotalPTGrossamount}", TotalPTAmount.ToString());
+                        formula = formula.Replace("{TotalPTGrossamount}", TotalPTGrossAmount.ToString());
                         // Replaces any literal {TotalEarned{PT}} left over with the PT total that
                         // excludes the last month.
                         formula = formula.Replace("{TotalEarned{PT}}", TotalPTAmount.ToString());
