@@ -260,7 +260,7 @@ namespace TorroTec.DataAccessLayer
                 MaxExemptionLimit = Convert.ToDecimal(dr["MaxExemptionLimit"]);
             }
             SQL = "delete from PRoll_EmployeeTDSExemption where EmployeeId=" + Convert.ToInt32(EmployeeId) + ""
-               + " and FinancialYear=" + FinancialYear1 + " and TDSExemptionId=" + TDSExemptionId;
+               + " and FinancialYear=" + FinancialYear + " and TDSExemptionId=" + TDSExemptionId;
             SmartOfficePayroll_ExecuteNonQuery(SQL,"");
 
             PF_EmployeeAmountAsTheoriticalSalaryHeads = 0;
