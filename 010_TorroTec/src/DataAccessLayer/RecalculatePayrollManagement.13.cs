@@ -336,8 +336,7 @@ namespace TorroTec.DataAccessLayer
             // date literal in the OleDb query text.
             string SQLQry_LTA = "Select SalaryHeadAmount from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryHeadId =" + SalaryHeadIdLTA + " and SalaryMonthYear=#" + SalaryMonthYear + "#";
             decimal LTAAmount = SmartOfficePayroll_ExecuteScalarDecimal(SQLQry_LTA, "");
-            // Stays 0 for any CalcBasis other than "PayDays", in which case a zero amount is
-            // stored.
+            // Set below: prorated for CalcBasis "PayDays", otherwise the full monthly amount.
             decimal EarnedLTAAmount = 0;
             string CalcBasis = "";
             // Uses the same filter and ValidFrom ordering as the head lookup above, so the basis
@@ -350,7 +349,7 @@ namespace TorroTec.DataAccessLayer
             // thrown before the delete below, so the stored record is left as it was.
             if (CalcBasis == "PayDays")
                 EarnedLTAAmount = (LTAAmount / SalaryCalendayDays * PayDays);
-            else if (CalcBasis == "PayDays")
+            else
             {
                 EarnedLTAAmount = LTAAmount;
             }
