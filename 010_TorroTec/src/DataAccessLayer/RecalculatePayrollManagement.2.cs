@@ -46,13 +46,12 @@ namespace TorroTec.DataAccessLayer
             MaxLossOnPropertyAmount = drMasterCompany["MaxLossOnPropertyAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drMasterCompany["MaxLossOnPropertyAmount"]);
             Max80EEAmount = drMasterCompany["Max80EEAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drMasterCompany["Max80EEAmount"]);
             string SalaryMonthVarchar = "";
-            SalaryMonthVarchar = Convert.ToString(tmpSalaryMonth.Month) + ",";
+            SalaryMonthVarchar = "," + Convert.ToString(tmpSalaryMonth.Month) + ",";
             int intSalaryMonthVarcharIndex = 0;
-            // Tax is computed only when "month," appears after the first character of
-            // TaxCalculationMonth, so a hit at index 0 does not count. Example: ",3,6," with
-            // salary month 3 finds "3," at index 1 and sets IsCalculateTax.
+            // Tax is computed only when ",month," appears in TaxCalculationMonth. Example:
+            // ",3,6," with salary month 3 finds ",3," at index 0 and sets IsCalculateTax.
             intSalaryMonthVarcharIndex = TaxCalculationMonth.IndexOf(SalaryMonthVarchar);
-            if (intSalaryMonthVarcharIndex > 0) IsCalculateTax = true;
+            if (intSalaryMonthVarcharIndex >= 0) IsCalculateTax = true;
             
             // A value of just "," switches tax calculation on for every month.
             if (TaxCalculationMonth == ",") IsCalculateTax = true;
@@ -811,16 +810,15 @@ namespace TorroTec.DataAccessLayer
                 writelog("TaxableFBPAmountProffSubmitted-" + TaxableFBPProffSubmission.ToString());
                 writelog("TaxableFBPAmountAtEnd from earned-" + TaxableFBPAmountAtEnd.ToString());
                 writelog("TotalannualwithFBPRemainingAmount from earned-" + TotalannualIncomeas.ToString());
-                // This total sums every previous-employment row for the year, while the loop below
-                // leaves the fields holding only the last row's values.
+                // This total sums every previous-employment row for the year, as does the loop below.
                 TotalannualIncomeas += SmartOfficePayroll_ExecuteScalarDecimal("select SUM(IncomeAfterExemption) from PRoll_PreviousEmploymentIncomes  where EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear.ToString());
                 sqlCommand = "select IncomeAfterExemption,ProvidentFund,ProfessionalTax from PRoll_PreviousEmploymentIncomes where EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear.ToString();
                 SmartOfficePayroll_FillDataTable(sqlCommand, objPRoll_PreviousEmploymentIncomes);
                 foreach (DataRow dr2 in objPRoll_PreviousEmploymentIncomes.Rows)
                 {
-                    TotalIncomePreviousEmployment = Convert.ToDecimal(dr2["IncomeAfterExemption"]);
-                    TotalPFPreviousEmployment = Convert.ToDecimal(dr2["ProvidentFund"]);
-                    TotalPTPreviousEmployment = Convert.ToDecimal(dr2["ProfessionalTax"]);
+                    TotalIncomePreviousEmployment += Convert.ToDecimal(dr2["IncomeAfterExemption"]);
+                    TotalPFPreviousEmployment += Convert.ToDecimal(dr2["ProvidentFund"]);
+                    TotalPTPreviousEmployment += Convert.ToDecimal(dr2["ProfessionalTax"]);
                 }
                 writelog("@TotalannualwithPreviousEmployment from earned-" + TotalannualIncomeas.ToString());
                 decimal TotalFutureProjectionIncome = 0;
@@ -955,12 +953,12 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataTable(sqlCommand, objPreviousEmploymentDataTable);
                 foreach (DataRow dr3 in objPreviousEmploymentDataTable.Rows)
                 {
-                    PreviousEmploymentRawTax = Convert.ToDecimal(dr3["RawTax"]);
-                    PreviousEmploymentEducationCess = Convert.ToDecimal(dr3["EducationCess"]);
-                    PreviousEmploymentSurCharge = Convert.ToDecimal(dr3["SurCharge"]);
-                    ProvidentFund = Convert.ToDecimal(dr3["ProvidentFund"]);
-                    ProfessionalTax = Convert.ToDecimal(dr3["ProfessionalTax"]);
-                    PreviousIncomeTax =dr3["IncomeTax"] == DBNull.Value ?0 : Convert.ToDecimal(dr3["IncomeTax"]);
+                    PreviousEmploymentRawTax += Convert.ToDecimal(dr3["RawTax"]);
+                    PreviousEmploymentEducationCess += Convert.ToDecimal(dr3["EducationCess"]);
+                    PreviousEmploymentSurCharge += Convert.ToDecimal(dr3["SurCharge"]);
+                    ProvidentFund += Convert.ToDecimal(dr3["ProvidentFund"]);
+                    ProfessionalTax += Convert.ToDecimal(dr3["ProfessionalTax"]);
+                    PreviousIncomeTax +=dr3["IncomeTax"] == DBNull.Value ?0 : Convert.ToDecimal(dr3["IncomeTax"]);
                 }
                 decimal PTDeductedAsof = 0;
                 decimal PTFuture = 0;
