@@ -113,12 +113,12 @@ namespace TorroTec.DataAccessLayer
                 AttendanceLockOn = SmartOfficePayroll_ExecuteScalarInt("select top 1 AttendanceLockOn from MasterSettings", "");
                 // With a lock day other than 1, the period runs from that day of the previous
                 // month to that day of this month. Its length is taken as the calendar days. For
-                // example, lock day 21 with a 30-day previous month gives 30. The lock day must
-                // exist in the salary month, or the date conversion throws.
+                // example, lock day 21 with a 30-day previous month gives 30. A lock day past the
+                // salary month's end is taken as its last day.
                 if (AttendanceLockOn != 1)
                 {
                     DateTime dtToDate;
-                    DateTime dt = Convert.ToDateTime(SalaryMonthDateTime.Year + "-" + SalaryMonthDateTime.Month + "-" + AttendanceLockOn);                    
+                    DateTime dt = new DateTime(SalaryMonthDateTime.Year, SalaryMonthDateTime.Month, Math.Min(AttendanceLockOn, DateTime.DaysInMonth(SalaryMonthDateTime.Year, SalaryMonthDateTime.Month)));                    
                     dtToDate = dt.AddMonths(-1);
                     SalaryCalendayDays = CommonFunction.DateDiff_int(DateInterval.Day, dtToDate, dt);                    
                 }
@@ -376,7 +376,7 @@ namespace TorroTec.DataAccessLayer
                         TotalDurationWorkedHours = TotalDurationWorkedHours + MonthHour;
                         string RoundOffToNearest = objAttSettings.RoundOffToNearest;
                         // The remainder is taken from the raw minutes. Each rounding branch then
-                        // rebuilds the worked hours from minutes alone, which drops the weekly off
+                        // rebuilds the worked hours from the rounded minutes plus the weekly off
                         // and holiday hours added above.
                         int remainder = (Convert.ToInt32(TotalMinutesWorked)) % 60; // TO GET REMAINING MINITUES
 
@@ -395,7 +395,7 @@ namespace TorroTec.DataAccessLayer
                             else if (remainder > 45 && remainder <= 60)
                                 TotalMinutesWorked = TotalMinutesWorked - remainder + 60;
 
-                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60);
+                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60) + MonthHour;
                         }
                         else if (RoundOffToNearest == "30")
                         {
@@ -406,7 +406,7 @@ namespace TorroTec.DataAccessLayer
                             else if (remainder >= 45)
                                 TotalMinutesWorked = TotalMinutesWorked - remainder + 60;
 
-                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60);
+                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60) + MonthHour;
                         }
                         else if (RoundOffToNearest == "60")
                         {
@@ -415,7 +415,7 @@ namespace TorroTec.DataAccessLayer
                             else if (remainder > 30)
                                 TotalMinutesWorked = TotalMinutesWorked - remainder + 60;
 
-                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60);
+                            TotalDurationWorkedHours = Convert.ToDecimal(TotalMinutesWorked) / Convert.ToDecimal(60) + MonthHour;
                         }
 
                         writelog("MonthlyHour Calculation TotalCompletePaidHours-" + TotalDurationWorkedHours.ToString());
@@ -627,6 +627,7 @@ namespace TorroTec.DataAccessLayer
                 global::TorroTec.Models.Formula objFormula = objFormulaManagement.GetFormulaDetails(SalaryStructure_FormulaId);
                 string FormulaQuery = objFormula.Expression;
                 if (FormulaQuery.Contains("TotalHolidayGroupHolidayCount")) TotalHolidayGroupHolidayCount = GetAssignedHolidaysBetweenDate(EmployeeId, FromDate, ToDate, ShiftRotationMasterId);
+                if (FormulaQuery.Contains("TotalHolidayGroupHolidayCountSalaryCalendar")) TotalHolidayGroupHolidayCountSalaryCalendar = GetSalaryCalendayDaysAssignedHolidaysBetweenDate(EmployeeId, FromDate, ToDate, ShiftRotationMasterId);
 
                 FormulaQuery = FormulaQuery.Replace("{TotalAbsentDays}", TotalAbsentCount.ToString());
                 FormulaQuery = FormulaQuery.Replace("{TotalPresentDays}", TotalPresentCount.ToString());
