@@ -309,6 +309,8 @@ namespace TorroTec.DataAccessLayer
 
                     if (ress != null && ress.Length > 0)
                         cte_ESIDependedSalaryHeads1DataTable = ress.CopyToDataTable();
+                    else
+                        cte_ESIDependedSalaryHeads1DataTable = objSalaryStructureHeadsDataTable.Clone();
 
                     foreach (DataRow x in cte_ESIDependedSalaryHeads1DataTable.Rows)
                     {
@@ -327,7 +329,7 @@ namespace TorroTec.DataAccessLayer
                         {
                             decimal ActualEarningAmount = r["ActualEarningAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(r["ActualEarningAmount"]);
                             if (ActualEarningAmount != -1)
-                                ESIGross += Convert.ToDecimal(r["ActualEarningAmount"]) * (Convert.ToDecimal(dr_ESIDependedSalaryHeadsDataTable["ESICPercentage"]) / 100);
+                                ESIGross += ActualEarningAmount * (Convert.ToDecimal(dr_ESIDependedSalaryHeadsDataTable["ESICPercentage"]) / 100);
                         }
 
                     }
