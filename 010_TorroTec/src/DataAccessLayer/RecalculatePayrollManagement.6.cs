@@ -476,6 +476,7 @@ namespace TorroTec.DataAccessLayer
                                 // The employee ESI total is accumulated even when no PF/ESI row is
                                 // updated because the employee has no ESI number or group.
                                 SupplementaryEmployeeESI += SuppEmployeeESIAmount;
+                                SupplementaryEmployerESI += SupplementaryEmployerESIAmount;
 
 
                             }
