@@ -367,7 +367,7 @@ namespace TorroTec.DataAccessLayer
                         CurrentMonthSalaryBasicAmount += Convert.ToDecimal(dr1["SalaryHeadAmount"]);
                     if (IsCurrentMonthRent)
                     {
-                        DataRow[] drArrear = objtmpPRoll_EmployeeArrearEarningSalaryAsOf.Select("TDSExemptionReferenceId=3 and ArrearEarnedMonth='" + tmpMonthly.ToString() + "'");
+                        DataRow[] drArrear = objtmpPRoll_EmployeeArrearEarningSalaryAsOf.Select("TDSExemptionReferenceId=3 and ArrearEarnedMonth='" + tmpMonthly.ToString("yyyy-MM-dd") + "'");
                         foreach (DataRow dr1 in drArrear)
                             CurrentMonthArrearBasicAmount += Convert.ToDecimal(dr1["ArrearAmount"]);
                     }
@@ -432,7 +432,7 @@ namespace TorroTec.DataAccessLayer
                         SalaryBasicAmount += Convert.ToDecimal(dr1["SalaryHeadAmount"]);
                     if (IsCurrentMonthRent)
                     {
-                        DataRow[] drOtherAmountArrear = objtmpPRoll_EmployeeArrearEarningSalaryAsOf.Select("TDSExemptionReferenceId in(2,12) and ArrearEarnedMonth='" + tmpMonthly.ToString() + "'");
+                        DataRow[] drOtherAmountArrear = objtmpPRoll_EmployeeArrearEarningSalaryAsOf.Select("TDSExemptionReferenceId in(2,12) and ArrearEarnedMonth='" + tmpMonthly.ToString("yyyy-MM-dd") + "'");
                         foreach (DataRow dr1 in drOtherAmountArrear)
                             ArrearBasicAmount += Convert.ToDecimal(dr1["ArrearAmount"]);
                     }
