@@ -176,7 +176,7 @@ namespace TorroTec.DataAccessLayer
                                 if (DeclaredAmount > 40000)
                                 {
                                     if (EmployeeAge < 60)
-                                        ActualAmount = 40000;
+                                        ActualAmount = Math.Min(ActualAmount, 40000);
                                 }
                             }
 
@@ -191,14 +191,17 @@ namespace TorroTec.DataAccessLayer
                             }
 
                             // The per-item limit overwrites both ActualAmount and DeductibleAmount
-                            // in the database. In the cache only ActualAmount changes, so the
-                            // DeductibleAmount already cached stays uncapped.
+                            // in the database. The cache is updated the same way, so the
+                            // category sum sees the capped value.
                             if (ActualAmount > SeprateExemptionLimit)
                             {
                                 writelog("@@SeprateExemptionLimit - " + SeprateExemptionLimit);
                                 DataRow dr3 = objtmpEmployeeTDSExemptionDataTable.Select("TDSExemptionId=" + TDSExemptionId).FirstOrDefault();
                                 if (dr3 != null)
+                                {
                                     dr3["ActualAmount"] = SeprateExemptionLimit;
+                                    dr3["DeductibleAmount"] = SeprateExemptionLimit;
+                                }
                                 query = " update Proll_EmployeeTDSExemption set ActualAmount=" + SeprateExemptionLimit + ",DeductibleAmount=" + SeprateExemptionLimit + " where TDSExemptionId=" + TDSExemptionId + " and EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear + "";
                                 SmartOfficePayroll_ExecuteNonQuery(query, "");
                             }
@@ -247,12 +250,13 @@ namespace TorroTec.DataAccessLayer
                                 DependentTotalAmount += dr11["ActualAmount"] == System.DBNull.Value ? 0 : Convert.ToDecimal(dr11["ActualAmount"]);
 
 
-                            // If the combined individual claims exceed 50000, exactly 50000 is
-                            // credited directly. Those rows' DeductibleAmount is set to 0 so the
-                            // category sum below does not count them again.
+                            // If the combined individual claims exceed 50000, at most 50000 is
+                            // credited directly, with the non-senior part held to 25000. Those rows'
+                            // DeductibleAmount is set to 0 so the category sum below does not count
+                            // them again.
                             if (IndividualTotalAmount > Medcal_B)
                             {
-                                AllchapterITExemptionExceptHRA += Medcal_B;
+                                AllchapterITExemptionExceptHRA += Math.Min(Medcal_B, Math.Min(IndividualNonSeniorciticenActualAmount, Medcal_A) + IndividualTotalAmount - IndividualNonSeniorciticenActualAmount);
                                 foreach (DataRow dr11 in LimitB1)
                                     dr11["DeductibleAmount"] = 0;
                             }
@@ -304,8 +308,8 @@ namespace TorroTec.DataAccessLayer
                             ExemptionAmount += (dr1["DeductibleAmount"] == System.DBNull.Value ? 0 : Convert.ToDecimal(dr1["DeductibleAmount"]));
 
                         // A category with a null MaxExemptionLimit gives an empty string, and
-                        // Convert.ToDecimal throws on that.
-                        if (ExemptionAmount > Convert.ToDecimal(MaxExemptionLimit))
+                        // is left without a category cap.
+                        if (!string.IsNullOrEmpty(MaxExemptionLimit) && ExemptionAmount > Convert.ToDecimal(MaxExemptionLimit))
                         {
                             writelog(ExemptionCategory + " - Qualify Limit " + ExemptionAmount + " - MaxExemptionLimit " + MaxExemptionLimit);
                             ExemptionAmount = Convert.ToDecimal(MaxExemptionLimit);
