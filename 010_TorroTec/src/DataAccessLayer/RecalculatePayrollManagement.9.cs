@@ -215,8 +215,8 @@ FinancialYear.ToString() + "," + dle_Amount_Minium.ToString() + "," + dle_Amount
         }
         private void CalculateAdditionalEarning(string SalaryMonth, string EmployeeId, DataTable objSalaryStructureHeadsDataTable)
         {
-            int dif_month_year = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Month, DOJ.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd"));
-            int totalmonths_cal = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Day, DOJ.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd"));
+            int dif_month_year = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Year, DOJ.ToString("yyyy-MM-dd"), Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd"));
+            int totalmonths_cal = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Month, DOJ.ToString("yyyy-MM-dd"), Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd"));
             SmartOfficePayroll_ExecuteNonQuery("delete from PRoll_ActualEmployeeAdditionalEarning where SalaryMonthYear=#" + SalaryMonth + "# and EmployeeId=" + EmployeeId, "");
             ralroNor.ClassObj.Employee employeedetails = new ralroNor.ClassObj.Employee();
             DataTable Stmp_AdditionalEarnings = new DataTable();
