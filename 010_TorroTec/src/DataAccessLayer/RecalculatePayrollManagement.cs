@@ -115,6 +115,8 @@ namespace TorroTec.DataAccessLayer
             tmpPRoll_EmployeeActualEarningSalaryHeadsWithAllComponent = new System.Data.DataTable();
             objtmpPRoll_SalaryStructureHeadsForFBP = new System.Data.DataTable();
             objPRoll_EmployeeTheoriticalFixedEarningSalaryRateDetailsDataTable = new System.Data.DataTable();
+            objPRoll_EmployeeTheoriticalFixedEarningSalaryRateDetailsProjectionStatuoryDataTable = new System.Data.DataTable();
+            objPRoll_EmployeeEarnedGrossTheoriticalDataTable = new System.Data.DataTable();
             objtmpTheoriticalSalaryCurrentMonthWithAllSalaryHeadsIncludingFBP = new System.Data.DataTable();
             objtmpPRoll_EmployeeActualEarningSalaryHeadsWithoutFBP = new System.Data.DataTable();
             objFBPSalaryHeadDataTable = new System.Data.DataTable();
