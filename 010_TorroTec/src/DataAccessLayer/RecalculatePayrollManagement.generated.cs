@@ -13,12 +13,12 @@ namespace TorroTec.DataAccessLayer
         private void CalculatePayrollProcessComponents(String SalaryMonth, String EmployeeId, DataTable objSalaryStructureHeadsDataTable2, String StrFormulaFilterExpression = "")
         {
           
-            // This is the difference in whole years from DOJ to today, despite the name. It fills
+            // This is the difference in whole years from DOJ to the end of the salary period, despite the name. It fills
             // {No Of Years Service Completed}.
-            Int32 DurationWorkinDays = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Year, DOJ.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd"));
-            // Months from DOJ to today, which fills {No Of Months Service Completed}. Both values
-            // are measured to the current date, not to the salary month.
-            Int32 Duration = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Month, DOJ.ToString("yyyy-MM-dd"), DateTime.Now.ToString("yyyy-MM-dd"));
+            Int32 DurationWorkinDays = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Year, DOJ.ToString("yyyy-MM-dd"), Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd"));
+            // Months from DOJ to the end of the salary period, which fills {No Of Months Service Completed}. Both values
+            // are measured to the salary period, not to the current date.
+            Int32 Duration = ralroNor.CommonFunction.DateDiff_int(ralroNor.DateInterval.Month, DOJ.ToString("yyyy-MM-dd"), Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd"));
             // These are heads without any special daily, DA slab, shift allowance or OT
             // calculation, sorted by processing order.
             DataRow[] rows = objSalaryStructureHeadsDataTable2.Select("IsCalculateBasicDaily=0 and IsCalculateDAOnSlab=0 and IsCalculateShiftAllowance=0 and IsCalculateOTCalculation=0");
@@ -132,16 +132,16 @@ namespace TorroTec.DataAccessLayer
 
                     // The caller's filter is appended as an extra SQL condition on the
                     // PRoll_Formula row. When it does not match, the scalar comes back empty and
-                    // the return below stops processing.
+                    // the head is skipped below.
                     if (!string.IsNullOrWhiteSpace(StrFormulaFilterExpression))
                         StrMasterCompany += " and " + StrFormulaFilterExpression;
                     string Expression = SmartOfficePayroll_ExecuteScalarString(StrMasterCompany, "");
 
-                    // An empty expression, or a FormulaId that the optional filter rules out, ends
-                    // the whole method with return rather than moving to the next head, so heads
-                    // later in the processing order are not evaluated in that case.
+                    // An empty expression, or a FormulaId that the optional filter rules out, skips
+                    // this head and moves to the next head, so heads later in the processing
+                    // order are still evaluated in that case.
                     if (string.IsNullOrWhiteSpace(Expression))
-                        return;
+                        continue;
                     
                    
                     int dr_SalaryHeadId = (dr["SalaryHeadId"] == DBNull.Value) ? 0 : Convert.ToInt32(dr["SalaryHeadId"]);
@@ -445,9 +445,9 @@ namespace TorroTec.DataAccessLayer
                         {
                             Decimal BaseRate1 = 0;
                             if (dr["CalcBasis"].ToString() == "PayDays")
-                                BaseRate1 = Convert.ToDecimal(result) / SalaryCalendayDays * PayDays;
+                                BaseRate1 = Convert.ToDecimal(result1) / SalaryCalendayDays * PayDays;
                             else
-                                BaseRate1 = Convert.ToDecimal(result);
+                                BaseRate1 = Convert.ToDecimal(result1);
                             // Unless the head allows negatives, a negative amount is stored as 0.
                             if (ObjSalaryHeadModel.IsAllowNegativeValue == false)
                                 if (BaseRate1 < 0)
