@@ -158,6 +158,7 @@ namespace TorroTec.DataAccessLayer
             foreach (DataRow objDataRowMainEmployeeId in DataTableEmployeeIds.Rows)
             {
                 string EmployeeId = Convert.ToString(objDataRowMainEmployeeId["EmployeeId"]);
+                TempDOR = Convert.ToDateTime("3000-01-01");
 
                 Employee objEmployee = objEmployeeManagement.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
 
@@ -623,7 +624,7 @@ namespace TorroTec.DataAccessLayer
                         }
                     }
 
-                    // Let-out rows fill Lender1 only while it is still empty. Lender2 to Lender4
+                    // Let-out rows fill Lender1 only while it is still empty. Lender2 and Lender3
                     // are overwritten by each later row, and every PAN found adds to the count.
                     foreach (DataRow ObjDataRow in DataTableLetOutHouseProperty.Rows)
                     {
@@ -663,19 +664,6 @@ namespace TorroTec.DataAccessLayer
                                 Lender3Name = ObjDataRow["Lender3Name"].ToString();
                             }
                         }
-
-                        // Lender4PANNo is not in either SELECT list, so reading it from the row
-                        // throws.
-                        if (ObjDataRow["Lender4PANNo"] != DBNull.Value)
-                        {
-                            if (!string.IsNullOrWhiteSpace(ObjDataRow["Lender4PANNo"].ToString()))
-                            {
-                                CountOfPANLender += 1;
-                                IsInterestPaidUnderHouse = "Y";
-                                Lender4PANNo = ObjDataRow["Lender4PANNo"].ToString();
-                                Lender4Name = ObjDataRow["Lender4Name"].ToString();
-                            }
-                        }
                     }
 
 
@@ -697,8 +685,7 @@ namespace TorroTec.DataAccessLayer
                     List<LandLordDetails> objList = new List<LandLordDetails>();
 
                     // Every month's rent is totalled, including months without a landlord PAN.
-                    // Rows with a PAN are all added to the list, so the same landlord can appear
-                    // more than once.
+                    // Each landlord PAN is added to the list only once.
                     foreach (DataRow objDataRow1 in DataTableEmployeeHouseRent.Rows)
                     {
                         TotalRentPaidAmount += objDataRow1["RentPaidAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(objDataRow1["RentPaidAmount"]);
@@ -706,7 +693,8 @@ namespace TorroTec.DataAccessLayer
                         {
                             if (!string.IsNullOrWhiteSpace(objDataRow1["LanlordPANNumber"].ToString()))
                             {
-                                bool IsLOandLordExists = objList.Select(objDetails => objDetails.LandLordPANNo == objDataRow1["LanlordPANNumber"].ToString()).FirstOrDefault();
+                                bool IsLOandLordExists = objList.Any(objDetails => objDetails.LandLordPANNo == objDataRow1["LanlordPANNumber"].ToString());
+                                if (!IsLOandLordExists)
                                 objList.Add(new LandLordDetails()
                                 {
                                     LandLordName = objDataRow1["LanlordName"].ToString(),
@@ -995,10 +983,10 @@ namespace TorroTec.DataAccessLayer
                     DataRow[] dsec80CEmpTaxableExemptions = dtTaxableExemptions.Select("EmployeeId=" + EmployeeId + " and (ExemptionName like '80C - %' or ExemptionName='PF Deduction' or ExemptionName='80CCC - Contribution to Pension Fund')");
                     decimal d80CMaxExemptionLimit = 0;
 
-                    // The 80C cap is taken from the first row of the whole exemptions table, not
-                    // from this employee's rows. An empty table gives a cap of 0.
-                    if (dtTaxableExemptions.Rows.Count > 0)
-                        d80CMaxExemptionLimit = Convert.ToDecimal(dtTaxableExemptions.Rows[0]["MaxExemptionLimit"]);
+                    // The 80C cap is taken from the first of this employee's 80C rows. With no
+                    // such rows the cap is 0.
+                    if (dsec80CEmpTaxableExemptions.Length > 0)
+                        d80CMaxExemptionLimit = Convert.ToDecimal(dsec80CEmpTaxableExemptions[0]["MaxExemptionLimit"]);
 
 
                     foreach (DataRow ObjActualDataRow in dsec80CEmpTaxableExemptions)
