@@ -437,7 +437,7 @@ namespace TorroTec.DataAccessLayer
                     else if (HasSpecialChar)
                         strLogMessage += "Name should not contains Special Character for EmployeeCode-" + EmployeeCode + "." + Environment.NewLine;
 
-                    // The check runs once per employee, inside the loop. The first employee that
+                    // The check runs once per employee, inside the loop, and once after it. The first employee that
                     // leaves text in strLogMessage ends the whole export: rows built for earlier
                     // employees are dropped, and only the "Error-" text is returned.
                     if (!string.IsNullOrWhiteSpace(strLogMessage))
@@ -468,7 +468,7 @@ namespace TorroTec.DataAccessLayer
                         // When the PF joining date is missing or DateTime.MinValue, the date of
                         // joining is used. The EPS joining date always copies the EPF one.
                         if (objPFChallanReportRow.DateOfJoiningEPF == "") objPFChallanReportRow.DateOfJoiningEPF = dtDOJ.ToString("dd/MM/yyyy");
-                        else if (Convert.ToDateTime(objPFChallanReportRow.DateOfJoiningEPF) == DateTime.MinValue) objPFChallanReportRow.DateOfJoiningEPF = dtDOJ.ToString("dd/MM/yyyy");
+                        else if (DateTime.ParseExact(objPFChallanReportRow.DateOfJoiningEPF, "dd/MM/yyyy", CultureInfo.CurrentCulture) == DateTime.MinValue) objPFChallanReportRow.DateOfJoiningEPF = dtDOJ.ToString("dd/MM/yyyy");
                         objPFChallanReportRow.DateOfJoiningEPS = objPFChallanReportRow.DateOfJoiningEPF;
 
                         if (HasSpecialChar)
@@ -487,7 +487,7 @@ namespace TorroTec.DataAccessLayer
                         // A missing or DateTime.MinValue exit date falls back to the date of
                         // resignation. The EPS exit date keeps the original PF exit value.
                         if (objPFChallanReportRow.DateOfExitingEPF == "") objPFChallanReportRow.DateOfExitingEPF = dtDOR.ToString("dd/MM/yyyy");
-                        else if (Convert.ToDateTime(objPFChallanReportRow.DateOfExitingEPF) == DateTime.MinValue) objPFChallanReportRow.DateOfExitingEPF = dtDOR.ToString("dd/MM/yyyy");
+                        else if (DateTime.ParseExact(objPFChallanReportRow.DateOfExitingEPF, "dd/MM/yyyy", CultureInfo.CurrentCulture) == DateTime.MinValue) objPFChallanReportRow.DateOfExitingEPF = dtDOR.ToString("dd/MM/yyyy");
 
 
                     }
@@ -540,6 +540,11 @@ namespace TorroTec.DataAccessLayer
                     objPFChallanReportDataTable.AddPFChallanReportRow(objPFChallanReportRow);
 
                 }
+            }
+            if (!string.IsNullOrWhiteSpace(strLogMessage))
+            {
+                sbdStringBuilder.AppendLine("Error-" + strLogMessage);
+                return sbdStringBuilder;
             }
             // The header is written only for CSV. The text form has no header line.
             string strHeaderLine = "UAN,Member Name,Gross Wages,EPF Wages,EPS WAGES,EDLI WAGES,EPF CONTRI REMITTED,EPS CONTRI REMITTED,EPF EPS DIFF REMITTED,NCP DAYS,REFUND OF ADVANCES";
