@@ -54,7 +54,7 @@ namespace TorroTec.DataAccessLayer
 
                         foreach (DataRow row in SelectemployeeRow)
                         {
-                            decimalTempESIGrossAmount = decimalTempESIGrossAmount + Convert.ToInt64(row["ESIGrossAmount"]);
+                            decimalTempESIGrossAmount = decimalTempESIGrossAmount + Convert.ToDecimal(row["ESIGrossAmount"]);
                         }
                         foreach (DataRow row in SelectTempDataRow)
                         {
