@@ -219,6 +219,9 @@ namespace TorroTec.DataAccessLayer
             else
                 Column = " DOR Between #" + FromMonth + "# and #" + ToMonth + "#";
             string query = "SELECT Employees.EmployeeCode, Employees.EmployeeName,ESINo,PFNo,Gender, Employees.FatherName, Employees.DOJ, Employees.DOR, Employees.DOB, Employees.ContactNo, Employees.MaritialStatus, Employees.Email, Employees.UIDNo, Employees.PANNo, Employees.BankAccountNumber, Employees.ResidentialAddress, Employees.PermanentAddress, Employees.Nomenee1, Employees.Nomenee2, Employees.Nomenee1Per, Employees.Nomenee2Per, Designations.DesignationsName, Companies.CompanySName, Departments.DepartmentSName, Locations.LocationName FROM            Employees INNER JOIN Departments ON Employees.DepartmentId = Departments.DepartmentId INNER JOIN Companies ON Employees.CompanyId = Companies.CompanyId INNER JOIN Designations ON Employees.Designation = Designations.DesignationId INNER JOIN Locations ON Employees.Location = Locations.LocationId where Employees.RecordStatus=1 and " + Column;
+            EmployeeIds = FormatIdList(EmployeeIds);
+            if (EmployeeIds != "")
+                query += " and Employees.EmployeeId in (" + EmployeeIds + ")";
 
             DataGridDAL objData = new DataGridDAL();
             DataTable dtPayrollDate = objData.getDataGridRecordsWithSQL(query, "");
@@ -235,9 +238,10 @@ namespace TorroTec.DataAccessLayer
                 row.ESINo = dr["ESINo"].ToString();
                 row.PFNo = dr["PFNo"].ToString();
                 row.Gender = dr["Gender"].ToString();
-                // Convert.ToDateTime is applied to DOJ, DOR and DOB alike.
+                // Convert.ToDateTime is applied to DOJ, DOR and DOB alike; an empty DOR gives an
+                // empty DOL.
                 row.DOJ = Convert.ToDateTime(dr["DOJ"]).ToString("dd-MMM-yyyy");
-                row.DOL = Convert.ToDateTime(dr["DOR"]).ToString("dd-MMM-yyyy");
+                row.DOL = dr["DOR"] == DBNull.Value ? "" : Convert.ToDateTime(dr["DOR"]).ToString("dd-MMM-yyyy");
                 row.DOB = Convert.ToDateTime(dr["DOB"]).ToString("dd-MMM-yyyy");
                 row.MaritialStatus = dr["MaritialStatus"].ToString();
                 row.Email = dr["Email"].ToString();
