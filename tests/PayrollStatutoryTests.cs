@@ -300,6 +300,21 @@ namespace Tests
         }
 
         [Fact]
+        public void FormIListsOnlyTheDeductionsThatAreFines()
+        {
+            AddEmployee(4702, 30000, "Male", false);
+            Execute("INSERT INTO PRoll_AdditionalDeductions (AdditionalDeductionId, AdditionalDeductionName, Description, IsFine, JVID) VALUES (4701, 'Late fine 4701', 'Fine', 1, 0)");
+            Execute("INSERT INTO PRoll_AdditionalDeductions (AdditionalDeductionId, AdditionalDeductionName, Description, IsFine, JVID) VALUES (4702, 'Canteen 4702', 'Canteen', 0, 0)");
+            Execute("INSERT INTO PRoll_ActualEmployeeAdditionalDeduction (AdditionalDeductionId, Amount, EmployeeId, SalaryMonthYear) VALUES (4701, 50, 4702, '2032-11-01')");
+            Execute("INSERT INTO PRoll_ActualEmployeeAdditionalDeduction (AdditionalDeductionId, Amount, EmployeeId, SalaryMonthYear) VALUES (4702, 300, 4702, '2032-11-01')");
+
+            var objFines = (Payroll.FormIFineDataTable)new ReportControllerManagement().FormIReport_Click("4702", "2032-11-01")[0];
+
+            // One row, the fine of 50; the canteen deduction is no fine.
+            Assert.Equal(new[] { "P4702|50|30000" }, objFines.Rows.Cast<Payroll.FormIFineRow>().Select(r => r.EmployeeCode + "|" + Convert.ToDecimal(r.FineAmount).ToString("0.##") + "|" + Convert.ToDecimal(r.GrossSalary).ToString("0.##")));
+        }
+
+        [Fact]
         public void AnEmployeesOtherIncomeOfTheYearIsSavedAndReadBackWithItsId()
         {
             var objManagement = new EmployeeProofofInvestmentManagement();

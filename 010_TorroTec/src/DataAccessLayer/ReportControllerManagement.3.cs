@@ -214,8 +214,8 @@ namespace TorroTec.DataAccessLayer
          Employees.FatherName, Employees.Gender, Departments.DepartmentSName, 
          PRoll_AdditionalDeductions.IsFine, PRoll_ActualEmployeeAdditionalDeduction.SalaryMonthYear, 
          PRoll_ActualEmployeeAdditionalDeduction.Amount
-         FROM PRoll_AdditionalDeductions, 
-         (PRoll_ActualEmployeeAdditionalDeduction INNER JOIN
+         FROM ((PRoll_AdditionalDeductions INNER JOIN
+         PRoll_ActualEmployeeAdditionalDeduction ON PRoll_AdditionalDeductions.AdditionalDeductionId = PRoll_ActualEmployeeAdditionalDeduction.AdditionalDeductionId) INNER JOIN
          Employees ON PRoll_ActualEmployeeAdditionalDeduction.EmployeeId = Employees.EmployeeId) INNER JOIN"
                + " Departments ON Employees.DepartmentId = Departments.DepartmentId "
                + " where IsFine=1 and SalaryMonthYear = #" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#"
