@@ -193,7 +193,7 @@ namespace TorroTec.DataAccessLayer
                 if (EmployeeResult.Rows.Count > 0)
                     curEmployee = EmployeeResult.Select("EmployeeId=" + EmployeeId).FirstOrDefault();
 
-                DataRow row_old_Value1 = EmployeeResult.Select("EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId).FirstOrDefault();
+                DataRow row_old_Value1 = EmployeeResult.Rows.Count > 0 ? EmployeeResult.Select("EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId).FirstOrDefault() : null;
 
 
                 // An employee with no earnings this month has every old head listed as removed,
@@ -242,7 +242,7 @@ namespace TorroTec.DataAccessLayer
                 if (EmployeeResult1.Rows.Count > 0)
                     curEmployee = EmployeeResult1.Select("EmployeeId=" + EmployeeId).FirstOrDefault();
 
-                DataRow row_old_Value1 = EmployeeResult1.Select("EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId).FirstOrDefault();
+                DataRow row_old_Value1 = EmployeeResult1.Rows.Count > 0 ? EmployeeResult1.Select("EmployeeId=" + EmployeeId + " and SalaryHeadId=" + SalaryHeadId).FirstOrDefault() : null;
 
 
                 if (curEmployee == null)
@@ -414,12 +414,12 @@ namespace TorroTec.DataAccessLayer
                 }
 
                 var EmployeeId = row["EmployeeId"].ToString();
-                // DOB, DOJ and DOR are converted for every employee before Status is checked, so
+                // DOB and DOJ are converted for every employee before Status is checked, so
                 // each must be non-null even for working staff. Convert.ToDateTime throws on
-                // DBNull.
+                // DBNull. A missing DOR is taken as DateTime.MinValue.
                 DateTime DOB = Convert.ToDateTime(row["DOB"]);
                 DateTime DOJ = Convert.ToDateTime(row["DOJ"]);
-                DateTime DOR = Convert.ToDateTime(row["DOR"]);
+                DateTime DOR = row["DOR"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(row["DOR"]);
                 var Status = row["Status"].ToString();
                 // Joining details are filled only for working employees whose joining date falls
                 // in the report month. Other rows leave these fields unset.
@@ -438,9 +438,9 @@ namespace TorroTec.DataAccessLayer
                     // When no PF joining date is stored, or it parses to DateTime.MinValue, the
                     // ordinary joining date is used instead.
                     if (resultRow.DateOfJoiningEPF == "")
-                        resultRow.DateOfJoiningEPF = DOJ.ToString("dd/MM/yyyy");
+                        resultRow.DateOfJoiningEPF = DOJ.ToShortDateString();
                     else if (Convert.ToDateTime(resultRow.DateOfJoiningEPF) == DateTime.MinValue)
-                        resultRow.DateOfJoiningEPF = DOJ.ToString("dd/MM/yyyy");
+                        resultRow.DateOfJoiningEPF = DOJ.ToShortDateString();
 
                     resultRow.DateOfJoiningEPS = resultRow.DateOfJoiningEPF;
 
@@ -465,7 +465,7 @@ namespace TorroTec.DataAccessLayer
 
                     if (resultRow.DateOfExitingEPF == "")
                         resultRow.DateOfExitingEPF = DOR.ToString("dd/MM/yyyy");
-                    else if (Convert.ToDateTime(resultRow.DateOfExitingEPF) == DateTime.MinValue)
+                    else if (DateTime.ParseExact(resultRow.DateOfExitingEPF, "dd/MM/yyyy", null) == DateTime.MinValue)
                         resultRow.DateOfExitingEPF = DOR.ToString("dd/MM/yyyy");
                 }
 
