@@ -104,7 +104,7 @@ namespace TorroTec.DataAccessLayer
                     string empolyeeId = drCurrent["EmployeeId"].ToString();
                     DateTime DOB = Convert.ToDateTime(drCurrent["DOB"]);
                     DateTime DOJ = Convert.ToDateTime(drCurrent["DOJ"]);
-                    DateTime DOR = Convert.ToDateTime(drCurrent["DOR"]);
+                    DateTime DOR = drCurrent["DOR"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(drCurrent["DOR"]);
                     string strStatus = drCurrent["Status"].ToString();
 
 
@@ -136,9 +136,9 @@ namespace TorroTec.DataAccessLayer
                         // joining date is missing or parses to DateTime.MinValue. The EPS date is
                         // then copied from it, so both always match.
                         if (objPFChallanReportRow.DateOfJoiningEPF == "")
-                            objPFChallanReportRow.DateOfJoiningEPF = DOJ.ToString("dd/MM/yyyy");
+                            objPFChallanReportRow.DateOfJoiningEPF = DOJ.ToShortDateString();
                         else if (Convert.ToDateTime(objPFChallanReportRow.DateOfJoiningEPF) == DateTime.MinValue)
-                            objPFChallanReportRow.DateOfJoiningEPF = DOJ.ToString("dd/MM/yyyy");
+                            objPFChallanReportRow.DateOfJoiningEPF = DOJ.ToShortDateString();
 
                         objPFChallanReportRow.DateOfJoiningEPS = objPFChallanReportRow.DateOfJoiningEPF;
 
@@ -151,6 +151,12 @@ namespace TorroTec.DataAccessLayer
                         else if (Convert.ToDateTime(objPFChallanReportRow.DateOfJoiningEPS) > (Convert.ToDateTime(drpSalaryMonth).AddMonths(1)))
                             MessageErrorPFGroup = MessageErrorPFGroup + "DateOfJoiningEPS should not be greater than ECR Month for EmployeeCode-" + EmpCode + "." + Environment.NewLine;
 
+                    }
+
+                    if (!string.IsNullOrWhiteSpace(MessageErrorPFGroup))
+                    {
+                        csvcontent.AppendLine("Error-" + MessageErrorPFGroup);
+                        return csvcontent;
                     }
 
 
