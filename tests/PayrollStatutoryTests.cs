@@ -426,6 +426,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheYearlyESIReportHasEachMonthFromAprilToMarch()
+        {
+            AddEmployee(4701, 12000, "Male", true);
+            foreach (string strMonth in new[] { "2032-10-01", "2033-03-01" })
+            {
+                new OverrideManagement().AddOverridePayDays(4701, DateTime.Parse(strMonth), 30);
+                Process("4701", strMonth, true);
+            }
+
+            DataRow objRow = new ReportControllerManagement().ESIYearlyReport_Click(new RepotManagement().ESIYearlyReport("4701", "2032"), "2032")[0].Rows[0];
+
+            // October and March, 12000 each for 30 of 30 days; the months not paid stay empty.
+            Assert.Equal("|12000|12000", string.Join("|", new[] { "Sep", "Oct", "Mar" }.Select(m => objRow[m + "ESIGross"] == DBNull.Value ? "" : Convert.ToDecimal(objRow[m + "ESIGross"]).ToString("0.##"))));
+        }
+
+        [Fact]
         public void PTForm5AGivesTheCompanysListedEmployeesOfTheMonth()
         {
             FormMonths();

@@ -467,12 +467,11 @@ namespace TorroTec.DataAccessLayer
 
             foreach (DataRow drEmployee in dtDistinctEmployeeTable.Rows)
             {
-                // The range runs from 1 April of the given year up to 30 January of the next.
-                // Stepping monthly from 1 April, the loop therefore covers April through January,
-                // ten months; February and March are never reached. Convert.ToDateTime parses
-                // these strings with the current culture.
+                // The range runs from 1 April of the given year up to 31 March of the next.
+                // Stepping monthly from 1 April, the loop therefore covers April through March,
+                // twelve months. Convert.ToDateTime parses these strings with the current culture.
                 pFromDate = Convert.ToDateTime(FinancialYear.ToString() + "-04-01");
-                pToDate = Convert.ToDateTime((FinancialYear + 1).ToString() + "-01-30");
+                pToDate = Convert.ToDateTime((FinancialYear + 1).ToString() + "-03-31");
                 
                 /* --------- get employee esi history record ------------ */
                 DataRow[] drsEmployee = dtAttendanceTable.Select("EmployeeId=" + drEmployee["EmployeeId"] + "");
@@ -509,9 +508,9 @@ namespace TorroTec.DataAccessLayer
             return listDataTable;
         }
         /// <summary>
-        /// One output row is added for each pair of rows sharing an EmployeeId: the outer loop
-        /// walks every row and the inner loop re-selects all rows for that employee. An employee
-        /// with one row gives one output row, and an employee with two rows gives four.
+        /// One output row is added for each gratuity row: the outer loop walks each employee once
+        /// and the inner loop selects all rows for that employee. An employee with one row gives
+        /// one output row, and an employee with two rows gives two.
         /// </summary>
         public List<DataTable> EmployeeGratuityReport_Click(DataSet objDataSet)
         {
@@ -520,7 +519,7 @@ namespace TorroTec.DataAccessLayer
             DataTable dtEmployeeGeatuityTable = objDataSet.Tables[0];
             DataTable dtGrossAmt = new DataTable();
 
-            foreach (DataRow drEmployeeGeatuity in dtEmployeeGeatuityTable.Rows)
+            foreach (DataRow drEmployeeGeatuity in dtEmployeeGeatuityTable.Select().GroupBy(objDataRow => objDataRow["EmployeeId"]).Select(x => x.First()))
             {
                 /* --------- get employee gratuity record ------------ */
                 DataRow[] drEmployeeGeatuityition = dtEmployeeGeatuityTable.Select("EmployeeId=" + drEmployeeGeatuity["EmployeeId"] + "");
