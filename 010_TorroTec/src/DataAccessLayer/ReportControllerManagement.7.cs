@@ -70,7 +70,7 @@ namespace TorroTec.DataAccessLayer
 
                         // Null maps to 0. The lookup below then only matches a table 1 row whose
                         // EmployeeAdvanceId is 0.
-                        int EmpAdvanceId = objRowCloneData["EmployeeAdvanceId"] == DBNull.Value ? 0 : Convert.ToInt32(objRowCloneData["EmployeeAdvanceId"]);
+                        int EmpAdvanceId = dr["EmployeeAdvanceId"] == DBNull.Value ? 0 : Convert.ToInt32(dr["EmployeeAdvanceId"]);
 
                         // When no issue row matches, IssueDate, PrincipalAmount and RateOfInterest
                         // are left unset on the output row.
