@@ -661,12 +661,12 @@ namespace TorroTec.DataAccessLayer
                         TempTotalAmount = TempTotalAmount + FbpAmount;
                         if (CheckProofSubmission && IsProfSubmissionRequired)
                         {
-                            // The financial year runs from 01-Apr of TaxableYear to 30-Mar of the
+                            // The financial year runs from 01-Apr of TaxableYear to 31-Mar of the
                             // next year, compared as yyyy-MM-dd strings. TaxableYear must be a
                             // year number, or Convert.ToInt16 throws.
                             int YearName = Convert.ToInt16(TaxableYear);
                             string FinalStart = YearName.ToString() + "-04-01";
-                            string FinalEnd = (YearName + 1).ToString() + "-03-30";
+                            string FinalEnd = (YearName + 1).ToString() + "-03-31";
                             DataRow[] dr_pro = dtMonthlyProofAmt.Select("SalaryHeadName='" + salheadname + "' and InvoiceDate>='" + FinalStart + "' and InvoiceDate<='" + FinalEnd + "' and IsApproved=1");
                             if (dr_pro.Length > 0)
                             {
@@ -752,7 +752,7 @@ namespace TorroTec.DataAccessLayer
                 {
                     int YearName = Convert.ToInt16(TaxableYear);
                     string FinalStart = YearName.ToString() + "-04-01";
-                    string FinalEnd = (YearName + 1).ToString() + "-03-30";
+                    string FinalEnd = (YearName + 1).ToString() + "-03-31";
                     DataRow[] dr_pro1 = dtMonthlyProofAmt.Select("SalaryHeadName='" + salheadname + "' and InvoiceDate>='" + FinalStart + "' and InvoiceDate<='" + FinalEnd + "' and IsApproved=1");
 
                     decimal TotalPaid = 0;
@@ -797,9 +797,9 @@ namespace TorroTec.DataAccessLayer
                         {
                             // The year range here comes from TaxMonth, which is one month past
                             // EndMonth after the loop, and not from TaxableYear. For example, an
-                            // EndMonth of 01-Mar-2024 gives 01-Apr-2023 to 30-Mar-2024.
+                            // EndMonth of 01-Mar-2024 gives 01-Apr-2023 to 31-Mar-2024.
                             string FinalStart = (TaxMonth.Year - 1).ToString() + "-04-01";
-                            string FinalEnd = TaxMonth.Year.ToString() + "-03-30";
+                            string FinalEnd = TaxMonth.Year.ToString() + "-03-31";
                             ref1.ExemptionAmount = 0;
                             DataRow[] dr = dtMonthlyProofAmt.Select("SalaryHeadName='" + salheadname + "' and InvoiceDate>='" + FinalStart + "' and InvoiceDate<='" + FinalEnd + "' and IsApproved=1");
                             if (dr.Length > 0)
