@@ -251,7 +251,7 @@ namespace TorroTec.DataAccessLayer
                 nds.EmployeeCode = dr["EmployeeCode"].ToString();
                 nds.EmployeeName = dr["EmployeeName"].ToString();
                 nds.Grade = dr["Grade"].ToString();
-                nds.Team =dr["EmployeeName"].ToString();
+                nds.Team =dr["Team"].ToString();
                 nds.Designation = dr["Designation"].ToString();
                 EmployeeDAL objemp = new EmployeeDAL();
                
