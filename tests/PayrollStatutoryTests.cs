@@ -451,6 +451,25 @@ namespace Tests
                 Cells(new RepotManagement().PTForm5A("9395,9396,9397", "2032-10-01", 9301), "EmployeeCode", "SalaryMonthYear", "PTGrossAmount", "PTAmount"));
         }
 
+        /// <summary>A half-yearly PT group: March's PT is rated on the gross of October to February with March's.</summary>
+        [Fact]
+        public void HalfYearlyPTOfMarchIsRatedOnTheGrossOfTheHalfYear()
+        {
+            Execute("INSERT INTO PRoll_PTGroup (PTGroupId, ReturnPeriod, PTGroupName, CertificateNo, StateId) VALUES (4800, 'Half Yearly', 'Chennai', 'PTEC-4800', 9301)");
+            Execute("INSERT INTO PRoll_PTGroupRate (PTGroupId, EffectiveFrom, Gender, MiniumSlab, MaxiumSlab, PTRate) VALUES (4800, '2000-01-01', 'Male', 0, 75000, 0)");
+            Execute("INSERT INTO PRoll_PTGroupRate (PTGroupId, EffectiveFrom, Gender, MiniumSlab, MaxiumSlab, PTRate) VALUES (4800, '2000-01-01', 'Male', 75001, 99999999, 1250)");
+            for (DateTime dtMonth = new DateTime(2032, 10, 1); dtMonth <= new DateTime(2033, 2, 1); dtMonth = dtMonth.AddMonths(1))
+                Execute("INSERT INTO PRoll_ActualEmployeePF_ESI_PT_Deductions (EmployeeId, SalaryMonthYear, PTGrossAmount) VALUES (4800, '" + dtMonth.ToString("yyyy-MM-dd") + "', 20000)");
+            var objHeads = new DataTable();
+            objHeads.Columns.Add("SalaryHeadId", typeof(int));
+            objHeads.Columns.Add("SalaryHeadAmount", typeof(decimal));
+            objHeads.Columns.Add("IsPTDependOn", typeof(int));
+            objHeads.Rows.Add(9301, 20000, 1);
+
+            // October to February 100000 and March 20000: 120000 of the half year.
+            Assert.Equal(1250m, new RepotManagement().CalculatePT("2033-03-01", "4800", objHeads, false, 4800, "Male"));
+        }
+
         [Fact]
         public void PTForm5GivesTheCompanysTotalsForEachMonthOfTheFinancialYear()
         {

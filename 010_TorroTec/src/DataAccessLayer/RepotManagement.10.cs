@@ -22,6 +22,7 @@ namespace TorroTec.DataAccessLayer
             if (!IsZeroPT && PTGroupId > 0)
             {
                 Gender = (Gender ?? "").Replace("'", "''");
+                SalaryMonth = Convert.ToDateTime(SalaryMonth).ToString("yyyy-MM-dd");
                 DataRow[] PTIsDependOn = objSalaryStructureHeadsDataTable.Select("IsPTDependOn=1");
                 foreach (DataRow obj in PTIsDependOn)
                 {
@@ -66,7 +67,7 @@ namespace TorroTec.DataAccessLayer
                             FinYear = Year;
                         startDate = FinYear + "-04-01";
                         endDate = FinYear + "-08-01";
-                        PTMonthlyAmount = SmartOfficePayroll_ExecuteScalarDecimal("select SUM(PTGrossAmount) from PRoll_ActualEmployeePF_ESI_PT_Deductions  where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + startDate + "# and #" + endDate + "#", "");
+                        PTMonthlyAmount = SmartOfficePayroll_ExecuteScalarDecimal("select SUM(PTGrossAmount) from PRoll_ActualEmployeePF_ESI_PT_Deductions  where EmployeeId=" + ToIdList(EmployeeId) + " and SalaryMonthYear between #" + startDate + "# and #" + endDate + "#", "");
                         PTMonthlyAmount += GrossAmount;
                         PTAmount = SmartOfficePayroll_ExecuteScalarDecimal("select top 1 PTRate from PRoll_PTGroupRate where PTGroupId=" + PTGroupId + " and  #" + SalaryMonth + "#>=EffectiveFrom and " + PTMonthlyAmount + " between MiniumSlab and MaxiumSlab  and Gender='" + Gender + "' order by EffectiveFrom desc", "");
                     }
@@ -74,9 +75,10 @@ namespace TorroTec.DataAccessLayer
                     {
                         string startDate1 = "";
                         string endDate1 = "";
+                        FinYear = Year;
                         startDate1 = (FinYear - 1) + "-10-01";
                         endDate1 = FinYear + "-02-01";
-                        PTMonthlyAmount = SmartOfficePayroll_ExecuteScalarDecimal("select SUM(PTGrossAmount) from PRoll_ActualEmployeePF_ESI_PT_Deductions  where EmployeeId=" + EmployeeId + " and SalaryMonthYear between #" + startDate1 + "# and #" + endDate1 + "#", "");
+                        PTMonthlyAmount = SmartOfficePayroll_ExecuteScalarDecimal("select SUM(PTGrossAmount) from PRoll_ActualEmployeePF_ESI_PT_Deductions  where EmployeeId=" + ToIdList(EmployeeId) + " and SalaryMonthYear between #" + startDate1 + "# and #" + endDate1 + "#", "");
                         PTMonthlyAmount += GrossAmount;
                         PTAmount = SmartOfficePayroll_ExecuteScalarDecimal("select top 1 PTRate from PRoll_PTGroupRate where PTGroupId=" + PTGroupId + " and  #" + SalaryMonth + "#>=EffectiveFrom and " + PTMonthlyAmount + " between MiniumSlab and MaxiumSlab and Gender='" + Gender + "' order by EffectiveFrom desc", "");
                     }
@@ -268,6 +270,7 @@ namespace TorroTec.DataAccessLayer
             if (!IsZeroPT && PTGroupId > 0)
             {
                 Gender = (Gender ?? "").Replace("'", "''");
+                SalaryMonth = Convert.ToDateTime(SalaryMonth).ToString("yyyy-MM-dd");
                 DataRow[] PTIsDependOn = objSalaryStructureHeadsDataTable.Select("IsPTDependOn=1");
                 foreach (DataRow obj in PTIsDependOn)
                 {
@@ -324,7 +327,7 @@ namespace TorroTec.DataAccessLayer
 
                 }
             }
-            DateTime frstMonth = SmartOfficePayroll_ExecuteScalarDateTime("Select Top 1 SalaryMonthYear from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId = " + EmployeeId + " and SalaryMonthYear between #" + BeginMonth.ToString("yyyy-MM-dd") + "# and #" + EndMonth.ToString("yyyy-MM-dd") + "#  order by SalaryMonthYear asc", "");
+            DateTime frstMonth = SmartOfficePayroll_ExecuteScalarDateTime("Select Top 1 SalaryMonthYear from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId = " + ToIdList(EmployeeId) + " and SalaryMonthYear between #" + BeginMonth.ToString("yyyy-MM-dd") + "# and #" + EndMonth.ToString("yyyy-MM-dd") + "#  order by SalaryMonthYear asc", "");
             int diffMonth = CommonFunction.DateDiff_int(DateInterval.Month, frstMonth, Convert.ToDateTime((FinancialYears + 1) + "-03-01"));
             PTAmount = PTAmount * diffMonth;
             return PTAmount;
