@@ -19,6 +19,9 @@ namespace TorroTec.DataAccessLayer
             DataTable objActualStaticsDataTable = new DataTable();
             DataTable objActualTheoriticalDataTable = new DataTable();
             DataSet objDataSet = new DataSet();
+            EmployeeIds = SafeIdList(EmployeeIds);
+            FromDate = SafeDateText(FromDate);
+            ToDate = SafeDateText(ToDate);
             try
             {
                 OpenConnection();
@@ -238,6 +241,8 @@ namespace TorroTec.DataAccessLayer
 
             objExportDatatable.Columns.Add("EmployeeCode");
             objExportDatatable.Columns.Add("EmployeeName");
+            EmployeeIds = SafeIdList(EmployeeIds);
+            SalaryMonthYear = SafeDateText(SalaryMonthYear);
            
 
             String TextCmd = "SELECT PRoll_EmployeeArrearAmount.*, PRoll_SalaryHeads.SalaryHeadName, Employees.EmployeeCode, Employees.EmployeeName FROM (PRoll_EmployeeArrearAmount INNER JOIN Employees ON PRoll_EmployeeArrearAmount.EmployeeId = Employees.EmployeeId) INNER JOIN PRoll_SalaryHeads ON PRoll_EmployeeArrearAmount.SalaryHeadId = PRoll_SalaryHeads.SalaryHeadId where Employees.EmployeeId in(" + EmployeeIds + ") and PRoll_EmployeeArrearAmount.PayrollMonth=#" + SalaryMonthYear + "#";
@@ -325,12 +330,19 @@ namespace TorroTec.DataAccessLayer
             }
         }
 
+        private static string SafeDateText(string Value)
+        {
+            if (Value != null && (Value.IndexOf('#') >= 0 || Value.IndexOf('\'') >= 0))
+                throw new ArgumentException("Invalid date value.");
+            return Value;
+        }
+
         public void RemoveCustomizedFormat(int CustomizedFormatId)
         {
             try
             {
                 OpenConnection();
-                String TextCmd = "Delete From PRoll_CustomizePayrollReport Where CustomizePayrollReportId = '" + CustomizedFormatId.ToString() + "'";
+                String TextCmd = "Delete From PRoll_CustomizePayrollReport Where CustomizePayrollReportId = " + CustomizedFormatId.ToString();
                 SmartOfficePayroll_ExecuteNonQuery(TextCmd,"");
 
             }
