@@ -139,6 +139,8 @@ namespace TorroTec.DataAccessLayer
             if (xmlDOM.GetElementsByTagName("status")[0].ChildNodes[0].InnerText == "OK")
             {
                 XmlNodeList list2 = xmlDOM.GetElementsByTagName("distance");
+                if (list2.Count == 0)
+                    return 0;
                 return Convert.ToDouble(list2[0].ChildNodes[1].InnerText.Replace(" mi", ""));
             }
             else
