@@ -329,6 +329,7 @@ namespace TorroTec.DataAccessLayer
 
                 Str = "Select * from Proll_EmployeeTDSCalculation where EmployeeId in(" + EmployeeId + ") and FinancialYear=" + FinancialYear.ToString();
                 SmartOfficePayroll_FillDataTable(Str, "", dtEmployeeTaxableComputation);
+                dtActualFBPFinalComputation.Clear();
 
                 Str = " select EmployeeId,FBPAmount as SalaryHeadAmount,PRoll_EmployeeEarnedFBPMonthWise.SalaryHeadId,SalaryMonthYear,SalaryHeadName from PRoll_EmployeeEarnedFBPMonthWise " +
                 "inner join Proll_SalaryHeads on PRoll_EmployeeEarnedFBPMonthWise.SalaryHeadId=Proll_SalaryHeads.SalaryHeadId " +
