@@ -535,8 +535,8 @@ namespace TorroTec.DataAccessLayer
                 {
                     CalculatedRawTax = Convert.ToDecimal(EmployeeTDSCal.Rows[0]["CalculatedRawTax"]);
                     // The same RebateAmount column feeds both ReliefUnderSection89 and the
-                    // RebateAmount output. Only the second treats DBNull as 0.
-                    RebateAmountSRTax = Convert.ToDecimal(EmployeeTDSCal.Rows[0]["RebateAmount"]);
+                    // RebateAmount output. Both treat DBNull as 0.
+                    RebateAmountSRTax = EmployeeTDSCal.Rows[0]["RebateAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(EmployeeTDSCal.Rows[0]["RebateAmount"]);
                     TaxToBePaidRawTax = Convert.ToDecimal(EmployeeTDSCal.Rows[0]["TaxToBePaidRawTax"]);
                     TaxToBePaidEduCess = Convert.ToDecimal(EmployeeTDSCal.Rows[0]["TaxToBePaidEduCess"]);
                     TaxToBePaid = Convert.ToDecimal(EmployeeTDSCal.Rows[0]["TaxToBePaid"]);
@@ -641,8 +641,8 @@ namespace TorroTec.DataAccessLayer
                 {
                     Section80DGrossAmount = Section80DGrossAmount + dR["DeclaredAmount"] + "$";
                     Section80DQualifyingAmount = Section80DQualifyingAmount + dR["ActualAmount"] + "$";
-                    // This assigns the 80D deductible string rather than appending to it.
-                    Section80DDeductibleAmount = dR["DeductibleAmount"] + "$";
+                    // This appends to the 80D deductible string, one entry per row.
+                    Section80DDeductibleAmount = Section80DDeductibleAmount + dR["DeductibleAmount"] + "$";
 
                     Section80DTotalQualifiedAmount += Convert.ToDecimal(dR["ActualAmount"]);
                     Section80DTotalGrossAmount = Section80DTotalGrossAmount + Convert.ToDecimal(dR["DeclaredAmount"]);
