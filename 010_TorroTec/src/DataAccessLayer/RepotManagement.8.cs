@@ -125,8 +125,8 @@ namespace TorroTec.DataAccessLayer
                 foreach (DataRow dr in EmployeeAdvanceDetails.Rows)
                 {
                     DateTime RecoverFrom = Convert.ToDateTime(dr["RecoverFrom"]);
-                    Int32 NoOfInstallement = Convert.ToInt16(dr["NoOfInstallement"]);
-                    Int32 EmpAdvance = Convert.ToInt16(dr["EmployeeAdvanceId"]);
+                    Int32 NoOfInstallement = Convert.ToInt32(dr["NoOfInstallement"]);
+                    Int32 EmpAdvance = Convert.ToInt32(dr["EmployeeAdvanceId"]);
 
                     DateTime RecoverTo = RecoverFrom.AddMonths(NoOfInstallement);
 
