@@ -2,6 +2,7 @@ using TorroTec.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using ralroNor.Data_Access_Layler;
 namespace TorroTec.DataAccessLayer
@@ -267,16 +268,16 @@ namespace TorroTec.DataAccessLayer
                 int NoOfSubscriberLeftService = 0;
                 int NetNoOfSubscriber = 0;
 
-                 strQry = "select count(*) from employees where DOR>#" + midCurrentMonth.ToString() + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
+                 strQry = "select count(*) from employees where DOR>#" + midCurrentMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
                  NoOfSubscriberAsPerLastMonth =SmartOfficePayroll_ExecuteScalarInt(strQry, "");
 
-                 strQry = "select count(*) from employees where DOJ between #" + midCurrentMonth.ToString() +"# and #" + midLastMonth.ToString() + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
+                 strQry = "select count(*) from employees where DOJ between #" + midCurrentMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"# and #" + midLastMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
                  NoOfNewSubscriber= SmartOfficePayroll_ExecuteScalarInt(strQry, "");
 
-                 strQry = "select  count(*) from employees where DOR between #" + midCurrentMonth.ToString() +"# and #" + midLastMonth.ToString() + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
+                 strQry = "select  count(*) from employees where DOR between #" + midCurrentMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"# and #" + midLastMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# and RecordStatus=1 and EmployeeId in(" + EmployeeIds + ") "; ;
                 NoOfSubscriberLeftService= SmartOfficePayroll_ExecuteScalarInt(strQry, "");
 
-                 strQry = "select count(*) from employees where DOJ between #" + midCurrentMonth.ToString() +"# and #" + midLastMonth.ToString() + "# and RecordStatus=1 and   IsContractEmployee='true' and EmployeeId in(" + EmployeeIds + ") "; ;
+                 strQry = "select count(*) from employees where DOJ between #" + midCurrentMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) +"# and #" + midLastMonth.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "# and RecordStatus=1 and   IsContractEmployee='true' and EmployeeId in(" + EmployeeIds + ") "; ;
                  ContractEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(strQry, "");
 
                  strQry = "select " + ACCNo1AmountRemittedByEmployer.ToString() + " as ACCNo1AmountRemittedByEmployer," + 
