@@ -217,7 +217,7 @@ namespace Tests
         }
 
         /// <summary>A fuel allowance of 5000 a month paid as an FBP head, exempt up to 2000 a month (its tax reference is not
-        /// taxable): the tax run of April counts the 3000 earned above the limit as income.</summary>
+        /// taxable): the tax run of April counts the 3000 a month above the limit as income, earned and projected.</summary>
         [Fact]
         public void TheTaxRunCountsAnFBPHeadAboveItsLimit()
         {
@@ -238,8 +238,9 @@ namespace Tests
 
             Assert.Equal("5000", Value("select FBPAmount from PRoll_EmployeeEarnedFBPMonthWise where EmployeeId=6301"));
             // The gross of 20000 for the year (April earned, eleven months projected) less PT 2400 and the standard deduction
-            // 50000, and the fuel allowance above its limit: 240000 - 2400 - 50000 + 3000.
-            Assert.Equal("190600|0|0", Value("select TaxableAmount, RebateAmount, TotalTaxDeducted from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=6301"));
+            // 50000, and the fuel allowance above its limit, earned in April and projected for eleven months:
+            // 240000 - 2400 - 50000 + 12 x 3000.
+            Assert.Equal("223600|0|0", Value("select TaxableAmount, RebateAmount, TotalTaxDeducted from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=6301"));
         }
 
         /// <summary>The visa, passport, KYC and asset-type masters: a row added, changed where the master has an update,

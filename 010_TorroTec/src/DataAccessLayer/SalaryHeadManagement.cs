@@ -216,8 +216,8 @@ namespace TorroTec.DataAccessLayer
 
 
 
-                // A single scalar value is read here, and it is written to every declaration row
-                // of this head below.
+                // A single scalar value is read here. Each declaration row below takes its own
+                // entitlement.
                 decimal annualentitlement = SmartOfficePayroll_ExecuteScalarDecimal(query3, "");
                 DataTable dtsalaryhead = new DataTable();
 
@@ -238,7 +238,7 @@ namespace TorroTec.DataAccessLayer
                 {
                     if (objSalaryHead.IsProfSubmissionRequired )
                     {
-                        string query4 = "update PRoll_EmployeeFBPDeclaration set AnnualDeclared= " + annualentitlement.ToString() + "  WHERE  SalaryHeadId = "
+                        string query4 = "update PRoll_EmployeeFBPDeclaration set AnnualDeclared=AnnualEntitlement  WHERE  SalaryHeadId = "
                                     + objSalaryHead.SalaryHeadId.ToString();
 
 
@@ -265,6 +265,7 @@ namespace TorroTec.DataAccessLayer
                 // object overwrites the stored value.
                 string update_SalaryHead = "UPDATE PRoll_SalaryHeads SET SalaryHeadName = '" + EscapeSqlText(objSalaryHead.SalaryHeadName) + "'," +
                         "SalaryHeadPrintName = '" + EscapeSqlText(objSalaryHead.SalaryHeadPrintName) + "'," +
+                        "IsEarning = '" + objSalaryHead.IsEarning.ToString() + "'," +
                         "IsStatuory = '"+ objSalaryHead.IsStatuory.ToString()+"'," +
 
                         "IsCalcField = '" + objSalaryHead.IsCalcField.ToString() + "'," +
@@ -650,13 +651,13 @@ namespace TorroTec.DataAccessLayer
 
         public decimal GetNonTaxableUpperLimitBySalaryHead(int SalaryStructureId, string SalaryMonthYear, int SalaryHeadId)
         {
-            // Picks the latest row whose ValidTo is on or before the month. Rows still valid after
+            // Picks the latest row whose ValidFrom is on or before the month. Rows starting after
             // that date are not considered.
             string strQuery = "select top 1 NonTaxableUpperLimit from PRoll_SalaryStructureHeads where " +
                 "SalaryStructureId=" + SalaryStructureId.ToString() +
-                " and ValidTo<=#" + SqlDateText(SalaryMonthYear) +
+                " and ValidFrom<=#" + SqlDateText(SalaryMonthYear) +
                 "# and SalaryHeadId=" + SalaryHeadId.ToString() +
-                " order by ValidTo desc";
+                " order by ValidFrom desc";
             return SmartOfficePayroll_ExecuteScalarDecimal(strQuery, "");
         }
 
