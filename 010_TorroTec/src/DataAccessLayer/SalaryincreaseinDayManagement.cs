@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Web;
 using TorroTec.Models;
 using ralroNor.Data_Access_Layler;
@@ -34,10 +35,10 @@ namespace TorroTec.DataAccessLayer
 
                         SmartOfficePayroll_ExecuteNonQuery(sql);
 
-                        // The amounts are written with ToString(), so the decimal separator
-                        // follows the current culture; an id that fails to parse as a whole number
+                        // The amounts are written with the invariant culture, so the decimal
+                        // separator is always a period; an id that fails to parse as a whole number
                         // is written as NULL.
-                        String sqlinert = "Insert Into PRoll_SalaryInncDay (EmployeeId , GrossAmount , CTCAmount , FromDate) values (" + SqlNumber(Id) + " , " + objSalaryincreaseinDay.GrossAmount.ToString() + " , " + objSalaryincreaseinDay.CTCAmount.ToString() + " , #" + objSalaryincreaseinDay.FromDate.ToString("yyyy-MM-dd") + "#)";
+                        String sqlinert = "Insert Into PRoll_SalaryInncDay (EmployeeId , GrossAmount , CTCAmount , FromDate) values (" + SqlNumber(Id) + " , " + objSalaryincreaseinDay.GrossAmount.ToString(CultureInfo.InvariantCulture) + " , " + objSalaryincreaseinDay.CTCAmount.ToString(CultureInfo.InvariantCulture) + " , #" + objSalaryincreaseinDay.FromDate.ToString("yyyy-MM-dd") + "#)";
 
                         SmartOfficePayroll_ExecuteNonQuery(sqlinert);
                     }
