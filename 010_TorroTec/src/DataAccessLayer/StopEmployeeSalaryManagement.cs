@@ -136,7 +136,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string sql = "  SELECT StopEmployeeSalaryId, PRoll_StopEmployeeSalary.EmployeeId, PayrollMonth,LastModifiedDate, PRoll_StopEmployeeSalary.LastModifiedBy, EmployeeCode, EmployeeName,CompanyId "+
-                             "  FROM PRoll_StopEmployeeSalary INNER JOIN Employees ON PRoll_StopEmployeeSalary.EmployeeId = Employees.EmployeeId    WHERE PayrollMonth> = '" + PayrollMonth.ToString() + "'";
+                             "  FROM PRoll_StopEmployeeSalary INNER JOIN Employees ON PRoll_StopEmployeeSalary.EmployeeId = Employees.EmployeeId    WHERE PayrollMonth>= #" + PayrollMonth.ToString("yyyy-MM-dd") + "#";
 
                 SmartOfficePayroll_FillDataset(sql, "", ds);
                 objStopEmployeeSalarys = CommonFunction.ConvertDataTable<StopEmployeeSalary>(ds.Tables[0]);
