@@ -1021,16 +1021,37 @@ namespace TorroTec
 
         private string FilterIsNull(string strSQL)
         {
-            string strIsNull = strSQL.Substring(strSQL.IndexOf("ISNULL("));
-            strIsNull = strIsNull.Remove(strIsNull.IndexOf(")")).Replace("ISNULL(", "");
-            string[] strArray = strIsNull.Split(',');
-            string str1 = strArray[0];
-            string str2 = strArray[1];
+            string strIsNull = strSQL.Substring(strSQL.IndexOf("ISNULL(") + 7);
+            strIsNull = strIsNull.Remove(IndexOfTopLevel(strIsNull, ')'));
+            int intComma = IndexOfTopLevel(strIsNull, ',');
+            string str1 = strIsNull.Substring(0, intComma);
+            string str2 = strIsNull.Substring(intComma + 1);
 
             string strOldSQL = "ISNULL(" + str1 + "," + str2 + ")";
             string strNewSQL = "IIF(IsNull(" + str1 + ")," + str2 + "," + str1 + ")";
             strSQL = strSQL.Replace(strOldSQL, strNewSQL);
             return strSQL;
+        }
+
+        private static int IndexOfTopLevel(string strText, char chrFind)
+        {
+            int intDepth = 0;
+            bool blnInQuote = false;
+            for (int i = 0; i < strText.Length; i++)
+            {
+                char chr = strText[i];
+                if (chr == '\'')
+                    blnInQuote = !blnInQuote;
+                else if (blnInQuote)
+                    continue;
+                else if (chr == chrFind && intDepth == 0)
+                    return i;
+                else if (chr == '(')
+                    intDepth++;
+                else if (chr == ')')
+                    intDepth--;
+            }
+            return -1;
         }
 
         private string FilterSumIsNull(string strSQL)
@@ -1040,7 +1061,7 @@ namespace TorroTec
             string[] strArray = strIsNull.Split(',');
             string str1 = strArray[0];
             string str2 = strArray[1];
-            string str3 = strArray[2];
+            string str3 = strArray.Length > 2 ? strArray[2] : "";
             string strOldSQL = "ISNULL(SUM(ISNULL(" + str1 + "," + str2 + "," + str3 + ")";
             string strNewSQL = "SUM(IIf(ISNULL(" + str1 + "),0)";
             
