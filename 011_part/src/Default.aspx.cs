@@ -391,7 +391,8 @@ public partial class _Default : System.Web.UI.Page
         {
             bool IsIncludeCaptcha = System.Configuration.ConfigurationManager.AppSettings["IsIncludeCaptcha"] != null && Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings["IsIncludeCaptcha"]);
             WebFormsCaptcha1.Visible = lbl_EnterCaptcha.Visible = txt_CaptchaCode.Visible = IsIncludeCaptcha;
-            lbl_error2.Text = ex.Message + Environment.NewLine + ex.StackTrace;
+            lbl_error2.Text = "Unable to login. Please try again.";
+            writeMessage(ex.Message + Environment.NewLine + ex.StackTrace);
         }
     }
 
