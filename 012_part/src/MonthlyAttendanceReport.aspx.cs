@@ -166,10 +166,10 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
             return;
         }
 
-        // DateDiff counts day boundaries, so 31 here allows 32 calendar days. For example, 1st to
-        // 1st of the next month gives 31 days and passes. DayCount below adds 1 to count both
-        // ends.
-        if (ralroNor.CommonFunction.DateDiff(ralroNor.DateInterval.Day, dtp_FromDate.SelectedDate.Value, dtp_ToDate.SelectedDate.Value) > 31)
+        // DateDiff counts day boundaries, so a difference above 30 means more than 31 calendar
+        // days. For example, 1st to 1st of the next month gives 31 and is rejected. DayCount below
+        // adds 1 to count both ends.
+        if (ralroNor.CommonFunction.DateDiff(ralroNor.DateInterval.Day, dtp_FromDate.SelectedDate.Value, dtp_ToDate.SelectedDate.Value) > 30)
         {
             MessageBox("This report can be generated for maximum 31 days.");
             return;
@@ -363,23 +363,23 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
 
         // A customized report requested through the query string overrides the name chosen from
         // the report type text. This lets the report viewer load that report's definition.
-        if (Request.QueryString["ReportType"].Equals("MonthlyCustomizeReport1Name"))
+        if (Request.QueryString["ReportType"] == "MonthlyCustomizeReport1Name")
         {
             ReportName = "MonthlyCustomizeReport1Name";
         }
-        else if (Request.QueryString["ReportType"].Equals("MonthlyCustomizeReport2Name"))
+        else if (Request.QueryString["ReportType"] == "MonthlyCustomizeReport2Name")
         {
             ReportName = "MonthlyCustomizeReport2Name";
         }
-        else if (Request.QueryString["ReportType"].Equals("MonthlyCustomizeReport3Name"))
+        else if (Request.QueryString["ReportType"] == "MonthlyCustomizeReport3Name")
         {
             ReportName = "MonthlyCustomizeReport3Name";
         }
-        else if (Request.QueryString["ReportType"].Equals("MonthlyCustomizeReport4Name"))
+        else if (Request.QueryString["ReportType"] == "MonthlyCustomizeReport4Name")
         {
             ReportName = "MonthlyCustomizeReport4Name";
         }
-        else if (Request.QueryString["ReportType"].Equals("MonthlyCustomizeReport5Name"))
+        else if (Request.QueryString["ReportType"] == "MonthlyCustomizeReport5Name")
         {
             ReportName = "MonthlyCustomizeReport5Name";
         }
@@ -1222,7 +1222,7 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
                                 // setting includes it. On ordinary days, absence counts unless a
                                 // full-day leave or a weekly off applies.
                                 if (Convert.ToDouble(drTModified["WeeklyOff"]) == 1 && Convert.ToDouble(drTModified["Absent"]) > 0) { if (WOAinAbsentDays) { AbsentDays += Convert.ToDouble(drTModified["Absent"]); } }
-                                if (Convert.ToDouble(drTModified["Holiday"]) == 1 && Convert.ToDouble(drTModified["Absent"]) > 0 && WOAinAbsentDays == true) { AbsentDays += Convert.ToDouble(drTModified["Absent"]); }
+                                if (Convert.ToDouble(drTModified["Holiday"]) == 1 && Convert.ToDouble(drTModified["Absent"]) > 0) { if (WOAinAbsentDays == true) { AbsentDays += Convert.ToDouble(drTModified["Absent"]); } }
                                 else if (!(Convert.ToDouble(drTModified["LeaveStatus"]) == 1) && !(Convert.ToDouble(drTModified["WeeklyOff"]) == 1))
                                 { AbsentDays += Convert.ToDouble(drTModified["Absent"]); }
                                 #endregion
@@ -1335,7 +1335,7 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
                                         string LeaveTypeId = "," + drTModified["LeaveTypeId2"].ToString() + ",";
                                         if (LOPLeaveTypeId.Contains(LeaveTypeId))
                                         {
-                                            LWPDays += Convert.ToDouble(drTModified["LeaveStatus"]);
+                                            LWPDays += Convert.ToDouble(drTModified["LeaveStatus2"]);
                                         }
                                     }
                                 }
@@ -1533,8 +1533,7 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
 
 
     /// <summary>
-    /// Writes a CSV with one line per employee to a fixed file name, replacing the previous file.
-    /// Two users exporting at the same time write to the same file.
+    /// Writes a CSV with one line per employee to a file whose name is unique for each export.
     /// </summary>
     public void ExportToExcel()
     {
@@ -1791,16 +1790,17 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
             progress.TimeEstimated = (100 - Percentagedone) * 100;
         }
 
-        if (File.Exists(Server.MapPath("~/FileUpload_PostedFile/MonthlyAttendance.csv")))
+        string CsvFileName = "MonthlyAttendance_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + ".csv";
+        if (File.Exists(Server.MapPath("~/FileUpload_PostedFile/" + CsvFileName)))
         {
-            File.Delete(Server.MapPath("~/FileUpload_PostedFile/MonthlyAttendance.csv"));
+            File.Delete(Server.MapPath("~/FileUpload_PostedFile/" + CsvFileName));
         }
-        File.WriteAllText(Server.MapPath("~/FileUpload_PostedFile/MonthlyAttendance.csv"), sb.ToString());
+        File.WriteAllText(Server.MapPath("~/FileUpload_PostedFile/" + CsvFileName), sb.ToString());
         btn_Generate.Enabled = true;
 
         GlobalReportViewerClass objGlobalReportViewerClass = new GlobalReportViewerClass();
-        objGlobalReportViewerClass.ExcelFilePath = "~/FileUpload_PostedFile/" + "MonthlyAttendance.csv";
-        objGlobalReportViewerClass.ExcelFileName = "MonthlyAttendance.csv";
+        objGlobalReportViewerClass.ExcelFilePath = "~/FileUpload_PostedFile/" + CsvFileName;
+        objGlobalReportViewerClass.ExcelFileName = CsvFileName;
         Session["objGlobalReportViewerClass"] = objGlobalReportViewerClass;
         OpenNewWindow();
     }
@@ -1910,7 +1910,7 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
             if (FingerActivationDaysGAP < 0) FingerActivationDaysGAP = 0;
             if (FingerDeactivationDaysGAP < 0) FingerDeactivationDaysGAP = 0;
             FileHeader = FileHeader + EmployeeCode + ",";
-            FileHeader = FileHeader + dr["EmployeeName"].ToString() + ",";
+            FileHeader = FileHeader + dr["EmployeeName"].ToString().Replace(",", "") + ",";
             FileHeader = FileHeader + dr["CompanySName"].ToString() + ",";
             FileHeader = FileHeader + dr["LocationName"].ToString() + ",";
             FileHeader = FileHeader + Convert.ToDateTime(DOJ).ToString("dd-MMM-yyyy") + ",";
@@ -1955,7 +1955,7 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
             objWorkDurationRow["Day" + RowCount.ToString() + "LateBy"] = objAttendanceLogsDataRow["LateGoingInHHMM"].ToString();
             objWorkDurationRow["Day" + RowCount.ToString() + "EarlyBy"] = objAttendanceLogsDataRow["EarlyComingInHHMM"].ToString();
             objWorkDurationRow["Day" + RowCount.ToString() + "OT"] = objAttendanceLogsDataRow["OverTimeHHMM"].ToString();
-            objWorkDurationRow["Day" + RowCount.ToString() + "OTHrs"] = Math.Round(Convert.ToDouble(Convert.ToInt32(objAttendanceLogsDataRow["OverTime"]) / 60), 2).ToString();
+            objWorkDurationRow["Day" + RowCount.ToString() + "OTHrs"] = Math.Round(Convert.ToDouble(Convert.ToInt32(objAttendanceLogsDataRow["OverTime"])) / 60, 2).ToString();
             objWorkDurationRow["Day" + RowCount.ToString() + "Shift"] = objAttendanceLogsDataRow["ShiftCode"].ToString();
             objWorkDurationRow["Day" + RowCount.ToString() + "P1Status"] = objAttendanceLogsDataRow["P1Status"].ToString();
             objWorkDurationRow["Day" + RowCount.ToString() + "P2Status"] = objAttendanceLogsDataRow["P2Status"].ToString();
