@@ -223,7 +223,7 @@ public partial class Reports_WorkCodeReportCount : System.Web.UI.Page
     }
     protected void btn_CanteenCompanyWiseMonthly_Click(object sender, EventArgs e)
     {
-        GenerateCanteenTimingReport(true, true);
+        GenerateCanteenTimingReport(false, true);
     }
     protected void btn_CanteenTiming_Click(object sender, EventArgs e)
     {
