@@ -208,7 +208,7 @@ public class AssignEmployeeLeaveEntry : System.Web.UI.Page
             else
             {
                 DateTime PreviousMonth = DateTime.Now.AddMonths(-1);
-                dtAttendanceLockDate = Convert.ToDateTime("" + PreviousMonth.Year + "-" + PreviousMonth.Month + "-" + AttendanceLock);
+                dtAttendanceLockDate = new DateTime(PreviousMonth.Year, PreviousMonth.Month, Math.Min(AttendanceLock, DateTime.DaysInMonth(PreviousMonth.Year, PreviousMonth.Month)));
             }
             if (dtp_FromDate.SelectedDate <= dtAttendanceLockDate)
             {
@@ -353,7 +353,7 @@ public class AssignEmployeeLeaveEntry : System.Web.UI.Page
 
                 double LeaveCountExist = objEmployeeLeaveEntryDAL.GetEmployeeLeaveCountByDate(EmployeeId.ToString(), LeaveType.LeaveTypeId.ToString(), FYStartDate, FYEndDateStr);
 
-                if (System.Convert.ToDateTime(dtp_FromDate.SelectedDate).Month == System.Convert.ToDateTime(dtp_ToDate.SelectedDate).Month && System.Convert.ToDateTime(dtp_FromDate.SelectedDate).Year == System.Convert.ToDateTime(dtp_ToDate.SelectedDate).Year)
+                if (System.Convert.ToDateTime(dtp_ToDate.SelectedDate) <= FYEndDate)
                 {
                     LeaveCountExist = LeaveCountExist + ((ralroNor.CommonFunction.DateDiff(ralroNor.DateInterval.Day, System.Convert.ToDateTime(dtp_FromDate.SelectedDate).ToString("yyyy-MM-dd"), System.Convert.ToDateTime(dtp_ToDate.SelectedDate).ToString("yyyy-MM-dd"))) + 1) * System.Convert.ToDouble(rbtnlist_DayType.SelectedValue);
                 }
@@ -375,12 +375,12 @@ public class AssignEmployeeLeaveEntry : System.Web.UI.Page
                 {
                     ToDateObjYear = ToDateObjYear - 1;
                 }
-                FYStartDate = ToDateObjYear + "-" + ToDateObj.Month + "-01";
-                FYEndDateStr = ToDateObjYear + "-" + ToDateObj.Month + "-" + System.DateTime.DaysInMonth(ToDateObj.Year, ToDateObj.Month);
+                FYStartDate = ToDateObjYear + "-" + dtAttendanceYearStartOn.Month + "-01";
+                FYEndDateStr = System.Convert.ToDateTime(FYStartDate).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
 
                 double LeaveCountExist2 = objEmployeeLeaveEntryDAL.GetEmployeeLeaveCountByDate(EmployeeId.ToString(), LeaveType.LeaveTypeId.ToString(), FYStartDate, FYEndDateStr);
 
-                if (System.Convert.ToDateTime(dtp_FromDate.SelectedDate).Month == System.Convert.ToDateTime(dtp_ToDate.SelectedDate).Month && System.Convert.ToDateTime(dtp_FromDate.SelectedDate).Year == System.Convert.ToDateTime(dtp_ToDate.SelectedDate).Year)
+                if (System.Convert.ToDateTime(dtp_FromDate.SelectedDate) >= System.Convert.ToDateTime(FYStartDate))
                 {
                     LeaveCountExist2 = LeaveCountExist2 + ((ralroNor.CommonFunction.DateDiff(ralroNor.DateInterval.Day, System.Convert.ToDateTime(dtp_FromDate.SelectedDate).ToString("yyyy-MM-dd"), System.Convert.ToDateTime(dtp_ToDate.SelectedDate).ToString("yyyy-MM-dd"))) + 1) * System.Convert.ToDouble(rbtnlist_DayType.SelectedValue);
                 }
