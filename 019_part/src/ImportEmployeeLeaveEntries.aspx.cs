@@ -282,7 +282,7 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
     protected void btn_Close_OnClick(object sender, EventArgs e)
     {
         string script = "function f(){$find(\"" + ImportDialog.ClientID + "\").close(); ";
-        script += "}";
+        script += "Sys.Application.remove_load(f);}Sys.Application.add_load(f);";
         
         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "ShowRadWindow", script, true);
     }
