@@ -95,6 +95,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEmployeeDetailsReportPageShowsTheBloodGroupOfTheEmployeesOfTheChosenDesignation()
+        {
+            // 020: "Filter Employee" with designation Surveyor chosen, then Generate
+            if (new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from Designations where DesignationId=4101") == 0)
+                Execute("INSERT INTO Designations (DesignationId, DesignationCode, DesignationsName, RecordStatus) VALUES (4101, 'SRV', 'Surveyor', 1)");
+            AddEmployee(4101);
+            Execute("UPDATE Employees SET Designation=4101, BloodGroup='AB-' WHERE EmployeeId=4101");
+
+            var objSite = WebFormsSite.SignIn();
+            objSite.Get("Reports/EmployeeDetailsReport.aspx");
+            objSite.Post("Reports/EmployeeDetailsReport.aspx", "chk_FilterEmployee", "on", "drp_Category", "0", "drp_Designation", "4101", "drp_Location", "0", "drp_EmploymentType", "0",
+                "drp_Status", "Working", "rbtn_ReportFormat", "PDF", "btn_Generate", "Generate");
+            string strReport = objSite.Get("Reports/ReportViewer.aspx");
+
+            Assert.Contains("Employee 4101", strReport);
+            Assert.Contains("AB-", strReport);
+        }
+
+        [Fact]
         public void TheCanteenReportCountsEachEmployeesMealsByTheMenusWorkCode()
         {
             AddEmployee(9604);

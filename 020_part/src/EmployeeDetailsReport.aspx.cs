@@ -125,8 +125,15 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
         if (Request.QueryString["ReportType"] != null &&
             System.Convert.ToString(Request.QueryString["ReportType"]).Equals("Employee Head Count Report"))
         {
-            string strDeviceLog = "select userid,LogDate,ROW_NUMBER() OVER (PARTITION BY userid  ORDER BY LogDate DESC) AS rn from DeviceLogs_" +
-                                  DateTime.Now.ToString("M_yyyy") +
+            string strLogSource = "DeviceLogs_" + DateTime.Now.ToString("M_yyyy");
+            if (DateTime.Now.AddDays(-1).Month != DateTime.Now.Month)
+            {
+                strLogSource = "(select userid,LogDate,AttDirection from DeviceLogs_" + DateTime.Now.AddDays(-1).ToString("M_yyyy") +
+                               " union all select userid,LogDate,AttDirection from DeviceLogs_" + DateTime.Now.ToString("M_yyyy") + ") t";
+            }
+
+            string strDeviceLog = "select userid,LogDate,ROW_NUMBER() OVER (PARTITION BY userid  ORDER BY LogDate DESC) AS rn from " +
+                                  strLogSource +
                                   "  where AttDirection='out' and LogDate between '" +
                                   DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00' and '" +
                                   DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:00' ";
@@ -140,8 +147,8 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
             }
 
 
-            strDeviceLog = "select userid,LogDate,ROW_NUMBER() OVER (PARTITION BY userid  ORDER BY LogDate DESC) AS rn from DeviceLogs_" +
-                           DateTime.Now.ToString("M_yyyy") +
+            strDeviceLog = "select userid,LogDate,ROW_NUMBER() OVER (PARTITION BY userid  ORDER BY LogDate DESC) AS rn from " +
+                           strLogSource +
                            "  where AttDirection='in' and LogDate between '" +
                            DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00:00' and '" +
                            DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:00' ";
@@ -184,6 +191,10 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
             if (filteredRowsInNotInOut.Length > 0)
             {
                 dtDeviceLogIn = filteredRowsInNotInOut.CopyToDataTable();
+            }
+            else
+            {
+                dtDeviceLogIn = dtDeviceLogIn.Clone();
             }
 
             DataView view = dtDeviceLogIn.DefaultView;
@@ -312,13 +323,13 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
             }
 
 
-            row.BloodGroup = dr["DepartmentSName"].ToString();
+            row.BloodGroup = dr["BloodGroup"].ToString();
             row.FatherName = dr["FatherName"].ToString();
             row.MotherName = dr["MotherName"].ToString();
-            row.DOB = Convert.ToDateTime(dr["DOB"]).ToString("dd-MMM-yyyy");
-            row.DOJ = Convert.ToDateTime(dr["DOJ"]).ToString("dd-MMM-yyyy");
-            row.DOC = Convert.ToDateTime(dr["DOC"]).ToString("dd-MMM-yyyy");
-            row.DOR = Convert.ToDateTime(dr["DOR"]).ToString("dd-MMM-yyyy");
+            row.DOB = dr["DOB"] == DBNull.Value ? "" : Convert.ToDateTime(dr["DOB"]).ToString("dd-MMM-yyyy");
+            row.DOJ = dr["DOJ"] == DBNull.Value ? "" : Convert.ToDateTime(dr["DOJ"]).ToString("dd-MMM-yyyy");
+            row.DOC = dr["DOC"] == DBNull.Value ? "" : Convert.ToDateTime(dr["DOC"]).ToString("dd-MMM-yyyy");
+            row.DOR = dr["DOR"] == DBNull.Value ? "" : Convert.ToDateTime(dr["DOR"]).ToString("dd-MMM-yyyy");
             row.Email = dr["Email"].ToString();
             row.ContactNo = dr["ContactNo"].ToString();
             row.Gender = dr["Gender"].ToString();
@@ -415,6 +426,31 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
             return;
         }
 
+        DesignationDAL objDesignationDAL = new DesignationDAL();
+        var dtDesignatiosn = objDesignationDAL.GetDesignations();
+        EmploymentTypeDAL objEmploymentType = new EmploymentTypeDAL();
+        var dtEmploymentType = objEmploymentType.GetEmploymentType();
+        dtItems.Columns.Add("DesignationsName", typeof(string));
+        dtItems.Columns.Add("EmploymentTypeName", typeof(string));
+
+        foreach (DataRow drDesignation in dtDesignatiosn.Rows)
+        {
+            var DesignationId = drDesignation["DesignationId"].ToString();
+            var DesignationsName = drDesignation["DesignationsName"].ToString();
+            var foundRows = dtItems.Rows.Cast<DataRow>()
+                .Where(r => r["Designation"].ToString() == DesignationId);
+            foundRows.ToList().ForEach(r => r.SetField("DesignationsName", DesignationsName));
+        }
+
+        foreach (DataRow drEmploymentType in dtEmploymentType.Rows)
+        {
+            var EmploymentTypeId = drEmploymentType["EmploymentTypeId"].ToString();
+            var EmploymentTypeName = drEmploymentType["EmploymentTypeName"].ToString();
+            var foundRows = dtItems.Rows.Cast<DataRow>()
+                .Where(r => r["EmployementType"].ToString() == EmploymentTypeId);
+            foundRows.ToList().ForEach(r => r.SetField("EmploymentTypeName", EmploymentTypeName));
+        }
+
         LeaveTypeDAL objLeaveTypeDAL = new LeaveTypeDAL();
         List<string> lstleave = objLeaveTypeDAL.GetLeaveTypeswithLeaveTypecodes("");
         string Header =
@@ -481,13 +517,13 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
                 FRIN = Convert.ToDateTime(dr["FRINExpireOn"]).ToString("dd-MMM-yyyy");
             }
 
-            data += dr["CompanySName"] + "," + dr["EmployeeCode"] + "," +
-                    dr["EmployeeName"] + "," + dr["Gender"] + "," + dr["Email"] + "," + dr["Nationality"] + "," +
-                    dr["EmployementType"] + "," +
-                    dr["Designation"] + "," + dr["DutiesAndResponsibilities"] + "," +
-                    dr["PANNo"] + "," + FRIN + "," + dr["VoterIdNo"] + "," +
+            data += CsvField(dr["CompanySName"]) + "," + CsvField(dr["EmployeeCode"]) + "," +
+                    CsvField(dr["EmployeeName"]) + "," + CsvField(dr["Gender"]) + "," + CsvField(dr["Email"]) + "," + CsvField(dr["Nationality"]) + "," +
+                    CsvField(dr["EmploymentTypeName"]) + "," +
+                    CsvField(dr["DesignationsName"]) + "," + CsvField(dr["DutiesAndResponsibilities"]) + "," +
+                    CsvField(dr["PANNo"]) + "," + FRIN + "," + CsvField(dr["VoterIdNo"]) + "," +
                     passport + "," + DOEStart + "," +
-                    dr["Location"] + "," +
+                    CsvField(dr["Location"]) + "," +
                     DOJ + "," +
                     DOR;
 
@@ -501,11 +537,11 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
 
             double BreakHours = (ralroNor.CommonFunction.DateDiff(
                 ralroNor.DateInterval.Minute, objshiftdetails.Break1BeginTime,
-                objshiftdetails.Break1EndTime));
+                objshiftdetails.Break1EndTime)) / 60.0;
             string Breakhrs = BreakHours.ToString();
             double TotalhrsPerday =
                 ((ralroNor.CommonFunction.DateDiff(ralroNor.DateInterval.Minute,
-                    objshiftdetails.BeginTime, objshiftdetails.EndTime)) - System.Convert.ToDouble(Breakhrs));
+                    objshiftdetails.BeginTime, objshiftdetails.EndTime)) / 60.0 - System.Convert.ToDouble(Breakhrs));
             String Totalhrs = TotalhrsPerday.ToString();
             data += "," + WorkingTimingFrom + "," + WorkTimingTo + "," + Breakhrs + "," + Totalhrs;
             CategoryDAL objCategory = new CategoryDAL();
@@ -563,7 +599,7 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
 
         data = Header + Environment.NewLine + data;
 
-        String filename = "EmployeeDetails.csv";
+        String filename = "EmployeeDetails_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + ".csv";
 
         string Exportdata = data;
         if (File.Exists(Server.MapPath("~/FileUpload_PostedFile//") + filename))
@@ -681,6 +717,16 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
     private void MessageBox(string str)
     {
         lbl_Message.Text = str;
+    }
+
+    private static string CsvField(object value)
+    {
+        string s = Convert.ToString(value);
+        if (s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+        {
+            s = "\"" + s.Replace("\"", "\"\"") + "\"";
+        }
+        return s;
     }
 
     protected void btn_Close_OnClick(object sender, EventArgs e)
