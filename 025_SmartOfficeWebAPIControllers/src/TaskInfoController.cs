@@ -44,7 +44,7 @@ namespace SmartOffice__WebAPI.Controllers
                     }
                     catch
                     {
-
+                        throw;
                     }
                     System.Data.DataTable dtCommand = dal.GetHysoonDeviceCommandDataTable(deviceSerialNumber);
 
@@ -56,7 +56,7 @@ namespace SmartOffice__WebAPI.Controllers
                         var parameterBase64 = drCommand["CmdParmStr"].ToString();
                         WriteLogFile("Send Biometric Command - " + DeviceCommand, deviceSerialNumber);
                         Byte[] asciiArray = Convert.FromBase64String(parameterBase64);
-                        str = Encoding.ASCII.GetString(asciiArray);
+                        str = Encoding.UTF8.GetString(asciiArray);
                         str = str.Replace("$$DeviceCommandId$$", DeviceCommandId).Replace("DeviceCommandId", DeviceCommandId);
                         dal.UpdateDeviceCommandStatus(DeviceCommandId, "Running", deviceSerialNumber, "");
                     }
