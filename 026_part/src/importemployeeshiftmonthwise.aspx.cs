@@ -40,6 +40,7 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
         {
             WriteLog(ex1.Message);
             WriteLog(ex1.StackTrace);
+            MessageBox(ex1.Message);
         }
     }
 
@@ -155,9 +156,9 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
 
             DataTable objEmployeeShiftDataTable = new DataTable();
 
-            // The query takes shifts that start or end inside the month, so ranges that run across
-            // the month boundary are still found.
-            string sqlString = @"Select EmployeeShift.*,ShiftCode  from EmployeeShift  inner join Shifts on EmployeeShift.ShiftId=Shifts.ShiftId where EmployeeId=" + DepEmployeeId + " and (ShiftDate between #" + SDate.ToString("yyyy-MM-dd") + " 00:00:00# and #" + EDate.ToString("yyyy-MM-dd") + " 23:59:59# or ToDate between #" + SDate.ToString("yyyy-MM-dd") + " 00:0:00# and #" + EDate.ToString("yyyy-MM-dd") + " 23:59:59#)";
+            // The query takes shifts that start or end inside the month, or span the whole month,
+            // so ranges that run across the month boundary are still found.
+            string sqlString = @"Select EmployeeShift.*,ShiftCode  from EmployeeShift  inner join Shifts on EmployeeShift.ShiftId=Shifts.ShiftId where EmployeeId=" + DepEmployeeId + " and (ShiftDate between #" + SDate.ToString("yyyy-MM-dd") + " 00:00:00# and #" + EDate.ToString("yyyy-MM-dd") + " 23:59:59# or ToDate between #" + SDate.ToString("yyyy-MM-dd") + " 00:0:00# and #" + EDate.ToString("yyyy-MM-dd") + " 23:59:59# or (ShiftDate < #" + SDate.ToString("yyyy-MM-dd") + " 00:00:00# and ToDate > #" + EDate.ToString("yyyy-MM-dd") + " 23:59:59#))";
 
             DataGridDAL obj = new DataGridDAL();
 
@@ -336,8 +337,6 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
                                     // skipped with no entry in the error list.
                                     if (Shift.ToLower() == "none")
                                     {
-                                        objEmployeeShiftDAL.DeleteEmployeeShiftByDateEmployeeId(EmployeeId.ToString(), ShiftDate);
-
                                         Shifrtid = "0";
                                     }
                                     else if (Shifrtid == "0")
@@ -347,7 +346,7 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
 
                                     AttMonthDAL objAttMonthDAL = new AttMonthDAL();
 
-                                    // Locks are checked per cell, after any "none" delete. A
+                                    // Locks are checked per cell, before any "none" delete. A
                                     // locked day ends the whole import, and rows already saved
                                     // stay saved.
                                     bool Lock = objAttMonthDAL.IsAttendanceLocked(ShiftDate, DateTo, EmployeeId.ToString());
@@ -364,6 +363,11 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
                                     {
                                         MessageBox("Shift/WO has been locked for the given date range");
                                         return;
+                                    }
+
+                                    if (Shift.ToLower() == "none")
+                                    {
+                                        objEmployeeShiftDAL.DeleteEmployeeShiftByDateEmployeeId(EmployeeId.ToString(), ShiftDate);
                                     }
 
                                     EmployeeShift objEmployeeShift = new EmployeeShift();
@@ -432,7 +436,7 @@ public partial class ImportEmployeeShiftMonthWise : System.Web.UI.Page
 
     protected void btn_Close_OnClick(Object sender, EventArgs e)
     {
-        string script = "function f(){$find(\"" + ImportDialog.ClientID + "\").close(); ";
+        string script = "function f(){$find(\"" + ImportDialog.ClientID + "\").close(); Sys.Application.remove_load(f);} Sys.Application.add_load(f);";
         System.Web.UI.ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "ShowRadWindow", script, true);
     }
 
