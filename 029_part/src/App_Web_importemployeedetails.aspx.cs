@@ -562,7 +562,7 @@ public class ImportEmployeeDetails : System.Web.UI.Page
 
             }
 
-            MessageBox("Total " + objDatatable.Rows.Count + " Employees Imported Successfully.");
+            MessageBox("Total " + count + " Employees Imported Successfully.");
         }
     }
 
