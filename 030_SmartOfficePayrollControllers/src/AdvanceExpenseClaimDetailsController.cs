@@ -283,7 +283,7 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 var fileExtension = System.IO.Path.GetExtension(System.IO.Path.GetFileName(file.FileName));
-                string GeneratedUniqueFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + fileExtension;
+                string GeneratedUniqueFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + fileExtension;
                 AttachmentName = GeneratedUniqueFileName;
 
 
@@ -456,7 +456,7 @@ namespace SmartOfficePayroll.Controllers
         {
             var objDataResult = new EmployeeAdvanceExpenseClaimManagement().GetEmployeeAdvanceExpenseClaimDetails(Convert.ToInt32(EmployeeExpenseAdvanceId) , 0);
             var objWorkFlowStepper = new EmployeeDAL();
-            var whereCondition = "EmployeeId=" + objDataResult.EmployeeId + " and AdvanceType='" + objDataResult.AdvanceType + "' and Amount='" + objDataResult.Amount + "'";
+            var whereCondition = "EmployeeId=" + objDataResult.EmployeeId + " and AdvanceType='" + Convert.ToString(objDataResult.AdvanceType).Replace("'", "''") + "' and Amount='" + objDataResult.Amount + "'";
             var result = objWorkFlowStepper.GetWorkFlowStatusStepper("AdvanceExpenseClaim", "PRoll_EmployeeExpenseAdvance_Approver", objDataResult.EmployeeId.ToString(), whereCondition, objDataResult.AppliedOn, objDataResult.EmployeeRemarks);
             return Json(result, JsonRequestBehavior.AllowGet);
         }
