@@ -24,6 +24,10 @@ namespace SmartOfficePayroll.Controllers
             }
             else
             {
+                 if (!IsAccessibleEmployee(objLogin, Id.ToString()))
+                 {
+                     return new HttpStatusCodeResult(403);
+                 }
                  objEmployee = objEmployeeDAL.GetEmployeeDetails(Id);
             }
             objEmployee.Designation =objEmployeeDAL.GetDesignationByDesignationId(objEmployee.Designation);
@@ -34,6 +38,10 @@ namespace SmartOfficePayroll.Controllers
         public ActionResult InitiateResignation(int EmployeeId, Boolean IsRequestFromManager = false)
         {
             ESSEmployee objLogin = Session["objESSEmployee"] as ESSEmployee;
+            if (!IsAccessibleEmployee(objLogin, EmployeeId.ToString()))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             List<SelectListItem> ReportingManagersList = new List<SelectListItem>();
 
             if (objLogin.ReportingManagers != null)
@@ -80,6 +88,10 @@ namespace SmartOfficePayroll.Controllers
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             var currentEmployee= objEmployeeDAL.GetEmployeeDetails(objEmployeeExitWorkFlow.EmployeeId);
             ESSEmployee objLogin = Session["objESSEmployee"] as ESSEmployee;
+            if (!IsAccessibleEmployee(objLogin, objEmployeeExitWorkFlow.EmployeeId.ToString()))
+            {
+                return Json(new { success = false, result = "You are not authorized to submit this resignation." });
+            }
             objEmployeeExitWorkFlow.ResignationSubmittedBy = objLogin.EmployeeName + "(" + objLogin.EmployeeCode + ")";
             var result = objEmployeeDAL.SubmitEmployeeResignation(objEmployeeExitWorkFlow);
 
@@ -259,6 +271,25 @@ namespace SmartOfficePayroll.Controllers
                
             }
             return Json(model, JsonRequestBehavior.AllowGet);
+        }
+
+        private static bool IsAccessibleEmployee(ESSEmployee objLogin, string employeeId)
+        {
+            if (objLogin.EmployeeId.ToString() == employeeId)
+            {
+                return true;
+            }
+            if (objLogin.ReportingEmployees != null)
+            {
+                foreach (string s in objLogin.ReportingEmployees)
+                {
+                    if (s != null && s.Trim() == employeeId)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
     }
 }
