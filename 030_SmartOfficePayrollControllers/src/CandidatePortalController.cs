@@ -23,6 +23,10 @@ namespace SmartOfficePayroll.Controllers
             // The candidate comes from session state; the "as" cast yields null when the entry is
             // absent or of another type.
             Candidate objCandidate = Session["objCandidate"] as global::ralroNor.ClassObj.Candidate;
+            if (objCandidate == null)
+            {
+                return RedirectToAction("SessionExpired", "MainPage");
+            }
            
                 ViewBag.Current = "Dashboard";
                 ViewBag.treeview = "CandidatePortal";
