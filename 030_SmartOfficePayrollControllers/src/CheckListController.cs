@@ -35,6 +35,10 @@ namespace SmartOfficePayroll.Controllers
             {
 
                 var ext = Path.GetExtension(UploadFileName.FileName);
+                if (IsBlockedUploadExtension(ext))
+                {
+                    return new HttpStatusCodeResult(400);
+                }
                 FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
                 FileName = new FileInfo(FileName).Name;
 
@@ -109,6 +113,22 @@ namespace SmartOfficePayroll.Controllers
             string file_name = file_nameEndCode + "" + extesion;
 
             return File(bytes, System.Net.Mime.MediaTypeNames.Application.Octet, file_name);
+        }
+
+        private static readonly HashSet<string> BlockedUploadExtensions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cshtml", ".vbhtml", ".config",
+            ".svc", ".master", ".cer", ".shtml", ".shtm", ".stm", ".exe", ".dll", ".bat", ".cmd",
+            ".php", ".rem", ".soap", ".xamlx", ".sitemap", ".browser", ".asa", ".cdx", ".idc"
+        };
+
+        private static bool IsBlockedUploadExtension(string ext)
+        {
+            if (string.IsNullOrEmpty(ext))
+                return false;
+            if (ext.IndexOf(':') >= 0)
+                return true;
+            return BlockedUploadExtensions.Contains(ext.Trim().TrimEnd('.', ' '));
         }
 
         private static bool IsWithinFolder(string folder, string filePath)
