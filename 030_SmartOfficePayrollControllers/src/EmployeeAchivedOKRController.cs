@@ -68,6 +68,9 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
+                if (!new EmployeeDAL().Get_Onboarding_EmployeeAchivedOKR(objESSEmployee.EmployeeId).Any(x => x.EmployeeAchievedOKRId == EmployeeAchievedOKRId))
+                    return Json(new { success = false, Message = "Record not found." }, JsonRequestBehavior.AllowGet);
                 new EmployeeDAL().DeleteData("Onboarding_EmployeeAchivedOKR", "EmployeeAchievedOKRId", EmployeeAchievedOKRId.ToString());
                 return Json(new { success = true, Message = "Onboarding_EmployeeAchivedOKR Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
