@@ -68,6 +68,10 @@ namespace SmartOfficePayroll.Controllers
         {
         try
         {
+             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
+             Onboarding_EmployeeAchivedOKRDayWise objRecord = new EmployeeDAL().Get_Onboarding_EmployeeAchivedOKRDayWiseDetails(EmployeeAchivedOKRDayWiseId);
+             if (objRecord == null || objRecord.EmployeeId != objESSEmployee.EmployeeId)
+                 return Json(new { success = false, Message = "Record not found." }, JsonRequestBehavior.AllowGet);
              new EmployeeDAL().DeleteData("Onboarding_EmployeeAchivedOKRDayWise", "EmployeeAchivedOKRDayWiseId", EmployeeAchivedOKRDayWiseId.ToString());
              return Json(new { success = true, Message = "Onboarding_EmployeeAchivedOKRDayWise Deleted Successfully." }, JsonRequestBehavior.AllowGet);
         }
