@@ -83,11 +83,24 @@ namespace SmartOfficePayroll.Controllers
         {
             var objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
             string[] ArrEmployeeTravelRequestID = EmployeeTravelRequestIDs.Split(',');
+            var lstAllowedTravelRequestIDs = new HashSet<int>();
+            string strReportingEmployeeIDS = string.Join(",", objESSEmployee.ReportingEmployees);
+            if (!string.IsNullOrWhiteSpace(strReportingEmployeeIDS))
+            {
+                foreach (var objItem in new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(strReportingEmployeeIDS, "", ""))
+                {
+                    lstAllowedTravelRequestIDs.Add(Convert.ToInt32(objItem.EmployeeTravelRequestID));
+                }
+            }
 
             foreach (string EmployeeTravelRequestID in ArrEmployeeTravelRequestID)
             {
                 if (!string.IsNullOrWhiteSpace(EmployeeTravelRequestID))
                 {
+                    if (!lstAllowedTravelRequestIDs.Contains(Convert.ToInt32(EmployeeTravelRequestID)))
+                    {
+                        return Json(new Response<bool, string>(false, "Travel Request not found."));
+                    }
                     EmployeeTravelRequest objEmployeeTravelRequest = new EmployeeTravelRequest();
                     objEmployeeTravelRequest.EmployeeTravelRequestID = Convert.ToInt32(EmployeeTravelRequestID);
                     objEmployeeTravelRequest.IsApproved = IsApproved;
@@ -114,12 +127,26 @@ namespace SmartOfficePayroll.Controllers
         }
         public JsonResult Delete(int EmployeeTravelRequestID = 0)
         {
+            var objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
 
 
 
             try
             {
 
+
+                bool blnOwnRequest = false;
+                foreach (var objItem in new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(objESSEmployee.EmployeeId.ToString(), "", ""))
+                {
+                    if (Convert.ToInt32(objItem.EmployeeTravelRequestID) == EmployeeTravelRequestID)
+                    {
+                        blnOwnRequest = true;
+                    }
+                }
+                if (!blnOwnRequest)
+                {
+                    return Json(new Response<bool, string>(false, "Employee Travel Request not found."), JsonRequestBehavior.AllowGet);
+                }
 
                 new EmployeeTravelRequestManagement().DeleteEmployeeTravelRequest(EmployeeTravelRequestID);
 
