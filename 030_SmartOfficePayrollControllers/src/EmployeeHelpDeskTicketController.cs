@@ -130,6 +130,13 @@ namespace SmartOfficePayroll.Controllers
             try
             {
 
+                var objESSEmployeeId = Session["objESSEmployee"] as ESSEmployee;
+                var dataItem = new EmployeeDAL().Get_Onboarding_EmployeeHelpDeskTicketDetails(EmployeeHelpDeskTicketId);
+                if (dataItem == null || dataItem.EmployeeId != objESSEmployeeId.EmployeeId)
+                {
+                    return Json(new { code = false, Message = "You are not allowed to delete this ticket." }, JsonRequestBehavior.AllowGet);
+                }
+
                 var rd = new EmployeeDAL().DeleteOnboarding_EmployeeHelpDeskTicket(EmployeeHelpDeskTicketId);
 
 
