@@ -161,6 +161,11 @@ namespace SmartOfficePayroll.Controllers
                         }
                         if (DeclaredAmount2 > 0)
                         { 
+                            if (DeclaredAmount1 > 0)
+                            {
+                                dtOIamounts.AddobjEmployeeOtherIncomeDataSetRow(drOIamounts);
+                                drOIamounts = dtOIamounts.NewobjEmployeeOtherIncomeDataSetRow();
+                            }
                             drOIamounts.DeclaredAmount = DeclaredAmount2;
                             drOIamounts.ExemptionName = ExemptionName2;
                         }
