@@ -306,6 +306,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEmployeeCannotCancelSomeoneElsesPendingLeave()
+        {
+            ApplyLeave("2034-03-28", "2034-03-28");
+            int intLeaveId = Rows(SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveEntryIndexAsyc(new DataSourceRequest(), "8801", "2034")).Cast<EmployeeLeaveEntry>().Single(l => l.LeaveDate == "28-Mar-2034").EmployeeLeaveEntryId;
+            AddEmployee(4201, "Kavya Shetty", "Female");
+
+            Assert.Equal(false, Answer(SignedIn<EmployeeLeaveEntryController>(4201).CancelEmpLeave_OnClick(intLeaveId, "Not mine", ""), "Success"));
+            Assert.Equal("Applied", LeaveState("2034-03-28"));
+        }
+
+        [Fact]
         public void ARegularisedPunchApprovedFromTheMailMakesTheDayPresentAndTellsTheEmployee()
         {
             using (var objServer = SmtpServer.ProgramMailServer(true))

@@ -218,6 +218,12 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeLeaveEntryDAL objEmployeeLeaveEntry = new EmployeeLeaveEntryDAL();
+                ralroNor.ClassObj.ESSEmployee objEmployee = Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee;
+                EmployeeLeaveEntry objEntry = objEmployeeLeaveEntry.GetEmployeeLeaveEntryDetails(Convert.ToInt32(EmployeeLeaveEntryId));
+                if (objEmployee == null || objEntry == null || objEntry.EmployeeId.ToString() != objEmployee.EmployeeId.ToString())
+                {
+                    throw new UnauthorizedAccessException("Leave entry not found.");
+                }
                 objEmployeeLeaveEntry.DeleteEmployeeLeaveEntry(Convert.ToInt64(EmployeeLeaveEntryId));
                 var jsonData = new
                 {
@@ -282,6 +288,10 @@ namespace SmartOfficePayroll.Controllers
                 ralroNor.ClassObj.ESSEmployee objEmployee = Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee;
                 EmployeeLeaveEntryDAL objEmployeeLeaveEntryDAL = new EmployeeLeaveEntryDAL();
                 EmployeeLeaveEntry objEmployeeLeaveEntryDTO = objEmployeeLeaveEntryDAL.GetEmployeeLeaveEntryDetails(EmployeeLeaveEntryId);
+                if (objEmployee == null || objEmployeeLeaveEntryDTO == null || objEmployeeLeaveEntryDTO.EmployeeId.ToString() != objEmployee.EmployeeId.ToString())
+                {
+                    throw new UnauthorizedAccessException("Leave entry not found.");
+                }
                 if (Convert.ToBoolean(objEmployeeLeaveEntryDTO.IsApproved) == false)
                 {
                     objEmployeeLeaveEntryDAL.UpdateLeaveStatus(EmployeeLeaveEntryId, Remarks);
