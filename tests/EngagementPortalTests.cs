@@ -160,6 +160,24 @@ namespace Tests
             Assert.Contains(lstAnswers, q => q.QuestionId == intTextId && q.EmployeeEnterRemarks == "More drills");
         }
 
+        [Fact]
+        public void ASurveyWithAnUnansweredChoiceAndNoStarsGivenIsStillSaved()
+        {
+            int intEmployeeId = Employee("Employee 4201");
+            int intSurveryId = Survey(true);
+            Question(intSurveryId, "SingleChoice", 4, 1, "Car park", true, "Canteen", false);
+            Question(intSurveryId, "Star", 4, 2);
+            int intTextId = Question(intSurveryId, "TextArea", 2, 3);
+
+            // Neither the choice nor a star is picked, so the form posts only the written answer.
+            var objForm = new FormCollection();
+            objForm["TextBox_1_" + intTextId + "_" + intSurveryId] = "More drills";
+            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
+
+            Assert.Equal(true, Answer(objResult, "success"));
+            Assert.Equal(2m, objEmployeeDAL.GetTotalScoreAchieved(intEmployeeId, intSurveryId));
+        }
+
         [Theory]
         [InlineData("SingleChoice", "Canteen", 0)]        // a wrong option scores nothing
         [InlineData("Star", "3", 2.4)]                     // 3 of 5 stars: 3/5 of the question's 4
@@ -199,6 +217,23 @@ namespace Tests
             JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
             Assert.Equal(strMessage, Answer(objResult, "responseText"));
             Assert.Equal(IsAnsweredBefore || CanEmployeeGiveAnswer ? 1 : 0, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0", intEmployeeId));
+        }
+
+        [Fact]
+        public void AnEmployeeAnswersTwoSurveysInOneForm()
+        {
+            int intEmployeeId = Employee("Employee 4202");
+            int intFirstId = Survey(false);
+            int intSecondId = Survey(false);
+            int intFirstQuestionId = Question(intFirstId, "TextArea", 0, 1);
+            int intSecondQuestionId = Question(intSecondId, "TextArea", 0, 1);
+            var objForm = new FormCollection();
+            objForm["TextBox_1_" + intFirstQuestionId + "_" + intFirstId] = "Clear";
+            objForm["TextBox_1_" + intSecondQuestionId + "_" + intSecondId] = "Useful";
+            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intFirstId + "," + intSecondId + ",", 0, 0);
+
+            Assert.Equal("Save Successfully !", Answer(objResult, "responseText"));
+            Assert.Equal(2, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0 and ManagerId=0", intEmployeeId));
         }
 
         #endregion

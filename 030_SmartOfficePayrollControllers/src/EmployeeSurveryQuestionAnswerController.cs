@@ -162,17 +162,19 @@ namespace SmartOfficePayroll.Controllers
 
             SurveryIds = SurveryIds.TrimEnd(',');
 
+            int PostedEmployeeId = EmployeeId;
+
             if (!string.IsNullOrWhiteSpace(SurveryIds))
             {
                 foreach (var Surveryitem in SurveryIds.Split(','))
                 {
                     var objSurveryDetails = objEmployeeDAL.Get_HRMS_SurveryDetails(Convert.ToInt16(Surveryitem));
 
-                    if (EmployeeId == 0 && !objSurveryDetails.CanEmployeeGiveAnswer)
+                    if (PostedEmployeeId == 0 && !objSurveryDetails.CanEmployeeGiveAnswer)
                         return Json(new { success = false, responseText = "You cannot submit this survery", returnUrl = Url.Action("Index", "EmployeeSurveryQuestionAnswer") });
 
 
-                    if (EmployeeId > 0 && !objSurveryDetails.CanManagerGiveanswer)
+                    if (PostedEmployeeId > 0 && !objSurveryDetails.CanManagerGiveanswer)
                         return Json(new { success = false, responseText = "You cannot submit this survery", returnUrl = Url.Action("Index", "EmployeeSurveryQuestionAnswer") });
 
 
@@ -182,11 +184,11 @@ namespace SmartOfficePayroll.Controllers
 
                     int ManagerId = 0;
 
-                    if (EmployeeId == 0)
+                    if (PostedEmployeeId == 0)
                     {
                         EmployeeId = objESSEmployee.EmployeeId;
                     }
-                    else if (EmployeeId > 0)
+                    else if (PostedEmployeeId > 0)
                     {
                         ManagerId = objESSEmployee.EmployeeId;
                     }
@@ -264,7 +266,7 @@ namespace SmartOfficePayroll.Controllers
 
                         if (QuestionType == "SingleChoice")
                         {
-                            string optionValue = objFormCollection["engine_" + item].ToString();
+                            string optionValue = Convert.ToString(objFormCollection["engine_" + item]);
                             var PassingOptionTuple = objEmployeeDAL.CheckAnswer(Convert.ToInt16(item), optionValue);
 
                             int AchivedScore = 0;
@@ -331,7 +333,7 @@ namespace SmartOfficePayroll.Controllers
                                 starVoteItem = Convert.ToString(RadioItem);
                             }
                             var StarScore = Convert.ToInt16(objFormCollection[starVoteItem]);
-                            decimal AchivedScore = ((decimal)StarScore / MaximumStarRating) * DefaultTupleAchivedScore;
+                            decimal AchivedScore = MaximumStarRating > 0 ? ((decimal)StarScore / MaximumStarRating) * DefaultTupleAchivedScore : 0;
 
                             ObjHRMS_EmployeeSurveryQuestionAnswer.EmployeeId = EmployeeId;
                             ObjHRMS_EmployeeSurveryQuestionAnswer.QuestionId = Convert.ToInt16(item);
