@@ -97,7 +97,7 @@ namespace SmartOfficePayroll.Controllers
             else
             {
                 if (DateTime.Now.Month == 1) FilterFromDate = Convert.ToDateTime((DateTime.Now.Year - 1).ToString() + "-" + 12.ToString() + "-" + AttendanceLockOnDay.ToString());
-                else FilterFromDate = Convert.ToDateTime(DateTime.Now.Year.ToString() + "-" + (DateTime.Now.Month - 1).ToString() + "-" + AttendanceLockOnDay.ToString());
+                else FilterFromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month - 1, Math.Min(AttendanceLockOnDay, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month - 1)));
                 FilterToDate = FilterFromDate.AddMonths(1);
             }
             ViewBag.FilterFromDate = FilterFromDate;
@@ -246,7 +246,7 @@ namespace SmartOfficePayroll.Controllers
             else
             {
                 if (DateTime.Now.Month == 1) FilterFromDate = Convert.ToDateTime((DateTime.Now.Year - 1).ToString() + "-" + 12.ToString() + "-" + AttendanceLockOnDay.ToString());
-                else FilterFromDate = Convert.ToDateTime(DateTime.Now.Year.ToString() + "-" + (DateTime.Now.Month - 1).ToString() + "-" + AttendanceLockOnDay.ToString());
+                else FilterFromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month - 1, Math.Min(AttendanceLockOnDay, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month - 1)));
                 FilterToDate = FilterFromDate.AddMonths(1);
             }
             ViewBag.FilterFromDate = FilterFromDate;
