@@ -36,7 +36,7 @@ namespace SmartOfficePayroll.Controllers
                     }
                     else
                     {
-                        FromDate = Convert.ToDateTime(DateTime.Now.Year.ToString("") + "-" + (DateTime.Now.Month - 1).ToString() + "-" + _salProcDateDay.ToString());
+                        FromDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month - 1, Math.Min(_salProcDateDay, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month - 1)));
                     }
                     ToDate = FromDate.AddMonths(1);
                 }
