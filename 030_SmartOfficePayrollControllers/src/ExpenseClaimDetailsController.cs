@@ -137,7 +137,7 @@ namespace SmartOfficePayroll.Controllers
                 string FileName = System.IO.Path.GetFileName(file.FileName);
                 string EndWith = System.IO.Path.GetExtension(FileName);
 
-                savedFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + EndWith;
+                savedFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + EndWith;
                 SettingsDAL objSettingsDAL = new SettingsDAL();
                 string AppPhysicalPath = objSettingsDAL.GetSettingsScaler("MasterSettings", "AppPhysicalPath", "");
                 if (objSettingsDAL.GetIsCloudApp())
