@@ -683,9 +683,7 @@ namespace ralroNor.Data_Access_Layler
                                 joCmdParam.Add("interfaceName", "person/create");
                                 joCmdParam.Add("result", true);
                                 string cmdParmStr = joCmdParam.ToString(Formatting.None);
-                                // The JSON is Base64 over ASCII bytes, so any non-ASCII character
-                                // in a name becomes '?' before encoding.
-                                CmdParm = (Convert.ToBase64String(Encoding.ASCII.GetBytes(cmdParmStr)));
+                                CmdParm = (Convert.ToBase64String(Encoding.UTF8.GetBytes(cmdParmStr)));
 
                             }
 
