@@ -760,7 +760,7 @@ namespace ralroNor.Data_Access_Layler {
                 _xPacket.Add("interfaceName", "person/update");
                 _xPacket.Add("result", true);
                 var strBuf = _xPacket.ToString(Formatting.None);
-                cCmdParamText = Convert.ToBase64String(Encoding.ASCII.GetBytes(strBuf));
+                cCmdParamText = Convert.ToBase64String(Encoding.UTF8.GetBytes(strBuf));
 
                 HSobjDeviceDAL.AddDeviceCommandHysoon(pStrCmd, hKStrCmd, hKStrCmd, hKStrCmd, SerialNumber,
                     "Pending", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "1900-01-01 00:00:00",
@@ -774,7 +774,7 @@ namespace ralroNor.Data_Access_Layler {
                 _xPacket.Add("interfaceName", "person/create");
                 _xPacket.Add("result", true);
                 var strBuf = _xPacket.ToString(Formatting.None);
-                cCmdParamText = Convert.ToBase64String(Encoding.ASCII.GetBytes(strBuf));
+                cCmdParamText = Convert.ToBase64String(Encoding.UTF8.GetBytes(strBuf));
 
                 HSobjDeviceDAL.AddDeviceCommandHysoon(pStrCmd, hKStrCmd, hKStrCmd, hKStrCmd, SerialNumber,
                     "Pending", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), "1900-01-01 00:00:00",
@@ -1809,7 +1809,7 @@ namespace ralroNor.Data_Access_Layler {
                                 _X.Add("interfaceName", "person/create");
                                 _X.Add("result", true);
                                 cCmdParamText = _X.ToString(Formatting.None);
-                                var cCmdParamText2 = Convert.ToBase64String(Encoding.ASCII.GetBytes(cCmdParamText));
+                                var cCmdParamText2 = Convert.ToBase64String(Encoding.UTF8.GetBytes(cCmdParamText));
                                 InsertCommandInDB(pStrTitle, cStrCmd, cStrCmd, SerialNumber, cCmdParamText2);
 
                                 // For U Series, both person/create and person/update are queued
@@ -1822,7 +1822,7 @@ namespace ralroNor.Data_Access_Layler {
                                 _X1.Add("interfaceName", "person/update");
                                 _X1.Add("result", true);
                                 cCmdParamText = _X1.ToString(Formatting.None);
-                                cCmdParamText2 = Convert.ToBase64String(Encoding.ASCII.GetBytes(cCmdParamText));
+                                cCmdParamText2 = Convert.ToBase64String(Encoding.UTF8.GetBytes(cCmdParamText));
                                 InsertCommandInDB(pStrTitle, cStrCmd, cStrCmd, SerialNumber, cCmdParamText2);
 
 
