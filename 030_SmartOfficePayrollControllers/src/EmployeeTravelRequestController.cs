@@ -125,12 +125,18 @@ namespace SmartOfficePayroll.Controllers
         public JsonResult SubmitManagerTravelRequest(string EmployeeTravelRequestIDs, int IsApproved)
         {
             ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            string strReportingEmployeeIDS = string.Join(",", objESSEmployee.ReportingEmployees);
+            var lstAllowedTravelRequestIDs = string.IsNullOrWhiteSpace(strReportingEmployeeIDS) ? new List<int>() : new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(strReportingEmployeeIDS).Select(x => x.EmployeeTravelRequestID).ToList();
 
             var TravelIDs = EmployeeTravelRequestIDs.Split(',');
             foreach (string anItem in TravelIDs)
             {
                 if (!string.IsNullOrWhiteSpace(anItem))
                 {
+                    if (!lstAllowedTravelRequestIDs.Contains(Convert.ToInt32(anItem)))
+                    {
+                        return Json(new { result = false, message = "Travel Request not found." });
+                    }
                     EmployeeTravelRequest objEmployeeTravelRequest = new EmployeeTravelRequest();
                     objEmployeeTravelRequest.EmployeeTravelRequestID = Convert.ToInt32(anItem);
                     objEmployeeTravelRequest.IsApproved = IsApproved;
@@ -161,6 +167,11 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeTravelRequestManagement objMngt = new EmployeeTravelRequestManagement();
+                ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+                if (!objMngt.GetEmployeeTravelRequest(objESSEmployee.EmployeeId.ToString()).Any(x => x.EmployeeTravelRequestID == EmployeeTravelRequestID))
+                {
+                    return Json(new { result = false, message = "Employee Travel Request not found." }, JsonRequestBehavior.AllowGet);
+                }
                 objMngt.DeleteEmployeeTravelRequest(EmployeeTravelRequestID);
                 return Json(new { result = true, message = "Employee Travel Request Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
