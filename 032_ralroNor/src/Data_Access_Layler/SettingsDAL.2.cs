@@ -402,7 +402,10 @@ namespace ralroNor.Data_Access_Layler
 
             }
             DatabaseGlobal.IsSQLClientApp = Convert.ToBoolean(IsSQLClientApp);
-            DatabaseGlobal.WebApp_ConnectionString_SQLClient = "Data Source=" + DatabaseServer + ";Initial Catalog=" + DatabaseName + ";UID=" + UserName + ";password=" + Password;
+            if (DatabaseSetting[4] == "Windows Authentication")
+                DatabaseGlobal.WebApp_ConnectionString_SQLClient = "Data Source=" + DatabaseServer + ";Initial Catalog=" + DatabaseName + ";Integrated Security=SSPI";
+            else
+                DatabaseGlobal.WebApp_ConnectionString_SQLClient = "Data Source=" + DatabaseServer + ";Initial Catalog=" + DatabaseName + ";UID=" + UserName + ";password=" + Password;
         }
         public bool GetCloudApp()
         {
