@@ -318,7 +318,7 @@ namespace TorroTec.DataAccessLayer
 
 
                 DataTable objEmployeeDataTable = new DataTable();
-                string SqlStr = "select *  from Employees where  Status='Resigned' and SalaryHoldFrom between #" + checkStartDate.ToString() +"# and #" + checkEndDate.ToString() +"# and (IsFinalSettlementDone='false' or IsFinalSettlementDone is null)";
+                string SqlStr = "select *  from Employees where  Status='Resigned' and SalaryHoldFrom between #" + checkStartDate.ToString("yyyy-MM-dd") +"# and #" + checkEndDate.ToString("yyyy-MM-dd") +"# and (IsFinalSettlementDone='false' or IsFinalSettlementDone is null)";
                 SmartOfficePayroll_FillDataTable(SqlStr, "", objEmployeeDataTable, "");
                 foreach (DataRow drEmployee in objEmployeeDataTable.Rows)
                 {
