@@ -218,23 +218,7 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
         dtItems.Columns.Add("GradeName", typeof(string));
         dtItems.Columns.Add("TeamName", typeof(string));
 
-        foreach (DataRow drDesignation in dtDesignatiosn.Rows)
-        {
-            var DesignationId = drDesignation["DesignationId"].ToString();
-            var DesignationsName = drDesignation["DesignationsName"].ToString();
-            var foundRows = dtItems.Rows.Cast<DataRow>()
-                .Where(r => r["Designation"].ToString() == DesignationId);
-            foundRows.ToList().ForEach(r => r.SetField("DesignationsName", DesignationsName));
-        }
-
-        foreach (DataRow drEmploymentType in dtEmploymentType.Rows)
-        {
-            var EmploymentTypeId = drEmploymentType["EmploymentTypeId"].ToString();
-            var EmploymentTypeName = drEmploymentType["EmploymentTypeName"].ToString();
-            var foundRows = dtItems.Rows.Cast<DataRow>()
-                .Where(r => r["EmployementType"].ToString() == EmploymentTypeId);
-            foundRows.ToList().ForEach(r => r.SetField("EmploymentTypeName", EmploymentTypeName));
-        }
+        SetDesignationAndEmploymentTypeNames(dtItems, dtDesignatiosn, dtEmploymentType);
 
         foreach (DataRow drGrade in dtGrade.Rows)
         {
@@ -433,23 +417,7 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
         dtItems.Columns.Add("DesignationsName", typeof(string));
         dtItems.Columns.Add("EmploymentTypeName", typeof(string));
 
-        foreach (DataRow drDesignation in dtDesignatiosn.Rows)
-        {
-            var DesignationId = drDesignation["DesignationId"].ToString();
-            var DesignationsName = drDesignation["DesignationsName"].ToString();
-            var foundRows = dtItems.Rows.Cast<DataRow>()
-                .Where(r => r["Designation"].ToString() == DesignationId);
-            foundRows.ToList().ForEach(r => r.SetField("DesignationsName", DesignationsName));
-        }
-
-        foreach (DataRow drEmploymentType in dtEmploymentType.Rows)
-        {
-            var EmploymentTypeId = drEmploymentType["EmploymentTypeId"].ToString();
-            var EmploymentTypeName = drEmploymentType["EmploymentTypeName"].ToString();
-            var foundRows = dtItems.Rows.Cast<DataRow>()
-                .Where(r => r["EmployementType"].ToString() == EmploymentTypeId);
-            foundRows.ToList().ForEach(r => r.SetField("EmploymentTypeName", EmploymentTypeName));
-        }
+        SetDesignationAndEmploymentTypeNames(dtItems, dtDesignatiosn, dtEmploymentType);
 
         LeaveTypeDAL objLeaveTypeDAL = new LeaveTypeDAL();
         List<string> lstleave = objLeaveTypeDAL.GetLeaveTypeswithLeaveTypecodes("");
@@ -613,6 +581,28 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
         Response.AddHeader("content-disposition", "attachment; filename=\"" + filename + "\"");
         Response.WriteFile(Server.MapPath("~/FileUpload_PostedFile//") + filename);
         Response.End();
+    }
+
+    /// <summary>Fills each employee row's DesignationsName and EmploymentTypeName from the ids it holds.</summary>
+    private static void SetDesignationAndEmploymentTypeNames(DataTable dtItems, DataTable dtDesignatiosn, DataTable dtEmploymentType)
+    {
+        foreach (DataRow drDesignation in dtDesignatiosn.Rows)
+        {
+            var DesignationId = drDesignation["DesignationId"].ToString();
+            var DesignationsName = drDesignation["DesignationsName"].ToString();
+            var foundRows = dtItems.Rows.Cast<DataRow>()
+                .Where(r => r["Designation"].ToString() == DesignationId);
+            foundRows.ToList().ForEach(r => r.SetField("DesignationsName", DesignationsName));
+        }
+
+        foreach (DataRow drEmploymentType in dtEmploymentType.Rows)
+        {
+            var EmploymentTypeId = drEmploymentType["EmploymentTypeId"].ToString();
+            var EmploymentTypeName = drEmploymentType["EmploymentTypeName"].ToString();
+            var foundRows = dtItems.Rows.Cast<DataRow>()
+                .Where(r => r["EmployementType"].ToString() == EmploymentTypeId);
+            foundRows.ToList().ForEach(r => r.SetField("EmploymentTypeName", EmploymentTypeName));
+        }
     }
 
     private void OpenWindow()
