@@ -57,6 +57,7 @@ namespace SmartOfficePayroll.Controllers
         public ActionResult DownloadProof(int EmployeeId, int TDSExemptionId, int FinancialYear)
         {
             //Report File Name
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeTDSExemptionManagement EmployeeTDSExemption = new EmployeeTDSExemptionManagement();
             string fileName = EmployeeTDSExemption.GetAttachedFileNameByEmployeeId_TDSExemptionId_FinancialYear(EmployeeId, TDSExemptionId, FinancialYear);
             SettingsDAL settings = new SettingsDAL();
@@ -92,6 +93,10 @@ namespace SmartOfficePayroll.Controllers
             }
             if (UploadFiles != null)
             {
+                if (UploadFiles.Any(f => !string.Equals(System.IO.Path.GetExtension(f.FileName), ".pdf", StringComparison.OrdinalIgnoreCase)))
+                {
+                    return Json(new { success = false, message = "Only PDF files are allowed." }, "text/plain");
+                }
                 foreach (var fileContent in UploadFiles)
                 {
                     var extension = System.IO.Path.GetExtension(fileContent.FileName);
@@ -209,7 +214,7 @@ namespace SmartOfficePayroll.Controllers
 
             EmployeeTDSExemption objFirstEmployeeTDSExemption = objEmployeeTDSExemptionList[0];
             EmployeeTDSExemptionManagement objLocationManagement = new EmployeeTDSExemptionManagement();
-            if (objLocationManagement.IsITDeclarationLocked(objFirstEmployeeTDSExemption.EmployeeId, objFirstEmployeeTDSExemption.FinancialYear) == true)
+            if (objLocationManagement.IsITDeclarationLocked(oESSEmployee.EmployeeId, objFirstEmployeeTDSExemption.FinancialYear) == true)
             {
                 return Json(new { success = false, message = "IT Declaration has been locked for the selected financial year." });
             }
@@ -225,6 +230,7 @@ namespace SmartOfficePayroll.Controllers
             }
             foreach (EmployeeTDSExemption objEmployeeTDSExemption in objEmployeeTDSExemptionList)
             {
+                objEmployeeTDSExemption.EmployeeId = oESSEmployee.EmployeeId;
                 if (objEmployeeTDSExemption.ActualAmount == 0 && objEmployeeTDSExemption.DeclaredAmount > 0)
                 {
                     objEmployeeTDSExemption.ActualAmount = objEmployeeTDSExemption.DeclaredAmount;
@@ -239,7 +245,7 @@ namespace SmartOfficePayroll.Controllers
                 }
             }
 
-            return Json(new { success = false, message = "Declaration submitted successfully." });
+            return Json(new { success = true, message = "Declaration submitted successfully." });
 
         }
 
