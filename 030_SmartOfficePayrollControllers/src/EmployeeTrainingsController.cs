@@ -41,8 +41,12 @@ namespace SmartOfficePayroll.Controllers
             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
             int EmployeeId = objESSEmployee.EmployeeId;
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
-            objEmployeeDAL.Approve(EmployeeTrainingId, 1);
             HRMS_Training_EmployeeTraining HRMS_Training_EmployeeTrainingDetails=  objEmployeeDAL.Get_HRMS_Training_EmployeeTrainingDetails(EmployeeTrainingId);
+            if (!objESSEmployee.ReportingEmployees.Contains(HRMS_Training_EmployeeTrainingDetails.EmployeeId.ToString()))
+            {
+                return new HttpStatusCodeResult(System.Net.HttpStatusCode.Forbidden);
+            }
+            objEmployeeDAL.Approve(EmployeeTrainingId, 1);
             ComposeAndSendMail objComposeAndSendMail = new ComposeAndSendMail();
             objComposeAndSendMail.SendAppliedTrainingMailToManager(EmployeeId, HRMS_Training_EmployeeTrainingDetails, "");
             return RedirectToAction("Index", "EmployeeTrainings");
@@ -96,7 +100,7 @@ namespace SmartOfficePayroll.Controllers
                         {
                             objHRMS_Training_EmployeeTraining.EmployeeId = Convert.ToInt16(typeId);
                             objEmployeeDAL.Add_HRMS_Training_EmployeeTraining(objHRMS_Training_EmployeeTraining);
-                            objComposeAndSendMail.SendNominateTraininbgMailtoemployees(objHRMS_Training_EmployeeTraining.EmployeeIds, objHRMS_Training_EmployeeTraining.TrainingStartDate.ToString("dd-MMM-yyyy"), objHRMS_Training_EmployeeTraining.TrainingEndDate.ToString("dd-MMM-yyyy"), objHRMS_Training_EmployeeTraining.ManagerRemarks, objHRMS_Training_EmployeeTraining.TrainingScheduleSlotId, objHRMS_Training_EmployeeTraining.TrainingId);
+                            objComposeAndSendMail.SendNominateTraininbgMailtoemployees(typeId, objHRMS_Training_EmployeeTraining.TrainingStartDate.ToString("dd-MMM-yyyy"), objHRMS_Training_EmployeeTraining.TrainingEndDate.ToString("dd-MMM-yyyy"), objHRMS_Training_EmployeeTraining.ManagerRemarks, objHRMS_Training_EmployeeTraining.TrainingScheduleSlotId, objHRMS_Training_EmployeeTraining.TrainingId);
                     }
                     return Json(new { success = true, url = Url.Action("Index", "Book") }, JsonRequestBehavior.DenyGet);
                 }
