@@ -136,6 +136,11 @@ namespace SmartOfficePayroll.Controllers
             {
                 string FileName = System.IO.Path.GetFileName(file.FileName);
                 string EndWith = System.IO.Path.GetExtension(FileName);
+                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
+                if (blockedExtensions.Contains(EndWith.Trim().TrimEnd('.').ToLowerInvariant()))
+                {
+                    return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
+                }
 
                 savedFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + EndWith;
                 SettingsDAL objSettingsDAL = new SettingsDAL();
@@ -334,6 +339,12 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
+                EmployeeExpenseClaim existingClaim = new EmployeeExpenseClaimManagement().GetEmployeeExpenseClaimDetails(EmployeeExpenseClaimId);
+                if (existingClaim.EmployeeId != objESSEmployee.EmployeeId)
+                {
+                    return Json(new { success = false, ErrorMessage = "You are not allowed to delete this Expense Claim." }, JsonRequestBehavior.AllowGet);
+                }
                 new EmployeeExpenseClaimManagement().DeleteEmployeeExpenseClaim(EmployeeExpenseClaimId);
                 return Json(new { success = true, ErrorMessage = "Employee Expense Claim Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
