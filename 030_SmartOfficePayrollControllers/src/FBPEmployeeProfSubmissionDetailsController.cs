@@ -113,7 +113,7 @@ namespace SmartOfficePayroll.Controllers
                     objFBPEmployeeProfSubmissionDetailsManagement.AddFBPEmployeeProfSubmissionDetails(objFBPEmployeeProfSubmissionDetails, false);
                     Session["InvoiceCopyFileName"] = null;
 
-                    return Json(new { IsSuccess = false, Message = "FBP Submitted Successfully." }, JsonRequestBehavior.AllowGet);
+                    return Json(new { IsSuccess = true, Message = "FBP Submitted Successfully." }, JsonRequestBehavior.AllowGet);
                 }
                 else
                 {
