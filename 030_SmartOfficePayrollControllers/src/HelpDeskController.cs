@@ -38,6 +38,8 @@ namespace SmartOfficePayroll.Controllers
             return View();
         }
 
+        private static readonly string[] BlockedExtensions = { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml", ".config", ".cer", ".shtml", ".stm", ".exe", ".dll", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".jsp" };
+
         [OutputCache(NoStore = true, Duration = 0)]
         public ActionResult SaveAttachment(IEnumerable<HttpPostedFileBase> UploadFiles)
         {
@@ -46,8 +48,12 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 string extension = Path.GetExtension(file.FileName);
+                if (Array.IndexOf(BlockedExtensions, extension.TrimEnd(' ', '.').ToLowerInvariant()) >= 0)
+                {
+                    return Json(new { Path = "" }, "text/plain");
+                }
 
-                localtimefortitle = (DateTime.Now.ToString("yyyyMMddHHmmss")) + extension;
+                localtimefortitle = (DateTime.Now.ToString("yyyyMMddHHmmss")) + "_" + Guid.NewGuid().ToString("N") + extension;
                 localtimefortitle = new FileInfo(localtimefortitle).Name;
                 string compditfilepath = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
                 SettingsDAL objSettingsDAL = new SettingsDAL();
