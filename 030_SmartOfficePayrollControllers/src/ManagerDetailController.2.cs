@@ -93,44 +93,8 @@ namespace SmartOfficePayroll.Controllers
             }
             else
             {
-
-                EmployeeSpecialEntryDAL objEmployeeSpecialEntryDAL = new EmployeeSpecialEntryDAL();
-                Employee objEmployee1 = objEmployeeDAL.GetEmployeeDetails(Convert.ToInt32(ManagerId));
-
-                Hashtable hstbl = new Hashtable();
-                hstbl.Add("LeaveTypeId", "2");
-                hstbl.Add("LeaveStatus", LeaveStatus);
-                hstbl.Add("LeaveDuration", "0");
-                hstbl.Add("EmployeeId", EmployeeId);
-                hstbl.Add("WOP_HPDate", Convert.ToDateTime(WOP_HPDate).ToString("yyyy-MM-dd"));
-                if (IsApproved)
-                {
-                    hstbl.Add("IsApproved", Convert.ToInt16(true));
-                    hstbl.Add("ApprovedBy", objesslogin.EmployeeName);
-                }
-                else
-                {
-                    hstbl.Add("IsApproved", Convert.ToInt16(false));
-                    hstbl.Add("ApprovedBy", "");
-                }
-                hstbl.Add("Remarks", "");
-                hstbl.Add("LastModifiedBy", objesslogin.EmployeeCode);
-                hstbl.Add("Reason", "");
-
-
-                EmployeeLeaveEntryDAL EmployeeLeaveEntry = new EmployeeLeaveEntryDAL();
-               
-
-                EmployeeLeaveEntry.AssignEmployeeCompOffRequest(hstbl, "");
-
-                CommonFunction.SendmailString_Async(objMaildetails.email, objMaildetails.SMTPHost, Convert.ToInt16(objMaildetails.Port), Convert.ToBoolean(objMaildetails.EnableSSL), objMaildetails.DisplayName, objMaildetails.SMTPUserName, objMaildetails.SMTPPassword, objEmployee.Email, "CompOff Grant Application-" + strAction, MailBody, true, false, "");
-
-
                 objSettings.RemoveSession();
-
-
-                return Json("CompOff Grant has been " + strAction + ".", JsonRequestBehavior.AllowGet);
-
+                return Json("Invalid Details", JsonRequestBehavior.AllowGet);
 
             }
         }
