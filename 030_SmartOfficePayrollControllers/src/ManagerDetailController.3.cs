@@ -135,11 +135,25 @@ namespace SmartOfficePayroll.Controllers
                         }
                         else
                         {
-                            LeaveCount = LeaveCount + ((CommonFunction.DateDiff(DateInterval.Day, FromDate, toDate.ToString("yyyy-MM-dd")) + 1) * Convert.ToDouble(LeaveStatus));
+                            LeaveCount = LeaveCount + ((CommonFunction.DateDiff(DateInterval.Day, fromDate.ToString("yyyy-MM-dd"), Convert.ToDateTime(strToDate).ToString("yyyy-MM-dd")) + 1) * Convert.ToDouble(LeaveStatus));
+                            DateTime monthStart = new DateTime(fromDate.Year, fromDate.Month, 1).AddMonths(1);
+                            while (monthStart <= toDate.Date)
+                            {
+                                DateTime monthEnd = monthStart.AddMonths(1).AddDays(-1);
+                                double MonthLeaveCount = objEmployeeLeaveEntryDAL.GetEmployeeLeaveCountByDate(EmployeeId.ToString(), objLeaveType.LeaveTypeId.ToString(), monthStart.Year + "-" + monthStart.Month + "-01", monthEnd.Year + "-" + monthEnd.Month + "-" + monthEnd.Day);
+                                if (monthEnd > toDate.Date)
+                                    monthEnd = toDate.Date;
+                                MonthLeaveCount = MonthLeaveCount + ((CommonFunction.DateDiff(DateInterval.Day, monthStart.ToString("yyyy-MM-dd"), monthEnd.ToString("yyyy-MM-dd")) + 1) * Convert.ToDouble(LeaveStatus));
+                                if (MonthLeaveCount > objLeaveType.MaxTakePerMonth)
+                                {
+                                    return Json(new { success = false, msg = "you cannot avail this leave type due to max take Limit." });
+                                }
+                                monthStart = monthStart.AddMonths(1);
+                            }
                         }
                         if (LeaveCount > objLeaveType.MaxTakePerMonth)
                         {
-                            return Json(new { success = true, msg = "you cannot avail this leave type due to max take Limit." });
+                            return Json(new { success = false, msg = "you cannot avail this leave type due to max take Limit." });
                         }
                     }
                     //MaxTakePerMonth check end...
