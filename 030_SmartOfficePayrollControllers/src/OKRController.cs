@@ -15,6 +15,11 @@ namespace SmartOfficePayroll.Controllers
             int EmployeeId = ((ESSEmployee)(Session["objESSEmployee"])).EmployeeId;
             if (ReportingEmployeeId > 0)
             {
+                ESSEmployee objESSEmployee = ((ESSEmployee)(Session["objESSEmployee"]));
+                if (ReportingEmployeeId != EmployeeId && !objESSEmployee.ReportingEmployees.Contains(ReportingEmployeeId.ToString()))
+                {
+                    return new HttpStatusCodeResult(403);
+                }
                 EmployeeId = ReportingEmployeeId;
             }
             ViewBag.ReportingEmployeeId = EmployeeId;
