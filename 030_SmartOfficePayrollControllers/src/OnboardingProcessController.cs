@@ -64,7 +64,7 @@ namespace SmartOfficePayroll.Controllers
         {
         Candidate objCandidate = Session["objCandidate"] as Candidate;
         if(!String.IsNullOrWhiteSpace(objCandidate.APIAccountName)) {Session["DBName"] = objCandidate.APIAccountName;}
-            List<CandidateEducation> std = new EmployeeDAL().GetCandidateEducation(CandidateId);
+            List<CandidateEducation> std = new EmployeeDAL().GetCandidateEducation(objCandidate.CandidateId);
             DataSourceResult result = new DataSourceResult()
             {
                 Data = std,
@@ -78,6 +78,8 @@ namespace SmartOfficePayroll.Controllers
         Candidate objCandidate = Session["objCandidate"] as Candidate;
         if(!String.IsNullOrWhiteSpace(objCandidate.APIAccountName)) {Session["DBName"] = objCandidate.APIAccountName;}
             CandidateEducation model = new EmployeeDAL().GetCandidateEducationDetails(CandidateEducationId);
+            if (CandidateEducationId != 0 && model.CandidateId != objCandidate.CandidateId)
+                return new HttpStatusCodeResult(403);
             model.CandidateId = objCandidate.CandidateId;
             return PartialView("EduAddEdit", model);
         }
@@ -93,6 +95,9 @@ namespace SmartOfficePayroll.Controllers
 
                 if (ModelState.IsValid)
                 {
+                    objCandidateEducation.CandidateId = objCandidate.CandidateId;
+                    if (objCandidateEducation.CandidateEducationId != 0 && objOnboardingDAL.GetCandidateEducationDetails(objCandidateEducation.CandidateEducationId).CandidateId != objCandidate.CandidateId)
+                        return Json(new { success = false, Message = "Record not found." });
                     if (objCandidateEducation.CandidateEducationId == 0)
                         objOnboardingDAL.Addproll_CandidateEducation(objCandidateEducation);
                     else
@@ -278,7 +283,7 @@ namespace SmartOfficePayroll.Controllers
                 {
                     string Documentfilename = "";
                     string fileExt = Path.GetExtension(dr.FileName);
-                    Documentfilename = "_CandidateDoc_" + DateTime.Now.ToString("yyyyMMddHHmmss") + fileExt;
+                    Documentfilename = "_CandidateDoc_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + fileExt;
                     Documentfilename = new FileInfo(Documentfilename).Name;
 
                     if (settingdal.GetIsCloudApp())
