@@ -118,6 +118,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeAddress objEmployeeAddress = objEmployeeDAL.GetEmployeeAddressData(EmployeeAddressId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeAddressId != 0 && objEmployeeAddress.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("AddEditEmployeeAddress", objEmployeeAddress);
         }
         [HttpPost]
@@ -156,6 +159,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeAddress objEmployeeAddress = objEmployeeDAL.GetEmployeeAddressData(EmployeeAddressId);
+                if (objEmployeeAddress.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeAddress", "EmployeeAddressId", EmployeeAddressId.ToString());
                 return Json(new { success = true, result = "EmployeeAddress Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -184,6 +191,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeContact objEmployeeContact = objEmployeeDAL.GetEmployeeContactData(EmployeeContactId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeContactId != 0 && objEmployeeContact.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("contactsAddEdit", objEmployeeContact);
         }
         public ActionResult download(string DownlaodPath)
@@ -260,6 +270,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeContact objEmployeeContact = objEmployeeDAL.GetEmployeeContactData(EmployeeContactId);
+                if (objEmployeeContact.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeContact", "EmployeeContactId", EmployeeContactId.ToString());
                 return Json(new { success = true, result = "EmployeeContact Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -315,6 +329,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeImportantDates objEmployeeImportantDates = objEmployeeDAL.GetEmployeeImportantDates(obj.EmployeeId);
+                if (objEmployeeImportantDates.EmployeeImportantDatesId != EmployeeImportantDatesId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeImportantDates", "EmployeeImportantDatesId", EmployeeImportantDatesId.ToString());
                 return Json(new { success = true, result = "Employee Important Dates Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -343,6 +361,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeDependents objEmployeeDependents = objEmployeeDAL.GetEmployeeDependentsData(EmployeeDependentsId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeDependentsId != 0 && objEmployeeDependents.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeeDependentsAddEdit", objEmployeeDependents);
         }
         [HttpPost]
@@ -380,6 +401,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeDependents objEmployeeDependents = objEmployeeDAL.GetEmployeeDependentsData(EmployeeDependentsId);
+                if (objEmployeeDependents.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeDependents", "EmployeeDependentsId", EmployeeDependentsId.ToString());
                 return Json(new { success = true, result = "EmployeeContact Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -408,6 +433,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeMedical objEmployeeMedical = objEmployeeDAL.GetEmployeeMedicalData(EmployeeMedicalId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeMedicalId != 0 && objEmployeeMedical.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeeMedicalAddEdit", objEmployeeMedical);
         }
         [HttpPost]
@@ -445,6 +473,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeMedical objEmployeeMedical = objEmployeeDAL.GetEmployeeMedicalData(EmployeeMedicalId);
+                if (objEmployeeMedical.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeMedical", "EmployeeMedicalId", EmployeeMedicalId.ToString());
                 return Json(new { success = true, result = "EmployeeMedical Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -473,6 +505,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeSkills objEmployeeSkills = objEmployeeDAL.GetEmployeeSkillsData(EmployeeSkillsId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeSkillsId != 0 && objEmployeeSkills.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeeSkillsAddEdit", objEmployeeSkills);
         }
         [HttpPost]
@@ -510,6 +545,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeSkills objEmployeeSkills = objEmployeeDAL.GetEmployeeSkillsData(EmployeeSkillsId);
+                if (objEmployeeSkills.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeSkills", "EmployeeSkillsId", EmployeeSkillsId.ToString());
                 return Json(new { success = true, result = "Employee Skills Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -537,6 +576,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeLangugae objEmployeeLangugae = objEmployeeDAL.GetEmployeeLangugaeData(EmployeeLangugaeId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeLangugaeId != 0 && objEmployeeLangugae.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeeLangugaeAddEdit", objEmployeeLangugae);
         }
         [HttpPost]
@@ -574,6 +616,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeLangugae objEmployeeLangugae = objEmployeeDAL.GetEmployeeLangugaeData(EmployeeLangugaeId);
+                if (objEmployeeLangugae.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeLangugae", "EmployeeLangugaeId", EmployeeLangugaeId.ToString());
                 return Json(new { success = true, result = "Employee Skills Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -601,6 +647,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeePastExperience objEmployeePastExperience = objEmployeeDAL.GetEmployeePastExperienceData(EmployeePastExperienceId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeePastExperienceId != 0 && objEmployeePastExperience.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeePastExperienceAddEdit", objEmployeePastExperience);
         }
         [HttpPost]
@@ -638,6 +687,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeePastExperience objEmployeePastExperience = objEmployeeDAL.GetEmployeePastExperienceData(EmployeePastExperienceId);
+                if (objEmployeePastExperience.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeePastExperience", "EmployeePastExperienceId", EmployeePastExperienceId.ToString());
                 return Json(new { success = true, result = "Employee Skills Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
@@ -658,6 +711,8 @@ namespace SmartOfficePayroll.Controllers
                 if (file != null)
                 {
                     string FileExt = System.IO.Path.GetExtension(file.FileName);
+                    if (IsServerExecutableExtension(FileExt))
+                        return "";
                     fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + FileExt;
                     fileName = new FileInfo(fileName).Name;
                     string path = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
@@ -666,12 +721,21 @@ namespace SmartOfficePayroll.Controllers
                     bool isCloud = objSettingsDAL.GetIsCloudApp();
                     if (isCloud)
                     {
+                        if (string.IsNullOrEmpty(APIAccountName) || APIAccountName != Path.GetFileName(APIAccountName) || APIAccountName.Trim('.', ' ').Length == 0)
+                            return "";
                         path = objSettingsDAL.GetRootAllAccountAppFolder() + APIAccountName + "\\EmployeesDocuments\\";
                     }
                     file.SaveAs(path + fileName);
                 }
             }
             return fileName;
+        }
+
+        private static bool IsServerExecutableExtension(string extension)
+        {
+            string ext = (extension ?? "").Split(':')[0].Trim().TrimEnd('.', ' ').ToLowerInvariant();
+            string[] blocked = { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".cshtml", ".vbhtml", ".master", ".svc", ".config", ".cer", ".asa", ".shtml", ".shtm", ".stm", ".soap", ".rem", ".php", ".exe", ".dll", ".bat", ".cmd", ".ps1", ".vbs" };
+            return blocked.Contains(ext);
         }
 
         public ActionResult Async_EmployeePastExperienceRemove(string[] fileNames)
@@ -710,6 +774,9 @@ namespace SmartOfficePayroll.Controllers
         {
             EmployeeDAL objEmployeeDAL = new EmployeeDAL();
             EmployeeEducation objEmployeeEducation = objEmployeeDAL.GetEmployeeEducationData(EmployeeEducationId);
+            ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+            if (EmployeeEducationId != 0 && objEmployeeEducation.EmployeeId != obj.EmployeeId)
+                return HttpNotFound();
             return PartialView("EmployeeEducationAddEdit", objEmployeeEducation);
         }
         [HttpPost]
@@ -747,6 +814,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                ESSEmployee obj = (Session["objESSEmployee"] as ESSEmployee);
+                EmployeeEducation objEmployeeEducation = objEmployeeDAL.GetEmployeeEducationData(EmployeeEducationId);
+                if (objEmployeeEducation.EmployeeId != obj.EmployeeId)
+                    return Json(new { success = false, result = "Record not found." }, JsonRequestBehavior.AllowGet);
                 objEmployeeDAL.DeleteData("EmployeeEducation", "EmployeeEducationId", EmployeeEducationId.ToString());
                 return Json(new { success = true, result = "Employee Skills Deleted Successfully." }, JsonRequestBehavior.AllowGet);
             }
