@@ -307,6 +307,10 @@ namespace SmartOfficePayroll.Controllers
             {
                 reportingEmployeeIds = reportingEmployeeIds.Remove(reportingEmployeeIds.LastIndexOf(","));
             }
+            if (string.IsNullOrWhiteSpace(reportingEmployeeIds))
+            {
+                reportingEmployeeIds = "0";
+            }
 
             query = query + " Employees.EmployeeId in (" + reportingEmployeeIds + ") and EmployeeId>0 and RecordStatus=1 and DOR>=#" + FromDate + "#";
 
@@ -342,6 +346,10 @@ namespace SmartOfficePayroll.Controllers
             if (!string.IsNullOrWhiteSpace(reportingEmployeeIds) && reportingEmployeeIds.EndsWith(","))
             {
                 reportingEmployeeIds = reportingEmployeeIds.Remove(reportingEmployeeIds.LastIndexOf(","));
+            }
+            if (string.IsNullOrWhiteSpace(reportingEmployeeIds))
+            {
+                reportingEmployeeIds = "0";
             }
             query = query + " Employees.EmployeeId in (" + reportingEmployeeIds + ") and EmployeeId>0 and RecordStatus=1 and DOR>=#" + FromDate + "#";
 
