@@ -5,9 +5,9 @@ namespace ralroNor.ClassObj
     /// </summary>
     class ESSOption
     {
-        public string ScreenName { get; }
-        public bool IsVisible { get; }
-        public bool IsVisibleMobile { get; }
+        public string ScreenName { get; set; }
+        public bool IsVisible { get; set; }
+        public bool IsVisibleMobile { get; set; }
     }
 
 }
