@@ -38,7 +38,7 @@ namespace ralroNor.Data_Access_Layler
                          objEmployeeOTApproved.AttendanceDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objEmployeeOTApproved.EmployeeId.ToString() + "','" +
                          objEmployeeOTApproved.OverTime.ToString() + "','" + objEmployeeOTApproved.ActualOverTime.ToString() + "','" +
                          objEmployeeOTApproved.AppliedDate.ToString("yyyy-MM-dd HH:mm:ss") + "'," + objEmployeeOTApproved.IsApproved.ToString() + ",'" +
-                         objEmployeeOTApproved.ManagerRemarks + "','" + objEmployeeOTApproved.ApprovedBy + "')";
+                         EscapeSqlText(objEmployeeOTApproved.ManagerRemarks) + "','" + objEmployeeOTApproved.ApprovedBy + "')";
                 eTime_ExecuteNonQuery(strSQL, "");
 
                 objLoggingManagement.InserLog(" EmployeeOTClaim Applied EmployeeId" + objEmployeeOTApproved.EmployeeId.ToString() + " and AttendanceDate=" + objEmployeeOTApproved.AttendanceDate.ToString(),
@@ -1145,7 +1145,7 @@ namespace ralroNor.Data_Access_Layler
             }
 
             string strManagerAction = "Update EmployeeOTApproved set IsApproved='" + IsApprove + "',ManagerRemarks='" +
-                                        ManagerRemarks + "',ApprovedBy='" + ApprovedBy + "',ApprovedDate ='" +
+                                        EscapeSqlText(ManagerRemarks) + "',ApprovedBy='" + ApprovedBy + "',ApprovedDate ='" +
                                         DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where AttendanceDate=#" +
                                         AttendanceDate + "# and EmployeeId=" + EmployeeId;
             eTime_ExecuteNonQuery(strManagerAction, "");
@@ -1942,6 +1942,11 @@ namespace ralroNor.Data_Access_Layler
 
         }
 
+        private string EscapeSqlText(string Value)
+        {
+            return (Value ?? "").Replace("'", "''");
+        }
+
         private void WriteLog(string Message)
         {
         }
@@ -2082,7 +2087,8 @@ namespace ralroNor.Data_Access_Layler
         {
             AttMonthDAL objAttMonth = new AttMonthDAL();
 
-            if (objAttMonth.IsAttendanceLocked(AttendanceDate, AttendanceDate))
+            if (objAttMonth.IsAttendanceLocked(AttendanceDate, AttendanceDate) ||
+                objAttMonth.IsAttendanceLocked(FromDateDateTime.ToString("yyyy-MM-dd"), ToDateDateTime.ToString("yyyy-MM-dd")))
             {
                 return "Attendance is Locked";
             }
@@ -2947,7 +2953,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 strSQLTemp = "Insert into PreserveEmployeeAttendance(AttendanceDate,EmployeeId,Remarks,ToDate) values(#"
                                                    + objAttendanceLogs.ProcessAttDate + "# ," + objAttendanceLogs.EmployeeId.ToString()
-                                                   + ",'" + objAttendanceLogs.PreserveRemarks + "' ,#"
+                                                   + ",'" + EscapeSqlText(objAttendanceLogs.PreserveRemarks) + "' ,#"
                                                    + objAttendanceLogs.ProcessAttDate + "#)";
                 eTime_ExecuteNonQuery(strSQLTemp, "");
             }
@@ -2960,6 +2966,11 @@ namespace ralroNor.Data_Access_Layler
         {
             String strSQL;
             string AttTable = "AttendanceLogs_" + Convert.ToDateTime(objAttendanceLogs.ProcessAttDate).Month.ToString() + "_" + Convert.ToDateTime(objAttendanceLogs.ProcessAttDate).Year.ToString();
+            SettingsDAL objSettingsManagement = new SettingsDAL();
+            if (objSettingsManagement.GetSettingsScalerBool("MasterSettings", "IsSingleAttTable", ""))
+            {
+                AttTable = "AttendanceLogs";
+            }
 
             strSQL = "Update " + AttTable + " set Status='" + objAttendanceLogs.Status + "',StatusCode='" + objAttendanceLogs.StatusCode
                + "',Present='" + objAttendanceLogs.Present.ToString() + "',Absent='" + objAttendanceLogs.Absent.ToString() + "',Holiday='" + objAttendanceLogs.Holiday.ToString()
@@ -3071,8 +3082,8 @@ namespace ralroNor.Data_Access_Layler
             {
                 strSQLTemp = "Insert into PreserveEmployeeAttendance(AttendanceDate,ToDate,EmployeeId,Remarks,ExcelShiftCode,ExcelInTime,ExcelOutTime,ExcelStatusCode,LastModifiedDate) values(#"
                                                    + objAttendanceLogs.ProcessAttDate + "# ,#" + objAttendanceLogs.ProcessAttDate + "#," + objAttendanceLogs.EmployeeId.ToString()
-                                                   + ",'" + objAttendanceLogs.PreserveRemarks + "','" + objAttendanceLogs.ExcelShiftCode + "','" + objAttendanceLogs.ExcelInTime +
-                                                   "','" + objAttendanceLogs.ExcelOutTime + "','" + objAttendanceLogs.ExcelStatusCode + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
+                                                   + ",'" + EscapeSqlText(objAttendanceLogs.PreserveRemarks) + "','" + EscapeSqlText(objAttendanceLogs.ExcelShiftCode) + "','" + EscapeSqlText(objAttendanceLogs.ExcelInTime) +
+                                                   "','" + EscapeSqlText(objAttendanceLogs.ExcelOutTime) + "','" + EscapeSqlText(objAttendanceLogs.ExcelStatusCode) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
                                                     "')";
                 eTime_ExecuteNonQuery(strSQLTemp, "");
 
