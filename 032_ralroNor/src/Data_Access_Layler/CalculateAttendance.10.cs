@@ -977,9 +977,9 @@ namespace ralroNor.Data_Access_Layler
                 }
             }
 
-            // With IsRoundOTtoNearest set, overtime is first rounded to the whole hour here.
-            // Examples: 85 becomes 60 and 95 becomes 120.
-            if (App_Category_IsRoundOTtoNearest)
+            // With IsRoundOTtoNearest set and no 15- or 30-minute step, overtime is rounded to
+            // the whole hour here. Examples: 85 becomes 60 and 95 becomes 120.
+            if (App_Category_IsRoundOTtoNearest && App_Category_RoundOTtoNearestMins != 15 && App_Category_RoundOTtoNearestMins != 30)
             {
                 if (objAttendanceLogs.OverTime > 0)
                 {
@@ -1059,9 +1059,8 @@ namespace ralroNor.Data_Access_Layler
 
             #region Round OT to Nearest Minutes
 
-            // This runs with the same flag after the hour rounding above, so when approval is not
-            // required OverTime is already a multiple of 60. The 15- and 30-minute remainders are
-            // then 0 and this block changes nothing.
+            // This runs with the same flag after the hour rounding above, which is skipped for a
+            // 15- or 30-minute step, so that step is applied to the unrounded overtime here.
             if (App_Category_IsRoundOTtoNearest)
             {
                 if (objAttendanceLogs.OverTime > 0)
