@@ -91,7 +91,7 @@ namespace ralroNor.Data_Access_Layler
                     #endregion Night Shift
 
                         #region Sort by date
-                        DataTable dt = new DataTable();
+                        DataTable dt = objAttCalculationPunchForFlexishift.Clone();
                         // Device 1 and 3 rows are left out, and the rest are taken in ascending
                         // time order.
                         DataRow[] drPunching = objAttCalculationPunchForFlexishift.Select("DeviceId not in(1,3)", "LogDate asc", DataViewRowState.CurrentRows);
@@ -467,7 +467,7 @@ namespace ralroNor.Data_Access_Layler
                             }
                         }
 
-                        if (App_Category_IsRoundOTtoNearest && objAttendanceLogs.OverTime > 0 && App_Category_IsOTApprovalRequired == false)
+                        if (App_Category_IsRoundOTtoNearest && App_Category_RoundOTtoNearestMins != 15 && App_Category_RoundOTtoNearestMins != 30 && objAttendanceLogs.OverTime > 0 && App_Category_IsOTApprovalRequired == false)
                         {
 
                             int intQuotient = objAttendanceLogs.OverTime / 60;
