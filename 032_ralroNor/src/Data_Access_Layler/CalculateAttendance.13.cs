@@ -244,6 +244,8 @@ namespace ralroNor.Data_Access_Layler
                     // point found above does not apply to early counting.
                     FromDate = Convert.ToDateTime(AttendanceDate).AddDays(-1);
                     StrLockFromDate = (Convert.ToDateTime(AttendanceDate)).Year + "-" + currMonth + "-" + currYear;
+                    if (Convert.ToDateTime(AttendanceDate).Month == 1 && Convert.ToDateTime(AttendanceDate).Day < App_MasterSettings_AttendanceLockOn)
+                        StrLockFromDate = (Convert.ToDateTime(AttendanceDate).Year - 1) + "-" + currMonth + "-" + currYear;
                     if (currMonth == 0)
                         StrLockFromDate = ((Convert.ToDateTime(AttendanceDate)).Year - 1) + "-" + 12 + "-" + currYear;
 
@@ -290,6 +292,8 @@ namespace ralroNor.Data_Access_Layler
                     // from AttendanceDate instead.
                     if (Convert.ToDateTime(AttendanceDate).ToString("MM-dd") == "01-01")
                         StrLockFromDate = Convert.ToDateTime(AttendanceDate).Year + "-" + currMonth + "-" + currYear;
+                    if (Convert.ToDateTime(AttendanceDate).Month == 1 && Convert.ToDateTime(AttendanceDate).Day < App_MasterSettings_AttendanceLockOn)
+                        StrLockFromDate = (Convert.ToDateTime(AttendanceDate).Year - 1) + "-" + currMonth + "-" + currYear;
                     if (currMonth == 0)
                         StrLockFromDate = ((Convert.ToDateTime(AttendanceDate)).Year - 1) + "-" + 12 + "-" + currYear;
 
@@ -333,6 +337,8 @@ namespace ralroNor.Data_Access_Layler
                     StrLockFromDate = FromDate.Year + "-" + currMonth + "-" + currYear;
                     if (Convert.ToDateTime(AttendanceDate).ToString("MM-dd") == "01-01")
                         StrLockFromDate = Convert.ToDateTime(AttendanceDate).Year + "-" + currMonth + "-" + currYear;
+                    if (Convert.ToDateTime(AttendanceDate).Month == 1 && Convert.ToDateTime(AttendanceDate).Day < App_MasterSettings_AttendanceLockOn)
+                        StrLockFromDate = (Convert.ToDateTime(AttendanceDate).Year - 1) + "-" + currMonth + "-" + currYear;
                     if (currMonth == 0)
                         StrLockFromDate = ((Convert.ToDateTime(AttendanceDate)).Year - 1) + "-" + 12 + "-" + currYear;
 
