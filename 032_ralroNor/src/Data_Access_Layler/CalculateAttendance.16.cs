@@ -388,6 +388,10 @@ namespace ralroNor.Data_Access_Layler
                 if (oDataRowContinousLateLeave == null)
                 {
                     oDataRowContinousLateLeave = Employee_AttendanceLogsDetailsForContinuousLate.NewRow();
+                    oDataRowContinousLateLeave["EmployeeId"] = objAttendanceLogs.EmployeeId;
+                    oDataRowContinousLateLeave["AttendanceDate"] = objAttendanceLogs.ProcessAttDate;
+                    oDataRowContinousLateLeave["LateBy"] = objAttendanceLogs.LateAppearBy;
+                    oDataRowContinousLateLeave["EarlyBy"] = objAttendanceLogs.EarlyDepartureBy;
                     {
                     oDataRowContinousLateLeave["IsPartialDay"] = objAttendanceLogs.IsPartialDay;
 
