@@ -19,6 +19,9 @@ namespace ralroNor.Data_Access_Layler
             // The error is logged before any repair so the original message, stack trace and
             // statement are kept even if the repair itself throws.
             WriteLog2("Error Occured-->" + ex.Message + Environment.NewLine + ex.StackTrace + Environment.NewLine + SQLQuery);
+            Exception originalEx = ex;
+            // Oracle wraps names in double quotes, so they are matched in the same form as the other databases.
+            if (DatabaseType == "Oracle") ex = new Exception(ex.Message.Replace('"', '\''));
             //--------------Checking if table AttendanceLogs_0000 exist or not, If does not exist then create the table----------------
             if (ex.Message.Contains("Invalid object name 'AttendanceLogs_") && DatabaseType == "SQL Server")
             {
@@ -954,7 +957,7 @@ CONSTRAINT " + TableName + "_PK PRIMARY KEY (ATTENDANCELOGID) ENABLE   )", objOl
                 }
             }
             else
-                throw new Exception(ex.Message);
+                throw new Exception(originalEx.Message);
         }
 
         #endregion CheckExistenceOfTable
