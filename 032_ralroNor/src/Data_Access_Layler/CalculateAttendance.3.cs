@@ -615,7 +615,7 @@ namespace ralroNor.Data_Access_Layler
                                     Employee_DeviceLogsDetails.Rows[j]["LogDate"].ToString());
                                 if (App_MasterSettings_MinDiffBetweenTwoPunch >= diff)
                                 {
-                                    Employee_DeviceLogsDetails.Rows[j].Delete();
+                                    Employee_DeviceLogsDetails.Rows.RemoveAt(j);
                                     j--;
                                 }
                             }
@@ -646,12 +646,13 @@ namespace ralroNor.Data_Access_Layler
                     var objEmpDataRow = objEmployeeDataRow;
                     if (objEmpDataRow != null)
                     {
-                        if ((objEmpDataRow["DOR"] != System.DBNull.Value &&
-                             objEmpDataRow["RecordStatus"] != System.DBNull.Value))
+                        if ((objEmpDataRow["DOR"] != System.DBNull.Value ||
+                             objEmpDataRow["RecordStatus"] != System.DBNull.Value ||
+                             objEmpDataRow["DOJ"] != System.DBNull.Value))
                         {
-                            if (System.Convert.ToInt32(objEmpDataRow["RecordStatus"]) == 0 ||
-                                System.Convert.ToDateTime(objEmpDataRow["DOR"]) < System.Convert.ToDateTime(strDate) ||
-                                System.Convert.ToDateTime(objEmpDataRow["DOJ"]) > System.Convert.ToDateTime(strDate))
+                            if ((objEmpDataRow["RecordStatus"] != System.DBNull.Value && System.Convert.ToInt32(objEmpDataRow["RecordStatus"]) == 0) ||
+                                (objEmpDataRow["DOR"] != System.DBNull.Value && System.Convert.ToDateTime(objEmpDataRow["DOR"]) < System.Convert.ToDateTime(strDate)) ||
+                                (objEmpDataRow["DOJ"] != System.DBNull.Value && System.Convert.ToDateTime(objEmpDataRow["DOJ"]) > System.Convert.ToDateTime(strDate)))
 
                             {
                                 strSelect = "delete from PreserveEmployeeAttendance where AttendanceDate=#" + strDate + "# and EmployeeId=" + EmployeeId;
