@@ -166,14 +166,14 @@ namespace ralroNor.Data_Access_Layler
                     // removed above would otherwise break the expression.
                     DataRow[] tempDataRow = Employee_DeviceLogsDetails.Select("DeviceId in (" + tempDeviceIds + ")");
                     // CopyToDataTable throws when given zero rows, which is why the empty case
-                    // clears the rows instead.
+                    // takes an empty copy of the table's columns instead.
                     if (tempDataRow.Length > 0)
                     {
                         Employee_DeviceLogsDetails = tempDataRow.CopyToDataTable();
                     }
                     else
                     {
-                        Employee_DeviceLogsDetails.Rows.Clear();
+                        Employee_DeviceLogsDetails = Employee_DeviceLogsDetails.Clone();
                     }
                 }
 
@@ -269,9 +269,10 @@ namespace ralroNor.Data_Access_Layler
 
                     }
 
-                    // As a fallback, every row of the start month table is loaded, with no
-                    // employee or date filter.
-                    Querystring = "Select * from " + TempAttendanceFromTable;
+                    // As a fallback, this employee's rows for the date range are loaded from the
+                    // start month table.
+                    Employee_AttendanceLogsDetails = new DataTable();
+                    Querystring = "Select * from " + TempAttendanceFromTable + " where EmployeeId=" + EmployeeId + " and AttendanceDate between #" + AttendanceFromDate.ToString("yyyy-MM-dd") + "# and #" + ToDate + "#";
                     obDataGridDAL.getDataGridRecordsWithSQL(Querystring, ref Employee_AttendanceLogsDetails, "");
                 }
             }
@@ -415,9 +416,10 @@ namespace ralroNor.Data_Access_Layler
                                 // The status is built by joining "½P", "½" and the leave type
                                 // code, so a code of CL gives "½P½CL".
                                 string strStatus = "½P" + "½" + strLeaveType;
-                                // The update goes to the monthly table named by the date's month
-                                // without padding, whatever the single-table setting is.
-                                string TableName = "AttendanceLogs_" + Convert.ToDateTime(AttendanceDate).ToString("M_yyyy");
+                                // The update goes to AttendanceLogs when the single-table setting
+                                // is on, otherwise to the monthly table named by the date's month
+                                // without padding.
+                                string TableName = App_MasterSettings_IsSingleAttTable ? "AttendanceLogs" : "AttendanceLogs_" + Convert.ToDateTime(AttendanceDate).ToString("M_yyyy");
                                 // Present is set to .5 and Absent to 0 so that the day counts as
                                 // half present with half a day of leave.
                                 Querystring = "Update " + TableName + " set  Present=.5,Absent=0,isonleave=1,LeaveStatus=0.5,LeaveType='" + strLeaveType.Replace("'", "''") + "',Status='" + strStatus.Replace("'", "''") + "',StatusCode='" + strStatus.Replace("'", "''") + "'  where employeeid=" + EmployeeId + " and   AttendanceDate='" + Convert.ToDateTime(AttendanceDate).ToString("yyyy-MM-dd") + "'";
