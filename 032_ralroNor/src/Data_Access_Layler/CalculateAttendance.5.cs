@@ -359,7 +359,7 @@ namespace ralroNor.Data_Access_Layler
                     {
                         dt2 = App_Shift_EndTime.AddMinutes(App_Shift_PunchEndDuration);
                     }
-                    Employee_DeviceLogsDetails.Select("LogDate >= '" + AttendanceDate + " 00:00' and LogDate <='" + dt2.ToString("yyyy-MM-dd HH:mm:ss") + "'", "LogDate asc", System.Data.DataViewRowState.CurrentRows);
+                    objAttCalculationPunchDataView = new DataView(objAttCalculationPunchDataView.ToTable(), "LogDate >= '" + AttendanceDate + " 00:00' and LogDate <='" + dt2.ToString("yyyy-MM-dd HH:mm:ss") + "'", "LogDate asc", System.Data.DataViewRowState.CurrentRows);
                 }
 
                 #endregion
@@ -685,7 +685,6 @@ namespace ralroNor.Data_Access_Layler
                     {
                         strDeviceSName = dr["DeviceSName"].ToString();
                     }
-                    strPunchDevicesName.AppendLine(strDeviceSName);
                 }
                 string strPunchRecordDeviceSname = "";
                 // DeviceId 5 rows are labelled AttRegularize, Android or ME by marking type, and
