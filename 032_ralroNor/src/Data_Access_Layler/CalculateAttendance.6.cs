@@ -28,17 +28,18 @@ namespace ralroNor.Data_Access_Layler
             {
                 throw new ArgumentException("AttendanceDate must be a valid date.", "AttendanceDate");
             }
-            // The employee id is put into the query only in its parsed numeric form. The date,
-            // however, is inserted as the caller's original text, not the parsed value.
+            // The employee id is put into the query only in its parsed numeric form. The date is
+            // inserted as the caller's original text, except in the Oracle form, which uses the
+            // parsed value.
             string employeeIdText = employeeIdValue.ToString(CultureInfo.InvariantCulture);
 
             //Punch Out DateTime of Previous Day
             string strPunchOutTime = "Select top 1 OutTimeDateTime from attendanceLogs where EmployeeId=" + employeeIdText + " and AttendanceDate<#" + AttendanceDate + "# and OutTime<>'00:00' order by AttendanceDate desc";
-            // The Oracle form limits rows with ROWNUM instead of TOP 1. ROWNUM is applied before
-            // ORDER BY, so the row returned is not guaranteed to be the latest one.
+            // The Oracle form limits rows with ROWNUM instead of TOP 1. ROWNUM is applied to the
+            // already ordered subquery, so the row returned is the latest one.
             if (DatabaseGlobal.DatabaseType == "Oracle")
             {
-                strPunchOutTime = "Select OutTimeDateTime from attendanceLogs where EmployeeId=" + employeeIdText + " and AttendanceDate<#" + AttendanceDate + "# and OutTime<>'00:00'  and ROWNUM <= 1  order by AttendanceDate desc";
+                strPunchOutTime = "Select OutTimeDateTime from (Select OutTimeDateTime from attendanceLogs where EmployeeId=" + employeeIdText + " and AttendanceDate<TO_DATE('" + attendanceDateValue.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "','YYYY-MM-DD HH24:MI:SS') and OutTime<>'00:00' order by AttendanceDate desc) where ROWNUM <= 1";
             }
             return eTime_ExecuteScalarDateTime(strPunchOutTime, "");
         }
@@ -242,16 +243,18 @@ namespace ralroNor.Data_Access_Layler
                     }
 
 
-                    // This rule runs after the overrides above, so it can turn a weekly-off or
-                    // holiday session into "A" whenever that session's duration is 0.
+                    // This rule runs after the overrides above, so it can turn a weekly-off
+                    // session into "A" whenever that session's duration is 0.
                     if (App_MasterSettings_IsSetStatusAsP1P2 && App_Shift_Break1)
                     {
-                        if (objAttendanceLogs.P1Duration == 0)
+                        bool isFullDayOff = objAttendanceLogs.P1Status == "HO" || ((objAttendanceLogs.IsOnLeave == 1 || objAttendanceLogs.IsOnCompOff == 1) && objAttendanceLogs.Present == 0 && Convert.ToDouble(objAttendanceLogs.LeaveStatus) == 1);
+
+                        if (objAttendanceLogs.P1Duration == 0 && !isFullDayOff)
                         {
                             objAttendanceLogs.P1Status = "A";
                         }
 
-                        if (objAttendanceLogs.P2Duration == 0)
+                        if (objAttendanceLogs.P2Duration == 0 && !isFullDayOff)
                         {
                             objAttendanceLogs.P2Status = "A";
                         }
