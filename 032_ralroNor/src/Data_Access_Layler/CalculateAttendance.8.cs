@@ -268,7 +268,7 @@ namespace ralroNor.Data_Access_Layler
                                     if ((StartTime.AddMinutes((double)-PunchBeginDurationOfShift) > sEndTime.AddMinutes(PunchEndDurationOfShift)) || (NSIShift))
                                     {
                                         sEndTime = sEndTime.AddDays(1);
-                                        if (NSIShift) { BeginTime = Convert.ToDateTime(BeginTime).AddDays(1).ToString("yyyy-MM-dd"); }
+                                        if (NSIShift) { BeginTime = Convert.ToDateTime(BeginTime).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"); }
                                         // The log filter runs from the start of the begin window
                                         // to 23:59 on the date the end window closes, so a night
                                         // shift's punches on the next day are included.
@@ -331,7 +331,7 @@ namespace ralroNor.Data_Access_Layler
                                 dff = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, CompareWithFirstPunch, BeginTimestring);
                             }
                             double dff1 = CommonFunction.DateDiff(ralroNor.DateInterval.Minute, CalcAsPerEndTimePunch, EndTimeString);
-                            ListDiff.Add(Math.Abs(dff));
+                            ListDiff.Add(Math.Abs(App_MasterSettings_CalcAutoShiftAsPer == "ShiftEndTime" ? dff1 : dff));
                         }
                         if (ListDiff.Count > 0 && App_MasterSettings_CDiffDaySBeginInTime)
                         {
