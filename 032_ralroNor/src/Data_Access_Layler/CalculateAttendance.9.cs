@@ -303,9 +303,9 @@ namespace ralroNor.Data_Access_Layler
                             // punch.
                             objAttendanceLogs.AttCalculationPunch.Add(objNewPunchDateTime);
                             // The "(SE)" suffix marks the out time as system-generated. This
-                            // branch leaves OutTimeDateTime at 1900-01-01, while the Shift End
-                            // Time branch sets it.
+                            // branch sets OutTimeDateTime, as the Shift End Time branch does.
                             objAttendanceLogs.PunchOutTime = objNewPunchDateTime.ToString("HH:mm:ss") + "(SE)";
+                            objAttendanceLogs.OutTimeDateTime = objNewPunchDateTime.ToString("yyyy-MM-dd HH:mm:ss");
                             objAttendanceLogs.PunchOutDeviceId = 4;
                             objAttendanceLogs.OutTimeTemptature = "";
                             objAttendanceLogs.PunchRecords = objAttendanceLogs.PunchRecords + objNewPunchDateTime.ToString("HH:mm:ss") + "(out)";
