@@ -548,7 +548,7 @@ namespace ralroNor.Data_Access_Layler
                 LogAbsent = .25;
                 LogPresent = .75;
             }
-            else if (Convert.ToBoolean(objAttendanceLogs.IsOnShortLeave) == false && Convert.ToBoolean(objAttendanceLogs.IsOnLeave) == false && Convert.ToBoolean(objAttendanceLogs.WeeklyOff) == false && Convert.ToBoolean(objAttendanceLogs.IsOnCompOff) == false && Convert.ToBoolean(objAttendanceLogs.IsOnRestrictedHoliday) == false && Convert.ToBoolean(objAttendanceLogs.Holiday) == false && Convert.ToBoolean(objAttendanceLogs.IsPartialDay) == false && (App_Shift_IsMarkHalfDayTime && Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + objAttendanceLogs.PunchInTime) >= App_Shift_MarkHalfDayTime && App_Shift_IsMarkHalfEarlyBy && Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + objAttendanceLogs.PunchOutTime.Replace("(SE)", "")) <= App_Shift_MarkHalfEarlyTime))
+            else if (Convert.ToBoolean(objAttendanceLogs.IsOnShortLeave) == false && Convert.ToBoolean(objAttendanceLogs.IsOnLeave) == false && Convert.ToBoolean(objAttendanceLogs.WeeklyOff) == false && Convert.ToBoolean(objAttendanceLogs.IsOnCompOff) == false && Convert.ToBoolean(objAttendanceLogs.IsOnRestrictedHoliday) == false && Convert.ToBoolean(objAttendanceLogs.Holiday) == false && Convert.ToBoolean(objAttendanceLogs.IsPartialDay) == false && (App_Shift_IsMarkHalfDayTime && Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + objAttendanceLogs.PunchInTime.Replace("(SE)", "")) >= App_Shift_MarkHalfDayTime && App_Shift_IsMarkHalfEarlyBy && Convert.ToDateTime(objAttendanceLogs.ProcessAttDate + " " + objAttendanceLogs.PunchOutTime.Replace("(SE)", "")) <= App_Shift_MarkHalfEarlyTime))
             {
                 Detailed_LogStatus = "Full Absent for come after MarkHalfDayTime";
                 Log_Status = "A";
@@ -2057,7 +2057,7 @@ namespace ralroNor.Data_Access_Layler
                         String ManagerRemarks = dt.Rows[0]["ManagerRemarks"] == DBNull.Value ? "" : Convert.ToString(dt.Rows[0]["ManagerRemarks"]);
                         String LeaveAppliedBy = dt.Rows[0]["LeaveAppliedBy"] == DBNull.Value ? "" : Convert.ToString(dt.Rows[0]["LeaveAppliedBy"]).Replace("'", "''");
 
-                        Qrys = "Delete from employeeleaveentries where employeeid=" + objAttendanceLogs.EmployeeId + " and '" + SafeProcessAttDate + "' between leavedate and todate and isapproved=1";
+                        Qrys = "Delete from employeeleaveentries where employeeid=" + objAttendanceLogs.EmployeeId + " and '" + SafeProcessAttDate + "' between leavedate and todate and isapproved=1 and LeaveTypeId=" + objAttendanceLogs.LeaveTypeId;
                         eTime_ExecuteNonQuery(Qrys, "");
 
                         if (LeaveDate.Date < Convert.ToDateTime(objAttendanceLogs.ProcessAttDate).Date)
@@ -2088,7 +2088,7 @@ namespace ralroNor.Data_Access_Layler
                             }
                         }
 
-                        Qrys = "Delete from employeeleaveentries where employeeid=" + objAttendanceLogs.EmployeeId + " and leavedate='" + SafeProcessAttDate + "' and isapproved=1";
+                        Qrys = "Delete from employeeleaveentries where employeeid=" + objAttendanceLogs.EmployeeId + " and leavedate='" + SafeProcessAttDate + "' and isapproved=1 and LeaveTypeId=" + objAttendanceLogs.LeaveTypeId;
                         eTime_ExecuteNonQuery(Qrys, "");
 
                         Qrys = "update employeesleavesbalance set leavebalance=leavebalance+" + Leavestatus.ToString() + " where leavetypeid=" + objAttendanceLogs.LeaveTypeId + " and leaveyear=" + LeaveDate.Year + " and employeeid=" + objAttendanceLogs.EmployeeId;
