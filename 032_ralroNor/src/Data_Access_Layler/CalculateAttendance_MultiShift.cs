@@ -151,6 +151,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId1InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId1InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // The in time is the first punch marked "in" or with a blank
@@ -159,8 +161,8 @@ namespace ralroNor.Data_Access_Layler
                                 // qualifies. Example: window 08:50(in), 09:05(out), 13:00(in),
                                 // 17:55(out), shift begin 09:00, early punches ignored. That
                                 // leaves 09:05(out), 13:00(in), 17:55(out), so the in time is
-                                // 13:00, not 09:05. If no row qualifies, the in fields keep
-                                // whatever the object already held.
+                                // 13:00, not 09:05. If no row qualifies, the first remaining
+                                // punch is used as the in time.
                                 if (AttDriveDataRow["AttDirection"].ToString() == "in" || AttDriveDataRow["AttDirection"].ToString().Trim() == "")
                                 {
                                     // Only hours and minutes are kept, so seconds are dropped and
