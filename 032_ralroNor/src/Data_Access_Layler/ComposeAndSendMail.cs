@@ -1273,7 +1273,7 @@ namespace ralroNor.Data_Access_Layler
                             mailDetail = objSetting.GetMailSettingsDetails();
                             string Subject = "Attendance Regularization From " + FromDate.ToString("dd-MMM-yyyy") + " To " + ToDate.ToString("dd-MMM-yyyy");
 
-                            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, EmpId, Subject, Body, true);
+                            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, objEmployee1.Email, Subject, Body, true);
                             #endregion
                         }
                     }
@@ -1418,10 +1418,10 @@ namespace ralroNor.Data_Access_Layler
                             if (!string.IsNullOrWhiteSpace(ApprovalURL))
                             {
                                 Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'><tr><td><br />You Can also use the below link to approve or declined the OutDoor Request.</td></tr></table>";
-                                string ApproveURL = ApprovalURL + "/ManagerDetail/OutDoorApprovedDeclined?eMail=" + objEmployee.Email +
-                                "&Duration=" + Duration + "&Remarks=" + Remarks + "&BeginTime=" + Begintime + "&EndTime=" + Endtime + "&LoginName=" + objEmployee1.LoginName + "&LoginPassword=" + objEmployee1.LoginPassword + "&EmployeeId=" + objEmployee.EmployeeId + "&FromDate=" + FromDate.ToString("yyyy-MM-dd") + "&ToDate=" + ToDate.ToString("yyyy-MM-dd") + "&Status=Approved&ApplicableSession=All&OutDoorType=" + OutDoorType + "&ManagerId=" + objEmployee1.EmployeeId;
-                                string DeclineURL = ApprovalURL + "/ManagerDetail/OutDoorApprovedDeclined?eMail=" + objEmployee.Email +
-                                "&Duration=" + Duration + "&Remarks=" + Remarks + "&BeginTime=" + Begintime + "&EndTime=" + Endtime + "&LoginName=" + objEmployee1.LoginName + "&LoginPassword=" + objEmployee1.LoginPassword + "&EmployeeId=" + objEmployee.EmployeeId + "&FromDate=" + FromDate.ToString("yyyy-MM-dd") + "&ToDate=" + ToDate.ToString("yyyy-MM-dd") + "&Status=Declined&ApplicableSession=All&OutDoorType=" + OutDoorType + "&ManagerId=" + objEmployee1.EmployeeId;
+                                string ApproveURL = ApprovalURL + "/ManagerDetail/OutDoorApprovedDeclined?eMail=" + HttpUtility.UrlEncode(objEmployee.Email) +
+                                "&Duration=" + HttpUtility.UrlEncode(Duration) + "&Remarks=" + HttpUtility.UrlEncode(Remarks) + "&BeginTime=" + HttpUtility.UrlEncode(Begintime) + "&EndTime=" + HttpUtility.UrlEncode(Endtime) + "&LoginName=" + HttpUtility.UrlEncode(objEmployee1.LoginName) + "&LoginPassword=" + HttpUtility.UrlEncode(objEmployee1.LoginPassword) + "&EmployeeId=" + objEmployee.EmployeeId + "&FromDate=" + FromDate.ToString("yyyy-MM-dd") + "&ToDate=" + ToDate.ToString("yyyy-MM-dd") + "&Status=Approved&ApplicableSession=All&OutDoorType=" + HttpUtility.UrlEncode(OutDoorType) + "&ManagerId=" + objEmployee1.EmployeeId;
+                                string DeclineURL = ApprovalURL + "/ManagerDetail/OutDoorApprovedDeclined?eMail=" + HttpUtility.UrlEncode(objEmployee.Email) +
+                                "&Duration=" + HttpUtility.UrlEncode(Duration) + "&Remarks=" + HttpUtility.UrlEncode(Remarks) + "&BeginTime=" + HttpUtility.UrlEncode(Begintime) + "&EndTime=" + HttpUtility.UrlEncode(Endtime) + "&LoginName=" + HttpUtility.UrlEncode(objEmployee1.LoginName) + "&LoginPassword=" + HttpUtility.UrlEncode(objEmployee1.LoginPassword) + "&EmployeeId=" + objEmployee.EmployeeId + "&FromDate=" + FromDate.ToString("yyyy-MM-dd") + "&ToDate=" + ToDate.ToString("yyyy-MM-dd") + "&Status=Declined&ApplicableSession=All&OutDoorType=" + HttpUtility.UrlEncode(OutDoorType) + "&ManagerId=" + objEmployee1.EmployeeId;
 
 
                                 if (objSetting.GetIsCloudApp())
@@ -1508,7 +1508,7 @@ namespace ralroNor.Data_Access_Layler
                             #endregion
                             #region Send Mail
 
-                            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, EmpId, Subject, Body,true);
+                            CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, objEmployee1.Email, Subject, Body,true);
 
                             #endregion
 
