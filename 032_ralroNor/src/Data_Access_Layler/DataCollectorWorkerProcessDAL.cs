@@ -407,7 +407,7 @@ namespace ralroNor.Data_Access_Layler
 
             SettingsDAL objSettingsDAL = new SettingsDAL();
 
-            SMSSettings objSMSSettings = objSettingsDAL.GetSMSSettingsDetails("");
+            SMSSettings objSMSSettings = objSettingsDAL.GetSMSSettingsDetails(objDataCollectorService.CloudAccountName);
 
             for (DateTime d = Convert.ToDateTime(objDataCollectorService.SendSMSForNoPunchLastRun).AddDays(1); d <= DateTime.Now.Date; d = d.AddDays(1))
             {
@@ -434,7 +434,7 @@ namespace ralroNor.Data_Access_Layler
                 if (dtDeviceLogs.Rows.Count == 0)
                 {
                     WriteLogFile("No Log Exists for Date- ." + d.ToString("yyyy-MM-dd") + " So No SMS Trigger.", objDataCollectorService.CloudAccountName, "");
-                    return;
+                    continue;
                 }
                 DataTable dtEmployee = objDataGridDAL.getDataGridRecords("Employee", EmployeesFilterExpression, "", "", objDataCollectorService.CloudAccountName);
 
@@ -493,7 +493,6 @@ namespace ralroNor.Data_Access_Layler
                 //Update Send
                 objSettingsDAL.UpdateSettingsScaler("DataCollectorService", "SendSMSForNoPunchLastRun", DateTime.Now.ToString("yyyy-MM-dd"), objDataCollectorService.CloudAccountName);
                 eTimeMate.DatabaseGlobal.objListDataCollectorService.FindLast(delegate (DataCollectorService objDataCollectorServiceMain) { return objDataCollectorServiceMain.CloudAccountName.ToLower().Equals(objDataCollectorService.CloudAccountName.ToLower()); }).SendSMSForNoPunchLastRun = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                objDataCollectorService.IsSendNoPunchSMSRunning = false;
 
 
                 if (dt.Rows.Count > 0)
@@ -505,6 +504,7 @@ namespace ralroNor.Data_Access_Layler
 
                 #endregion
             }
+            objDataCollectorService.IsSendSMSIsNoPunchesRunning = false;
         }
 
         public Tuple<string, string, string> SendSMS(string MessageType, SMSSettings objSMSSettings, string DeviceLogId, string MobileNumber, string EmployeeId, string EmployeeCode, string EmployeeDeviceCode, string EmployeeName, string LogDateTime, string AttDirection, string DeviceSName, string DeviceLocation, string CloudAccountName)
@@ -2238,6 +2238,10 @@ namespace ralroNor.Data_Access_Layler
             catch (Exception ex)
             {
                 WriteLogFile(NotificationType+"---->" + ex.Message + Environment.NewLine + ex.StackTrace, objDataCollectorService.CloudAccountName, "");
+                if (NotificationType == "Birthday") objDataCollectorService.IsSendBirthdayNotificationRunningMailRunning = false;
+                else if (NotificationType == "Probation") objDataCollectorService.IsSendConfirmationNotificationRunningMailRunning = false;
+                else if (NotificationType == "Anniversary") objDataCollectorService.IsSendWorkAnniversaryNotificationRunningMailRunning = false;
+                else if (NotificationType == "WeddingAnniversary") objDataCollectorService.IsSendWeddingAnniversaryMailRunning = false;
 
             }
 
