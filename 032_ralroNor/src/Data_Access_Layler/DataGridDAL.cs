@@ -717,7 +717,23 @@ namespace ralroNor.Data_Access_Layler
                             }
                             CompanyFilterExpression += "0)";
 
-                            FilterExpression += CompanyFilterExpression;
+                            if (FilterExpression.ToLower().IndexOf(" order by") >= 0)
+                            {
+                                int ind = FilterExpression.ToLower().IndexOf(" order by");
+                                FilterExpression = FilterExpression.Insert(ind, " and " + CompanyFilterExpression);
+                                if (FilterExpression.StartsWith(" and "))
+                                {
+                                    FilterExpression = FilterExpression.Replace(" and ", "");
+                                }
+                            }
+                            else if (FilterExpression != "")
+                            {
+                                FilterExpression = (FilterExpression + " and " + CompanyFilterExpression);
+                            }
+                            else
+                            {
+                                FilterExpression = CompanyFilterExpression;
+                            }
                         }
                     }
                     strSQL = DatabaseGlobal.vw_Companies;
@@ -862,6 +878,10 @@ namespace ralroNor.Data_Access_Layler
                             else if (FilterExpression != "" && !string.IsNullOrWhiteSpace(str))
                             {
                                 FilterExpression = (FilterExpression + " and " + str);
+                            }
+                            else if (!string.IsNullOrWhiteSpace(str))
+                            {
+                                FilterExpression = str;
                             }
                         }
                     }
@@ -1354,6 +1374,27 @@ namespace ralroNor.Data_Access_Layler
                                 strSQL = DatabaseGlobal.vw_WebDeviceLog.Replace("DeviceLogs", strTableName);
 
                             }
+                            else if (EntityName == "DeviceLogCloud")
+                            {
+                                string strTableName = "DeviceLogs" + "_" + dtLoop.Month.ToString() + "_" + dtLoop.Year.ToString();
+                                strSQL = DatabaseGlobal.vw_DeviceLogs_Cloud.Replace("DeviceLogs", strTableName);
+                            }
+                            else if (EntityName == "VisitorDeviceLogs")
+                            {
+                                string strTableName = "DeviceLogs" + "_" + dtLoop.Month.ToString() + "_" + dtLoop.Year.ToString();
+                                strSQL = DatabaseGlobal.vw_VisitorDeviceLogs_Cloud.Replace("DeviceLogs", strTableName);
+                            }
+                            else if (EntityName == "BackupWebDeviceLog")
+                            {
+                                string strTableName = "DeviceLogs" + "_" + dtLoop.Month.ToString() + "_" + dtLoop.Year.ToString();
+                                strSQL = DatabaseGlobal.vw_BackupWebDeviceLog.Replace("DeviceLogs", strTableName);
+                            }
+                            else if (EntityName == "DeviceLogsResign")
+                            {
+                                string strTableName = "DeviceLogs" + "_" + dtLoop.Month.ToString() + "_" + dtLoop.Year.ToString();
+                                FilterExpression = strFilterExpression.Replace("DeviceLogs", strTableName);
+                                strSQL = DatabaseGlobal.vw_DeviceLogsResign.Replace("DeviceLogs", strTableName);
+                            }
                             else if (EntityName == "AttendanceLogs")
                             {
                                 int t = dtLoop.Month;
@@ -1501,7 +1542,23 @@ namespace ralroNor.Data_Access_Layler
                             }
                             CompanyFilterExpression += "0)";
 
-                            FilterExpression += CompanyFilterExpression;
+                            if (FilterExpression.ToLower().IndexOf(" order by") >= 0)
+                            {
+                                int ind = FilterExpression.ToLower().IndexOf(" order by");
+                                FilterExpression = FilterExpression.Insert(ind, " and " + CompanyFilterExpression);
+                                if (FilterExpression.StartsWith(" and "))
+                                {
+                                    FilterExpression = FilterExpression.Replace(" and ", "");
+                                }
+                            }
+                            else if (FilterExpression != "")
+                            {
+                                FilterExpression = (FilterExpression + " and " + CompanyFilterExpression);
+                            }
+                            else
+                            {
+                                FilterExpression = CompanyFilterExpression;
+                            }
                         }
                     }
                     strSQL = DatabaseGlobal.vw_Companies;
