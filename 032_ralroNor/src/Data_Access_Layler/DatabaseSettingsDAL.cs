@@ -178,7 +178,14 @@ namespace ralroNor.Data_Access_Layler
                //Do not show the Window.
                processInfo.WindowStyle = ProcessWindowStyle.Hidden;
                //The process is started, but the application will wait for the process to finish.
-               Process.Start(processInfo).WaitForExit();
+               using (Process objProcess = Process.Start(processInfo))
+               {
+                   objProcess.WaitForExit();
+                   if (objProcess.ExitCode != 0 || !File.Exists(DestinationDirectory))
+                   {
+                       throw new IOException("WinRAR failed with exit code " + objProcess.ExitCode + " for " + fi.FullName);
+                   }
+               }
        }
        public static void Compress_ZipFile(string DestinationDirectory, FileInfo fi)
        {
