@@ -167,7 +167,7 @@ namespace ralroNor.Data_Access_Layler
         public string GetPushDeviceDirection(string SerialNumber)
         {
             string strSql = "SELECT DeviceDirection from Devices where SerialNumber='" + (SerialNumber ?? "").Replace("'", "''") + "'";
-            return eTime_ExecuteScalar(strSql).ToString();
+            return Convert.ToString(eTime_ExecuteScalar(strSql));
         }
         public int GetCompanyIdByDeviceId(int DeviceId)
         {
@@ -350,7 +350,7 @@ namespace ralroNor.Data_Access_Layler
                 biologs.SwipeDate = dr["LogDate"].ToString();
                 biologs.EmployeeCodeInDevice = dr["UserId"].ToString();
                 biologs.WorkCode = dr["WorkCode"].ToString();
-                biologs.IsApproved = Convert.ToInt16(dr["IsApproved"]);
+                biologs.IsApproved = (dr["IsApproved"] != DBNull.Value) ? Convert.ToInt16(dr["IsApproved"]) : 0;
                 biologs.LogRecordLocation = (dr["LogRecordLocation"] == DBNull.Value) ? "" : Convert.ToString(dr["LogRecordLocation"]);
                 biologs.Lattitude = (dr["Lattitude"] == DBNull.Value) ? "" : Convert.ToString(dr["Lattitude"]);
                 biologs.Longitude = (dr["Longitude"] == DBNull.Value) ? "" : Convert.ToString(dr["Longitude"]);
