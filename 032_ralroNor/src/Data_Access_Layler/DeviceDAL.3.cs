@@ -115,6 +115,8 @@ namespace ralroNor.Data_Access_Layler
                         eTime_ExecuteNonQuery(Query);
                         Query = "CREATE NONCLUSTERED INDEX IX_LogDate_UserId_DeviceId_" + TableName.Replace("dbo.", "") + " ON " + TableName + " (UserId ASC,LogDate ASC,IsApproved ASC,DeviceId ASC) INCLUDE ([AttDirection],[AttenndanceMarkingType],[Temperature])";
                         eTime_ExecuteNonQuery(Query);
+                        AttendanceLogDAL objLogDAL = new AttendanceLogDAL();
+                        objLogDAL.UpdateAttendanceEntryByEmployeeCodeInDevice(objHashtable["UserId"].ToString(), objHashtable["LogDate"].ToString(), 1);
                         #region Insert Command
                         Query = generateInsertCommand(TableName, objHashtable);
                         eTime_ExecuteNonQuery(Query);
@@ -132,6 +134,7 @@ namespace ralroNor.Data_Access_Layler
                             Query = "Alter TABLE " + TableName + " Add (LOGRECORDLOCATION VARCHAR2(200) NULL)";
                         }
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToUpper().Contains("NETWORKLATTITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -142,6 +145,7 @@ namespace ralroNor.Data_Access_Layler
                             Query = "Alter TABLE " + TableName + " Add (NETWORKLATTITUDE VARCHAR2(50),NETWORKLONGITUDE VARCHAR2(50),NETWORKLOCATION  VARCHAR2(500))";
                         }
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToUpper().Contains("LATTITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -152,6 +156,7 @@ namespace ralroNor.Data_Access_Layler
                             Query = "ALTER TABLE " + TableName + " ADD (LATTITUDE VARCHAR2(200) NULL)";
                         }
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToUpper().Contains("LONGITUDE") && (DatabaseType == "SQL Server" || DatabaseType == "Oracle"))
                     {
@@ -162,6 +167,7 @@ namespace ralroNor.Data_Access_Layler
                             Query = "ALTER TABLE " + TableName + " ADD (LONGITUDE VARCHAR2(200) NULL)";
                         }
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.Contains("cannot find the input table or query 'DeviceLogs_") && DatabaseType == "MS Access")
                     {
@@ -182,18 +188,21 @@ namespace ralroNor.Data_Access_Layler
                         TableName = TableName.ToUpper();
                         Query = "Alter TABLE " + TableName + " Add NetworkLattitude Text(50),NetworkLongitude Text(50),NetworkLocation  Text(240)";
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToUpper().Contains("LATTITUDE") && DatabaseType == "MS Access")
                     {
                         TableName = TableName.ToUpper();
                         Query = "Alter TABLE " + TableName + " Add Lattitude Text(200) NULL";
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToUpper().Contains("LONGITUDE") && DatabaseType == "MS Access")
                     {
                         TableName = TableName.ToUpper();
                         Query = "Alter TABLE " + TableName + " Add Longitude Text(200) NULL";
                         eTime_ExecuteNonQuery(Query);
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else if (ex.Message.ToLower().Contains("does not exist") && DatabaseType == "Oracle")
                     {
@@ -213,6 +222,7 @@ namespace ralroNor.Data_Access_Layler
                         objCommand.ExecuteNonQuery();
                         objCommand = new OleDbCommand("create unique index UIDX_" + TableName + " ON " + TableName + "(USERID,LOGDATE,ISAPPROVED,DEVICEID)", DatabaseGlobal.objOleDbConnection);
                         objCommand.ExecuteNonQuery();
+                        AddDeviceLogs(objHashtable, DownloadedLogCount);
                     }
                     else
                     {
@@ -355,7 +365,7 @@ namespace ralroNor.Data_Access_Layler
                             }
                             if (Convert.ToBoolean(parallelExport.IsParallelDatabaseExport))
                             {
-                                InsertParallelDatabaseLogs(rawData[0].Replace("\r", "").Trim(), rawData[1].Replace("\r", "").Trim(), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), dir, rawData[5].Replace("\r", "").Trim(), objBiometric.BiometricId.ToString(), objBiometric.BiometricSName, parallelExport, "");
+                                InsertParallelDatabaseLogs(UserCode, logDate, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), dir, rawData[5].Replace("\r", "").Trim(), objBiometric.BiometricId.ToString(), objBiometric.BiometricSName, parallelExport, "");
                             }
                         }
                     }
@@ -462,7 +472,7 @@ namespace ralroNor.Data_Access_Layler
                         }
                         if (Convert.ToBoolean(parallelExport.IsParallelDatabaseExport))
                         {
-                            InsertParallelDatabaseLogs(rawData[0].Replace("\r", "").Trim(), rawData[1].Replace("\r", "").Trim(), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), dir, rawData[5].Replace("\r", "").Trim(), DeviceId, objBiometric.BiometricSName, parallelExport, "");
+                            InsertParallelDatabaseLogs(rawData[0].Replace("\r", "").Trim(), logDate, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), dir, rawData[5].Replace("\r", "").Trim(), DeviceId, objBiometric.BiometricSName, parallelExport, "");
                         }
                     }
                 }
