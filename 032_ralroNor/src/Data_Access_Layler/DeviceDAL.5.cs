@@ -223,6 +223,13 @@ namespace ralroNor.Data_Access_Layler
                         strSQL = "create  index UIDX_" + strLogsTableName + " ON " + strLogsTableName + "(USERID,LOGDATE,ISAPPROVED,DEVICEID)";
                         objOleDbCommand = new OleDbCommand(strSQL, objOleDbConnection);
                         objOleDbCommand.ExecuteNonQuery();
+
+                        string strIns = generateInsertCommand(strLogsTableName, objHashtable);
+                        eTime_ExecuteNonQuery(strIns,"");
+
+                        //Update Last Log Download date
+                        strSQL = "Update Devices set LastLogDownloadDate=#" + objHashtable["LogDate"].ToString() + "# where DeviceId=" + Convert.ToInt32(objHashtable["DeviceId"]).ToString();
+                        eTime_ExecuteNonQuery(strSQL,"");
                     }
                     else
                     {
@@ -357,6 +364,13 @@ namespace ralroNor.Data_Access_Layler
                         strSQL = "create index UIDX_" + strLogsTableName + " ON " + strLogsTableName + "(USERID,LOGDATE,ISAPPROVED,DEVICEID)";
                         objOleDbCommand = new OleDbCommand(strSQL, objOleDbConnection);
                         objOleDbCommand.ExecuteNonQuery();
+
+                        string strIns = generateInsertCommand(strLogsTableName, objHashtable);
+                        eTime_ExecuteNonQuery(strIns,"");
+
+                        //Update Last Log Download date
+                        strSQL = "Update Devices set LastLogDownloadDate=#" + objHashtable["LogDate"].ToString() + "# where DeviceId=" + Convert.ToInt32(objHashtable["DeviceId"]).ToString();
+                        eTime_ExecuteNonQuery(strSQL,"");
                     }
                     else
                     {
