@@ -149,6 +149,10 @@ namespace ralroNor.Data_Access_Layler
                         new OleDbCommand("CREATE OR REPLACE TRIGGER  TGR_" + TableName + "  BEFORE insert on " + TableName + " for each row  WHEN (new.DEVICELOGID IS NULL) begin SELECT (SELECT NVL(MAX(DEVICELOGID),0)+1  FROM " + TableName + ") INTO :new.DEVICELOGID FROM   dual; end;", objOleDbConnection).ExecuteNonQuery();
                         new OleDbCommand("ALTER TRIGGER TGR_" + TableName + " ENABLE", objOleDbConnection).ExecuteNonQuery();
                         new OleDbCommand("create index UIDX_" + TableName + " ON " + TableName + "(USERID,LOGDATE,ISAPPROVED)", objOleDbConnection).ExecuteNonQuery();
+
+                        //Add the required Details....
+                        Query = generateInsertCommand(TableName, objHashtable);
+                        eTime_ExecuteNonQuery(Query, "");
                 }
             }
         }
@@ -236,7 +240,7 @@ namespace ralroNor.Data_Access_Layler
                 eTime_ExecuteNonQuery(Query, "");
 
                 // Insert Current Record..
-                TableName = "DeviceLogs_" + Convert.ToDateTime(NewLogDateTime).Month.ToString() + "_" + Convert.ToDateTime(NewLogDateTime).Year.ToString();
+                TableName = (eTimeMate.DatabaseGlobal.DatabaseType == "SQL Server" ? "dbo." : "") + "DeviceLogs_" + Convert.ToDateTime(NewLogDateTime).Month.ToString() + "_" + Convert.ToDateTime(NewLogDateTime).Year.ToString();
                 Query = generateInsertCommand(TableName, objHashtable);
                 eTime_ExecuteNonQuery(Query, "");
 
@@ -282,6 +286,13 @@ namespace ralroNor.Data_Access_Layler
                     new OleDbCommand("CREATE OR REPLACE TRIGGER  TGR_" + TableName + "  BEFORE insert on " + TableName + " for each row  WHEN (new.DEVICELOGID IS NULL) begin SELECT (SELECT NVL(MAX(DEVICELOGID),0)+1  FROM " + TableName + ") INTO :new.DEVICELOGID FROM   dual; end;", objOleDbConnection).ExecuteNonQuery();
                     new OleDbCommand("ALTER TRIGGER TGR_" + TableName + " ENABLE", objOleDbConnection).ExecuteNonQuery();
                     new OleDbCommand("create index UIDX_" + TableName + " ON " + TableName + "(USERID,LOGDATE,ISAPPROVED)", objOleDbConnection).ExecuteNonQuery();
+
+                    Query = generateInsertCommand(TableName, objHashtable);
+                    eTime_ExecuteNonQuery(Query, "");
+                }
+                else
+                {
+                    throw;
                 }
             }
             return "Device Logs Updated Successfully.";
