@@ -139,24 +139,28 @@ namespace ralroNor.Data_Access_Layler
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add LOGRECORDLOCATION VARCHAR(200) NULL";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("NETWORKLATTITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add NetworkLattitude varchar(50),NetworkLongitude varchar(50),NetworkLocation  varchar(500)";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("LATTITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add Lattitude VARCHAR(200) NULL";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("LONGITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add Longitude VARCHAR(200) NULL";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.Contains("Invalid column name 'TemperatureState'") || ex.Message.Contains("Invalid column name 'Temperature'"))
                             {
@@ -238,30 +242,35 @@ namespace ralroNor.Data_Access_Layler
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add (LOGRECORDLOCATION VARCHAR2(200) NULL)";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("NETWORKLATTITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "Alter TABLE " + strTableName + " Add (NETWORKLATTITUDE VARCHAR2(50),NETWORKLONGITUDE VARCHAR2(50),NETWORKLOCATION  VARCHAR2(500))";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("LATTITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "ALTER TABLE " + strTableName + " ADD (LATTITUDE VARCHAR2(200) NULL)";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("LONGITUDE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "ALTER TABLE " + strTableName + " ADD (LONGITUDE VARCHAR2(200) NULL)";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else if (ex.Message.ToUpper().Contains("TEMPERATURE"))
                             {
                                 strTableName = strTableName.ToUpper();
                                 string strSQLString2 = "ALTER TABLE " + strTableName + " ADD (TEMPERATURE FLOAT(7), TEMPERATURESTATE NUMBER(10,0) )";
                                 eTime_ExecuteNonQuery(strSQLString2, "");
+                                eTime_ExecuteNonQuery(strSQLString, "");
                             }
                             else
                             {
@@ -565,7 +574,7 @@ namespace ralroNor.Data_Access_Layler
 
         public void DeleteDeviceLogs(string FilterExpression, DateTime DateTimeFromDate, DateTime DateTimeToDate)
         {
-            string strSQLString = "Delete from DeviceLogs where " + FilterExpression + "and LogDate between #" + DateTimeFromDate.ToString("yyyy-MM-dd") + "# and #" + DateTimeToDate.ToString("yyyy-MM-dd") + "#";
+            string strSQLString = "Delete from DeviceLogs where " + FilterExpression + "and LogDate between #" + DateTimeFromDate.ToString("yyyy-MM-dd") + "# and #" + DateTimeToDate.ToString("yyyy-MM-dd") + " 23:59:59#";
             eTime_ExecuteNonQuery(strSQLString, "");
 
             //Make sure all these records we added into attendance tables, otherwise it will be missed forever.
@@ -578,7 +587,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 string strTableName = "DeviceLogs_" + StartDate.ToString("M_yyyy");
 
-                strSQLString = "Delete from " + strTableName + " where " + FilterExpression + "and LogDate between #" + DateTimeFromDate.ToString("yyyy-MM-dd") + "# and #" + DateTimeToDate.ToString("yyyy-MM-dd") + "#";
+                strSQLString = "Delete from " + strTableName + " where " + FilterExpression + "and LogDate between #" + DateTimeFromDate.ToString("yyyy-MM-dd") + "# and #" + DateTimeToDate.ToString("yyyy-MM-dd") + " 23:59:59#";
                 eTime_ExecuteNonQuery(strSQLString, "");
                 StartDate = StartDate.AddMonths(1);
 
