@@ -431,6 +431,7 @@ namespace ralroNor.Data_Access_Layler
             }
             catch (Exception ex)
             {
+                return ex.Message;
             }
             return "";
         }
@@ -520,6 +521,7 @@ namespace ralroNor.Data_Access_Layler
             }
             catch (Exception ex)
             {
+                return ex.Message;
             }
 
             return "";
