@@ -40,7 +40,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string strsqlStmt = string.Empty;
             strsqlStmt = "select ContactNo from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlLiteral(EmployeeCode) + "'";
-            return eTime_ExecuteScalar(strsqlStmt).ToString();
+            return Convert.ToString(eTime_ExecuteScalar(strsqlStmt));
         }
 
         public string GetEmployeeEmailByEmployeeId(string EmployeeId, string AccountName = "")
