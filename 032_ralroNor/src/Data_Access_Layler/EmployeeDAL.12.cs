@@ -405,13 +405,13 @@ namespace ralroNor.Data_Access_Layler
         public string GetOdApprovalWorkFlowId(string LocationsName)
         {
             string strcommand = "Select OdApprovalWorkFlowId from Locations where LocationName='" + (LocationsName ?? "").Replace("'", "''") + "'";
-            return eTime_ExecuteScalar(strcommand, "").ToString();
+            return Convert.ToString(eTime_ExecuteScalar(strcommand, ""));
 
         }
         public string GetAttRegularizeApprovalWorkFlowId(string LocationsName)
         {
             string strcommand = "Select AttRegAppWorkFlowId from Locations where LocationName='" + (LocationsName ?? "").Replace("'", "''") + "'";
-            return eTime_ExecuteScalar(strcommand, "").ToString();
+            return Convert.ToString(eTime_ExecuteScalar(strcommand, ""));
 
         }
         public DataTable GetEmployeeDetailsByEmpIds(string EmployeeIds)
@@ -746,7 +746,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetDistinctTeamId(string filterExpression)
         {
-            string strcommand = "select Team from Employees where  " + filterExpression;
+            string strcommand = "select Team from Employees" + (!string.IsNullOrWhiteSpace(filterExpression) ? " where  " + filterExpression : "");
 
             DataTable dtDistinctTeam = new DataTable();
             eTime_FillDataTable(strcommand, "", dtDistinctTeam);
