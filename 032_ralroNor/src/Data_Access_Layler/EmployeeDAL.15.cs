@@ -56,7 +56,7 @@ namespace ralroNor.Data_Access_Layler
             builder.AppendLine(Headers);
             foreach (DataRow rows in EmployeeTemp.Rows)
             {
-                string Rowstr = rows["EmployeeCode"]?.ToString() + "," + rows["EmployeeName"]?.ToString() + ",";
+                string Rowstr = rows["EmployeeCode"]?.ToString() + "," + rows["EmployeeName"]?.ToString().Replace(",", ";") + ",";
                 foreach (string column in Columns)
                 {
                     if (column == "Company")
@@ -244,6 +244,8 @@ namespace ralroNor.Data_Access_Layler
                     string result = "";
                     if (EmployeeId == "0") { result = "Employee not exists"; }
                     if (DocumentMasterId == "0") { result = "Document Name not exists"; }
+                    DateTime dtIssueDate, dtStartDate = DateTime.MinValue, dtExpiredOnDate = DateTime.MinValue;
+                    if (!DateTime.TryParse(DocumentIssueDate, out dtIssueDate) || !DateTime.TryParse(DocumentStartDate, out dtStartDate) || !DateTime.TryParse(DocumentExpiredOnDate, out dtExpiredOnDate)) { result = "Invalid document date for employee " + EmployeeCode; }
                     if (string.IsNullOrWhiteSpace(result))
                     {
                         Hashtable ht = new Hashtable();
@@ -254,9 +256,9 @@ namespace ralroNor.Data_Access_Layler
                         ht.Add("DocumentNumber", DocumentNumber);
                         ht.Add("DocumentIssueCity", DocumentIssueCity);
                         ht.Add("DocumentIssuerCompany", DocumentIssuerCompany);
-                        ht.Add("DocumentIssueDate", Convert.ToDateTime(DocumentIssueDate).ToString("yyyy-MM-dd"));
-                        ht.Add("DocumentStartDate", Convert.ToDateTime(DocumentStartDate).ToString("yyyy-MM-dd"));
-                        ht.Add("DocumentExpiredOnDate", Convert.ToDateTime(DocumentExpiredOnDate).ToString("yyyy-MM-dd"));
+                        ht.Add("DocumentIssueDate", dtIssueDate.ToString("yyyy-MM-dd"));
+                        ht.Add("DocumentStartDate", dtStartDate.ToString("yyyy-MM-dd"));
+                        ht.Add("DocumentExpiredOnDate", dtExpiredOnDate.ToString("yyyy-MM-dd"));
                         ht.Add("DocumentValue", DocumentValue);
                         ht.Add("Description", DocumentDescription);
                         ht.Add("IsEmailAlert", IsSendEmailAlert);
