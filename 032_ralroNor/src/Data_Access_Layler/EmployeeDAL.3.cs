@@ -667,7 +667,7 @@ namespace ralroNor.Data_Access_Layler
                         htEmployee.Add("Category", (string.IsNullOrEmpty(Category) ? "Default" : Category));
                         htEmployee.Add("EmployementType", fields[10].Replace("'", ""));
                         string Gender = "";
-                        string Sex = fields[11].Replace("'", "");
+                        string Sex = fields.Length > 11 ? fields[11].Replace("'", "") : "";
                         // "M" and "F" in any case map to Male and Female. Any other value is
                         // stored as given.
                         if (Sex.ToUpper().Equals("M"))
