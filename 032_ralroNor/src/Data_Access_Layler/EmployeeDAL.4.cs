@@ -323,9 +323,9 @@ namespace ralroNor.Data_Access_Layler
                 }
             }
 
-            // The total is the number of rows read, whether or not ImportEmployeeOtherDetails
-            // reported success for each one.
-            return "Total " + dtbl.Rows.Count.ToString() + " Employees Imported Successfully.";
+            // The total is the number of rows for which ImportEmployeeOtherDetails
+            // reported success.
+            return "Total " + i.ToString() + " Employees Imported Successfully.";
         }
 
         private string ImportEmployeeOtherDetailsxls(string path)
@@ -345,6 +345,7 @@ namespace ralroNor.Data_Access_Layler
             // Only the first entry in the provider's table schema is read, so data on any other
             // sheet is ignored.
             dbschema = objConn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
+            objConn.Close();
             if (dbschema.Rows.Count > 0)
             {
                 OleDbConnection oleDbConnection = new OleDbConnection(connectionString);
