@@ -379,13 +379,15 @@ namespace ralroNor.Data_Access_Layler
                     else
                     {
 
-                        insertEmployee = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Grade,Nomenee1,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,UIDNo,PANNo,VoterIdNo,HolidayGroup,Location,ShiftGroupId,LastModifiedBy,LastUpdatedOn) Values('"
+                        insertEmployee = "Insert into Employees(LoginPassword,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Grade,Nomenee1,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,UIDNo,PANNo,VoterIdNo,HolidayGroup,Location,ShiftGroupId,LastModifiedBy,LastUpdatedOn) Values('" + SqlText(objHashtable["LoginPassword"].ToString()) + "','"
                             + "'," + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'" + SqlText(objHashtable["Status"].ToString()) + "','','" + SqlText(objHashtable["DOC"].ToString()) + "','" + lngGradeId.ToString() + "','','" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "','" + SqlText(objHashtable["DOR"].ToString()) + "','" + SqlText(objHashtable["DOJ"].ToString()) + "','" + SqlText(objHashtable["Gender"].ToString()) + "','','','','" + SqlText(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#" + SqlDate(objHashtable["DOB"]) + "#,'" + lngTeamId.ToString() + "','" + SqlText(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "','" + SqlText(objHashtable["UIDNo"].ToString()) + "','" + SqlText(objHashtable["PANNo"].ToString()) + "','" + SqlText(objHashtable["VoterIdNo"].ToString()) + "'," + lngHolidayGroupId + ",'" + Location + "'," + lngShiftGroupId + ",'" + SqlText(objHashtable["LastModifiedBy"].ToString()) + "','" + SqlText(objHashtable["LastUpdatedOn"].ToString()) + "')";
 
                     }
+                    DateTime dtDOJ = Convert.ToDateTime(strDOJ);
+                    DateTime dtDOC = Convert.ToDateTime(strDOC);
                     eTime_ExecuteNonQuery(insertEmployee, "");
                     objLoggingManagement.InserLog(" imported Employees -" + objHashtable["EmployeeName"].ToString(), "0", objHashtable["EmployeeCodeInDevice"].ToString());
-                    strEmployee = "Select EmployeeId,Gender from Employees where EmployeeCode='" + SqlText(Convert.ToString(objHashtable["EmployeeCode"])) + "'";
+                    strEmployee = "Select EmployeeId,Gender from Employees where EmployeeCode='" + SqlText(Convert.ToString(objHashtable["EmployeeCode"])) + "' and EmployeeCodeInDevice='" + SqlText(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "' and RecordStatus=1";
                     DataTable rsEmployee = eTime_ReturnDataTable(strEmployee, "");
                     DataRow row = rsEmployee.Rows[0];
                     objEmployeeId = row["EmployeeId"];
@@ -395,7 +397,7 @@ namespace ralroNor.Data_Access_Layler
                     eTime_ExecuteNonQuery(insertEmployee, "");
                     writlog("entrred 4");
                     AddEmployeeInDevice(Convert.ToInt32(row["EmployeeId"]));
-                    UpdateEmployeeLeaveSummary(lngCategoryId.ToString(), row["EmployeeId"].ToString(), row["Gender"].ToString(), "", Convert.ToDateTime(strDOJ), Convert.ToDateTime(strDOC), Convert.ToDateTime("3000-01-01"), "");
+                    UpdateEmployeeLeaveSummary(lngCategoryId.ToString(), row["EmployeeId"].ToString(), row["Gender"].ToString(), "", dtDOJ, dtDOC, Convert.ToDateTime("3000-01-01"), "");
                     writlog("entrred 5");
                     rsEmployee.Dispose();
 
