@@ -49,7 +49,12 @@ namespace ralroNor.Data_Access_Layler
                 {
                     return null;
                 }
-                String strSheet1Name = worksheets.Select("TABLE_NAME='EmployeeInfo$'").FirstOrDefault()["TABLE_NAME"].ToString();
+                DataRow drSheet1 = worksheets.Select("TABLE_NAME='EmployeeInfo$'").FirstOrDefault();
+                if (drSheet1 == null)
+                {
+                    return "Sheet EmployeeInfo not found in the selected file.";
+                }
+                String strSheet1Name = drSheet1["TABLE_NAME"].ToString();
                 using (var adapter = new System.Data.OleDb.OleDbDataAdapter("Select * from [" + strSheet1Name + "]", objXLSConnection))
                 {
                     adapter.Fill(ds);
@@ -256,14 +261,14 @@ namespace ralroNor.Data_Access_Layler
                     string gradeName = "";
                     string teamName = "";
 
-                    DataRow[] drDesignation = dtDesignation.Select("DesignationId=" + objDataRow["Designation"].ToString());
+                    DataRow[] drDesignation = string.IsNullOrWhiteSpace(objDataRow["Designation"].ToString()) ? new DataRow[0] : dtDesignation.Select("DesignationId=" + objDataRow["Designation"].ToString());
                     if (drDesignation.FirstOrDefault() != null)
                     {
                         designation = drDesignation.FirstOrDefault()["DesignationsName"].ToString();
                     }
                     try
                     {
-                        DataRow[] drEmploymentType = dtEmploymentType.Select("EmploymentTypeId=" + objDataRow["EmployementType"].ToString());
+                        DataRow[] drEmploymentType = string.IsNullOrWhiteSpace(objDataRow["EmployementType"].ToString()) ? new DataRow[0] : dtEmploymentType.Select("EmploymentTypeId=" + objDataRow["EmployementType"].ToString());
                         if (drEmploymentType.FirstOrDefault() != null)
                         {
                             employmentType = drEmploymentType.FirstOrDefault()["EmploymentTypeName"].ToString();
