@@ -240,6 +240,8 @@ namespace ralroNor.Data_Access_Layler
             {
                 sqlstring = "select * from Employees where Status='Working' and RecordStatus=1 and  " + FilterExpression + " and EmployeeId not in (select distinct EmployeeId from EmployeeReportingManagers " +
                     " where ReportingManagerId not in (select distinct EmployeeId From Employees where " + FilterExpression + "))";
+                if (!string.IsNullOrWhiteSpace(EmployeeIds))
+                    sqlstring += " and EmployeeId in (" + ToIdList(EmployeeIds) + ")";
             }
             DataGridDAL objDataDAL = new DataGridDAL();
             DataTable EmpDt = objDataDAL.getDataGridRecordsWithSQL(sqlstring);
