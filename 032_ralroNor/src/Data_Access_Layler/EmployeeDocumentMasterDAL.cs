@@ -81,10 +81,12 @@ namespace ralroNor.Data_Access_Layler
                 objClassObjEmployeeDocumentMaster.DocumentValue = tblMasterDetails.Rows[0]["DocumentValue"] == DBNull.Value ? 0 : Convert.ToInt32(tblMasterDetails.Rows[0]["DocumentValue"]);
                 objClassObjEmployeeDocumentMaster.IsEmailAlert = tblMasterDetails.Rows[0]["IsEmailAlert"] == DBNull.Value ? 0 : Convert.ToInt32(tblMasterDetails.Rows[0]["IsEmailAlert"]);
                 objClassObjEmployeeDocumentMaster.EmailAlertSentBeforeDays = tblMasterDetails.Rows[0]["EmailAlertSentBeforeDays"] == DBNull.Value ? 0 : Convert.ToInt32(tblMasterDetails.Rows[0]["EmailAlertSentBeforeDays"]);
-                objClassObjEmployeeDocumentMaster.LastEmailAlertSentOn = Convert.ToDateTime(tblMasterDetails.Rows[0]["LastEmailAlertSentOn"]);
+                if (tblMasterDetails.Rows[0]["LastEmailAlertSentOn"] != DBNull.Value)
+                    objClassObjEmployeeDocumentMaster.LastEmailAlertSentOn = Convert.ToDateTime(tblMasterDetails.Rows[0]["LastEmailAlertSentOn"]);
                 objClassObjEmployeeDocumentMaster.Description = tblMasterDetails.Rows[0]["Description"].ToString();
                 objClassObjEmployeeDocumentMaster.EmailNotificationMailIds = tblMasterDetails.Rows[0]["EmailNotificationMailIds"].ToString();
-                objClassObjEmployeeDocumentMaster.LastEmailNotificationSentOn = Convert.ToDateTime(tblMasterDetails.Rows[0]["LastEmailNotificationSentOn"]);
+                if (tblMasterDetails.Rows[0]["LastEmailNotificationSentOn"] != DBNull.Value)
+                    objClassObjEmployeeDocumentMaster.LastEmailNotificationSentOn = Convert.ToDateTime(tblMasterDetails.Rows[0]["LastEmailNotificationSentOn"]);
             }
             tblMasterDetails.Dispose();
             return objClassObjEmployeeDocumentMaster;
