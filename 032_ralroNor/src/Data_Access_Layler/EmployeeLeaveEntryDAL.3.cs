@@ -59,14 +59,21 @@ namespace ralroNor.Data_Access_Layler
                 eTime_ExecuteNonQuery(str);
                 if (Convert.ToBoolean(dr["IsApproved"]) == false && Convert.ToBoolean(objEmployeeLeaveEntry.IsApproved) == true)
                 {
-                    strValue = CommonFunction.GetLeaveDays(dr["LeaveDate"].ToString(), objEmployeeLeaveEntry.LeaveDate, dr["LeaveStatus"].ToString());
+                    strValue = CommonFunction.GetLeaveDays(dr["LeaveDate"].ToString(), Convert.ToDateTime(objEmployeeLeaveEntry.LeaveDate).AddDays(-1).ToString("yyyy-MM-dd"), dr["LeaveStatus"].ToString());
                     str = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance-" + strValue + " where LeaveTypeId=" + dr["LeaveTypeId"].ToString()
                         + " and EmployeeId=" + dr["EmployeeId"].ToString() + " and LeaveYear=" + Convert.ToDateTime(dr["LeaveDate"]).Year;
                     eTime_ExecuteNonQuery(str);
                 }
                 else if (Convert.ToBoolean(dr["IsApproved"]) == true && Convert.ToBoolean(objEmployeeLeaveEntry.IsApproved) == false)
                 {
-                    strValue = CommonFunction.GetLeaveDays(dr["LeaveDate"].ToString(), objEmployeeLeaveEntry.LeaveDate, dr["LeaveStatus"].ToString());
+                    strValue = CommonFunction.GetLeaveDays(dr["LeaveDate"].ToString(), Convert.ToDateTime(objEmployeeLeaveEntry.LeaveDate).AddDays(-1).ToString("yyyy-MM-dd"), dr["LeaveStatus"].ToString());
+                    str = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + strValue + " where LeaveTypeId=" + dr["LeaveTypeId"].ToString()
+                        + " and EmployeeId=" + dr["EmployeeId"].ToString() + " and LeaveYear=" + Convert.ToDateTime(dr["LeaveDate"]).Year;
+                    eTime_ExecuteNonQuery(str);
+                }
+                if (Convert.ToBoolean(dr["IsApproved"]) == true)
+                {
+                    strValue = CommonFunction.GetLeaveDays(objEmployeeLeaveEntry.LeaveDate, dr["ToDate"].ToString(), dr["LeaveStatus"].ToString());
                     str = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + strValue + " where LeaveTypeId=" + dr["LeaveTypeId"].ToString()
                         + " and EmployeeId=" + dr["EmployeeId"].ToString() + " and LeaveYear=" + Convert.ToDateTime(dr["LeaveDate"]).Year;
                     eTime_ExecuteNonQuery(str);
@@ -114,7 +121,7 @@ namespace ralroNor.Data_Access_Layler
                 str = "Insert into EmployeeLeaveEntries" +
                     "(LeaveTypeId,LeaveStatus,LeaveDuration,EmployeeId,LeaveDate,ToDate,IsApproved,ApprovedBy,Remarks,LastModifiedBy,ApplicableSession,LeaveApplicationStatus,LeaveSubCategory,AppliedDate)" +
                     "values('" + dr["LeaveTypeId"]?.ToString() + "','" + dr["LeaveStatus"]?.ToString() + "','" + dr["LeaveDuration"]?.ToString() + "','" + objEmployeeLeaveEntry.EmployeeId + "',#" +
-                    Convert.ToDateTime(objEmployeeLeaveEntry.ToDate).AddDays(1).ToString("yyyy-MM-dd") + "#,#" + leaveDate + "#,'" + approvedStatus + "','" + dr["ApprovedBy"]?.ToString() + "','" + objEmployeeLeaveEntry.Remarks +
+                    Convert.ToDateTime(objEmployeeLeaveEntry.ToDate).AddDays(1).ToString("yyyy-MM-dd") + "#,#" + leaveDate + "#,'" + approvedStatus + "','" + dr["ApprovedBy"]?.ToString() + "','" + objEmployeeLeaveEntry.Remarks?.Replace("'", "''") +
                     "','" + objEmployeeLeaveEntry.LastModifiedBy + "','" + objEmployeeLeaveEntry.ApplicableSession + "','" + dr["LeaveApplicationStatus"].ToString() + "','" + leaveSubCategory + "',#" + Convert.ToDateTime(dr["AppliedDate"]).ToString("yyyy-MM-dd HH:mm:ss") + "#)";
                 eTime_ExecuteNonQuery(str);
                 str = "Update EmployeeLeaveEntries set ToDate=#" + Convert.ToDateTime(objEmployeeLeaveEntry.LeaveDate).AddDays(-1).ToString("yyyy-MM-dd") + "# where EmployeeLeaveEntryId=" + dr["EmployeeLeaveEntryId"]?.ToString();
