@@ -115,7 +115,7 @@ namespace ralroNor.Data_Access_Layler
             DateTime AttendanceYearStartOn = Convert.ToDateTime(objAction.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", ""));
             if (AttendanceYearStartOn.Month != 1)
             {
-                if (WOP_HPDate.Month <= AttendanceYearStartOn.Month)
+                if (WOP_HPDate.Month < AttendanceYearStartOn.Month)
                 {
                     Year = (Convert.ToInt16(Year) - 1).ToString();
                 }
@@ -298,7 +298,7 @@ namespace ralroNor.Data_Access_Layler
         private void UpdateRemarksAttLogs(DateTime AttendanceDate, string EmployeeId)
         {
             var tableName = "attendancelogs_" + AttendanceDate.ToString("M_yyyy");
-            var strQuery = "Update " + tableName + " set Remarks=' ' where EmployeeId=" + EmployeeId;
+            var strQuery = "Update " + tableName + " set Remarks=' ' where EmployeeId=" + EmployeeId + " and AttendanceDate='" + AttendanceDate.ToString("yyyy-MM-dd") + "'";
             eTime_ExecuteNonQueryWithTryCatch(strQuery, "");
         }
         public int GetLeaveYear(DateTime objDateTime)
@@ -352,7 +352,7 @@ namespace ralroNor.Data_Access_Layler
                         eQuery = "Delete from EmployeeLeaveEntries where EmployeeId=" + EmployeeId + " and LeaveDate=#" + LeaveDate + "#";
                         objLoggingManagement.InserLog("EmployeeLeaveEntries deleted for " + EmployeeId + " From Date-" + LeaveDate + " to ToDate-" + ToDate + " LeaveTypeId - " + LeaveTypeId, EmployeeId, "0");
                         eTime_ExecuteNonQuery(eQuery, "");
-                        eQuery = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + LeaveDays + " where LeaveTypeId=" + LeaveTypeId + " and EmployeeId=" + EmployeeId + " and LeaveYear=" + Convert.ToDateTime(LeaveDate).Year;
+                        eQuery = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + LeaveDays + " where LeaveTypeId=" + LeaveTypeId + " and EmployeeId=" + EmployeeId + " and LeaveYear=" + GetLeaveYear(LeaveDate);
                         eTime_ExecuteNonQuery(eQuery, "");
                     }
                 }
