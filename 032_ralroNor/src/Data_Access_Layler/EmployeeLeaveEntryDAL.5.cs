@@ -13,7 +13,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string sqlTxt = "";
             double leaveBalance = 0;
-            sqlTxt = "SELECT LeaveDate,ToDate,LeaveStatus,betweendayscount FROM EmployeeLeaveEntries WHERE ((LeaveDate between #" + year + "-01-01# and #" + year + "-12-30#) or (ToDate between #" + year + "-01-01# and #" + year + "-12-30#) ) and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
+            sqlTxt = "SELECT LeaveDate,ToDate,LeaveStatus,betweendayscount FROM EmployeeLeaveEntries WHERE ((LeaveDate between #" + year + "-01-01# and #" + year + "-12-31#) or (ToDate between #" + year + "-01-01# and #" + year + "-12-31#) ) and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
             foreach (DataRow drw in dtbl.Rows)
             {
@@ -38,7 +38,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string sqlTxt = "";
             double leaveBalance = 0;
-            sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + year + "-01-01# and #" + year + "-12-30# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId;
+            sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + year + "-01-01# and #" + year + "-12-31# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId;
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
             foreach (DataRow drw in dtbl.Rows)
             {
@@ -289,7 +289,7 @@ namespace ralroNor.Data_Access_Layler
                 finyearfrom = yy.ToString() + "-" + dfromTT.ToString("MM") + "-1";
                 finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
-            sqlTxt = "SELECT LeaveDate,ToDate,LeaveStatus,betweendayscount FROM EmployeeLeaveEntries WHERE ((ToDate between #" + finyearfrom + "# and #" + finyearto + "#) or (ToDate between #" + finyearfrom + "# and #" + finyearto + "#)) and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
+            sqlTxt = "SELECT LeaveDate,ToDate,LeaveStatus,betweendayscount FROM EmployeeLeaveEntries WHERE ((LeaveDate between #" + finyearfrom + "# and #" + finyearto + "#) or (ToDate between #" + finyearfrom + "# and #" + finyearto + "#)) and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
             foreach (DataRow drw in dtbl.Rows)
             {
@@ -303,7 +303,7 @@ namespace ralroNor.Data_Access_Layler
                 {
                     dtTo = Convert.ToDateTime(finyearto);
                 }
-                leaveBalance += CommonFunction.GetLeaveDays(dtfrom.ToString("yyyy-MM-dd"), drw["ToDate"].ToString(), drw["LeaveStatus"].ToString());
+                leaveBalance += CommonFunction.GetLeaveDays(dtfrom.ToString("yyyy-MM-dd"), dtTo.ToString("yyyy-MM-dd"), drw["LeaveStatus"].ToString());
                 int bcnt = (drw["betweendayscount"]) != DBNull.Value ? Convert.ToInt16(drw["betweendayscount"]) : 0;
                 leaveBalance -= bcnt;
             }
@@ -339,12 +339,12 @@ namespace ralroNor.Data_Access_Layler
             if (DateTime.Now.Month < dfrom.Month)
             {
                 finyearfrom = (DateTime.Now.Year - 1).ToString() + "-" + dfrom.Month.ToString() + "-1";
-                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).ToString("yyyy-MM-dd");
+                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             else
             {
                 finyearfrom = DateTime.Now.Year.ToString() + "-" + dfrom.Month.ToString() + "-1";
-                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).ToString("yyyy-MM-dd");
+                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + finyearfrom + "# and #" + finyearto + "# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId;
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
@@ -369,12 +369,12 @@ namespace ralroNor.Data_Access_Layler
             if (DateTime.Now.Month < dfrom.Month)
             {
                 finyearfrom = (DateTime.Now.Year - 1).ToString() + "-" + dfrom.Month.ToString() + "-1";
-                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).ToString("yyyy-MM-dd");
+                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             else
             {
                 finyearfrom = DateTime.Now.Year.ToString() + "-" + dfrom.Month.ToString() + "-1";
-                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).ToString("yyyy-MM-dd");
+                finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + finyearfrom + "# and #" + finyearto + "# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
