@@ -30,7 +30,7 @@ namespace ralroNor.Data_Access_Layler
                 finantialYear = Convert.ToInt32(Year);
             }
             string sqlCommandText = "SELECT LeaveTypeId, LeaveBalance, EmployeeLeaveBalanceId, Employees.EmployeeId, EmployeeCode, EmployeeName " +
-" FROM EmployeesLeavesBalance INNER JOIN Employees ON EmployeesLeavesBalance.EmployeeId = Employees.EmployeeId where LeaveTypeId in (" + LeaveTypeId + ") and EmployeeCode='" + EmployeeCode + "' and LeaveYear=" + finantialYear + " and RecordStatus=" + "1 " + "";
+" FROM EmployeesLeavesBalance INNER JOIN Employees ON EmployeesLeavesBalance.EmployeeId = Employees.EmployeeId where LeaveTypeId in (" + string.Join(",", LeaveTypeId.Split(',').Select(s => Convert.ToInt32(s.Trim()))) + ") and EmployeeCode='" + EmployeeCode.Replace("'", "''") + "' and LeaveYear=" + finantialYear + " and RecordStatus=" + "1 " + "";
             DataTable dt = eTime_ReturnDataTable(sqlCommandText);
             if (dt.Rows.Count > 0)
             {
@@ -47,7 +47,7 @@ namespace ralroNor.Data_Access_Layler
             decimal LeaveBalance;
             LeaveBalance = 0;
             string sqlCommandText = "SELECT LeaveTypeId, LeaveBalance, EmployeeLeaveBalanceId, Employees.EmployeeId, EmployeeCode, EmployeeName " +
-" FROM EmployeesLeavesBalance INNER JOIN Employees ON EmployeesLeavesBalance.EmployeeId = Employees.EmployeeId where " + FilterExpression + " and EmployeeCode='" + EmployeeCode + "' and LeaveYear=" + Year + " and RecordStatus=" + "1 " + "";
+" FROM EmployeesLeavesBalance INNER JOIN Employees ON EmployeesLeavesBalance.EmployeeId = Employees.EmployeeId where " + FilterExpression + " and EmployeeCode='" + EmployeeCode.Replace("'", "''") + "' and LeaveYear=" + Convert.ToInt32(Year) + " and RecordStatus=" + "1 " + "";
             DataTable dt = eTime_ReturnDataTable(sqlCommandText);
 
             foreach (DataRow dr in dt.Rows)
@@ -145,7 +145,7 @@ namespace ralroNor.Data_Access_Layler
         public void ImportEmployeeLeaveBalance(string EmployeeCode, string LeaveTypeId, double LeaveBalance, string Year, bool IsOverride = false,bool IsUpdateLeaveManualentry=true)
         {
             string EmployeeId = "";
-            string sqlCommandText = "SELECT EmployeeId from Employees where EmployeeCode='" + EmployeeCode + "'  and RecordStatus=" + "1";
+            string sqlCommandText = "SELECT EmployeeId from Employees where EmployeeCode='" + EmployeeCode.Replace("'", "''") + "'  and RecordStatus=" + "1";
             object EmployeeIdObj = eTime_ExecuteScalar(sqlCommandText);
             sqlCommandText = "SELECT LeaveTypeEffFrom from LeaveTypes where LeaveTypeId=" + LeaveTypeId + "  and RecordStatus=" + "1";
             DateTime LeaveTypeEffFrom = Convert.ToDateTime(eTime_ExecuteScalar(sqlCommandText));
