@@ -158,7 +158,7 @@ namespace ralroNor.Data_Access_Layler
                                 // Yearly and monthly types move the anchor to the credit day of
                                 // the same month. For example, a joining date of 2023-03-17 with
                                 // credit day 5 gives 2023-03-05.
-                                NowYearDOJ1 = Convert.ToDateTime(NowYearDOJ1.ToString("yyyy-MM")+"-" + LeaveCreditDay);
+                                NowYearDOJ1 = Convert.ToDateTime(NowYearDOJ1.ToString("yyyy-MM")+"-" + Math.Min(LeaveCreditDay, DateTime.DaysInMonth(NowYearDOJ1.Year, NowYearDOJ1.Month)));
 
                             }
 
@@ -172,7 +172,7 @@ namespace ralroNor.Data_Access_Layler
                                 // to the credit day of its month.
                                 LastLeaveCreditedOn = Convert.ToDateTime(dr_dtlastCreditedDate["AutoAllotedOn"]);
 
-                                LastLeaveCreditedOn = Convert.ToDateTime(LastLeaveCreditedOn.ToString("yyyy-MM") + "-" + LeaveCreditDay);
+                                LastLeaveCreditedOn = Convert.ToDateTime(LastLeaveCreditedOn.ToString("yyyy-MM") + "-" + Math.Min(LeaveCreditDay, DateTime.DaysInMonth(LastLeaveCreditedOn.Year, LastLeaveCreditedOn.Month)));
 
                                 if (dr["AllotmentType"].ToString() == "Yearly")
                                 {
@@ -627,9 +627,9 @@ namespace ralroNor.Data_Access_Layler
                                         }
                                     }
 
-                                    // Unlike the other two credit calls, both date arguments here
-                                    // are the due month-day in the current year.
-                                    CreditEmployeeLeaveBalanceByEmployeeId(dr1["EmployeeId"].ToString(), LeaveTypeId.ToString(), Math.Round(YearlyAssignedLeave, 2), DateTime.Now.Year.ToString(), DateTime.Now.Year + "-" + LeaveType_LastShouldCreditedOn_Employee.ToString("MM-dd"), DateTime.Now.Year + "-" + LeaveType_LastShouldCreditedOn_Employee.ToString("MM-dd"), AccountName);
+                                    // As in the other two credit calls, the first date is the due
+                                    // month-day in the current year and the second is the full due date.
+                                    CreditEmployeeLeaveBalanceByEmployeeId(dr1["EmployeeId"].ToString(), LeaveTypeId.ToString(), Math.Round(YearlyAssignedLeave, 2), DateTime.Now.Year.ToString(), DateTime.Now.Year + "-" + LeaveType_LastShouldCreditedOn_Employee.ToString("MM-dd"), LeaveType_LastShouldCreditedOn_Employee.ToString("yyyy-MM-dd"), AccountName);
 
                                     var sSqlx = "Update LeaveTypes set LastLeaveCreditedOn=#" + DateTime.Now.Year + "-" + LeaveType_LastShouldCreditedOn_Employee.ToString("MM-dd") + "# where LeaveTypeId=" + LeaveTypeId;
                                     eTime_ExecuteNonQuery(sSqlx, AccountName);
@@ -729,13 +729,13 @@ namespace ralroNor.Data_Access_Layler
         }
 
         /// <summary>
-        /// Matches approved entries that start on or after the given date and end on or before it.
-        /// With the time parts equal, that means entries lying on exactly that date.
+        /// Matches approved entries that start on or before the given date and end on or after it.
+        /// That means entries whose range covers that date.
         /// </summary>
         public bool IsEmployeeLeaveExistsBetweenDate(string EmployeeId, string LeaveDate)
         {
             string sSql = "";
-            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate>=#" + ToSqlDateText(LeaveDate) + "# and ToDate<=#" + ToSqlDateText(LeaveDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=1";
+            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate<=#" + ToSqlDateText(LeaveDate) + "# and ToDate>=#" + ToSqlDateText(LeaveDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=1";
             DataTable dt = new DataTable();
             dt = eTime_ReturnDataTable(sSql);
 
