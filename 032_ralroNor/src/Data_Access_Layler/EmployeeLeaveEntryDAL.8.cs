@@ -17,7 +17,7 @@ namespace ralroNor.Data_Access_Layler
         {
             SettingsDAL objSettings = new SettingsDAL();
             DateTime dtAttendanceYearStartOn = Convert.ToDateTime(objSettings.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", ""));
-            string strFinancialYear = DateTime.Now.Year.ToString();
+            string strFinancialYear = Convert.ToDateTime(CreditedCycle).Year.ToString();
             if (dtAttendanceYearStartOn.Month != 1)
             {
                 if (Convert.ToDateTime(CreditedCycle).Month < dtAttendanceYearStartOn.Month)
@@ -28,6 +28,7 @@ namespace ralroNor.Data_Access_Layler
             string strSQL = "";
 
             WriteLog("overrideEmployeeLeaveBalance EmployeeId-" + EmployeeId + " and LeaveBalance-" + LeaveBalance + " and CreditedCycle-" + CreditedCycle + " and LeaveTypeId-" + LeaveTypeId);
+            Remarks = (Remarks ?? "").Replace("'", "''");
             OveEmpLeavesBalanceId = GetOveEmpLeavesBalanceId(CreditedCycle, EmployeeId, LeaveTypeId).ToString();
             if (OveEmpLeavesBalanceId != "0")
             {
@@ -81,7 +82,7 @@ namespace ralroNor.Data_Access_Layler
             if (dtbl.Rows.Count > 0)
             {
                 DataRow dr = dtbl.Rows[0];
-                objOverrideEmpLeaveBalance.OveEmpLeavesBalanceId = Convert.ToInt16(dr["OveEmpLeavesBalanceId"]);
+                objOverrideEmpLeaveBalance.OveEmpLeavesBalanceId = Convert.ToInt32(dr["OveEmpLeavesBalanceId"]);
                 objOverrideEmpLeaveBalance.LeaveBalance = dr["LeaveBalance"].ToString();
                 objOverrideEmpLeaveBalance.CreditedCycle = dr["CreditedCycle"].ToString();
                 objOverrideEmpLeaveBalance.EmployeeId = dr["EmployeeId"].ToString();
@@ -459,7 +460,7 @@ namespace ralroNor.Data_Access_Layler
                     }
                     string strProcessBy = "";
 
-                    strSQL = "Insert into  CreditEarnedLeaveHistory(EmployeeId,TotalPresentDays,LeaveCreditPerPresentDay,PayrollToMonth,PayrollMonth,Remarks,UpdatedOn,UpdatedBy,MinPresentDay,MaxPresentDay,MaxLeaveToBeCredited) values('"+ EmployeeId + "','"+TotalPresentCount.ToString()+"','"+CreditPerDay.ToString()+"','"+Convert.ToDateTime(strPayrollToMonth).ToString("yyyy-MM-dd")+"','"+Convert.ToDateTime(strPayrollMonth).ToString("yyyy-MM-dd") + "','" + Remarks+"','"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"','"+strProcessBy+"',"+MinPresentDay.ToString()+","+MaxPresentDay.ToString()+","+MaxLeaveToBeCredited.ToString()+")";
+                    strSQL = "Insert into  CreditEarnedLeaveHistory(EmployeeId,TotalPresentDays,LeaveCreditPerPresentDay,PayrollToMonth,PayrollMonth,Remarks,UpdatedOn,UpdatedBy,MinPresentDay,MaxPresentDay,MaxLeaveToBeCredited) values('"+ EmployeeId + "','"+TotalPresentCount.ToString()+"','"+CreditPerDay.ToString()+"','"+Convert.ToDateTime(strPayrollToMonth).ToString("yyyy-MM-dd")+"','"+Convert.ToDateTime(strPayrollMonth).ToString("yyyy-MM-dd") + "','" + (Remarks ?? "").Replace("'", "''")+"','"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"','"+strProcessBy+"',"+MinPresentDay.ToString()+","+MaxPresentDay.ToString()+","+MaxLeaveToBeCredited.ToString()+")";
                     eTime_ExecuteNonQuery(strSQL, "");
                     
                     string CreditedCycle = Convert.ToDateTime(strPayrollToMonth).ToString("yyyy-MM") + "-" + LeaveCreditDay.ToString();
