@@ -13,7 +13,7 @@ namespace ralroNor.Data_Access_Layler
     {
         public int GetCurrentDayLeaveEmployees()
         {
-            string strQuery = "SELECT COUNT(*) FROM EmployeeLeaveEntries WHERE LeaveDate>=#" + DateTime.Now.ToString("yyyy-MM-dd") + "# or ToDate>=#"+ DateTime.Now.ToString("yyyy-MM-dd") + "# AND IsApproved=1";
+            string strQuery = "SELECT COUNT(*) FROM EmployeeLeaveEntries WHERE LeaveDate<=#" + DateTime.Now.ToString("yyyy-MM-dd") + "# AND ToDate>=#"+ DateTime.Now.ToString("yyyy-MM-dd") + "# AND IsApproved=1";
             return eTime_ExecuteScalarInt(strQuery, "");
         }
         public DateTime GetCompOffWOPHOPDate(string EmployeeId, string LeaveDate)
