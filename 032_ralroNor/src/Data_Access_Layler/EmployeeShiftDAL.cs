@@ -52,16 +52,15 @@ namespace ralroNor.Data_Access_Layler
             {
                 if (strid != null && strid.Trim() != "")
                 {
+                    if (System.Convert.ToDateTime(objEmployeeShift.Shiftdate) > System.Convert.ToDateTime(objEmployeeShift.ToDate))
+                        return "From Date should not be greater than to date.";
+
                     if (iSettingsCount > 0)
                     {
                         int category = objEmployeeBl.GetCompanyIdByEmployeeId(strid);
 
                         int FromDayNumber = Convert.ToDateTime(objEmployeeShift.Shiftdate).Day;
                         int ToDayNumber = Convert.ToDateTime(objEmployeeShift.ToDate).Day;
-
-
-                        if (System.Convert.ToDateTime(objEmployeeShift.Shiftdate) > System.Convert.ToDateTime(objEmployeeShift.ToDate))
-                            return "From Date should not be greater than to date.";
 
                         // Finds the cut-off day of the band whose FromDay..ToDay contains the
                         // from-date's day of month, for this employee's company. A result of 0
@@ -343,7 +342,7 @@ namespace ralroNor.Data_Access_Layler
                 //Department Roster If not available
                 if (ShiftId == 0)
                 {
-                    strSQL = string.Format("select top 1 ShiftId from DepartmentShifts Where DepartmentId={0} and ShiftDate<='{1}' and ShiftId>4 ", DepartmentId, SqlText(AttendanceDate));
+                    strSQL = string.Format("select top 1 ShiftId from DepartmentShifts Where DepartmentId={0} and ShiftDate<='{1}' and ShiftId>4 order by ShiftDate desc", DepartmentId, SqlText(AttendanceDate));
 
                     ShiftId = eTime_ExecuteScalarInt(strSQL, "");
 
