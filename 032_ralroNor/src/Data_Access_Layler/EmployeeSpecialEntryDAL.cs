@@ -61,16 +61,15 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public string AssignEmployeeSpecialEntry(System.Collections.Hashtable objHashtable, string FilterExpression)
         {
-            AttendanceLogDAL objAttLog = new AttendanceLogDAL();
-            // Runs before the lock check, so this update happens even when the method then refuses
-            // the change.
-            objAttLog.UpdateAttendanceEntryDateRange(objHashtable["EmployeeId"].ToString(), objHashtable["SpecialEntryDate"].ToString(), objHashtable["ToDate"].ToString());
-
             AttMonthDAL objAttMonthDAO = new AttMonthDAL();
             if (objAttMonthDAO.IsAttendanceLocked(objHashtable["SpecialEntryDate"].ToString(), objHashtable["ToDate"].ToString()))
             {
                 return "Attendance has been locked for the given date range.";
             }
+
+            AttendanceLogDAL objAttLog = new AttendanceLogDAL();
+            // Runs after the lock check, so a locked range is left untouched.
+            objAttLog.UpdateAttendanceEntryDateRange(objHashtable["EmployeeId"].ToString(), objHashtable["SpecialEntryDate"].ToString(), objHashtable["ToDate"].ToString());
 
 
             string strCommand = "";
@@ -162,7 +161,7 @@ namespace ralroNor.Data_Access_Layler
         public string ImportEmployeeOutDoorEntries(string path)
         {
             // Splitting on '\n' leaves a '\r' on each line of a CRLF file. The last column,
-            // ApplicableSession, keeps that '\r'.
+            // ApplicableSession, has that '\r' trimmed.
             string[] contents = File.ReadAllText(path).Split('\n');
             var clonedInfo = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.CurrentCulture.Clone();
             clonedInfo.DateTimeFormat.ShortDatePattern = "";
@@ -206,9 +205,7 @@ namespace ralroNor.Data_Access_Layler
                     }
                     else
                     {
-                        // The count goes up before the save, so a row that then fails to save has
-                        // still been counted.
-                        SuccessCount = SuccessCount + 1;
+                        // The count goes up only after the save returns no lock message.
                         htContents.Add("EmployeeId", EmployeeId);
                         htContents.Add("SpecialEntryDate", Convert.ToDateTime(values[1]).ToString("yyyy-MM-dd"));
                         htContents.Add("ToDate", Convert.ToDateTime(values[2]).ToString("yyyy-MM-dd"));
@@ -223,7 +220,7 @@ namespace ralroNor.Data_Access_Layler
                         htContents.Add("ApprovedBy", values[6]);
                         htContents.Add("Remarks", values[7]);
                         htContents.Add("LastModifiedBy", values[8]);
-                        htContents.Add("ApplicableSession", values[9]);
+                        htContents.Add("ApplicableSession", values[9].TrimEnd('\r'));
                         htContents.Add("OutDoorType", "Official");
                         if (Convert.ToBoolean(values[5]))
                         {
@@ -235,7 +232,15 @@ namespace ralroNor.Data_Access_Layler
                         }
 
                         objLoggingManagement.InserLog("ImportEmployeeOutDoorEntries From Date-" + Convert.ToDateTime(values[1]).ToString("yyyy-MM-dd") + " and ToDate-" + Convert.ToDateTime(values[2]).ToString("yyyy-MM-dd") + " and IsApproved-" + Convert.ToInt32(Convert.ToBoolean(values[5])).ToString(), EmployeeId, "0");
-                        objDALAttRule.AssignEmployeeSpecialEntry(htContents, strFilterExpression);
+                        string strSaveResult = objDALAttRule.AssignEmployeeSpecialEntry(htContents, strFilterExpression);
+                        if (strSaveResult == "")
+                        {
+                            SuccessCount = SuccessCount + 1;
+                        }
+                        else
+                        {
+                            stringBuilder.AppendLine("Employee " + Convert.ToString(values[0]) + ": " + strSaveResult);
+                        }
                     }
                 }
             }
@@ -251,7 +256,7 @@ namespace ralroNor.Data_Access_Layler
         /// <summary>
         /// Removes the device-2 punches for each day of the entry from both the live DeviceLogs
         /// table and the monthly archive, clears the monthly remarks, and then deletes the entry
-        /// row. Unlike the save path, the end time here is never moved to the next day.
+        /// row. As in the save path, an end time earlier than the begin time is moved to the next day.
         /// </summary>
         public string DeleteEmployeeSpecialEntry(long SpecialEntryId, string SpecialEntryDate, string ToDate, string BeginTime, string EndTime, string EmployeeCodeInDevice, string EmployeeId)
         {
@@ -259,19 +264,23 @@ namespace ralroNor.Data_Access_Layler
 
             DateTime FromDate = Convert.ToDateTime(SpecialEntryDate);
             DateTime ToDateValue = Convert.ToDateTime(ToDate);
-            AttendanceLogDAL objAttLog = new AttendanceLogDAL();
-            // As in the save path, this update runs before the lock check.
-            objAttLog.UpdateAttendanceEntryDateRangeByEmployeeCodeInDevice(EmployeeCodeInDevice, SpecialEntryDate, ToDate);
             AttMonthDAL objAttMonthDAO = new AttMonthDAL();
             if (objAttMonthDAO.IsAttendanceLocked(SpecialEntryDate, ToDate))
             {
                 return "Attendance has been locked for the given date range.";
             }
+            AttendanceLogDAL objAttLog = new AttendanceLogDAL();
+            // As in the save path, this update runs after the lock check.
+            objAttLog.UpdateAttendanceEntryDateRangeByEmployeeCodeInDevice(EmployeeCodeInDevice, SpecialEntryDate, ToDate);
             string CodeInDeviceSql = EscapeSql(EmployeeCodeInDevice);
             while (FromDate <= ToDateValue)
             {
                 string Beginprg = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + BeginTime);
                 string Endprg = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + EndTime);
+                if (Convert.ToDateTime(Beginprg) > Convert.ToDateTime(Endprg))
+                {
+                    Endprg = SqlDateTime(Convert.ToDateTime(Endprg).AddDays(1));
+                }
 
                 strCommand = "Delete from DeviceLogs where LogDate = #" + Beginprg + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
                 eTime_ExecuteNonQuery(strCommand);
