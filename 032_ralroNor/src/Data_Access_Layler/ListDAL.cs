@@ -1064,6 +1064,9 @@ namespace ralroNor.Data_Access_Layler
             {
                 foreach (DataRow item in DtItems.Rows)
                 {
+                    string itemName = item["Name"].ToString();
+                    if ((isAll && itemName == "All") || (isNonetoAdd && itemName == "None") || (isAbsentAdd && itemName == "Absent"))
+                        continue;
                     item["Name"] = Convert.ToDateTime(item["Name"]).ToString("MMM-yyyy");
                 }
             }
@@ -2004,6 +2007,8 @@ namespace ralroNor.Data_Access_Layler
             {
                 foreach (DataRow item in DtItems.Rows)
                 {
+                    if (isAll && item["Name"].ToString() == "All")
+                        continue;
                     item["Name"] = Convert.ToDateTime(item["Name"]).ToString("MMM-yyyy");
                 }
             }
