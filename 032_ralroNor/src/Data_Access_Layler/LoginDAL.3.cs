@@ -173,12 +173,13 @@ namespace ralroNor.Data_Access_Layler
 
                 // The copy loop needs the snapshot to still contain CompanyId, CompanyAddress,
                 // CompanyIsVisible, CompanyeMail and CompanyWebsite.
+                if (dt.Columns.Contains("CompanyAddress") && dt.Columns.Contains("CompanyIsVisible") && dt.Columns.Contains("CompanyeMail") && dt.Columns.Contains("CompanyWebsite"))
                 foreach (DataRow dr in dt.Rows)
                 {
                     string strCompanyID = dr["CompanyId"].ToString();
                     // Single quotes are doubled so the text can sit inside a SQL string literal.
                     string strCompanyAddress = dr["CompanyAddress"].ToString().Replace("'", "''");
-                    string strCompanyIsVisible = dr["CompanyIsVisible"].ToString();
+                    string strCompanyIsVisible = dr["CompanyIsVisible"] == DBNull.Value ? "Null" : dr["CompanyIsVisible"].ToString();
                     string strCompanyeMail = dr["CompanyeMail"].ToString().Replace("'", "''");
                     string strCompanyWebsite = dr["CompanyWebsite"].ToString().Replace("'", "''");
                     // ShowToAll is written unquoted because it is an int column, so the value from
