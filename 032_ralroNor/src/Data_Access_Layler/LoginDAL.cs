@@ -67,7 +67,7 @@ namespace ralroNor.Data_Access_Layler
                    Squery = " Alter table PRoll_MasterCompany Add IsOTApprovalRequired int";
                    eTime_ExecuteNonQueryWithTryCatch(Squery, "");
 
-                   Squery = "CREATE TABLE ManagerReminderSettings(\tManagerReminderSubject Text(2000) ,ManagerReminderBody Text(2000) ,ManagerReminderSignature Text(2000))";
+                   Squery = "CREATE TABLE ManagerReminderSettings(\tManagerReminderSubject Memo ,ManagerReminderBody Memo ,ManagerReminderSignature Memo)";
                    eTime_ExecuteNonQueryWithTryCatch(Squery, "");
 
                    // The visibility rows are inserted only when missing, so running the upgrade
