@@ -666,11 +666,10 @@ namespace ralroNor.Data_Access_Layler
 
                     decimal PerStarWeightage = 0;
                     Perform_RatingScale objPerform_RatingScale = GetRatingScale(objPerform_ReviewForm.DefaultRatingScaleId.ToString());
-                    PerStarWeightage = weightage / objPerform_RatingScale.TotalStarNumber;
+                    PerStarWeightage = objPerform_RatingScale.TotalStarNumber == 0 ? 0 : weightage / objPerform_RatingScale.TotalStarNumber;
 
                     str = "Insert into Perform_ReviewFormQuestionaire(ReviewFormId,QuestionTitle,CompetencyRepositaryId,Question,QuestionDescription,IsBelongToTotalRating, Weightage,RatingScaleId,IsBelongToSelf,IsBelongtoManager,PerStarWeightage,IsBelongToDirectReportee,IsConsiderEmployeeRatingInFinalTotal,IsConsiderPrimaryManagerRatingInFinalTotal,IsConsiderSecondaryManagerRatingInFinalTotal,IsConsiderPeerEmployeeRatingInFinalTotal,IsConsiderDirectReporteeRatingInFinalTotal,SectionId) values('" + objPerform_ReviewForm.ReviewFormId.ToString() + "','" + SetionName1 + "','" + gs.CompetencyRepositaryId.ToString() + "','" + GoalDetails + "','" + GoalDetails + "','" + objPerform_ReviewForm.DefaultIsBelongToTotalRating + "','" + weightage.ToString() + "','" + objPerform_ReviewForm.DefaultRatingScaleId.ToString() + "','" + objPerform_ReviewForm.DefaultIsBelongToSelf + "','" + objPerform_ReviewForm.DefaultIsBelongtoManager + "','" + PerStarWeightage.ToString() + "','" + objPerform_ReviewForm.DefaultIsBelongToDirectReportee + "','" + objPerform_ReviewForm.DefaultIsConsiderEmployeeRatingInFinalTotal + "','" + objPerform_ReviewForm.DefaultIsConsiderPrimaryManagerRatingInFinalTotal + "','" + objPerform_ReviewForm.DefaultIsConsiderSecondaryManagerRatingInFinalTotal + "','" + objPerform_ReviewForm.DefaultIsConsiderPeerEmployeeRatingInFinalTotal + "','" + objPerform_ReviewForm.DefaultIsConsiderDirectReporteeInFinalTotal + "','" + GoalSection + "')";
-                    eTime_ExecuteNonQuery(str);
-                    str = "SELECT IDENT_CURRENT('Perform_ReviewFormQuestionaire')";
+                    str = str + "; SELECT CAST(SCOPE_IDENTITY() AS int)";
                     int ReviewFormQuestionaireId = eTime_ExecuteScalarInt(str);
                     gs.ReviewFormQuestionaireId = ReviewFormQuestionaireId;
                 }
@@ -686,7 +685,7 @@ namespace ralroNor.Data_Access_Layler
                 DateTime BeginDate = Convert.ToDateTime(objPerform_ReviewForm.ReviewPeriodBeginMonth);
                 DateTime EndDate = Convert.ToDateTime(objPerform_ReviewForm.ReviewPeriodEndMonth);
                 //Delete the records for the period
-                str = "Delete from Perform_EmployeesPerformReview where ReviewFormId=" + objPerform_ReviewForm.ReviewFormId.ToString() + " and EmployeeId=" + SelectedEmployeeId + " and ReviewPeroidFromDate='" + objPerform_ReviewForm.ReviewPeriodBeginMonth + "' and ReviewPeroidToDate='"+ objPerform_ReviewForm.ReviewPeriodEndMonth + "'";
+                str = "Delete from Perform_EmployeesPerformReview where ReviewFormId=" + objPerform_ReviewForm.ReviewFormId.ToString() + " and EmployeeId=" + SelectedEmployeeId + " and ReviewPeroidFromDate between '" + objPerform_ReviewForm.ReviewPeriodBeginMonth + "' and '"+ objPerform_ReviewForm.ReviewPeriodEndMonth + "'";
                 eTime_ExecuteNonQuery(str);
                 while (BeginDate <= EndDate)
                 {
@@ -701,7 +700,7 @@ namespace ralroNor.Data_Access_Layler
                             //when the manager goal are saved to same employee
                             if (Convert.ToBoolean(objPerform_ReviewStructure.IsEmployeeReviewHimself))
                             {
-                                str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objManagerGoalSettings.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + ",0,'Self','" + FromDate + "','" + ToDate + "')";
+                                str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objPerform_ReviewForm.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + ",0,'Self','" + FromDate + "','" + ToDate + "')";
                                 eTime_ExecuteNonQuery(str);
                             }
                             // when the manager goal are available for the employee's manager to set
@@ -713,12 +712,12 @@ namespace ralroNor.Data_Access_Layler
                                     string HerManagerId = drManager["ReportingManagerId"].ToString();
                                     if (sManagerLevel == "Primary" && Convert.ToBoolean(objPerform_ReviewStructure.IsIncludePrimaryManager))
                                     {
-                                        str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objManagerGoalSettings.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + "," + HerManagerId + ",'PrimaryManager','" + FromDate + "','" + ToDate + "')";
+                                        str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objPerform_ReviewForm.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + "," + HerManagerId + ",'PrimaryManager','" + FromDate + "','" + ToDate + "')";
                                         eTime_ExecuteNonQuery(str);
                                     }
                                     if (sManagerLevel == "Secondary" && Convert.ToBoolean(objPerform_ReviewStructure.IsIncludeSecondaryManager))
                                     {
-                                        str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objManagerGoalSettings.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + "," + HerManagerId + ",'SecondaryManager','" + FromDate + "','" + ToDate + "')";
+                                        str = "Insert into Perform_EmployeesPerformReview(MainEmployeeId,ReviewFormId,ReviewFormQuestionaireId,EmployeeId,ManagerId,ParticipantType,ReviewPeroidFromDate,ReviewPeroidToDate) Values(" + SelectedEmployeeId + "," + objPerform_ReviewForm.ReviewFormId.ToString() + "," + gs.ReviewFormQuestionaireId.ToString() + "," + SelectedEmployeeId + "," + HerManagerId + ",'SecondaryManager','" + FromDate + "','" + ToDate + "')";
                                         eTime_ExecuteNonQuery(str);
                                     }
                                 }
@@ -793,6 +792,8 @@ namespace ralroNor.Data_Access_Layler
             }
             if (!string.IsNullOrWhiteSpace(inValues) && inValues.EndsWith(","))
                 inValues = inValues.Remove(inValues.LastIndexOf(","));
+            if (string.IsNullOrWhiteSpace(inValues))
+                return new List<EmployeePerformence>();
 
             string str = "SELECT        Perform_EmployeesPerformReview.MainEmployeeId,Perform_ReviewForm.ReviewFormId,Perform_ReviewForm.ReviewFormName, Perform_ReviewFormQuestionaire.Question, Perform_ReviewFormQuestionaire.Weightage AS ActualWeightage, Perform_EmployeesPerformReview.ParticipantType,Perform_EmployeesPerformReview.EmployeeId, Perform_EmployeesPerformReview.LastUpdatedon, Perform_EmployeesPerformReview.ReviewPeroidFromDate,Perform_EmployeesPerformReview.MainEmployeeId, Perform_EmployeesPerformReview.ReviewPeroidToDate,Perform_CompetencyRepositary.CompetencyName, Perform_EmployeesPerformReview.GivenRating, Employees.EmployeeName, Employees.EmployeeCode, Isnull(Employees_1.EmployeeId,0) AS ManagerId,Employees_1.EmployeeName AS ManagerName, Employees_1.EmployeeCode AS ManagerCode FROM  Perform_EmployeesPerformReview INNER JOIN  Perform_ReviewFormQuestionaire ON Perform_EmployeesPerformReview.ReviewFormQuestionaireId = Perform_ReviewFormQuestionaire.ReviewFormQuestionaireId INNER JOIN Perform_ReviewForm ON Perform_ReviewFormQuestionaire.ReviewFormId = Perform_ReviewForm.ReviewFormId INNER JOIN Perform_CompetencyRepositary ON Perform_ReviewFormQuestionaire.CompetencyRepositaryId = Perform_CompetencyRepositary.CompetencyRepositaryId INNER JOIN Employees ON Perform_EmployeesPerformReview.EmployeeId = Employees.EmployeeId LEFT OUTER JOIN Employees AS Employees_1 ON Perform_EmployeesPerformReview.ManagerId = Employees_1.EmployeeId  where Perform_EmployeesPerformReview.MainEmployeeId in (" + inValues + ")   and Perform_EmployeesPerformReview.ManagerId in (0," + SqlNumber(ManagerId) + ") and '" + SqlText(AttendanceMonth) + "' between ReviewPeroidFromDate and ReviewPeroidToDate";
 
@@ -849,8 +850,8 @@ namespace ralroNor.Data_Access_Layler
                             objEmployeePerformence_Participant.RowDescription = EmployeeName + "(" + wf_ParticipantType + ") and Review Done on-" + dtLastUpdatedon;
                             objEmployeePerformence.objEmployeePerformence_ParticipantList.Add(objEmployeePerformence_Participant);
                         }
+                        EmployeeReviewFormList.Add(objEmployeePerformence);
                     }
-                    EmployeeReviewFormList.Add(objEmployeePerformence);
                 }
             }
 
