@@ -22,7 +22,7 @@ namespace ralroNor.Data_Access_Layler
             {
                   if (Convert.ToInt32(RoleGroupId) > 0)
                   {
-                    query = "Update RoleGroup set RoleGroupName='" + RoleGroupName.Replace("'", "''") + "' where RoleGroupId="+ RoleGroupId + "";
+                    query = "Update RoleGroup set RoleGroupName='" + RoleGroupName.Replace("'", "''") + "',Description='" + (Description ?? "").Replace("'", "''") + "' where RoleGroupId="+ RoleGroupId + "";
                     eTime_ExecuteNonQuery(query, "");
                   }
                    else
