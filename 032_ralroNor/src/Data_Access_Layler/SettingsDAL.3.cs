@@ -139,7 +139,7 @@ namespace ralroNor.Data_Access_Layler
             if (FieldName == "LastLogDownloadDate")
                 strSQL = "Update " + TableName + " set " + FieldName + "=" + FieldValue;
             else
-                strSQL = "Update " + TableName + " set " + FieldName + "='" + FieldValue + "'";
+                strSQL = "Update " + TableName + " set " + FieldName + "='" + FieldValue?.Replace("'", "''") + "'";
 
             eTime_ExecuteNonQuery(strSQL, AccountName);
         }
