@@ -127,7 +127,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 // PadLeft with Convert.ToChar requires the prefix text to be exactly one
                 // character. An empty or longer text throws FormatException.
-                EmpCodeFieldName = EmpCodeFieldName.PadLeft(Convert.ToInt16(objParallelDatabaseExport.EmpCodePrefixLength), Convert.ToChar(objParallelDatabaseExport.EmpCodePrefixText));
+                EmpCodeFieldName = EmployeeCode.PadLeft(Convert.ToInt16(objParallelDatabaseExport.EmpCodePrefixLength), Convert.ToChar(objParallelDatabaseExport.EmpCodePrefixText));
             }
 
             if (Convert.ToBoolean(objParallelDatabaseExport.IsEmployeeCodePrefix))
@@ -169,6 +169,7 @@ namespace ralroNor.Data_Access_Layler
             // Escaping comes after padding and renaming so that doubled quotes do not count toward
             // the padded length.
             EmployeeCode = EscapeParallelSqlText(EmployeeCode);
+            EmpCodeFieldName = Convert.ToBoolean(objParallelDatabaseExport.IsEmpCodePrefixText) ? EscapeParallelSqlText(EmpCodeFieldName) : EmployeeCode;
             DeviceName = EscapeParallelSqlText(DeviceName);
             DeviceId = EscapeParallelSqlText(DeviceId);
             punchDirection = EscapeParallelSqlText(punchDirection);
@@ -271,11 +272,12 @@ namespace ralroNor.Data_Access_Layler
             {
                 Query1 = Query1 + "'" + EmployeeCode + "',";
             }
-            // Both employee-code columns receive the same padded and escaped code.
+            // The second employee-code column receives its own prefixed code when that option is
+            // set, else the same padded and escaped code.
             // EmpCodeFieldName has its own unique flag further down.
             if (objParallelDatabaseExport.EmpCodeFieldName.Trim() != "")
             {
-                Query1 = Query1 + "'" + EmployeeCode + "',";
+                Query1 = Query1 + "'" + EmpCodeFieldName + "',";
             }
             if (objParallelDatabaseExport.LogDateMappedField.Trim() != "")
             {
@@ -292,6 +294,14 @@ namespace ralroNor.Data_Access_Layler
             if (objParallelDatabaseExport.RFIDMappedField.Trim() != "")
             {
                 Query1 = Query1 + "'" + ReservedField1MappedField + "',";
+            }
+            if (objParallelDatabaseExport.RFIDNoWithIssueNoMappedField.Trim() != "")
+            {
+                Query1 = Query1 + "'" + ReservedField1MappedFieldValue + ReservedField1MappedField + "',";
+            }
+            if (objParallelDatabaseExport.RFIDIssueNoMappedField.Trim() != "")
+            {
+                Query1 = Query1 + "'" + ReservedField1MappedFieldValue + "',";
             }
             if (objParallelDatabaseExport.DeviceNameMappedField.Trim() != "")
             {
@@ -355,7 +365,7 @@ namespace ralroNor.Data_Access_Layler
             }
             if (Convert.ToBoolean(objParallelDatabaseExport.IsEmpCodeUnique))
             {
-                Query = Query + objParallelDatabaseExport.EmpCodeFieldName + "='" + EmployeeCode + "' and ";
+                Query = Query + objParallelDatabaseExport.EmpCodeFieldName + "='" + EmpCodeFieldName + "' and ";
             }
             // The date condition compares with the same literal that is inserted, including "
             // 00:00" or To_Date. The stored column must hold that exact value for a match.
@@ -385,11 +395,11 @@ namespace ralroNor.Data_Access_Layler
                 Query = Query + objParallelDatabaseExport.RFIDNoWithIssueNoMappedField + "='" + RFIDNoWithIssueNoUnique + "' and ";
             }
 
-            // With no unique flag set, the WHERE is removed entirely. Any existing row in the
-            // table then returns 1, and the punch is not inserted.
+            // With no unique flag set, the filter matches no row, so the punch is always
+            // inserted.
             if (Query.EndsWith("where "))
             {
-                Query = Query.Remove(Query.LastIndexOf("where "), 6);
+                Query = Query + "1=0";
             }
 
             // Removes the dangling "and " left after the last condition.
