@@ -151,17 +151,24 @@ namespace ralroNor.Data_Access_Layler
                         }
                         if (strCardNumber.Trim() != "" && isConvertToHexZKLogic && !strCardNumber.Contains("[") && !strCardNumber.Contains("]"))
                         {
-                            // Packs the number as six hex digits and reverses their byte order,
-                            // then pads with four zeros. Example: 1193046 becomes "123456", then
-                            // "563412" plus "0000", sent as "[5634120000]". Convert.ToInt32 throws
-                            // on letters or values above int.MaxValue, and this branch runs after
-                            // the ConvertToHex branch, so when both settings are on, this result
-                            // wins.
-                            CardNumber = Convert.ToInt32(strCardNumber).ToString("X6");
-                            string First2 = CardNumber.Substring(0, 2);
-                            string Next2 = CardNumber.Substring(2, 2);
-                            CardNumber = CardNumber.Substring(4, 2) + Next2 + First2 + "0000";
-                            CardNumber = "[" + CardNumber + "]";
+                            // Packs the number as at least six hex digits and reverses their byte
+                            // order, then right-pads with zeros to ten digits. Example: 1193046
+                            // becomes "123456", then "563412" plus "0000", sent as "[5634120000]".
+                            // Values that are not whole numbers are left as they are, and this
+                            // branch runs after the ConvertToHex branch, so when both settings are
+                            // on, this result wins.
+                            long lngZKCard;
+                            if (long.TryParse(strCardNumber, out lngZKCard))
+                            {
+                                CardNumber = lngZKCard.ToString("X6");
+                                if (CardNumber.Length % 2 == 1)
+                                    CardNumber = "0" + CardNumber;
+                                string ReversedHex = "";
+                                for (int k = CardNumber.Length - 2; k >= 0; k -= 2)
+                                    ReversedHex += CardNumber.Substring(k, 2);
+                                CardNumber = ReversedHex.PadRight(10, '0');
+                                CardNumber = "[" + CardNumber + "]";
+                            }
                         }
                         strQuery += "\tCard=" + CardNumber;
                         //Array of columns and values      
