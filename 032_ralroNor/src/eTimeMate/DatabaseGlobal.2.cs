@@ -294,12 +294,7 @@ namespace eTimeMate
             using (System.Data.SqlClient.SqlConnection objCon = ConnctToDBSQLClient("", AccountName))
             {
                 int intScopeIdentity = 0;
-                using (System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand(cmdText, objCon))
-                {
-                    objCmd.CommandTimeout = 0;
-                    objCmd.ExecuteNonQuery();
-                }
-                using (System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand("SELECT @@IDENTITY", objCon))
+                using (System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand(cmdText + "; SELECT SCOPE_IDENTITY()", objCon))
                 {
                     objCmd.CommandTimeout = 0;
                     intScopeIdentity = Convert.ToInt32(objCmd.ExecuteScalar());
@@ -342,7 +337,8 @@ namespace eTimeMate
 
                 if (MaxRecords != 0)
                 {
-                    cmdText = cmdText.ToLower().Replace("select", "select top " + MaxRecords.ToString());
+                    int intSelectIndex = cmdText.IndexOf("select", StringComparison.OrdinalIgnoreCase);
+                    if (intSelectIndex >= 0) { cmdText = cmdText.Insert(intSelectIndex + 6, " top " + MaxRecords.ToString()); }
                 }
                 using (System.Data.SqlClient.SqlCommand objCmd = new System.Data.SqlClient.SqlCommand(cmdText, objCon))
                 {
