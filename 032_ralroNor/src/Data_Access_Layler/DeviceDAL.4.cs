@@ -184,14 +184,6 @@ namespace ralroNor.Data_Access_Layler
             {
                 Sql = Sql + objParallelDatabaseExport.RFIDIssueNoMappedField.Trim() + ",";
             }
-            if (objParallelDatabaseExport.RFIDNoWithIssueNoMappedField.Trim() != "")
-            {
-                Sql = Sql + objParallelDatabaseExport.RFIDNoWithIssueNoMappedField.Trim() + ",";
-            }
-            if (objParallelDatabaseExport.RFIDIssueNoMappedField.Trim() != "")
-            {
-                Sql = Sql + objParallelDatabaseExport.RFIDIssueNoMappedField.Trim() + ",";
-            }
             if (objParallelDatabaseExport.DeviceNameMappedField.Trim() != "")
             {
                 Sql = Sql + objParallelDatabaseExport.DeviceNameMappedField.Trim() + ",";
@@ -256,6 +248,14 @@ namespace ralroNor.Data_Access_Layler
             if (objParallelDatabaseExport.RFIDMappedField.Trim() != "")
             {
                 Sql = Sql + "'" + EscapeSqlValue(RFID) + "',";
+            }
+            if (objParallelDatabaseExport.RFIDNoWithIssueNoMappedField.Trim() != "")
+            {
+                Sql = Sql + "'1" + EscapeSqlValue(RFID) + "',";
+            }
+            if (objParallelDatabaseExport.RFIDIssueNoMappedField.Trim() != "")
+            {
+                Sql = Sql + "'1',";
             }
             if (objParallelDatabaseExport.DeviceNameMappedField.Trim() != "")
             {
@@ -324,10 +324,9 @@ namespace ralroNor.Data_Access_Layler
                 strSql = strSql + objParallelDatabaseExport.RFIDMappedField.Trim() + "='" + EscapeSqlValue(RFID) + "' and ";
             }
 
-            // If no unique flag is set, the where clause is removed and the count covers the whole
-            // table. The insert then happens only while the table is empty.
+            // If no unique flag is set, the count matches no row and the punch is always inserted.
             if (strSql.EndsWith("where "))
-                strSql = strSql.Remove(strSql.LastIndexOf("where "));
+                strSql = strSql + "1=0";
             if (strSql.EndsWith("and "))
                 strSql = strSql.Remove(strSql.LastIndexOf("and "));
 
