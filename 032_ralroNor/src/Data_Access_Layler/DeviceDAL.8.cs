@@ -321,7 +321,7 @@ namespace ralroNor.Data_Access_Layler
                 string rfidWithIssueNumber = issueNo.ToString() + rfidString.ToString();
                 CommandText2 += objParallelDatabaseExport.RFIDNoWithIssueNoMappedField + "='" + rfidWithIssueNumber + "' AND ";
             }
-            if (CommandText2.EndsWith("WHERE ")) { CommandText2 = CommandText2.Remove(CommandText2.LastIndexOf("WHERE")); }
+            if (CommandText2.EndsWith("WHERE ")) { CommandText2 += "1=0"; }
             if (CommandText2.EndsWith("AND ")) { CommandText2 = CommandText2.Remove(CommandText2.LastIndexOf("AND")); }
 
             writelogs(CommandText2);
