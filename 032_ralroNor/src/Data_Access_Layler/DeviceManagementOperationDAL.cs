@@ -360,20 +360,23 @@ namespace ralroNor.Data_Access_Layler {
                                             // this overrides the hex value from ConvertToHex
                                             // above. Example: 1234567 gives "12D687", then
                                             // "87D612" plus "0000", so the card becomes
-                                            // "[87D6120000]".
+                                            // "[87D6120000]". Longer hex values keep all their
+                                            // bytes, and values that are not whole numbers are
+                                            // sent as they are.
                                             if ((cardnumber.Trim() != "") && IsConvertToHexZKLogic &&
                                                 (!cardnumber.Contains("[") && !cardnumber.Contains("]"))) {
-                                                // Convert.ToInt32 throws for values above
-                                                // int.MaxValue or with non-digits. Fewer than 6 hex
-                                                // digits (below 0x100000) makes the Substring calls
-                                                // throw. Either way the whole upload call fails.
-                                                hexCard = Convert.ToInt32(cardnumber).ToString("X2");
-                                                var tempSubStr = hexCard.Substring(startIndex: 0, length: 2);
-                                                var tempSubStr1 = hexCard.Substring(startIndex: 2, length: 2);
-
-                                                hexCard = hexCard.Substring(startIndex: 4, length: 2) + tempSubStr1 +
-                                                          tempSubStr + "0000";
-                                                hexCard = "[" + hexCard + "]";
+                                                long zkCard;
+                                                if (long.TryParse(cardnumber, out zkCard)) {
+                                                    hexCard = zkCard.ToString("X6");
+                                                    if (hexCard.Length % 2 == 1) {
+                                                        hexCard = "0" + hexCard;
+                                                    }
+                                                    var reversedHex = "";
+                                                    for (var k = hexCard.Length - 2; k >= 0; k -= 2) {
+                                                        reversedHex += hexCard.Substring(k, 2);
+                                                    }
+                                                    hexCard = "[" + reversedHex.PadRight(10, '0') + "]";
+                                                }
                                             }
 
                                             #endregion
