@@ -291,6 +291,24 @@ namespace Tests
         }
 
         [Fact]
+        public void GoalsSavedAgainReplaceTheirReviewsAndTheManagerSeesOneFormPerReportee()
+        {
+            int intManagerId = Employee("Asha");
+            int intFirstId = Employee("Ravi", intManagerId);
+            int intSecondId = Employee("Mina", intManagerId);
+            int intFirstFormId = ReviewForm(), intSecondFormId = ReviewForm();
+            var objPerformenceManagement = new PerformenceManagement();
+            objPerformenceManagement.AddManagerGoal(Goals(intFirstFormId, intFirstId, 6, 4));
+            objPerformenceManagement.AddManagerGoal(Goals(intFirstFormId, intFirstId, 5, 5));
+            objPerformenceManagement.AddManagerGoal(Goals(intSecondFormId, intSecondId, 10));
+
+            // two goals x (self, primary manager) x two quarters, of the second save only
+            Assert.Equal(8, Scalar("select count(*) from Perform_EmployeesPerformReview where MainEmployeeId=@p0", intFirstId));
+            Assert.Equal(new[] { intFirstId + " " + intFirstFormId, intSecondId + " " + intSecondFormId },
+                objPerformenceManagement.GetManagerSelfReviewForms(intManagerId.ToString(), "2026-12-01").Select(f => f.MainEmployeeId + " " + f.ReviewFormId).OrderBy(s => s).ToArray());
+        }
+
+        [Fact]
         public void AnEmployeeRatesHisGoalsAndTheReviewCountsAsDone()
         {
             int intManagerId = Employee("Asha");

@@ -106,6 +106,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePayrollMonthListsShowTheirMonthsBelowTheAddedEntries()
+        {
+            Db.eTime_ExecuteNonQuery("insert into PRoll_Month (PayrollMonthId, PayrollMonth) values (7801, '2031-07-01')");
+            var objListDAL = new ListDAL();
+
+            string[] arrListBox = objListDAL.GetItems_ListBox_DataTable("PRoll_Month", true).Rows.Cast<DataRow>().Select(r => r["Name"].ToString()).ToArray();
+            string[] arrDropDown = objListDAL.GetItems_SelectListItem("PRoll_Month", "", true, "", true, false).Select(i => i.Text).ToArray();
+
+            Assert.Equal("All", arrListBox[0]);
+            Assert.Contains("Jul-2031", arrListBox);
+            Assert.Equal(new[] { "None", "All" }, arrDropDown.Take(2));
+            Assert.Contains("Jul-2031", arrDropDown);
+        }
+
+        [Fact]
         public void ImportedHolidaysReplaceTheSameDayAndMakeTheirGroup()
         {
             var objHolidayDAL = new HolidayDAL();

@@ -56,6 +56,27 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutAUniqueColumnEveryPunchIsCopiedWithItsOwnSecondCodeAndIssueNumber()
+        {
+            AddEmployee(7801);
+            Punch(7801, 961, "0", "2030-07-14 09:00:00", "2030-07-14 18:00:00");
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata");
+            TestDatabase.Sqlite(Path.Combine(strFolder, "CustomerCards.db"), "DROP TABLE IF EXISTS Punches; CREATE TABLE Punches (EmpCode varchar(20), Code2 varchar(20), LogTime varchar(10), IssueNo varchar(10));");
+            // No unique column is set: the duplicate check has nothing to compare.
+            Execute("UPDATE ParallelDatabaseExportDetails SET " + ServiceTests.Blank("ParallelDatabaseExportDetails") + ", IsParallelDatabaseExport=1, DatabaseType='SQL Server', Authentication='SQL Server Authentication', DatabaseServer='" + strFolder + "', DatabaseName='CustomerCards', UserName='sa', DatabasePassword='unused', TableNameMappedField='Punches', EmployeeCodeMappedField='EmpCode', EmployeeCodeLength='8', IsEmployeeCodePrefix=1, EmployeeCodePrefixText='0', EmpCodeFieldName='Code2', EmpCodePrefixLength='7', IsEmpCodePrefixText=1, EmpCodePrefixText='X', LogTimeMappedField='LogTime', RFIDIssueNoMappedField='IssueNo'");
+            try
+            {
+                ExportAsThePageDoes("2030-07-14", "2030-07-14");
+            }
+            finally
+            {
+                Execute("UPDATE ParallelDatabaseExportDetails SET " + ServiceTests.Blank("ParallelDatabaseExportDetails"));
+            }
+            string[] arrRows = TestDatabase.Sqlite(Path.Combine(strFolder, "CustomerCards.db"), "SELECT EmpCode, Code2, LogTime, IssueNo FROM Punches ORDER BY LogTime;");
+            Assert.Equal(new[] { "000E7801|XXE7801|09:00:00|1", "000E7801|XXE7801|18:00:00|1" }, arrRows);
+        }
+
+        [Fact]
         public void TheEmployeeExportWritesOneCsvLineWithTheMasterNames()
         {
             AddEmployee(9602);
