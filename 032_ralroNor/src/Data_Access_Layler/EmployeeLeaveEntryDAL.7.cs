@@ -182,7 +182,7 @@ namespace ralroNor.Data_Access_Layler
                                     // credit day 1 gives 2024-4-1.
                                     var CreditYear = (dr_dtlastCreditedDate["LeaveAutoAllotYear"] != DBNull.Value) ? Convert.ToInt16(dr_dtlastCreditedDate["LeaveAutoAllotYear"]) : Convert.ToInt16(DateTime.Now.Year);
                                     var FromYear = Convert.ToInt16(CreditYear);
-                                    LastLeaveCreditedOn = Convert.ToDateTime(FromYear + "-" + AttendanceYearStartOnShort.Month + "-" + LeaveCreditDay);
+                                    LastLeaveCreditedOn = Convert.ToDateTime(FromYear + "-" + AttendanceYearStartOnShort.Month + "-" + Math.Min(LeaveCreditDay, DateTime.DaysInMonth(FromYear, AttendanceYearStartOnShort.Month)));
                                 }
 
 
