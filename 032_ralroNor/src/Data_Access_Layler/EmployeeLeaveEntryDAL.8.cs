@@ -463,11 +463,12 @@ namespace ralroNor.Data_Access_Layler
                     strSQL = "Insert into  CreditEarnedLeaveHistory(EmployeeId,TotalPresentDays,LeaveCreditPerPresentDay,PayrollToMonth,PayrollMonth,Remarks,UpdatedOn,UpdatedBy,MinPresentDay,MaxPresentDay,MaxLeaveToBeCredited) values('"+ EmployeeId + "','"+TotalPresentCount.ToString()+"','"+CreditPerDay.ToString()+"','"+Convert.ToDateTime(strPayrollToMonth).ToString("yyyy-MM-dd")+"','"+Convert.ToDateTime(strPayrollMonth).ToString("yyyy-MM-dd") + "','" + (Remarks ?? "").Replace("'", "''")+"','"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"','"+strProcessBy+"',"+MinPresentDay.ToString()+","+MaxPresentDay.ToString()+","+MaxLeaveToBeCredited.ToString()+")";
                     eTime_ExecuteNonQuery(strSQL, "");
                     
-                    string CreditedCycle = Convert.ToDateTime(strPayrollToMonth).ToString("yyyy-MM") + "-" + LeaveCreditDay.ToString();
+                    DateTime dtCycleMonth = Convert.ToDateTime(strPayrollToMonth);
                     if(Convert.ToDateTime(strPayrollMonth).AddMonths(10)< Convert.ToDateTime(strPayrollToMonth))
                     {
-                        CreditedCycle = Convert.ToDateTime(strPayrollToMonth).AddMonths(1).ToString("yyyy-MM") + "-" + LeaveCreditDay.ToString();
+                        dtCycleMonth = dtCycleMonth.AddMonths(1);
                     }
+                    string CreditedCycle = dtCycleMonth.ToString("yyyy-MM") + "-" + Math.Min(LeaveCreditDay, DateTime.DaysInMonth(dtCycleMonth.Year, dtCycleMonth.Month)).ToString();
                     strSQL = "SELECT OveEmpLeavesBalanceId FROM OveEmpLeavesBalance WHERE EmployeeId=" + EmployeeId + " AND LeaveTypeId=" + strLeaveTypeId + " AND CreditedCycle=#" + CreditedCycle + "#";
                     int OveEmpLeavesBalanceId = eTime_ExecuteScalarInt(strSQL, "");
                     strSQL = "Update OveEmpLeavesBalance set LeaveBalance=0 WHERE OveEmpLeavesBalanceId=" + OveEmpLeavesBalanceId.ToString();
