@@ -42,13 +42,19 @@ namespace ralroNor.Data_Access_Layler
                 eTime_ExecuteNonQuery(eQuery, "");
                 if (Convert.ToBoolean(drEmployeeLeaveEntry["IsApproved"]) == false && Convert.ToBoolean(objEmployeeLeaveEntry.IsApproved) == true)
                 {
-                    LeaveDays = CommonFunction.GetLeaveDays(drEmployeeLeaveEntry["LeaveDate"].ToString(), objEmployeeLeaveEntry.LeaveDate, drEmployeeLeaveEntry["LeaveStatus"].ToString());
+                    LeaveDays = CommonFunction.GetLeaveDays(drEmployeeLeaveEntry["LeaveDate"].ToString(), Convert.ToDateTime(objEmployeeLeaveEntry.LeaveDate).AddDays(-1).ToString("yyyy-MM-dd"), drEmployeeLeaveEntry["LeaveStatus"].ToString());
                     SQLCondition = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance-" + LeaveDays + " where LeaveTypeId=" + drEmployeeLeaveEntry["LeaveTypeId"] + " and EmployeeId=" + drEmployeeLeaveEntry["EmployeeId"] + " and LeaveYear=" + Convert.ToDateTime(drEmployeeLeaveEntry["LeaveDate"]).Year;
                     eTime_ExecuteNonQuery(SQLCondition, "");
                 }
                 else if (Convert.ToBoolean(drEmployeeLeaveEntry["IsApproved"]) == true && Convert.ToBoolean(objEmployeeLeaveEntry.IsApproved) == false)
                 {
-                    LeaveDays = CommonFunction.GetLeaveDays(drEmployeeLeaveEntry["LeaveDate"].ToString(), objEmployeeLeaveEntry.LeaveDate, drEmployeeLeaveEntry["LeaveStatus"].ToString());
+                    LeaveDays = CommonFunction.GetLeaveDays(drEmployeeLeaveEntry["LeaveDate"].ToString(), Convert.ToDateTime(objEmployeeLeaveEntry.LeaveDate).AddDays(-1).ToString("yyyy-MM-dd"), drEmployeeLeaveEntry["LeaveStatus"].ToString());
+                    SQLCondition = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + LeaveDays + " where LeaveTypeId=" + drEmployeeLeaveEntry["LeaveTypeId"] + " and EmployeeId=" + drEmployeeLeaveEntry["EmployeeId"] + " and LeaveYear=" + Convert.ToDateTime(drEmployeeLeaveEntry["LeaveDate"]).Year;
+                    eTime_ExecuteNonQuery(SQLCondition, "");
+                }
+                if (Convert.ToBoolean(drEmployeeLeaveEntry["IsApproved"]) == true)
+                {
+                    LeaveDays = CommonFunction.GetLeaveDays(objEmployeeLeaveEntry.LeaveDate, drEmployeeLeaveEntry["ToDate"].ToString(), drEmployeeLeaveEntry["LeaveStatus"].ToString());
                     SQLCondition = "update   EmployeesLeavesBalance set LeaveBalance=LeaveBalance+" + LeaveDays + " where LeaveTypeId=" + drEmployeeLeaveEntry["LeaveTypeId"] + " and EmployeeId=" + drEmployeeLeaveEntry["EmployeeId"] + " and LeaveYear=" + Convert.ToDateTime(drEmployeeLeaveEntry["LeaveDate"]).Year;
                     eTime_ExecuteNonQuery(SQLCondition, "");
                 }
