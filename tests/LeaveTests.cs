@@ -16,6 +16,8 @@ namespace Tests
     /// upkeep. Masters and people of their own (62xx): department 6201, shift 6201 09:00-18:00 in category 6201, device
     /// 6201, leave type 6201 (casual), employee 6201 with approvers 6202 and 6203, and one employee for each other test
     /// (6204-6212). Workflows of the leave test are on department 6201, those of the regularisation test on 6209.
+    /// The balance, count and credit cases keep to employee ids 7601-7614 (an Employees row only for 7614, with leave
+    /// type 7614) and the month table AttendanceLogs_10_2037.
     /// </summary>
     public class LeaveTests
     {
@@ -199,6 +201,74 @@ namespace Tests
             int intEmployeeId = Db.eTime_ExecuteScalarInt("select EmployeeId from Employees where EmployeeCode='E6212'");
             Assert.Equal(DateTime.Now.Month, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=" + intEmployeeId + " and LeaveTypeId=6212 and LeaveYear=" + intYear));
             Assert.Equal(DateTime.Now.ToString("yyyy-MM-01"), Db.eTime_ExecuteScalarStr("select substr(AutoAllotedOn, 1, 10) from EmpAutoLeaveAllotHistory where LeaveTypeId=6212 and EmployeeId=" + intEmployeeId));
+        }
+
+        [Theory]
+        [InlineData(7601, 1, 1, false, 7)]     // approved and cut short: the days cut off come back
+        [InlineData(7602, 0, 1, false, 2)]     // approved by the new one: only the days it keeps are charged
+        [InlineData(7603, 1, 0, false, 10)]    // approval taken away: all its days come back
+        [InlineData(7604, 1, 1, true, 7)]
+        [InlineData(7605, 0, 1, true, 2)]
+        public void ALeaveCutShortByANewOneKeepsTheBalanceOfTheDaysItKeeps(int intEmployeeId, int intWasApproved, int intIsApproved, bool blnMultiApproval, double dblBalance)
+        {
+            // 5 left of 2036 and a leave of 1-5 June; the new leave of 4-8 June cuts it to 1-3 June
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveBalance, LeaveYear) VALUES (" + intEmployeeId + ", 6201, 5, 2036)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (" + intEmployeeId + ", 6201, '2036-06-01', '2036-06-05', 5, '1', " + intWasApproved + ")");
+            var objEntry = new EmployeeLeaveEntry { EmployeeId = intEmployeeId, EmployeeLeaveEntryId = 0, LeaveTypeId = 6201, LeaveStatus = "1", LeaveDate = "2036-06-04", ToDate = "2036-06-08", IsApproved = intIsApproved };
+            if (blnMultiApproval) new EmployeeLeaveEntryDAL().CheckEmployeeLeaveEntryMultiAproval(objEntry);
+            else new EmployeeLeaveEntryDAL().CheckEmployeeLeaveEntry(objEntry);
+            Assert.Equal(dblBalance, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=" + intEmployeeId + " and LeaveTypeId=6201 and LeaveYear=2036"));
+        }
+
+        [Fact]
+        public void LeaveCountsOfAYearTakeItsLastDayAndALeaveRunningIntoTheNextYear()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (7610, 6201, '2036-12-31', '2036-12-31', 1, '1', 1)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (7611, 6201, '2035-12-30', '2036-01-02', 4, '1', 1)");
+            var objLeaveDAL = new EmployeeLeaveEntryDAL();
+            Assert.Equal(1, objLeaveDAL.GetEmployeeLeaveEntryCountByYear("7610", "6201", "2036"));
+            Assert.Equal(1, objLeaveDAL.GetEmployeeAppliedLeaveCountByYear("7610", "6201", "2036"));
+            Assert.Equal(2, objLeaveDAL.GetEmployeeLeaveEntryCountByFinancialYear("7611", "6201", "2035"));
+        }
+
+        [Fact]
+        public void ADayInsideAnApprovedLeaveOfSeveralDaysIsFoundByTheDuplicateCheck()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (7612, 6201, '2036-07-06', '2036-07-08', 3, '1', 1)");
+            var objLeaveDAL = new EmployeeLeaveEntryDAL();
+            Assert.Equal(new[] { false, true, true, true, false }, new[] { "2036-07-05", "2036-07-06", "2036-07-07", "2036-07-08", "2036-07-09" }.Select(d => objLeaveDAL.IsEmployeeLeaveExistsBetweenDate("7612", d)).ToArray());
+        }
+
+        [Fact]
+        public void DeletingALeaveClearsTheRemarksOfItsDaysOnly()
+        {
+            Db.eTime_ExecuteNonQuery("CREATE TABLE AttendanceLogs_10_2037 (EmployeeId int, AttendanceDate datetime, Remarks nvarchar(255))");
+            foreach (string strDay in new[] { "01", "02", "03" }) Db.eTime_ExecuteNonQuery("INSERT INTO AttendanceLogs_10_2037 (EmployeeId, AttendanceDate, Remarks) VALUES (7613, '2037-10-" + strDay + "', 'Day " + strDay + "')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (7613, 6201, '2037-10-02', '2037-10-02', 1, '1', 0)");
+            new EmployeeLeaveEntryDAL().DeleteEmployeeLeaveEntry(Db.eTime_ExecuteScalarInt("select EmployeeLeaveEntryId from EmployeeLeaveEntries where EmployeeId=7613"), false, false);
+            Assert.Equal("Day 01| |Day 03", Db.eTime_ExecuteScalarStr("select group_concat(Remarks, '|') from (select Remarks from AttendanceLogs_10_2037 where EmployeeId=7613 order by AttendanceDate)"));
+        }
+
+        [Fact]
+        public void AMonthlyCreditIsMadeWhenTheCreditDayIsPastTheEndOfTheLastCreditsMonth()
+        {
+            // Credit day 31; the last credit was in November, which has 30 days: the next ones fall due from the 30th of December
+            int intYear = DateTime.Now.Year;
+            AddEmployee(7614, "Employee 7614");
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay, YearlyLimit, AllotFrom, AllotmentType, LeaveTypeEffFrom, LastLeaveCreditedOn, IsAutoCredit_Leave) VALUES (7614, 'ML76', 'Monthly Leave', 'Monthly Leave', 1, 'All', 0, 0, 1, 'JoiningDate', 'Monthly', '2020-01-01', '" + (intYear - 1) + "-11-30', 1)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmpAutoLeaveAllotHistory (EmployeeId, LeaveTypeId, AutoAllotedOn, LeaveAutoAllotYear) VALUES (7614, 7614, '" + (intYear - 1) + "-11-30', " + intYear + ")");
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=1, LeaveCreditDay=31");
+            try
+            {
+                new EmployeeLeaveEntryDAL().CreditEmployeeLeaveBalance(7614, 7614, "");
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set IsAutoCreditLeave=0, LeaveCreditDay=0");
+            }
+            int intDue = 0;
+            for (DateTime dtDue = new DateTime(intYear - 1, 12, 30); dtDue <= DateTime.Now.Date; dtDue = dtDue.AddMonths(1)) intDue++;
+            Assert.Equal(intDue, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=7614 and LeaveTypeId=7614 and LeaveYear=" + intYear));
         }
     }
 }
