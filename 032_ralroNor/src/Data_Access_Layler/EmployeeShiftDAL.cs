@@ -333,9 +333,9 @@ namespace ralroNor.Data_Access_Layler
             //Shift Roster If not available
             if (ShiftId == 0)
             {
-                // Matches any roster row starting on or before the date, with no end-date or id
-                // filter.
-                strSQL = string.Format("select top 1 ShiftId from ShiftRosterShifts Where ShiftRotationMasterId={0} and ShiftDate<='{1}'", ShiftRotationMasterId, SqlText(AttendanceDate));
+                // Takes the latest roster row starting on or before the date, with no end-date or
+                // id filter.
+                strSQL = string.Format("select top 1 ShiftId from ShiftRosterShifts Where ShiftRotationMasterId={0} and ShiftDate<='{1}' order by ShiftDate desc", ShiftRotationMasterId, SqlText(AttendanceDate));
 
                 ShiftId = eTime_ExecuteScalarInt(strSQL, "");
 
