@@ -129,9 +129,8 @@ namespace ralroNor.Data_Access_Layler
                         strsql = "insert into Designations(DesignationsName,DesignationCode,NormalNoticePeriodRequired,ProbationNoticePeriodRequired) values('" + DesignationsNameSql + "','" + DesignationsNameSql + "',0,0)";
                         eTime_ExecuteNonQuery(strsql);
                     }
-                    // Found by name. The insert above stores the same text as name and code, so
-                    // this matches the row checked by code.
-                    strsql = "select  DesignationId from Designations where DesignationsName='" + DesignationsNameSql + "'";
+                    // Found by code, the same column checked above.
+                    strsql = "select  DesignationId from Designations where DesignationCode='" + DesignationsNameSql + "'";
                     var r = eTime_ExecuteScalarInt(strsql);
 
 
