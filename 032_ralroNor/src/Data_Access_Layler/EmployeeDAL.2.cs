@@ -459,10 +459,8 @@ namespace ralroNor.Data_Access_Layler
             string nullReturn = "";
             string EmpCodePrefix = drSettingsmaster["EmpCodePrefix"] == DBNull.Value ? "" : Convert.ToString(drSettingsmaster["EmpCodePrefix"]);
             string Prefix = drSettingsmaster["Prefix"] == DBNull.Value ? "" : Convert.ToString(drSettingsmaster["Prefix"]);
-            // Length falls back to "0" when EmpCodePrefix is null, not when Length is null. A null
-            // Length with a non-null prefix becomes an empty string, which Convert.ToInt16
-            // rejects.
-            string Length = drSettingsmaster["EmpCodePrefix"] == DBNull.Value ? "0" : Convert.ToString(drSettingsmaster["Length"]);
+            // Length falls back to "0" when EmpCodePrefix or Length is null.
+            string Length = drSettingsmaster["EmpCodePrefix"] == DBNull.Value || drSettingsmaster["Length"] == DBNull.Value ? "0" : Convert.ToString(drSettingsmaster["Length"]);
             if (IsAutoGenerateEmpCode)
             {
                 // Max over NumericCode depends on SegregateEmployeeCodeWithStringCode having
