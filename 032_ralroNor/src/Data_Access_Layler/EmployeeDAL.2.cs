@@ -794,9 +794,14 @@ namespace ralroNor.Data_Access_Layler
                             JObject jntemp = new JObject();
                             jntemp.Add("id", oStaff.EmployeeCodeInDevice);
                             jntemp.Add("name", oStaff.StaffName);
-                            // In this branch the card number is always sent empty for U Series
-                            // devices.
-                            jntemp.Add("idcardNum", "");
+                            if (!string.IsNullOrWhiteSpace(oEmployeeBioDetails.CardNumber) && (oEmployeeBioDetails.CardNumber.Trim() != "0"))
+                            {
+                                jntemp.Add("idcardNum", oEmployeeBioDetails.CardNumber);
+                            }
+                            else
+                            {
+                                jntemp.Add("idcardNum", "");
+                            }
                             jntemp.Add("iDNumber", "");
                             jntemp.Add("facePermission", 2);
                             jntemp.Add("idCardPermission", 2);
