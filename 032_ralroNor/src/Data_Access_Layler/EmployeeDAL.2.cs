@@ -821,7 +821,7 @@ namespace ralroNor.Data_Access_Layler
                             joCmdParam.Add("interfaceName", "person/create");
                             joCmdParam.Add("result", true);
                             string cmdParmStr = joCmdParam.ToString(Formatting.None);
-                            CmdParm = (Convert.ToBase64String(Encoding.ASCII.GetBytes(cmdParmStr)));
+                            CmdParm = (Convert.ToBase64String(Encoding.UTF8.GetBytes(cmdParmStr)));
 
                         }
                         // This branch queues the row even when the model matched nothing, leaving
