@@ -669,6 +669,65 @@ namespace Tests
             Assert.Equal("9000097|Pune|Rejoined", Db.eTime_ExecuteScalarStr("select a.ContactNo || '|' || a.PlaceOfBirth || '|' || a.Remarks from EmployeesAudit a join Employees e on e.EmployeeId=a.EmployeeId where e.EmployeeCode='E9722'"));
         }
 
+        [Fact]
+        public void TheEmployeeAndDocumentImportsReportABadRowAndGoOn()
+        {
+            // An employee line of 11 fields (no gender onwards), then a full one.
+            AddEmployee(7402, "");
+            string strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Employees7401.csv");
+            File.WriteAllText(strFile, "EmployeeCode,EmployeeName\nE7401,Employee 7401,7401,Default,Default,None,None,None,None,Default,None\nE7403,Employee 7403,7403,Default,Default,None,None,None,None,Default,None,F,2032-01-01,2032-07-01,1990-01-01\n");
+            Assert.Equal("Total 2 Employees Imported Successfully.", new EmployeeDAL().ImportEmployeeDetailsFromExcel(strFile, "admin"));
+
+            // A document line with a blank issue date, then a full one.
+            Db.eTime_ExecuteNonQuery("INSERT INTO DocumentMaster (DocumentMasterId, DocumentName) VALUES (7400, 'Passport 7400')");
+            strFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Documents7402.csv");
+            File.WriteAllText(strFile, "EmployeeCode,EmployeeName\nE7402,Employee 7402,P7402A,Passport 7400,Pune,Government,,2032-01-01,2042-01-01,0,0,0,,First\nE7402,Employee 7402,P7402B,Passport 7400,Pune,Government,2032-01-01,2032-01-01,2042-01-01,0,0,0,,Second\n");
+            string strResult = new EmployeeDAL().ImportEmployeeDocumentMasterEntries(strFile);
+            Assert.StartsWith("Total 1 Records Imported Successfully", strResult);
+            Assert.Contains("Invalid document date for employee E7402", strResult);
+            Assert.Equal("P7402B", Db.eTime_ExecuteScalarStr("select group_concat(DocumentNumber) from EmployeeDocumentMaster where EmployeeId=7402"));
+        }
+
+        [Fact]
+        public void AnEmployeeCodeOfADeletedEmployeeImportedAgainGetsItsAuditOnTheNewRecord()
+        {
+            AddEmployee(7404, "");
+            Db.eTime_ExecuteNonQuery("update Employees set RecordStatus=0 where EmployeeId=7404");
+            Hashtable objRow = new Hashtable
+            {
+                { "EmployeeCode", "E7404" }, { "EmployeeName", "Employee 7404" }, { "EmployeeCodeInDevice", "7404" }, { "Company", "Default" },
+                { "Department", "Default" }, { "Location", "None" }, { "Designation", "None" }, { "Grade", "None" }, { "Team", "None" },
+                { "Category", "Default" }, { "EmployementType", "None" }, { "Gender", "Male" }, { "DOJ", "2032-02-01" },
+                { "DOC", "2032-08-01" }, { "DOB", "1990-01-01" }, { "CardNumber", "" }, { "UIDNo", "" }, { "PANNo", "" }, { "VoterIdNo", "" },
+                { "Status", "Working" }, { "DOR", "3000-01-01" }, { "HolidayGroupCode", "" }, { "ShiftGroupCode", "" }, { "ReportingManagerList", "" },
+                { "LastModifiedBy", "admin" }, { "LastUpdatedOn", "2032-05-01 10:00:00" }
+            };
+
+            Assert.Equal("", new EmployeeDAL().ImportEmployee(objRow, ""));
+            Assert.Equal("0|1", Db.eTime_ExecuteScalarStr("select (select count(*) from EmployeesAudit where EmployeeId=7404) || '|' || (select count(*) from EmployeesAudit a join Employees e on e.EmployeeId=a.EmployeeId where e.EmployeeCode='E7404' and e.RecordStatus=1)"));
+        }
+
+        [Fact]
+        public void AnEmployeeAddedToTheUSeriesDevicesOfItsLocationIsSentWithItsCardAndName()
+        {
+            AddEmployee(7405, "");
+            Db.eTime_ExecuteNonQuery("update Employees set EmployeeName='José 7405', Location=7400 where EmployeeId=7405");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeesBio (EmployeeCodeInDevice, CardNumber) VALUES ('7405', '74050')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceLocation, DeviceModel) VALUES (7400, 'Gate 7400', 'G7400', 'SN7400', '7400', 'U Series')");
+            Db.eTime_ExecuteNonQuery("update MasterSettings set IsAddUserInDeviceByLocation=1");
+            try
+            {
+                new EmployeeDAL().AddEmployeeInDevice(7405);
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set IsAddUserInDeviceByLocation=0");
+            }
+
+            string strPerson = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(Db.eTime_ExecuteScalarStr("select CmdParmStr from DeviceCommands where SerialNumber='SN7400'")));
+            Assert.Contains("\"name\":\"José 7405\",\"idcardNum\":\"74050\"", strPerson);
+        }
+
         static readonly SettingsDAL Db = new SettingsDAL();
 
         static string Slot(string strIn, string strOut, int intDuration, int intLateBy, int intEarlyBy)

@@ -97,6 +97,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEmployeeExportsKeepAnEmployeeWithoutDesignationAndANameWithACommaInTheirColumns()
+        {
+            AddEmployee(7406);
+            Execute("UPDATE Employees SET EmployeeName='Doe, Jane', Designation=NULL WHERE EmployeeId=7406");
+
+            Assert.Contains("E7406,Doe Jane,7406,", new EmployeeDAL().ExportEmployeeDetails());
+            string strExport = new EmployeeDAL().ExportEmployeeSelectedDetails(new System.Collections.Generic.List<string> { "Department", "Gender" }, "EmployeeCode,EmployeeName,Department,Gender", "0").ToString();
+            Assert.Equal(new[] { "E7406", "Doe; Jane", "Default", "" }, strExport.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Single(l => l.StartsWith("E7406,")).Split(','));
+        }
+
+        [Fact]
         public void TheEmployeeDetailsReportListsTheFilteredEmployeesAndItsExcelTheirLeaveBalance()
         {
             AddEmployee(9603);
