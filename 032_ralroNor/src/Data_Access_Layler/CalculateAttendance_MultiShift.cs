@@ -417,6 +417,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId2InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId2InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Uses the marks set in this slot's loop, which the filtered copy
@@ -613,6 +615,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId3InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId3InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // If the early filter removed the first "in", the in time moves to
@@ -812,6 +816,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId4InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId4InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Reads the marks set in this slot's loop, which the filters
@@ -1005,6 +1011,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId5InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId5InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // For this slot AttDirection comes straight from the source data.
@@ -1184,6 +1192,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId6InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId6InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Stored directions are used. When every punch is blank, the first
@@ -1364,6 +1374,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId7InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId7InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Stored directions decide the in time; a row marked "out" is
@@ -1537,6 +1549,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId8InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId8InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Stored directions decide the in time, with blank counting as
@@ -1710,6 +1724,8 @@ namespace ralroNor.Data_Access_Layler
 
                         if (AttDriveDataView.Count > 0)
                         {
+                            objMultiShiftAttendanceLogs.MultiShiftId9InTime = Convert.ToDateTime(AttDriveDataView[0]["LogDate"]).ToString("HH:mm");
+                            objMultiShiftAttendanceLogs.MultiShiftId9InDeviceId = Convert.ToInt32(AttDriveDataView[0]["DeviceId"]);
                             foreach (DataRowView AttDriveDataRow in AttDriveDataView)
                             {
                                 // Stored directions decide the in time, with blank counting as
