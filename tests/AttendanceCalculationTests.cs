@@ -19,6 +19,9 @@ namespace Tests
     /// type 901 (CL) and a holiday of holiday group 901 on Sunday 9th.
     /// The comp-off, loss-of-pay reversal and multi-shift pay-day tests use ids 61xx (category 6101 grants comp off by
     /// itself) and the payroll month January 2034.
+    /// The tests of category rules use ids 72xx: categories 7201 (overtime rounded to the nearest 30 minutes), 7202 (a
+    /// single punch gets an out a minute later), 7203 (the third late day running is a half day) and 7204 (shift 7204,
+    /// 09:00-18:00 with a break from 13:00 to 14:00).
     /// </summary>
     public class AttendanceCalculationTests
     {
@@ -32,6 +35,11 @@ namespace Tests
                 Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceDirection, DeviceType) VALUES (901, 'Gate 901', 'G901', 'SN901', 'Alternate In\\Out Device', 'Attendance')");
                 Execute("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, RecordStatus) VALUES (901, 'CL', 'Casual Leave', 1)");
                 Execute("INSERT INTO Holidays (CompanyId, HolidayGroupId, HolidayName, HolidayType, HolidayDate, RecordStatus) VALUES (0, 901, 'Festival', 'Mandatory', '2031-03-09', 1)");
+                Execute("INSERT INTO Shifts (ShiftId, ShiftName, ShiftCode, BeginTime, EndTime, Break1, Break2, ShiftDuration, IsGraceTimeApplicable, GraceTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, RecordStatus, ShiftScheduleType, Break1BeginTime, Break1EndTime, Break2BeginTime, Break2EndTime, HalfDayStartFrom, FlexiShiftNextDayEndTime) VALUES (7204, 'Day with break', 'B72', '09:00', '18:00', 1, 0, 540, 1, '10', 1, 120, 0, 0, 1, 'Static', '13:00', '14:00', '00:00', '00:00', '00:00', '00:00')");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur, IsRoundOTtoNearest, RoundOTtoNearestMins) VALUES (7201, 'C7201', 'Overtime to 30 minutes', 1, 901, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1, 1, 30)");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur, ForSinglePunch) VALUES (7202, 'C7202', 'Single punch', 1, 901, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1, 'In punch + 1 mins')");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur, IsDeductCon_Le_Ab_LateByDays, IsMark, LateDay, AbsentType, IsDSameDayForCLate) VALUES (7203, 'C7203', 'Continuous late', 1, 901, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1, 1, 1, '3', 'Half Day', 1)");
+                Execute("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, ShiftId, OTFormula, IsConsiderLateGoingPunch, IsWeeklyOff1, WeeklyOff1Day, IsUseHHmmss, IsCheckMissPunchForAll, IsConMissPunchInPrAb, IsMarkWOAHOAforLDur) VALUES (7204, 'C7204', 'Sessions', 1, 7204, 'Out Punch - Shift End Time', 1, 1, 'Sunday', 1, 1, 1, 1)");
             });
         }
 
@@ -259,6 +267,82 @@ namespace Tests
 
             Assert.Equal("Entry Deleted Successfully.", objAttendanceLogDAL.DeleteEmployeeLOPReversal(Convert.ToInt64(objGrid.Rows[0]["EmployeeLOPReversalId"])));
             Assert.Equal(0, new DataGridDAL().getDataGridRecordsWithMaxRecords("EmployeeLOPReversal", "EmployeeLOPReversalDetails.EmployeeId=6120", 0).Rows.Count);
+        }
+
+        [Fact]
+        public void OvertimeIsRoundedToTheCategorysHalfHourAndASinglePunchGetsItsOutAMinuteLater()
+        {
+            AddEmployee(7201);
+            AddEmployee(7202);
+            Execute("UPDATE Employees SET CategoryId=EmployeeId WHERE EmployeeId in (7201, 7202)");
+            Punch(7201, "2031-03-12 09:00", "2031-03-12 19:40");
+            Punch(7202, "2031-03-12 09:00");
+
+            Calculate("2031-03-12", "2031-03-12", 7201, 7202);
+
+            Assert.Equal(90, Convert.ToInt32(Row(7201, "2031-03-12")["OverTime"]));   // 100 minutes to the nearest 30
+            DataRow objRow = Row(7202, "2031-03-12");
+            Assert.Equal("09:01:00(SE)|2031-03-12 09:01", objRow["OutTime"] + "|" + Convert.ToDateTime(objRow["OutTimeDateTime"]).ToString("yyyy-MM-dd HH:mm"));
+        }
+
+        [Fact]
+        public void ThreeLateDaysCalculatedInOneRunMakeTheThirdAHalfDay()
+        {
+            AddEmployee(7203);
+            Execute("UPDATE Employees SET CategoryId=7203 WHERE EmployeeId=7203");
+            Punch(7203, "2031-03-12 09:30", "2031-03-12 18:00", "2031-03-13 09:30", "2031-03-13 18:00", "2031-03-14 09:30", "2031-03-14 18:00");
+
+            Calculate("2031-03-12", "2031-03-14", 7203);
+
+            Assert.Equal("P,P,½P", string.Join(",", Rows(7203).OrderBy(r => r.Key).Select(r => r.Value.Split('|')[7])));
+        }
+
+        [Fact]
+        public void DaysBeforeTheJoiningOfAnEmployeeWithoutARelievingDateAreNotCalculated()
+        {
+            AddEmployee(7205);
+            Execute("UPDATE Employees SET DOJ='2031-03-13', DOR=NULL WHERE EmployeeId=7205");
+            Punch(7205, "2031-03-13 09:00", "2031-03-13 18:00");
+
+            Calculate("2031-03-12", "2031-03-13", 7205);
+
+            Assert.Equal("2031-03-13", string.Join(",", Rows(7205).Keys));
+        }
+
+        [Fact]
+        public void SessionStatusesLeaveADayOfLeaveOrAHolidayWithAStrayPunchAsItIs()
+        {
+            AddEmployee(7204, 901);
+            Execute("UPDATE Employees SET CategoryId=7204 WHERE EmployeeId=7204");
+            Execute("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved, Remarks, ApplicableSession) VALUES (7204, 901, '2031-03-06', '2031-03-06', 1, 1, 1, '', 'Full Day')");
+            Punch(7204, "2031-03-06 10:00", "2031-03-09 10:00");
+
+            Execute("UPDATE MasterSettings SET IsSetStatusAsP1P2 = 1");
+            try { Calculate("2031-03-06", "2031-03-09", 7204); }
+            finally { Execute("UPDATE MasterSettings SET IsSetStatusAsP1P2 = 0"); }
+
+            var rows = Rows(7204);
+            Assert.Equal("L(CL)|HO", rows["2031-03-06"].Split('|')[7] + "|" + rows["2031-03-09"].Split('|')[7]);
+        }
+
+        [Fact]
+        public void RemarksWithAQuoteAreStoredAndAnOverrideWhoseRangeReachesALockedMonthIsRefused()
+        {
+            AddEmployee(7206);
+            Calculate("2031-03-12", "2031-03-12", 7206);
+            var objAttendanceLogDAL = new AttendanceLogDAL();
+            objAttendanceLogDAL.AddEmployeeOTClaim(new EmployeeOTApproved { AttendanceDate = new DateTime(2031, 3, 12), EmployeeId = 7206, OverTime = 30, ActualOverTime = 30, AppliedDate = new DateTime(2031, 3, 13), ApprovedBy = "", ManagerRemarks = "The audit's close" });
+            objAttendanceLogDAL.ApproveDeclineEmployeeOTClaim("2031-03-12 00:00:00", "7206", "Agreed, it's due", 1, "admin");
+            Assert.Equal("", objAttendanceLogDAL.UpDateAttendanceOverride("09:00", "18:00", "901", "2031-03-12", "P", "7206", new DateTime(2031, 3, 12), new DateTime(2031, 3, 12), "Manager's call", 1));
+
+            var objSettingsDAL = new SettingsDAL();
+            Assert.Equal("Agreed, it's due|Manager's call|P", objSettingsDAL.eTime_ExecuteScalarStr("select ManagerRemarks from EmployeeOTApproved where EmployeeId=7206") + "|"
+                + objSettingsDAL.eTime_ExecuteScalarStr("select Remarks from PreserveEmployeeAttendance where EmployeeId=7206") + "|" + Row(7206, "2031-03-12")["StatusCode"]);
+
+            // A range from the last day of an open month into a locked one.
+            Execute("INSERT INTO PRoll_Month (PayrollMonthId, PayrollMonth, PayrollBeginDate, PayrollEndDate, SalaryCalendayDays, DailyHours, IsAttendanceLocked) VALUES (7206, '2049-05-01', '2049-05-01', '2049-05-31', 31, 8, 1)");
+            try { Assert.Equal("Attendance is Locked", objAttendanceLogDAL.UpDateAttendanceOverride("09:00", "18:00", "901", "2049-04-30", "P", "7206", new DateTime(2049, 4, 30), new DateTime(2049, 5, 1), "", 0)); }
+            finally { Execute("DELETE FROM PRoll_Month WHERE PayrollMonthId=7206"); }
         }
 
         static void Execute(string strSQL)
