@@ -367,7 +367,7 @@ namespace ralroNor.Data_Access_Layler
                         // ShiftId>5 skips the reserved ids. The last attendance before the process
                         // date supplies the shift.
                         string SelectQuery = "select top 1 ShiftId,BeginTime,EndTime from " + AttendanceTable + " where EmployeeId=" + objAttendanceLogs.EmployeeId + " and  ShiftId>5 and AttendanceDate<#" + objAttendanceLogs.ProcessAttDate + "# order by AttendanceDate desc";
-                        if (eTimeMate.DatabaseGlobal.DatabaseType == "Oracle") { SelectQuery = "select ShiftId,BeginTime,EndTime from " + AttendanceTable + " where EmployeeId=" + objAttendanceLogs.EmployeeId + " and  ShiftId>5 and AttendanceDate<#" + objAttendanceLogs.ProcessAttDate + "# and ROWNUM <= 1 order by AttendanceDate desc"; }
+                        if (eTimeMate.DatabaseGlobal.DatabaseType == "Oracle") { SelectQuery = "select ShiftId,BeginTime,EndTime from (select ShiftId,BeginTime,EndTime from " + AttendanceTable + " where EmployeeId=" + objAttendanceLogs.EmployeeId + " and  ShiftId>5 and AttendanceDate<TO_DATE('" + ProcessAttDate.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "','YYYY-MM-DD HH24:MI:SS') order by AttendanceDate desc) where ROWNUM <= 1"; }
 
                         DataTable dtloc = new DataTable(); DataGridDAL objLoc = new DataGridDAL();
                         dtloc = objLoc.getDataGridRecordsWithSQL(SelectQuery, "");
