@@ -55,16 +55,31 @@ namespace SmartOfficePayroll.Controllers
 
         public ActionResult KeyResultActivity(int KeyResultId = 0, int ReportingEmployeeId=0)
         {
+            ESSEmployee objESSEmployee = ((ESSEmployee)(Session["objESSEmployee"]));
+            if (ReportingEmployeeId != objESSEmployee.EmployeeId && !objESSEmployee.ReportingEmployees.Contains(ReportingEmployeeId.ToString()))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             List<Onboarding_EmployeeAchivedOKRDayWise> lstOnboarding_EmployeeAchivedOKRDayWise = new EmployeeDAL().Get_Onboarding_EmployeeAchivedOKRDayWise(ReportingEmployeeId, KeyResultId);
             return PartialView("KeyResultActivity", lstOnboarding_EmployeeAchivedOKRDayWise);
         }
         public ActionResult GraphRead(int KeyResultId = 0, int ReportingEmployeeId=0)
         {
+            ESSEmployee objESSEmployee = ((ESSEmployee)(Session["objESSEmployee"]));
+            if (ReportingEmployeeId != objESSEmployee.EmployeeId && !objESSEmployee.ReportingEmployees.Contains(ReportingEmployeeId.ToString()))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             MyViewModel myViewModel=new EmployeeDAL().GetOKRGraphDetails(ReportingEmployeeId, KeyResultId, 0);
             return PartialView("OKRGraph", myViewModel);
         }
         public ActionResult ObjectiveGraphRead(int ObjectiveId = 0, int ReportingEmployeeId = 0)
         {
+            ESSEmployee objESSEmployee = ((ESSEmployee)(Session["objESSEmployee"]));
+            if (ReportingEmployeeId != objESSEmployee.EmployeeId && !objESSEmployee.ReportingEmployees.Contains(ReportingEmployeeId.ToString()))
+            {
+                return new HttpStatusCodeResult(403);
+            }
             MyViewModel myViewModel = new EmployeeDAL().GetOKRGraphDetails(ReportingEmployeeId,0, ObjectiveId);
             return PartialView("ObjectiveGraphRead", myViewModel);
         }
