@@ -138,7 +138,7 @@ namespace SmartOfficePayroll.Controllers
         {
         Candidate objCandidate = Session["objCandidate"] as Candidate;
         if(!String.IsNullOrWhiteSpace(objCandidate.APIAccountName)) {Session["DBName"] = objCandidate.APIAccountName;}
-            List<CandidateExperience> std = new EmployeeDAL().GetCandidateExperience(CandidateId);
+            List<CandidateExperience> std = new EmployeeDAL().GetCandidateExperience(objCandidate.CandidateId);
             DataSourceResult result = new DataSourceResult()
             {
                 Data = std,
@@ -152,6 +152,8 @@ namespace SmartOfficePayroll.Controllers
         Candidate objCandidate = Session["objCandidate"] as Candidate;
         if(!String.IsNullOrWhiteSpace(objCandidate.APIAccountName)) {Session["DBName"] = objCandidate.APIAccountName;}
             CandidateExperience model = new EmployeeDAL().GetCandidateExperienceDetails(CandidateExperienceId);
+            if (CandidateExperienceId != 0 && model.CandidateId != objCandidate.CandidateId)
+                return new HttpStatusCodeResult(403);
             model.CandidateId = objCandidate.CandidateId;
             return PartialView("CandidateExperienceAddEdit", model);
         }
@@ -167,6 +169,9 @@ namespace SmartOfficePayroll.Controllers
 
                 if (ModelState.IsValid)
                 {
+                    objCandidateExperience.CandidateId = objCandidate.CandidateId;
+                    if (objCandidateExperience.CandidateExperienceId != 0 && objOnboardingDAL.GetCandidateExperienceDetails(objCandidateExperience.CandidateExperienceId).CandidateId != objCandidate.CandidateId)
+                        return Json(new { success = false, Message = "Record not found." });
                     if (objCandidateExperience.CandidateExperienceId == 0)
                         objOnboardingDAL.Addproll_CandidateExperience(objCandidateExperience);
                     else
