@@ -76,6 +76,7 @@ namespace SmartOfficePayroll.Controllers
         [OutputCache(NoStore = true, Duration = 0)]
         public ActionResult UploadDocument(IEnumerable<HttpPostedFileBase> UploadFiles, string EmployeeId, string TDSExemptionId, string FinancialYear)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId.ToString();
             EmployeeTDSExemptionManagement EmployeeTDSExemption = new EmployeeTDSExemptionManagement();
             if (EmployeeTDSExemption.IsITDeclarationLocked(Convert.ToInt32(EmployeeId), Convert.ToInt32(FinancialYear)) == true)
             {
@@ -156,6 +157,7 @@ namespace SmartOfficePayroll.Controllers
 
         public ActionResult EmployeeTDSExemptionIndexAsyc(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             List<EmployeeTDSExemption> objEmployeeTDSExemptionList = new EmployeeTDSExemptionManagement().GetEmployeeTDSExemptionDetails(EmployeeId, FinancialYear);
             objEmployeeTDSExemptionList = objEmployeeTDSExemptionList.FindAll(obj => obj.TDSExemptionId != 1 && obj.ExemptionCategory != "B. Deduction Under Section 24");
             DataSourceResult data = new DataSourceResult()
@@ -174,6 +176,7 @@ namespace SmartOfficePayroll.Controllers
                 if (ModelState.IsValid)
                 {
                     objEmployeeTDSExemption.ActualAmount = objEmployeeTDSExemption.DeclaredAmount;
+                    objEmployeeTDSExemption.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                     EmployeeTDSExemptionManagement objLocationManagement = new EmployeeTDSExemptionManagement();
                     if (objLocationManagement.IsITDeclarationLocked(objEmployeeTDSExemption.EmployeeId, objEmployeeTDSExemption.FinancialYear) == true)
                     {
@@ -264,6 +267,7 @@ namespace SmartOfficePayroll.Controllers
         }
         public JsonResult EmployeePreviousEmployment(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             PreviousEmploymentIncomes objPreviousEmploymentIncomes = new PreviousEmploymentIncomesManagement().GetPreviousEmploymentIncomesDetails(EmployeeId, FinancialYear);
             return Json(new { success = true, data = objPreviousEmploymentIncomes });
         }
@@ -273,6 +277,7 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                objPreviousEmploymentIncomes.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                 EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
                 if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(objPreviousEmploymentIncomes.EmployeeId, objPreviousEmploymentIncomes.FinancialYear) == true)
                 {
@@ -289,6 +294,7 @@ namespace SmartOfficePayroll.Controllers
         }
         public JsonResult EmployeeHRADeclaration(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeMonthlyRentPaid objEmployeeMonthlyRentPaid = new EmployeeTDSExemptionManagement().GetEmployeeMonthlyRentPaid(EmployeeId, FinancialYear);
             return Json(new { success = true, data = objEmployeeMonthlyRentPaid });
         }
@@ -296,6 +302,7 @@ namespace SmartOfficePayroll.Controllers
         [HttpPost]
         public JsonResult SubmitEmployeeHRADeclaration_Click(EmployeeMonthlyRentPaid objEmployeeMonthlyRentPaid)
         {
+            objEmployeeMonthlyRentPaid.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
             if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(objEmployeeMonthlyRentPaid.EmployeeId, objEmployeeMonthlyRentPaid.FinancialYear) == true)
             {
@@ -320,6 +327,7 @@ namespace SmartOfficePayroll.Controllers
 
         public JsonResult EmployeeOtherIncome(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeOtherIncome objEmployeeOtherIncome = new EmployeeOtherIncomeManagement().GetEmployeeOtherIncomeDetails(EmployeeId, FinancialYear);
             return Json(new { success = true, data = objEmployeeOtherIncome });
         }
@@ -329,6 +337,7 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                objEmployeeOtherIncome.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                 EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
                 if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(objEmployeeOtherIncome.EmployeeId, objEmployeeOtherIncome.FinancialYear) == true)
                 {
@@ -362,6 +371,7 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                objEmployeeLetOutHouseProperty.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                 EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
                 if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(objEmployeeLetOutHouseProperty.EmployeeId, objEmployeeLetOutHouseProperty.FinancialYear) == true)
                 {
@@ -381,6 +391,7 @@ namespace SmartOfficePayroll.Controllers
         {
             try
             {
+                objEmployeeSelfOccupiedHouseProperty.EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                 EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
                 if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(objEmployeeSelfOccupiedHouseProperty.EmployeeId, objEmployeeSelfOccupiedHouseProperty.FinancialYear) == true)
                 {
@@ -406,6 +417,7 @@ namespace SmartOfficePayroll.Controllers
 
         public JsonResult EmployeeLetOutProperty(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeLetOutHouseProperty objEmployeeLetOutHouseProperty = new EmployeeOtherIncomeManagement().GetEmployeeLetOutHousePropertyDetails(EmployeeId, FinancialYear);
             objEmployeeLetOutHouseProperty.RepairMaintainceCharge = (objEmployeeLetOutHouseProperty.IncomeFromHP - objEmployeeLetOutHouseProperty.MuncipalTaxPaid) * Convert.ToDecimal(0.3);
             if (objEmployeeLetOutHouseProperty.RepairMaintainceCharge < 0)
@@ -417,6 +429,7 @@ namespace SmartOfficePayroll.Controllers
 
         public JsonResult EmployeeSelfOccupiedProperty(int EmployeeId = 0, int FinancialYear = 0)
         {
+            EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
             EmployeeSelfOccupiedHouseProperty objEmployeeSelfOccupiedHouseProperty = new EmployeeOtherIncomeManagement().GetEmployeeSelfOccupiedHousePropertyDetails(EmployeeId, FinancialYear);
             return Json(new { success = true, data = objEmployeeSelfOccupiedHouseProperty });
         }
