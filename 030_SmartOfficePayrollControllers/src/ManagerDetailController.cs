@@ -155,8 +155,9 @@ namespace SmartOfficePayroll.Controllers
 
         }
         [HttpPost]
-        public JsonResult ReadEmployeeODEntry(int EmployeeSpecialEntryId = 0)
+        public ActionResult ReadEmployeeODEntry(int EmployeeSpecialEntryId = 0)
         {
+            if (!(Session["objESSEmployee"] is ESSEmployee)) return RedirectToAction("SessionExpired", "MainPage");
             try
             {
                 var rec = new EmployeeSpecialEntryDAL().GetEmployeeSpecialEntryDetails(EmployeeSpecialEntryId);
@@ -166,11 +167,12 @@ namespace SmartOfficePayroll.Controllers
         }
 
         [HttpPost]
-        public JsonResult OutDoorEntry_Click(int EmployeeId,
+        public ActionResult OutDoorEntry_Click(int EmployeeId,
             string strFromDate, string strtoDate, 
             string AppliedDate, string Begintime, string Endtime, string OutDoorType, 
             bool IsApproved, string Remarks, string ManagerRemarks)
         {
+            if (!(Session["objESSEmployee"] is ESSEmployee)) return RedirectToAction("SessionExpired", "MainPage");
             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
             var EmployeeDetail = new EmployeeDAL().GetEmployeeDetails(EmployeeId);
 
@@ -314,7 +316,8 @@ namespace SmartOfficePayroll.Controllers
          [HttpGet]
         public ActionResult DownloadAttachment(string AttchedFileName)
         {
-            if (string.IsNullOrWhiteSpace(AttchedFileName))
+            if (!(Session["objESSEmployee"] is ESSEmployee)) return RedirectToAction("SessionExpired", "MainPage");
+            if (string.IsNullOrWhiteSpace(AttchedFileName) || AttchedFileName != Path.GetFileName(AttchedFileName))
                 return Json("No attachment Exists.", JsonRequestBehavior.AllowGet);
 
             string strFilepath = AppDomain.CurrentDomain.BaseDirectory + "EmployeeLeaveAttachment\\" + AttchedFileName;
