@@ -221,6 +221,7 @@ namespace SmartOfficePayroll.Controllers
 
             }
 
+            AttchedFileName = Path.GetFileName(AttchedFileName);
             string fullPath = path + AttchedFileName;
             if (System.IO.File.Exists(fullPath))
             {
