@@ -317,6 +317,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ALeaveOverTwoMonthsCountsEachMonthAgainstTheMonthlyLimit()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsAllowNegativeBalance, AvailFrom, AvailAfterDaysEmployment, MaxTakePerMonth, IsShortLeave, YearlyLimit, IsLossOfPay, IsEarnedLeave) VALUES (7101, 'CL71', 'Casual Leave', 'Casual Leave', 1, 'All', 0, 'JoiningDate', 0, 2, 0, 12, 0, 0)");
+            AddEmployee(7101, "Anil Joshi", "Male");
+            AddEmployee(7102, "Bina Shah", "Female");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeReportingManagers (EmployeeId, ReportingManagerId, ManagerLevel) VALUES (7102, 7101, 'Primary')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeesLeavesBalance (EmployeeId, LeaveTypeId, LeaveYear, LeaveBalance, Credited) VALUES (7102, 7101, 2034, 20, 20)");
+            var objController = SignedIn<ManagerDetailController>(7101);
+
+            // Two days of March and one of April keep each month within its two days.
+            Assert.Equal("Leave Applied Successfully.", Answer(objController.ApplyEmployeeLeave_Click("7102", "7101", "2034-03-30", "2034-04-01", "1", "", "20", "Family function", "All", "", ""), "msg"));
+            // Three days of April are over April's limit: refused, and answered as a failure.
+            ActionResult objRefused = objController.ApplyEmployeeLeave_Click("7102", "7101", "2034-04-03", "2034-04-05", "1", "", "20", "Family function", "All", "", "");
+            Assert.Equal(false, Answer(objRefused, "success"));
+            Assert.Equal("you cannot avail this leave type due to max take Limit.", Answer(objRefused, "msg"));
+        }
+
+        [Fact]
+        public void AnOutdoorEntryAfterTheSessionExpiredGoesToTheSessionExpiredPage()
+        {
+            var objController = new ManagerDetailController();
+            objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+            ActionResult objResult = objController.OutDoorEntry_Click(7102, "2034-03-13", "2034-03-13", "2034-03-10", "10:00", "14:00", "Client", true, "Client visit", "");
+            Assert.Equal("SessionExpired", ((RedirectToRouteResult)objResult).RouteValues["action"]);
+        }
+
+        [Fact]
         public void ARegularisedPunchApprovedFromTheMailMakesTheDayPresentAndTellsTheEmployee()
         {
             using (var objServer = SmtpServer.ProgramMailServer(true))

@@ -111,6 +111,25 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlyTheReporteesManagerApprovesTheirTrainingInThePortal()
+        {
+            objSettingsDAL.eTime_ExecuteNonQuery("Insert into HRMS_Training_EmployeeTraining(EmployeeTrainingId,EmployeeId,TrainingId,TrainingScheduleSlotId,IsApproved) values(7111,7112,0,0,0)");
+            Func<int, string, EmployeeTrainingsController> TrainingsOf = (intEmployeeId, strReportees) =>
+            {
+                var objController = new EmployeeTrainingsController();
+                objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+                objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intEmployeeId, ReportingEmployees = strReportees.Split(',').ToList() };
+                return objController;
+            };
+
+            // EmployeeTrainingsController.Approve: another manager leaves the request pending, the employee's own manager approves it.
+            Assert.IsType<HttpStatusCodeResult>(TrainingsOf(7113, "7114").Approve(7111));
+            Assert.Equal(0, objEmployeeDAL.Get_HRMS_Training_EmployeeTrainingDetails(7111).IsApproved);
+            TrainingsOf(7111, "7112").Approve(7111);
+            Assert.Equal(1, objEmployeeDAL.Get_HRMS_Training_EmployeeTrainingDetails(7111).IsApproved);
+        }
+
+        [Fact]
         public void AnEmployeeMarksAnApprovedTrainingAttendedAndGetsItsFeedbackSurvey()
         {
             int intManagerId = Employee("Asha");

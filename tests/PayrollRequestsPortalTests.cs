@@ -142,6 +142,20 @@ namespace Tests
             Directory.Delete(Folder, true);
         }
 
+        // Row 49: the declaration page's form, as the signed-in employee submits it.
+        [Fact]
+        public void ASubmittedDeclarationIsSavedAndAnsweredAsASuccess()
+        {
+            int TDSExemptionId = Scalar("select TDSExemptionId from PRoll_TDSExemption where ExemptionName='T95 80C'");
+            var objController = new EmployeeTDSExemptionController();
+            objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+            objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = 7121 };
+
+            JsonResult objAnswer = objController.SubmitEmployeeITDeclaration(new List<EmployeeTDSExemption> { new EmployeeTDSExemption { EmployeeId = 7121, FinancialYear = Year, TDSExemptionId = TDSExemptionId, ExemptionName = "T95 80C", DeclaredAmount = 40000 } });
+            Assert.Equal(true, AttendanceLeavePortalTests.Answer(objAnswer, "success"));
+            Assert.Equal(40000, new EmployeeTDSExemptionManagement().GetEmployeeTDSExemptionDetails(7121, Year).Single(obj => obj.TDSExemptionId == TDSExemptionId).ActualAmount);
+        }
+
         // Row 51
         [Fact]
         public void AFlexibleBenefitIsDeclaredForTheYear()
