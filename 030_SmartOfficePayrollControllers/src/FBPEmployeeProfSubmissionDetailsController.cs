@@ -49,6 +49,11 @@ namespace SmartOfficePayroll.Controllers
                 if (r != null)
                 {
                     string FileExt = System.IO.Path.GetExtension(r.FileName);
+                    string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
+                    if (blockedExtensions.Contains(FileExt.Trim().TrimEnd('.').ToLowerInvariant()))
+                    {
+                        return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
+                    }
                     string AttchedFileName = r.FileName.Replace(FileExt, "") + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + FileExt;
                     AttchedFileName = new System.IO.FileInfo(AttchedFileName).Name;
                     SettingsDAL objSettingsDAL = new SettingsDAL();
