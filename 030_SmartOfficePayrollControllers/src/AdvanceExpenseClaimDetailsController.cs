@@ -283,6 +283,11 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 var fileExtension = System.IO.Path.GetExtension(System.IO.Path.GetFileName(file.FileName));
+                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
+                if (blockedExtensions.Contains(fileExtension.Trim().TrimEnd('.').ToLowerInvariant()))
+                {
+                    return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
+                }
                 string GeneratedUniqueFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + fileExtension;
                 AttachmentName = GeneratedUniqueFileName;
 
