@@ -202,6 +202,11 @@ namespace SmartOfficePayroll.Controllers
             {
 
                 String extension = Path.GetExtension(file.FileName);
+                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
+                if (blockedExtensions.Contains(extension.Trim().TrimEnd('.').ToLowerInvariant()))
+                {
+                    return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
+                }
                 fileName = "EmployeePerformenceFile_" + EmployeesPerformReviewId + extension;
 
                 FileInfo fileInfo = new FileInfo(fileName);
