@@ -192,7 +192,7 @@ namespace SmartOfficePayroll.Controllers
             if (uploadedFile != null)
             {
                 string extension = Path.GetExtension(uploadedFile.FileName);
-                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + extension;
+                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + extension;
                 fileName = new FileInfo(fileName).Name;
 
 
