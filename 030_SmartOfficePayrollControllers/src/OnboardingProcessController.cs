@@ -206,7 +206,7 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 string fileExt = Path.GetExtension(file.FileName);
-                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + fileExt;
+                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + fileExt;
                 fileName = new FileInfo(fileName).Name;
 
                 if (settingdal.GetIsCloudApp())
@@ -234,7 +234,7 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 string fileExt = Path.GetExtension(file.FileName);
-                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + fileExt;
+                fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + fileExt;
                 fileName = new FileInfo(fileName).Name;
 
                 if (settingdal.GetIsCloudApp())
