@@ -713,7 +713,7 @@ namespace SmartOfficePayroll.Controllers
                     string FileExt = System.IO.Path.GetExtension(file.FileName);
                     if (IsServerExecutableExtension(FileExt))
                         return "";
-                    fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + FileExt;
+                    fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + FileExt;
                     fileName = new FileInfo(fileName).Name;
                     string path = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
 
