@@ -112,7 +112,7 @@ namespace SmartOfficePayroll.Controllers
                 string attachedFileName = fName;
                 if (UploadFiles != null && UploadFiles.Count() > 1)
                 {
-                    attachedFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ".pdf";
+                    attachedFileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + ".pdf";
                     string mergeFilePath = foldernname + attachedFileName;
                     ralroNor.CommonFunction.MergePDFs(file, mergeFilePath);
                     foreach (string pdfFiles in file)
