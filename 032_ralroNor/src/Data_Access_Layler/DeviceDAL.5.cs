@@ -103,6 +103,9 @@ namespace ralroNor.Data_Access_Layler
                        
                         eTime_ExecuteNonQuery(strSQL,"");
 
+                        AttendanceLogDAL objAttendanceLogDAL = new AttendanceLogDAL();
+                        objAttendanceLogDAL.UpdateAttendanceEntryByEmployeeCodeInDevice(objHashtable["UserId"].ToString(), objHashtable["LogDate"].ToString(), 1);
+
                         string strIns = generateInsertCommand(strLogsTableName, objHashtable);
                         eTime_ExecuteNonQuery(strIns,"");
 
@@ -185,6 +188,7 @@ namespace ralroNor.Data_Access_Layler
 
                         strSQL = "Alter TABLE " + strLogsTableName + " Add NetworkLattitude Text(50),NetworkLongitude Text(50),NetworkLocation  Text(240)";
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToUpper().Contains("LATTITUDE") && DatabaseType == "MS Access")
                     {
@@ -192,6 +196,7 @@ namespace ralroNor.Data_Access_Layler
 
                         strSQL = "Alter TABLE " + strLogsTableName + " Add Lattitude Text(200) NULL";
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToUpper().Contains("LONGITUDE") && DatabaseType == "MS Access")
                     {
@@ -199,6 +204,7 @@ namespace ralroNor.Data_Access_Layler
 
                         strSQL = "Alter TABLE " + strLogsTableName + " Add Longitude Text(200) NULL";
                         eTime_ExecuteNonQuery(strSQL,"");
+                        AddDeviceLogs(objHashtable, IsCreateEmployee, AccountName);
                     }
                     else if (ex.Message.ToLower().Contains("does not exist") && DatabaseType == "Oracle")
                     {
@@ -318,6 +324,9 @@ namespace ralroNor.Data_Access_Layler
 
                         strSQL = "CREATE NONCLUSTERED INDEX IX_LogDate_UserId_DeviceId_" + strLogsTableName.Replace("dbo.", "") + " ON " + strLogsTableName + " (UserId ASC,LogDate ASC,IsApproved ASC,DeviceId ASC) INCLUDE ([AttDirection],[AttenndanceMarkingType],[Temperature])";
                         eTime_ExecuteNonQuery(strSQL,"");
+
+                        AttendanceLogDAL objAttendanceLogDAL = new AttendanceLogDAL();
+                        objAttendanceLogDAL.UpdateAttendanceEntryByEmployeeCodeInDevice(objHashtable["UserId"].ToString(), objHashtable["LogDate"].ToString(), 1);
 
                         string strIns = generateInsertCommand(strLogsTableName, objHashtable);
                         eTime_ExecuteNonQuery(strIns,"");
