@@ -752,7 +752,8 @@ namespace eTimeMate {
             cmdText = FilterCommand(cmdText);
 
             if (MaxRecords != 0) {
-                cmdText = cmdText.ToLower().Replace("select", "select top " + MaxRecords.ToString());
+                int intSelectIndex = cmdText.IndexOf("select", StringComparison.OrdinalIgnoreCase);
+                if (intSelectIndex >= 0) { cmdText = cmdText.Insert(intSelectIndex + 6, " top " + MaxRecords.ToString()); }
             }
 
             OleDbCommand oleCommand = new OleDbCommand(cmdText, objOleDbConnection) {
