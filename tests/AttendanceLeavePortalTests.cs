@@ -433,6 +433,22 @@ namespace Tests
             });
         }
 
+        [Theory]
+        [InlineData("OutDoorApprovedDeclined", "Remarks")]
+        [InlineData("LeaveApproveDeclined", "Reason")]
+        public void ARemarkWithAnAmpersandAndAHashComesWholeThroughTheManagersMailLink(string strAction, string strField)
+        {
+            const string strRemarks = "Client visit & demo #2";
+            WithMailLinks(objServer =>
+            {
+                if (strAction == "LeaveApproveDeclined")
+                    new ComposeAndSendMail().SendLeaveMailToManager("8801", "", new EmployeeLeaveEntry { EmployeeId = 8802, LeaveTypeId = 8801, LeaveDate = "2073-03-20", ToDate = "2073-03-20", LeaveStatus = "1", ApplicableSession = "All", Remarks = strRemarks }, "20", "");
+                else
+                    new ComposeAndSendMail().SendMailToManager_OutDoor("8801", new DateTime(2073, 3, 20), new DateTime(2073, 3, 20), "11:00", "15:00", "8802", "Official", "4", strRemarks);
+                Assert.Equal(strRemarks, MailLink(objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8801@example.com>")), strAction + "[^']*Status=Approved")[strField]);
+            });
+        }
+
         [Fact]
         public void ALeaveEncashmentRequestIsApprovedFromTheMailLinkAndCountsAsEncashed()
         {

@@ -91,6 +91,22 @@ namespace Tests
             Assert.Equal(Convert.FromBase64String(strPhoto), File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EmployeeAttendancePhoto", "20310314090203-7701.jpg")));
         }
 
+        [Fact]
+        public void SetIdentifyStoresAFacePunchInAMonthWhoseTableTheCalculationMadeWithoutTheNetworkColumns()
+        {
+            Run("Insert into WhiteListDevices(DeviceSerialNumber) values('FACE73')");
+            new DeviceDAL().eTime_ExecuteNonQuery("Insert into Devices(DeviceId,DeviceFName,DeviceSName,SerialNumber,DeviceDirection,IsFaceDevice,CompanyId) values(7301,'Face Gate 73','FG73','FACE73','In Device',1,1)");
+            new DeviceDAL().eTime_ExecuteNonQuery("Insert into Employees(EmployeeId,EmployeeName,EmployeeCode,EmployeeCodeInDevice,RecordStatus,CompanyId,DepartmentId,CategoryId,Status,DOJ,DOR) values(7301,'Mira Sen','E7301','7301',1,1,1,1,'Working','2020-01-01','3000-01-01')");
+            AttendanceCalculationTests.Calculate("2073-03-13", "2073-03-13", 7301);
+            var dtmPunch = new DateTime(2073, 3, 14, 9, 2, 3, DateTimeKind.Local);
+
+            new SetIdentifyController().Post("{\"deviceKey\":\"FACE73\",\"personId\":\"7301\",\"time\":\"" + new DateTimeOffset(dtmPunch).ToUnixTimeMilliseconds() +
+                "\",\"base64\":\"\",\"passTimeType\":\"face_0\",\"recModeType\":\"1\",\"aliveType\":\"1\"}");
+
+            DataTable dtLogs = new DeviceDAL().eTime_ReturnDataTable("select LogDate from DeviceLogs_3_2073 where UserId='7301'");
+            Assert.Equal(dtmPunch, Convert.ToDateTime(dtLogs.Rows.Cast<DataRow>().Single()["LogDate"]));
+        }
+
         [Theory]
         [InlineData("TaskInfo")]
         [InlineData("SetIdentify")]

@@ -148,6 +148,18 @@ namespace Tests
         }
 
         [Fact]
+        public void PunchesOverTheTurnOfAYearComeOnceFromEachMonthsTable()
+        {
+            TestDatabase.AddDeviceLog(7303, "2074-01-05 10:00", "7303", "2073-12-31 09:00:00");
+            TestDatabase.AddDeviceLog(7303, "2074-01-05 10:00", "7303", "2074-01-02 09:00:00");
+
+            // The filter and range of the job that resigns the employees without a punch in the last days.
+            DataTable objTable = new DataGridDAL().getDataGridRecordsWithMaxRecords("DeviceLogsResign", " LogDate between #2073-12-20# and #2074-01-10# ", 0, "2073-12-20", "2074-01-10");
+
+            Assert.Equal(new[] { "2073-12-31 09:00", "2074-01-02 09:00" }, objTable.Select("UserId='7303'").Select(r => Convert.ToDateTime(r["LogDate"]).ToString("yyyy-MM-dd HH:mm")).OrderBy(d => d).ToArray());
+        }
+
+        [Fact]
         public void TheDeviceStatusJobMailsTheOfflineDevicesThroughTheConfiguredServer()
         {
             using (var objServer = SmtpServer.ProgramMailServer())

@@ -166,14 +166,15 @@ namespace Tests
         public void SyncEmployeeBioTakesTheDevicesUsersCardsAndTemplates()
         {
             int intDeviceId = AddDevice("127.0.0.91", Day + " 00:00:00");
-            WriteDevice("127.0.0.91", "OPT|TFT|1", "OPT|~ZKFPVersion|10", "USER|55911|Tara Sen|12|0|1|778899", "TMPL|55911|3|1|TPL-A", "USER|55912|Omar||14|1|");
+            WriteDevice("127.0.0.91", "OPT|TFT|1", "OPT|~ZKFPVersion|10", "USER|55911|Tara Sen|12|0|1|778899", "TMPL|55911|3|1|TPL-A", "TMPL|55911|6|1|TPL-B", "USER|55912|Omar||14|1|");
             Execute("update DataCollectorService set CheckedDeviceIds='" + intDeviceId + ",', SyncEmpBioLastRun='1900-01-01'");
 
             Run("backgroundWorker_SyncEmployeeBio_DoWork");
 
             Assert.Equal(new[] { "55911|Tara Sen|0|12|778899", "55912|Omar|14||" }, Table("select * from EmployeesBio where DeviceId=" + intDeviceId + " order by EmployeeCodeInDevice").Rows.Cast<DataRow>()
                 .Select(r => string.Join("|", r["EmployeeCodeInDevice"], r["EmployeeName"], r["Privilege"], r["BioPassword"], r["CardNumber"])).ToArray());
-            Assert.Equal("55911|10|3|TPL-A", string.Join("|", Table("select * from UsersFP where DeviceId=" + intDeviceId).Rows.Cast<DataRow>().Single().ItemArray.Skip(1).Take(4)));
+            // Each finger of a user is kept, not only the first.
+            Assert.Equal(new[] { "55911|10|3|TPL-A", "55911|10|6|TPL-B" }, Table("select * from UsersFP where DeviceId=" + intDeviceId + " order by FID").Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray.Skip(1).Take(4))).ToArray());
             Assert.Equal("Tara Sen", Scalar("select EmployeeName from Employees where EmployeeCodeInDevice='55911'"));
             // The run is recorded under the name the scheduler reads it back by.
             Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SyncEmpBioLastRun")));
