@@ -18,6 +18,18 @@ namespace TorroTec.DataAccessLayer
 
 
 
+        /// <summary>The clause that keeps a signed-in user who is no administrator to their companies' employees; empty otherwise.</summary>
+        private static string GetCompanyFilter(string CompanyIdColumn)
+        {
+            if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
+            {
+                SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
+                if (!Convert.ToBoolean(objSystemUser.IsAdmin))
+                    return " and " + CompanyIdColumn + " in (" + objSystemUser.strCompanyIds + ")";
+            }
+            return "";
+        }
+
         public List<decimal> GetActualPayoutForDashBoard(string PayrollMonthYear)
         {
             DataSet ds_CurrentMonthCal = new DataSet();
@@ -71,15 +83,7 @@ namespace TorroTec.DataAccessLayer
                 int TotalSettledEmployeeCount = 0;
                 int TotalNewAddedEmployeeCount = 0;
 
-                Boolean IsAdmin = true;
-                string CompanyIds = "";
-
-                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
-                {
-                    SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
-                    IsAdmin = Convert.ToBoolean(objSystemUser.IsAdmin);
-                    CompanyIds = objSystemUser.strCompanyIds;
-                }
+                string CompanyFilter = GetCompanyFilter("CompanyId");
 
 
                 PRoll_MonthManagement objPRoll_MonthManagement = new PRoll_MonthManagement();
@@ -87,32 +91,27 @@ namespace TorroTec.DataAccessLayer
 
 
                 string qry = "select count(*) from Employees where RecordStatus=1 and status='working' and DOJ<='"+ pRoll_Month.PayrollEndDate.ToString("yyyy-MM-dd") + "'";
-                if (!IsAdmin)
-                    qry = qry + " and CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
 
                  TotalEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(qry);
 
                 
                 qry = "select count(*) from Employees where RecordStatus=1 and status='working' and IsContractEmployee='true'";
-                if (!IsAdmin)
-                    qry = qry + " and CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 TotalContractEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
                 qry = "select count(*) from Employees where RecordStatus=1 and status='Resigned' and DOR between #"+ pRoll_Month.PayrollBeginDate.ToString("yyyy-MM-dd") + "# and #" + pRoll_Month.PayrollEndDate.ToString("yyyy-MM-dd") + "# ";
-                if (!IsAdmin)
-                    qry = qry + " and CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 TotalResginedEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(qry);
 
                 
                 qry = " select count(*) from Employees where RecordStatus=1 and status='Resigned' and IsFinalSettlementDone='true' and SettlementDate between #" + pRoll_Month.PayrollBeginDate.ToString("yyyy-MM-dd") + "# and #" + pRoll_Month.PayrollEndDate.ToString("yyyy-MM-dd") + "# ";
-                if (!IsAdmin)
-                    qry = qry + " and CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 TotalSettledEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(qry);
 
                 qry = "select count(*) from Employees where RecordStatus=1 and status='working' and DOJ between #" + pRoll_Month.PayrollBeginDate.ToString("yyyy-MM-dd") + "# and #"+ pRoll_Month.PayrollEndDate.ToString("yyyy-MM-dd") + "#";
-                if (!IsAdmin)
-                    qry = qry + " and CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 TotalNewAddedEmployeeCount = SmartOfficePayroll_ExecuteScalarInt(qry);
 
                 qry="select '"+ TotalEmployeeCount.ToString() + "' as TotalEmployeeCount,  '" + TotalContractEmployeeCount.ToString() + "' as ContractEmployeeCount,'" + TotalResginedEmployeeCount.ToString() + "' as ResginedEmployeeCount,'" + TotalSettledEmployeeCount.ToString() + "' as SettledEmployeeCount,'"+ TotalNewAddedEmployeeCount.ToString() + "' as TotalNewAddedEmployeeCount";
@@ -154,29 +153,19 @@ namespace TorroTec.DataAccessLayer
 
 
                 string qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='BankTransfer'";
-                Boolean IsAdmin = true;
-                string CompanyIds = "";
-                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
-                {
-                    SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
-                    IsAdmin = Convert.ToBoolean(objSystemUser.IsAdmin);
-                    CompanyIds = objSystemUser.strCompanyIds;
-                }
-                if (!IsAdmin)
-                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
+                string CompanyFilter = GetCompanyFilter("Employees.CompanyId");
+                qry = qry + CompanyFilter;
                  BankTransferPayoutPendingemployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
 
                  qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='Cheque'";
-                if (!IsAdmin)
-                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 ChequePayoutPendingEmployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
                 qry = "select COUNT(*) from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and RecordStatus=1 and Status='Working' and ModeOfPayment='Cash' ";
-                if (!IsAdmin)
-                    qry = qry + " and Employees.CompanyId in (" + CompanyIds + ")";
+                qry = qry + CompanyFilter;
                 CashPayoutPendingEmployeeCout = SmartOfficePayroll_ExecuteScalarInt(qry);
 
 
@@ -215,12 +204,7 @@ namespace TorroTec.DataAccessLayer
 
 
                 string qry = "select NetEarning,PRoll_EmployeeNetEarnings.EmployeeId,EmployeeCode,EmployeeName from PRoll_EmployeeNetEarnings inner join Employees on PRoll_EmployeeNetEarnings.EmployeeId=Employees.EmployeeId Where PayrollMonth=#" + Convert.ToDateTime(PayrollMonthYear).ToString("yyyy-MM-dd") + "# and NetEarning<0 ";
-                if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Session != null && System.Web.HttpContext.Current.Session["objSystemUser"] != null)
-                {
-                    SystemUser objSystemUser = System.Web.HttpContext.Current.Session["objSystemUser"] as SystemUser;
-                    if (!Convert.ToBoolean(objSystemUser.IsAdmin))
-                        qry = qry + " and Employees.CompanyId in (" + objSystemUser.strCompanyIds + ")";
-                }
+                qry = qry + GetCompanyFilter("Employees.CompanyId");
                 SmartOfficePayroll_FillDataset(qry, "", ds_CurrentMonthCal, "");
 
                 if (ds_CurrentMonthCal.Tables[0].Rows.Count > 0)
