@@ -711,12 +711,7 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
 
     private static string CsvField(object value)
     {
-        string s = Convert.ToString(value);
-        if (s.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
-        {
-            s = "\"" + s.Replace("\"", "\"\"") + "\"";
-        }
-        return s;
+        return ralroNor.CommonFunction.CsvValue(Convert.ToString(value));
     }
 
     protected void btn_Close_OnClick(object sender, EventArgs e)

@@ -627,7 +627,7 @@ namespace ralroNor
             File.WriteAllText(FilePath, sb.ToString());
         }
 
-        private static string CsvValue(string strValue)
+        public static string CsvValue(string strValue)
         {
             if (strValue.Contains(",") || strValue.Contains("\"") || strValue.Contains("\n") || strValue.Contains("\r"))
             {
