@@ -911,9 +911,15 @@ namespace TorroTec
 
         }
 
+        /// <summary>Doubles each single quote, so the value stays inside its quoted SQL literal; null gives an empty text.</summary>
+        protected static string EscapeSqlValue(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
+        }
+
         private string EscapeTextValue(string strValue)
         {
-            strValue = strValue.Replace("'", "''");
+            strValue = EscapeSqlValue(strValue);
             if (IsCloudApp || IsSQLClientApp || DatabaseType == "SQL Server")
                 strValue = strValue.Replace("#", "'+CHAR(35)+'");
             return strValue;

@@ -10,15 +10,6 @@ namespace TorroTec.DataAccessLayer
     public class EmployeeExpenseClaimManagement : DatabaseGlobal
     {
         /// <summary>
-        /// Doubles every single quote so the value can sit inside a quoted SQL literal; null
-        /// becomes an empty string. For example O'Neil becomes O''Neil.
-        /// </summary>
-        private static string SqlText(object value)
-        {
-            return value == null ? "" : value.ToString().Replace("'", "''");
-        }
-
-        /// <summary>
         /// Accepts only a whole number that fits in a long and returns it in invariant form, so
         /// only digits and an optional sign reach the SQL text. For example " 042 " becomes "42".
         /// Blank, null or non-numeric input throws ArgumentException.
@@ -58,7 +49,7 @@ namespace TorroTec.DataAccessLayer
 
                 // A claim counts as a duplicate when invoice number, invoice date, amount and
                 // subcategory all match an existing row. The employee is not part of the check.
-                str = "Select count(*) from PRoll_EmployeeExpenseClaim where InvoiceNumber='" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "' and InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "# and Amount=" + objEmployeeExpenseClaim.Amount.ToString() + " and ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString();
+                str = "Select count(*) from PRoll_EmployeeExpenseClaim where InvoiceNumber='" + EscapeSqlValue(objEmployeeExpenseClaim.InvoiceNumber) + "' and InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "# and Amount=" + objEmployeeExpenseClaim.Amount.ToString() + " and ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString();
                 Count = SmartOfficePayroll_ExecuteScalarInt(str, "");
                 if (Count > 0) throw new Exception("Duplicate Expense for the InvoiceNumber,InvoiceDate,Amount.");
 
@@ -146,7 +137,7 @@ namespace TorroTec.DataAccessLayer
 
                 // The claim is inserted first; the detail columns below are then written with an
                 // UPDATE against the row this insert created.
-                str = "INSERT INTO PRoll_EmployeeExpenseClaim (EmployeeId, PayrollMonth,InvoiceNumber, InvoiceDate, IsApproved, ApprovedBy, ApprovedOn, EmployeeRemarks, ManagerRemarks,ExpenseSubCategoryId,Amount, ExpenseCategoryId,FileName,ModeOfPayment,IsPaid,SubmissionDate,AdminModifiedDate,AdminRemarks,EmployeeTravelRequestID,EmployeeAmount,ManagerAmount,EmployeeClaimStatus)  Values ( " + objEmployeeExpenseClaim.EmployeeId.ToString() + ",  #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, '" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "',#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', '" + SqlText(objEmployeeExpenseClaim.ApprovedBy) + "',#" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, '" + SqlText(objEmployeeExpenseClaim.EmployeeRemarks) + "', '" + SqlText(objEmployeeExpenseClaim.ManagerRemarks) + "'," + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + "," + objEmployeeExpenseClaim.Amount.ToString() + "," + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",'" + SqlText(objEmployeeExpenseClaim.FileName) + "','" + SqlText(objEmployeeExpenseClaim.ModeOfPayment) + "','" + objEmployeeExpenseClaim.IsPaid.ToString() + "','" + objEmployeeExpenseClaim.SubmissionDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + SqlText(objEmployeeExpenseClaim.AdminRemarks) + "'," + objEmployeeExpenseClaim.EmployeeTravelRequestID.ToString() + "," + objEmployeeExpenseClaim.EmployeeAmount.ToString() + "," + objEmployeeExpenseClaim.ManagerAmount.ToString() + ",'" + SqlText(objEmployeeExpenseClaim.EmployeeClaimStatus) + "') ";
+                str = "INSERT INTO PRoll_EmployeeExpenseClaim (EmployeeId, PayrollMonth,InvoiceNumber, InvoiceDate, IsApproved, ApprovedBy, ApprovedOn, EmployeeRemarks, ManagerRemarks,ExpenseSubCategoryId,Amount, ExpenseCategoryId,FileName,ModeOfPayment,IsPaid,SubmissionDate,AdminModifiedDate,AdminRemarks,EmployeeTravelRequestID,EmployeeAmount,ManagerAmount,EmployeeClaimStatus)  Values ( " + objEmployeeExpenseClaim.EmployeeId.ToString() + ",  #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, '" + EscapeSqlValue(objEmployeeExpenseClaim.InvoiceNumber) + "',#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', '" + EscapeSqlValue(objEmployeeExpenseClaim.ApprovedBy) + "',#" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, '" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeRemarks) + "', '" + EscapeSqlValue(objEmployeeExpenseClaim.ManagerRemarks) + "'," + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + "," + objEmployeeExpenseClaim.Amount.ToString() + "," + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",'" + EscapeSqlValue(objEmployeeExpenseClaim.FileName) + "','" + EscapeSqlValue(objEmployeeExpenseClaim.ModeOfPayment) + "','" + objEmployeeExpenseClaim.IsPaid.ToString() + "','" + objEmployeeExpenseClaim.SubmissionDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(objEmployeeExpenseClaim.AdminRemarks) + "'," + objEmployeeExpenseClaim.EmployeeTravelRequestID.ToString() + "," + objEmployeeExpenseClaim.EmployeeAmount.ToString() + "," + objEmployeeExpenseClaim.ManagerAmount.ToString() + ",'" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeClaimStatus) + "') ";
                 SmartOfficePayroll_ExecuteNonQuery(str, "");
 
                 // Per-type detail columns are filled only for subcategories flagged
@@ -157,7 +148,7 @@ namespace TorroTec.DataAccessLayer
                 {
                     // Finds the new row by subcategory, employee and invoice number, taking the
                     // highest id so the row just inserted is chosen over earlier claims.
-                    str = "Select max(EmployeeExpenseClaimId) from PRoll_EmployeeExpenseClaim where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + " and EmployeeId=" + objEmployeeExpenseClaim.EmployeeId.ToString() + " and InvoiceNumber='" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "'";
+                    str = "Select max(EmployeeExpenseClaimId) from PRoll_EmployeeExpenseClaim where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + " and EmployeeId=" + objEmployeeExpenseClaim.EmployeeId.ToString() + " and InvoiceNumber='" + EscapeSqlValue(objEmployeeExpenseClaim.InvoiceNumber) + "'";
                     int PayClaimId = SmartOfficePayroll_ExecuteScalarInt(str, "");
                     str = "Select ExpenseSubCategory from PRoll_ExpenseSubCategory where ExpenseSubCategoryId=" + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString();
                     string ExpenseSubCategory = SmartOfficePayroll_ExecuteScalarString(str, "");
@@ -171,80 +162,80 @@ namespace TorroTec.DataAccessLayer
                         // line per field, joined by Environment.NewLine. The raw values are also
                         // kept in their own columns.
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName + Environment.NewLine + "DepartureFrom-" + objEmployeeExpenseClaim.DepartureFrom + Environment.NewLine + "ArrivalTo-" + objEmployeeExpenseClaim.ArrivalTo + Environment.NewLine + "DepartureDateTime-" + objEmployeeExpenseClaim.DepartureDateTime + Environment.NewLine + "PNRNumber-" + objEmployeeExpenseClaim.PNRNumber;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + SqlText(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + SqlText(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + SqlText(objEmployeeExpenseClaim.DepartureDateTime) + "',PNRNumber='" + SqlText(objEmployeeExpenseClaim.PNRNumber) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + EscapeSqlValue(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureDateTime) + "',PNRNumber='" + EscapeSqlValue(objEmployeeExpenseClaim.PNRNumber) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Train Claim")
                     {
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName + Environment.NewLine + "DepartureFrom-" + objEmployeeExpenseClaim.DepartureFrom + Environment.NewLine + "ArrivalTo-" + objEmployeeExpenseClaim.ArrivalTo + Environment.NewLine + "DepartureDateTime-" + objEmployeeExpenseClaim.DepartureDateTime + Environment.NewLine + "PNRNumber-" + objEmployeeExpenseClaim.PNRNumber;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + SqlText(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + SqlText(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + SqlText(objEmployeeExpenseClaim.DepartureDateTime) + "',PNRNumber='" + SqlText(objEmployeeExpenseClaim.PNRNumber) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + EscapeSqlValue(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureDateTime) + "',PNRNumber='" + EscapeSqlValue(objEmployeeExpenseClaim.PNRNumber) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Bus Claim")
                     {
                         // Same as the train layout but without PNRNumber.
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName + Environment.NewLine + "DepartureFrom-" + objEmployeeExpenseClaim.DepartureFrom + Environment.NewLine + "ArrivalTo-" + objEmployeeExpenseClaim.ArrivalTo + Environment.NewLine + "DepartureDateTime-" + objEmployeeExpenseClaim.DepartureDateTime;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + SqlText(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + SqlText(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + SqlText(objEmployeeExpenseClaim.DepartureDateTime) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',DepartureFrom='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureFrom) + "',ArrivalTo='" + EscapeSqlValue(objEmployeeExpenseClaim.ArrivalTo) + "',DepartureDateTime='" + EscapeSqlValue(objEmployeeExpenseClaim.DepartureDateTime) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Vehicle Repair Claim")
                     {
                         string Description = "RepairItems-" + objEmployeeExpenseClaim.RepairItems;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',RepairItems='" + SqlText(objEmployeeExpenseClaim.RepairItems) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',RepairItems='" + EscapeSqlValue(objEmployeeExpenseClaim.RepairItems) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Fuel Claim")
                     {
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName + Environment.NewLine + "TypeOfFuel-" + objEmployeeExpenseClaim.TypeOfFuel + Environment.NewLine + "ConsuptionType-" + objEmployeeExpenseClaim.ConsuptionType + Environment.NewLine + "FuelDistance_volume-" + objEmployeeExpenseClaim.FuelDistance_volume;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',TypeOfFuel='" + SqlText(objEmployeeExpenseClaim.TypeOfFuel) + "',ConsuptionType='" + SqlText(objEmployeeExpenseClaim.ConsuptionType) + "',FuelDistance_volume='" + SqlText(objEmployeeExpenseClaim.FuelDistance_volume) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',TypeOfFuel='" + EscapeSqlValue(objEmployeeExpenseClaim.TypeOfFuel) + "',ConsuptionType='" + EscapeSqlValue(objEmployeeExpenseClaim.ConsuptionType) + "',FuelDistance_volume='" + EscapeSqlValue(objEmployeeExpenseClaim.FuelDistance_volume) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Parking Claim")
                     {
                         string Description = "ParkingLocation-" + objEmployeeExpenseClaim.ParkingLocation + Environment.NewLine + "FromTime-" + objEmployeeExpenseClaim.FromTime + Environment.NewLine + "ToTime-" + objEmployeeExpenseClaim.ToTime;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',ParkingLocation='" + SqlText(objEmployeeExpenseClaim.ParkingLocation) + "',FromTime='" + SqlText(objEmployeeExpenseClaim.FromTime) + "',ToTime='" + SqlText(objEmployeeExpenseClaim.ToTime) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',ParkingLocation='" + EscapeSqlValue(objEmployeeExpenseClaim.ParkingLocation) + "',FromTime='" + EscapeSqlValue(objEmployeeExpenseClaim.FromTime) + "',ToTime='" + EscapeSqlValue(objEmployeeExpenseClaim.ToTime) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Hotel/Accommodation Claim")
                     {
                         string Description = "HotelName-" + objEmployeeExpenseClaim.HotelName + Environment.NewLine + "CheckInDate-" + objEmployeeExpenseClaim.CheckInDate + Environment.NewLine + "CheckOutDate-" + objEmployeeExpenseClaim.CheckOutDate + Environment.NewLine + "City-" + objEmployeeExpenseClaim.City;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',City='" + SqlText(objEmployeeExpenseClaim.City) + "',CheckInDate='" + SqlText(objEmployeeExpenseClaim.CheckInDate) + "',CheckOutDate='" + SqlText(objEmployeeExpenseClaim.CheckOutDate) + "',HotelName='" + SqlText(objEmployeeExpenseClaim.HotelName) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',City='" + EscapeSqlValue(objEmployeeExpenseClaim.City) + "',CheckInDate='" + EscapeSqlValue(objEmployeeExpenseClaim.CheckInDate) + "',CheckOutDate='" + EscapeSqlValue(objEmployeeExpenseClaim.CheckOutDate) + "',HotelName='" + EscapeSqlValue(objEmployeeExpenseClaim.HotelName) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Education/Training Claim")
                     {
                         string Description = "ParkingLocation-" + objEmployeeExpenseClaim.ParkingLocation + Environment.NewLine + "FromTime-" + objEmployeeExpenseClaim.FromTime + Environment.NewLine + "ToTime-" + objEmployeeExpenseClaim.ToTime;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',ParkingLocation='" + SqlText(objEmployeeExpenseClaim.ParkingLocation) + "',FromTime='" + SqlText(objEmployeeExpenseClaim.FromTime) + "',ToTime='" + SqlText(objEmployeeExpenseClaim.ToTime) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',ParkingLocation='" + EscapeSqlValue(objEmployeeExpenseClaim.ParkingLocation) + "',FromTime='" + EscapeSqlValue(objEmployeeExpenseClaim.FromTime) + "',ToTime='" + EscapeSqlValue(objEmployeeExpenseClaim.ToTime) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Conference Claim")
                     {
                         string Description = "ConferenceName-" + objEmployeeExpenseClaim.ConferenceName + Environment.NewLine + "ConferenceOrganizer-" + objEmployeeExpenseClaim.ConferenceOrganizer + Environment.NewLine + "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
                         // ConferenceDate is stored in its own column but is not included in the
                         // description text.
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',ConferenceName='" + SqlText(objEmployeeExpenseClaim.ConferenceName) + "',ConferenceOrganizer='" + SqlText(objEmployeeExpenseClaim.ConferenceOrganizer) + "',ConferenceDate='" + SqlText(objEmployeeExpenseClaim.ConferenceDate) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',ConferenceName='" + EscapeSqlValue(objEmployeeExpenseClaim.ConferenceName) + "',ConferenceOrganizer='" + EscapeSqlValue(objEmployeeExpenseClaim.ConferenceOrganizer) + "',ConferenceDate='" + EscapeSqlValue(objEmployeeExpenseClaim.ConferenceDate) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Entertainment Claim")
                     {
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Restaurant Claim")
                     {
                         string Description = "MerchantName-" + objEmployeeExpenseClaim.MerchantName + Environment.NewLine + "RestaurantOrEateryName-" + objEmployeeExpenseClaim.RestaurantOrEateryName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',RestaurantOrEateryName='" + SqlText(objEmployeeExpenseClaim.RestaurantOrEateryName) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',RestaurantOrEateryName='" + EscapeSqlValue(objEmployeeExpenseClaim.RestaurantOrEateryName) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Cooking Gas Claim")
                     {
                         string Description = "GasProvider-" + objEmployeeExpenseClaim.GasProvider + Environment.NewLine + "Quantity-" + objEmployeeExpenseClaim.Quantity + Environment.NewLine + "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',GasProvider='" + SqlText(objEmployeeExpenseClaim.GasProvider) + "',Quantity='" + SqlText(objEmployeeExpenseClaim.Quantity) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',GasProvider='" + EscapeSqlValue(objEmployeeExpenseClaim.GasProvider) + "',Quantity='" + EscapeSqlValue(objEmployeeExpenseClaim.Quantity) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Electricity Claim")
                     {
                         string Description = "ElecticityBoard-" + objEmployeeExpenseClaim.ElecticityBoard + Environment.NewLine + "UnitConsumed-" + objEmployeeExpenseClaim.UnitConsumed + Environment.NewLine + "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',ElecticityBoard='" + SqlText(objEmployeeExpenseClaim.ElecticityBoard) + "',UnitConsumed='" + SqlText(objEmployeeExpenseClaim.UnitConsumed) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',ElecticityBoard='" + EscapeSqlValue(objEmployeeExpenseClaim.ElecticityBoard) + "',UnitConsumed='" + EscapeSqlValue(objEmployeeExpenseClaim.UnitConsumed) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Mobile Bill Claim")
                     {
                         string Description = "NetworkProvider-" + objEmployeeExpenseClaim.NetworkProvider + Environment.NewLine + "NetworkPackage-" + objEmployeeExpenseClaim.NetworkPackage + Environment.NewLine + "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',NetworkProvider='" + SqlText(objEmployeeExpenseClaim.NetworkProvider) + "',NetworkPackage='" + SqlText(objEmployeeExpenseClaim.NetworkPackage) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',NetworkProvider='" + EscapeSqlValue(objEmployeeExpenseClaim.NetworkProvider) + "',NetworkPackage='" + EscapeSqlValue(objEmployeeExpenseClaim.NetworkPackage) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                     else if (ExpenseSubCategory == "Internet/Broadband Claim")
                     {
                         string Description = "NetworkProvider-" + objEmployeeExpenseClaim.NetworkProvider + Environment.NewLine + "DataConsumedInGB-" + objEmployeeExpenseClaim.DataConsumedInGB + Environment.NewLine + "MerchantName-" + objEmployeeExpenseClaim.MerchantName;
-                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + SqlText(objEmployeeExpenseClaim.MerchantName) + "',NetworkProvider='" + SqlText(objEmployeeExpenseClaim.NetworkProvider) + "',DataConsumedInGB='" + SqlText(objEmployeeExpenseClaim.DataConsumedInGB) + "',ExpenseDetailsDescription='" + SqlText(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
+                        str = "Update PRoll_EmployeeExpenseClaim Set MerchantName='" + EscapeSqlValue(objEmployeeExpenseClaim.MerchantName) + "',NetworkProvider='" + EscapeSqlValue(objEmployeeExpenseClaim.NetworkProvider) + "',DataConsumedInGB='" + EscapeSqlValue(objEmployeeExpenseClaim.DataConsumedInGB) + "',ExpenseDetailsDescription='" + EscapeSqlValue(Description) + "' where EmployeeExpenseClaimId=" + PayClaimId.ToString();
                     }
                 }
                 SmartOfficePayroll_ExecuteNonQuery(str, "");
@@ -309,9 +300,9 @@ namespace TorroTec.DataAccessLayer
                 // A blank FileName keeps the stored attachment: the second statement simply leaves
                 // the column out.
                 if (!string.IsNullOrWhiteSpace(objEmployeeExpenseClaim.FileName))
-                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET EmployeeId = " + objEmployeeExpenseClaim.EmployeeId.ToString() + ", PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#,InvoiceNumber = '" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "', InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + SqlText(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, EmployeeRemarks = '" + SqlText(objEmployeeExpenseClaim.EmployeeRemarks) + "', ManagerRemarks = '" + SqlText(objEmployeeExpenseClaim.ManagerRemarks) + "',ExpenseSubCategoryId = " + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + ",Amount = " + objEmployeeExpenseClaim.Amount.ToString() + ", ExpenseCategoryId = " + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",FileName = '" + SqlText(objEmployeeExpenseClaim.FileName) + "',ModeOfPayment = '" + SqlText(objEmployeeExpenseClaim.ModeOfPayment) + "',IsPaid=" + objEmployeeExpenseClaim.IsPaid.ToString() + ",AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "#,AdminRemarks='" + SqlText(objEmployeeExpenseClaim.AdminRemarks) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
+                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET EmployeeId = " + objEmployeeExpenseClaim.EmployeeId.ToString() + ", PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#,InvoiceNumber = '" + EscapeSqlValue(objEmployeeExpenseClaim.InvoiceNumber) + "', InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + EscapeSqlValue(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, EmployeeRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeRemarks) + "', ManagerRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.ManagerRemarks) + "',ExpenseSubCategoryId = " + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + ",Amount = " + objEmployeeExpenseClaim.Amount.ToString() + ", ExpenseCategoryId = " + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",FileName = '" + EscapeSqlValue(objEmployeeExpenseClaim.FileName) + "',ModeOfPayment = '" + EscapeSqlValue(objEmployeeExpenseClaim.ModeOfPayment) + "',IsPaid=" + objEmployeeExpenseClaim.IsPaid.ToString() + ",AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "#,AdminRemarks='" + EscapeSqlValue(objEmployeeExpenseClaim.AdminRemarks) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
                 else
-                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET EmployeeId = " + objEmployeeExpenseClaim.EmployeeId.ToString() + ", PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#,InvoiceNumber = '" + SqlText(objEmployeeExpenseClaim.InvoiceNumber) + "', InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + SqlText(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, EmployeeRemarks = '" + SqlText(objEmployeeExpenseClaim.EmployeeRemarks) + "', ManagerRemarks = '" + SqlText(objEmployeeExpenseClaim.ManagerRemarks) + "',ExpenseSubCategoryId = " + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + ",Amount = " + objEmployeeExpenseClaim.Amount.ToString() + ", ExpenseCategoryId = " + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",ModeOfPayment = '" + SqlText(objEmployeeExpenseClaim.ModeOfPayment) + "',IsPaid=" + objEmployeeExpenseClaim.IsPaid.ToString() + ",AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "#,AdminRemarks='" + SqlText(objEmployeeExpenseClaim.AdminRemarks) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
+                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET EmployeeId = " + objEmployeeExpenseClaim.EmployeeId.ToString() + ", PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#,InvoiceNumber = '" + EscapeSqlValue(objEmployeeExpenseClaim.InvoiceNumber) + "', InvoiceDate=#" + objEmployeeExpenseClaim.InvoiceDate.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + EscapeSqlValue(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, EmployeeRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeRemarks) + "', ManagerRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.ManagerRemarks) + "',ExpenseSubCategoryId = " + objEmployeeExpenseClaim.ExpenseSubCategoryId.ToString() + ",Amount = " + objEmployeeExpenseClaim.Amount.ToString() + ", ExpenseCategoryId = " + objEmployeeExpenseClaim.ExpenseCategoryId.ToString() + ",ModeOfPayment = '" + EscapeSqlValue(objEmployeeExpenseClaim.ModeOfPayment) + "',IsPaid=" + objEmployeeExpenseClaim.IsPaid.ToString() + ",AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "#,AdminRemarks='" + EscapeSqlValue(objEmployeeExpenseClaim.AdminRemarks) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
                 SmartOfficePayroll_ExecuteNonQuery(str, "");
                 return "Expense Claim Updated Successfully.";
             }
@@ -353,13 +344,13 @@ namespace TorroTec.DataAccessLayer
                 // The approver row is keyed by employee, subcategory, invoice number, amount and
                 // invoice date, not by claim id. Two claims sharing all five values share one
                 // approval record.
-                str = "select count(*) from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                str = "select count(*) from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                 int Count = SmartOfficePayroll_ExecuteScalarInt(str, "");
                 // The row is created on the first decision, so each level's update below always
                 // has a row to hit.
                 if (Count == 0)
                 {
-                    str = "insert into Proll_EmployeeExpenseApprover(EmployeeId,ExpenseSubCategoryId,InvoiceNumber,Amount,InvoiceDate) values(" + EmployeeId + "," + ExpenseSubCategoryId + ",'" + SqlText(InvoiceNumber) + "','" + Amount.ToString() + "','" + InvoiceDate.ToString("yyyy-MM-dd") + "')";
+                    str = "insert into Proll_EmployeeExpenseApprover(EmployeeId,ExpenseSubCategoryId,InvoiceNumber,Amount,InvoiceDate) values(" + EmployeeId + "," + ExpenseSubCategoryId + ",'" + EscapeSqlValue(InvoiceNumber) + "','" + Amount.ToString() + "','" + InvoiceDate.ToString("yyyy-MM-dd") + "')";
                     SmartOfficePayroll_ExecuteNonQuery(str, "");
                 }
 
@@ -372,14 +363,14 @@ namespace TorroTec.DataAccessLayer
                 {
                     if (IsApproved)
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsPrimaryManagerApproved=1,PrimaryManagerId=" + ManagerId + ",PrimaryManagerRemarks='" + SqlText(ManagerRemarks) + "',PrimaryManagerLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsPrimaryManagerApproved=1,PrimaryManagerId=" + ManagerId + ",PrimaryManagerRemarks='" + EscapeSqlValue(ManagerRemarks) + "',PrimaryManagerLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                     else
                     {
                         // A rejection clears the approval flag and the approver id to 0 but keeps
                         // the remarks, so a later approval at this level can overwrite it.
-                        str = "Update Proll_EmployeeExpenseApprover set IsPrimaryManagerApproved=0,PrimaryManagerId=0,PrimaryManagerRemarks='" + SqlText(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsPrimaryManagerApproved=0,PrimaryManagerId=0,PrimaryManagerRemarks='" + EscapeSqlValue(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                 }
@@ -391,12 +382,12 @@ namespace TorroTec.DataAccessLayer
                 {
                     if (IsApproved)
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsSecondaryApproved=1,SecondaryManagerId=" + ManagerId + ",SecondaryManagerRemarks='" + SqlText(ManagerRemarks) + "',SecondaryManagerLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsSecondaryApproved=1,SecondaryManagerId=" + ManagerId + ",SecondaryManagerRemarks='" + EscapeSqlValue(ManagerRemarks) + "',SecondaryManagerLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                     else
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsSecondaryApproved=0,SecondaryManagerId=0,SecondaryManagerRemarks='" + SqlText(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsSecondaryApproved=0,SecondaryManagerId=0,SecondaryManagerRemarks='" + EscapeSqlValue(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                 }
@@ -408,12 +399,12 @@ namespace TorroTec.DataAccessLayer
                 {
                     if (IsApproved)
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsCompanyHeadApproved=1,CompanyHeadId=" + ManagerId + ",CompanyHeadRemarks='" + SqlText(ManagerRemarks) + "',CompanyHeadLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsCompanyHeadApproved=1,CompanyHeadId=" + ManagerId + ",CompanyHeadRemarks='" + EscapeSqlValue(ManagerRemarks) + "',CompanyHeadLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                     else
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsCompanyHeadApproved=0,CompanyHeadId=0,CompanyHeadRemarks='" + SqlText(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsCompanyHeadApproved=0,CompanyHeadId=0,CompanyHeadRemarks='" + EscapeSqlValue(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
 
@@ -425,12 +416,12 @@ namespace TorroTec.DataAccessLayer
                 {
                     if (IsApproved)
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsDepartmentHeadApproved=1,DepartmentHeadId=" + ManagerId + ",DepartmentHeadRemarks='" + SqlText(ManagerRemarks) + "',DepartmentHeadLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsDepartmentHeadApproved=1,DepartmentHeadId=" + ManagerId + ",DepartmentHeadRemarks='" + EscapeSqlValue(ManagerRemarks) + "',DepartmentHeadLastModified=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
                     else
                     {
-                        str = "Update Proll_EmployeeExpenseApprover set IsDepartmentHeadApproved=0,DepartmentHeadId=0,DepartmentHeadRemarks='" + SqlText(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                        str = "Update Proll_EmployeeExpenseApprover set IsDepartmentHeadApproved=0,DepartmentHeadId=0,DepartmentHeadRemarks='" + EscapeSqlValue(ManagerRemarks) + "' where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                         SmartOfficePayroll_ExecuteNonQuery(str, "");
                     }
 
@@ -439,7 +430,7 @@ namespace TorroTec.DataAccessLayer
                 // The final check adds a condition only for levels the workflow requires. For
                 // example, with primary and company head required, both flags must be 1. If no
                 // level flag is configured, the mere existence of the row counts as approved.
-                str = "select count(*) from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
+                str = "select count(*) from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate.ToString("yyyy-MM-dd") + "#";
                 if (IsPrimaryCount > 0) str = str + " and IsPrimaryManagerApproved=1";
                 if (IsSeconCount > 0) str = str + " and IsSecondaryApproved=1";
                 if (IsCompCount > 0) str = str + " and IsCompanyHeadApproved=1";
@@ -488,9 +479,9 @@ namespace TorroTec.DataAccessLayer
                 // Only the web path writes ManagerAmount and Amount. The other path keeps the
                 // stored amounts.
                 if (IsCameFromWeb)
-                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET  PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + SqlText(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, ManagerRemarks = '" + SqlText(objEmployeeExpenseClaim.ManagerRemarks) + "',AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd") + "#,ManagerAmount=" + objEmployeeExpenseClaim.ManagerAmount.ToString() + ",Amount=" + objEmployeeExpenseClaim.Amount.ToString() + ",EmployeeClaimStatus='" + SqlText(objEmployeeExpenseClaim.EmployeeClaimStatus) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
+                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET  PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + EscapeSqlValue(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, ManagerRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.ManagerRemarks) + "',AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd") + "#,ManagerAmount=" + objEmployeeExpenseClaim.ManagerAmount.ToString() + ",Amount=" + objEmployeeExpenseClaim.Amount.ToString() + ",EmployeeClaimStatus='" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeClaimStatus) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
                 else
-                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET  PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + SqlText(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, ManagerRemarks = '" + SqlText(objEmployeeExpenseClaim.ManagerRemarks) + "',AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd") + "#,EmployeeClaimStatus='" + SqlText(objEmployeeExpenseClaim.EmployeeClaimStatus) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
+                    str = "UPDATE  PRoll_EmployeeExpenseClaim SET  PayrollMonth = #" + objEmployeeExpenseClaim.PayrollMonth.ToString("yyyy-MM-dd") + "#, IsApproved = '" + objEmployeeExpenseClaim.IsApproved.ToString() + "', ApprovedBy= '" + EscapeSqlValue(objEmployeeExpenseClaim.ApprovedBy) + "', ApprovedOn = #" + objEmployeeExpenseClaim.ApprovedOn.ToString("yyyy-MM-dd") + "#, ManagerRemarks = '" + EscapeSqlValue(objEmployeeExpenseClaim.ManagerRemarks) + "',AdminModifiedDate=#" + objEmployeeExpenseClaim.AdminModifiedDate.ToString("yyyy-MM-dd") + "#,EmployeeClaimStatus='" + EscapeSqlValue(objEmployeeExpenseClaim.EmployeeClaimStatus) + "'  WHERE  EmployeeExpenseClaimId = " + objEmployeeExpenseClaim.EmployeeExpenseClaimId.ToString();
                 
                 SmartOfficePayroll_ExecuteNonQuery(str, "");
                 return "Expense Claim Updated Successfully.";
@@ -507,7 +498,7 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public int GetEmployeeExpenseClaimIdByEmployeeIdInvoiceNumber(int EmployeeId, string InvoiceNumber,string PayrollMonth)
         {
-            string cmdText = " SELECT EmployeeExpenseClaimId FROM  PRoll_EmployeeExpenseClaim where EmployeeId=" + EmployeeId.ToString()+" and InvoiceNumber='"+ SqlText(InvoiceNumber) + "' and PayrollMonth='"+ SqlText(PayrollMonth) + "'";
+            string cmdText = " SELECT EmployeeExpenseClaimId FROM  PRoll_EmployeeExpenseClaim where EmployeeId=" + EmployeeId.ToString()+" and InvoiceNumber='"+ EscapeSqlValue(InvoiceNumber) + "' and PayrollMonth='"+ EscapeSqlValue(PayrollMonth) + "'";
             return SmartOfficePayroll_ExecuteScalarInt(cmdText, "");
         }
 
@@ -657,7 +648,7 @@ namespace TorroTec.DataAccessLayer
 
         public void UpdateFileNameTOTable(string FileName, int ExpenseClaimId)
         {
-            string cmdText = "UPDATE  PRoll_EmployeeExpenseClaim SET FileName = '" + SqlText(FileName) + "'  WHERE  EmployeeExpenseClaimId = " + ExpenseClaimId.ToString();
+            string cmdText = "UPDATE  PRoll_EmployeeExpenseClaim SET FileName = '" + EscapeSqlValue(FileName) + "'  WHERE  EmployeeExpenseClaimId = " + ExpenseClaimId.ToString();
             SmartOfficePayroll_ExecuteNonQuery(cmdText, "");
         }
         /// <summary>
@@ -755,7 +746,7 @@ namespace TorroTec.DataAccessLayer
                         IsSecondaryMgr = SmartOfficePayroll_ExecuteScalarBool(str, "");
                     }
 
-                    str = "select   * from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + SqlText(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate + "#";
+                    str = "select   * from Proll_EmployeeExpenseApprover where EmployeeId=" + EmployeeId + "  and ExpenseSubCategoryId=" + ExpenseSubCategoryId + " and InvoiceNumber='" + EscapeSqlValue(InvoiceNumber) + "' and Amount='" + Amount.ToString() + "' and InvoiceDate=#" + InvoiceDate + "#";
                     dt = SmartOfficePayroll_ReturnDataTable(str, "");
 
                     bool IsPrimaryApproved = false;

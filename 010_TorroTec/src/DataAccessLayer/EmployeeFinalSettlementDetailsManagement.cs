@@ -94,27 +94,27 @@ namespace TorroTec.DataAccessLayer
 						"'" + objEmployeeFinalSettlementDetails.PayrollMonth3Amount.ToString() + "'," +
 						"'" + objEmployeeFinalSettlementDetails.NoOfYears.ToString()  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.GratuityAmount.ToString() + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PaymentMode) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingLoanName1)  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingLoanName2)  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingLoanName3)  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingAdvanceName1)   + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingAdvanceName2)  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.PendingAdvanceName3)   + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName1) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName2) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName3) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName4) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName5) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EncachLeaveTypeName6)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PaymentMode) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingLoanName1)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingLoanName2)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingLoanName3)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingAdvanceName1)   + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingAdvanceName2)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.PendingAdvanceName3)   + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName1) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName2) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName3) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName4) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName5) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EncachLeaveTypeName6)  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction1Id.ToString()  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.AdditionalDeduction1Name)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.AdditionalDeduction1Name)  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction1Amount.ToString()  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction2Id.ToString()  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.AdditionalDeduction2Name)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.AdditionalDeduction2Name)  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction2Amount.ToString()  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction3Id.ToString()  + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.AdditionalDeduction3Name)  + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.AdditionalDeduction3Name)  + "'," +
 						"'" + objEmployeeFinalSettlementDetails.AdditionalDeduction3Amount.ToString()  + "'," +
 						"" + objEmployeeFinalSettlementDetails.LeaveType1EncashBalance.ToString() + "," +
 						"" + objEmployeeFinalSettlementDetails.LeaveType2EncashBalance.ToString() + "," +
@@ -122,11 +122,11 @@ namespace TorroTec.DataAccessLayer
 						"" + objEmployeeFinalSettlementDetails.LeaveType4EncashBalance.ToString() + "," +
 						"" + objEmployeeFinalSettlementDetails.LeaveType5EncashBalance.ToString() + "," +
 						"" + objEmployeeFinalSettlementDetails.LeaveType6EncashBalance.ToString() + "," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EarningType1) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EarningType2) + "'," +
-						"'" + SqlText(objEmployeeFinalSettlementDetails.EarningType3) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EarningType1) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EarningType2) + "'," +
+						"'" + EscapeSqlValue(objEmployeeFinalSettlementDetails.EarningType3) + "'," +
 						objEmployeeFinalSettlementDetails.ShortFallAmount.ToString() +  ",'" +
-						SqlText(objEmployeeFinalSettlementDetails.ReasonforLeaving) +  "'," +
+						EscapeSqlValue(objEmployeeFinalSettlementDetails.ReasonforLeaving) +  "'," +
 						objEmployeeFinalSettlementDetails.ExpenseClaimAmount.ToString() +  ")";
 				    SmartOfficePayroll_ExecuteNonQuery(Query, "");
 				EmployeesFinalSettlementUpdate(Convert.ToInt16(objEmployeeFinalSettlementDetails.EmployeeId),
@@ -709,11 +709,6 @@ namespace TorroTec.DataAccessLayer
 		        CloseConnection();
 		    }
       }
-
-		private static string SqlText(string value)
-		{
-			return value == null ? null : value.Replace("'", "''");
-		}
 
 		private static string SqlNumber(string value)
 		{

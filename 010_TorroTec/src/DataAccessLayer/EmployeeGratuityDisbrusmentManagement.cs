@@ -14,16 +14,6 @@ namespace TorroTec.DataAccessLayer
     /// </summary>
     public class EmployeeGratuityDisbrusmentManagement : DatabaseGlobal
     {
-        /// <summary>
-        /// Doubles every single quote so that a text value stays inside its quoted SQL literal, for
-        /// example O'Neil becomes O''Neil. Null passes through as null, and concatenation then
-        /// writes it as an empty string.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public void AddEmployeeGratuityDisbrusment(EmployeeGratuityDisbrusment objEmployeeGratuityDisbrusment)
         {
             try
@@ -45,10 +35,10 @@ namespace TorroTec.DataAccessLayer
                             	"(EmployeeId, SalaryConsidered, PaymentMode,DateOfPayment, ChequeDDNo, MaxAmount, NoOfYears, Salary, GratuityAmount, ExemptedAmount, TaxableAmount, ChequeDDDate,PayMonth,FormulaId) " +
 	                            "Values ( " +
 		                        objEmployeeGratuityDisbrusment.EmployeeId.ToString() + ", " +
-		                        "'" + EscapeSqlText(objEmployeeGratuityDisbrusment.SalaryConsidered) + "', '" +
-		                        EscapeSqlText(objEmployeeGratuityDisbrusment.PaymentMode) + "', '" +
+		                        "'" + EscapeSqlValue(objEmployeeGratuityDisbrusment.SalaryConsidered) + "', '" +
+		                        EscapeSqlValue(objEmployeeGratuityDisbrusment.PaymentMode) + "', '" +
                                         objEmployeeGratuityDisbrusment.DateOfPayment.ToString("yyyy-MM-dd") + "', '" +
-		                        EscapeSqlText(objEmployeeGratuityDisbrusment.ChequeDDNo) + "', '" +
+		                        EscapeSqlValue(objEmployeeGratuityDisbrusment.ChequeDDNo) + "', '" +
 		                        objEmployeeGratuityDisbrusment.MaxAmount.ToString() + "', '" +
 		                        objEmployeeGratuityDisbrusment.NoOfYears.ToString() + "','" +
                                         objEmployeeGratuityDisbrusment.Salary.ToString() + "', '" +
@@ -89,10 +79,10 @@ namespace TorroTec.DataAccessLayer
 
                 strQuery = "UPDATE PRoll_EmployeeGratuityDisbrusment SET " +
 		                        " EmployeeId = " + objEmployeeGratuityDisbrusment.EmployeeId.ToString() + ", " +
-		                        "SalaryConsidered = '" + EscapeSqlText(objEmployeeGratuityDisbrusment.SalaryConsidered) + "', " +
-		                        "PaymentMode = '" + EscapeSqlText(objEmployeeGratuityDisbrusment.PaymentMode) + "', " +
+		                        "SalaryConsidered = '" + EscapeSqlValue(objEmployeeGratuityDisbrusment.SalaryConsidered) + "', " +
+		                        "PaymentMode = '" + EscapeSqlValue(objEmployeeGratuityDisbrusment.PaymentMode) + "', " +
                                             "DateOfPayment = '" + objEmployeeGratuityDisbrusment.DateOfPayment.ToString("yyyy-MM-dd") + "', " +
-		                        "ChequeDDNo = '" + EscapeSqlText(objEmployeeGratuityDisbrusment.ChequeDDNo) + "', " +
+		                        "ChequeDDNo = '" + EscapeSqlValue(objEmployeeGratuityDisbrusment.ChequeDDNo) + "', " +
 		                        "MaxAmount = '" + objEmployeeGratuityDisbrusment.MaxAmount.ToString() + "', " +
 		                        "NoOfYears = '" + objEmployeeGratuityDisbrusment.NoOfYears.ToString() + "', " +
 		                        "Salary = '" + objEmployeeGratuityDisbrusment.Salary.ToString() + "', " +

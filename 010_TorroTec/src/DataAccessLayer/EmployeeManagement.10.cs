@@ -486,7 +486,7 @@ namespace TorroTec.DataAccessLayer
                         string strVal = lsEmployerPFRestrict[i];
                         // Single quotes in the value are doubled before it is placed in the SQL
                         // text.
-                        string query = "UPDATE Employees set IsEmployerPFRestrict='" + EscapeSqlTextValue(strVal) + "' where EmployeeId=" + empid;
+                        string query = "UPDATE Employees set IsEmployerPFRestrict='" + EscapeSqlValue(strVal) + "' where EmployeeId=" + empid;
                         // The id is put into the SQL unquoted, so the update runs only when it
                         // parses as a number.
                         if (IsNumericSqlIdValue(empid))
@@ -549,7 +549,7 @@ namespace TorroTec.DataAccessLayer
                     // raw position.
                     var strVal = EmployeePANNo.Split(',')[i];
                     var query1 =
-                           " UPDATE Employees set PANNo='" + EscapeSqlTextValue(strVal) + "' where EmployeeId=" + empid;
+                           " UPDATE Employees set PANNo='" + EscapeSqlValue(strVal) + "' where EmployeeId=" + empid;
                     if (IsNumericSqlIdValue(empid))
                         SmartOfficePayroll_ExecuteNonQuery(query1, "");
                 }
@@ -573,7 +573,7 @@ namespace TorroTec.DataAccessLayer
                  {
                      var strVal = EmployeeSalaryStructuredIds.Split(',')[i];
                      var query1 =
-                            " UPDATE Employees set SalaryStructureId='" + EscapeSqlTextValue(strVal) + "' where EmployeeId=" + empid;
+                            " UPDATE Employees set SalaryStructureId='" + EscapeSqlValue(strVal) + "' where EmployeeId=" + empid;
                      if (IsNumericSqlIdValue(empid))
                          SmartOfficePayroll_ExecuteNonQuery(query1, "");
                  }
@@ -582,14 +582,6 @@ namespace TorroTec.DataAccessLayer
              CloseConnection();
              return "";
          }
-
-        /// <summary>
-        /// Doubles single quotes for a T-SQL string literal. A null value becomes an empty string.
-        /// </summary>
-        private static string EscapeSqlTextValue(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Accepts anything that long.TryParse parses, such as "42" or "-7". A leading or trailing

@@ -39,69 +39,69 @@ namespace TorroTec.DataAccessLayer
 
             ralroNor.ClassObj.Employee objOldEmployee2 = GetEmployeeDetails(objEmployee.EmployeeId);
 
-            string StrEmployeeUpdate = "UPDATE Employees SET    EmployeeName ='" + EscapeSqlLiteral(objEmployee.EmployeeName) + "', IsZeroLWF = '" + objEmployee.IsZeroLWF.ToString() +
-                "' ,  EmployeeCode ='" + EscapeSqlLiteral(objEmployee.EmployeeCode) + "', StringCode ='" + EscapeSqlLiteral(objEmployee.StringCode) +
-                "', NumericCode ='" + objEmployee.NumericCode.ToString() + "', Gender ='" + EscapeSqlLiteral(objEmployee.Gender) +
+            string StrEmployeeUpdate = "UPDATE Employees SET    EmployeeName ='" + EscapeSqlValue(objEmployee.EmployeeName) + "', IsZeroLWF = '" + objEmployee.IsZeroLWF.ToString() +
+                "' ,  EmployeeCode ='" + EscapeSqlValue(objEmployee.EmployeeCode) + "', StringCode ='" + EscapeSqlValue(objEmployee.StringCode) +
+                "', NumericCode ='" + objEmployee.NumericCode.ToString() + "', Gender ='" + EscapeSqlValue(objEmployee.Gender) +
                 "',CompanyId ='" + objEmployee.CompanyId.ToString() + "', DepartmentId ='" + objEmployee.DepartmentId.ToString() +
-                "', Designation ='" + EscapeSqlLiteral(objEmployee.Designation) + "', CategoryId ='" + objEmployee.CategoryId.ToString() +
+                "', Designation ='" + EscapeSqlValue(objEmployee.Designation) + "', CategoryId ='" + objEmployee.CategoryId.ToString() +
                 "', MultiShiftGroupId ='" + objEmployee.MultiShiftGroupId.ToString() + "', DOJ ='" + objEmployee.DOJ.ToString("yyyy-MM-dd") +
                 "', DOR ='" + objEmployee.DOR.ToString("yyyy-MM-dd") + "', DOC ='" + objEmployee.DOC.ToString("yyyy-MM-dd") +
-                "', EmployeeCodeInDevice ='" + EscapeSqlLiteral(objEmployee.EmployeeCodeInDevice) + "',EmployeeRFIDNumber ='" + EscapeSqlLiteral(objEmployee.EmployeeRFIDNumber) +
-                "', EmployementType ='" + EscapeSqlLiteral(objEmployee.EmployementType) + "', Status ='" + EscapeSqlLiteral(objEmployee.Status) +
-                "', EmployeeDevicePassword ='" + EscapeSqlLiteral(objEmployee.EmployeeDevicePassword) + "', EmployeeDeviceGroup ='" + EscapeSqlLiteral(objEmployee.EmployeeDeviceGroup) +
-                "', FatherName ='" + EscapeSqlLiteral(objEmployee.FatherName) + "', MotherName ='" + EscapeSqlLiteral(objEmployee.MotherName) +
-                "', ResidentialAddress ='" + EscapeSqlLiteral(objEmployee.ResidentialAddress) + "', PermanentAddress ='" + EscapeSqlLiteral(objEmployee.PermanentAddress) +
-                "', ContactNo ='" + EscapeSqlLiteral(objEmployee.ContactNo) + "', Email ='" + EscapeSqlLiteral(objEmployee.Email) +
-                "', DOB ='" + objEmployee.DOB.ToString("yyyy-MM-dd") + "', PlaceOfBirth ='" + EscapeSqlLiteral(objEmployee.PlaceOfBirth) +
-                "', Nomenee1 ='" + EscapeSqlLiteral(objEmployee.Nomenee1) + "', Nomenee2 ='" + EscapeSqlLiteral(objEmployee.Nomenee2) +
-                "', Remarks ='" + EscapeSqlLiteral(objEmployee.Remarks) + "', RecordStatus ='" + objEmployee.RecordStatus.ToString() +
-                "', Location ='" + objEmployee.Location.ToString() + "', BLOODGROUP ='" + EscapeSqlLiteral(objEmployee.BLOODGROUP) +
-                "', WorkPlace ='" + EscapeSqlLiteral(objEmployee.WorkPlace) + "', ExtensionNo ='" + EscapeSqlLiteral(objEmployee.ExtensionNo) +
-                "', LoginName ='" + EscapeSqlLiteral(objEmployee.LoginName) + "', LoginPassword ='" + EscapeSqlLiteral(objEmployee.LoginPassword) +
-                "', Grade ='" + EscapeSqlLiteral(objEmployee.Grade) + "', Team ='" + EscapeSqlLiteral(objEmployee.Team) +
+                "', EmployeeCodeInDevice ='" + EscapeSqlValue(objEmployee.EmployeeCodeInDevice) + "',EmployeeRFIDNumber ='" + EscapeSqlValue(objEmployee.EmployeeRFIDNumber) +
+                "', EmployementType ='" + EscapeSqlValue(objEmployee.EmployementType) + "', Status ='" + EscapeSqlValue(objEmployee.Status) +
+                "', EmployeeDevicePassword ='" + EscapeSqlValue(objEmployee.EmployeeDevicePassword) + "', EmployeeDeviceGroup ='" + EscapeSqlValue(objEmployee.EmployeeDeviceGroup) +
+                "', FatherName ='" + EscapeSqlValue(objEmployee.FatherName) + "', MotherName ='" + EscapeSqlValue(objEmployee.MotherName) +
+                "', ResidentialAddress ='" + EscapeSqlValue(objEmployee.ResidentialAddress) + "', PermanentAddress ='" + EscapeSqlValue(objEmployee.PermanentAddress) +
+                "', ContactNo ='" + EscapeSqlValue(objEmployee.ContactNo) + "', Email ='" + EscapeSqlValue(objEmployee.Email) +
+                "', DOB ='" + objEmployee.DOB.ToString("yyyy-MM-dd") + "', PlaceOfBirth ='" + EscapeSqlValue(objEmployee.PlaceOfBirth) +
+                "', Nomenee1 ='" + EscapeSqlValue(objEmployee.Nomenee1) + "', Nomenee2 ='" + EscapeSqlValue(objEmployee.Nomenee2) +
+                "', Remarks ='" + EscapeSqlValue(objEmployee.Remarks) + "', RecordStatus ='" + objEmployee.RecordStatus.ToString() +
+                "', Location ='" + objEmployee.Location.ToString() + "', BLOODGROUP ='" + EscapeSqlValue(objEmployee.BLOODGROUP) +
+                "', WorkPlace ='" + EscapeSqlValue(objEmployee.WorkPlace) + "', ExtensionNo ='" + EscapeSqlValue(objEmployee.ExtensionNo) +
+                "', LoginName ='" + EscapeSqlValue(objEmployee.LoginName) + "', LoginPassword ='" + EscapeSqlValue(objEmployee.LoginPassword) +
+                "', Grade ='" + EscapeSqlValue(objEmployee.Grade) + "', Team ='" + EscapeSqlValue(objEmployee.Team) +
                 "', IsRecieveNotification ='" + objEmployee.IsRecieveNotification.ToString() + "', HolidayGroup ='" + objEmployee.HolidayGroup.ToString() +
-                "', ShiftGroupId ='" + objEmployee.ShiftGroupId.ToString() + "', LastModifiedBy ='" + EscapeSqlLiteral(objEmployee.LastModifiedBy) +
-                "', ShiftRotationMasterId ='" + objEmployee.ShiftRotationMasterId.ToString() + "', ReportTo ='" + EscapeSqlLiteral(objEmployee.ReportTo) +
-                "', ShiftType ='" + EscapeSqlLiteral(objEmployee.ShiftType) + "', OfficialPhone ='" + EscapeSqlLiteral(objEmployee.OfficialPhone) +
-                "', OfficialMobile ='" + EscapeSqlLiteral(objEmployee.OfficialMobile) + "', PersonaleMailID ='" + EscapeSqlLiteral(objEmployee.PersonaleMailID) +
-                "', UIDNo ='" + EscapeSqlLiteral(objEmployee.UIDNo) + "', PANNo ='" + EscapeSqlLiteral(objEmployee.PANNo) +
-                "', VoterIdNo ='" + EscapeSqlLiteral(objEmployee.VoterIdNo) + "', BankAccountNumber ='" + EscapeSqlLiteral(objEmployee.BankAccountNumber) +
-                "', ModeOfPayment ='" + EscapeSqlLiteral(objEmployee.ModeOfPayment) +
+                "', ShiftGroupId ='" + objEmployee.ShiftGroupId.ToString() + "', LastModifiedBy ='" + EscapeSqlValue(objEmployee.LastModifiedBy) +
+                "', ShiftRotationMasterId ='" + objEmployee.ShiftRotationMasterId.ToString() + "', ReportTo ='" + EscapeSqlValue(objEmployee.ReportTo) +
+                "', ShiftType ='" + EscapeSqlValue(objEmployee.ShiftType) + "', OfficialPhone ='" + EscapeSqlValue(objEmployee.OfficialPhone) +
+                "', OfficialMobile ='" + EscapeSqlValue(objEmployee.OfficialMobile) + "', PersonaleMailID ='" + EscapeSqlValue(objEmployee.PersonaleMailID) +
+                "', UIDNo ='" + EscapeSqlValue(objEmployee.UIDNo) + "', PANNo ='" + EscapeSqlValue(objEmployee.PANNo) +
+                "', VoterIdNo ='" + EscapeSqlValue(objEmployee.VoterIdNo) + "', BankAccountNumber ='" + EscapeSqlValue(objEmployee.BankAccountNumber) +
+                "', ModeOfPayment ='" + EscapeSqlValue(objEmployee.ModeOfPayment) +
                 "', SalaryCalculateFrom ='" + objEmployee.SalaryCalculateFrom.ToString("yyyy-MM-dd") + "', ISESINo ='" + objEmployee.ISESINo.ToString() +
-                "', ESINo ='" + EscapeSqlLiteral(objEmployee.ESINo) + "', ESIDispensary ='" + EscapeSqlLiteral(objEmployee.ESIDispensary) +
-                "', ISPFNo ='" + objEmployee.ISPFNo.ToString() + "', PFNo ='" + EscapeSqlLiteral(objEmployee.PFNo) +
-                "', PFNoDeptFile ='" + EscapeSqlLiteral(objEmployee.PFNoDeptFile) + "', IsRestrictPFcontri ='" + objEmployee.IsRestrictPFcontri.ToString() +
+                "', ESINo ='" + EscapeSqlValue(objEmployee.ESINo) + "', ESIDispensary ='" + EscapeSqlValue(objEmployee.ESIDispensary) +
+                "', ISPFNo ='" + objEmployee.ISPFNo.ToString() + "', PFNo ='" + EscapeSqlValue(objEmployee.PFNo) +
+                "', PFNoDeptFile ='" + EscapeSqlValue(objEmployee.PFNoDeptFile) + "', IsRestrictPFcontri ='" + objEmployee.IsRestrictPFcontri.ToString() +
                 "', IsZeroPension ='" + objEmployee.IsZeroPension.ToString() + "', IsZeroPT ='" + objEmployee.IsZeroPT.ToString() +
-                "', IsTDSNotApplicable ='" + objEmployee.IsTDSNotApplicable.ToString() + "', WardCircle ='" + EscapeSqlLiteral(objEmployee.WardCircle) +
+                "', IsTDSNotApplicable ='" + objEmployee.IsTDSNotApplicable.ToString() + "', WardCircle ='" + EscapeSqlValue(objEmployee.WardCircle) +
                 "', SalaryStructureId ='" + objEmployee.SalaryStructureId.ToString() +
                 "',IsMetro='" + objEmployee.IsMetro.ToString() + "',IsInternationalWorker='" + objEmployee.IsInternationalWorker.ToString() +
                 "',IsEmployerPFRestrict='" + objEmployee.IsEmployerPFRestrict.ToString() +
                 "',IsContractEmployee='" + objEmployee.IsContractEmployee.ToString() + "',ISGratuity='" + objEmployee.ISGratuity.ToString() +
-                "',ResignationCode='" + EscapeSqlLiteral(objEmployee.ResignationCode) +
-                "',ReasonForLeaving='" + EscapeSqlLiteral(objEmployee.ReasonForLeaving) +
+                "',ResignationCode='" + EscapeSqlValue(objEmployee.ResignationCode) +
+                "',ReasonForLeaving='" + EscapeSqlValue(objEmployee.ReasonForLeaving) +
                 "',FinalSettlementSalaryHoldFrom='" + objEmployee.FinalSettlementSalaryHoldFrom.ToString("yyyy-MM-dd") +
                 "',NoticePeriodDays='" + objEmployee.NoticePeriodDays.ToString() +
                 "',ShortFallInNotice='" + objEmployee.ShortFallInNotice.ToString() +
-                "',ExitInterviewRemarks='" + EscapeSqlLiteral(objEmployee.ExitInterviewRemarks) +
-                "',ExitRemarks='" + EscapeSqlLiteral(objEmployee.ExitRemarks) +
-                "',SpouseName='" + EscapeSqlLiteral(objEmployee.SpouseName) +
+                "',ExitInterviewRemarks='" + EscapeSqlValue(objEmployee.ExitInterviewRemarks) +
+                "',ExitRemarks='" + EscapeSqlValue(objEmployee.ExitRemarks) +
+                "',SpouseName='" + EscapeSqlValue(objEmployee.SpouseName) +
                 "',ExitInterviewDate='" + ((DateTime)objEmployee.ExitInterviewDate).ToString("yyyy-MM-dd") +
                 "',ResignationSubmittedOn='" + ((DateTime)objEmployee.ResignationSubmittedOn).ToString("yyyy-MM-dd") +
                 "',TentativeLeavingDate='" + Convert.ToDateTime((DateTime?)objEmployee.TentativeLeavingDate).ToString("yyyy-MM-dd") +
                 "',DateOfJoiningPF='" + Convert.ToDateTime((DateTime?)objEmployee.DateOfJoiningPF).ToString("yyyy-MM-dd") +
                 "',DateOfExitPF='" + Convert.ToDateTime((DateTime?)objEmployee.DateOfExitPF).ToString("yyyy-MM-dd") +
                 "',FinancialInstitutionId='" + objEmployee.FinancialInstitutionId.ToString() +
-                "',DrivingLicenseNo='" + EscapeSqlLiteral(objEmployee.DrivingLicenseNo) + "',AadharCardNo='" + EscapeSqlLiteral(objEmployee.AadharCardNo) +
-                "',RationCardNo='" + EscapeSqlLiteral(objEmployee.RationCardNo) + "',PassportNo='" + EscapeSqlLiteral(objEmployee.PassportNo) +
-                "',ModeOfSalaryCalculation='" + EscapeSqlLiteral(objEmployee.ModeOfSalaryCalculation) + "',UANNo='" + EscapeSqlLiteral(objEmployee.UANNo) +
-                "' ,  AccountHolder = '" + EscapeSqlLiteral(objEmployee.AccountHolder) +
-                "' ,IFSCCode = '" + EscapeSqlLiteral(objEmployee.IFSCCode) +
+                "',DrivingLicenseNo='" + EscapeSqlValue(objEmployee.DrivingLicenseNo) + "',AadharCardNo='" + EscapeSqlValue(objEmployee.AadharCardNo) +
+                "',RationCardNo='" + EscapeSqlValue(objEmployee.RationCardNo) + "',PassportNo='" + EscapeSqlValue(objEmployee.PassportNo) +
+                "',ModeOfSalaryCalculation='" + EscapeSqlValue(objEmployee.ModeOfSalaryCalculation) + "',UANNo='" + EscapeSqlValue(objEmployee.UANNo) +
+                "' ,  AccountHolder = '" + EscapeSqlValue(objEmployee.AccountHolder) +
+                "' ,IFSCCode = '" + EscapeSqlValue(objEmployee.IFSCCode) +
                 "',IsExcludePayroll='" + objEmployee.IsExcludePayroll.ToString() + "',IsOldEmployee='" + objEmployee.IsOldEmployee.ToString() +
                 "',IsOverridePFSetting='" + objEmployee.IsOverridePFSetting.ToString() + "',BasicRateDaily='" + objEmployee.BasicRateDaily.ToString() +
                 "',DailyWage1='" + objEmployee.DailyWage1.ToString() + "',DailyWage2='" + objEmployee.DailyWage2.ToString() +
                 "',DailyWage3='" + objEmployee.DailyWage3.ToString() + "',DailyWage4='" + objEmployee.DailyWage4.ToString() +
                 "',DailyWage5='" + objEmployee.DailyWage5.ToString() + "',DailyWage6='" + objEmployee.DailyWage6.ToString() +
-                "',NameAsPerAadhar='" + EscapeSqlLiteral(objEmployee.NameAsPerAadhar) + "',IsZeroHRA=" + objEmployee.IsZeroHRA.ToString() +
+                "',NameAsPerAadhar='" + EscapeSqlValue(objEmployee.NameAsPerAadhar) + "',IsZeroHRA=" + objEmployee.IsZeroHRA.ToString() +
                 ",IsZeroPTDeduction=" + objEmployee.IsZeroPTDeduction.ToString() + ",IsZeroITDeduction=" + objEmployee.IsZeroITDeduction.ToString() +
                 ",IsZeroSection10Exemption=" + objEmployee.IsZeroSection10Exemption.ToString() +
                 ",ApplicableFinancialYearSetting=" + objEmployee.ApplicableFinancialYearSetting.ToString() +
@@ -134,7 +134,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.EmployeeCode))
             {
                 QueryCode = "SELECT Count(*) from Employees where EmployeeCode='" +
-                            EscapeSqlLiteral(objEmployee.EmployeeCode) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                            EscapeSqlValue(objEmployee.EmployeeCode) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 RecordCount = Convert.ToInt16(SmartOfficePayroll_ExecuteScalarInt(QueryCode, ""));
 
@@ -148,7 +148,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.EmployeeCodeInDevice))
             {
                 QueryCode = "SELECT Count(*) from Employees where EmployeeCodeInDevice='" +
-                           EscapeSqlLiteral(objEmployee.EmployeeCodeInDevice) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                           EscapeSqlValue(objEmployee.EmployeeCodeInDevice) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 RecordCount = Convert.ToInt16(SmartOfficePayroll_ExecuteScalarInt(QueryCode, ""));
 
@@ -163,7 +163,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.PFNo))
             {
                 QueryCode = "SELECT EmployeeCode from Employees where PFNo='" +
-                EscapeSqlLiteral(objEmployee.PFNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                EscapeSqlValue(objEmployee.PFNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 string EmployeeCode = SmartOfficePayroll_ExecuteScalarString(QueryCode, "");
 
@@ -178,7 +178,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.ESINo))
             {
                 QueryCode = "SELECT EmployeeCode from Employees where ESINo='" +
-                EscapeSqlLiteral(objEmployee.ESINo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                EscapeSqlValue(objEmployee.ESINo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 string EmployeeCode = SmartOfficePayroll_ExecuteScalarString(QueryCode, "");
 
@@ -192,7 +192,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.UANNo))
             {
                 QueryCode = "SELECT EmployeeCode from Employees where UANNo='" +
-                EscapeSqlLiteral(objEmployee.UANNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                EscapeSqlValue(objEmployee.UANNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 string EmployeeCode = SmartOfficePayroll_ExecuteScalarString(QueryCode, "");
 
@@ -206,7 +206,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.PANNo))
             {
                 QueryCode = "SELECT EmployeeCode from Employees where PANNo='" +
-                EscapeSqlLiteral(objEmployee.PANNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                EscapeSqlValue(objEmployee.PANNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 string EmployeeCode = SmartOfficePayroll_ExecuteScalarString(QueryCode, "");
 
@@ -220,7 +220,7 @@ namespace TorroTec.DataAccessLayer
             if (!string.IsNullOrWhiteSpace(objEmployee.UIDNo))
             {
                 QueryCode = "SELECT EmployeeCode from Employees where UIDNo='" +
-                EscapeSqlLiteral(objEmployee.UIDNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
+                EscapeSqlValue(objEmployee.UIDNo) + "' and EmployeeId<>" + objEmployee.EmployeeId.ToString() + " and RecordStatus=1";
 
                 string EmployeeCode = SmartOfficePayroll_ExecuteScalarString(QueryCode, "");
 
@@ -247,13 +247,6 @@ namespace TorroTec.DataAccessLayer
             //ESINo
             if (!string.IsNullOrWhiteSpace(objEmployee.ESINo) && objEmployee.ESINo.Length != 10)
                 throw new Exception("please Enter Valid ESINo.");
-        }
-
-        private static string EscapeSqlLiteral(object value)
-        {
-            if (value == null)
-                return "";
-            return value.ToString().Replace("'", "''");
         }
 
         private static string SqlInteger(string value)
@@ -508,7 +501,7 @@ namespace TorroTec.DataAccessLayer
                     if (string.IsNullOrWhiteSpace(PFCodeSegment))
                         PFCodeSegment = "0";
 
-                    string Q = "Update Employees set  PFNoDeptFile='" + EscapeSqlLiteral(PFCodeSegment) + "' where EmployeeId=" + SqlInteger(EmployeeId);
+                    string Q = "Update Employees set  PFNoDeptFile='" + EscapeSqlValue(PFCodeSegment) + "' where EmployeeId=" + SqlInteger(EmployeeId);
                     SmartOfficePayroll_ExecuteNonQuery(Q, "");
                 }
                 catch (Exception)

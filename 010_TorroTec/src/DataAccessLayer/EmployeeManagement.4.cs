@@ -35,7 +35,7 @@ namespace TorroTec.DataAccessLayer
             // contain.
             string strSql = " SELECT *"
                           + "   FROM   Employees "
-                          + "   WHERE  EmployeeCode =" + "'" + EscapeSqlLiteral(EmployeeCode) + "'";
+                          + "   WHERE  EmployeeCode =" + "'" + EscapeSqlValue(EmployeeCode) + "'";
             SmartOfficePayroll_FillDataset(strSql, "", dsRecords, "");
             // Only the first returned row is read. The query has no ORDER BY, so if several rows
             // share the code, which one comes first is left to the server.
@@ -282,7 +282,7 @@ namespace TorroTec.DataAccessLayer
             int intSalaryStructureId = 0;
             // The structure is looked up by SalaryStructureName, not by the SalaryStructureId held
             // on objEmployee.
-            intSalaryStructureId = SmartOfficePayroll_ExecuteScalarInt("select SalaryStructureId from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlLiteral(objEmployee.SalaryStructureName) + "'", "");
+            intSalaryStructureId = SmartOfficePayroll_ExecuteScalarInt("select SalaryStructureId from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlValue(objEmployee.SalaryStructureName) + "'", "");
             // A result of 0 is treated as no structure with that name. One is then created with
             // actual-days-per-month, the rate defined on gross and 30 calendar days, and its id is
             // read back by name. If that second lookup also gives 0, then 0 is what gets written
@@ -302,7 +302,7 @@ namespace TorroTec.DataAccessLayer
                 Objs.SalaryStructureId = 0;
                 Objs.SalaryStructureName = objEmployee.SalaryStructureName;
                 obj.AddSalaryStructure(Objs);
-                intSalaryStructureId = SmartOfficePayroll_ExecuteScalarInt("select SalaryStructureId from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlLiteral(objEmployee.SalaryStructureName) + "'", "");
+                intSalaryStructureId = SmartOfficePayroll_ExecuteScalarInt("select SalaryStructureId from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlValue(objEmployee.SalaryStructureName) + "'", "");
             }
             // The id resolved above, whether found or newly created, replaces whatever
             // SalaryStructureId the caller passed in.
@@ -313,11 +313,11 @@ namespace TorroTec.DataAccessLayer
             // SalaryCalculateFrom is written in yyyy-MM-dd form. Every row whose EmployeeCode
             // matches is updated, and no row changes if none matches.
             string strSql = "UPDATE Employees "
-                        + " SET    BankAccountNumber = '" + EscapeSqlLiteral(objEmployee.BankAccountNumber) + "', ModeOfPayment = '" + EscapeSqlLiteral(objEmployee.ModeOfPayment) + "', SalaryCalculateFrom = '" + objEmployee.SalaryCalculateFrom.ToString("yyyy-MM-dd") + "',"
-                        + "ISESINo = '" + objEmployee.ISESINo.ToString() + "', ESINo = '" + EscapeSqlLiteral(objEmployee.ESINo) + "', IFSCCode = '" + EscapeSqlLiteral(objEmployee.IFSCCode) + "', ESIDispensary = '" + EscapeSqlLiteral(objEmployee.ESIDispensary) + "', ISPFNo = '" + objEmployee.ISPFNo.ToString() + "', PFNo = '" + EscapeSqlLiteral(objEmployee.PFNo) + "', PFNoDeptFile= '" + EscapeSqlLiteral(objEmployee.PFNoDeptFile) + "', "
+                        + " SET    BankAccountNumber = '" + EscapeSqlValue(objEmployee.BankAccountNumber) + "', ModeOfPayment = '" + EscapeSqlValue(objEmployee.ModeOfPayment) + "', SalaryCalculateFrom = '" + objEmployee.SalaryCalculateFrom.ToString("yyyy-MM-dd") + "',"
+                        + "ISESINo = '" + objEmployee.ISESINo.ToString() + "', ESINo = '" + EscapeSqlValue(objEmployee.ESINo) + "', IFSCCode = '" + EscapeSqlValue(objEmployee.IFSCCode) + "', ESIDispensary = '" + EscapeSqlValue(objEmployee.ESIDispensary) + "', ISPFNo = '" + objEmployee.ISPFNo.ToString() + "', PFNo = '" + EscapeSqlValue(objEmployee.PFNo) + "', PFNoDeptFile= '" + EscapeSqlValue(objEmployee.PFNoDeptFile) + "', "
                         + "IsRestrictPFcontri = '" + objEmployee.IsRestrictPFcontri.ToString() + "', IsZeroPension = '" + objEmployee.IsZeroPension.ToString() + "', IsZeroPT = '" + objEmployee.IsZeroPT.ToString() + "',IsTDSNotApplicable = '" + objEmployee.IsTDSNotApplicable.ToString() + "', "
-                        + "WardCircle = '" + EscapeSqlLiteral(objEmployee.WardCircle) + "', SalaryStructureId = '" + objEmployee.SalaryStructureId.ToString() + "',IsMetro='" + objEmployee.IsMetro.ToString() + "',IsEmployerPFRestrict='" + objEmployee.IsEmployerPFRestrict.ToString() + "',IsInternationalWorker='" + objEmployee.IsInternationalWorker.ToString() + "',IsContractEmployee='" + objEmployee.IsContractEmployee.ToString() + "',ISGratuity='" + objEmployee.ISGratuity.ToString() + "',UANNo='" + EscapeSqlLiteral(objEmployee.UANNo) + "',FinancialInstitutionId='" + objEmployee.FinancialInstitutionId.ToString() + "',PANNo='" + EscapeSqlLiteral(objEmployee.PANNo) + "'"
-                        + " WHERE  EmployeeCode = '" + EscapeSqlLiteral(objEmployee.EmployeeCode) + "'";
+                        + "WardCircle = '" + EscapeSqlValue(objEmployee.WardCircle) + "', SalaryStructureId = '" + objEmployee.SalaryStructureId.ToString() + "',IsMetro='" + objEmployee.IsMetro.ToString() + "',IsEmployerPFRestrict='" + objEmployee.IsEmployerPFRestrict.ToString() + "',IsInternationalWorker='" + objEmployee.IsInternationalWorker.ToString() + "',IsContractEmployee='" + objEmployee.IsContractEmployee.ToString() + "',ISGratuity='" + objEmployee.ISGratuity.ToString() + "',UANNo='" + EscapeSqlValue(objEmployee.UANNo) + "',FinancialInstitutionId='" + objEmployee.FinancialInstitutionId.ToString() + "',PANNo='" + EscapeSqlValue(objEmployee.PANNo) + "'"
+                        + " WHERE  EmployeeCode = '" + EscapeSqlValue(objEmployee.EmployeeCode) + "'";
             SmartOfficePayroll_ExecuteNonQuery(strSql, "");
             // This method always returns an empty string.
             return "";
@@ -330,19 +330,9 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public int GetEmployeeIdByEmployeeCode(string EmployeeCode)
         {
-            int intEmployeeId = SmartOfficePayroll_ExecuteScalarInt("Select EmployeeId from employees where EmployeeCode='" + EscapeSqlLiteral(EmployeeCode.Trim()) + "'", "");
+            int intEmployeeId = SmartOfficePayroll_ExecuteScalarInt("Select EmployeeId from employees where EmployeeCode='" + EscapeSqlValue(EmployeeCode.Trim()) + "'", "");
             return intEmployeeId;
         }
 
-        /// <summary>
-        /// Doubles every single quote so the value stays inside its quoted SQL literal, for example
-        /// O'Brien becomes O''Brien. A null input returns null, and concatenating null into a
-        /// string adds nothing, so a null field is written as the empty literal '' and never as SQL
-        /// NULL.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

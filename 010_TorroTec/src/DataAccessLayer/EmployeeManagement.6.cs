@@ -97,7 +97,7 @@ namespace TorroTec.DataAccessLayer
             int somename;
             // Matches the reason text exactly. ExecuteScalarInt decides what comes back when no
             // row matches.
-            string Qry = "SELECT ReasonCode FROM   Proll_ZeroPayDaysESIReasonCodes WHERE  (Reason = '" + SqlText(Reason) + "')  ";          
+            string Qry = "SELECT ReasonCode FROM   Proll_ZeroPayDaysESIReasonCodes WHERE  (Reason = '" + EscapeSqlValue(Reason) + "')  ";          
              somename = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
             return somename;
         }
@@ -292,7 +292,7 @@ where SalaryMonthYear=#" + SqlDate(SalaryMonthYear) + "# and RecordStatus=1 and 
             SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             // Each numeric field is written with ToString() under the current culture. The query
             // text therefore depends on the thread culture's decimal separator.
-            Qry = "insert into EmployeesGrossCTC(EmployeeId,CTC,GrossSalary,EffectiveFrom,DerivableTotal,LastModifiedDate,LastModifiedBy,PfEmpeeTheoriticalamount,PfEmperTheoriticalamount,ESIEmpeeTheoriticalAmount,ESIEmperTheoriticalAmount,PTTheoriticalAmount)values(" + objEmployeesGrossCTC.EmployeeId.ToString() + "," + objEmployeesGrossCTC.CTC.ToString() + "," + objEmployeesGrossCTC.GrossSalary.ToString() + ",'" + objEmployeesGrossCTC.EffectiveFrom.ToString("yyyy-MM-dd") + "'," + objEmployeesGrossCTC.DerivableTotal.ToString() + ",'" + objEmployeesGrossCTC.LastModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + SqlText(Convert.ToString(objEmployeesGrossCTC.LastModifiedBy)) + "'," + objEmployeesGrossCTC.PfEmpeeTheoriticalamount.ToString() + "," + objEmployeesGrossCTC.PfEmperTheoriticalamount.ToString() + "," + objEmployeesGrossCTC.ESIEmpeeTheoriticalAmount.ToString() + "," + objEmployeesGrossCTC.ESIEmperTheoriticalAmount.ToString() + "," + objEmployeesGrossCTC.PTTheoriticalAmount.ToString() + ")";
+            Qry = "insert into EmployeesGrossCTC(EmployeeId,CTC,GrossSalary,EffectiveFrom,DerivableTotal,LastModifiedDate,LastModifiedBy,PfEmpeeTheoriticalamount,PfEmperTheoriticalamount,ESIEmpeeTheoriticalAmount,ESIEmperTheoriticalAmount,PTTheoriticalAmount)values(" + objEmployeesGrossCTC.EmployeeId.ToString() + "," + objEmployeesGrossCTC.CTC.ToString() + "," + objEmployeesGrossCTC.GrossSalary.ToString() + ",'" + objEmployeesGrossCTC.EffectiveFrom.ToString("yyyy-MM-dd") + "'," + objEmployeesGrossCTC.DerivableTotal.ToString() + ",'" + objEmployeesGrossCTC.LastModifiedDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(Convert.ToString(objEmployeesGrossCTC.LastModifiedBy)) + "'," + objEmployeesGrossCTC.PfEmpeeTheoriticalamount.ToString() + "," + objEmployeesGrossCTC.PfEmperTheoriticalamount.ToString() + "," + objEmployeesGrossCTC.ESIEmpeeTheoriticalAmount.ToString() + "," + objEmployeesGrossCTC.ESIEmperTheoriticalAmount.ToString() + "," + objEmployeesGrossCTC.PTTheoriticalAmount.ToString() + ")";
             SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             CloseConnection();
         }
@@ -301,7 +301,7 @@ where SalaryMonthYear=#" + SqlDate(SalaryMonthYear) + "# and RecordStatus=1 and 
             OpenConnection();
             // DerivableTotal is written as a quoted text literal, and LastModifiedDate takes the
             // server's local time.
-            string Qry = "Update EmployeesGrossCTC set DerivableTotal='" + SqlText(DerivableTotal) + "',LastModifiedDate=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + SqlNumber(EmployeeId) + " and EffectiveFrom=#" + SqlDate(EffectiveFrom) + "#";
+            string Qry = "Update EmployeesGrossCTC set DerivableTotal='" + EscapeSqlValue(DerivableTotal) + "',LastModifiedDate=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where EmployeeId=" + SqlNumber(EmployeeId) + " and EffectiveFrom=#" + SqlDate(EffectiveFrom) + "#";
             SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             CloseConnection();
         }
@@ -444,26 +444,17 @@ where SalaryMonthYear=#" + SqlDate(SalaryMonthYear) + "# and RecordStatus=1 and 
                     {
                         foreach (Employee employee in objEmployeeList)
                         {
-                            string Qry = "Insert into proll_EmployeeSalaryChangeAudit(EmployeeId,LastModifiedDate,PayrollMonth,ScreenName) values(" + employee.EmployeeId.ToString() + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + SqlText(PayrollMonth) + "','" + SqlText(ScreenName) + "')";
+                            string Qry = "Insert into proll_EmployeeSalaryChangeAudit(EmployeeId,LastModifiedDate,PayrollMonth,ScreenName) values(" + employee.EmployeeId.ToString() + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(PayrollMonth) + "','" + EscapeSqlValue(ScreenName) + "')";
                             SmartOfficePayroll_ExecuteNonQuery(Qry, "");
                         }
                     }
                     else
                     { 
-                        string Qry = "Insert into proll_EmployeeSalaryChangeAudit(EmployeeId,LastModifiedDate,PayrollMonth) values(" + SqlNumber(EmployeeId) + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + SqlText(PayrollMonth) + "')";
+                        string Qry = "Insert into proll_EmployeeSalaryChangeAudit(EmployeeId,LastModifiedDate,PayrollMonth) values(" + SqlNumber(EmployeeId) + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(PayrollMonth) + "')";
                         SmartOfficePayroll_ExecuteNonQuery(Qry, "");
                     }
                 }
             }
-        }
-
-        /// <summary>
-        /// Doubles single quotes so the value stays inside a '...' literal, for example O'Neil
-        /// becomes O''Neil. Null becomes an empty literal.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
         }
 
         /// <summary>

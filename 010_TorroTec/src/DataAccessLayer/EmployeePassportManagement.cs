@@ -26,7 +26,7 @@ namespace TorroTec.DataAccessLayer
         {
             string strSql = "";
             // A null FileName concatenates as empty, which stores ''.
-            strSql = "UPDATE  EmployeePassport SET PassportCopy = '" + SqlText(FileName) + "'  WHERE  EmployeeId = " + EmployeeId + " and EmployeePassportId=" + EmployeePassportId;
+            strSql = "UPDATE  EmployeePassport SET PassportCopy = '" + EscapeSqlValue(FileName) + "'  WHERE  EmployeeId = " + EmployeeId + " and EmployeePassportId=" + EmployeePassportId;
 
             SmartOfficePayroll_ExecuteNonQuery(strSql);
         }
@@ -112,9 +112,9 @@ namespace TorroTec.DataAccessLayer
                 // The dates are concatenated in a culture-independent ISO 8601 format, so the
                 // database parses them the same way whatever the current culture.
                 string sqlQuery = @"INSERT INTO EmployeePassport (EmployeeId, Name, SurName,MiddleName,GivenName,Address1,Address2,Address3,CurrentlyWith,Country,PassportNo,PassportType,IssuePlace,IssueCity,PassportCopy,IssueDate,ValidTill)
-                SELECT '" + objEmployeePassport.EmployeeId + "', '" + SqlText(objEmployeePassport.Name) + "', '" + SqlText(objEmployeePassport.SurName) + "', '" + SqlText(objEmployeePassport.MiddleName) + "', '" + SqlText(objEmployeePassport.GivenName) + "', '" + SqlText(objEmployeePassport.Address1) + "'," +
-                "'" + SqlText(objEmployeePassport.Address2) + "', '" + SqlText(objEmployeePassport.Address3) + "', '" + SqlText(objEmployeePassport.CurrentlyWith) + "', '" + SqlText(objEmployeePassport.Country) + "', '" + SqlText(objEmployeePassport.PassportNo) + "', '" + SqlText(objEmployeePassport.PassportType) + "'," +
-                "'" + SqlText(objEmployeePassport.IssuePlace) + "','" + SqlText(objEmployeePassport.IssueCity) + "','" + SqlText(objEmployeePassport.PassportCopy) + "','" + SqlDate(objEmployeePassport.IssueDate) + "','" + SqlDate(objEmployeePassport.ValidTill) + "'";
+                SELECT '" + objEmployeePassport.EmployeeId + "', '" + EscapeSqlValue(objEmployeePassport.Name) + "', '" + EscapeSqlValue(objEmployeePassport.SurName) + "', '" + EscapeSqlValue(objEmployeePassport.MiddleName) + "', '" + EscapeSqlValue(objEmployeePassport.GivenName) + "', '" + EscapeSqlValue(objEmployeePassport.Address1) + "'," +
+                "'" + EscapeSqlValue(objEmployeePassport.Address2) + "', '" + EscapeSqlValue(objEmployeePassport.Address3) + "', '" + EscapeSqlValue(objEmployeePassport.CurrentlyWith) + "', '" + EscapeSqlValue(objEmployeePassport.Country) + "', '" + EscapeSqlValue(objEmployeePassport.PassportNo) + "', '" + EscapeSqlValue(objEmployeePassport.PassportType) + "'," +
+                "'" + EscapeSqlValue(objEmployeePassport.IssuePlace) + "','" + EscapeSqlValue(objEmployeePassport.IssueCity) + "','" + EscapeSqlValue(objEmployeePassport.PassportCopy) + "','" + SqlDate(objEmployeePassport.IssueDate) + "','" + SqlDate(objEmployeePassport.ValidTill) + "'";
                 SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
             }
             finally
@@ -135,24 +135,15 @@ namespace TorroTec.DataAccessLayer
 
                 // EmployeeId is also rewritten, so this update can move a passport to another
                 // employee. The dates follow the culture-independent formatting used in the insert.
-                string sqlQuery = @"UPDATE EmployeePassport SET EmployeeId ='" + objEmployeePassport.EmployeeId + "', Name ='" + SqlText(objEmployeePassport.Name) + "', SurName = '" + SqlText(objEmployeePassport.SurName) + "', MiddleName ='" + SqlText(objEmployeePassport.MiddleName) + "', GivenName = '" + SqlText(objEmployeePassport.GivenName) + "', Address1 ='" + SqlText(objEmployeePassport.Address1) + "'," +
-                " Address2 = '" + SqlText(objEmployeePassport.Address2) + "', Address3 ='" + SqlText(objEmployeePassport.Address3) + "', CurrentlyWith = '" + SqlText(objEmployeePassport.CurrentlyWith) + "', Country ='" + SqlText(objEmployeePassport.Country) + "', PassportNo = '" + SqlText(objEmployeePassport.PassportNo) + "', PassportType ='" + SqlText(objEmployeePassport.PassportType) + "'," +
-                "IssuePlace='" + SqlText(objEmployeePassport.IssuePlace) + "',IssueCity='" + SqlText(objEmployeePassport.IssueCity) + "',IssueDate='" + SqlDate(objEmployeePassport.IssueDate) + "',PassportCopy='" + SqlText(objEmployeePassport.PassportCopy) + "',ValidTill='" + SqlDate(objEmployeePassport.ValidTill) + "' WHERE  EmployeePassportId = '" + objEmployeePassport.EmployeePassportId + "'";
+                string sqlQuery = @"UPDATE EmployeePassport SET EmployeeId ='" + objEmployeePassport.EmployeeId + "', Name ='" + EscapeSqlValue(objEmployeePassport.Name) + "', SurName = '" + EscapeSqlValue(objEmployeePassport.SurName) + "', MiddleName ='" + EscapeSqlValue(objEmployeePassport.MiddleName) + "', GivenName = '" + EscapeSqlValue(objEmployeePassport.GivenName) + "', Address1 ='" + EscapeSqlValue(objEmployeePassport.Address1) + "'," +
+                " Address2 = '" + EscapeSqlValue(objEmployeePassport.Address2) + "', Address3 ='" + EscapeSqlValue(objEmployeePassport.Address3) + "', CurrentlyWith = '" + EscapeSqlValue(objEmployeePassport.CurrentlyWith) + "', Country ='" + EscapeSqlValue(objEmployeePassport.Country) + "', PassportNo = '" + EscapeSqlValue(objEmployeePassport.PassportNo) + "', PassportType ='" + EscapeSqlValue(objEmployeePassport.PassportType) + "'," +
+                "IssuePlace='" + EscapeSqlValue(objEmployeePassport.IssuePlace) + "',IssueCity='" + EscapeSqlValue(objEmployeePassport.IssueCity) + "',IssueDate='" + SqlDate(objEmployeePassport.IssueDate) + "',PassportCopy='" + EscapeSqlValue(objEmployeePassport.PassportCopy) + "',ValidTill='" + SqlDate(objEmployeePassport.ValidTill) + "' WHERE  EmployeePassportId = '" + objEmployeePassport.EmployeePassportId + "'";
                 SmartOfficePayroll_ExecuteNonQuery(sqlQuery);
             }
             finally
             {
                 CloseConnection();
             }
-        }
-
-        /// <summary>
-        /// Doubles single quotes so text stays within its quoted literal. A null value stays null
-        /// and ends up as an empty string.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         /// <summary>

@@ -147,16 +147,16 @@ namespace TorroTec.DataAccessLayer
                     {
                         if (objEmployeePayRollProcess.IsExact)
                         {
-                            righttext = righttext + " EmployeeCode='" + EscapeSql(objEmployeePayRollProcess.EmployeeCode.Trim()) + "' and ";
+                            righttext = righttext + " EmployeeCode='" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeCode.Trim()) + "' and ";
                         }
                         else
                         {
-                            righttext = righttext + " EmployeeCode like '%" + EscapeSql(objEmployeePayRollProcess.EmployeeCode.Trim()) + "%' and ";
+                            righttext = righttext + " EmployeeCode like '%" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeCode.Trim()) + "%' and ";
                         }
                     }
                     if (objEmployeePayRollProcess.EmployeeName.Trim() != "")
                     {
-                        righttext = righttext + " EmployeeName like '%" + EscapeSql(objEmployeePayRollProcess.EmployeeName.Trim()) + "%' and ";
+                        righttext = righttext + " EmployeeName like '%" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeName.Trim()) + "%' and ";
                     }
                     // Convert.ToInt16 throws when the category id is outside the Int16 range or
                     // not numeric.
@@ -166,15 +166,15 @@ namespace TorroTec.DataAccessLayer
                     }
                     if (objEmployeePayRollProcess.EmployeeDesignation.ToString() != "None")
                     {
-                        righttext = righttext + " Designation='" + EscapeSql(objEmployeePayRollProcess.EmployeeDesignation) + "' and ";
+                        righttext = righttext + " Designation='" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeDesignation) + "' and ";
                     }
                     if (objEmployeePayRollProcess.Location.ToString() != "None")
                     {
-                        righttext = righttext + " Location='" + EscapeSql(objEmployeePayRollProcess.Location) + "' and ";
+                        righttext = righttext + " Location='" + EscapeSqlValue(objEmployeePayRollProcess.Location) + "' and ";
                     }
                     if (objEmployeePayRollProcess.EmploymentType.ToString() != "None")
                     {
-                        righttext = righttext + " EmployementType='" + EscapeSql(objEmployeePayRollProcess.EmploymentType) + "' and ";
+                        righttext = righttext + " EmployementType='" + EscapeSqlValue(objEmployeePayRollProcess.EmploymentType) + "' and ";
                     }
                     righttext = righttext + " EmployeeId>0) and ";
                     // The trailing 0 keeps the IN list valid when the department list is empty or
@@ -359,16 +359,16 @@ namespace TorroTec.DataAccessLayer
                     {
                         if (objEmployeePayRollProcess.IsExact)
                         {
-                            righttext = righttext + " EmployeeCode='" + EscapeSql(objEmployeePayRollProcess.EmployeeCode.Trim()) + "' and ";
+                            righttext = righttext + " EmployeeCode='" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeCode.Trim()) + "' and ";
                         }
                         else
                         {
-                            righttext = righttext + " EmployeeCode like '%" + EscapeSql(objEmployeePayRollProcess.EmployeeCode.Trim()) + "%' and ";
+                            righttext = righttext + " EmployeeCode like '%" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeCode.Trim()) + "%' and ";
                         }
                     }
                     if (objEmployeePayRollProcess.EmployeeName.Trim() != "")
                     {
-                        righttext = righttext + " EmployeeName like '%" + EscapeSql(objEmployeePayRollProcess.EmployeeName.Trim()) + "%' and ";
+                        righttext = righttext + " EmployeeName like '%" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeName.Trim()) + "%' and ";
                     }
                     if (Convert.ToInt16(objEmployeePayRollProcess.EmployeeCategoryID) != 0)
                     {
@@ -378,15 +378,15 @@ namespace TorroTec.DataAccessLayer
                     // employment type.
                     if (objEmployeePayRollProcess.EmployeeDesignation!="All")
                     {
-                        righttext = righttext + " Designation='" + EscapeSql(objEmployeePayRollProcess.EmployeeDesignation) + "' and ";
+                        righttext = righttext + " Designation='" + EscapeSqlValue(objEmployeePayRollProcess.EmployeeDesignation) + "' and ";
                     }
                     if (objEmployeePayRollProcess.Location != "0")
                     {
-                        righttext = righttext + " Location='" + EscapeSql(objEmployeePayRollProcess.Location) + "' and ";
+                        righttext = righttext + " Location='" + EscapeSqlValue(objEmployeePayRollProcess.Location) + "' and ";
                     }
                     if (objEmployeePayRollProcess.EmploymentType != "None")
                     {
-                        righttext = righttext + " EmployementType='" + EscapeSql(objEmployeePayRollProcess.EmploymentType) + "' and ";
+                        righttext = righttext + " EmployementType='" + EscapeSqlValue(objEmployeePayRollProcess.EmploymentType) + "' and ";
                     }
                     righttext = righttext + " EmployeeId>0) and ";
                     righttext = righttext + "DepartmentId in (";
@@ -432,14 +432,6 @@ namespace TorroTec.DataAccessLayer
             array_EmployeesIdsDepartmentIds[1] = DepartmentIds;
             array_EmployeesIdsDepartmentIds[2] = CompanyIds;
             return array_EmployeesIdsDepartmentIds;
-        }
-
-        /// <summary>
-        /// Doubles single quotes so text values stay inside their quoted literal.
-        /// </summary>
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         /// <summary>

@@ -11,11 +11,6 @@ namespace TorroTec.DataAccessLayer
     public class EmployeeTDSExemptionManagement : DatabaseGlobal
     {
 
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public string GetAttachedFileNameByEmployeeId_TDSExemptionId_FinancialYear(int EmployeeId, int TDSExemptionId, int FinancialYear)
         {
             string cmdText = "select DocumentfileName from proll_EmployeeProofOfDeclaration where EmployeeId=" + EmployeeId + " and TDSExemptionId=" + TDSExemptionId + " and FinancialYear=" + FinancialYear;
@@ -83,11 +78,11 @@ namespace TorroTec.DataAccessLayer
                         MaxExemptionOfGross = drc["MaxExemptionOfGross"].ToString();
                         DeductionPercentage = drc["DeductionPercentage"].ToString();
                     }
-                    cmd = "select count(*) from proll_tdsExemption where EffectiveFinancialYear=" + CurrentYear + " and ExemptionName='" + EscapeSqlText(ExemptionName) + "'";
+                    cmd = "select count(*) from proll_tdsExemption where EffectiveFinancialYear=" + CurrentYear + " and ExemptionName='" + EscapeSqlValue(ExemptionName) + "'";
                     int CurrentYearExemptionCount = SmartOfficePayroll_ExecuteScalarInt(cmd);
                     if (CurrentYearExemptionCount == 0)
                     {
-                        cmd = "Insert into proll_tdsExemption(ExemptionName,SeprateExemptionLimit,ExemptionCategory,ExcelExemptionCategory,MaxExemptionLimit,EffectiveFinancialYear,DeductionPercentage,MaxExemptionOfGross,Description)  Values('" + EscapeSqlText(drc["ExemptionName"].ToString()) + "','" + drc["SeprateExemptionLimit"].ToString() + "','" + EscapeSqlText(drc["ExemptionCategory"].ToString()) + "','" + EscapeSqlText(drc["ExcelExemptionCategory"].ToString()) + "','" + drc["MaxExemptionLimit"].ToString() + "','" + CurrentYear + "','" + DeductionPercentage + "','" + MaxExemptionOfGross + "','" + EscapeSqlText(drc["Description"].ToString()) + "')";
+                        cmd = "Insert into proll_tdsExemption(ExemptionName,SeprateExemptionLimit,ExemptionCategory,ExcelExemptionCategory,MaxExemptionLimit,EffectiveFinancialYear,DeductionPercentage,MaxExemptionOfGross,Description)  Values('" + EscapeSqlValue(drc["ExemptionName"].ToString()) + "','" + drc["SeprateExemptionLimit"].ToString() + "','" + EscapeSqlValue(drc["ExemptionCategory"].ToString()) + "','" + EscapeSqlValue(drc["ExcelExemptionCategory"].ToString()) + "','" + drc["MaxExemptionLimit"].ToString() + "','" + CurrentYear + "','" + DeductionPercentage + "','" + MaxExemptionOfGross + "','" + EscapeSqlValue(drc["Description"].ToString()) + "')";
                         SmartOfficePayroll_ExecuteNonQuery(cmd);
                     }
 
@@ -113,7 +108,7 @@ namespace TorroTec.DataAccessLayer
             string delcmd = "Delete from  proll_EmployeeProofOfDeclaration where EmployeeId=" + Convert.ToInt32(EmployeeId) + " and TDSExemptionId="+ Convert.ToInt32(TDSExemptionId) +" and FinancialYear="+Convert.ToInt32(FinancialYear);
             SmartOfficePayroll_ExecuteNonQuery(delcmd);
 
-            delcmd = "Insert into proll_EmployeeProofOfDeclaration(EmployeeId,FinancialYear,TDSExemptionId,DocumentfileName) values('" + EscapeSqlText(EmployeeId) + "','" + EscapeSqlText(FinancialYear) + "','"+ EscapeSqlText(TDSExemptionId) + "','"+ EscapeSqlText(DocumentfileName) + "')";
+            delcmd = "Insert into proll_EmployeeProofOfDeclaration(EmployeeId,FinancialYear,TDSExemptionId,DocumentfileName) values('" + EscapeSqlValue(EmployeeId) + "','" + EscapeSqlValue(FinancialYear) + "','"+ EscapeSqlValue(TDSExemptionId) + "','"+ EscapeSqlValue(DocumentfileName) + "')";
             SmartOfficePayroll_ExecuteNonQuery(delcmd);
 
         }
@@ -255,7 +250,7 @@ namespace TorroTec.DataAccessLayer
                     string MethodCmd = "delete from PRoll_EmployeeTDSExemption where EmployeeId= " + objEmployeeTDSExemption.EmployeeId + " and FinancialYear=" + objEmployeeTDSExemption.FinancialYear + " and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + " ";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
 
-                    MethodCmd = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber) Values (" + objEmployeeTDSExemption.EmployeeId + ", '" + objEmployeeTDSExemption.FinancialYear + "', " + objEmployeeTDSExemption.TDSExemptionId + ", '" + objEmployeeTDSExemption.DeclaredAmount + "', '" + objEmployeeTDSExemption.ActualAmount + "', '" + objEmployeeTDSExemption.IsProofSubmitted + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordName) + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordAddress) + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordPANNumber) + "' )";
+                    MethodCmd = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber) Values (" + objEmployeeTDSExemption.EmployeeId + ", '" + objEmployeeTDSExemption.FinancialYear + "', " + objEmployeeTDSExemption.TDSExemptionId + ", '" + objEmployeeTDSExemption.DeclaredAmount + "', '" + objEmployeeTDSExemption.ActualAmount + "', '" + objEmployeeTDSExemption.IsProofSubmitted + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordName) + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordAddress) + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordPANNumber) + "' )";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
 
                     bool ismetro = false;
@@ -347,7 +342,7 @@ namespace TorroTec.DataAccessLayer
                     string MethodCmd = "delete from PRoll_EmployeeTDSExemption where EmployeeId= " + objEmployeeTDSExemption.EmployeeId + " and FinancialYear=" + objEmployeeTDSExemption.FinancialYear + " and TDSExemptionId=" + objEmployeeTDSExemption.TDSExemptionId + " ";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
                     writelog(MethodCmd);
-                    MethodCmd = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber) Values ( " + objEmployeeTDSExemption.EmployeeId + ", '" + objEmployeeTDSExemption.FinancialYear + "', '" + objEmployeeTDSExemption.TDSExemptionId + "', '" + objEmployeeTDSExemption.DeclaredAmount + "', '" + objEmployeeTDSExemption.ActualAmount + "', '" + objEmployeeTDSExemption.IsProofSubmitted + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordName) + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordAddress) + "','" + EscapeSqlText(objEmployeeTDSExemption.LanlordPANNumber) + "' )";
+                    MethodCmd = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount, IsProofSubmitted,LanlordName,LanlordAddress,LanlordPANNumber) Values ( " + objEmployeeTDSExemption.EmployeeId + ", '" + objEmployeeTDSExemption.FinancialYear + "', '" + objEmployeeTDSExemption.TDSExemptionId + "', '" + objEmployeeTDSExemption.DeclaredAmount + "', '" + objEmployeeTDSExemption.ActualAmount + "', '" + objEmployeeTDSExemption.IsProofSubmitted + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordName) + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordAddress) + "','" + EscapeSqlValue(objEmployeeTDSExemption.LanlordPANNumber) + "' )";
                     SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
                     writelog(MethodCmd);
                 }
@@ -398,7 +393,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string MethodCmd = "UPDATE PRoll_EmployeeTDSExemption SET    EmployeeId = " + objEmployeeTDSExemption.EmployeeId + ", FinancialYear = '" + objEmployeeTDSExemption.FinancialYear + "', TDSExemptionId = " + objEmployeeTDSExemption.TDSExemptionId + ", DeclaredAmount = '" + objEmployeeTDSExemption.DeclaredAmount + "', ActualAmount = '" + objEmployeeTDSExemption.ActualAmount + "', IsProofSubmitted = '" + objEmployeeTDSExemption.IsProofSubmitted + "',LanlordName='" + EscapeSqlText(objEmployeeTDSExemption.LanlordName) + "',LanlordAddress='" + EscapeSqlText(objEmployeeTDSExemption.LanlordAddress) + "',LanlordPANNumber='" + EscapeSqlText(objEmployeeTDSExemption.LanlordPANNumber) + "' WHERE  EmployeeTDSExemptionId = " + objEmployeeTDSExemption.EmployeeTDSExemptionId + " ";
+                string MethodCmd = "UPDATE PRoll_EmployeeTDSExemption SET    EmployeeId = " + objEmployeeTDSExemption.EmployeeId + ", FinancialYear = '" + objEmployeeTDSExemption.FinancialYear + "', TDSExemptionId = " + objEmployeeTDSExemption.TDSExemptionId + ", DeclaredAmount = '" + objEmployeeTDSExemption.DeclaredAmount + "', ActualAmount = '" + objEmployeeTDSExemption.ActualAmount + "', IsProofSubmitted = '" + objEmployeeTDSExemption.IsProofSubmitted + "',LanlordName='" + EscapeSqlValue(objEmployeeTDSExemption.LanlordName) + "',LanlordAddress='" + EscapeSqlValue(objEmployeeTDSExemption.LanlordAddress) + "',LanlordPANNumber='" + EscapeSqlValue(objEmployeeTDSExemption.LanlordPANNumber) + "' WHERE  EmployeeTDSExemptionId = " + objEmployeeTDSExemption.EmployeeTDSExemptionId + " ";
                 SmartOfficePayroll_ExecuteNonQuery(MethodCmd);
 
                 UpdateTDXExmeptionLastModifiedDate(objEmployeeTDSExemption.EmployeeId);
@@ -1530,7 +1525,7 @@ namespace TorroTec.DataAccessLayer
                 string QueryString = "delete from PRoll_EmployeeTDSExemption where EmployeeId=" + Convert.ToInt32(EmployeeId) + " and FinancialYear=" + Convert.ToInt32(FinancialYear) + " and TDSExemptionId=1";
                 SmartOfficePayroll_ExecuteNonQuery(QueryString);
 
-                QueryString = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount,IsProofSubmitted) Values (" + Convert.ToInt32(EmployeeId) + ", '" + EscapeSqlText(FinancialYear) + "',1,  '" + Convert.ToInt32(DeclaredAmount) + "', '" + Convert.ToInt32(RentPaidAmount) + "', 1)";
+                QueryString = "INSERT INTO PRoll_EmployeeTDSExemption (EmployeeId, FinancialYear, TDSExemptionId, DeclaredAmount, ActualAmount,IsProofSubmitted) Values (" + Convert.ToInt32(EmployeeId) + ", '" + EscapeSqlValue(FinancialYear) + "',1,  '" + Convert.ToInt32(DeclaredAmount) + "', '" + Convert.ToInt32(RentPaidAmount) + "', 1)";
                 SmartOfficePayroll_ExecuteNonQuery(QueryString);
 
             }
@@ -1814,7 +1809,7 @@ namespace TorroTec.DataAccessLayer
 
 
 
-            cmd1 = "Update PRoll_ActualEmployeePF_ESI_PT_Deductions set IsOverrideTDS=1,CurentMonthEducationCess = '" + EducationCess + "', CurentMonthRawTax = '" + RawTax + "', TotalTaxDeducted='" + EscapeSqlText(TotalTaxDeducted) + "' where EmployeeId=" + EmployeeId + " and SalaryMonthYear=#" + SalaryMonthYear + "#";
+            cmd1 = "Update PRoll_ActualEmployeePF_ESI_PT_Deductions set IsOverrideTDS=1,CurentMonthEducationCess = '" + EducationCess + "', CurentMonthRawTax = '" + RawTax + "', TotalTaxDeducted='" + EscapeSqlValue(TotalTaxDeducted) + "' where EmployeeId=" + EmployeeId + " and SalaryMonthYear=#" + SalaryMonthYear + "#";
             SmartOfficePayroll_ExecuteNonQuery(cmd1);
 
             cmd1 = "Update PRoll_EmployeeNetEarnings set NetEarning = '" + NetEarning1 + "', TotalDeduction = '" + TotalDeduction1 + "' where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonthYear + "#";

@@ -38,12 +38,12 @@ namespace TorroTec.DataAccessLayer
                 // 1900-01-01, which stands for "not yet decided". AppliedOn takes the local server
                 // time.
                 string insertQuery = @"INSERT INTO PRoll_EmployeeTravelRequest (EmployeeId, TripName,TripFromDate, TripToDate, TripDescription, IsApproved, AppliedOn, ApprovedDeclineOn,MOT,EstimatePrice,EstimateFileName)" +
-                                         "  Values ( " + objEmployeeTravelRequest.EmployeeId + ",'" + SqlText(objEmployeeTravelRequest.TripName) +
+                                         "  Values ( " + objEmployeeTravelRequest.EmployeeId + ",'" + EscapeSqlValue(objEmployeeTravelRequest.TripName) +
                                          "',#" + Convert.ToDateTime(objEmployeeTravelRequest.TripFromDate).ToString("yyyy-MM-dd") +
                                          "#,#" + Convert.ToDateTime(objEmployeeTravelRequest.TripToDate).ToString("yyyy-MM-dd") +
-                                         "#,'" + SqlText(objEmployeeTravelRequest.TripDescription) + "',0,#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
-                                         "#,#" + "1900-01-01#,'" + SqlText(objEmployeeTravelRequest.MOT) +
-                                         "','" + objEmployeeTravelRequest.EstimatePrice + "','" + SqlText(objEmployeeTravelRequest.EstimateFileName) + "')";
+                                         "#,'" + EscapeSqlValue(objEmployeeTravelRequest.TripDescription) + "',0,#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
+                                         "#,#" + "1900-01-01#,'" + EscapeSqlValue(objEmployeeTravelRequest.MOT) +
+                                         "','" + objEmployeeTravelRequest.EstimatePrice + "','" + EscapeSqlValue(objEmployeeTravelRequest.EstimateFileName) + "')";
                 SmartOfficePayroll_ExecuteNonQuery(insertQuery);
                 return "Trip Request Added Successfully.";
             }
@@ -84,7 +84,7 @@ namespace TorroTec.DataAccessLayer
                 // ApprovedDeclineOn must convert to a DateTime, or Convert throws before anything
                 // is sent.
                 string query = "UPDATE  Proll_EmployeeTravelRequest SET IsApproved = '" + objEmployeeTravelRequest.IsApproved +
-                                          "', ApprovedBy= '" + SqlText(objEmployeeTravelRequest.ApprovedBy) +
+                                          "', ApprovedBy= '" + EscapeSqlValue(objEmployeeTravelRequest.ApprovedBy) +
                                          "', ApprovedDeclineOn = #" + Convert.ToDateTime(objEmployeeTravelRequest.ApprovedDeclineOn).ToString("yyyy-MM-dd HH:mm:ss") +
                                          "#  WHERE  EmployeeTravelRequestID = " + objEmployeeTravelRequest.EmployeeTravelRequestID;
                 SmartOfficePayroll_ExecuteNonQuery(query);
@@ -239,13 +239,6 @@ namespace TorroTec.DataAccessLayer
             }
             // This message is also returned when no row had the given ID.
             return "Travel Request Deleted Successfully.";
-        }
-
-        private static string SqlText(string value)
-        {
-            // Doubles single quotes so the value stays inside its quoted SQL literal. For example,
-            // O'Neil becomes O''Neil. A null value stays null and concatenates as empty.
-            return value == null ? null : value.Replace("'", "''");
         }
 
         private static string SqlDate(string value)

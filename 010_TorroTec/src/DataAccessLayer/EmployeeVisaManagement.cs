@@ -26,7 +26,7 @@ namespace TorroTec.DataAccessLayer
         {
             string criteria = "";
             // The file name is quote-escaped; the ids are integers and need no escaping.
-            criteria = "UPDATE  EmployeeVisa SET VisaCopy = '" + EscapeSql(FileName) + "'"
+            criteria = "UPDATE  EmployeeVisa SET VisaCopy = '" + EscapeSqlValue(FileName) + "'"
                 + " WHERE  EmployeeId = " + EmployeeId.ToString() + "and EmployeeVisaId=" + EmployeeVisaId.ToString();
             SmartOfficePayroll_ExecuteNonQuery(criteria, "");
 
@@ -102,7 +102,7 @@ namespace TorroTec.DataAccessLayer
                 // Dates go in via DateTime.ToString using the current culture, so the database
                 // must read that format.
                 string strinsert = "INSERT INTO EmployeeVisa (EmployeeId, Name, Country, IssueDate,ValidTill,VisaType,VisaNumber,VisaCopy)"
-                  + " SELECT '" + objEmployeeVisa.EmployeeId.ToString() + "', '" + EscapeSql(objEmployeeVisa.Name) + "', '" + EscapeSql(objEmployeeVisa.Country) + "', '"+ objEmployeeVisa.IssueDate.ToString() + "', '" + objEmployeeVisa.ValidTill.ToString() + "', '" + EscapeSql(objEmployeeVisa.VisaType) + "', '" + EscapeSql(objEmployeeVisa.VisaNumber) + "','" + EscapeSql(objEmployeeVisa.VisaCopy) + "'";
+                  + " SELECT '" + objEmployeeVisa.EmployeeId.ToString() + "', '" + EscapeSqlValue(objEmployeeVisa.Name) + "', '" + EscapeSqlValue(objEmployeeVisa.Country) + "', '"+ objEmployeeVisa.IssueDate.ToString() + "', '" + objEmployeeVisa.ValidTill.ToString() + "', '" + EscapeSqlValue(objEmployeeVisa.VisaType) + "', '" + EscapeSqlValue(objEmployeeVisa.VisaNumber) + "','" + EscapeSqlValue(objEmployeeVisa.VisaCopy) + "'";
                 SmartOfficePayroll_ExecuteNonQuery(strinsert, "");
             }
             finally
@@ -121,13 +121,13 @@ namespace TorroTec.DataAccessLayer
                 // Every column is overwritten, including EmployeeId, so the object must carry all
                 // current values.
                 string strupdate = "UPDATE EmployeeVisa SET EmployeeId ='" + objEmployeeVisa.EmployeeId.ToString()
-                    + "', Name ='" + EscapeSql(objEmployeeVisa.Name)
-                    + "', Country ='" + EscapeSql(objEmployeeVisa.Country)
+                    + "', Name ='" + EscapeSqlValue(objEmployeeVisa.Name)
+                    + "', Country ='" + EscapeSqlValue(objEmployeeVisa.Country)
                     + "', IssueDate = '" + objEmployeeVisa.IssueDate.ToString()
                     + "', ValidTill ='" + objEmployeeVisa.ValidTill.ToString()
-                    + "', VisaType = '" + EscapeSql(objEmployeeVisa.VisaType)
-                    + "', VisaNumber ='" + EscapeSql(objEmployeeVisa.VisaNumber)
-                    + "', VisaCopy = '" + EscapeSql(objEmployeeVisa.VisaCopy) + "'"
+                    + "', VisaType = '" + EscapeSqlValue(objEmployeeVisa.VisaType)
+                    + "', VisaNumber ='" + EscapeSqlValue(objEmployeeVisa.VisaNumber)
+                    + "', VisaCopy = '" + EscapeSqlValue(objEmployeeVisa.VisaCopy) + "'"
                     + " WHERE EmployeeVisaId=" + objEmployeeVisa.EmployeeVisaId.ToString();
                 SmartOfficePayroll_ExecuteNonQuery(strupdate, "");
             }
@@ -138,9 +138,5 @@ namespace TorroTec.DataAccessLayer
         }
         #endregion
 
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

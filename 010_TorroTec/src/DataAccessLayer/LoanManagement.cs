@@ -14,15 +14,6 @@ namespace TorroTec.DataAccessLayer
     /// </summary>
     public class LoanManagement : DatabaseGlobal
     {
-        /// <summary>
-        /// Doubles single quotes so a name such as O'Brien stays inside its SQL literal; null
-        /// passes through as null.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public void AddLoan(Loan objLoan )
         {
             
@@ -33,7 +24,7 @@ namespace TorroTec.DataAccessLayer
 
                 // A duplicate name is rejected before insert; the check compares names exactly as
                 // stored.
-                string CheckExistsQuery = "select 1 from PRoll_Loan where LoanName='" + EscapeSqlText(objLoan.LoanName) + "'";
+                string CheckExistsQuery = "select 1 from PRoll_Loan where LoanName='" + EscapeSqlValue(objLoan.LoanName) + "'";
                 int  Exists= SmartOfficePayroll_ExecuteScalarInt(CheckExistsQuery);
 
                 if (Exists>0)
@@ -44,8 +35,8 @@ namespace TorroTec.DataAccessLayer
 
                 }
 
-                string query = @" INSERT INTO PRoll_Loan (LoanName, Description) Values ('" + EscapeSqlText(objLoan.LoanName) + "','"
-                    + EscapeSqlText(objLoan.Description) + "')";
+                string query = @" INSERT INTO PRoll_Loan (LoanName, Description) Values ('" + EscapeSqlValue(objLoan.LoanName) + "','"
+                    + EscapeSqlValue(objLoan.Description) + "')";
 
 
                 SmartOfficePayroll_ExecuteNonQuery(query);
@@ -67,7 +58,7 @@ namespace TorroTec.DataAccessLayer
 
                 // Excludes the loan's own id so saving it unchanged does not count as a duplicate
                 // of itself.
-                string CheckExistsQuery = "select 1 from PRoll_Loan where LoanName='" + EscapeSqlText(objLoan.LoanName) + "' and LoanId<>'" + objLoan.LoanId.ToString() + "'";
+                string CheckExistsQuery = "select 1 from PRoll_Loan where LoanName='" + EscapeSqlValue(objLoan.LoanName) + "' and LoanId<>'" + objLoan.LoanId.ToString() + "'";
                 int Exists = SmartOfficePayroll_ExecuteScalarInt(CheckExistsQuery);
 
                 if (Exists>0)
@@ -77,8 +68,8 @@ namespace TorroTec.DataAccessLayer
                 }
 
 
-                string query = "UPDATE PRoll_Loan  SET LoanName = '" + EscapeSqlText(objLoan.LoanName) + "', Description = '"
-                    + EscapeSqlText(objLoan.Description)  + "'  WHERE  LoanId = " + objLoan.LoanId.ToString();
+                string query = "UPDATE PRoll_Loan  SET LoanName = '" + EscapeSqlValue(objLoan.LoanName) + "', Description = '"
+                    + EscapeSqlValue(objLoan.Description)  + "'  WHERE  LoanId = " + objLoan.LoanId.ToString();
 
 
                 SmartOfficePayroll_ExecuteNonQuery(query);

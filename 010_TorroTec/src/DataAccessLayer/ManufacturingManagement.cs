@@ -8,11 +8,6 @@ namespace TorroTec.DataAccessLayer
 
     public class ManufacturingManagement : DatabaseGlobal
     {
-        private static string SqlText(object value)
-        {
-            return value.ToString().Replace("'", "''");
-        }
-
         private static string SqlInt(object value)
         {
             return Convert.ToInt32(value).ToString();
@@ -22,7 +17,7 @@ namespace TorroTec.DataAccessLayer
         public string AddorEditDepartmentWiseBasicRate(Hashtable objHashtable, string FilterExpression)
         {
             object objCount = SmartOfficePayroll_ExecuteScalarInt("SELECT COUNT(*) FROM DepartmentWiseBasicRate where DepartmentId = '" +
-                SqlText(objHashtable["DepartmentId"]) + "' and DepartmentWiseBasicRateId<>" + SqlInt(objHashtable["DepartmentWiseBasicRateId"]), "");
+                EscapeSqlValue(objHashtable["DepartmentId"]) + "' and DepartmentWiseBasicRateId<>" + SqlInt(objHashtable["DepartmentWiseBasicRateId"]), "");
             if (Convert.ToInt16(objCount) > 0)
                 throw new Exception("Data Already Mapped for Selected Department.");
             string strCommand = "";
@@ -200,13 +195,13 @@ namespace TorroTec.DataAccessLayer
         public string AssignEmployeeNoWorkDates(Hashtable objHashtable, string FilterExpression)
         {
             object objCount = SmartOfficePayroll_ExecuteScalarInt("SELECT COUNT(*) FROM EmployeeNoWorkDates where AttendanceDate = '" +
-                SqlText(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]), "");
+                EscapeSqlValue(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]), "");
             if (Convert.ToInt16(objCount) > 0)
                 return "Attendance Date Already exists for the Selected Employee.";
             else
             {
-                string strCommand = "INSERT INTO EmployeeNoWorkDates(AttendanceDate,EmployeeId) Values ('" + SqlText(objHashtable["AttendanceDate"])
-                   + "','" + SqlText(objHashtable["EmployeeId"]) + "')";
+                string strCommand = "INSERT INTO EmployeeNoWorkDates(AttendanceDate,EmployeeId) Values ('" + EscapeSqlValue(objHashtable["AttendanceDate"])
+                   + "','" + EscapeSqlValue(objHashtable["EmployeeId"]) + "')";
                 SmartOfficePayroll_ExecuteNonQuery(strCommand, "");
                 return "Employee NoWork Date Added Successfully.";
             }
@@ -251,16 +246,16 @@ namespace TorroTec.DataAccessLayer
         {
             string strCommand = "";
             object objCount = SmartOfficePayroll_ExecuteScalarInt("SELECT COUNT(*) FROM ReplacementDepartment where AttendanceDate = '" +
-                SqlText(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]), "");
+                EscapeSqlValue(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]), "");
             if (Convert.ToInt16(objCount) > 0)
             {
                 strCommand = "Delete from ReplacementDepartment where AttendanceDate = '" +
-                SqlText(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]);
+                EscapeSqlValue(objHashtable["AttendanceDate"]) + "' and EmployeeId=" + SqlInt(objHashtable["EmployeeId"]);
                 SmartOfficePayroll_ExecuteNonQuery(strCommand, "");
             }
 
-            strCommand = "INSERT INTO ReplacementDepartment(AttendanceDate,EmployeeId,DepartmentId) Values ('" + SqlText(objHashtable["AttendanceDate"])
-               + "','" + SqlText(objHashtable["EmployeeId"]) + "','" + SqlText(objHashtable["DepartmentId"]) + "')";
+            strCommand = "INSERT INTO ReplacementDepartment(AttendanceDate,EmployeeId,DepartmentId) Values ('" + EscapeSqlValue(objHashtable["AttendanceDate"])
+               + "','" + EscapeSqlValue(objHashtable["EmployeeId"]) + "','" + EscapeSqlValue(objHashtable["DepartmentId"]) + "')";
             SmartOfficePayroll_ExecuteNonQuery(strCommand, "");
         }
 

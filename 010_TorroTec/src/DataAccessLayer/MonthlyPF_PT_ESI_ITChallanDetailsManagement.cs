@@ -12,11 +12,6 @@ namespace TorroTec.DataAccessLayer
     {
         #region MonthlyPF_PT_ESI_ITChallanDetailsManagement
 
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public void AddMonthlyPF_PT_ESI_ITChallanDetails(TorroTec.Models.MonthlyPF_PT_ESI_ITChallanDetails objMonthlyPF_PT_ESI_ITChallanDetails )
         {
 
@@ -25,7 +20,7 @@ namespace TorroTec.DataAccessLayer
                 OpenConnection();
                 string qry = " INSERT INTO MonthlyPF_PT_ESI_ITChallanDetails (PayrollMonth, PFAmountDeposited, PFDepositedDate, PFChallanNo, PFDepositedChequeNumber, ESIAmountDeposited, ESIDepositedDate,";
                  qry +="    ESIChallanNo, ESIDepositedChequeNumber, ITAmountDeposited, ITDepositedDate, ITChallanNo, ITDepositedChequeNumber)"+
-                       " Values ( '" + objMonthlyPF_PT_ESI_ITChallanDetails.PayrollMonth.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFAmountDeposited.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedDate.ToString() + "',  '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.PFChallanNo) + "', '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedChequeNumber) + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIAmountDeposited.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "', '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ITAmountDeposited.ToString() + "',    '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "','" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "' )";
+                       " Values ( '" + objMonthlyPF_PT_ESI_ITChallanDetails.PayrollMonth.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFAmountDeposited.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedDate.ToString() + "',  '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.PFChallanNo) + "', '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedChequeNumber) + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIAmountDeposited.ToString() + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "', '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "', '" + objMonthlyPF_PT_ESI_ITChallanDetails.ITAmountDeposited.ToString() + "',    '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "','" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "' )";
 
                 SmartOfficePayroll_ExecuteNonQuery(qry);
             }
@@ -43,7 +38,7 @@ namespace TorroTec.DataAccessLayer
                 OpenConnection();
 
                 string qry = " UPDATE MonthlyPF_PT_ESI_ITChallanDetails" +
-                             "    SET    PayrollMonth = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PayrollMonth.ToString() + "', PFAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFAmountDeposited.ToString() + "', PFDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedDate.ToString() + "', PFChallanNo = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.PFChallanNo) + "',   PFDepositedChequeNumber = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedChequeNumber) + "', ESIAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIAmountDeposited.ToString() + "', ESIDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "',   ESIChallanNo = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', ESIDepositedChequeNumber = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "', ITAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ITAmountDeposited.ToString() + "',   ITDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "', ITChallanNo = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', ITDepositedChequeNumber = '" + SqlText(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "'"+
+                             "    SET    PayrollMonth = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PayrollMonth.ToString() + "', PFAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFAmountDeposited.ToString() + "', PFDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedDate.ToString() + "', PFChallanNo = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.PFChallanNo) + "',   PFDepositedChequeNumber = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.PFDepositedChequeNumber) + "', ESIAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIAmountDeposited.ToString() + "', ESIDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "',   ESIChallanNo = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', ESIDepositedChequeNumber = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "', ITAmountDeposited = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ITAmountDeposited.ToString() + "',   ITDepositedDate = '" + objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedDate.ToString() + "', ITChallanNo = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIChallanNo) + "', ITDepositedChequeNumber = '" + EscapeSqlValue(objMonthlyPF_PT_ESI_ITChallanDetails.ESIDepositedChequeNumber) + "'"+
                              "    WHERE  MonthlyPF_PT_ESI_ITChallanId = " + objMonthlyPF_PT_ESI_ITChallanDetails.MonthlyPF_PT_ESI_ITChallanId.ToString();
 
 

@@ -259,7 +259,7 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string strQuery = " SELECT top 1 Expression from PRoll_Formula where FormulaName='" + EscapeSqlString(FormulaName) + "'" ;
+                string strQuery = " SELECT top 1 Expression from PRoll_Formula where FormulaName='" + EscapeSqlValue(FormulaName) + "'" ;
                 strFormula = SmartOfficePayroll_ExecuteScalarString(strQuery);
             }
             finally
@@ -330,10 +330,6 @@ namespace TorroTec.DataAccessLayer
 
         }
 
-        private static string EscapeSqlString(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
         #endregion
     }
 }

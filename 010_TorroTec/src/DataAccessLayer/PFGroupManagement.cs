@@ -18,13 +18,13 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string strCheckDuplicateRecord = "select 1 from PRoll_PFGroup where PFGroupName='" + EscapeSqlString(objPFGroup.PFGroupName) + "'";
+                string strCheckDuplicateRecord = "select 1 from PRoll_PFGroup where PFGroupName='" + EscapeSqlValue(objPFGroup.PFGroupName) + "'";
                 int intCheck=SmartOfficePayroll_ExecuteScalarInt(strCheckDuplicateRecord);
                 if (intCheck > 0)
                 {
                     throw new Exception("PFGroupName is already exists., 18, 0");
                 }
-                string strQuery = "INSERT INTO PRoll_PFGroup (PFGroupName, PFNumber, PFDBFFilecode, PFExtension, PFDepartmentAddress) Values ('" + EscapeSqlString(objPFGroup.PFGroupName) + "', '" + EscapeSqlString(objPFGroup.PFNumber) + "', '" + EscapeSqlString(objPFGroup.PFDBFFilecode) + "', '" + EscapeSqlString(objPFGroup.PFExtension) + "', '" + EscapeSqlString(objPFGroup.PFDepartmentAddress) + "')";
+                string strQuery = "INSERT INTO PRoll_PFGroup (PFGroupName, PFNumber, PFDBFFilecode, PFExtension, PFDepartmentAddress) Values ('" + EscapeSqlValue(objPFGroup.PFGroupName) + "', '" + EscapeSqlValue(objPFGroup.PFNumber) + "', '" + EscapeSqlValue(objPFGroup.PFDBFFilecode) + "', '" + EscapeSqlValue(objPFGroup.PFExtension) + "', '" + EscapeSqlValue(objPFGroup.PFDepartmentAddress) + "')";
                 SmartOfficePayroll_ExecuteNonQuery(strQuery);
 
             }
@@ -43,15 +43,15 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string strCheckDuplicateRecord = "select 1 from PRoll_PFGroup where PFGroupName='" + EscapeSqlString(objPFGroup.PFGroupName) + "' and PFGroupId<>" + objPFGroup.PFGroupId;
+                string strCheckDuplicateRecord = "select 1 from PRoll_PFGroup where PFGroupName='" + EscapeSqlValue(objPFGroup.PFGroupName) + "' and PFGroupId<>" + objPFGroup.PFGroupId;
                 int intCheck = SmartOfficePayroll_ExecuteScalarInt(strCheckDuplicateRecord);
                 if (intCheck > 0)
                 {
                     throw new Exception("PFGroupName is already exists., 18, 0");
                 }
                string strQuery = "UPDATE PRoll_PFGroup " +
-                       "SET    PFGroupName = '" + EscapeSqlString(objPFGroup.PFGroupName) + "', PFNumber = '" + EscapeSqlString(objPFGroup.PFNumber) + "', PFDBFFilecode = '" + EscapeSqlString(objPFGroup.PFDBFFilecode) + "', PFExtension = '" + EscapeSqlString(objPFGroup.PFExtension) + "', "
-                    + "PFDepartmentAddress =  '" + EscapeSqlString(objPFGroup.PFDepartmentAddress) + "' " +
+                       "SET    PFGroupName = '" + EscapeSqlValue(objPFGroup.PFGroupName) + "', PFNumber = '" + EscapeSqlValue(objPFGroup.PFNumber) + "', PFDBFFilecode = '" + EscapeSqlValue(objPFGroup.PFDBFFilecode) + "', PFExtension = '" + EscapeSqlValue(objPFGroup.PFExtension) + "', "
+                    + "PFDepartmentAddress =  '" + EscapeSqlValue(objPFGroup.PFDepartmentAddress) + "' " +
                         "WHERE  PFGroupId = " + objPFGroup.PFGroupId;
 
  SmartOfficePayroll_ExecuteNonQuery(strQuery);
@@ -175,11 +175,6 @@ namespace TorroTec.DataAccessLayer
             return dsTemp.Tables[0];
         }
 
-        private static string EscapeSqlString(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-        
         #endregion
     }
 

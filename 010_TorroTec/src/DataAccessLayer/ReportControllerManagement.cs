@@ -424,8 +424,8 @@ FROM            PRoll_ActualEmployeePF_ESI_PT_Deductions INNER JOIN
             // The ids and both dates are made ready for embedding in the literal SQL strings built
             // below.
             EmployeeIds = SafeIdList(EmployeeIds);
-            FinancialYearBeginMonth = SqlText(FinancialYearBeginMonth);
-            FinancialYearEndMonth = SqlText(FinancialYearEndMonth);
+            FinancialYearBeginMonth = EscapeSqlValue(FinancialYearBeginMonth);
+            FinancialYearEndMonth = EscapeSqlValue(FinancialYearEndMonth);
             Payroll.FormUDataTable dt = new Payroll.FormUDataTable();
             Payroll.FormURow dr = dt.NewFormURow();
             string sql = "SELECT * FROM Proll_Mastercompany";
@@ -523,13 +523,5 @@ FROM            PRoll_ActualEmployeePF_ESI_PT_Deductions INNER JOIN
             return string.Join(",", safeIds);
         }
 
-        /// <summary>
-        /// Doubles every single quote so the value stays inside the quoted SQL literal it is placed
-        /// in. For example, O'Neil becomes O''Neil. A null input stays null.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

@@ -20,7 +20,7 @@ namespace TorroTec.DataAccessLayer
                 string strQry = "Delete from Proll_EmployeePayslips where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "#";
                 SmartOfficePayroll_ExecuteNonQuery(strQry, "");
 
-                strQry = "Insert into Proll_EmployeePayslips(EmployeeId,PayrollMonth,Payslip) values('" + EmployeeId + "','" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "','" + SqlText(PayslipBase64) + "')";
+                strQry = "Insert into Proll_EmployeePayslips(EmployeeId,PayrollMonth,Payslip) values('" + EmployeeId + "','" + Convert.ToDateTime(PayrollMonth).ToString("yyyy-MM-dd") + "','" + EscapeSqlValue(PayslipBase64) + "')";
                 SmartOfficePayroll_ExecuteNonQuery(strQry, "");
             }
             finally
@@ -436,11 +436,6 @@ namespace TorroTec.DataAccessLayer
             if (string.IsNullOrWhiteSpace(ids))
                 return "";
             return string.Join(",", ids.Split(',').Select(id => id.Trim()).Where(id => { long n; return long.TryParse(id, out n); }));
-        }
-
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
         }
 
         #region Class

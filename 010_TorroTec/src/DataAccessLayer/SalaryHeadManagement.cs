@@ -9,20 +9,10 @@ namespace TorroTec.DataAccessLayer
 {
     /// <summary>
     /// Data access for salary heads. Every query is built as SQL text, so each string value goes
-    /// through EscapeSqlText and each numeric string through SqlInteger before it is concatenated.
+    /// through EscapeSqlValue and each numeric string through SqlInteger before it is concatenated.
     /// </summary>
     public class SalaryHeadManagement : DatabaseGlobal
     {
-        /// <summary>
-        /// Doubles every single quote so the value stays inside one quoted SQL literal, e.g.
-        /// O'Brien becomes O''Brien. Null stays null, and concatenating null gives an empty literal
-        /// ''.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         /// <summary>
         /// Parses the text as a 64-bit integer and writes it back in invariant form, e.g. " 42 "
         /// gives "42" and "+7" gives "7". Non-numeric text throws FormatException, and values
@@ -79,7 +69,7 @@ namespace TorroTec.DataAccessLayer
 
                 // Name and print name are checked for uniqueness separately, so a head clashing on
                 // either one is rejected.
-                string query = "select 1 from PRoll_SalaryHeads where SalaryHeadName= '" + EscapeSqlText(objSalaryHead.SalaryHeadName) + "'";
+                string query = "select 1 from PRoll_SalaryHeads where SalaryHeadName= '" + EscapeSqlValue(objSalaryHead.SalaryHeadName) + "'";
                 int recexist = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
 
                 if (recexist > 0)
@@ -87,7 +77,7 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("salary head is already exists., 18, 0");
                 }
 
-                string queryp = "select 1 from PRoll_SalaryHeads where SalaryHeadPrintName='" + EscapeSqlText(objSalaryHead.SalaryHeadPrintName) + "'";
+                string queryp = "select 1 from PRoll_SalaryHeads where SalaryHeadPrintName='" + EscapeSqlValue(objSalaryHead.SalaryHeadPrintName) + "'";
                 int recexistp = this.SmartOfficePayroll_ExecuteScalarInt(queryp, "");
 
                 if (recexistp > 0)
@@ -123,8 +113,8 @@ namespace TorroTec.DataAccessLayer
                     "IsAcceptDeclaration," +
                     "IsShowInNetEarningOnly,IsPaidInSalary,ModeOfPayment,DisplayOrderId,IsShowInTotalDeduction , IsShowInGrossRate , JVID,SubCategory  ,IsIncludeInCTCOnly , IsShowInAnnualEarningOnly , IsAllowNegativeValue,IsIncludeInCTCEarningB,IsShowZeroValueInPayslip)" +
                         "  Values (" +
-                        " '" + EscapeSqlText(objSalaryHead.SalaryHeadName) + "', " +
-                        " '" + EscapeSqlText(objSalaryHead.SalaryHeadPrintName) + "', " +
+                        " '" + EscapeSqlValue(objSalaryHead.SalaryHeadName) + "', " +
+                        " '" + EscapeSqlValue(objSalaryHead.SalaryHeadPrintName) + "', " +
                             " '" + objSalaryHead.IsEarning.ToString() + "', " +
                         " '" + objSalaryHead.IsStatuory.ToString() + "', " +
                         " '" + objSalaryHead.IsCalcField.ToString() + "'" +
@@ -132,17 +122,17 @@ namespace TorroTec.DataAccessLayer
                          ",'" + objSalaryHead.IsFBP.ToString() + "'" +
                          ",'" + objSalaryHead.IsShownInPayslip.ToString() + "'" +
                          ",'" + objSalaryHead.IsProfSubmissionRequired.ToString() + "'" +
-                         ",'" + EscapeSqlText(objSalaryHead.ApplicableDesignation) + "'" +
+                         ",'" + EscapeSqlValue(objSalaryHead.ApplicableDesignation) + "'" +
                          ",'" + objSalaryHead.IsPayInSalaryPayslip.ToString() + "'" +
                          ",'" + objSalaryHead.IsPayInReimbrusmentPayslip.ToString() + "'" +
                          ",'" + objSalaryHead.IsPayRemainingAmountTaxableAtEnd.ToString() + "'" +
-                         ",'" + EscapeSqlText(objSalaryHead.FBPType) + "'" +
+                         ",'" + EscapeSqlValue(objSalaryHead.FBPType) + "'" +
                          ",'" + objSalaryHead.IsAcceptDeclaration.ToString() + "'" +
                           ",'" + objSalaryHead.IsShowInNetEarningOnly.ToString() + "'" +
                            ",'" + objSalaryHead.IsPaidInSalary.ToString() + "'" +
-                          ",'" + EscapeSqlText(objSalaryHead.ModeOfPayment) + "'" +
+                          ",'" + EscapeSqlValue(objSalaryHead.ModeOfPayment) + "'" +
                          ",'" + objSalaryHead.DisplayOrderId.ToString() + "'," +
-                         objSalaryHead.IsShowInTotalDeduction.ToString() + " , " + objSalaryHead.IsShowInGrossRate.ToString() + ", " + objSalaryHead.JVID.ToString() + ",'" + EscapeSqlText(objSalaryHead.SubCategory) + "' , '" + objSalaryHead.IsIncludeInCTCOnly.ToString() + "' , '" + objSalaryHead.IsShowInAnnualEarningOnly.ToString() + "' , '" + objSalaryHead.IsAllowNegativeValue.ToString() + "'," + objSalaryHead.IsIncludeInCTCEarningB.ToString() + "," + objSalaryHead.IsShowZeroValueInPayslip.ToString() + ")";
+                         objSalaryHead.IsShowInTotalDeduction.ToString() + " , " + objSalaryHead.IsShowInGrossRate.ToString() + ", " + objSalaryHead.JVID.ToString() + ",'" + EscapeSqlValue(objSalaryHead.SubCategory) + "' , '" + objSalaryHead.IsIncludeInCTCOnly.ToString() + "' , '" + objSalaryHead.IsShowInAnnualEarningOnly.ToString() + "' , '" + objSalaryHead.IsAllowNegativeValue.ToString() + "'," + objSalaryHead.IsIncludeInCTCEarningB.ToString() + "," + objSalaryHead.IsShowZeroValueInPayslip.ToString() + ")";
 
                 this.SmartOfficePayroll_ExecuteNonQuery(add_SalaryHead, "");
             }
@@ -183,7 +173,7 @@ namespace TorroTec.DataAccessLayer
                 }
 
                 // Excluding the head's own id lets a head be saved under its unchanged name.
-                string query = "select 1 from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(objSalaryHead.SalaryHeadName) + "' and SalaryHeadId <> " + objSalaryHead.SalaryHeadId.ToString();
+                string query = "select 1 from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(objSalaryHead.SalaryHeadName) + "' and SalaryHeadId <> " + objSalaryHead.SalaryHeadId.ToString();
                 int recexist = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
 
                 if (recexist > 0)
@@ -191,7 +181,7 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("salary head is already exists., 18, 0");
                 }
 
-                string queryp = "select 1 from PRoll_SalaryHeads where SalaryHeadPrintName='" + EscapeSqlText(objSalaryHead.SalaryHeadPrintName) + "' and SalaryHeadId <> " + objSalaryHead.SalaryHeadId.ToString();
+                string queryp = "select 1 from PRoll_SalaryHeads where SalaryHeadPrintName='" + EscapeSqlValue(objSalaryHead.SalaryHeadPrintName) + "' and SalaryHeadId <> " + objSalaryHead.SalaryHeadId.ToString();
                 int recexistp = this.SmartOfficePayroll_ExecuteScalarInt(queryp, "");
 
                 if (recexistp > 0)
@@ -263,8 +253,8 @@ namespace TorroTec.DataAccessLayer
 
                 // Rewrites every column of the row from the object, so any field left unset on the
                 // object overwrites the stored value.
-                string update_SalaryHead = "UPDATE PRoll_SalaryHeads SET SalaryHeadName = '" + EscapeSqlText(objSalaryHead.SalaryHeadName) + "'," +
-                        "SalaryHeadPrintName = '" + EscapeSqlText(objSalaryHead.SalaryHeadPrintName) + "'," +
+                string update_SalaryHead = "UPDATE PRoll_SalaryHeads SET SalaryHeadName = '" + EscapeSqlValue(objSalaryHead.SalaryHeadName) + "'," +
+                        "SalaryHeadPrintName = '" + EscapeSqlValue(objSalaryHead.SalaryHeadPrintName) + "'," +
                         "IsEarning = '" + objSalaryHead.IsEarning.ToString() + "'," +
                         "IsStatuory = '"+ objSalaryHead.IsStatuory.ToString()+"'," +
 
@@ -274,22 +264,22 @@ namespace TorroTec.DataAccessLayer
                         "IsFBP='" + objSalaryHead.IsFBP.ToString() + "'," +
                 "IsShownInPayslip='" + objSalaryHead.IsShownInPayslip.ToString() + "'," +
                 "IsProfSubmissionRequired='" + objSalaryHead.IsProfSubmissionRequired.ToString() + "'," +
-                "ApplicableDesignation='" + EscapeSqlText(objSalaryHead.ApplicableDesignation) + "'," +
+                "ApplicableDesignation='" + EscapeSqlValue(objSalaryHead.ApplicableDesignation) + "'," +
                 "IsPayInSalaryPayslip='" + objSalaryHead.IsPayInSalaryPayslip.ToString() + "'," +
                     "IsPayInReimbrusmentPayslip='" + objSalaryHead.IsPayInReimbrusmentPayslip.ToString() + "'," +
                     "IsPayRemainingAmountTaxableAtEnd='" + objSalaryHead.IsPayRemainingAmountTaxableAtEnd.ToString() + "'," +
-                    "  FBPType='" + EscapeSqlText(objSalaryHead.FBPType) + "'," +
+                    "  FBPType='" + EscapeSqlValue(objSalaryHead.FBPType) + "'," +
                     "IsAcceptDeclaration='" + objSalaryHead.IsAcceptDeclaration.ToString() + "'," +
 
                      "  IsShowInNetEarningOnly='" + objSalaryHead.IsShowInNetEarningOnly.ToString() + "'," +
                         "IsPaidInSalary='" + objSalaryHead.IsPaidInSalary.ToString() + "'," +
 
-                                           "ModeOfPayment='" + EscapeSqlText(objSalaryHead.ModeOfPayment) + "'," +
+                                           "ModeOfPayment='" + EscapeSqlValue(objSalaryHead.ModeOfPayment) + "'," +
                                             "DisplayOrderId='" + objSalaryHead.DisplayOrderId.ToString() + "'," +
                     "IsShowInTotalDeduction='" + objSalaryHead.IsShowInTotalDeduction.ToString() + "' " +
                     ",IsShowInGrossRate = '" + objSalaryHead.IsShowInGrossRate.ToString() + "'" +
                     ",JVID = " + objSalaryHead.JVID.ToString() + "" +
-                        ",SubCategory='" + EscapeSqlText(objSalaryHead.SubCategory) + "' " +
+                        ",SubCategory='" + EscapeSqlValue(objSalaryHead.SubCategory) + "' " +
                         ",IsIncludeInCTCOnly = '" + objSalaryHead.IsIncludeInCTCOnly.ToString() + "' " +
                          ",IsShowInAnnualEarningOnly = '" + objSalaryHead.IsShowInAnnualEarningOnly.ToString() + "' ," +
                          "IsAllowNegativeValue = '" + objSalaryHead.IsAllowNegativeValue.ToString() + "'" +
@@ -334,8 +324,8 @@ namespace TorroTec.DataAccessLayer
                         {
 
                             string strUpdateFormula = "Update proll_Formula set " +
-                                "  Expression='" + EscapeSqlText(newExpression) + "'" +
-                                ",Component='" + EscapeSqlText(strComponent) + "'" +
+                                "  Expression='" + EscapeSqlValue(newExpression) + "'" +
+                                ",Component='" + EscapeSqlValue(strComponent) + "'" +
                                 " where FormulaId=" + FormulaId;
                             SmartOfficePayroll_ExecuteNonQuery(strUpdateFormula, "");
                         }
@@ -371,21 +361,21 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public string IsValidateName(string Name)
         {
-            string query = "Select count(*) from PRoll_AdditionalDeductions where AdditionalDeductionName='" + EscapeSqlText(Name) + "'";
+            string query = "Select count(*) from PRoll_AdditionalDeductions where AdditionalDeductionName='" + EscapeSqlValue(Name) + "'";
             int reccheck = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
             if (reccheck > 0)
                 return "Duplicate Name. Exists in AdditionalDeduction.";
-            query = "Select count(*) from PRoll_AdditionalEarning where AdditionalEarningName='" + EscapeSqlText(Name) + "'";
+            query = "Select count(*) from PRoll_AdditionalEarning where AdditionalEarningName='" + EscapeSqlValue(Name) + "'";
             reccheck = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
             if (reccheck > 0)
                 return "Duplicate Name. Exists in AdditionalEarning.";
 
-            query = "Select count(*) from PRoll_Advance where AdvanceCode='" + EscapeSqlText(Name) + "'";
+            query = "Select count(*) from PRoll_Advance where AdvanceCode='" + EscapeSqlValue(Name) + "'";
             reccheck = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
             if (reccheck > 0)
                 return "Duplicate Name. Exists in Advance.";
 
-            query = "Select count(*) from PRoll_ExpenseSubCategory where ExpenseSubCategory='" + EscapeSqlText(Name) + "'";
+            query = "Select count(*) from PRoll_ExpenseSubCategory where ExpenseSubCategory='" + EscapeSqlValue(Name) + "'";
             reccheck = this.SmartOfficePayroll_ExecuteScalarInt(query, "");
             if (reccheck > 0)
                 return "Duplicate Name. Exists in ExpenseSubCategory.";
@@ -567,7 +557,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string Sp_getSalaryHeadDetails =
-                " SELECT * FROM   PRoll_SalaryHeads WHERE SalaryHeadName = '" + EscapeSqlText(SalaryHeadName) + "'";
+                " SELECT * FROM   PRoll_SalaryHeads WHERE SalaryHeadName = '" + EscapeSqlValue(SalaryHeadName) + "'";
 
                 this.SmartOfficePayroll_FillDataset(Sp_getSalaryHeadDetails, "", dsSalaryHead, "");
 
@@ -634,7 +624,7 @@ namespace TorroTec.DataAccessLayer
         {
             // Returns 0 when no head has that name.
             int SalaryHeadId = 0;
-            string Sp_GetSalaryHeadIdBySalaryHeadName = "select SalaryHeadId from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(SalaryHeadName) + "'";
+            string Sp_GetSalaryHeadIdBySalaryHeadName = "select SalaryHeadId from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "'";
             object obj = this.SmartOfficePayroll_ExecuteScalar(Sp_GetSalaryHeadIdBySalaryHeadName, "");
             if (obj != null)
                 SalaryHeadId = Convert.ToInt16(obj);
@@ -664,7 +654,7 @@ namespace TorroTec.DataAccessLayer
         public string GetSalaryHeadITComputationNameBySalaryHeadName(string SalaryHeadName)
         {
             string strITComputationName = "";
-            string Sp_GetSalaryHeadIdBySalaryHeadName = "select ITComputationPrintName from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(SalaryHeadName) + "'";
+            string Sp_GetSalaryHeadIdBySalaryHeadName = "select ITComputationPrintName from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "'";
             strITComputationName = this.SmartOfficePayroll_ExecuteScalarString(Sp_GetSalaryHeadIdBySalaryHeadName, "");
             return strITComputationName;
         }
@@ -695,24 +685,24 @@ namespace TorroTec.DataAccessLayer
             else if (SalaryHeadName.ToLower().Contains("nettotal"))
                 return true;
 
-            string Sp_GetEarningBySalaryHead = "select count(*) from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(SalaryHeadName) + "'";
+            string Sp_GetEarningBySalaryHead = "select count(*) from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "'";
             int cnt = this.SmartOfficePayroll_ExecuteScalarInt(Sp_GetEarningBySalaryHead, "");
             if (cnt > 0)
             {
-                Sp_GetEarningBySalaryHead = "select IsEarning from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(SalaryHeadName) + "'";
+                Sp_GetEarningBySalaryHead = "select IsEarning from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "'";
                 return this.SmartOfficePayroll_ExecuteScalarBool(Sp_GetEarningBySalaryHead, "");
             }
             else
             {
                 // Names outside the salary heads are looked up in the additional earning and
                 // deduction tables. A name found in none of them counts as an earning.
-                Sp_GetEarningBySalaryHead = "select count(*) from proll_Additionalearning where AdditionalEarningName='" + EscapeSqlText(SalaryHeadName) + "'";
+                Sp_GetEarningBySalaryHead = "select count(*) from proll_Additionalearning where AdditionalEarningName='" + EscapeSqlValue(SalaryHeadName) + "'";
                 cnt= this.SmartOfficePayroll_ExecuteScalarInt(Sp_GetEarningBySalaryHead, "");
                 if (cnt > 0)
                     return true;
                 else
                 {
-                    Sp_GetEarningBySalaryHead = "select count(*) from PRoll_AdditionalDeductions where AdditionalDeductionName='" + EscapeSqlText(SalaryHeadName) + "'";
+                    Sp_GetEarningBySalaryHead = "select count(*) from PRoll_AdditionalDeductions where AdditionalDeductionName='" + EscapeSqlValue(SalaryHeadName) + "'";
                     cnt = this.SmartOfficePayroll_ExecuteScalarInt(Sp_GetEarningBySalaryHead, "");
                     if (cnt > 0)
                         return false;
@@ -747,7 +737,7 @@ namespace TorroTec.DataAccessLayer
         {
             int SalaryHeadId = 0;
             // Returns 0 unless the head exists and also accepts declarations.
-            string Sp_GetSalaryHeadIdBySalaryHeadName = "select SalaryHeadId from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlText(SalaryHeadName) + "' and IsAcceptDeclaration=1";
+            string Sp_GetSalaryHeadIdBySalaryHeadName = "select SalaryHeadId from PRoll_SalaryHeads where SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "' and IsAcceptDeclaration=1";
             object obj = this.SmartOfficePayroll_ExecuteScalar(Sp_GetSalaryHeadIdBySalaryHeadName, "");
             if (obj != null)
                 SalaryHeadId = Convert.ToInt16(obj);

@@ -21,9 +21,9 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                // The name must be unique; SqlText doubles single quotes so a name like O'Neil
+                // The name must be unique; EscapeSqlValue doubles single quotes so a name like O'Neil
                 // stays inside the literal.
-                String CheckQuery = "select 1 from PRoll_SalaryStructure where SalaryStructureName='" + SqlText(objSalaryStructure.SalaryStructureName) + "'";
+                String CheckQuery = "select 1 from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlValue(objSalaryStructure.SalaryStructureName) + "'";
                 int Count = SmartOfficePayroll_ExecuteScalarInt(CheckQuery);
 
                 if (Count > 0)
@@ -35,7 +35,7 @@ namespace TorroTec.DataAccessLayer
 
                 // The flags are written with bool.ToString(), giving True or False as bare words
                 // inside the SQL.
-                string sql = "INSERT INTO PRoll_SalaryStructure (SalaryStructureName, IsSalaryRateDefinedOnGross, Remarks,IsActualDaysPerMonth,IsOnlyWorkingDays,IsFixed30DaysInMonth,IsEditableDaysInMonth,SalaryCalendarDays,IsMidOfMonth,FormulaId,SalaryCalendarFormulaId) Values ('" + SqlText(objSalaryStructure.SalaryStructureName) + "', " + objSalaryStructure.IsSalaryRateDefinedOnGross.ToString() + ", '" + SqlText(objSalaryStructure.Remarks) + "'," + objSalaryStructure.IsActualDaysPerMonth.ToString() + "," + objSalaryStructure.IsOnlyWorkingDays.ToString() + "," + objSalaryStructure.IsFixed30DaysInMonth.ToString() + "," + objSalaryStructure.IsEditableDaysInMonth.ToString() + "," + objSalaryStructure.SalaryCalendarDays.ToString() + "," + objSalaryStructure.IsMidOfMonth.ToString() + "," + objSalaryStructure.FormulaId.ToString() + "," + objSalaryStructure.SalaryCalendarFormulaId.ToString() + ")";
+                string sql = "INSERT INTO PRoll_SalaryStructure (SalaryStructureName, IsSalaryRateDefinedOnGross, Remarks,IsActualDaysPerMonth,IsOnlyWorkingDays,IsFixed30DaysInMonth,IsEditableDaysInMonth,SalaryCalendarDays,IsMidOfMonth,FormulaId,SalaryCalendarFormulaId) Values ('" + EscapeSqlValue(objSalaryStructure.SalaryStructureName) + "', " + objSalaryStructure.IsSalaryRateDefinedOnGross.ToString() + ", '" + EscapeSqlValue(objSalaryStructure.Remarks) + "'," + objSalaryStructure.IsActualDaysPerMonth.ToString() + "," + objSalaryStructure.IsOnlyWorkingDays.ToString() + "," + objSalaryStructure.IsFixed30DaysInMonth.ToString() + "," + objSalaryStructure.IsEditableDaysInMonth.ToString() + "," + objSalaryStructure.SalaryCalendarDays.ToString() + "," + objSalaryStructure.IsMidOfMonth.ToString() + "," + objSalaryStructure.FormulaId.ToString() + "," + objSalaryStructure.SalaryCalendarFormulaId.ToString() + ")";
 
                 SmartOfficePayroll_ExecuteNonQuery(sql);
             }
@@ -131,7 +131,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string CheckQuery = "select IsOpenComponent from PRoll_SalaryStructureHeads inner join PRoll_SalaryHeads on PRoll_SalaryStructureHeads.SalaryHeadId=PRoll_SalaryHeads.SalaryHeadId  where PRoll_SalaryHeads.SalaryHeadName='" + SqlText(SalaryHeadName) + "' and SalaryStructureId="+ SqlNumber(SalaryStructureId);
+                string CheckQuery = "select IsOpenComponent from PRoll_SalaryStructureHeads inner join PRoll_SalaryHeads on PRoll_SalaryStructureHeads.SalaryHeadId=PRoll_SalaryHeads.SalaryHeadId  where PRoll_SalaryHeads.SalaryHeadName='" + EscapeSqlValue(SalaryHeadName) + "' and SalaryStructureId="+ SqlNumber(SalaryStructureId);
                 result = SmartOfficePayroll_ExecuteScalarBool(CheckQuery);
             }
             finally
@@ -167,7 +167,7 @@ namespace TorroTec.DataAccessLayer
 
                 // The uniqueness check leaves out this structure's own row, so saving under an
                 // unchanged name is allowed.
-                String CheckQuery = "select 1 from PRoll_SalaryStructure where SalaryStructureName='" + SqlText(objSalaryStructure.SalaryStructureName) + "' and SalaryStructureId<> " + objSalaryStructure.SalaryStructureId.ToString();
+                String CheckQuery = "select 1 from PRoll_SalaryStructure where SalaryStructureName='" + EscapeSqlValue(objSalaryStructure.SalaryStructureName) + "' and SalaryStructureId<> " + objSalaryStructure.SalaryStructureId.ToString();
                 int Count = SmartOfficePayroll_ExecuteScalarInt(CheckQuery);
 
                 if (Count > 0)
@@ -175,7 +175,7 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("SalaryStructure Name is already exists., 18, 0");
                 }
 
-                string sql = " UPDATE PRoll_SalaryStructure SET SalaryStructureName = '" + SqlText(objSalaryStructure.SalaryStructureName) + "',  IsSalaryRateDefinedOnGross = " + objSalaryStructure.IsSalaryRateDefinedOnGross.ToString() + ", Remarks = '" + SqlText(objSalaryStructure.Remarks) + "', IsActualDaysPerMonth=" + objSalaryStructure.IsActualDaysPerMonth.ToString() + ",IsOnlyWorkingDays=" + objSalaryStructure.IsOnlyWorkingDays.ToString() + "," +
+                string sql = " UPDATE PRoll_SalaryStructure SET SalaryStructureName = '" + EscapeSqlValue(objSalaryStructure.SalaryStructureName) + "',  IsSalaryRateDefinedOnGross = " + objSalaryStructure.IsSalaryRateDefinedOnGross.ToString() + ", Remarks = '" + EscapeSqlValue(objSalaryStructure.Remarks) + "', IsActualDaysPerMonth=" + objSalaryStructure.IsActualDaysPerMonth.ToString() + ",IsOnlyWorkingDays=" + objSalaryStructure.IsOnlyWorkingDays.ToString() + "," +
                                 "       IsFixed30DaysInMonth=" + objSalaryStructure.IsFixed30DaysInMonth.ToString() + "," +
                                 "       IsEditableDaysInMonth=" + objSalaryStructure.IsEditableDaysInMonth.ToString() + "," +
                                 "   SalaryCalendarDays=" + objSalaryStructure.SalaryCalendarDays.ToString() + "," +
@@ -418,15 +418,6 @@ namespace TorroTec.DataAccessLayer
             }
 
             return objReturn;
-        }
-
-        /// <summary>
-        /// Escapes single quotes for a string literal; null stays null, and concatenating null adds
-        /// nothing, so a null value becomes ''.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         private static string SqlNumber(string value)

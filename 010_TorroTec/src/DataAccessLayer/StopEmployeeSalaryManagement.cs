@@ -30,7 +30,7 @@ namespace TorroTec.DataAccessLayer
                         // The insert, the net-earning flags and the hold date are written in
                         // separate statements with no transaction, so a failure partway leaves
                         // earlier employees already stopped.
-                        string sql = "INSERT INTO PRoll_StopEmployeeSalary (EmployeeId, PayrollMonth, LastModifiedDate, LastModifiedBy) Values (" + SqlNumber(Id) + ", '" + objStopEmployeeSalary.PayrollMonth.ToString("yyyy-MM-dd") + "', '" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "', '" + SqlText(objStopEmployeeSalary.LastModifiedBy) + "')";
+                        string sql = "INSERT INTO PRoll_StopEmployeeSalary (EmployeeId, PayrollMonth, LastModifiedDate, LastModifiedBy) Values (" + SqlNumber(Id) + ", '" + objStopEmployeeSalary.PayrollMonth.ToString("yyyy-MM-dd") + "', '" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "', '" + EscapeSqlValue(objStopEmployeeSalary.LastModifiedBy) + "')";
 
                         SmartOfficePayroll_ExecuteNonQuery(sql);
 
@@ -72,7 +72,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string sql = " UPDATE PRoll_StopEmployeeSalary SET " +
-                             "   EmployeeId = '" + objStopEmployeeSalary.EmployeeId.ToString() + "', PayrollMonth = '" + objStopEmployeeSalary.PayrollMonth.ToString("yyyy-MM-dd") + "', LastModifiedDate = '" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "', LastModifiedBy = '" + SqlText(objStopEmployeeSalary.LastModifiedBy) + "' " +
+                             "   EmployeeId = '" + objStopEmployeeSalary.EmployeeId.ToString() + "', PayrollMonth = '" + objStopEmployeeSalary.PayrollMonth.ToString("yyyy-MM-dd") + "', LastModifiedDate = '" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "', LastModifiedBy = '" + EscapeSqlValue(objStopEmployeeSalary.LastModifiedBy) + "' " +
                              "WHERE " +
                              " StopEmployeeSalaryId = '" + objStopEmployeeSalary.StopEmployeeSalaryId.ToString() + "' ";
 
@@ -242,11 +242,6 @@ namespace TorroTec.DataAccessLayer
             {
                 CloseConnection();
             }
-        }
-
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
 
         private static string SqlNumber(string value)

@@ -20,7 +20,7 @@ namespace TorroTec.DataAccessLayer
                 // MaxExemptionLimit is sent as a quoted string built from ToString, so its decimal
                 // separator follows the current culture.
                 string strSQL = " INSERT INTO PRoll_TDSExemption (ExemptionName, ExemptionCategory, MaxExemptionLimit)" +
-               " Values ('" + EscapeSqlText(objTDSExemption.ExemptionName) + "', '" + EscapeSqlText(objTDSExemption.ExemptionCategory) + "', '" + objTDSExemption.MaxExemptionLimit.ToString() + "')";
+               " Values ('" + EscapeSqlValue(objTDSExemption.ExemptionName) + "', '" + EscapeSqlValue(objTDSExemption.ExemptionCategory) + "', '" + objTDSExemption.MaxExemptionLimit.ToString() + "')";
 
                 SmartOfficePayroll_ExecuteNonQuery(strSQL);
             }
@@ -96,7 +96,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string strSQL = "UPDATE PRoll_TDSExemption " +
-                  "  SET    ExemptionName = '" + EscapeSqlText(objTDSExemption.ExemptionName) + "', ExemptionCategory = '" + EscapeSqlText(objTDSExemption.ExemptionCategory) + "', MaxExemptionLimit = '" + objTDSExemption.MaxExemptionLimit.ToString() + "' " +
+                  "  SET    ExemptionName = '" + EscapeSqlValue(objTDSExemption.ExemptionName) + "', ExemptionCategory = '" + EscapeSqlValue(objTDSExemption.ExemptionCategory) + "', MaxExemptionLimit = '" + objTDSExemption.MaxExemptionLimit.ToString() + "' " +
                   "  WHERE  TDSExemptionId = '" + objTDSExemption.TDSExemptionId.ToString() + "'  ";
 
                 SmartOfficePayroll_ExecuteNonQuery(strSQL);
@@ -338,15 +338,6 @@ namespace TorroTec.DataAccessLayer
             }
         }
         #endregion
-
-        /// <summary>
-        /// Doubles single quotes so the value stays inside its SQL string literal; null passes
-        /// through unchanged.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Keeps only an integer form of the text so it can go into SQL unquoted; TryParse leaves 0

@@ -38,7 +38,7 @@ namespace ralroNor.Data_Access_Layler
                          objEmployeeOTApproved.AttendanceDate.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objEmployeeOTApproved.EmployeeId.ToString() + "','" +
                          objEmployeeOTApproved.OverTime.ToString() + "','" + objEmployeeOTApproved.ActualOverTime.ToString() + "','" +
                          objEmployeeOTApproved.AppliedDate.ToString("yyyy-MM-dd HH:mm:ss") + "'," + objEmployeeOTApproved.IsApproved.ToString() + ",'" +
-                         EscapeSqlText(objEmployeeOTApproved.ManagerRemarks) + "','" + objEmployeeOTApproved.ApprovedBy + "')";
+                         EscapeSqlValue(objEmployeeOTApproved.ManagerRemarks) + "','" + objEmployeeOTApproved.ApprovedBy + "')";
                 eTime_ExecuteNonQuery(strSQL, "");
 
                 objLoggingManagement.InserLog(" EmployeeOTClaim Applied EmployeeId" + objEmployeeOTApproved.EmployeeId.ToString() + " and AttendanceDate=" + objEmployeeOTApproved.AttendanceDate.ToString(),
@@ -1145,7 +1145,7 @@ namespace ralroNor.Data_Access_Layler
             }
 
             string strManagerAction = "Update EmployeeOTApproved set IsApproved='" + IsApprove + "',ManagerRemarks='" +
-                                        EscapeSqlText(ManagerRemarks) + "',ApprovedBy='" + ApprovedBy + "',ApprovedDate ='" +
+                                        EscapeSqlValue(ManagerRemarks) + "',ApprovedBy='" + ApprovedBy + "',ApprovedDate ='" +
                                         DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where AttendanceDate=#" +
                                         AttendanceDate + "# and EmployeeId=" + EmployeeId;
             eTime_ExecuteNonQuery(strManagerAction, "");
@@ -1940,11 +1940,6 @@ namespace ralroNor.Data_Access_Layler
 
             return "Employee Comp Off Accrual " + (IsApproved == true ? "Approved" : "Declined") + " Successfully.";
 
-        }
-
-        private string EscapeSqlText(string Value)
-        {
-            return (Value ?? "").Replace("'", "''");
         }
 
         private void WriteLog(string Message)
@@ -2953,7 +2948,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 strSQLTemp = "Insert into PreserveEmployeeAttendance(AttendanceDate,EmployeeId,Remarks,ToDate) values(#"
                                                    + objAttendanceLogs.ProcessAttDate + "# ," + objAttendanceLogs.EmployeeId.ToString()
-                                                   + ",'" + EscapeSqlText(objAttendanceLogs.PreserveRemarks) + "' ,#"
+                                                   + ",'" + EscapeSqlValue(objAttendanceLogs.PreserveRemarks) + "' ,#"
                                                    + objAttendanceLogs.ProcessAttDate + "#)";
                 eTime_ExecuteNonQuery(strSQLTemp, "");
             }
@@ -3082,8 +3077,8 @@ namespace ralroNor.Data_Access_Layler
             {
                 strSQLTemp = "Insert into PreserveEmployeeAttendance(AttendanceDate,ToDate,EmployeeId,Remarks,ExcelShiftCode,ExcelInTime,ExcelOutTime,ExcelStatusCode,LastModifiedDate) values(#"
                                                    + objAttendanceLogs.ProcessAttDate + "# ,#" + objAttendanceLogs.ProcessAttDate + "#," + objAttendanceLogs.EmployeeId.ToString()
-                                                   + ",'" + EscapeSqlText(objAttendanceLogs.PreserveRemarks) + "','" + EscapeSqlText(objAttendanceLogs.ExcelShiftCode) + "','" + EscapeSqlText(objAttendanceLogs.ExcelInTime) +
-                                                   "','" + EscapeSqlText(objAttendanceLogs.ExcelOutTime) + "','" + EscapeSqlText(objAttendanceLogs.ExcelStatusCode) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
+                                                   + ",'" + EscapeSqlValue(objAttendanceLogs.PreserveRemarks) + "','" + EscapeSqlValue(objAttendanceLogs.ExcelShiftCode) + "','" + EscapeSqlValue(objAttendanceLogs.ExcelInTime) +
+                                                   "','" + EscapeSqlValue(objAttendanceLogs.ExcelOutTime) + "','" + EscapeSqlValue(objAttendanceLogs.ExcelStatusCode) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
                                                     "')";
                 eTime_ExecuteNonQuery(strSQLTemp, "");
 

@@ -285,49 +285,49 @@ namespace ralroNor.Data_Access_Layler
                                                                 ",ComplinReportPunchRecords"+
                                                                 ",InTimeTemptature"+
                                                                 ",OutTimeTemptature"+
-                                                                ") Values('" + objAttendanceLogs.PunchOutDeviceId.ToString() + "','" + objAttendanceLogs.LeaveTypeId.ToString() + "','" + objAttendanceLogs.LeaveTypeId2.ToString() + "','"+QuoteSqlText(objAttendanceLogs.LeaveStatus2)+"'," +
+                                                                ") Values('" + objAttendanceLogs.PunchOutDeviceId.ToString() + "','" + objAttendanceLogs.LeaveTypeId.ToString() + "','" + objAttendanceLogs.LeaveTypeId2.ToString() + "','"+EscapeSqlValue(objAttendanceLogs.LeaveStatus2)+"'," +
                                                                 " '" + objAttendanceLogs.LeaveDuration.ToString() + "','" + objAttendanceLogs.WorkingHours.ToString() + "','" + objAttendanceLogs.ShiftId.ToString() + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.PunchOutTime) + "',#" + objAttendanceLogs.ProcessAttDate + "#,'" + QuoteSqlText(objAttendanceLogs.P3Status) + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.P2Status) + "','" + objAttendanceLogs.PunchInDeviceId.ToString() + "','" + objAttendanceLogs.OverTimeE.ToString() + "','" + QuoteSqlText(objAttendanceLogs.PunchRecords) + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.SpecialOffType) + "','" + QuoteSqlText(objAttendanceLogs.P1Status) + "'," +
-                                                                " '" + objAttendanceLogs.Holiday.ToString() + "','" + QuoteSqlText(objAttendanceLogs.LeaveType) + "','" + objAttendanceLogs.Present.ToString() + "'," +
-                                                                " '" + objAttendanceLogs.IsonSpecialOff.ToString() + "','" + QuoteSqlText(objAttendanceLogs.Remarks) + "','" + QuoteSqlText(objAttendanceLogs.Status) + "','" + objAttendanceLogs.Absent.ToString() + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.PunchOutTime) + "',#" + objAttendanceLogs.ProcessAttDate + "#,'" + EscapeSqlValue(objAttendanceLogs.P3Status) + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.P2Status) + "','" + objAttendanceLogs.PunchInDeviceId.ToString() + "','" + objAttendanceLogs.OverTimeE.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.PunchRecords) + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.SpecialOffType) + "','" + EscapeSqlValue(objAttendanceLogs.P1Status) + "'," +
+                                                                " '" + objAttendanceLogs.Holiday.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.LeaveType) + "','" + objAttendanceLogs.Present.ToString() + "'," +
+                                                                " '" + objAttendanceLogs.IsonSpecialOff.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.Remarks) + "','" + EscapeSqlValue(objAttendanceLogs.Status) + "','" + objAttendanceLogs.Absent.ToString() + "'," +
                                                                 " '" + objAttendanceLogs.MissedInPunch.ToString() + "','" + objAttendanceLogs.MissedOutPunch.ToString() + "','" + objAttendanceLogs.WeeklyOff.ToString() + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.PunchDirections) + "','" + QuoteSqlText(objAttendanceLogs.PunchDevicesName) + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.LeaveRemarks) + "','" + objAttendanceLogs.IsOnLeave.ToString() + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.PunchDirections) + "','" + EscapeSqlValue(objAttendanceLogs.PunchDevicesName) + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.LeaveRemarks) + "','" + objAttendanceLogs.IsOnLeave.ToString() + "'," +
                                                                 " '" + objAttendanceLogs.EarlyDepartureBy.ToString() + "','" + objAttendanceLogs.OverTime.ToString() + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.StatusCode) + "','" + objAttendanceLogs.EmployeeId.ToString() + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.PunchInTime) + "','" + QuoteSqlText(objAttendanceLogs.SpecialOffRemark) + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.StatusCode) + "','" + objAttendanceLogs.EmployeeId.ToString() + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.PunchInTime) + "','" + EscapeSqlValue(objAttendanceLogs.SpecialOffRemark) + "'," +
                                                                 " '" + objAttendanceLogs.SpecialOffDuration.ToString() + "','" + objAttendanceLogs.LateAppearBy.ToString() + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.DetailedStatus) + "','" + QuoteSqlText(objAttendanceLogs.DetailedStatusCode) + "','" + objAttendanceLogs.IsOnRestrictedHoliday.ToString() + "','" + objAttendanceLogs.IsOnCompOff.ToString() + "','" + objAttendanceLogs.IsPartialDay.ToString() + "','" + QuoteSqlText(objAttendanceLogs.ReportPunchRecords) + "'," +
-                                                                " '" + QuoteSqlText(objAttendanceLogs.LeaveStatus) + "','" + objAttendanceLogs.CompOff.ToString() + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.DetailedStatus) + "','" + EscapeSqlValue(objAttendanceLogs.DetailedStatusCode) + "','" + objAttendanceLogs.IsOnRestrictedHoliday.ToString() + "','" + objAttendanceLogs.IsOnCompOff.ToString() + "','" + objAttendanceLogs.IsPartialDay.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.ReportPunchRecords) + "'," +
+                                                                " '" + EscapeSqlValue(objAttendanceLogs.LeaveStatus) + "','" + objAttendanceLogs.CompOff.ToString() + "'," +
                                                                 " " + objAttendanceLogs.LateByAdjustment.ToString() + "," + objAttendanceLogs.EarlyByAdjustment.ToString() + "," + objAttendanceLogs.LateComEarlygoingAdjustment.ToString() + "," + objAttendanceLogs.DailyLateLOP.ToString() + "," + objAttendanceLogs.DailyEarlyLOP.ToString() + "," + objAttendanceLogs.TotalDuration.ToString() + "," +
-                                                                " " + objAttendanceLogs.OverTime1.ToString() + "," + objAttendanceLogs.OverTime2.ToString() + "," + objAttendanceLogs.OverTime3.ToString() + ",'" + QuoteSqlText(objAttendanceLogs.BeginTime) + "','" + QuoteSqlText(objAttendanceLogs.EndTime) + "','" + QuoteSqlText(objAttendanceLogs.TotalDurationInHHMM) + "'," + objAttendanceLogs.DeductedBreakDuration.ToString() + ",'" + QuoteSqlText(objAttendanceLogs.LateGoingInHHMM) + "','" + QuoteSqlText(objAttendanceLogs.EarlyComingInHHMM) + "','" + objAttendanceLogs.ShiftDuration.ToString() + "',#" + objAttendanceLogs.InTimeDateTime + "#,#" + objAttendanceLogs.OutTimeDateTime + "#,'" + objAttendanceLogs.Penalty.ToString() + "','" + QuoteSqlText(objAttendanceLogs.DurationHHMM) + "','" + QuoteSqlText(objAttendanceLogs.OverTimeHHMM) + "','" + QuoteSqlText(objAttendanceLogs.AttendanceDateStr) + "','" + objAttendanceLogs.ProductionIncentive.ToString() + "','" + QuoteSqlText(objAttendanceLogs.ProductionIncentiveHHMM) + "','" + QuoteSqlText(objAttendanceLogs.P1InTime) + "','" + QuoteSqlText(objAttendanceLogs.P1OutTime) + "','" + objAttendanceLogs.P1Duration.ToString() + "','" + QuoteSqlText(objAttendanceLogs.P2InTime) + "','" + QuoteSqlText(objAttendanceLogs.P2OutTime) + "','" + objAttendanceLogs.P2Duration.ToString() + "','" + QuoteSqlText(objAttendanceLogs.ActualHourInTime) + "','" + QuoteSqlText(objAttendanceLogs.ActualHourOutTime) + "','" + QuoteSqlText(objAttendanceLogs.ActualHourWorked) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeInTime) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeTotalDurationInHHMM) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOutTime) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeDuration.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeLateBy.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeEarlyBy.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreePunchDirections) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreePunchRecords) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeDetailedStatus) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeStatus) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeDetailedStatusCode) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeStatusCode) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOverTime.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOverTime2.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOverTime1.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeInTimeDateTime) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOutTimeDateTime) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeDurationHHMM) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOverTimeHHMM) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinFreeOverTime3.ToString()) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinLateGoingInHHMM) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinEarlyComingInHHMM) + "'," +
-                                                                "'" + QuoteSqlText(objAttendanceLogs.ComplinReportPunchRecords) + "'," +
-                                                                 "'" + QuoteSqlText(objAttendanceLogs.InTimeTemptature) + "'," +
-                                                                 "'" + QuoteSqlText(objAttendanceLogs.OutTimeTemptature) + "'" +
+                                                                " " + objAttendanceLogs.OverTime1.ToString() + "," + objAttendanceLogs.OverTime2.ToString() + "," + objAttendanceLogs.OverTime3.ToString() + ",'" + EscapeSqlValue(objAttendanceLogs.BeginTime) + "','" + EscapeSqlValue(objAttendanceLogs.EndTime) + "','" + EscapeSqlValue(objAttendanceLogs.TotalDurationInHHMM) + "'," + objAttendanceLogs.DeductedBreakDuration.ToString() + ",'" + EscapeSqlValue(objAttendanceLogs.LateGoingInHHMM) + "','" + EscapeSqlValue(objAttendanceLogs.EarlyComingInHHMM) + "','" + objAttendanceLogs.ShiftDuration.ToString() + "',#" + objAttendanceLogs.InTimeDateTime + "#,#" + objAttendanceLogs.OutTimeDateTime + "#,'" + objAttendanceLogs.Penalty.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.DurationHHMM) + "','" + EscapeSqlValue(objAttendanceLogs.OverTimeHHMM) + "','" + EscapeSqlValue(objAttendanceLogs.AttendanceDateStr) + "','" + objAttendanceLogs.ProductionIncentive.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.ProductionIncentiveHHMM) + "','" + EscapeSqlValue(objAttendanceLogs.P1InTime) + "','" + EscapeSqlValue(objAttendanceLogs.P1OutTime) + "','" + objAttendanceLogs.P1Duration.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.P2InTime) + "','" + EscapeSqlValue(objAttendanceLogs.P2OutTime) + "','" + objAttendanceLogs.P2Duration.ToString() + "','" + EscapeSqlValue(objAttendanceLogs.ActualHourInTime) + "','" + EscapeSqlValue(objAttendanceLogs.ActualHourOutTime) + "','" + EscapeSqlValue(objAttendanceLogs.ActualHourWorked) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeInTime) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeTotalDurationInHHMM) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOutTime) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeDuration.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeLateBy.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeEarlyBy.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreePunchDirections) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreePunchRecords) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeDetailedStatus) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeStatus) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeDetailedStatusCode) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeStatusCode) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOverTime.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOverTime2.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOverTime1.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeInTimeDateTime) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOutTimeDateTime) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeDurationHHMM) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOverTimeHHMM) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinFreeOverTime3.ToString()) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinLateGoingInHHMM) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinEarlyComingInHHMM) + "'," +
+                                                                "'" + EscapeSqlValue(objAttendanceLogs.ComplinReportPunchRecords) + "'," +
+                                                                 "'" + EscapeSqlValue(objAttendanceLogs.InTimeTemptature) + "'," +
+                                                                 "'" + EscapeSqlValue(objAttendanceLogs.OutTimeTemptature) + "'" +
                                                                 ")";
                 try
                 {

@@ -150,7 +150,7 @@ namespace ralroNor.Data_Access_Layler
             // server culture is.
             string attendanceDateLiteral = System.Convert.ToDateTime(AttendanceDate).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
-            string sqlQuery = "Update " + AttendanceLogsMonthYearTable + " Set DetailedStatus='" + EscapeSqlText(DetailedStatus) + "',Status='" + EscapeSqlText(Status) + "',DetailedStatusCode='" + EscapeSqlText(DetailedStatusCode) + "',StatusCode='" + EscapeSqlText(StatusCode) + "',Absent='" + EscapeSqlText(Absent) + "'  where AttendanceDate=#" + attendanceDateLiteral + "# and EmployeeId=" + safeEmployeeId + "";
+            string sqlQuery = "Update " + AttendanceLogsMonthYearTable + " Set DetailedStatus='" + EscapeSqlValue(DetailedStatus) + "',Status='" + EscapeSqlValue(Status) + "',DetailedStatusCode='" + EscapeSqlValue(DetailedStatusCode) + "',StatusCode='" + EscapeSqlValue(StatusCode) + "',Absent='" + EscapeSqlValue(Absent) + "'  where AttendanceDate=#" + attendanceDateLiteral + "# and EmployeeId=" + safeEmployeeId + "";
 
             try
             {
@@ -161,13 +161,6 @@ namespace ralroNor.Data_Access_Layler
                 CheckExistenceOfTable(AttendanceLogsMonthYearTable, sqlQuery, ex);
             }
 
-        }
-
-        private static string EscapeSqlText(string value)
-        {
-            // Doubling each single quote keeps the text inside its SQL literal. A null value stays
-            // null.
-            return value == null ? null : value.Replace("'", "''");
         }
 
     }

@@ -282,15 +282,6 @@ namespace ralroNor.Data_Access_Layler
         }
 
         /// <summary>
-        /// This doubles single quotes so that a value can sit inside a SQL string literal. For
-        /// example, O'Neil becomes O''Neil. A null value gives an empty string.
-        /// </summary>
-        private static string QuoteSqlText(object value)
-        {
-            return value == null ? string.Empty : value.ToString().Replace("'", "''");
-        }
-
-        /// <summary>
         /// Compares each stored column with the computed value as text, using ToString on both
         /// sides. A value that is equal but formatted differently, such as a decimal with more
         /// digits or a date in another culture, counts as changed. Each match appends
@@ -348,8 +339,8 @@ namespace ralroNor.Data_Access_Layler
             }
             if (objNewDataRow["IsonSpecialOff"].ToString() != objAttendanceLogs.IsonSpecialOff.ToString())
             {
-                // Only the SpecialOffRemark text is passed through QuoteSqlText in this block.
-                Attributes.Append("IsonSpecialOff=" + objAttendanceLogs.IsonSpecialOff + ",SpecialOffRemark='" + QuoteSqlText(objAttendanceLogs.SpecialOffRemark) + "',SpecialOffDuration=" + objAttendanceLogs.SpecialOffDuration + ",");
+                // Only the SpecialOffRemark text is passed through EscapeSqlValue in this block.
+                Attributes.Append("IsonSpecialOff=" + objAttendanceLogs.IsonSpecialOff + ",SpecialOffRemark='" + EscapeSqlValue(objAttendanceLogs.SpecialOffRemark) + "',SpecialOffDuration=" + objAttendanceLogs.SpecialOffDuration + ",");
             }
             // IsOnLeave is compared as booleans rather than as text, so that "True" and 1 count as
             // equal. Convert.ToBoolean throws if the stored value is DBNull.
@@ -463,7 +454,7 @@ namespace ralroNor.Data_Access_Layler
             // names.
             if (objNewDataRow["ReportPunchRecords"].ToString() != objAttendanceLogs.ReportPunchRecords.ToString())
             {
-                Attributes.Append("PunchRecords='" + objAttendanceLogs.PunchRecords + "',InDeviceId=" + objAttendanceLogs.PunchInDeviceId + ",OutDeviceId=" + objAttendanceLogs.PunchOutDeviceId + ",PunchDirections='" + objAttendanceLogs.PunchDirections + "',PunchDevicesName='" + QuoteSqlText(objAttendanceLogs.PunchDevicesName) + "',ReportPunchRecords='" + objAttendanceLogs.ReportPunchRecords + "',");
+                Attributes.Append("PunchRecords='" + objAttendanceLogs.PunchRecords + "',InDeviceId=" + objAttendanceLogs.PunchInDeviceId + ",OutDeviceId=" + objAttendanceLogs.PunchOutDeviceId + ",PunchDirections='" + objAttendanceLogs.PunchDirections + "',PunchDevicesName='" + EscapeSqlValue(objAttendanceLogs.PunchDevicesName) + "',ReportPunchRecords='" + objAttendanceLogs.ReportPunchRecords + "',");
             }
             if (objNewDataRow["Status"].ToString() != objAttendanceLogs.Status.ToString())
             {

@@ -2110,7 +2110,7 @@ namespace ralroNor.Data_Access_Layler
             string CommandText = "select CategoryId from Employees where EmployeeId=" + ToSqlNumber(EmployeeId);
             int CompCatId = eTime_ExecuteScalarInt(CommandText);
 
-            CommandText = "select count(*) from ApprovalWorkFlow where WorkFlowType='" + ToSqlText(EntityType) + "' and CategoryId in (0," + CompCatId.ToString() + ")";
+            CommandText = "select count(*) from ApprovalWorkFlow where WorkFlowType='" + EscapeSqlValue(EntityType) + "' and CategoryId in (0," + CompCatId.ToString() + ")";
             if (eTime_ExecuteScalarInt(CommandText) > 0)
             {
                 return true;
@@ -2124,17 +2124,12 @@ namespace ralroNor.Data_Access_Layler
             return int.TryParse(value, out number) ? number.ToString() : "NULL";
         }
 
-        private static string ToSqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         public string GetReportingManagerIds_MultiApproval(string EmployeeId, string ManagerId, string EntityType)
         {
             string ManagerIds = "";
             string SqlEmployeeId = ToSqlNumber(EmployeeId);
             string SqlManagerId = ToSqlNumber(ManagerId);
-            string SqlEntityType = ToSqlText(EntityType);
+            string SqlEntityType = EscapeSqlValue(EntityType);
 
 
             string CommandText = "select CategoryId from Employees where EmployeeId=" + SqlEmployeeId;

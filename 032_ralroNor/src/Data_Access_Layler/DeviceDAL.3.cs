@@ -31,7 +31,7 @@ namespace ralroNor.Data_Access_Layler
             try
             {
                 string Query = string.Empty, TableName = "";
-                string UserCode = EscapeSqlText(Convert.ToString(objHashtable["UserId"]));
+                string UserCode = EscapeSqlValue(Convert.ToString(objHashtable["UserId"]));
                 #region Create Missing Employee
                 string empQuery = "Select count(*) from Employees where EmployeeCodeInDevice='" + UserCode + "' and RecordStatus=1";
                 if (Convert.ToInt16(eTime_ExecuteScalar(empQuery)) == 0)
@@ -48,7 +48,7 @@ namespace ralroNor.Data_Access_Layler
                     try
                     {
                         string Query1 = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,Location) " +
-                                       "Values(''," + 1 + "," + 1 + "," + 1 + ",'Working','',#1900-01-01#,'','" + None_GradeId + "','" + UserCode + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + UserCode + "','','" + None_DesignationId + "',#1900-01-01#,'" + None_TeamId + "','" + UserCode + "','" + None_EmploymentTypeId + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlText(StringCode) + "','" + EscapeSqlText(NumericCode) + "'," + None_Location + ")";
+                                       "Values(''," + 1 + "," + 1 + "," + 1 + ",'Working','',#1900-01-01#,'','" + None_GradeId + "','" + UserCode + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + UserCode + "','','" + None_DesignationId + "',#1900-01-01#,'" + None_TeamId + "','" + UserCode + "','" + None_EmploymentTypeId + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "'," + None_Location + ")";
                         eTime_ExecuteNonQuery(Query1);
                         #region Create Summary
                         empQuery = "Select CategoryId,EmployeeId,Gender,DOJ,DOC from Employees where EmployeeCode='" + UserCode + "'";
@@ -58,7 +58,7 @@ namespace ralroNor.Data_Access_Layler
                         #endregion
                         #region Add Audit Log
                         Query1 = "Insert into EmployeesAudit(EmployeeId,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,LastUpdatedOn,EffectiveFrom) " +
-                                        "Values(" + dr["EmployeeId"].ToString() + ",''," + 1 + "," + 1 + "," + 1 + ",'Working','',#1900-01-01#,'',''," + "'" + UserCode + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + UserCode + "','','" + string.Empty + "',#1900-01-01#,'','" + UserCode + "','Permanent','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlText(StringCode) + "','" + EscapeSqlText(NumericCode) + "',#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "#,#1900-01-01#)";
+                                        "Values(" + dr["EmployeeId"].ToString() + ",''," + 1 + "," + 1 + "," + 1 + ",'Working','',#1900-01-01#,'',''," + "'" + UserCode + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + UserCode + "','','" + string.Empty + "',#1900-01-01#,'','" + UserCode + "','Permanent','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "',#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "#,#1900-01-01#)";
                         eTime_ExecuteNonQuery(Query1);
                         #endregion
                         dt.Dispose();

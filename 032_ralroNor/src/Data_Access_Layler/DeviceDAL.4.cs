@@ -345,14 +345,6 @@ namespace ralroNor.Data_Access_Layler
             objCommand.Dispose();
             objConnection.Close();
         }
-        /// <summary>
-        /// Doubles single quotes for use inside a quoted SQL literal, so O'Neil becomes O''Neil.
-        /// Null is returned unchanged.
-        /// </summary>
-        private static string EscapeSqlValue(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
         private void writeLog(string message)
         {
          

@@ -9,11 +9,6 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class DeviceDAL : DatabaseGlobal
     {
-        private static string QuoteLiteral(object value)
-        {
-            return Convert.ToString(value).Replace("'", "''");
-        }
-
         public void AddDeviceLogs(Hashtable objHashtable, bool IsCreateEmployee = true, string AccountName = "")
         {
             try
@@ -22,7 +17,7 @@ namespace ralroNor.Data_Access_Layler
                 objHashtable["DownloadDate"] = objHashtable["DownloadDate"].ToString().Replace(".", ":");
                 string strSQL = string.Empty;
                 string strLogsTableName = "";
-                string strEmp = "Select count(*) from Employees where EmployeeCodeInDevice='"+QuoteLiteral(objHashtable["UserId"])+"' and RecordStatus=1";
+                string strEmp = "Select count(*) from Employees where EmployeeCodeInDevice='"+EscapeSqlValue(objHashtable["UserId"])+"' and RecordStatus=1";
                 if(Convert.ToInt16(eTime_ExecuteScalar(strEmp, AccountName)) == 0 & IsCreateEmployee == true)
                 {
                     string strStringCode=string.Empty;
@@ -35,10 +30,10 @@ namespace ralroNor.Data_Access_Layler
                     int intDesignation = GetNoneDesignationId();
                     int intEmplType = GetNoneEmploymentTypeId();
 
-                    string strInsertEmp = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,Location) Values('',"+ (1).ToString() + ","+(1).ToString()+ "," + (1).ToString() + ",'Working','',#1900-01-01#,'','" + intGrade.ToString() + "','" +QuoteLiteral(objHashtable["UserId"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + QuoteLiteral(objHashtable["UserId"]) + "','','" + intDesignation.ToString() + "',#1900-01-01#,'" + intTeam.ToString() + "','" + QuoteLiteral(objHashtable["UserId"])+ "','" + intEmplType.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','"+QuoteLiteral(strStringCode)+"','"+QuoteLiteral(strNumericCode)+"',"+intLocation.ToString()+")";
+                    string strInsertEmp = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,Location) Values('',"+ (1).ToString() + ","+(1).ToString()+ "," + (1).ToString() + ",'Working','',#1900-01-01#,'','" + intGrade.ToString() + "','" +EscapeSqlValue(objHashtable["UserId"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSqlValue(objHashtable["UserId"]) + "','','" + intDesignation.ToString() + "',#1900-01-01#,'" + intTeam.ToString() + "','" + EscapeSqlValue(objHashtable["UserId"])+ "','" + intEmplType.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','"+EscapeSqlValue(strStringCode)+"','"+EscapeSqlValue(strNumericCode)+"',"+intLocation.ToString()+")";
 
                     eTime_ExecuteNonQuery(strInsertEmp,AccountName);
-                    strEmp = "Select CategoryId,EmployeeId,Gender,DOJ,DOC from Employees where EmployeeCode='" + QuoteLiteral(objHashtable["UserId"]) + "'";
+                    strEmp = "Select CategoryId,EmployeeId,Gender,DOJ,DOC from Employees where EmployeeCode='" + EscapeSqlValue(objHashtable["UserId"]) + "'";
                     writelogs("strEmployee-" + strEmp);
                     DataTable dtEmp = eTime_ReturnDataTable(strEmp,AccountName);
                     DataRow drEmp = dtEmp.Rows[0];
@@ -50,7 +45,7 @@ namespace ralroNor.Data_Access_Layler
                     {
 
                     }
-                    strInsertEmp = "Insert into EmployeesAudit(EmployeeId,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,LastUpdatedOn,EffectiveFrom) Values(" + drEmp["EmployeeId"].ToString() + ",'',"+ (1).ToString() + "," + (1).ToString() + "," + (1).ToString() + ",'Working','',#1900-01-01#,'','','" + QuoteLiteral(objHashtable["UserId"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + QuoteLiteral(objHashtable["UserId"])+ "','','"+string.Empty+"',#1900-01-01#,'','" + QuoteLiteral(objHashtable["UserId"]) + "','Permanent','',0,0,-1,'','','Single Shift in a Day','1','" + QuoteLiteral(strStringCode) + "','" + QuoteLiteral(strNumericCode) + "',#"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"#,#1900-01-01#)";
+                    strInsertEmp = "Insert into EmployeesAudit(EmployeeId,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,LastUpdatedOn,EffectiveFrom) Values(" + drEmp["EmployeeId"].ToString() + ",'',"+ (1).ToString() + "," + (1).ToString() + "," + (1).ToString() + ",'Working','',#1900-01-01#,'','','" + EscapeSqlValue(objHashtable["UserId"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSqlValue(objHashtable["UserId"])+ "','','"+string.Empty+"',#1900-01-01#,'','" + EscapeSqlValue(objHashtable["UserId"]) + "','Permanent','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(strStringCode) + "','" + EscapeSqlValue(strNumericCode) + "',#"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"#,#1900-01-01#)";
                     writelogs("strInsertEmployee-" + strInsertEmp);
                     eTime_ExecuteNonQuery(strInsertEmp, AccountName);
                     dtEmp.Dispose();
@@ -68,7 +63,7 @@ namespace ralroNor.Data_Access_Layler
 
                     }
                        
-                    strSQL = "Select count(*) from " + strLogsTableName + " where UserId='" + QuoteLiteral(objHashtable["UserId"]) + "' and LogDate=#" + objHashtable["LogDate"].ToString() + "#";
+                    strSQL = "Select count(*) from " + strLogsTableName + " where UserId='" + EscapeSqlValue(objHashtable["UserId"]) + "' and LogDate=#" + objHashtable["LogDate"].ToString() + "#";
                     writelogs("strDuplicateSQL-" + strSQL);
 
                     string strSQL1=  FilterCommand(strSQL);
@@ -291,7 +286,7 @@ namespace ralroNor.Data_Access_Layler
                         strLogsTableName = "DeviceLogs_" + Convert.ToDateTime(objHashtable["LogDate"]).Month.ToString() + "_" + Convert.ToDateTime(objHashtable["LogDate"]).Year.ToString();
                     }
 
-                    strSQL = "Select count(*) from " + strLogsTableName + " where UserId='" + QuoteLiteral(objHashtable["UserId"]) + "' and LogDate=#" + objHashtable["LogDate"].ToString() + "#";
+                    strSQL = "Select count(*) from " + strLogsTableName + " where UserId='" + EscapeSqlValue(objHashtable["UserId"]) + "' and LogDate=#" + objHashtable["LogDate"].ToString() + "#";
                     string strSQL1 = FilterCommand(strSQL);
 
                     if (Convert.ToInt16(eTime_ExecuteScalar(strSQL1, "")) == 0)

@@ -11,11 +11,6 @@ namespace ralroNor.Data_Access_Layler
     /// </summary>
     public partial class DeviceDAL : DatabaseGlobal
     {
-        private static string SqlText(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
-        }
-
         private static string SqlDate(object value)
         {
             return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss");
@@ -105,7 +100,7 @@ namespace ralroNor.Data_Access_Layler
                 }
 
                 //To Avoid Data Duplication, here it will check the Device Logs, if there is already Clock In is there for the Employee for same time, it will not accept the punch..
-                Query = "Select count(*) from " + TableName + " where UserId='" + SqlText(objHashtable["UserId"].ToString()) + "' and LogDate=#" + SqlDate(objHashtable["LogDate"]) + "#";
+                Query = "Select count(*) from " + TableName + " where UserId='" + EscapeSqlValue(objHashtable["UserId"].ToString()) + "' and LogDate=#" + SqlDate(objHashtable["LogDate"]) + "#";
                 string MYSQLQuery = FilterCommand(Query);
                 if (Convert.ToInt16(eTime_ExecuteScalar(MYSQLQuery, "")) == 0)
                 {
@@ -167,7 +162,7 @@ namespace ralroNor.Data_Access_Layler
         public void UpdateDeviceLogRemarks(string TableName, string LogDate, string UserId, string Remarks)
         {
             string Query = string.Empty;
-            Query = "Update " + TableName + " set Remarks='" + SqlText(Remarks) + "' where UserId='" + SqlText(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
+            Query = "Update " + TableName + " set Remarks='" + EscapeSqlValue(Remarks) + "' where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, "");
 
             //Push Logs - Nothing.
@@ -185,7 +180,7 @@ namespace ralroNor.Data_Access_Layler
             string Query = string.Empty;
             string TableName = "DeviceLogs_" + Convert.ToDateTime(LogDate).Month.ToString() + "_" + Convert.ToDateTime(LogDate).Year.ToString();
 
-            Query = "Update " + TableName + " set IsApproved=" + SqlNumber(IsApproved) + " where UserId='" + SqlText(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
+            Query = "Update " + TableName + " set IsApproved=" + SqlNumber(IsApproved) + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, "");
 
             //Push Logs - Nothing.
@@ -236,7 +231,7 @@ namespace ralroNor.Data_Access_Layler
                 {
                     TableName = "DeviceLogs_" + Convert.ToDateTime(OldLogDateTime).Month.ToString() + "_" + Convert.ToDateTime(OldLogDateTime).Year.ToString();
                 }
-                Query = "Delete from " + TableName + " where UserId='" + SqlText(EmployeeCodeInDevice) + "' and LogDate=#" + Convert.ToDateTime(OldLogDateTime).ToString("yyyy-MM-dd HH:mm:ss") + "#";
+                Query = "Delete from " + TableName + " where UserId='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and LogDate=#" + Convert.ToDateTime(OldLogDateTime).ToString("yyyy-MM-dd HH:mm:ss") + "#";
                 eTime_ExecuteNonQuery(Query, "");
 
                 // Insert Current Record..
@@ -325,8 +320,8 @@ namespace ralroNor.Data_Access_Layler
                 {
                     TableName = "DeviceLogs_" + Convert.ToDateTime(LogDateTime).Month.ToString() + "_" + Convert.ToDateTime(LogDateTime).Year.ToString();
                 }
-                string Query = "Update " + TableName + " set AttDirection='" + SqlText(PunchAttDirection) + "',Direction='" + SqlText(PunchAttDirection) + "',LogDate='" + SqlText(LogDateTime) + "',UserId='" + SqlText(EmployeeCodeInDevice) + "'" +
-                        ",WorkCode='" + SqlText(WorkCode) + "',IsApproved='"+IsApproved.ToString()+"' where DeviceLogId=" + SqlNumber(BiometricLogId);
+                string Query = "Update " + TableName + " set AttDirection='" + EscapeSqlValue(PunchAttDirection) + "',Direction='" + EscapeSqlValue(PunchAttDirection) + "',LogDate='" + EscapeSqlValue(LogDateTime) + "',UserId='" + EscapeSqlValue(EmployeeCodeInDevice) + "'" +
+                        ",WorkCode='" + EscapeSqlValue(WorkCode) + "',IsApproved='"+IsApproved.ToString()+"' where DeviceLogId=" + SqlNumber(BiometricLogId);
                 eTime_ExecuteNonQuery(Query, "");
 
                 //Push Logs - Nothing.
@@ -345,14 +340,14 @@ namespace ralroNor.Data_Access_Layler
         public void UpdateDeviceLogSMSFlag(string EmployeeCodeInDevice, String LogDateTime, string SMSFlag, string CloudAccountName = "")
         {
             LogDateTime = Convert.ToDateTime(LogDateTime).ToString("yyyy-MM-dd HH:mm:ss");
-            String Query = "Update DeviceLogs set SMSFlag=" + SqlNumber(SMSFlag) + " where UserId='" + SqlText(EmployeeCodeInDevice) + "' and LogDate=#" + LogDateTime + "#";
+            String Query = "Update DeviceLogs set SMSFlag=" + SqlNumber(SMSFlag) + " where UserId='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and LogDate=#" + LogDateTime + "#";
             eTime_ExecuteNonQuery(Query, CloudAccountName);
 
             //Update Monthly Device Log Table also for Reports..
             try
             {
                 String TableFixing = "DeviceLogs_" + Convert.ToDateTime(LogDateTime).Month.ToString() + "_" + Convert.ToDateTime(LogDateTime).Year.ToString();
-                Query = "Update " + TableFixing + " set SMSFlag=" + SqlNumber(SMSFlag) + " where UserId='" + SqlText(EmployeeCodeInDevice) + "' and LogDate=#" + Convert.ToDateTime(LogDateTime).ToString("yyyy-MM-dd HH:mm:ss") + "#";
+                Query = "Update " + TableFixing + " set SMSFlag=" + SqlNumber(SMSFlag) + " where UserId='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and LogDate=#" + Convert.ToDateTime(LogDateTime).ToString("yyyy-MM-dd HH:mm:ss") + "#";
                 eTime_ExecuteNonQuery(Query, CloudAccountName);
             }
             catch (Exception) { }
@@ -390,7 +385,7 @@ namespace ralroNor.Data_Access_Layler
         {
             String Query = "Delete From EmployeeNoPunchSMSDetails where EmployeeId=" + SqlNumber(EmployeeId) + " and LogDate =#" + SqlDate(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, CloudAccountName);
-            Query = "insert into EmployeeNoPunchSMSDetails(EmployeeId,LogDate,SMSFlag) values(" + SqlNumber(EmployeeId) + ",'" + SqlText(LogDate) + "'," + SqlNumber(SMSFlag) + ")";
+            Query = "insert into EmployeeNoPunchSMSDetails(EmployeeId,LogDate,SMSFlag) values(" + SqlNumber(EmployeeId) + ",'" + EscapeSqlValue(LogDate) + "'," + SqlNumber(SMSFlag) + ")";
             eTime_ExecuteNonQuery(Query, CloudAccountName);
         }
     }

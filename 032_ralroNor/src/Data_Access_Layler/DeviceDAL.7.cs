@@ -13,11 +13,6 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class DeviceDAL:eTimeMate.DatabaseGlobal
     {
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string SqlInteger(string value)
         {
             return long.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
@@ -63,7 +58,7 @@ namespace ralroNor.Data_Access_Layler
 
                     string str1 = SQLString1[2].Replace("?", "");
 
-                    string sqlString3 = "Select EmployeeId from Employees where EmployeeCodeInDevice='" + EscapeSql(str1) + "' and RecordStatus=1";
+                    string sqlString3 = "Select EmployeeId from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(str1) + "' and RecordStatus=1";
                     if (eTime_ExecuteScalarStr(sqlString3, "") == "0")
                     {
                         string strEmployeeNumericCode = "";
@@ -85,7 +80,7 @@ namespace ralroNor.Data_Access_Layler
                                + "" + 1.ToString() + ","
                                + "" + 1.ToString() + ","
                                + "" + 1.ToString() + ","
-                               + "'Working','',#1900-01-01#,'','" + gradeId.ToString() + "','" + EscapeSql(str1) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSql(str1) + "','','" + designationId.ToString() + "',#1900-01-01#,'" + teamId.ToString() + "','" + EscapeSql(str1) + "','" + employmentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSql(strEmployeeStringCode) + "','" + EscapeSql(strEmployeeNumericCode) + "'," + locationId.ToString() + ")";
+                               + "'Working','',#1900-01-01#,'','" + gradeId.ToString() + "','" + EscapeSqlValue(str1) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSqlValue(str1) + "','','" + designationId.ToString() + "',#1900-01-01#,'" + teamId.ToString() + "','" + EscapeSqlValue(str1) + "','" + employmentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(strEmployeeStringCode) + "','" + EscapeSqlValue(strEmployeeNumericCode) + "'," + locationId.ToString() + ")";
                         eTime_ExecuteNonQuery(strSQlString1, "");
 
 
@@ -114,10 +109,10 @@ namespace ralroNor.Data_Access_Layler
                         
                         try
                         {
-                            strSQLString = "if not exists(select 1 from " + strTableName + " where UserId='" + EscapeSql(SQLString1[2]) + "' and LogDate='" + EscapeSql(SQLString1[3]) + "') begin INSERT INTO " + strTableName + " (DeviceId, DownloadDate,UserId,LogDate,Direction,AttDirection,WorkCode,StatusCode,VerificationMode,IsApproved,Lattitude,LOGRECORDLOCATION,Longitude,NetworkLattitude,AttenndanceMarkingType,Temperature,TemperatureState)";
-                            strSQLString += " values( '" + EscapeSql(SQLString1[0]) + "','" + EscapeSql(SQLString1[1]) + "','" + EscapeSql(SQLString1[2]) +
-                                                  "','" + EscapeSql(SQLString1[3]) + "','" + EscapeSql(SQLString1[4]) + "','" + EscapeSql(SQLString1[5].Trim()) + "','" + EscapeSql(SQLString1[6]) +
-                                                   "','" + EscapeSql(SQLString1[7]) + "','" + EscapeSql(SQLString1[8]) + "','1','','','','','Biometric'," + strAttendanceMarkingType + "," + strTemperatureState + "); end";
+                            strSQLString = "if not exists(select 1 from " + strTableName + " where UserId='" + EscapeSqlValue(SQLString1[2]) + "' and LogDate='" + EscapeSqlValue(SQLString1[3]) + "') begin INSERT INTO " + strTableName + " (DeviceId, DownloadDate,UserId,LogDate,Direction,AttDirection,WorkCode,StatusCode,VerificationMode,IsApproved,Lattitude,LOGRECORDLOCATION,Longitude,NetworkLattitude,AttenndanceMarkingType,Temperature,TemperatureState)";
+                            strSQLString += " values( '" + EscapeSqlValue(SQLString1[0]) + "','" + EscapeSqlValue(SQLString1[1]) + "','" + EscapeSqlValue(SQLString1[2]) +
+                                                  "','" + EscapeSqlValue(SQLString1[3]) + "','" + EscapeSqlValue(SQLString1[4]) + "','" + EscapeSqlValue(SQLString1[5].Trim()) + "','" + EscapeSqlValue(SQLString1[6]) +
+                                                   "','" + EscapeSqlValue(SQLString1[7]) + "','" + EscapeSqlValue(SQLString1[8]) + "','1','','','','','Biometric'," + strAttendanceMarkingType + "," + strTemperatureState + "); end";
 
                             eTime_ExecuteNonQuery(strSQLString, "");
                         }
@@ -179,7 +174,7 @@ namespace ralroNor.Data_Access_Layler
                     {
                         try
                         {
-                            strSQLString = "select count(*) from " + strTableName + " where userid='" + EscapeSql(SQLString1[2]) + "' and logdate=To_Date('" + EscapeSql(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS')";
+                            strSQLString = "select count(*) from " + strTableName + " where userid='" + EscapeSqlValue(SQLString1[2]) + "' and logdate=To_Date('" + EscapeSqlValue(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS')";
                             if (eTime_ExecuteScalarLong(strSQLString, "") == 0)
                             {
                                 if (string.IsNullOrWhiteSpace(SQLString1[4]))
@@ -191,9 +186,9 @@ namespace ralroNor.Data_Access_Layler
                                     SQLString1[5] = " ";
                                 }
                                 strSQLString = "INSERT INTO " + strTableName + "(DeviceId, DownloadDate,UserId,LogDate,Direction,AttDirection,ALTERNATEATTDIRECTION,WorkCode,StatusCode,VerificationMode,IsApproved,Lattitude,LOGRECORDLOCATION,Longitude,NetworkLattitude,AttenndanceMarkingType)";
-                                strSQLString += "values( '" + EscapeSql(SQLString1[0]) + "',To_Date('" + EscapeSql(SQLString1[1]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSql(SQLString1[2]) +
-                                    "',To_Date('" + EscapeSql(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSql(SQLString1[4]) + "','" + EscapeSql(SQLString1[5].Trim()) + "',' ','" + EscapeSql(SQLString1[6]) +
-                                     "','" + EscapeSql(SQLString1[7]) + "','" + EscapeSql(SQLString1[8]) + "','1','','','','','Biometric' )";
+                                strSQLString += "values( '" + EscapeSqlValue(SQLString1[0]) + "',To_Date('" + EscapeSqlValue(SQLString1[1]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSqlValue(SQLString1[2]) +
+                                    "',To_Date('" + EscapeSqlValue(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSqlValue(SQLString1[4]) + "','" + EscapeSqlValue(SQLString1[5].Trim()) + "',' ','" + EscapeSqlValue(SQLString1[6]) +
+                                     "','" + EscapeSqlValue(SQLString1[7]) + "','" + EscapeSqlValue(SQLString1[8]) + "','1','','','','','Biometric' )";
                                 eTime_ExecuteNonQuery(strSQLString, "");
                             }
                         }
@@ -231,9 +226,9 @@ namespace ralroNor.Data_Access_Layler
                                         SQLString1[5] = " ";
                                     }
                                     strSQLString = "INSERT INTO " + strTableName + " (DeviceId, DownloadDate,UserId,LogDate,Direction,AttDirection,alternateattdirection,WorkCode,StatusCode,VerificationMode,IsApproved)";
-                                    strSQLString += " values( '" + EscapeSql(SQLString1[0]) + "',To_Date('" + EscapeSql(SQLString1[1]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSql(SQLString1[2]) +
-                                        "',To_Date('" + EscapeSql(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSql(SQLString1[4]) + "','" + EscapeSql(SQLString1[5]) + "',' ','" + EscapeSql(SQLString1[6]) +
-                                        "','" + EscapeSql(SQLString1[7]) + "','" + EscapeSql(SQLString1[8].Replace("\r", "")) + "',1 )";
+                                    strSQLString += " values( '" + EscapeSqlValue(SQLString1[0]) + "',To_Date('" + EscapeSqlValue(SQLString1[1]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSqlValue(SQLString1[2]) +
+                                        "',To_Date('" + EscapeSqlValue(SQLString1[3]) + "', 'YYYY-MM-DD HH24:MI:SS'),'" + EscapeSqlValue(SQLString1[4]) + "','" + EscapeSqlValue(SQLString1[5]) + "',' ','" + EscapeSqlValue(SQLString1[6]) +
+                                        "','" + EscapeSqlValue(SQLString1[7]) + "','" + EscapeSqlValue(SQLString1[8].Replace("\r", "")) + "',1 )";
                                     eTime_ExecuteNonQuery(strSQLString, "");
                                 }
                             }
@@ -282,11 +277,11 @@ namespace ralroNor.Data_Access_Layler
             }
             if (DatabaseType == "SQL Server")
             {
-                strSQLString = "Update Devices set LastLogDownloadDate='" + EscapeSql(LastLogDownloadDate) + "',TransactionStamp='" + EscapeSql(TransactionStamp) + "' where DeviceId=" + SqlInteger(DeviceId);
+                strSQLString = "Update Devices set LastLogDownloadDate='" + EscapeSqlValue(LastLogDownloadDate) + "',TransactionStamp='" + EscapeSqlValue(TransactionStamp) + "' where DeviceId=" + SqlInteger(DeviceId);
             }
             else
             {
-                strSQLString = "Update Devices set LastLogDownloadDate=To_Date('" + EscapeSql(LastLogDownloadDate) + "', 'YYYY-MM-DD HH24:MI:SS'),TransactionStamp='" + EscapeSql(TransactionStamp) + "' where DeviceId=" + SqlInteger(DeviceId);
+                strSQLString = "Update Devices set LastLogDownloadDate=To_Date('" + EscapeSqlValue(LastLogDownloadDate) + "', 'YYYY-MM-DD HH24:MI:SS'),TransactionStamp='" + EscapeSqlValue(TransactionStamp) + "' where DeviceId=" + SqlInteger(DeviceId);
             }
             eTime_ExecuteNonQuery(strSQLString, "");
             return true;
@@ -355,7 +350,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public void UpdateDeviceLastPingWithDeviceSeries(string SerialNumber, string DeviceModel, string DeviceSeries, string LastPing)
         {
-            string strSQLString = "Update Devices  set LastPing=#" + EscapeSql(LastPing) + "#,DeviceModel='" + EscapeSql(DeviceModel) + "',DeviceSeries='" + EscapeSql(DeviceSeries) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "Update Devices  set LastPing=#" + EscapeSqlValue(LastPing) + "#,DeviceModel='" + EscapeSqlValue(DeviceModel) + "',DeviceSeries='" + EscapeSqlValue(DeviceSeries) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void AllotLeaveForEmployeeAddedFromService()
@@ -374,7 +369,7 @@ namespace ralroNor.Data_Access_Layler
         public string GetDeviceIdBySerialNumber(string SerialNumber)
         {
             string strSQLString = string.Empty;
-            strSQLString = "select DeviceId from Devices where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            strSQLString = "select DeviceId from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             return eTime_ExecuteScalarInt(strSQLString,"").ToString();
 
         }
@@ -382,20 +377,20 @@ namespace ralroNor.Data_Access_Layler
         {
             string strSQLString = string.Empty;
             int intReturnValue=0;
-            strSQLString = "select DeviceId from Devices where DeviceSName='" + EscapeSql(DeviceSName) + "'";
+            strSQLString = "select DeviceId from Devices where DeviceSName='" + EscapeSqlValue(DeviceSName) + "'";
             intReturnValue = eTime_ExecuteScalarInt(strSQLString,"");
             return intReturnValue.ToString();
         }
         public int GetDeviceIdByMachineId(string MachineId)
         {
             string strSQLString = string.Empty;
-            strSQLString = "select DeviceId from Devices where MachineId='" + EscapeSql(MachineId) + "'";
+            strSQLString = "select DeviceId from Devices where MachineId='" + EscapeSqlValue(MachineId) + "'";
             return eTime_ExecuteScalarInt(strSQLString,"");
         }
         public int GetDeviceIdByIPAddress(string IPAddress)
         {
             string strSQLString = string.Empty;
-            strSQLString = "select DeviceId from Devices where IPAddress='" + EscapeSql(IPAddress) + "'";
+            strSQLString = "select DeviceId from Devices where IPAddress='" + EscapeSqlValue(IPAddress) + "'";
             return eTime_ExecuteScalarInt(strSQLString,"");
         }
 
@@ -405,12 +400,12 @@ namespace ralroNor.Data_Access_Layler
 
             objAttendanceLogDAL.UpdateAttendanceEntryByEmployeeCodeInDevice(UserId, LogDate.ToString("yyyy-MM-dd"),1);
 
-            string strSQLString = "Delete from DeviceLogs where UserId='" + EscapeSql(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
+            string strSQLString = "Delete from DeviceLogs where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
             eTime_ExecuteNonQuery(strSQLString, "");
 
             string strTableName = "DeviceLogs_" + LogDate.Month.ToString() + "_" + LogDate.Year.ToString();
 
-            strSQLString = "Delete from " + strTableName + " where UserId='" + EscapeSql(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
+            strSQLString = "Delete from " + strTableName + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
             eTime_ExecuteNonQuery(strSQLString, "");
             objLoggingManagement.InserLog(" Device Logs Deleted LogDate -" + LogDate.ToString()+" and UserId-" + UserId, "0", UserId);
         }
@@ -421,21 +416,21 @@ namespace ralroNor.Data_Access_Layler
 
             objAttendanceLogDAL.UpdateAttendanceEntryByEmployeeCodeInDevice(UserId, LogDate.ToString("yyyy-MM-dd"),1);
 
-            string strSQLString = "Update DeviceLogs set IsApproved=" + IsApproved.ToString() + " where UserId='" + EscapeSql(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
+            string strSQLString = "Update DeviceLogs set IsApproved=" + IsApproved.ToString() + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
             eTime_ExecuteNonQuery(strSQLString, "");
 
             string strTableName = "DeviceLogs_" + LogDate.Month.ToString() + "_" + LogDate.Year.ToString();
 
-            strSQLString = "Update " + strTableName + " set IsApproved=" + IsApproved.ToString() + " where UserId='" + EscapeSql(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
+            strSQLString = "Update " + strTableName + " set IsApproved=" + IsApproved.ToString() + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + LogDate.ToString("yyyy-MM-dd HH:mm:ss") + "#";
             eTime_ExecuteNonQuery(strSQLString, "");
 
         }
         public void DeleteUserFromDatabase(string SerialNumber, string DeviceId, string UserId)
         {
-            string strSQLString = "Delete from employeesbio where DeviceId=" + SqlInteger(DeviceId) + " and EmployeeCodeInDevice='" + EscapeSql(UserId) + "'";
+            string strSQLString = "Delete from employeesbio where DeviceId=" + SqlInteger(DeviceId) + " and EmployeeCodeInDevice='" + EscapeSqlValue(UserId) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
 
-            strSQLString = "Delete from Usersfp where DeviceId=" + SqlInteger(DeviceId) + " and EmployeeCodeInDevice='" + EscapeSql(UserId) + "'";
+            strSQLString = "Delete from Usersfp where DeviceId=" + SqlInteger(DeviceId) + " and EmployeeCodeInDevice='" + EscapeSqlValue(UserId) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
 
             SettingsDAL objSettingsDAL = new SettingsDAL();
@@ -468,41 +463,41 @@ namespace ralroNor.Data_Access_Layler
 
         public void UpdatePushDeviceTransactionStamp(string SerialNumber, string TransactionStamp)
         {
-            string strSQLString = "update Devices set TransactionStamp='" + EscapeSql(TransactionStamp) + "',LastPing=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set TransactionStamp='" + EscapeSqlValue(TransactionStamp) + "',LastPing=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
 
 
         public void UpdatePushDeviceTransactionStampCommand(string SerialNumber, string TransactionStamp)
         {
-            string strSQLString = "update Devices set TransactionStamp='" + EscapeSql(TransactionStamp) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set TransactionStamp='" + EscapeSqlValue(TransactionStamp) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
 
         public void UpdatePushDeviceStamp(string SerialNumber, string TransactionStamp)
         {
-            string strSQLString = "update Devices set TransactionStamp='" + EscapeSql(TransactionStamp) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set TransactionStamp='" + EscapeSqlValue(TransactionStamp) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void UpdateDeviceIPAddress(string DeviceId, string IpAddress)
         {
-            string strSQLString = "update Devices set IpAddress='" + EscapeSql(IpAddress) + "' where DeviceId=" + SqlInteger(DeviceId);
+            string strSQLString = "update Devices set IpAddress='" + EscapeSqlValue(IpAddress) + "' where DeviceId=" + SqlInteger(DeviceId);
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void UpdateDeviceFirmwareVersion(string SerialNumber, string FirmwareVersion)
         {
-            string strSQLString = "select count(*) from Devices where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "select count(*) from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             if (eTime_ExecuteScalarInt(strSQLString, "") > 0)
             {
-                strSQLString = "update Devices set FirmwareVersion='" + EscapeSql(FirmwareVersion) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+                strSQLString = "update Devices set FirmwareVersion='" + EscapeSqlValue(FirmwareVersion) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
                 eTime_ExecuteNonQuery(strSQLString, "");
             }
             else
             {
-                strSQLString = "select count(*) from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSql(SerialNumber) + "'";
+                strSQLString = "select count(*) from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
                 if (eTime_ExecuteScalarInt(strSQLString, "") == 0)
                 {
-                    strSQLString = "insert into VSeriesDeviceFirmware(DeviceSerialNumber,DeviceFirmwareVersion) values('" + EscapeSql(SerialNumber) + "','" + EscapeSql(FirmwareVersion) + "')";
+                    strSQLString = "insert into VSeriesDeviceFirmware(DeviceSerialNumber,DeviceFirmwareVersion) values('" + EscapeSqlValue(SerialNumber) + "','" + EscapeSqlValue(FirmwareVersion) + "')";
                     eTime_ExecuteNonQuery(strSQLString, "");
                 }
             }
@@ -510,7 +505,7 @@ namespace ralroNor.Data_Access_Layler
 
         public bool IsDeviceNewFirmware(string SerialNumber)
         {
-            string strSQLString = "select FirmwareVersion from Devices where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "select FirmwareVersion from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             string strFirmwareVersion = eTime_ExecuteScalarStr(strSQLString,"");
             if(!string.IsNullOrWhiteSpace(strFirmwareVersion))
             {
@@ -541,34 +536,34 @@ namespace ralroNor.Data_Access_Layler
         }
         public void UpdateDeviceMachineId(string DeviceId, string MachineId)
         {
-            string strSQLString = "update Devices set MachineId='" + EscapeSql(MachineId) + "' where DeviceId=" + SqlInteger(DeviceId);
+            string strSQLString = "update Devices set MachineId='" + EscapeSqlValue(MachineId) + "' where DeviceId=" + SqlInteger(DeviceId);
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void UpdateDeviceSerialNumber(string DeviceId, string SerialNumber)
         {
-            string strSQLString = "update Devices set SerialNumber='" + EscapeSql(SerialNumber) + "' where DeviceId=" + SqlInteger(DeviceId);
+            string strSQLString = "update Devices set SerialNumber='" + EscapeSqlValue(SerialNumber) + "' where DeviceId=" + SqlInteger(DeviceId);
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void UpdateDeviceEmail(string DeviceId, string email)
         {
-            string strSQLString = "update Devices set email='" + EscapeSql(email) + "' where DeviceId=" + SqlInteger(DeviceId);
+            string strSQLString = "update Devices set email='" + EscapeSqlValue(email) + "' where DeviceId=" + SqlInteger(DeviceId);
             eTime_ExecuteNonQuery(strSQLString, "");
         }
 
         public void UpdatePushDeviceOPStamp(string SerialNumber, string OPStamp)
         {
-            string strSQLString = "update Devices set OpStamp='" + EscapeSql(OPStamp) + "',LastPing=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set OpStamp='" + EscapeSqlValue(OPStamp) + "',LastPing=#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "# where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
 
         public void UpdatePushDeviceOPStampDeviceManagement(string SerialNumber, string OPStamp)
         {
-            string strSQLString = "update Devices set OpStamp='" + EscapeSql(OPStamp) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set OpStamp='" + EscapeSqlValue(OPStamp) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
         public void UpdatePushDeviceOPerationStampAndroidDevice(string SerialNumber, string OperationStamp)
         {
-            string strSQLString = "update Devices set operationStamp='" + EscapeSql(OperationStamp) + "' where SerialNumber='" + EscapeSql(SerialNumber) + "'";
+            string strSQLString = "update Devices set operationStamp='" + EscapeSqlValue(OperationStamp) + "' where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             eTime_ExecuteNonQuery(strSQLString, "");
         }
 

@@ -13,18 +13,13 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class DeviceDAL : DatabaseGlobal
     {
-        private static string SqlText(object value)
-        {
-            return Convert.ToString(value).Replace("'", "''");
-        }
-
         public void AddEmployeeBio(Hashtable objHashtable)
         {
             string CommandText;
-            CommandText = "Delete from EmployeesBio where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and BioId=-1";
+            CommandText = "Delete from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and BioId=-1";
             eTime_ExecuteNonQuery(CommandText);
 
-            CommandText = "Select count(*) from Employees where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and RecordStatus=1";
+            CommandText = "Select count(*) from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and RecordStatus=1";
             short employeeCount = Convert.ToInt16(eTime_ExecuteScalar(CommandText));
             WriteLogFile("AddEmployeeBio Step 1");
             if (employeeCount == 0)
@@ -51,12 +46,12 @@ namespace ralroNor.Data_Access_Layler
                 WriteLogFile("AddEmployeeBio Step 8");
 
                 CommandText = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,Location) Values('',"
-                   + 1.ToString() + "," + 1.ToString() + "," + 1.ToString() + ",'Working','',#1900-01-01#,'','" + noneGradeId.ToString() + "','" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + SqlText(objHashtable["EmployeeName"]) + "','','" + noneDesignationId.ToString() + "',#1900-01-01#,'" + noneTeamId.ToString() + "','" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "','" + noneEmploymentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "'," + noneLocationId.ToString() + ")";
+                   + 1.ToString() + "," + 1.ToString() + "," + 1.ToString() + ",'Working','',#1900-01-01#,'','" + noneGradeId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSqlValue(objHashtable["EmployeeName"]) + "','','" + noneDesignationId.ToString() + "',#1900-01-01#,'" + noneTeamId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "','" + noneEmploymentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "'," + noneLocationId.ToString() + ")";
                 eTime_ExecuteNonQuery(CommandText);
                 WriteLogFile("AddEmployeeBio Step 2");
             }
 
-            CommandText = "Delete from EmployeesBio where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and BioId=" + objHashtable["BioId"].ToString();
+            CommandText = "Delete from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and BioId=" + objHashtable["BioId"].ToString();
             eTime_ExecuteNonQuery(CommandText);
             WriteLogFile("AddEmployeeBio Step 3");
 
@@ -98,7 +93,7 @@ namespace ralroNor.Data_Access_Layler
         public void AddEmployeeBioForWeb(Hashtable objHashtable)
         {
             string CommandText;
-            CommandText = "Select count(*) from Employees where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and RecordStatus=1";
+            CommandText = "Select count(*) from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and RecordStatus=1";
             if (Convert.ToInt16(eTime_ExecuteScalar(CommandText)) == 0)
             {
                 if (objHashtable["EmployeeName"].ToString().Trim() == "")
@@ -116,24 +111,24 @@ namespace ralroNor.Data_Access_Layler
                 int noneEmploymentTypeId = GetNoneEmploymentTypeId();
 
                 CommandText = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,LoginName,LoginPassword,ShiftType,RecordStatus,StringCode,NumericCode,Location) Values('',"
-                  + 1.ToString() + "," + 1.ToString() + "," + 1.ToString() + ",'Working','',#1900-01-01#,'','" + noneGradeId.ToString() + "','" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + SqlText(objHashtable["EmployeeName"]) + "','','" + noneDesignationId.ToString() + "',#1900-01-01#,'" + noneTeamId.ToString() + "','" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "','" + noneEmploymentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "'," + noneLocationId.ToString() + ")";
+                  + 1.ToString() + "," + 1.ToString() + "," + 1.ToString() + ",'Working','',#1900-01-01#,'','" + noneGradeId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "',#3000-01-01#,#1900-01-01#,'Male','','','','" + EscapeSqlValue(objHashtable["EmployeeName"]) + "','','" + noneDesignationId.ToString() + "',#1900-01-01#,'" + noneTeamId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "','" + noneEmploymentTypeId.ToString() + "','',0,0,-1,'','','Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "'," + noneLocationId.ToString() + ")";
                 eTime_ExecuteNonQuery(CommandText);
             }
                         
-            CommandText = "Select 1 from EmployeesBio where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and DeviceId=" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
+            CommandText = "Select 1 from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and DeviceId=" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
 
             if (eTime_ExecuteScalarInt(CommandText) == 0)
             {
-                CommandText = "Insert into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioPassword,CardNumber,DeviceId,BioVersion,BioId,Bio) Values('" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "','" + SqlText(objHashtable["EmployeeName"]) + "','" + SqlText(objHashtable["Privilege"]) + "','" + SqlText(objHashtable["BioPassword"]) + "','" + SqlText(objHashtable["CardNumber"]) + "','" + SqlText(objHashtable["DeviceId"]) + "','9','0',' ')";
+                CommandText = "Insert into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioPassword,CardNumber,DeviceId,BioVersion,BioId,Bio) Values('" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "','" + EscapeSqlValue(objHashtable["EmployeeName"]) + "','" + EscapeSqlValue(objHashtable["Privilege"]) + "','" + EscapeSqlValue(objHashtable["BioPassword"]) + "','" + EscapeSqlValue(objHashtable["CardNumber"]) + "','" + EscapeSqlValue(objHashtable["DeviceId"]) + "','9','0',' ')";
                 eTime_ExecuteNonQuery(CommandText);
             }
 
-            CommandText = "Select 1 from UsersFP where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "' and DeviceId=" + Convert.ToInt64(objHashtable["DeviceId"]).ToString() + " and FID='" + SqlText(objHashtable["BioId"]) + "'";
+            CommandText = "Select 1 from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "' and DeviceId=" + Convert.ToInt64(objHashtable["DeviceId"]).ToString() + " and FID='" + EscapeSqlValue(objHashtable["BioId"]) + "'";
             int recordExists = eTime_ExecuteScalarInt(CommandText);
             string fingerPrintValue = objHashtable["Bio"].ToString();
             if (recordExists == 0 && !string.IsNullOrWhiteSpace(fingerPrintValue))
             {
-                CommandText = "Insert into UsersFP(EmployeeCodeInDevice,BioVersion,FID,FingerPrint,DeviceId) values('" + SqlText(objHashtable["EmployeeCodeInDevice"]) + "','" + SqlText(objHashtable["BioVersion"]) + "','" + SqlText(objHashtable["BioId"]) + "','" + SqlText(objHashtable["Bio"]) + "'," + Convert.ToInt64(objHashtable["DeviceId"]).ToString() + ")";
+                CommandText = "Insert into UsersFP(EmployeeCodeInDevice,BioVersion,FID,FingerPrint,DeviceId) values('" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"]) + "','" + EscapeSqlValue(objHashtable["BioVersion"]) + "','" + EscapeSqlValue(objHashtable["BioId"]) + "','" + EscapeSqlValue(objHashtable["Bio"]) + "'," + Convert.ToInt64(objHashtable["DeviceId"]).ToString() + ")";
                 eTime_ExecuteNonQuery(CommandText);
             }
             
@@ -180,7 +175,7 @@ namespace ralroNor.Data_Access_Layler
 
             if (!string.IsNullOrWhiteSpace(objParallelDatabaseExport.EmpCodeFieldName))
             {
-                string employeeCodeCommandText = "Select EmployeeCode from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+                string employeeCodeCommandText = "Select EmployeeCode from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
                 empCode = eTime_ExecuteScalarStr(employeeCodeCommandText);
             }
 
@@ -294,7 +289,7 @@ namespace ralroNor.Data_Access_Layler
             string CommandText2 = "SELECT 1 FROM " + objParallelDatabaseExport.TableNameMappedField + " WHERE ";
             if (Convert.ToBoolean(objParallelDatabaseExport.IsEmpDeviceCodeUnique))
             {
-                CommandText2 += objParallelDatabaseExport.EmployeeCodeMappedField + "='" + SqlText(EmployeeCodeInDevice) + "' AND ";
+                CommandText2 += objParallelDatabaseExport.EmployeeCodeMappedField + "='" + EscapeSqlValue(EmployeeCodeInDevice) + "' AND ";
             }
             if (Convert.ToBoolean(objParallelDatabaseExport.IsEmpCodeUnique))
             {
@@ -387,15 +382,15 @@ namespace ralroNor.Data_Access_Layler
         public void AddEmployeeFingerPrintFromSensor(string EmployeeCodeInDevice, string BioVersion, string BioId, string Bio)
         {
             string CommandText = "";
-            CommandText = "Select count(*) from EmployeesBio  where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and BioVersion='" + SqlText(BioVersion) + "' and BioId=" + Convert.ToInt64(BioId).ToString();
+            CommandText = "Select count(*) from EmployeesBio  where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and BioVersion='" + EscapeSqlValue(BioVersion) + "' and BioId=" + Convert.ToInt64(BioId).ToString();
             if (Convert.ToInt16(eTime_ExecuteScalar(CommandText)) == 0)
             {
-                CommandText = "Insert Into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId) Values('" + SqlText(EmployeeCodeInDevice) + "','" + SqlText(EmployeeCodeInDevice) + "',0,'" + SqlText(BioVersion) + "','" + SqlText(BioId) + "','" + SqlText(Bio) + "','','',0)";
+                CommandText = "Insert Into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId) Values('" + EscapeSqlValue(EmployeeCodeInDevice) + "','" + EscapeSqlValue(EmployeeCodeInDevice) + "',0,'" + EscapeSqlValue(BioVersion) + "','" + EscapeSqlValue(BioId) + "','" + EscapeSqlValue(Bio) + "','','',0)";
                 eTime_ExecuteNonQuery(CommandText);
             }
             else
             {
-                CommandText = "Update EmployeesBio set BioVersion='" + SqlText(BioVersion) + "',BioId=" + Convert.ToInt64(BioId).ToString() + ",Bio='" + SqlText(Bio) + "' where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and BioVersion='" + SqlText(BioVersion) + "' and BioId=" + Convert.ToInt64(BioId).ToString();
+                CommandText = "Update EmployeesBio set BioVersion='" + EscapeSqlValue(BioVersion) + "',BioId=" + Convert.ToInt64(BioId).ToString() + ",Bio='" + EscapeSqlValue(Bio) + "' where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and BioVersion='" + EscapeSqlValue(BioVersion) + "' and BioId=" + Convert.ToInt64(BioId).ToString();
                 eTime_ExecuteNonQuery(CommandText);
             }
         }
@@ -403,7 +398,7 @@ namespace ralroNor.Data_Access_Layler
         public void AddEmployeeBioPasswordandCardDetails(string EmployeeCodeInDevice, string BioPassword, string RFIDCard, string RFIDIssuedNoOfTimes, string QRCode = "")
         {
             string CommandText = "";
-            CommandText = "Select count(*) from EmployeesBio  where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+            CommandText = "Select count(*) from EmployeesBio  where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             if (Convert.ToInt16(eTime_ExecuteScalar(CommandText)) == 0)
             {
                 string text = "SELECT TOP 1 DeviceId FROM Devices WHERE DeviceId>5";
@@ -412,12 +407,12 @@ namespace ralroNor.Data_Access_Layler
                     text = "SELECT DeviceId FROM Devices WHERE DeviceId>5 and ROWNUM<=1";
                 }
                 int deviceId = eTime_ExecuteScalarInt(text);
-                CommandText = "Insert Into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId,RFIDIssuedNoOfTimes,QRCode) Values('" + SqlText(EmployeeCodeInDevice) + "','','0','9','-1','','" + SqlText(BioPassword) + "','" + SqlText(RFIDCard) + "','" + deviceId.ToString() + "','" + SqlText(RFIDIssuedNoOfTimes) + "','" + SqlText(QRCode) + "')";
+                CommandText = "Insert Into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId,RFIDIssuedNoOfTimes,QRCode) Values('" + EscapeSqlValue(EmployeeCodeInDevice) + "','','0','9','-1','','" + EscapeSqlValue(BioPassword) + "','" + EscapeSqlValue(RFIDCard) + "','" + deviceId.ToString() + "','" + EscapeSqlValue(RFIDIssuedNoOfTimes) + "','" + EscapeSqlValue(QRCode) + "')";
                 eTime_ExecuteNonQuery(CommandText);
             }
             else
             {
-                CommandText = "Update EmployeesBio set BioPassword='" + SqlText(BioPassword) + "',CardNumber='" + SqlText(RFIDCard) + "',RFIDIssuedNoOfTimes='" + SqlText(RFIDIssuedNoOfTimes) + "', QRCode='" + SqlText(QRCode) + "' where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+                CommandText = "Update EmployeesBio set BioPassword='" + EscapeSqlValue(BioPassword) + "',CardNumber='" + EscapeSqlValue(RFIDCard) + "',RFIDIssuedNoOfTimes='" + EscapeSqlValue(RFIDIssuedNoOfTimes) + "', QRCode='" + EscapeSqlValue(QRCode) + "' where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
                 eTime_ExecuteNonQuery(CommandText);
             }
         }

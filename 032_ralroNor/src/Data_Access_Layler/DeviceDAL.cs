@@ -14,11 +14,6 @@ namespace ralroNor.Data_Access_Layler
     public partial class DeviceDAL : eTimeMate.DatabaseGlobal
     {
 
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public string AddorEditDevice(Hashtable objHashtable, string oldDeviceDirection, string FilterExpression)
         {
             string validateDevice = this.validateDevice(objHashtable);
@@ -80,7 +75,7 @@ namespace ralroNor.Data_Access_Layler
             eTime_FillDataTable(cmdDevices, "", devices, "");
             foreach (DataRow row in devices.Rows)
             {
-                SerialNumbers += "'" + (row["SerialNumber"] == DBNull.Value ? "" : EscapeSqlText(row["SerialNumber"].ToString())) + "',";
+                SerialNumbers += "'" + (row["SerialNumber"] == DBNull.Value ? "" : EscapeSqlValue(row["SerialNumber"].ToString())) + "',";
             }
             if (SerialNumbers.EndsWith(","))
             {
@@ -218,12 +213,12 @@ namespace ralroNor.Data_Access_Layler
         }
         public Boolean IsUserExists(String EmployeeCodeInDevice)
         {
-            string cmdText = "Select  1 from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "'";
+            string cmdText = "Select  1 from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             if (!eTime_ExecuteScalarbool(cmdText,""))
             {
                 return false;
             }
-            cmdText = "Select 1 from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "'";
+            cmdText = "Select 1 from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             return eTime_ExecuteScalarbool(cmdText,"");
         }
         public Int32 GeTotalDeviceCount()
@@ -262,7 +257,7 @@ namespace ralroNor.Data_Access_Layler
             objAttendanceLogDAL.UpdateAttendanceEntryForMasterChanges();
             if (validateImportDevice == "")
             {
-                cmdText = "Select DeviceId from Devices where SerialNumber='" + EscapeSqlText(objHashtable["SerialNumber"].ToString()) + "'";
+                cmdText = "Select DeviceId from Devices where SerialNumber='" + EscapeSqlValue(objHashtable["SerialNumber"].ToString()) + "'";
                 int num = 0;
                 try
                 {
@@ -297,12 +292,12 @@ namespace ralroNor.Data_Access_Layler
 
         public void UpdateNSeriesDeviceFirmware(String DeviceSerialNumber)
         {
-            string cmdText = "select count(*) from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSqlText(DeviceSerialNumber) + "'";
+            string cmdText = "select count(*) from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSqlValue(DeviceSerialNumber) + "'";
             if (eTime_ExecuteScalarInt(cmdText,"") > 0)
             {
-                cmdText = "select DeviceFirmwareVersion from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSqlText(DeviceSerialNumber) + "'";
+                cmdText = "select DeviceFirmwareVersion from VSeriesDeviceFirmware where DeviceSerialNumber='" + EscapeSqlValue(DeviceSerialNumber) + "'";
                 String DeviceFirmwareVersion = eTime_ExecuteScalarStr(cmdText,"");
-                cmdText = "update Devices set FirmwareVersion='" + EscapeSqlText(DeviceFirmwareVersion) + "' where SerialNumber='" + EscapeSqlText(DeviceSerialNumber) + "'";
+                cmdText = "update Devices set FirmwareVersion='" + EscapeSqlValue(DeviceFirmwareVersion) + "' where SerialNumber='" + EscapeSqlValue(DeviceSerialNumber) + "'";
                 eTime_ExecuteNonQuery(cmdText,"");
             }
         }
@@ -315,10 +310,10 @@ namespace ralroNor.Data_Access_Layler
 
         public void AddDeviceOperationLogs(Int32 DeviceOperationLogCode, String DeviceOperationLogExecutedOn, String SerialNumber, String SLogDescription, String UserId, String EnrollUserId)
         {
-            string cmdText = "Select 1 from DeviceOperationLogs where SerialNumber='" + EscapeSqlText(SerialNumber) + "' and DeviceOperationLogExecutedOn='" + EscapeSqlText(DeviceOperationLogExecutedOn) + "'";
+            string cmdText = "Select 1 from DeviceOperationLogs where SerialNumber='" + EscapeSqlValue(SerialNumber) + "' and DeviceOperationLogExecutedOn='" + EscapeSqlValue(DeviceOperationLogExecutedOn) + "'";
             if (eTime_ExecuteScalarInt(cmdText,"") == 0)
             {
-                cmdText = "Insert into DeviceOperationLogs(DeviceOperationLogCode, DeviceOperationLogExecutedOn, SerialNumber,SLogDescription,UserId,EnrollUserId) values(" + DeviceOperationLogCode.ToString() + ",'" + EscapeSqlText(DeviceOperationLogExecutedOn) + "','" + EscapeSqlText(SerialNumber) + "','" + EscapeSqlText(SLogDescription) + "','" + EscapeSqlText(UserId) + "','" + EscapeSqlText(EnrollUserId) + "')";
+                cmdText = "Insert into DeviceOperationLogs(DeviceOperationLogCode, DeviceOperationLogExecutedOn, SerialNumber,SLogDescription,UserId,EnrollUserId) values(" + DeviceOperationLogCode.ToString() + ",'" + EscapeSqlValue(DeviceOperationLogExecutedOn) + "','" + EscapeSqlValue(SerialNumber) + "','" + EscapeSqlValue(SLogDescription) + "','" + EscapeSqlValue(UserId) + "','" + EscapeSqlValue(EnrollUserId) + "')";
                 eTime_ExecuteNonQuery(cmdText,"");
             }
         }
@@ -337,9 +332,9 @@ namespace ralroNor.Data_Access_Layler
             {
                 if (!String.IsNullOrWhiteSpace(SerialNumber))
                 {
-                    string cmdText = "Delete from SMSDirection where SerialNumber='" + EscapeSqlText(SerialNumber) + "'";
+                    string cmdText = "Delete from SMSDirection where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
                     eTime_ExecuteNonQuery(cmdText,"");
-                    cmdText = "Insert into SMSDirection(SerialNumber) values('" + EscapeSqlText(SerialNumber) + "')";
+                    cmdText = "Insert into SMSDirection(SerialNumber) values('" + EscapeSqlValue(SerialNumber) + "')";
                     eTime_ExecuteNonQuery(cmdText,"");
 
                 }
@@ -368,7 +363,7 @@ namespace ralroNor.Data_Access_Layler
 
         public string GetTimeZoneBySerialNumber(string SerialNumber)
         {
-            String cmdText = "select TimeZone  from Devices where SerialNumber='" + EscapeSqlText(SerialNumber) + "'";
+            String cmdText = "select TimeZone  from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             return eTime_ExecuteScalarStr(cmdText,"");
         }
 
@@ -418,12 +413,12 @@ namespace ralroNor.Data_Access_Layler
                 {
                     return "Please enter the DeviceSName with less than 50 character.";
                 }
-                string cmdStr = "SELECT Count(*) from Devices where DeviceSName='" + EscapeSqlText(objHashtable["DeviceSName"].ToString()) + "' and DeviceId<>" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
+                string cmdStr = "SELECT Count(*) from Devices where DeviceSName='" + EscapeSqlValue(objHashtable["DeviceSName"].ToString()) + "' and DeviceId<>" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
                 if (Convert.ToInt16(eTime_ExecuteScalar(cmdStr,"")) > 0)
                 {
                     return "Device Name is already exists";
                 }
-                cmdStr = "SELECT Count(*) from Devices where SerialNumber='" + EscapeSqlText(objHashtable["SerialNumber"].ToString()) + "' and DeviceId<>" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
+                cmdStr = "SELECT Count(*) from Devices where SerialNumber='" + EscapeSqlValue(objHashtable["SerialNumber"].ToString()) + "' and DeviceId<>" + Convert.ToInt64(objHashtable["DeviceId"]).ToString();
                 if (Convert.ToInt16(eTime_ExecuteScalar(cmdStr,"")) > 0)
                 {
                     return "Device SerialNumber is already exists";
@@ -438,7 +433,7 @@ namespace ralroNor.Data_Access_Layler
         public bool IsDeviceExists(string SerialNumber)
         {
             string cmdStr = string.Empty;
-            cmdStr = "select 1 from Devices where SerialNumber='" + EscapeSqlText(SerialNumber) + "'";
+            cmdStr = "select 1 from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             System.Data.DataTable dtbl = eTime_ReturnDataTable(cmdStr,"");
             bool blnResult = dtbl.Rows.Count > 0;
             dtbl.Dispose();
@@ -447,7 +442,7 @@ namespace ralroNor.Data_Access_Layler
         public ClassObj.Biometric GetDeviceDetailsByDeviceSName(String DeviceSName)
         {
             ClassObj.Biometric objBiometric = new ClassObj.Biometric();
-            String cmdText = "select * from Devices where DeviceSName='" + EscapeSqlText(DeviceSName.ToString()) + "'";
+            String cmdText = "select * from Devices where DeviceSName='" + EscapeSqlValue(DeviceSName.ToString()) + "'";
             DataTable dtbl = eTime_ReturnDataTable(cmdText,"");
             if (dtbl.Rows.Count > 0)
             {

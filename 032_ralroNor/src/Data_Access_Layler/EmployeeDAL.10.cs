@@ -11,16 +11,11 @@ namespace ralroNor.Data_Access_Layler
 {
     public partial class EmployeeDAL : DatabaseGlobal
     {
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         public string GetEmployeeeMailByLogin(string LoginName)
         {
             string strsqlStmt = string.Empty;
             string Email = "";
-            strsqlStmt = "select Email from Employees where RecordStatus=1 and LoginName='" + EscapeSqlLiteral(LoginName) + "'";
+            strsqlStmt = "select Email from Employees where RecordStatus=1 and LoginName='" + EscapeSqlValue(LoginName) + "'";
             object objEmail = eTime_ExecuteScalar(strsqlStmt);
             if (objEmail != null)
             {
@@ -31,7 +26,7 @@ namespace ralroNor.Data_Access_Layler
 
         public void UpdateEmployeeePassword(string LoginName, string Password)
         {
-            string strsqlStmt = "Update Employees set LoginPassword='" + EscapeSqlLiteral(Password) + "' where RecordStatus=1 and LoginName='" + EscapeSqlLiteral(LoginName) + "'";
+            string strsqlStmt = "Update Employees set LoginPassword='" + EscapeSqlValue(Password) + "' where RecordStatus=1 and LoginName='" + EscapeSqlValue(LoginName) + "'";
             eTime_ExecuteNonQuery(strsqlStmt);
             objLoggingManagement.InserLog("Updated Employee LoginPassword By -" + LoginName, "0", "0");
         }
@@ -39,7 +34,7 @@ namespace ralroNor.Data_Access_Layler
         public string GetEmployeeContactNumberByEmployeeCode(string EmployeeCode)
         {
             string strsqlStmt = string.Empty;
-            strsqlStmt = "select ContactNo from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlLiteral(EmployeeCode) + "'";
+            strsqlStmt = "select ContactNo from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             return Convert.ToString(eTime_ExecuteScalar(strsqlStmt));
         }
 
@@ -127,7 +122,7 @@ namespace ralroNor.Data_Access_Layler
                 try
                 {
                     string TableName = "devicelogs_" + fromDate.ToString("M_yyyy");
-                    string strsqlStmt = "select LogDate as SwipeDateTime,AttDirection as PunchAttDirection,IsApproved,Remarks from " + TableName + " where AttenndanceMarkingType='AttRegularize' and DeviceId=5 and UserId='" + EscapeSqlLiteral(EmployeeCodeInDevice) + "' order by LogDate desc";
+                    string strsqlStmt = "select LogDate as SwipeDateTime,AttDirection as PunchAttDirection,IsApproved,Remarks from " + TableName + " where AttenndanceMarkingType='AttRegularize' and DeviceId=5 and UserId='" + EscapeSqlValue(EmployeeCodeInDevice) + "' order by LogDate desc";
                     DataTable objData = eTime_ReturnDataTable(strsqlStmt);
                     objDataTable.Merge(objData);
                 }

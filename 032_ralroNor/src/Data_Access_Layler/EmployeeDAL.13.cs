@@ -14,13 +14,6 @@ namespace ralroNor.Data_Access_Layler
     {
         #region Methods
 
-        private static string EscapeSqlText(string value)
-        {
-            // Doubling single quotes makes text safe to place inside a '...' SQL literal. Null
-            // stays null.
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string SqlInteger(string value)
         {
             // The value is parsed as a long and written back in invariant form, so only integer
@@ -123,7 +116,7 @@ namespace ralroNor.Data_Access_Layler
                     // When login-name validation is on, the importing user must be a manager.
                     // Their UserId is then stored as the modifier of each link; otherwise 0 is
                     // stored.
-                    strSql = "Select UserId from SystemUsers where LoginName='" + EscapeSqlText(LoginName.Trim()) + "' and IsManager=1";
+                    strSql = "Select UserId from SystemUsers where LoginName='" + EscapeSqlValue(LoginName.Trim()) + "' and IsManager=1";
                     ManagerId = (int)eTime_ExecuteScalarInt(strSql);
                     if (ManagerId == 0)
                     {
@@ -195,11 +188,11 @@ namespace ralroNor.Data_Access_Layler
             // Each id is checked as an integer so it can go into the IN list. An empty or
             // all-blank DeviceIds gives "in ()", which is invalid SQL.
             DeviceIds = SqlIntegerList(DeviceIds);
-            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and (BioType='FP'  or BioType is null) and DeviceId in ("+ DeviceIds +")";
+            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and (BioType='FP'  or BioType is null) and DeviceId in ("+ DeviceIds +")";
 
             if (IsGetAllTemplate)
             {
-                 strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and (BioType='FP' or BioType='Photo' or BioType='Face' or BioType is null) and DeviceId in ("+ DeviceIds +")";
+                 strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and (BioType='FP' or BioType='Photo' or BioType='Face' or BioType is null) and DeviceId in ("+ DeviceIds +")";
             }
 
 
@@ -303,7 +296,7 @@ namespace ralroNor.Data_Access_Layler
             List<int> Biolist = new List<int>();
             
             string strSql = string.Empty;
-            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and (BioType='FP' or BioType is null)";
+            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and (BioType='FP' or BioType is null)";
             DataTable dtEmpFP = new DataTable();
              eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
@@ -390,7 +383,7 @@ namespace ralroNor.Data_Access_Layler
 
         public void UpdateApprovedEntries(string WorkFlowName, string DepartmentId, string CompanyId, string Location, string EntityType, string EmployeeIds)
         {
-            string strSql = "insert into EntriesWorkFlow(WorkFlowName,DepartmentId,CompanyId,Location,EntityType,EmployeeIds) values('" + EscapeSqlText(WorkFlowName) + "','" + EscapeSqlText(DepartmentId) + "','" + EscapeSqlText(CompanyId) + "','" + EscapeSqlText(Location) + "','" + EscapeSqlText(EntityType) + "','" + EscapeSqlText(EmployeeIds) + "')";
+            string strSql = "insert into EntriesWorkFlow(WorkFlowName,DepartmentId,CompanyId,Location,EntityType,EmployeeIds) values('" + EscapeSqlValue(WorkFlowName) + "','" + EscapeSqlValue(DepartmentId) + "','" + EscapeSqlValue(CompanyId) + "','" + EscapeSqlValue(Location) + "','" + EscapeSqlValue(EntityType) + "','" + EscapeSqlValue(EmployeeIds) + "')";
              eTime_ExecuteNonQuery(strSql);
         }
 
@@ -410,7 +403,7 @@ namespace ralroNor.Data_Access_Layler
         {
             List<int> Biolist = new List<int>();
             string strSql = string.Empty;
-            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and BioType='Face'";
+            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and BioType='Face'";
             DataTable dtEmpFP = new DataTable();
              eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
@@ -441,7 +434,7 @@ namespace ralroNor.Data_Access_Layler
                 DeviceIds = "0";
             }
             string strSql = string.Empty;
-            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and DeviceId in (" + SqlIntegerList(DeviceIds) + ") and BioType='Face'";
+            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and DeviceId in (" + SqlIntegerList(DeviceIds) + ") and BioType='Face'";
             DataTable dtEmpFP = new DataTable();
              eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
@@ -479,7 +472,7 @@ namespace ralroNor.Data_Access_Layler
         {
             List<int> Biolist = new List<int>();
             string strSql = string.Empty;
-            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlText(EmployeeCodeInDevice) + "' and BioType='Palm'";
+            strSql = "select * from UsersFP where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and BioType='Palm'";
             DataTable dtEmpFP = new DataTable();
              eTime_FillDataTable(strSql, "", dtEmpFP);
             StringBuilder objSB = new StringBuilder();
@@ -531,12 +524,12 @@ namespace ralroNor.Data_Access_Layler
             // The decision is stored before the levels are counted, so this manager's own approval
             // already counts toward the total below.
             strSql = "insert into EmpAttRegularizeApprovers (EmployeeId,LogDateTime,Direction,IsApproved,ManagerId,LastModifiedDate,Remarks) values(" +
-                     EmployeeId + ",'" + LogDate + "','" + EscapeSqlText(Direction) + "'," + IsApproved + "," + ManagerId + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','"+EscapeSqlText(ManagerRemarks)+"')";
+                     EmployeeId + ",'" + LogDate + "','" + EscapeSqlValue(Direction) + "'," + IsApproved + "," + ManagerId + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','"+EscapeSqlValue(ManagerRemarks)+"')";
              eTime_ExecuteNonQuery(strSql);
 
             //Get Approvers List
 
-            strSql = "select EmployeeIds from EntriesWorkFlow where DepartmentId in (0," + DepartmentId + ") and CompanyId in (0," + CompanyId + ") and Location in ('0','" + EscapeSqlText(Location) + "')";
+            strSql = "select EmployeeIds from EntriesWorkFlow where DepartmentId in (0," + DepartmentId + ") and CompanyId in (0," + CompanyId + ") and Location in ('0','" + EscapeSqlValue(Location) + "')";
             dtEntries = new DataTable();
             dtEntries = getrecord.getDataGridRecordsWithSQL(strSql);
             // When no workflow matches the department, company and location (0 means all), one
@@ -615,7 +608,7 @@ namespace ralroNor.Data_Access_Layler
             // table is already approved, so a late rejection does not undo a finished approval.
             if (IsApproved == 0 || IsApproved == 2)
             {
-                strSql = "Select 1 from " + StrTableName + " where userid='" + EscapeSqlText(UserId) + "'  and LogDate=#" + LogDate + "# and IsApproved=1";
+                strSql = "Select 1 from " + StrTableName + " where userid='" + EscapeSqlValue(UserId) + "'  and LogDate=#" + LogDate + "# and IsApproved=1";
                 if (eTime_ExecuteScalarInt(strSql) == 1)
                 {
                     return true;
@@ -650,13 +643,13 @@ namespace ralroNor.Data_Access_Layler
             getrecord = new DataGridDAL();
 
             strSql = "insert into EmployeeLeaveApprovers (EmployeeId,LeaveTypeId,FromDate,ToDate,IsApproved,ManagerId,LastModifiedDate,Remarks) values(" +
-                     EmployeeId + "," + LeaveTypeId + ",'" + FromDate + "','" + ToDate + "'," + IsApproved + "," + ManagerId + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlText(ManagerRemarks) + "')";
+                     EmployeeId + "," + LeaveTypeId + ",'" + FromDate + "','" + ToDate + "'," + IsApproved + "," + ManagerId + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(ManagerRemarks) + "')";
 
              eTime_ExecuteNonQuery(strSql);
 
             //Get Approvers List
 
-            strSql = "select EmployeeIds from EntriesWorkFlow where DepartmentId in (0," + DepartmentId + ") and CompanyId in (0," + CompanyId + ") and Location in ('0','" + EscapeSqlText(Location) + "')";
+            strSql = "select EmployeeIds from EntriesWorkFlow where DepartmentId in (0," + DepartmentId + ") and CompanyId in (0," + CompanyId + ") and Location in ('0','" + EscapeSqlValue(Location) + "')";
             dtEntries = new DataTable();
             dtEntries = getrecord.getDataGridRecordsWithSQL(strSql);
             if (dtEntries.Rows.Count == 0)
@@ -828,7 +821,7 @@ namespace ralroNor.Data_Access_Layler
 
         public string GetLocationIdByLocationCode(string LocationCode)
         {
-            string strSql = "SELECT LocationId FROM Locations WHERE LocationCode='" + EscapeSqlText(LocationCode) + "'";
+            string strSql = "SELECT LocationId FROM Locations WHERE LocationCode='" + EscapeSqlValue(LocationCode) + "'";
             int LocationId = eTime_ExecuteScalarInt(strSql);
             // Unknown codes fall back to the 'None' location, unlike the API variant, which
             // returns 0.
@@ -842,7 +835,7 @@ namespace ralroNor.Data_Access_Layler
 
         public int GetLocationIdByLocationCodeAPI(string LocationCode)
         {
-            string strSql = "SELECT LocationId FROM Locations WHERE LocationCode='" + EscapeSqlText(LocationCode) + "'";
+            string strSql = "SELECT LocationId FROM Locations WHERE LocationCode='" + EscapeSqlValue(LocationCode) + "'";
             int LocationId = eTime_ExecuteScalarInt(strSql);
             return LocationId;
         }

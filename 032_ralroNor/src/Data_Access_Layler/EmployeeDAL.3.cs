@@ -17,15 +17,6 @@ namespace ralroNor.Data_Access_Layler
     public partial class EmployeeDAL : DatabaseGlobal
     {
         /// <summary>
-        /// This doubles single quotes so the value stays inside a quoted SQL literal. Null becomes
-        /// an empty literal.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// This round-trips through Int64, so any non-numeric text throws FormatException before it
         /// reaches the SQL. Null becomes 0.
         /// </summary>
@@ -41,13 +32,13 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public void AddEmploymentStatus(string Status, string OldStatus)
         {
-            string Strsql = "Delete from EmploymentStatus where Status='" + SqlText(OldStatus) + "'";
+            string Strsql = "Delete from EmploymentStatus where Status='" + EscapeSqlValue(OldStatus) + "'";
             eTime_ExecuteNonQuery(Strsql, "");
             objLoggingManagement.InserLog(" Delete EmploymentStatus From  OldStatus -" + OldStatus + " To  NewStatus " + Status, "0", "0");
-            Strsql = "Update Employees set Status='" + SqlText(Status) + "' where Status='" + SqlText(OldStatus) + "'";
+            Strsql = "Update Employees set Status='" + EscapeSqlValue(Status) + "' where Status='" + EscapeSqlValue(OldStatus) + "'";
             eTime_ExecuteNonQuery(Strsql, "");
             objLoggingManagement.InserLog(" Update Employees From  OldStatus -" + OldStatus + " To  NewStatus " + Status, "0", "0");
-            Strsql = "Insert into EmploymentStatus(Status)values('" + SqlText(Status) + "')";
+            Strsql = "Insert into EmploymentStatus(Status)values('" + EscapeSqlValue(Status) + "')";
             eTime_ExecuteNonQuery(Strsql, "");
             objLoggingManagement.InserLog(" Added EmploymentStatus  Status -" + Status, "0", "0");
         }
@@ -57,12 +48,12 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public string DeleteEmploymentStatus(string Status)
         {
-            string Strsql = "Select Count(*) from Employees where Status='" + SqlText(Status) + "'";
+            string Strsql = "Select Count(*) from Employees where Status='" + EscapeSqlValue(Status) + "'";
             if (Convert.ToInt64(eTime_ExecuteScalar(Strsql, "")) > 0)
             {
                 return "Employee is already exists with that status, you cannot delete it.";
             }
-            Strsql = "Delete from EmploymentStatus where Status='" + SqlText(Status) + "'";
+            Strsql = "Delete from EmploymentStatus where Status='" + EscapeSqlValue(Status) + "'";
             eTime_ExecuteNonQuery(Strsql, "");
             objLoggingManagement.InserLog(" Deleted EmploymentStatus  -" + Status, "0", "0");
             return "EmploymentStatus Deleted Successfully.";
@@ -82,7 +73,7 @@ namespace ralroNor.Data_Access_Layler
             int Id = 0;
             if (!string.IsNullOrWhiteSpace(Location))
             {
-                strSql = "select count(*) from Locations where LocationCode='" + SqlText(Location) + "'";
+                strSql = "select count(*) from Locations where LocationCode='" + EscapeSqlValue(Location) + "'";
                 object obj = eTime_ExecuteScalar(strSql, "");
                 if (obj != null)
                 {
@@ -90,17 +81,17 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (cnt == 0)
                 {
-                    strSql = "insert into Locations(LOCATIONNAME,LOCATIONCODE,IsActive) values('" + SqlText(Location) + "','" + SqlText(Location) + "',1)";
+                    strSql = "insert into Locations(LOCATIONNAME,LOCATIONCODE,IsActive) values('" + EscapeSqlValue(Location) + "','" + EscapeSqlValue(Location) + "',1)";
                     eTime_ExecuteNonQuery(strSql, "");
                     objLoggingManagement.InserLog(" Added Locations  -" + Location, "0", "0");
                 }
-                strSql = "select LocationId from Locations where LocationCode='" + SqlText(Location) + "'";
+                strSql = "select LocationId from Locations where LocationCode='" + EscapeSqlValue(Location) + "'";
                 Id = eTime_ExecuteScalarInt(strSql, "");
             }
 
             if (!string.IsNullOrWhiteSpace(Designation))
             {
-                strSql = "select count(*) from Designations where DesignationsName='" + SqlText(Designation) + "'";
+                strSql = "select count(*) from Designations where DesignationsName='" + EscapeSqlValue(Designation) + "'";
                 object obj = eTime_ExecuteScalar(strSql, "");
                 if (obj != null)
                 {
@@ -109,11 +100,11 @@ namespace ralroNor.Data_Access_Layler
 
                 if (cnt2 == 0)
                 {
-                    strSql = "insert into Designations(DESIGNATIONSNAME,DESIGNATIONCODE,NORMALNOTICEPERIODREQUIRED,PROBATIONNOTICEPERIODREQUIRED) values('" + SqlText(Designation) + "','" + SqlText(Designation) + "',0,0)";
+                    strSql = "insert into Designations(DESIGNATIONSNAME,DESIGNATIONCODE,NORMALNOTICEPERIODREQUIRED,PROBATIONNOTICEPERIODREQUIRED) values('" + EscapeSqlValue(Designation) + "','" + EscapeSqlValue(Designation) + "',0,0)";
                     eTime_ExecuteNonQuery(strSql, "");
                     objLoggingManagement.InserLog(" Added Designations  -" + Designation, "0", "0");
                 }
-                strSql = "select DesignationId from Designations where DesignationsName='" + SqlText(Designation) + "'";
+                strSql = "select DesignationId from Designations where DesignationsName='" + EscapeSqlValue(Designation) + "'";
                 Id = eTime_ExecuteScalarInt(strSql, "");
             }
 
@@ -125,11 +116,11 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public int CheckDepartment(string DepartmentSName)
         {
-            string sql = "Select DepartmentId from Departments where DepartmentSName='" + SqlText(DepartmentSName) + "'";
+            string sql = "Select DepartmentId from Departments where DepartmentSName='" + EscapeSqlValue(DepartmentSName) + "'";
             int DepartmentId = eTime_ExecuteScalarInt(sql, "");
             if (Convert.ToInt16(DepartmentId) == 0)
             {
-                string insertSql = "Insert into Departments(Description,DepartmentFName,DepartmentSName,RecordStatus) Values('','" + SqlText(DepartmentSName) + "','" + SqlText(DepartmentSName) + "',1)";
+                string insertSql = "Insert into Departments(Description,DepartmentFName,DepartmentSName,RecordStatus) Values('','" + EscapeSqlValue(DepartmentSName) + "','" + EscapeSqlValue(DepartmentSName) + "',1)";
                 eTime_ExecuteNonQuery(insertSql, "");
                 DepartmentId = Convert.ToInt16(eTime_ExecuteScalar(sql, ""));
             }
@@ -141,11 +132,11 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public int CheckCompany(string CompanySName)
         {
-            string sql = "Select CompanyId from Companies where CompanySName='" + SqlText(CompanySName) + "'";
+            string sql = "Select CompanyId from Companies where CompanySName='" + EscapeSqlValue(CompanySName) + "'";
             int CompanyId = eTime_ExecuteScalarInt(sql, "");
             if (Convert.ToInt16(CompanyId) == 0)
             {
-                string insertSql = "Insert into Companies(CompanyFName,CompanySName,CompanyAddress,RecordStatus,CompanyeMail,CompanyWebsite,ZoneId) Values('" + SqlText(CompanySName) + "','" + SqlText(CompanySName) + "','',1,'','',1)";
+                string insertSql = "Insert into Companies(CompanyFName,CompanySName,CompanyAddress,RecordStatus,CompanyeMail,CompanyWebsite,ZoneId) Values('" + EscapeSqlValue(CompanySName) + "','" + EscapeSqlValue(CompanySName) + "','',1,'','',1)";
                 eTime_ExecuteNonQuery(insertSql, "");
                 CompanyId = Convert.ToInt16(eTime_ExecuteScalar(sql, ""));
             }
@@ -242,7 +233,7 @@ namespace ralroNor.Data_Access_Layler
             eTime_FillDataTable(DatabaseGlobal.vw_LeaveAllotmentByCategory, "", dt, "");
 
 
-            string strSql = "Select * from LeaveTypes where (Gender='All' or Gender='" + SqlText(Gender) + "') and RecordStatus=1";
+            string strSql = "Select * from LeaveTypes where (Gender='All' or Gender='" + EscapeSqlValue(Gender) + "') and RecordStatus=1";
             using (DataTable ltable = eTime_ReturnDataTable(strSql, ""))
             {
                 foreach (DataRow lrow in ltable.Rows)
@@ -354,12 +345,12 @@ namespace ralroNor.Data_Access_Layler
                                     // the type's effective date.
                                     if (lrow["AllotmentType"].ToString() != "Yearly")
                                     {
-                                        strSql = "Insert into   EmpAutoLeaveAllotHistory (EmployeeId,LeaveTypeId,AutoAllotedOn,LeaveAutoAllotYear)values('" + SqlText(EmployeeId) + "','" + lrow["LeaveTypeId"].ToString() + "',#" + autoAlloteedOn.ToString("yyyy-MM-dd") + "#," + Year.ToString() + ")";
+                                        strSql = "Insert into   EmpAutoLeaveAllotHistory (EmployeeId,LeaveTypeId,AutoAllotedOn,LeaveAutoAllotYear)values('" + EscapeSqlValue(EmployeeId) + "','" + lrow["LeaveTypeId"].ToString() + "',#" + autoAlloteedOn.ToString("yyyy-MM-dd") + "#," + Year.ToString() + ")";
                                         eTime_ExecuteNonQuery(strSql, "");
                                     }
                                     else if (lrow["AllotFrom"].ToString() != "JoiningDate")
                                     {
-                                        strSql = "Insert into   EmpAutoLeaveAllotHistory (EmployeeId,LeaveTypeId,AutoAllotedOn,LeaveAutoAllotYear)values('" + SqlText(EmployeeId) + "','" + lrow["LeaveTypeId"].ToString() + "',#" + Convert.ToDateTime(lrow["LeaveTypeEffFrom"]).AddYears(-1).ToString("yyyy-MM-dd") + "#," + Year.ToString() + ")";
+                                        strSql = "Insert into   EmpAutoLeaveAllotHistory (EmployeeId,LeaveTypeId,AutoAllotedOn,LeaveAutoAllotYear)values('" + EscapeSqlValue(EmployeeId) + "','" + lrow["LeaveTypeId"].ToString() + "',#" + Convert.ToDateTime(lrow["LeaveTypeEffFrom"]).AddYears(-1).ToString("yyyy-MM-dd") + "#," + Year.ToString() + ")";
                                         eTime_ExecuteNonQuery(strSql, "");
                                     }
                                     else
@@ -446,7 +437,7 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public void UpdateEmployeeReportingManager(string EmployeeId, string ReportingManagerId, bool IsLogging, string UserId, string ManagerLevel)
         {
-            string strSql = "Insert into EmployeeReportingManagers(EmployeeId,ReportingManagerId,UserId,ManagerLevel) values(" + SqlNumber(EmployeeId) + "," + SqlNumber(ReportingManagerId) + "," + SqlNumber(UserId) + ",'" + SqlText(ManagerLevel) + "')";
+            string strSql = "Insert into EmployeeReportingManagers(EmployeeId,ReportingManagerId,UserId,ManagerLevel) values(" + SqlNumber(EmployeeId) + "," + SqlNumber(ReportingManagerId) + "," + SqlNumber(UserId) + ",'" + EscapeSqlValue(ManagerLevel) + "')";
             eTime_ExecuteNonQuery(strSql, "");
             if (IsLogging)
             {

@@ -40,7 +40,7 @@ namespace ralroNor.Data_Access_Layler
                 string strUIDNo = objHashtable["UIDNo"].ToString();
                 if (!string.IsNullOrWhiteSpace(strUIDNo))
                 {
-                    string strexistsempcode = "Select EmployeeCode from Employees where UIDNo='"+ SqlText(strUIDNo) +"' and EmployeeCode<>'" + SqlText(strempcode) + "'";
+                    string strexistsempcode = "Select EmployeeCode from Employees where UIDNo='"+ EscapeSqlValue(strUIDNo) +"' and EmployeeCode<>'" + EscapeSqlValue(strempcode) + "'";
                     string  existsempcode = eTime_ExecuteScalarStr(strexistsempcode, "");
                     if(!string.IsNullOrWhiteSpace(existsempcode)) {
                         return "UIDNo is already exists for EmployeeCode - " + existsempcode;
@@ -56,7 +56,7 @@ namespace ralroNor.Data_Access_Layler
                 string strUIDNo = objHashtable["PANNo"].ToString();
                 if (!string.IsNullOrWhiteSpace(strUIDNo))
                 {
-                    string strexistsempcode = "Select EmployeeCode from Employees where PANNo='"+ SqlText(strUIDNo) +"' and EmployeeCode<>'" + SqlText(strempcode) + "'";
+                    string strexistsempcode = "Select EmployeeCode from Employees where PANNo='"+ EscapeSqlValue(strUIDNo) +"' and EmployeeCode<>'" + EscapeSqlValue(strempcode) + "'";
                     string  existsempcode = eTime_ExecuteScalarStr(strexistsempcode, "");
                     if(!string.IsNullOrWhiteSpace(existsempcode)) {
                         return "PANNo is already exists for EmployeeCode - " + existsempcode;
@@ -118,7 +118,7 @@ namespace ralroNor.Data_Access_Layler
 
                 if (objHashtable["HolidayGroupCode"] != null && objHashtable["HolidayGroupCode"].ToString().Trim() != "")
                 {
-                    string StrHolidayGroup = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + SqlText(objHashtable["HolidayGroupCode"].ToString()) + "'";
+                    string StrHolidayGroup = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "'";
                     lngHolidayGroupId = eTime_ExecuteScalar(StrHolidayGroup, "");
                     if (lngHolidayGroupId == null)
                     {
@@ -126,7 +126,7 @@ namespace ralroNor.Data_Access_Layler
                     }
                     if (Convert.ToInt16(lngHolidayGroupId) == 0)
                     {
-                        string InsertHG = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + SqlText(objHashtable["HolidayGroupCode"].ToString()) + "','','" + SqlText(objHashtable["HolidayGroupCode"].ToString()) + "')";
+                        string InsertHG = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "','','" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "')";
                         eTime_ExecuteNonQuery(InsertHG, "");
                         objLoggingManagement.InserLog(" imported HolidayGroups -" + objHashtable["HolidayGroupCode"].ToString(), "0", "0");
                         lngHolidayGroupId = Convert.ToInt16(eTime_ExecuteScalar(StrHolidayGroup, ""));
@@ -135,7 +135,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (objHashtable["ShiftGroupCode"] != null && objHashtable["ShiftGroupCode"].ToString().Trim() != "")
                 {
-                    string StrHolidayGroup = "Select ShiftGroupId from ShiftGroups where ShiftGroupCode='" + SqlText(objHashtable["ShiftGroupCode"].ToString()) + "'";
+                    string StrHolidayGroup = "Select ShiftGroupId from ShiftGroups where ShiftGroupCode='" + EscapeSqlValue(objHashtable["ShiftGroupCode"].ToString()) + "'";
                     lngShiftGroupId = eTime_ExecuteScalar(StrHolidayGroup, "");
                     if (lngShiftGroupId == null)
                     {
@@ -143,7 +143,7 @@ namespace ralroNor.Data_Access_Layler
                     }
                     if (Convert.ToInt16(lngShiftGroupId) == 0)
                     {
-                        string InsertSG = "Insert into ShiftGroups(ShiftGroupCode,Description,ShiftGroupName) Values('" + SqlText(objHashtable["ShiftGroupCode"].ToString()) + "','','" + SqlText(objHashtable["ShiftGroupCode"].ToString()) + "')";
+                        string InsertSG = "Insert into ShiftGroups(ShiftGroupCode,Description,ShiftGroupName) Values('" + EscapeSqlValue(objHashtable["ShiftGroupCode"].ToString()) + "','','" + EscapeSqlValue(objHashtable["ShiftGroupCode"].ToString()) + "')";
                         eTime_ExecuteNonQuery(InsertSG, "");
                         objLoggingManagement.InserLog(" imported ShiftGroups -" + objHashtable["ShiftGroupCode"].ToString(), "0", "0");
                         lngShiftGroupId = Convert.ToInt16(eTime_ExecuteScalar(StrHolidayGroup, ""));
@@ -163,7 +163,7 @@ namespace ralroNor.Data_Access_Layler
                 writlog("entrred 2");
 
                 string myCompany = objHashtable["Company"].ToString().Trim();
-                String strCompany = "Select CompanyId from Companies where CompanySName='" + SqlText(myCompany) + "'";
+                String strCompany = "Select CompanyId from Companies where CompanySName='" + EscapeSqlValue(myCompany) + "'";
                 lngCompanyId = eTime_ExecuteScalar(strCompany, "");
                 if (lngCompanyId == null)
                 {
@@ -184,7 +184,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (Convert.ToInt16(lngCompanyId) == 0)
                 {
-                    string strCompanyInsert = "Insert into Companies(CompanyAddress,CompanyeMail,CompanyFName,CompanyWebsite,CompanySName,RecordStatus,ZoneId) Values('','','" + SqlText(objHashtable["Company"].ToString()) + "','','" + SqlText(objHashtable["Company"].ToString()) + "',1,1)";
+                    string strCompanyInsert = "Insert into Companies(CompanyAddress,CompanyeMail,CompanyFName,CompanyWebsite,CompanySName,RecordStatus,ZoneId) Values('','','" + EscapeSqlValue(objHashtable["Company"].ToString()) + "','','" + EscapeSqlValue(objHashtable["Company"].ToString()) + "',1,1)";
                     eTime_ExecuteNonQuery(strCompanyInsert, "");
                     objLoggingManagement.InserLog(" imported Company -" + objHashtable["Company"].ToString(), "0", "0");
                     lngCompanyId = Convert.ToInt16(eTime_ExecuteScalar(strCompany, ""));
@@ -197,7 +197,7 @@ namespace ralroNor.Data_Access_Layler
 
                 writlog("entrred 3");
 
-                String strdepartment = "Select DepartmentId from Departments where DepartmentSName='" + SqlText(Convert.ToString(objHashtable["Department"])) + "'";
+                String strdepartment = "Select DepartmentId from Departments where DepartmentSName='" + EscapeSqlValue(Convert.ToString(objHashtable["Department"])) + "'";
                 lngDepartmentId = eTime_ExecuteScalar(strdepartment, "");
                 if (lngDepartmentId == null)
                 {
@@ -210,7 +210,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (Convert.ToInt16(lngDepartmentId) == 0)
                 {
-                    string strdepartment1 = "Insert into Departments(Description,DepartmentFName,DepartmentSName,RecordStatus) Values('','" + SqlText(objHashtable["Department"].ToString()) + "','" + SqlText(objHashtable["Department"].ToString()) + "',1)";
+                    string strdepartment1 = "Insert into Departments(Description,DepartmentFName,DepartmentSName,RecordStatus) Values('','" + EscapeSqlValue(objHashtable["Department"].ToString()) + "','" + EscapeSqlValue(objHashtable["Department"].ToString()) + "',1)";
                     eTime_ExecuteNonQuery(strdepartment1, "");
                     objLoggingManagement.InserLog(" imported Departments -" + objHashtable["Department"].ToString(), "0", "0");
                     lngDepartmentId = Convert.ToInt16(eTime_ExecuteScalar(strdepartment, ""));
@@ -218,7 +218,7 @@ namespace ralroNor.Data_Access_Layler
                 objHashtable.Remove("Department");
                 objHashtable.Add("DepartmentId", lngDepartmentId);
 
-                String strcategory = "Select CategoryId from Categories where CategorySName='" + SqlText(Convert.ToString(objHashtable["Category"])) + "'";
+                String strcategory = "Select CategoryId from Categories where CategorySName='" + EscapeSqlValue(Convert.ToString(objHashtable["Category"])) + "'";
                 lngCategoryId = eTime_ExecuteScalar(strcategory, "");
                 if (lngCategoryId == null)
                 {
@@ -231,7 +231,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (Convert.ToInt16(lngCategoryId) == 0)
                 {
-                    string AddCategoryDefault = "Insert Into Categories(CategoryName,CategorySName,OTFormula,MinOT,IsMaxOT,MaxOT,IsConsiderFirstAndLastPunch,GraceTimeForLateComing,GracetimeForEarlyGoing,IsNeglectLastInPunch,IsWeeklyOff1,WeeklyOff1Day,IsWeeklyOff2,WeeklyOff2Day,WeeklyOff2days,IsConsiderEarlyComingPunch,IsConsiderLateGoingPunch,IsDeductBreakHourFromD,IsCHalfForLessD,CHalfForLessDMins,IsCAbsentDisLessThan,CAbsentDisLessThanMins,IsCHalfForLessD_P,CHalfForLessDMins_P,IsCAbsentDisLessThan_P,CAbsentDisLessThanMins_P,IsPrefixMarkWOAndHAbsent,IsSuffixMarkWOAndHAbsent,IsBothMarkWOAndHAbsent,IsMark,AbsentType,LateDay,IsMarkHalfDay_LateBy,MarkHalfDay_LateByMins,IsMarkHalfDay_EarlyGoing,MarkHalfDay_EarlyGoing,RecordStatus,ForSinglePunch,ConsiderWP_HPInOT) values('" + SqlText(objHashtable["Category"].ToString()) + "','" + SqlText(objHashtable["Category"].ToString()) + "','Total Duration - Shift Hours','10',False,'20',False,'10','20',False,False,'Saturday',False,'Sunday','1,2,3,4,5,',False,False,False,False,'0',False,'0',False,'0',False,'0',False,False,False,False,'Half Day','3',False,'0',False,'0','1','In punch + 1 mins',False)";
+                    string AddCategoryDefault = "Insert Into Categories(CategoryName,CategorySName,OTFormula,MinOT,IsMaxOT,MaxOT,IsConsiderFirstAndLastPunch,GraceTimeForLateComing,GracetimeForEarlyGoing,IsNeglectLastInPunch,IsWeeklyOff1,WeeklyOff1Day,IsWeeklyOff2,WeeklyOff2Day,WeeklyOff2days,IsConsiderEarlyComingPunch,IsConsiderLateGoingPunch,IsDeductBreakHourFromD,IsCHalfForLessD,CHalfForLessDMins,IsCAbsentDisLessThan,CAbsentDisLessThanMins,IsCHalfForLessD_P,CHalfForLessDMins_P,IsCAbsentDisLessThan_P,CAbsentDisLessThanMins_P,IsPrefixMarkWOAndHAbsent,IsSuffixMarkWOAndHAbsent,IsBothMarkWOAndHAbsent,IsMark,AbsentType,LateDay,IsMarkHalfDay_LateBy,MarkHalfDay_LateByMins,IsMarkHalfDay_EarlyGoing,MarkHalfDay_EarlyGoing,RecordStatus,ForSinglePunch,ConsiderWP_HPInOT) values('" + EscapeSqlValue(objHashtable["Category"].ToString()) + "','" + EscapeSqlValue(objHashtable["Category"].ToString()) + "','Total Duration - Shift Hours','10',False,'20',False,'10','20',False,False,'Saturday',False,'Sunday','1,2,3,4,5,',False,False,False,False,'0',False,'0',False,'0',False,'0',False,False,False,False,'Half Day','3',False,'0',False,'0','1','In punch + 1 mins',False)";
 
                     eTime_ExecuteNonQuery(AddCategoryDefault, "");
                     objLoggingManagement.InserLog(" imported Categories -" + objHashtable["Category"].ToString(), "0", "0");
@@ -243,7 +243,7 @@ namespace ralroNor.Data_Access_Layler
 
 
 
-                string strLocation = "SELECT LocationId FROM Locations Where LocationCode='" + SqlText(objHashtable["Location"].ToString()) + "'";
+                string strLocation = "SELECT LocationId FROM Locations Where LocationCode='" + EscapeSqlValue(objHashtable["Location"].ToString()) + "'";
                 int lngLocationId = eTime_ExecuteScalarInt(strLocation);
                 if (string.IsNullOrWhiteSpace(objHashtable["Location"].ToString()))
                 {
@@ -256,10 +256,10 @@ namespace ralroNor.Data_Access_Layler
                    
                 }
                 AddLocationDesignation(objHashtable["Location"].ToString(), objHashtable["Designation"].ToString());
-                strLocation = "SELECT LocationId FROM Locations Where LocationCode='" + SqlText(objHashtable["Location"].ToString()) + "'";
+                strLocation = "SELECT LocationId FROM Locations Where LocationCode='" + EscapeSqlValue(objHashtable["Location"].ToString()) + "'";
                 lngLocationId = eTime_ExecuteScalarInt(strLocation);
 
-                string strDesignation = "SELECT DesignationId FROM Designations Where DesignationCode='" + SqlText(objHashtable["Designation"].ToString()) + "'";
+                string strDesignation = "SELECT DesignationId FROM Designations Where DesignationCode='" + EscapeSqlValue(objHashtable["Designation"].ToString()) + "'";
                 int lngDesignationId = eTime_ExecuteScalarInt(strDesignation);
                 if (string.IsNullOrWhiteSpace(objHashtable["Designation"].ToString()))
                 {
@@ -272,10 +272,10 @@ namespace ralroNor.Data_Access_Layler
 
                 }
                 AddLocationDesignation(objHashtable["Location"].ToString(), objHashtable["Designation"].ToString());
-                strDesignation = "SELECT DesignationId FROM Designations Where DesignationCode='" + SqlText(objHashtable["Designation"].ToString()) + "'";
+                strDesignation = "SELECT DesignationId FROM Designations Where DesignationCode='" + EscapeSqlValue(objHashtable["Designation"].ToString()) + "'";
                 lngDesignationId = eTime_ExecuteScalarInt(strDesignation);
 
-                string strGrade = "SELECT GradeId FROM Grade Where GradeCode='" + SqlText(objHashtable["Grade"].ToString()) + "'";
+                string strGrade = "SELECT GradeId FROM Grade Where GradeCode='" + EscapeSqlValue(objHashtable["Grade"].ToString()) + "'";
                 int lngGradeId = eTime_ExecuteScalarInt(strGrade);
                 if (IsValidateEmpcodeByLocation &&lngGradeId==0)
                 {
@@ -284,13 +284,13 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (lngGradeId == 0)
                 {
-                    string sGrade = "INSERT INTO Grade( GradeName, GradeCode) VALUES ('" + SqlText(objHashtable["Grade"].ToString()) + "','" + SqlText(objHashtable["Grade"].ToString()) + "')";
+                    string sGrade = "INSERT INTO Grade( GradeName, GradeCode) VALUES ('" + EscapeSqlValue(objHashtable["Grade"].ToString()) + "','" + EscapeSqlValue(objHashtable["Grade"].ToString()) + "')";
                     eTime_ExecuteNonQuery(sGrade, "");
-                    string GetGrade = "Select GradeId from Grade Where GradeCode='" + SqlText(objHashtable["Grade"].ToString()) + "'";
+                    string GetGrade = "Select GradeId from Grade Where GradeCode='" + EscapeSqlValue(objHashtable["Grade"].ToString()) + "'";
                     lngGradeId = eTime_ExecuteScalarInt(GetGrade);
                 }
                 
-                string strTeam = "SELECT TeamId FROM Team Where TeamCode='" + SqlText(objHashtable["Team"].ToString()) + "'";
+                string strTeam = "SELECT TeamId FROM Team Where TeamCode='" + EscapeSqlValue(objHashtable["Team"].ToString()) + "'";
                 int lngTeamId = eTime_ExecuteScalarInt(strTeam);
                 if (IsValidateEmpcodeByLocation &&lngTeamId==0)
                 {
@@ -299,13 +299,13 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (lngTeamId == 0)
                 {
-                    string sTeam = "INSERT INTO Team( TeamName, TeamCode) VALUES ('" + SqlText(objHashtable["Team"].ToString()) + "','" + SqlText(objHashtable["Team"].ToString()) + "')";
+                    string sTeam = "INSERT INTO Team( TeamName, TeamCode) VALUES ('" + EscapeSqlValue(objHashtable["Team"].ToString()) + "','" + EscapeSqlValue(objHashtable["Team"].ToString()) + "')";
                     eTime_ExecuteNonQuery(sTeam);
-                    string GetTeamId = "Select TeamId from Team Where TeamCode='" + SqlText(objHashtable["Team"].ToString()) + "'";
+                    string GetTeamId = "Select TeamId from Team Where TeamCode='" + EscapeSqlValue(objHashtable["Team"].ToString()) + "'";
                     lngTeamId = eTime_ExecuteScalarInt(GetTeamId);
                 }
 
-                string strEmployementType = "SELECT EMPLOYMENTTYPEId FROM EMPLOYMENTTYPE Where EMPLOYMENTTYPECode='" + SqlText(objHashtable["EmployementType"].ToString()) + "'";
+                string strEmployementType = "SELECT EMPLOYMENTTYPEId FROM EMPLOYMENTTYPE Where EMPLOYMENTTYPECode='" + EscapeSqlValue(objHashtable["EmployementType"].ToString()) + "'";
                 int lngEmploymentTypeId = eTime_ExecuteScalarInt(strEmployementType);
                 if (IsValidateEmpcodeByLocation && lngEmploymentTypeId==0)
                 {
@@ -314,9 +314,9 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (lngEmploymentTypeId == 0)
                 {
-                    string sEmployementType = "INSERT INTO EMPLOYMENTTYPE( EMPLOYMENTTYPEName, EMPLOYMENTTYPECode) VALUES ('" + SqlText(objHashtable["EmployementType"].ToString()) + "','" + SqlText(objHashtable["EmployementType"].ToString()) + "')";
+                    string sEmployementType = "INSERT INTO EMPLOYMENTTYPE( EMPLOYMENTTYPEName, EMPLOYMENTTYPECode) VALUES ('" + EscapeSqlValue(objHashtable["EmployementType"].ToString()) + "','" + EscapeSqlValue(objHashtable["EmployementType"].ToString()) + "')";
                     eTime_ExecuteNonQuery(sEmployementType, "");
-                    string GetEmployementType = "Select EMPLOYMENTTYPEId from EMPLOYMENTTYPE Where EMPLOYMENTTYPECode='" + SqlText(objHashtable["EmployementType"].ToString()) + "'";
+                    string GetEmployementType = "Select EMPLOYMENTTYPEId from EMPLOYMENTTYPE Where EMPLOYMENTTYPECode='" + EscapeSqlValue(objHashtable["EmployementType"].ToString()) + "'";
                     lngEmploymentTypeId = eTime_ExecuteScalarInt(GetEmployementType);
                 }
                 if (objHashtable["EmployeeCodeInDevice"] != null)
@@ -333,7 +333,7 @@ namespace ralroNor.Data_Access_Layler
                         return "Please enter the valid EmployeeCode. Special characters are not allowed.";
                     }
                 }
-                String strEmployee = "Select EmployeeId from Employees where EmployeeCodeInDevice='" + SqlText(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "' and RecordStatus=1";
+                String strEmployee = "Select EmployeeId from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "' and RecordStatus=1";
 
                 objEmployeeId = eTime_ExecuteScalar(strEmployee, "");
                 if (objEmployeeId == null)
@@ -374,26 +374,26 @@ namespace ralroNor.Data_Access_Layler
                     if (objHashtable["LoginPassword"]==null)
                     {
                         insertEmployee  = "Insert into Employees(Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Grade,Nomenee1,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,UIDNo,PANNo,VoterIdNo,HolidayGroup,Location,ShiftGroupId,LastModifiedBy,LastUpdatedOn) Values('',"
-                            + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'" + SqlText(objHashtable["Status"].ToString()) + "','','" + SqlText(objHashtable["DOC"].ToString()) + "','" + lngGradeId.ToString() + "','','" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "','" + SqlText(objHashtable["DOR"].ToString()) + "','" + SqlText(objHashtable["DOJ"].ToString()) + "','" + SqlText(objHashtable["Gender"].ToString()) + "','','','','" + SqlText(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#" + SqlDate(objHashtable["DOB"]) + "#,'" + lngTeamId.ToString() + "','" + SqlText(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "','" + SqlText(objHashtable["UIDNo"].ToString()) + "','" + SqlText(objHashtable["PANNo"].ToString()) + "','" + SqlText(objHashtable["VoterIdNo"].ToString()) + "'," + lngHolidayGroupId + ",'" + Location + "'," + lngShiftGroupId + ",'" + SqlText(objHashtable["LastModifiedBy"].ToString()) + "','" + SqlText(objHashtable["LastUpdatedOn"].ToString()) + "')";
+                            + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'" + EscapeSqlValue(objHashtable["Status"].ToString()) + "','','" + EscapeSqlValue(objHashtable["DOC"].ToString()) + "','" + lngGradeId.ToString() + "','','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"].ToString()) + "','" + EscapeSqlValue(objHashtable["DOR"].ToString()) + "','" + EscapeSqlValue(objHashtable["DOJ"].ToString()) + "','" + EscapeSqlValue(objHashtable["Gender"].ToString()) + "','','','','" + EscapeSqlValue(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#" + SqlDate(objHashtable["DOB"]) + "#,'" + lngTeamId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "','" + EscapeSqlValue(objHashtable["UIDNo"].ToString()) + "','" + EscapeSqlValue(objHashtable["PANNo"].ToString()) + "','" + EscapeSqlValue(objHashtable["VoterIdNo"].ToString()) + "'," + lngHolidayGroupId + ",'" + Location + "'," + lngShiftGroupId + ",'" + EscapeSqlValue(objHashtable["LastModifiedBy"].ToString()) + "','" + EscapeSqlValue(objHashtable["LastUpdatedOn"].ToString()) + "')";
                     }
                     else
                     {
 
-                        insertEmployee = "Insert into Employees(LoginPassword,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Grade,Nomenee1,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,UIDNo,PANNo,VoterIdNo,HolidayGroup,Location,ShiftGroupId,LastModifiedBy,LastUpdatedOn) Values('" + SqlText(objHashtable["LoginPassword"].ToString()) + "','"
-                            + "'," + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'" + SqlText(objHashtable["Status"].ToString()) + "','','" + SqlText(objHashtable["DOC"].ToString()) + "','" + lngGradeId.ToString() + "','','" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "','" + SqlText(objHashtable["DOR"].ToString()) + "','" + SqlText(objHashtable["DOJ"].ToString()) + "','" + SqlText(objHashtable["Gender"].ToString()) + "','','','','" + SqlText(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#" + SqlDate(objHashtable["DOB"]) + "#,'" + lngTeamId.ToString() + "','" + SqlText(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "','" + SqlText(objHashtable["UIDNo"].ToString()) + "','" + SqlText(objHashtable["PANNo"].ToString()) + "','" + SqlText(objHashtable["VoterIdNo"].ToString()) + "'," + lngHolidayGroupId + ",'" + Location + "'," + lngShiftGroupId + ",'" + SqlText(objHashtable["LastModifiedBy"].ToString()) + "','" + SqlText(objHashtable["LastUpdatedOn"].ToString()) + "')";
+                        insertEmployee = "Insert into Employees(LoginPassword,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Grade,Nomenee1,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,UIDNo,PANNo,VoterIdNo,HolidayGroup,Location,ShiftGroupId,LastModifiedBy,LastUpdatedOn) Values('" + EscapeSqlValue(objHashtable["LoginPassword"].ToString()) + "','"
+                            + "'," + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'" + EscapeSqlValue(objHashtable["Status"].ToString()) + "','','" + EscapeSqlValue(objHashtable["DOC"].ToString()) + "','" + lngGradeId.ToString() + "','','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"].ToString()) + "','" + EscapeSqlValue(objHashtable["DOR"].ToString()) + "','" + EscapeSqlValue(objHashtable["DOJ"].ToString()) + "','" + EscapeSqlValue(objHashtable["Gender"].ToString()) + "','','','','" + EscapeSqlValue(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#" + SqlDate(objHashtable["DOB"]) + "#,'" + lngTeamId.ToString() + "','" + EscapeSqlValue(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "','" + EscapeSqlValue(objHashtable["UIDNo"].ToString()) + "','" + EscapeSqlValue(objHashtable["PANNo"].ToString()) + "','" + EscapeSqlValue(objHashtable["VoterIdNo"].ToString()) + "'," + lngHolidayGroupId + ",'" + Location + "'," + lngShiftGroupId + ",'" + EscapeSqlValue(objHashtable["LastModifiedBy"].ToString()) + "','" + EscapeSqlValue(objHashtable["LastUpdatedOn"].ToString()) + "')";
 
                     }
                     DateTime dtDOJ = Convert.ToDateTime(strDOJ);
                     DateTime dtDOC = Convert.ToDateTime(strDOC);
                     eTime_ExecuteNonQuery(insertEmployee, "");
                     objLoggingManagement.InserLog(" imported Employees -" + objHashtable["EmployeeName"].ToString(), "0", objHashtable["EmployeeCodeInDevice"].ToString());
-                    strEmployee = "Select EmployeeId,Gender from Employees where EmployeeCode='" + SqlText(Convert.ToString(objHashtable["EmployeeCode"])) + "' and EmployeeCodeInDevice='" + SqlText(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "' and RecordStatus=1";
+                    strEmployee = "Select EmployeeId,Gender from Employees where EmployeeCode='" + EscapeSqlValue(Convert.ToString(objHashtable["EmployeeCode"])) + "' and EmployeeCodeInDevice='" + EscapeSqlValue(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "' and RecordStatus=1";
                     DataTable rsEmployee = eTime_ReturnDataTable(strEmployee, "");
                     DataRow row = rsEmployee.Rows[0];
                     objEmployeeId = row["EmployeeId"];
 
                      insertEmployee = "Insert into EmployeesAudit(EmployeeId,Nomenee2,DepartmentId,CompanyId,CategoryId,Status,MotherName,DOC,Nomenee1,Grade,EmployeeCodeInDevice,DOR,DOJ,Gender,ResidentialAddress,BloodGroup,FatherName,EmployeeName,Email,Designation,DOB,Team,EmployeeCode,EmployementType,PermanentAddress,ShiftRotationMasterId,ReportTo,IsRecieveNotification,ShiftType,RecordStatus,StringCode,NumericCode,LastUpdatedOn,EffectiveFrom) Values(" + row["EmployeeId"].ToString() + ",'',"
-                           + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'Working','','" + SqlText(strDOC) + "','','','" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "','3000-01-01','" + SqlText(strDOJ) + "','" + SqlText(objHashtable["Gender"].ToString()) + "','','','','" + SqlText(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#1900-01-01#,'','" + SqlText(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + SqlText(StringCode) + "','" + SqlText(NumericCode) + "',#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "#,#" + SqlDate(strDOJ) + "#)";
+                           + lngDepartmentId + "," + lngCompanyId + "," + lngCategoryId + ",'Working','','" + EscapeSqlValue(strDOC) + "','','','" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"].ToString()) + "','3000-01-01','" + EscapeSqlValue(strDOJ) + "','" + EscapeSqlValue(objHashtable["Gender"].ToString()) + "','','','','" + EscapeSqlValue(objHashtable["EmployeeName"].ToString()) + "','','" + lngDesignationId.ToString() + "',#1900-01-01#,'','" + EscapeSqlValue(objHashtable["EmployeeCode"].ToString()) + "','" + lngEmploymentTypeId.ToString() + "','',0,0,-1,'Single Shift in a Day','1','" + EscapeSqlValue(StringCode) + "','" + EscapeSqlValue(NumericCode) + "',#" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "#,#" + SqlDate(strDOJ) + "#)";
                     eTime_ExecuteNonQuery(insertEmployee, "");
                     writlog("entrred 4");
                     AddEmployeeInDevice(Convert.ToInt32(row["EmployeeId"]));
@@ -463,18 +463,18 @@ namespace ralroNor.Data_Access_Layler
                     //*************************** Update Employee Bio
                 if (!string.IsNullOrWhiteSpace(strCardNumber) && strCardNumber != "0")
                 {
-                    String StrsqlBio = "Select Count(*) from EmployeesBio where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "'";
+                    String StrsqlBio = "Select Count(*) from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"].ToString()) + "'";
                     Object objCountEmployeesBio = eTime_ExecuteScalar(StrsqlBio);
                     if (objCountEmployeesBio != null && Convert.ToInt16(objCountEmployeesBio) > 0)// If the record already exists update the record.
                     {
-                        StrsqlBio = "Update EmployeesBio set CardNumber='" + SqlText(strCardNumber) + "' where EmployeeCodeInDevice='" + SqlText(objHashtable["EmployeeCodeInDevice"].ToString()) + "'";
+                        StrsqlBio = "Update EmployeesBio set CardNumber='" + EscapeSqlValue(strCardNumber) + "' where EmployeeCodeInDevice='" + EscapeSqlValue(objHashtable["EmployeeCodeInDevice"].ToString()) + "'";
                         eTime_ExecuteNonQuery(StrsqlBio,"");
                         objLoggingManagement.InserLog(" imported EmployeesBio for EmployeeCodeInDevice" + objHashtable["EmployeeCodeInDevice"].ToString() + " -CardNumber" + strCardNumber, "0", objHashtable["EmployeeCodeInDevice"].ToString());
                     }
                     else//If the record not exists insert a new record.
                     {
 
-                        StrsqlBio = "Insert into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId) values('" + SqlText(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "','','0','9','0','','','" + SqlText(strCardNumber) + "','1')";
+                        StrsqlBio = "Insert into EmployeesBio(EmployeeCodeInDevice,EmployeeName,Privilege,BioVersion,BioId,Bio,BioPassword,CardNumber,DeviceId) values('" + EscapeSqlValue(Convert.ToString(objHashtable["EmployeeCodeInDevice"])) + "','','0','9','0','','','" + EscapeSqlValue(strCardNumber) + "','1')";
                         eTime_ExecuteNonQuery(StrsqlBio);
                         objLoggingManagement.InserLog(" imported EmployeesBio for EmployeeCodeInDevice" + objHashtable["EmployeeCodeInDevice"].ToString() + " -CardNumber" + strCardNumber, "0", objHashtable["EmployeeCodeInDevice"].ToString());
                     }

@@ -33,13 +33,13 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetEmployeeDepartmentId(string EmployeeId)
         {
-            string qry = "select DepartmentId from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select DepartmentId from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public bool IsEmployeeCodeExists(string EmployeeCode)
         {
             string qry = string.Empty;
-            qry = "select 1 from Employees where EmployeeCode='" + SqlText(EmployeeCode) + "' and RecordStatus=1";
+            qry = "select 1 from Employees where EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "' and RecordStatus=1";
             DataTable BTab = eTime_ReturnDataTable(qry);
             bool b = BTab.Rows.Count > 0;
             BTab.Dispose();
@@ -50,7 +50,7 @@ namespace ralroNor.Data_Access_Layler
         public bool IsEmployeeResigned(string EmployeeCodeInDevice)
         {
             string qry = string.Empty;
-            qry = "select Status from Employees where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and RecordStatus=1";
+            qry = "select Status from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and RecordStatus=1";
             if(eTime_ExecuteScalarStr(qry) == "Resigned")
             {
                 return true;
@@ -60,7 +60,7 @@ namespace ralroNor.Data_Access_Layler
         public bool IsCTakeUnlimitedLe(string EmployeeId)
         {
             string qry = string.Empty;
-            qry = "select CTakeUnlimitedLe from Employees where EmployeeId='" + SqlText(EmployeeId) + "' and RecordStatus=1";
+            qry = "select CTakeUnlimitedLe from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "' and RecordStatus=1";
             object oj = eTime_ExecuteScalar(qry);
             if(oj==DBNull.Value)
             {
@@ -76,15 +76,15 @@ namespace ralroNor.Data_Access_Layler
         public void UpdatePhotoAndDocRepositary()
         {
             string EmpPhotoPath = AppDomain.CurrentDomain.BaseDirectory.Remove(AppDomain.CurrentDomain.BaseDirectory.LastIndexOf(@"\")) + @"_ESS\EmployeePhotos";
-            string qry = "Update MasterSettings Set EmployeePhotoRepository='" + SqlText(AppDomain.CurrentDomain.BaseDirectory) + @"Employee Photos\',";
-            qry += "EmployeePhotoRepositoryESS='" + SqlText(EmpPhotoPath) + "',";
-            qry += "EmployeeDocumentRepository='" + SqlText(AppDomain.CurrentDomain.BaseDirectory) + @"EmployeesDocuments'";
+            string qry = "Update MasterSettings Set EmployeePhotoRepository='" + EscapeSqlValue(AppDomain.CurrentDomain.BaseDirectory) + @"Employee Photos\',";
+            qry += "EmployeePhotoRepositoryESS='" + EscapeSqlValue(EmpPhotoPath) + "',";
+            qry += "EmployeeDocumentRepository='" + EscapeSqlValue(AppDomain.CurrentDomain.BaseDirectory) + @"EmployeesDocuments'";
             eTime_ExecuteNonQuery(qry);
         }
         public void UpdatePhoto_ESS()
         {
             string EmpPhotoPath = AppDomain.CurrentDomain.BaseDirectory.Remove(AppDomain.CurrentDomain.BaseDirectory.LastIndexOf(@"\")) + @"_ESS\EmployeePhotos";
-            string qry = "Update MasterSettings Set EmployeePhotoRepositoryESS='" + SqlText(EmpPhotoPath) + "'";
+            string qry = "Update MasterSettings Set EmployeePhotoRepositoryESS='" + EscapeSqlValue(EmpPhotoPath) + "'";
             eTime_ExecuteNonQuery(qry);
         }
         
@@ -92,7 +92,7 @@ namespace ralroNor.Data_Access_Layler
         {
             Staff St = new Staff();
             string qry = string.Empty;
-            qry = "select * from Employees where EmployeeCode='" + SqlText(EmployeeCode) + "' and RecordStatus=1";
+            qry = "select * from Employees where EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "' and RecordStatus=1";
             DataTable BTab = eTime_ReturnDataTable(qry);
             if (BTab.Rows.Count > 0)
             {
@@ -152,7 +152,7 @@ namespace ralroNor.Data_Access_Layler
         {
             Location Loc = new Location();
             string qry = "";
-            qry = "select * from Locations where LocationId='" + SqlText(LocationId) + "'";
+            qry = "select * from Locations where LocationId='" + EscapeSqlValue(LocationId) + "'";
             DataTable BTab = eTime_ReturnDataTable(qry);
             if (BTab.Rows.Count > 0)
             {
@@ -173,7 +173,7 @@ namespace ralroNor.Data_Access_Layler
         {
             Staff St = new Staff();
             string qry = string.Empty;
-            qry = "select * from Employees where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and RecordStatus=1";
+            qry = "select * from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and RecordStatus=1";
             DataTable BTab = eTime_ReturnDataTable(qry);
             if (BTab.Rows.Count > 0)
             {
@@ -232,7 +232,7 @@ namespace ralroNor.Data_Access_Layler
         {
             EmployeeBioDetails Ebdt = new EmployeeBioDetails();
             string qry = string.Empty;
-            qry = "select * from EmployeesBio where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+            qry = "select * from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             DataTable BTab = eTime_ReturnDataTable(qry);
             int i = 0;
             foreach (DataRow dr in BTab.Rows)
@@ -304,7 +304,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetRFIDByEmployeeCodeInDevice(string EmployeeCodeInDevice)
         {
-            string qry = "Select CardNumber from EmployeesBio where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and CardNumber is not null";
+            string qry = "Select CardNumber from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and CardNumber is not null";
             DataTable Btab = new DataTable();
             eTime_FillDataTable(qry, "", Btab, "");
             foreach (DataRow dr in Btab.Rows)
@@ -318,19 +318,19 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetRFIDByEmployeeCodeInDeviceByDeviceId(string EmployeeCodeInDevice, string DeviceId)
         {
-            string qry = "Select CardNumber from EmployeesBio where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and DeviceId='" + SqlText(DeviceId) + "'";
+            string qry = "Select CardNumber from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and DeviceId='" + EscapeSqlValue(DeviceId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public string GetBioPasswordByEmployeeCodeInDeviceByDeviceId(string EmployeeCodeInDevice, string DeviceId)
         {
-            string qry = "Select BioPassword from EmployeesBio where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and DeviceId='" + SqlText(DeviceId) + "'";
+            string qry = "Select BioPassword from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and DeviceId='" + EscapeSqlValue(DeviceId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public void GetCardNumberAndBioPasswordByEmployeeCodeInDevicestring(string EmployeeCodeInDevice, ref string CardNumber, ref string BioPassword)
         {
-            string qry = "SELECT TOP 1 CardNumber FROM EmployeesBio WHERE EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and (CardNumber<>'' and CardNumber is not null)";
+            string qry = "SELECT TOP 1 CardNumber FROM EmployeesBio WHERE EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and (CardNumber<>'' and CardNumber is not null)";
             CardNumber = eTime_ExecuteScalarStr(qry);
-            qry = "SELECT TOP 1 BioPassword FROM EmployeesBio WHERE EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "' and (BioPassword<>'' and BioPassword is not null)";
+            qry = "SELECT TOP 1 BioPassword FROM EmployeesBio WHERE EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "' and (BioPassword<>'' and BioPassword is not null)";
             BioPassword = eTime_ExecuteScalarStr(qry);
         }
         public EmployeeAllDetails GetEmployeeInnerJoinDetailsByEmployeeId(int EmployeeId)
@@ -367,37 +367,37 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetEmployeeCodeByEmployeeId(string EmployeeId)
         {
-            string qry = "select EmployeeCode from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select EmployeeCode from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public string GetEmployeeCodeByEmployeeCodeInDevice(string EmployeeCodeInDevice)
         {
-            string qry = "select EmployeeCode from Employees where EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+            string qry = "select EmployeeCode from Employees where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public string GetEmployeeCodeWithNameByEmployeeId(string EmployeeId)
         {
-            string qry = "select EmployeeName+'('+EmployeeCode+')' from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select EmployeeName+'('+EmployeeCode+')' from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public string GetEmployeeCodeInDeviceByEmployeeId(string EmployeeId)
         {
-            string qry = "select EmployeeCodeInDevice from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select EmployeeCodeInDevice from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarStr(qry);
         }
         public int GetCompanyIdByEmployeeId(string EmployeeId)
         {
-            string qry = "select CompanyId from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select CompanyId from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarInt(qry);
         }
         public string GetEmployeeNameByEmployeeId(string EmployeeId, string CloudAccountName = "")
         {
-            string qry = "select EmployeeName+'-'+EmployeeCode from Employees where EmployeeId='" + SqlText(EmployeeId) + "'";
+            string qry = "select EmployeeName+'-'+EmployeeCode from Employees where EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             return eTime_ExecuteScalarStr(qry, CloudAccountName);
         }
         public string GetEmployeeNameByEMail(string EMail, string CloudAccountName = "")
         {
-            string qry = "select EmployeeName from Employees where EMail='" + SqlText(EMail) + "'";
+            string qry = "select EmployeeName from Employees where EMail='" + EscapeSqlValue(EMail) + "'";
             return eTime_ExecuteScalarStr(qry, CloudAccountName);
         }
         public string GetEmployeeCodesByEmployeeIds(string ReportingEmployeesIds)
@@ -446,20 +446,20 @@ namespace ralroNor.Data_Access_Layler
         {
             EmployeeCode = EmployeeCode.Trim();
             string qry = string.Empty;
-            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             return eTime_ExecuteScalarInt(qry).ToString();
         }
         public string GetEmployeeIdByPANNo(string PANNo)
         {
             PANNo = PANNo.Trim();
             string qry = string.Empty;
-            qry = "SELECT EmployeeId FROM Employees WHERE CHARINDEX( PANNo,'"+SqlText(PANNo)+"') > 0 and len(PANNo)=10 and RecordStatus=1";
+            qry = "SELECT EmployeeId FROM Employees WHERE CHARINDEX( PANNo,'"+EscapeSqlValue(PANNo)+"') > 0 and len(PANNo)=10 and RecordStatus=1";
             return eTime_ExecuteScalarInt(qry).ToString();
         }
         public void ResignedEmployee(string EmployeeCode, string EmployeeId, string DOR, int ResignationReasonId, string TransferDate)
         {
             string qry = string.Empty;
-            qry = "Update Employees set Status='Resigned',DOR='" + SqlText(DOR) + "',ResignationReasonId="+ResignationReasonId.ToString()+" where RecordStatus=1 and EmployeeId='" + SqlText(EmployeeId) + "'";
+            qry = "Update Employees set Status='Resigned',DOR='" + EscapeSqlValue(DOR) + "',ResignationReasonId="+ResignationReasonId.ToString()+" where RecordStatus=1 and EmployeeId='" + EscapeSqlValue(EmployeeId) + "'";
             eTime_ExecuteNonQuery(qry);
             if (ResignationReasonId == 1)
             {
@@ -474,45 +474,45 @@ namespace ralroNor.Data_Access_Layler
             SettingsDAL sDal = new SettingsDAL();
             if (sDal.GetSettingsScalerBool("mastersettings", "IsValidateEmpcodeByLocation"))
             {
-                qry = "select LocationId from Locations where LocationCode='" + SqlText(Location) + "'";
+                qry = "select LocationId from Locations where LocationCode='" + EscapeSqlValue(Location) + "'";
                 LocationId = eTime_ExecuteScalarInt(qry);
-                qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "' and Location=" + LocationId.ToString();
+                qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "' and Location=" + LocationId.ToString();
             }
             else
             {
-                qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+                qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             }
             return eTime_ExecuteScalarInt(qry);
         }
         public string GetEmployeeIdByEmployeeCodeInDevice(string EmployeeCodeInDevice, string AccountName = "")
         {
             string qry = string.Empty;
-            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             return eTime_ExecuteScalarInt(qry, AccountName).ToString();
         }
         public string GetEmployeeNameByEmployeeCode(string EmployeeCode, string AccountName = "")
         {
             string qry = string.Empty;
-            qry = "select EmployeeName from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+            qry = "select EmployeeName from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             return eTime_ExecuteScalarStr(qry, AccountName);
         }
         public string GetLocationByEmployeeCode(string EmployeeCode, string AccountName = "")
         {
             string qry = string.Empty;
-            qry = "select Location from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+            qry = "select Location from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             return eTime_ExecuteScalarStr(qry, AccountName);
         }
         public string GetLocationCodeByLocationId(string LocationId, string AccountName = "")
         {
             string qry = string.Empty;
-            qry = "select LocationCode from Locations where LocationId='" + SqlText(LocationId) + "'";
+            qry = "select LocationCode from Locations where LocationId='" + EscapeSqlValue(LocationId) + "'";
             return eTime_ExecuteScalarStr(qry, AccountName);
         }
         public string GetEmployeeNameByEmployeeCodeInDevice(string EmployeeCodeInDevice)
         {
             string qry = string.Empty;
             string EName = "";
-            qry = "select EmployeeName from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + SqlText(EmployeeCodeInDevice) + "'";
+            qry = "select EmployeeName from Employees where RecordStatus=1 and EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice) + "'";
             object oj = eTime_ExecuteScalar(qry);
             if (oj == null || oj == DBNull.Value)
             {
@@ -528,7 +528,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string qry = string.Empty;
             int MangerId = 0;
-            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+            qry = "select EmployeeId from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             object oj = eTime_ExecuteScalar(qry);
             if (oj == null || oj == DBNull.Value)
             {
@@ -544,7 +544,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string qry = string.Empty;
             string EmployeeCodeInDevice = "";
-            qry = "select EmployeeCodeInDevice from Employees where RecordStatus=1 and EmployeeCode='" + SqlText(EmployeeCode) + "'";
+            qry = "select EmployeeCodeInDevice from Employees where RecordStatus=1 and EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'";
             object oj = eTime_ExecuteScalar(qry);
             if (oj == null || oj == DBNull.Value)
             {
@@ -562,7 +562,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 return null;
             }
-            return string.Join(",", values.Split(',').Select(v => "'" + SqlText(v) + "'"));
+            return string.Join(",", values.Split(',').Select(v => "'" + EscapeSqlValue(v) + "'"));
         }
 
     }

@@ -626,11 +626,6 @@ FROM            EmployeeTransfer LEFT OUTER JOIN
             return objEmployee;
         }
 
-        private static string EscapeSqlValue(string Value)
-        {
-            return Value == null ? null : Value.Replace("'", "''");
-        }
-
         private static string ToIdList(string Ids)
         {
             var values = new List<string>();

@@ -18,14 +18,14 @@ namespace ralroNor.Data_Access_Layler
         }
         public DateTime GetCompOffWOPHOPDate(string EmployeeId, string LeaveDate)
         {
-            string strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + Convert.ToInt32(EmployeeId).ToString() + " and LeaveTakenOn='" + EscapeSqlText(LeaveDate) + "'";
+            string strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + Convert.ToInt32(EmployeeId).ToString() + " and LeaveTakenOn='" + EscapeSqlValue(LeaveDate) + "'";
             DateTime dtDateTime = eTime_ExecuteScalarDateTime(strQuery, "");
             return dtDateTime;
         }
         public DateTime GetCompOffWOPHOPDate_PendingApproval(string EmployeeId, string LeaveDate)
         {
             string strEmployeeId = Convert.ToInt32(EmployeeId).ToString();
-            string strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + strEmployeeId + " and LeaveTakenOn='" + EscapeSqlText(LeaveDate) + "'";
+            string strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + strEmployeeId + " and LeaveTakenOn='" + EscapeSqlValue(LeaveDate) + "'";
             DateTime dtDateTime = eTime_ExecuteScalarDateTime(strQuery, "");
             // A year of 1900 is read as "no row found" here; the same marker value is checked
             // again after the fallback query.
@@ -34,7 +34,7 @@ namespace ralroNor.Data_Access_Layler
                 // Fallback when no comp-off is tied to this leave date yet: take the latest
                 // comp-off earned before the leave date that has not lapsed, been applied or been
                 // used.
-                strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + strEmployeeId + " and WOP_HPDate<'" + EscapeSqlText(LeaveDate) + "' and (islapse=0 or islapse=null) and LeaveTakenOn='1900-01-01' and IsApplied=0 order by WOP_HPDate desc";
+                strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + strEmployeeId + " and WOP_HPDate<'" + EscapeSqlValue(LeaveDate) + "' and (islapse=0 or islapse=null) and LeaveTakenOn='1900-01-01' and IsApplied=0 order by WOP_HPDate desc";
 
                 dtDateTime = eTime_ExecuteScalarDateTime(strQuery, "");
                 if (dtDateTime.Year != 1900)
@@ -173,7 +173,7 @@ namespace ralroNor.Data_Access_Layler
                             }
 
 
-                            string strEmployeeQuery = "SELECT EmployeeId from Employees where EmployeeCode='" + EscapeSqlText(EmployeeCode) + "'  and RecordStatus=1";
+                            string strEmployeeQuery = "SELECT EmployeeId from Employees where EmployeeCode='" + EscapeSqlValue(EmployeeCode) + "'  and RecordStatus=1";
                             var EmployeeId = eTime_ExecuteScalarStr(strEmployeeQuery, "");
 
                             objLoggingManagement.InserLog(" ImportEmployeeLeaveBalance for EmployeeId" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and LeaveBalance=" + Counts.ToString() + " and Year=" + Year, EmployeeId, "0");
@@ -469,7 +469,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public int IsCompOffApplied(string EmployeeId, string FromDate)
         {
-            string strquery = "select count(*) from EmployeeCompOffRequest where EmployeeId=" + Convert.ToInt32(EmployeeId).ToString() + " and LeaveTakenOn='" + EscapeSqlText(FromDate) + "'";
+            string strquery = "select count(*) from EmployeeCompOffRequest where EmployeeId=" + Convert.ToInt32(EmployeeId).ToString() + " and LeaveTakenOn='" + EscapeSqlValue(FromDate) + "'";
             return eTime_ExecuteScalarInt(strquery, "");
         }
         /// <summary>
@@ -548,7 +548,7 @@ namespace ralroNor.Data_Access_Layler
                 CheckEmployeeLeaveEntry(objEmployeeLeaveEntry);
                 if (objEmployeeLeaveEntry.IsApplyingLeave == true && objEmployeeLeaveEntry.LeaveTypeId == 2 && !string.IsNullOrWhiteSpace(objEmployeeLeaveEntry.WOP_HPDate))
                 {
-                    strQuery = "select count(*) from   EmployeeCompOffRequest  where EmployeeId=" + objEmployeeLeaveEntry.EmployeeId.ToString() + " and WOP_HPDate='" + EscapeSqlText(objEmployeeLeaveEntry.WOP_HPDate) + "' and IsApplied=1";
+                    strQuery = "select count(*) from   EmployeeCompOffRequest  where EmployeeId=" + objEmployeeLeaveEntry.EmployeeId.ToString() + " and WOP_HPDate='" + EscapeSqlValue(objEmployeeLeaveEntry.WOP_HPDate) + "' and IsApplied=1";
                     if (eTime_ExecuteScalarbool(strQuery, ""))
                     {
                         strResult = strResult + "Compoff Has already taken for the selected present day-" + objEmployeeLeaveEntry.EmployeeCodes[index].ToString() + Environment.NewLine;
@@ -603,7 +603,7 @@ namespace ralroNor.Data_Access_Layler
                 if (EmployeeLeaveBalance > 0 && EmployeeLeaveBalance >= days || IsApplyNegativeLeave == true)
                 {
                     strQuery = "Insert into EmployeeLeaveEntries(LeaveTypeId,LeaveStatus,LeaveDuration,EmployeeId,LeaveDate,ToDate,IsApproved,ApprovedBy,Remarks,LastModifiedBy,Reason,ContactNumber,ApplicableSession,LastModifiedDate,LeaveApplicationStatus,AppliedDate,ApprovedDeclinedDate,ManagerRemarks,IsAutoDeduct,LeaveSubCategory,LeaveAppliedBy,BetweenDaysCount)";
-                    strQuery = strQuery + "values('" + objEmployeeLeaveEntry.LeaveTypeId.ToString() + "','" + EscapeSqlText(objEmployeeLeaveEntry.LeaveStatus) + "','" + objEmployeeLeaveEntry.LeaveDuration.ToString() + "','" + objEmployeeLeaveEntry.EmployeeId.ToString() + "','" + EscapeSqlText(objEmployeeLeaveEntry.LeaveDate) + "','" + EscapeSqlText(objEmployeeLeaveEntry.ToDate) + "','" + objEmployeeLeaveEntry.IsApproved.ToString() + "','" + EscapeSqlText(objEmployeeLeaveEntry.ApprovedBy) + "','" + EscapeSqlText(objEmployeeLeaveEntry.Remarks) + "','" + EscapeSqlText(objEmployeeLeaveEntry.LastModifiedBy) + "','" + EscapeSqlText(objEmployeeLeaveEntry.Reason) + "','" + EscapeSqlText(objEmployeeLeaveEntry.ContactNumber) + "','" + EscapeSqlText(objEmployeeLeaveEntry.ApplicableSession) + "','" + EscapeSqlText(objEmployeeLeaveEntry.LastModifiedDate) + "','" + EscapeSqlText(objEmployeeLeaveEntry.LeaveApplicationStatus) + "',#" + Convert.ToDateTime(objEmployeeLeaveEntry.AppliedDate).ToString("yyyy-MM-dd HH:mm:ss") + "#,#" + Convert.ToDateTime(objEmployeeLeaveEntry.ApprovedDeclinedDate).ToString("yyyy-MM-dd HH:mm:ss") + "#,'" + EscapeSqlText(objEmployeeLeaveEntry.ManagerRemarks) + "'," + objEmployeeLeaveEntry.IsAutoDeduct.ToString() + ",'" + EscapeSqlText(objEmployeeLeaveEntry.LeaveSubCategory) + "','" + EscapeSqlText(objEmployeeLeaveEntry.LeaveAppliedBy) + "'," + objEmployeeLeaveEntry.BetweenDaysCount.ToString() + ")";
+                    strQuery = strQuery + "values('" + objEmployeeLeaveEntry.LeaveTypeId.ToString() + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LeaveStatus) + "','" + objEmployeeLeaveEntry.LeaveDuration.ToString() + "','" + objEmployeeLeaveEntry.EmployeeId.ToString() + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LeaveDate) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.ToDate) + "','" + objEmployeeLeaveEntry.IsApproved.ToString() + "','" + EscapeSqlValue(objEmployeeLeaveEntry.ApprovedBy) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.Remarks) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LastModifiedBy) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.Reason) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.ContactNumber) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.ApplicableSession) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LastModifiedDate) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LeaveApplicationStatus) + "',#" + Convert.ToDateTime(objEmployeeLeaveEntry.AppliedDate).ToString("yyyy-MM-dd HH:mm:ss") + "#,#" + Convert.ToDateTime(objEmployeeLeaveEntry.ApprovedDeclinedDate).ToString("yyyy-MM-dd HH:mm:ss") + "#,'" + EscapeSqlValue(objEmployeeLeaveEntry.ManagerRemarks) + "'," + objEmployeeLeaveEntry.IsAutoDeduct.ToString() + ",'" + EscapeSqlValue(objEmployeeLeaveEntry.LeaveSubCategory) + "','" + EscapeSqlValue(objEmployeeLeaveEntry.LeaveAppliedBy) + "'," + objEmployeeLeaveEntry.BetweenDaysCount.ToString() + ")";
                     eTime_ExecuteNonQuery(strQuery, "");
 
                     // The balance goes down only for approved entries. An entry that is only
@@ -715,13 +715,6 @@ namespace ralroNor.Data_Access_Layler
 
 
 
-        }
-        /// <summary>
-        /// Doubles single quotes so the value can sit inside a quoted SQL literal. Null stays null.
-        /// </summary>
-        private static string EscapeSqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
         }
     }
 }

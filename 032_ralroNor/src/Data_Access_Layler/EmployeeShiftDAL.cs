@@ -19,15 +19,6 @@ namespace ralroNor.Data_Access_Layler
         }
 
         /// <summary>
-        /// Doubles single quotes so the value can sit inside a quoted SQL literal. Null passes
-        /// through as null.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Checks cut-off rules, clears overlapping periods and inserts one shift row per listed
         /// employee. An empty string means success. Any other string is an error message. When a
         /// message is returned partway through the list, employees handled earlier have already
@@ -95,7 +86,7 @@ namespace ralroNor.Data_Access_Layler
                     // still updated for that period.
                     if (objEmployeeShift.ShiftId != 3)
                     {
-                        strSQL = "Insert into EmployeeShift(ShiftId,EmployeeId,Shiftdate,ToDate,ShiftType,LastModifiedBy,LastModifiedDate,IsApproved) values(" + objEmployeeShift.ShiftId + ",'" + objEmployeeShift.EmployeeId + "','" + objEmployeeShift.Shiftdate + "','" + objEmployeeShift.ToDate + "','" + SqlText(objEmployeeShift.ShiftType) + "','" + SqlText(objEmployeeShift.LastModifiedBy) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',1)";
+                        strSQL = "Insert into EmployeeShift(ShiftId,EmployeeId,Shiftdate,ToDate,ShiftType,LastModifiedBy,LastModifiedDate,IsApproved) values(" + objEmployeeShift.ShiftId + ",'" + objEmployeeShift.EmployeeId + "','" + objEmployeeShift.Shiftdate + "','" + objEmployeeShift.ToDate + "','" + EscapeSqlValue(objEmployeeShift.ShiftType) + "','" + EscapeSqlValue(objEmployeeShift.LastModifiedBy) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',1)";
                         eTime_ExecuteNonQuery(strSQL, "");
 
                         ShiftDAL objshift = new ShiftDAL();
@@ -223,7 +214,7 @@ namespace ralroNor.Data_Access_Layler
 
                 strSQL = "Insert into EmployeeShift(ShiftId,EmployeeId,Shiftdate,ToDate,ShiftType,LastModifiedBy,IsApproved,LastModifiedDate) values('" + drShift["ShiftId"].ToString()
                     + "','" + objEmployeeShift.EmployeeId + "','" + Convert.ToDateTime(objEmployeeShift.ToDate).AddDays(1).ToString("yyyy-MM-dd") + "','" + strOldToDate
-                    + "','" + SqlText(drShift["ShiftType"].ToString()) + "','" + SqlText(objEmployeeShift.LastModifiedBy) + "'," + drShift["IsApproved"].ToString()
+                    + "','" + EscapeSqlValue(drShift["ShiftType"].ToString()) + "','" + EscapeSqlValue(objEmployeeShift.LastModifiedBy) + "'," + drShift["IsApproved"].ToString()
                     + ",'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
                 eTime_ExecuteNonQuery(strSQL, "");
 
@@ -325,7 +316,7 @@ namespace ralroNor.Data_Access_Layler
             }
 
             //Employee Roster
-            string strSQL = string.Format("select top 1 ShiftId from EmployeeShift Where EmployeeId={0} and ShiftDate<='{1}' and ToDate>='{2}'  and ShiftId>4 ", EmployeeId, SqlText(AttendanceDate), SqlText(AttendanceDate));
+            string strSQL = string.Format("select top 1 ShiftId from EmployeeShift Where EmployeeId={0} and ShiftDate<='{1}' and ToDate>='{2}'  and ShiftId>4 ", EmployeeId, EscapeSqlValue(AttendanceDate), EscapeSqlValue(AttendanceDate));
 
             int ShiftId = eTime_ExecuteScalarInt(strSQL, "");
 
@@ -335,14 +326,14 @@ namespace ralroNor.Data_Access_Layler
             {
                 // Takes the latest roster row starting on or before the date, with no end-date or
                 // id filter.
-                strSQL = string.Format("select top 1 ShiftId from ShiftRosterShifts Where ShiftRotationMasterId={0} and ShiftDate<='{1}' order by ShiftDate desc", ShiftRotationMasterId, SqlText(AttendanceDate));
+                strSQL = string.Format("select top 1 ShiftId from ShiftRosterShifts Where ShiftRotationMasterId={0} and ShiftDate<='{1}' order by ShiftDate desc", ShiftRotationMasterId, EscapeSqlValue(AttendanceDate));
 
                 ShiftId = eTime_ExecuteScalarInt(strSQL, "");
 
                 //Department Roster If not available
                 if (ShiftId == 0)
                 {
-                    strSQL = string.Format("select top 1 ShiftId from DepartmentShifts Where DepartmentId={0} and ShiftDate<='{1}' and ShiftId>4 order by ShiftDate desc", DepartmentId, SqlText(AttendanceDate));
+                    strSQL = string.Format("select top 1 ShiftId from DepartmentShifts Where DepartmentId={0} and ShiftDate<='{1}' and ShiftId>4 order by ShiftDate desc", DepartmentId, EscapeSqlValue(AttendanceDate));
 
                     ShiftId = eTime_ExecuteScalarInt(strSQL, "");
 

@@ -13,21 +13,12 @@ namespace ralroNor.Data_Access_Layler
 {
   /// <summary>
   /// Data access for out-of-office entries. Every SQL string is built by concatenation, so text
-  /// values go through EscapeSql, dates through SqlDateTime and ids through numeric conversion
+  /// values go through EscapeSqlValue, dates through SqlDateTime and ids through numeric conversion
   /// before they are embedded.
   /// </summary>
   public class EmployeeSpecialEntryDAL : DatabaseGlobal
     {
         LoggingDAL objLoggingManagement = new LoggingDAL();
-
-        /// <summary>
-        /// Doubles single quotes so a value can sit inside a '...' SQL literal. It returns null for
-        /// null, which concatenates as an empty string.
-        /// </summary>
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Formats any date-convertible value in invariant culture, so the text placed between #
@@ -75,12 +66,12 @@ namespace ralroNor.Data_Access_Layler
             string strCommand = "";
             // Stored times may be "HH:mm" or "HH:mm:ss", so both spellings are matched. For
             // example, "09:30" also matches "09:30:00".
-            strCommand = "Delete from EmployeeSpecialEntries where SpecialEntryDate=#" + SqlDateTime(objHashtable["SpecialEntryDate"]) + "# and ToDate=#" + SqlDateTime(objHashtable["ToDate"]) + "# and BeginTime in ('" + EscapeSql(objHashtable["BeginTime"].ToString()) + "','" + EscapeSql(objHashtable["BeginTime"].ToString()) + ":00') and EmployeeId=" + Convert.ToInt64(objHashtable["EmployeeId"].ToString());
+            strCommand = "Delete from EmployeeSpecialEntries where SpecialEntryDate=#" + SqlDateTime(objHashtable["SpecialEntryDate"]) + "# and ToDate=#" + SqlDateTime(objHashtable["ToDate"]) + "# and BeginTime in ('" + EscapeSqlValue(objHashtable["BeginTime"].ToString()) + "','" + EscapeSqlValue(objHashtable["BeginTime"].ToString()) + ":00') and EmployeeId=" + Convert.ToInt64(objHashtable["EmployeeId"].ToString());
             eTime_ExecuteNonQuery(strCommand);
 
             // A second delete, by end time, so an entry that matches on only one end is still
             // replaced.
-            strCommand = "Delete from EmployeeSpecialEntries where SpecialEntryDate=#" + SqlDateTime(objHashtable["SpecialEntryDate"]) + "# and ToDate=#" + SqlDateTime(objHashtable["ToDate"]) + "# and EndTime in ('" + EscapeSql(objHashtable["EndTime"].ToString()) + "','" + EscapeSql(objHashtable["EndTime"].ToString()) + ":00') and EmployeeId=" + Convert.ToInt64(objHashtable["EmployeeId"].ToString());
+            strCommand = "Delete from EmployeeSpecialEntries where SpecialEntryDate=#" + SqlDateTime(objHashtable["SpecialEntryDate"]) + "# and ToDate=#" + SqlDateTime(objHashtable["ToDate"]) + "# and EndTime in ('" + EscapeSqlValue(objHashtable["EndTime"].ToString()) + "','" + EscapeSqlValue(objHashtable["EndTime"].ToString()) + ":00') and EmployeeId=" + Convert.ToInt64(objHashtable["EmployeeId"].ToString());
             eTime_ExecuteNonQuery(strCommand);
 
             strCommand = generateInsertCommand("EmployeeSpecialEntries", objHashtable);
@@ -92,7 +83,7 @@ namespace ralroNor.Data_Access_Layler
             if (objHashtable["EmployeeId"].ToString()!="0")
             {
                 string strCommand1 = "SELECT EmployeeCodeInDevice from Employees where EmployeeId=" + Convert.ToInt64(objHashtable["EmployeeId"].ToString());
-                string CodeInDevice = EscapeSql(eTime_ExecuteScalarStr(strCommand1));
+                string CodeInDevice = EscapeSqlValue(eTime_ExecuteScalarStr(strCommand1));
                 // A missing OutDoorType defaults to "Official". The default is also written back
                 // into the caller's hashtable.
                 if (objHashtable["OutDoorType"] == null)
@@ -139,11 +130,11 @@ namespace ralroNor.Data_Access_Layler
                             string strInsertDeviceLogs = string.Empty;
 
                             strInsertDeviceLogs = "insert into DeviceLogs(DownloadDate,DeviceId,UserId,LogDate,AttDirection,Direction,Duration,Remarks) "
-                            + " values(#" + DateTime.Now.ToString("yyyy-MM-dd") + "#,'2','" + CodeInDevice + "',#" + begintime + "#,'in','in','" + EscapeSql(objHashtable["Duration"].ToString()) + "','" + EscapeSql(objHashtable["Remarks"].ToString()) + "')";
+                            + " values(#" + DateTime.Now.ToString("yyyy-MM-dd") + "#,'2','" + CodeInDevice + "',#" + begintime + "#,'in','in','" + EscapeSqlValue(objHashtable["Duration"].ToString()) + "','" + EscapeSqlValue(objHashtable["Remarks"].ToString()) + "')";
                             eTime_ExecuteNonQuery(strInsertDeviceLogs);
 
                             strInsertDeviceLogs = "insert into DeviceLogs(DownloadDate,DeviceId,UserId,LogDate,AttDirection,Direction,Duration,Remarks) "
-                            + " values(#" + DateTime.Now.ToString("yyyy-MM-dd") + "#,'2','" + CodeInDevice + "',#" + endtime + "#,'out','out','" + EscapeSql(objHashtable["Duration"].ToString()) + "','" + EscapeSql(objHashtable["Remarks"].ToString()) + "')";
+                            + " values(#" + DateTime.Now.ToString("yyyy-MM-dd") + "#,'2','" + CodeInDevice + "',#" + endtime + "#,'out','out','" + EscapeSqlValue(objHashtable["Duration"].ToString()) + "','" + EscapeSqlValue(objHashtable["Remarks"].ToString()) + "')";
 
 
                             eTime_ExecuteNonQuery(strInsertDeviceLogs);
@@ -272,7 +263,7 @@ namespace ralroNor.Data_Access_Layler
             AttendanceLogDAL objAttLog = new AttendanceLogDAL();
             // As in the save path, this update runs after the lock check.
             objAttLog.UpdateAttendanceEntryDateRangeByEmployeeCodeInDevice(EmployeeCodeInDevice, SpecialEntryDate, ToDate);
-            string CodeInDeviceSql = EscapeSql(EmployeeCodeInDevice);
+            string CodeInDeviceSql = EscapeSqlValue(EmployeeCodeInDevice);
             while (FromDate <= ToDateValue)
             {
                 string Beginprg = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + BeginTime);

@@ -17,11 +17,6 @@ namespace ralroNor.Data_Access_Layler
     {
         LoggingDAL objLoggingManagement = new LoggingDAL();
 
-        private static string EscapeSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
-
         private static string SqlDateTime(object value)
         {
             return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
@@ -46,7 +41,7 @@ namespace ralroNor.Data_Access_Layler
             if (objHashtable["HolidayGroupCode"] != null && objHashtable["HolidayGroupCode"].ToString() != "")
             {
 
-                strHoliday = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + EscapeSql(objHashtable["HolidayGroupCode"]?.ToString()) + "'";
+                strHoliday = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + EscapeSqlValue(objHashtable["HolidayGroupCode"]?.ToString()) + "'";
                 HolidayGroupId = eTime_ExecuteScalar(strHoliday);
                 // ExecuteScalar gives null when no row matches, which is treated as "no group".
                 if (HolidayGroupId == null)
@@ -55,7 +50,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (Convert.ToInt16(HolidayGroupId) == 0)
                 {
-                    string strCommand1 = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + EscapeSql(objHashtable["HolidayGroupCode"].ToString()) + "','','" + EscapeSql(objHashtable["HolidayGroupCode"].ToString()) + "')";
+                    string strCommand1 = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "','','" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "')";
                     eTime_ExecuteNonQuery(strCommand1);
                     objLoggingManagement.InserLog("Added New Record in HolidayGroups -" + objHashtable["HolidayGroupCode"].ToString(), "0", "0");
                     // Re-reads the id after inserting, because the insert returns no key.
@@ -112,7 +107,7 @@ namespace ralroNor.Data_Access_Layler
             if (objHashtable["HolidayGroupCode"].ToString() != "")
             {
 
-                strHoliday = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + EscapeSql(objHashtable["HolidayGroupCode"]?.ToString()) + "'";
+                strHoliday = "Select HolidayGroupId from HolidayGroups where HolidayGroupCode='" + EscapeSqlValue(objHashtable["HolidayGroupCode"]?.ToString()) + "'";
                 HolidayGroupId = eTime_ExecuteScalar(strHoliday);
                 if (HolidayGroupId == null)
                 {
@@ -120,7 +115,7 @@ namespace ralroNor.Data_Access_Layler
                 }
                 if (Convert.ToInt16(HolidayGroupId) == 0)
                 {
-                    string strCommand1 = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + EscapeSql(objHashtable["HolidayGroupCode"].ToString()) + "','','" + EscapeSql(objHashtable["HolidayGroupCode"].ToString()) + "')";
+                    string strCommand1 = "Insert into HolidayGroups(HolidayGroupCode,Description,HolidayGroupName) Values('" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "','','" + EscapeSqlValue(objHashtable["HolidayGroupCode"].ToString()) + "')";
                     eTime_ExecuteNonQuery(strCommand1);
                     objLoggingManagement.InserLog("imported New  HolidayGroups -" + objHashtable["HolidayGroupCode"].ToString(), "0", "0");
                     HolidayGroupId = Convert.ToInt16(eTime_ExecuteScalar(strHoliday));
@@ -152,7 +147,7 @@ namespace ralroNor.Data_Access_Layler
                 return "Please enter the HolidayName.";
             }
 
-            string strCommand1 = "SELECT Count(*) from Holidays where HolidayName='" + EscapeSql(objHashtable["HolidayName"].ToString()) + "' and CompanyId=" + Convert.ToInt64(objHashtable["CompanyId"].ToString()) + " and HolidayId<>" + Convert.ToInt64(objHashtable["HolidayId"].ToString()) + " and HolidayDate=#" + SqlDateTime(objHashtable["HolidayDate"].ToString()) + "# and RecordStatus=1";
+            string strCommand1 = "SELECT Count(*) from Holidays where HolidayName='" + EscapeSqlValue(objHashtable["HolidayName"].ToString()) + "' and CompanyId=" + Convert.ToInt64(objHashtable["CompanyId"].ToString()) + " and HolidayId<>" + Convert.ToInt64(objHashtable["HolidayId"].ToString()) + " and HolidayDate=#" + SqlDateTime(objHashtable["HolidayDate"].ToString()) + "# and RecordStatus=1";
             if (Convert.ToInt16(eTime_ExecuteScalar(strCommand1)) > 0)
             {
                 return "Holiday Name is already exists for this company.";

@@ -329,7 +329,7 @@ namespace ralroNor.Data_Access_Layler
                     WriteLogs("email - " + email);
                     if (!string.IsNullOrWhiteSpace(email))
                     {
-                        sQuery = "Select * from Devices where DeviceId>5 and email='" + SqlQuote(email) + "'";
+                        sQuery = "Select * from Devices where DeviceId>5 and email='" + EscapeSqlValue(email) + "'";
                         foreach (DataRow dr2 in objDataGridDAL.getDataGridRecordsWithSQL(sQuery, "").Rows)
                         {
                             try
@@ -597,7 +597,7 @@ namespace ralroNor.Data_Access_Layler
                 con.Open();
                 string sql =
                            " select mf.name from sys.master_files mf INNER JOIN     sys.databases db ON db.database_id = mf.database_id " +
-                           "\twhere db.name='" + SqlQuote(DataBaseName) + "' and type_desc='LOG'";
+                           "\twhere db.name='" + EscapeSqlValue(DataBaseName) + "' and type_desc='LOG'";
 
                 // Default log file name used when the catalog query returns no row.
                 string LogFileName = DataBaseName + "_log";
@@ -619,7 +619,7 @@ namespace ralroNor.Data_Access_Layler
                 // the same connection.
                 sql = "use $$DatabaseName$$;" +
                "ALTER DATABASE $$DatabaseName$$ SET RECOVERY SIMPLE;" +
-               "DBCC SHRINKFILE (N'" + SqlQuote(LogFileName) + "', 5);" +
+               "DBCC SHRINKFILE (N'" + EscapeSqlValue(LogFileName) + "', 5);" +
                "ALTER DATABASE $$DatabaseName$$ SET RECOVERY FULL;";
 
                 // The database name is bracket-quoted, and any ']' inside it is doubled, so names
@@ -692,15 +692,15 @@ namespace ralroNor.Data_Access_Layler
                         string DeviceId = sFileName.Split(new Char[] { '_' })[0];
                         string sDeviceCode = sFileName.Split(new Char[] { '_' })[1];
 
-                        string strQuery = "SELECT LocationCode FROM Devices INNER JOIN Locations ON Devices.Devicelocation = Locations.Locationid WHERE Deviceid='" + SqlQuote(DeviceId) + "'";
+                        string strQuery = "SELECT LocationCode FROM Devices INNER JOIN Locations ON Devices.Devicelocation = Locations.Locationid WHERE Deviceid='" + EscapeSqlValue(DeviceId) + "'";
                         eTime_ExecuteScalarStr(strQuery, "");
 
-                        strQuery = "SELECT SerialNumber FROM Devices WHERE DeviceId='" + SqlQuote(DeviceId) + "'";
+                        strQuery = "SELECT SerialNumber FROM Devices WHERE DeviceId='" + EscapeSqlValue(DeviceId) + "'";
                         string sSerialNumber = eTime_ExecuteScalarStr(strQuery, "");
 
                         // A serial number listed in SMSDirection is rejected. Its file is skipped
                         // but not deleted, so it is seen again on every tick.
-                        strQuery = "SELECT COUNT(*) FROM SMSDirection WHERE SerialNumber='" + SqlQuote(sSerialNumber) + "'";
+                        strQuery = "SELECT COUNT(*) FROM SMSDirection WHERE SerialNumber='" + EscapeSqlValue(sSerialNumber) + "'";
                         if (eTime_ExecuteScalarInt(strQuery, "") > 0)
                         {
                             WriteLogs("{Error}-Unauthorize vendor SerialNumber-" + sSerialNumber);
@@ -883,8 +883,8 @@ namespace ralroNor.Data_Access_Layler
                 // used.
                 if (!Info.Contains("Grp="))
                 {
-                    string strQml = "select IsUserBlock from EmployeesBio where EmployeeCodeInDevice='" + SqlQuote(EmployeeCodeInDevice)
-                            + "' and DeviceId='" + SqlQuote(DeviceId) + "'";
+                    string strQml = "select IsUserBlock from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice)
+                            + "' and DeviceId='" + EscapeSqlValue(DeviceId) + "'";
 
                     int IsUserBlock = eTime_ExecuteScalarInt(strQml, "");
                 }
@@ -982,7 +982,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 string DeviceSerialNumber = "";
 
-                string strQuery = "select SerialNumber from devices where DeviceId='" + SqlQuote(DeviceId) + "'";
+                string strQuery = "select SerialNumber from devices where DeviceId='" + EscapeSqlValue(DeviceId) + "'";
                 DeviceSerialNumber = eTime_ExecuteScalarStr(strQuery, "");
 
                 foreach (String sLog in strdata.Split(new Char[] { '\n' }))
@@ -997,12 +997,12 @@ namespace ralroNor.Data_Access_Layler
 
                         // Duplicates are detected by serial number and execution time only, so two
                         // operations with the same timestamp on one device are stored once.
-                        strQuery = "Select 1 from DeviceOperationLogs where SerialNumber='" + SqlQuote(DeviceSerialNumber) + "' and DeviceOperationLogExecutedOn='" + DeviceOperationLogExecutedOn.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+                        strQuery = "Select 1 from DeviceOperationLogs where SerialNumber='" + EscapeSqlValue(DeviceSerialNumber) + "' and DeviceOperationLogExecutedOn='" + DeviceOperationLogExecutedOn.ToString("yyyy-MM-dd HH:mm:ss") + "'";
 
                         if (eTime_ExecuteScalarInt(strQuery, "") == 0)
                         {
                             strQuery = "Insert into DeviceOperationLogs(DeviceOperationLogCode, DeviceOperationLogExecutedOn, SerialNumber) "
-                                + "values(" + DeviceOperationLogCode + ",'" + DeviceOperationLogExecutedOn.ToString("yyyy-MM-dd HH:mm:ss") + "','" + SqlQuote(DeviceSerialNumber) + "')";
+                                + "values(" + DeviceOperationLogCode + ",'" + DeviceOperationLogExecutedOn.ToString("yyyy-MM-dd HH:mm:ss") + "','" + EscapeSqlValue(DeviceSerialNumber) + "')";
                             eTime_ExecuteNonQuery(strQuery, "");
                         }
                     }
@@ -1061,15 +1061,6 @@ namespace ralroNor.Data_Access_Layler
         }
 
         #endregion
-
-        /// <summary>
-        /// Doubles single quotes for embedding in a quoted SQL literal. Null becomes an empty
-        /// string.
-        /// </summary>
-        private static string SqlQuote(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
 
         #region Logger
 

@@ -228,47 +228,43 @@ namespace ralroNor.Data_Access_Layler
                 return "";
             }
         }
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
         public string GetDocumentTemplateType(string DocumentTemplateName)
         {
-            string qr = "Select DocumentTemplateType from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlLiteral(DocumentTemplateName) + "'";
+            string qr = "Select DocumentTemplateType from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlValue(DocumentTemplateName) + "'";
             return eTime_ExecuteScalarStr(qr,"");
         }
         public string GetDocumentTemplateMailHeader(string DocumentTemplateName)
         {
-            string qr = "Select DocumentTemplateMailHeader from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlLiteral(DocumentTemplateName) + "'";
+            string qr = "Select DocumentTemplateMailHeader from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlValue(DocumentTemplateName) + "'";
             return eTime_ExecuteScalarStr(qr, "");
         }
         public string GetDocumentNameByDocumentTemplateType(string DocumentTemplateType, string AccountName = "")
         {
-            string qr = "Select DocumentTemplateName from HRMS_DocumentTemplate where DocumentTemplateType='" + EscapeSqlLiteral(DocumentTemplateType) + "'";
+            string qr = "Select DocumentTemplateName from HRMS_DocumentTemplate where DocumentTemplateType='" + EscapeSqlValue(DocumentTemplateType) + "'";
             return eTime_ExecuteScalarStr(qr, AccountName);
         }
         public string GetDocumentTemplateMailHeaderByDocumentTemplateType(string DocumentTemplateType, string AccountName = "")
         {
-            string qr = "Select DocumentTemplateMailHeader from HRMS_DocumentTemplate where DocumentTemplateType='" + EscapeSqlLiteral(DocumentTemplateType) + "'";
+            string qr = "Select DocumentTemplateMailHeader from HRMS_DocumentTemplate where DocumentTemplateType='" + EscapeSqlValue(DocumentTemplateType) + "'";
             return eTime_ExecuteScalarStr(qr, AccountName);
         }
         public void DeleteDocumentTemplateType(string DocumentTemplateName)
         {
-            string qr = "Delete from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlLiteral(DocumentTemplateName) + "'";
+            string qr = "Delete from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlValue(DocumentTemplateName) + "'";
             eTime_ExecuteNonQuery(qr,"");
         }
         public void AddDocumentTemplate(string DocumentTemplateName, string DocumentTemplateType, string DocumentTemplateMailHeader)
         {
-            string qr = "Delete from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlLiteral(DocumentTemplateName) + "'";
+            string qr = "Delete from HRMS_DocumentTemplate where DocumentTemplateName='" + EscapeSqlValue(DocumentTemplateName) + "'";
             eTime_ExecuteNonQuery(qr,"");
             qr = "Insert into HRMS_DocumentTemplate(DocumentTemplateName,DocumentTemplateType,DocumentTemplateMailHeader) " +
-                "select '" + EscapeSqlLiteral(DocumentTemplateName) + "','" + EscapeSqlLiteral(DocumentTemplateType) + "','" + EscapeSqlLiteral(DocumentTemplateMailHeader) + "'";
+                "select '" + EscapeSqlValue(DocumentTemplateName) + "','" + EscapeSqlValue(DocumentTemplateType) + "','" + EscapeSqlValue(DocumentTemplateMailHeader) + "'";
             eTime_ExecuteNonQuery(qr,"");
         }
 
         public string GetFileNameByDocumentTemplateId(string DocumentTemplateId)
         {
-            string qr = "select DocumentTemplateName from HRMS_DocumentTemplate where DocumentTemplateId='" + EscapeSqlLiteral(DocumentTemplateId) + "'";
+            string qr = "select DocumentTemplateName from HRMS_DocumentTemplate where DocumentTemplateId='" + EscapeSqlValue(DocumentTemplateId) + "'";
             return eTime_ExecuteScalarStr(qr,"");
         }
         public void UpdateMachineName()
@@ -294,7 +290,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public void UpdateLicenseKey(string LiecenceKey)
         {
-            string Commandstr = "Update MasterSettings set LiecenceKey='" + EscapeSqlLiteral(LiecenceKey) + "'";
+            string Commandstr = "Update MasterSettings set LiecenceKey='" + EscapeSqlValue(LiecenceKey) + "'";
             eTime_ExecuteNonQuery(Commandstr, "");
         }
         public long GetMonthlyOverTime(string TableName, string FilterExpression)
@@ -503,7 +499,7 @@ namespace ralroNor.Data_Access_Layler
 
         public bool isSMSEntryExistsInMessageLogs(string MessageText)
         {
-            string qry = "Select Count(*) from MessageLogs where MessageText='" + EscapeSqlLiteral(MessageText) + "' and IsSuccess=1";
+            string qry = "Select Count(*) from MessageLogs where MessageText='" + EscapeSqlValue(MessageText) + "' and IsSuccess=1";
             return Convert.ToBoolean(eTime_ExecuteScalarInt(qry,""));
         }
 
@@ -740,7 +736,7 @@ namespace ralroNor.Data_Access_Layler
         }
         public string GetDeviceModelBySerialNumber(string SerialNumber)
         {
-            string qry = "select DeviceModel from Devices where SerialNumber='" + EscapeSqlLiteral(SerialNumber) + "'";
+            string qry = "select DeviceModel from Devices where SerialNumber='" + EscapeSqlValue(SerialNumber) + "'";
             string DeviceModel = "";
             DeviceModel = eTime_ExecuteScalarStr(qry, "");
             if (string.IsNullOrWhiteSpace(DeviceModel))

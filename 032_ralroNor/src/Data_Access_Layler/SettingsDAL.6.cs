@@ -21,7 +21,7 @@ namespace ralroNor.Data_Access_Layler
         /// Copies one punch into the external database set up in objParallelDatabaseExport. The
         /// column list, the value list and the duplicate filter are all assembled from the mapped
         /// field names. The row is inserted only when the duplicate query finds no match. Every
-        /// value is spliced into the SQL text, so text values pass through EscapeParallelSqlText
+        /// value is spliced into the SQL text, so text values pass through EscapeSqlValue
         /// first.
         /// </summary>
         public void InsertParallelDatabaseLogs(ParallelDatabaseExport objParallelDatabaseExport, string EmployeeCode, string LogDate, string DownloadDate, string punchDirection, string WorkCode, string DeviceId, string DeviceName, string SerialNumber, string MachineId, string Temperature)
@@ -168,15 +168,15 @@ namespace ralroNor.Data_Access_Layler
 
             // Escaping comes after padding and renaming so that doubled quotes do not count toward
             // the padded length.
-            EmployeeCode = EscapeParallelSqlText(EmployeeCode);
-            EmpCodeFieldName = Convert.ToBoolean(objParallelDatabaseExport.IsEmpCodePrefixText) ? EscapeParallelSqlText(EmpCodeFieldName) : EmployeeCode;
-            DeviceName = EscapeParallelSqlText(DeviceName);
-            DeviceId = EscapeParallelSqlText(DeviceId);
-            punchDirection = EscapeParallelSqlText(punchDirection);
-            WorkCode = EscapeParallelSqlText(WorkCode);
-            SerialNumber = EscapeParallelSqlText(SerialNumber);
-            MachineId = EscapeParallelSqlText(MachineId);
-            Temperature = EscapeParallelSqlText(Temperature);
+            EmployeeCode = EscapeSqlValue(EmployeeCode);
+            EmpCodeFieldName = Convert.ToBoolean(objParallelDatabaseExport.IsEmpCodePrefixText) ? EscapeSqlValue(EmpCodeFieldName) : EmployeeCode;
+            DeviceName = EscapeSqlValue(DeviceName);
+            DeviceId = EscapeSqlValue(DeviceId);
+            punchDirection = EscapeSqlValue(punchDirection);
+            WorkCode = EscapeSqlValue(WorkCode);
+            SerialNumber = EscapeSqlValue(SerialNumber);
+            MachineId = EscapeSqlValue(MachineId);
+            Temperature = EscapeSqlValue(Temperature);
 
             //Creating statement
             Query1 = "Insert into " + objParallelDatabaseExport.TableNameMappedField.Trim() + "(";
@@ -430,15 +430,6 @@ namespace ralroNor.Data_Access_Layler
             // command.
             dr.Dispose();
             con.Close();
-        }
-
-        /// <summary>
-        /// Doubles single quotes so a value stays inside its quoted literal. Null is returned
-        /// unchanged, and concatenation then treats it as an empty string.
-        /// </summary>
-        private static string EscapeParallelSqlText(string value)
-        {
-            return value == null ? value : value.Replace("'", "''");
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace ralroNor.Data_Access_Layler
 
                 if (UserId == 0)
                 {
-                    string UserIDCmd = "SELECT UserId from SystemUsers where LoginName='" + SqlText(objHashtable["LoginName"].ToString()) + "'";
+                    string UserIDCmd = "SELECT UserId from SystemUsers where LoginName='" + EscapeSqlValue(objHashtable["LoginName"].ToString()) + "'";
 
                     UserId = Convert.ToInt16(eTime_ExecuteScalar(UserIDCmd));
                 }
@@ -156,13 +156,13 @@ namespace ralroNor.Data_Access_Layler
             {
                 LoggingDAL objLoggingDAL = new LoggingDAL();
                 string password = CommonFunction.Encrypt(NewPassword);
-                string UpdateCommand = "update SystemUsers set LoginPassword='" + SqlText(password) + "' where UserId=" + SqlNumber(UserId);
+                string UpdateCommand = "update SystemUsers set LoginPassword='" + EscapeSqlValue(password) + "' where UserId=" + SqlNumber(UserId);
                 eTime_ExecuteNonQuery(UpdateCommand);
                 objLoggingDAL.InserLog("LoginPassword  Updated By- " + UserId, "0", "0");
 
                 string oldPasswordStored = string.IsNullOrEmpty(OldPassword) ? "" : CommonFunction.Encrypt(OldPassword);
                 string logpasswordhistory = "Insert into SystemUserPasswordHistory(UserId,OldPassword,NewPassword,LastModifiedDate)" +
-                    " values('" + SqlText(UserId) + "','" + SqlText(oldPasswordStored) + "','" + SqlText(password) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
+                    " values('" + EscapeSqlValue(UserId) + "','" + EscapeSqlValue(oldPasswordStored) + "','" + EscapeSqlValue(password) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')";
 
                 eTime_ExecuteNonQuery(logpasswordhistory);
                 return "Password Changed successfully.";
@@ -224,7 +224,7 @@ namespace ralroNor.Data_Access_Layler
             try
             {
                 LoggingDAL objLoggingDAL = new LoggingDAL();
-                string UpdateCommand = "update SystemUsers set LastLogin='" + SqlText(LastLogin) + "' where UserId=" + SqlNumber(UserId);
+                string UpdateCommand = "update SystemUsers set LastLogin='" + EscapeSqlValue(LastLogin) + "' where UserId=" + SqlNumber(UserId);
                 eTime_ExecuteNonQuery(UpdateCommand);
                 objLoggingDAL.InserLog("LastLogin By- UserId" + UserId, "0", "0");
             }
@@ -254,7 +254,7 @@ namespace ralroNor.Data_Access_Layler
 
             // Cleck If UserName is Exist in DB
             string ValidationCmd = "";
-            ValidationCmd = "SELECT Count(*) from SystemUsers where LoginName='" + SqlText(objHashtable["LoginName"].ToString()) + "' and UserId<>" + SqlNumber(objHashtable["UserId"].ToString());
+            ValidationCmd = "SELECT Count(*) from SystemUsers where LoginName='" + EscapeSqlValue(objHashtable["LoginName"].ToString()) + "' and UserId<>" + SqlNumber(objHashtable["UserId"].ToString());
 
 
 
@@ -407,7 +407,7 @@ namespace ralroNor.Data_Access_Layler
         /// <returns>CompanyIds</returns>
         public string GetCompaniesIdsByLoginName(string LoginName)
         {
-            string Cmd = "select UserId from SystemUsers where LoginName='" + SqlText(LoginName) + "' and RecordStatus=1";
+            string Cmd = "select UserId from SystemUsers where LoginName='" + EscapeSqlValue(LoginName) + "' and RecordStatus=1";
             string CompanyIds = "";
 
             int SystemUserId = eTime_ExecuteScalarInt(Cmd);
@@ -436,7 +436,7 @@ namespace ralroNor.Data_Access_Layler
         {
             try
             {
-                string GetCmd = "select IsAdmin from SystemUsers where LoginName='" + SqlText(LoginName) + "' and RecordStatus=1";
+                string GetCmd = "select IsAdmin from SystemUsers where LoginName='" + EscapeSqlValue(LoginName) + "' and RecordStatus=1";
                 return Convert.ToBoolean(eTime_ExecuteScalarInt(GetCmd));
             }
             catch (Exception) { }
@@ -588,11 +588,6 @@ namespace ralroNor.Data_Access_Layler
             {
                 return false;
             }
-        }
-
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
         }
 
         private static string SqlNumber(string value)

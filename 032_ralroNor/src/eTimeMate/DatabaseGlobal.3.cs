@@ -621,11 +621,11 @@ namespace eTimeMate
 
                     if ((DatabaseType == "MS Access" || DatabaseType == "Oracle") && blIsDateTimeField == true)
                     {
-                        strInsertCommand += (de.Key.ToString() + "=#" + QuoteLiteral(de.Value.ToString()) + "#,");
+                        strInsertCommand += (de.Key.ToString() + "=#" + EscapeSqlValue(de.Value.ToString()) + "#,");
                     }
                     else
                     {
-                        strInsertCommand += (de.Key.ToString() + "='" + QuoteLiteral(de.Value.ToString()) + "',");
+                        strInsertCommand += (de.Key.ToString() + "='" + EscapeSqlValue(de.Value.ToString()) + "',");
                     }
                 }
             }
@@ -640,11 +640,6 @@ namespace eTimeMate
             }
 
             return strInsertCommand;
-        }
-
-        private static string QuoteLiteral(string value)
-        {
-            return value.Replace("'", "''");
         }
 
         protected void ExecuteInsertParametrizeCommand(string TableName, Hashtable objHashtable)

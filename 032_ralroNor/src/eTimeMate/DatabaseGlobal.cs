@@ -822,8 +822,9 @@ namespace eTimeMate {
             }
         }
 
-        private static string EscapeSqlValue(object value) {
-            return value.ToString().Replace("'", "''");
+        /// <summary>Doubles each single quote, so the value stays inside its quoted SQL literal; null gives an empty text.</summary>
+        protected static string EscapeSqlValue(object value) {
+            return Convert.ToString(value).Replace("'", "''");
         }
 
 
