@@ -11,11 +11,6 @@ namespace ralroNor.Data_Access_Layler
     /// </summary>
     public partial class DeviceDAL : DatabaseGlobal
     {
-        private static string SqlDate(object value)
-        {
-            return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss");
-        }
-
         /// <summary>
         /// To Create Missed Column While Executing Using the Update Query.
         /// </summary>
@@ -100,7 +95,7 @@ namespace ralroNor.Data_Access_Layler
                 }
 
                 //To Avoid Data Duplication, here it will check the Device Logs, if there is already Clock In is there for the Employee for same time, it will not accept the punch..
-                Query = "Select count(*) from " + TableName + " where UserId='" + EscapeSqlValue(objHashtable["UserId"].ToString()) + "' and LogDate=#" + SqlDate(objHashtable["LogDate"]) + "#";
+                Query = "Select count(*) from " + TableName + " where UserId='" + EscapeSqlValue(objHashtable["UserId"].ToString()) + "' and LogDate=#" + SqlDateTime(objHashtable["LogDate"]) + "#";
                 string MYSQLQuery = FilterCommand(Query);
                 if (Convert.ToInt16(eTime_ExecuteScalar(MYSQLQuery, "")) == 0)
                 {
@@ -162,7 +157,7 @@ namespace ralroNor.Data_Access_Layler
         public void UpdateDeviceLogRemarks(string TableName, string LogDate, string UserId, string Remarks)
         {
             string Query = string.Empty;
-            Query = "Update " + TableName + " set Remarks='" + EscapeSqlValue(Remarks) + "' where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
+            Query = "Update " + TableName + " set Remarks='" + EscapeSqlValue(Remarks) + "' where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDateTime(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, "");
 
             //Push Logs - Nothing.
@@ -180,7 +175,7 @@ namespace ralroNor.Data_Access_Layler
             string Query = string.Empty;
             string TableName = "DeviceLogs_" + Convert.ToDateTime(LogDate).Month.ToString() + "_" + Convert.ToDateTime(LogDate).Year.ToString();
 
-            Query = "Update " + TableName + " set IsApproved=" + SqlNumber(IsApproved) + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDate(LogDate) + "#";
+            Query = "Update " + TableName + " set IsApproved=" + SqlNumber(IsApproved) + " where UserId='" + EscapeSqlValue(UserId) + "' and LogDate=#" + SqlDateTime(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, "");
 
             //Push Logs - Nothing.
@@ -383,7 +378,7 @@ namespace ralroNor.Data_Access_Layler
         /// <param name="SMSFlag"></param>
         public void InsertEmployeeNoPunchSMSDetails(string EmployeeId, string LogDate, string SMSFlag, string CloudAccountName = "")
         {
-            String Query = "Delete From EmployeeNoPunchSMSDetails where EmployeeId=" + SqlNumber(EmployeeId) + " and LogDate =#" + SqlDate(LogDate) + "#";
+            String Query = "Delete From EmployeeNoPunchSMSDetails where EmployeeId=" + SqlNumber(EmployeeId) + " and LogDate =#" + SqlDateTime(LogDate) + "#";
             eTime_ExecuteNonQuery(Query, CloudAccountName);
             Query = "insert into EmployeeNoPunchSMSDetails(EmployeeId,LogDate,SMSFlag) values(" + SqlNumber(EmployeeId) + ",'" + EscapeSqlValue(LogDate) + "'," + SqlNumber(SMSFlag) + ")";
             eTime_ExecuteNonQuery(Query, CloudAccountName);

@@ -695,7 +695,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string sSql = "";
             double val = 0;
-            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + ToSqlDateText(FromDate) + "# and #" + ToSqlDateText(ToDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=true";
+            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + SqlDateTime(FromDate) + "# and #" + SqlDateTime(ToDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=true";
             DataTable dt = new DataTable();
             dt = eTime_ReturnDataTable(sSql);
             foreach (DataRow dr in dt.Rows)
@@ -719,7 +719,7 @@ namespace ralroNor.Data_Access_Layler
 
             var dtEmployeeLeaveEncash = new DataTable();
 
-            sSql = "SELECT LeaveEncash FROM EmpLeaveEncashRequest WHERE AppliedDate between #" + ToSqlDateText(FromDate) + "# and #" + ToSqlDateText(ToDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and ApplicationStatus='Approved'";
+            sSql = "SELECT LeaveEncash FROM EmpLeaveEncashRequest WHERE AppliedDate between #" + SqlDateTime(FromDate) + "# and #" + SqlDateTime(ToDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and ApplicationStatus='Approved'";
             eTime_FillDataTable(sSql, "", dtEmployeeLeaveEncash);
             foreach (DataRow dr in dtEmployeeLeaveEncash.Rows)
             {
@@ -735,7 +735,7 @@ namespace ralroNor.Data_Access_Layler
         public bool IsEmployeeLeaveExistsBetweenDate(string EmployeeId, string LeaveDate)
         {
             string sSql = "";
-            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate<=#" + ToSqlDateText(LeaveDate) + "# and ToDate>=#" + ToSqlDateText(LeaveDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=1";
+            sSql = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate<=#" + SqlDateTime(LeaveDate) + "# and ToDate>=#" + SqlDateTime(LeaveDate) + "# and EmployeeId=" + ToSqlIdText(EmployeeId) + " and IsApproved=1";
             DataTable dt = new DataTable();
             dt = eTime_ReturnDataTable(sSql);
 
@@ -744,15 +744,6 @@ namespace ralroNor.Data_Access_Layler
                 return true;
             }
             return false;
-        }
-
-        /// <summary>
-        /// The date is re-emitted in invariant yyyy-MM-dd HH:mm:ss form. Text that does not parse
-        /// as a date throws instead of reaching the query.
-        /// </summary>
-        private static string ToSqlDateText(string value)
-        {
-            return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -21,16 +21,6 @@ namespace ralroNor.Data_Access_Layler
         LoggingDAL objLoggingManagement = new LoggingDAL();
 
         /// <summary>
-        /// Formats any date-convertible value in invariant culture, so the text placed between #
-        /// delimiters does not depend on the machine's locale. For example, 5 March 2024 09:30
-        /// becomes "2024-03-05 09:30:00".
-        /// </summary>
-        private static string SqlDateTime(object value)
-        {
-            return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>
         /// Rebuilds a comma-separated id list from parsed longs, so only digits reach the IN
         /// clause. " 3, 7" becomes "3,7". An empty token or a non-numeric token throws
         /// FormatException. Null or blank input is returned unchanged.

@@ -17,11 +17,6 @@ namespace ralroNor.Data_Access_Layler
     {
         LoggingDAL objLoggingManagement = new LoggingDAL();
 
-        private static string SqlDateTime(object value)
-        {
-            return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-        }
-
         /// <summary>
         /// Validates the holiday, resolves HolidayGroupCode to an id (creating the group if
         /// needed), and then updates when HolidayId &gt; 0 or inserts otherwise. The hashtable must

@@ -827,6 +827,11 @@ namespace eTimeMate {
             return Convert.ToString(value).Replace("'", "''");
         }
 
+        /// <summary>The date and time as SQL text, "yyyy-MM-dd HH:mm:ss", whatever the culture.</summary>
+        protected static string SqlDateTime(object value) {
+            return Convert.ToDateTime(value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
 
         private void eTime_ExecuteNonQuery_Cloud(string cmdText, string AccountName = "") {
             using (SqlConnection objSqlConnection = ConnctToDBSQLClient("", AccountName)) {
