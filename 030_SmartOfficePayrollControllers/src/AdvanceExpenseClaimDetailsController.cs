@@ -283,8 +283,7 @@ namespace SmartOfficePayroll.Controllers
             if (file != null)
             {
                 var fileExtension = System.IO.Path.GetExtension(System.IO.Path.GetFileName(file.FileName));
-                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
-                if (blockedExtensions.Contains(fileExtension.Trim().TrimEnd('.').ToLowerInvariant()))
+                if (ralroNor.CommonFunction.IsServerScriptOrProgramExtension(fileExtension))
                 {
                     return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
                 }

@@ -202,8 +202,7 @@ namespace SmartOfficePayroll.Controllers
             {
 
                 String extension = Path.GetExtension(file.FileName);
-                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
-                if (blockedExtensions.Contains(extension.Trim().TrimEnd('.').ToLowerInvariant()))
+                if (ralroNor.CommonFunction.IsServerScriptOrProgramExtension(extension))
                 {
                     return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
                 }

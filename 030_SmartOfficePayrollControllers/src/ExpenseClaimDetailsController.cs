@@ -136,8 +136,7 @@ namespace SmartOfficePayroll.Controllers
             {
                 string FileName = System.IO.Path.GetFileName(file.FileName);
                 string EndWith = System.IO.Path.GetExtension(FileName);
-                string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
-                if (blockedExtensions.Contains(EndWith.Trim().TrimEnd('.').ToLowerInvariant()))
+                if (ralroNor.CommonFunction.IsServerScriptOrProgramExtension(EndWith))
                 {
                     return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
                 }

@@ -49,8 +49,7 @@ namespace SmartOfficePayroll.Controllers
                 if (r != null)
                 {
                     string FileExt = System.IO.Path.GetExtension(r.FileName);
-                    string[] blockedExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
-                    if (blockedExtensions.Contains(FileExt.Trim().TrimEnd('.').ToLowerInvariant()))
+                    if (ralroNor.CommonFunction.IsServerScriptOrProgramExtension(FileExt))
                     {
                         return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
                     }

@@ -627,6 +627,14 @@ namespace ralroNor
             File.WriteAllText(FilePath, sb.ToString());
         }
 
+        private static readonly string[] ServerScriptAndProgramExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".axd", ".asa", ".cer", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".htm", ".html", ".exe", ".dll", ".com", ".bat", ".cmd", ".ps1", ".vbs", ".js", ".php", ".msi", ".scr" };
+
+        /// <summary>True for the extension of a server page or script, a web page or a program, which an upload may not store.</summary>
+        public static bool IsServerScriptOrProgramExtension(string Extension)
+        {
+            return ServerScriptAndProgramExtensions.Contains(Extension.Trim().TrimEnd('.').ToLowerInvariant());
+        }
+
         public static string CsvValue(string strValue)
         {
             if (strValue.Contains(",") || strValue.Contains("\"") || strValue.Contains("\n") || strValue.Contains("\r"))
