@@ -655,6 +655,9 @@ namespace Tests
 
             Assert.Equal("Total 1 Employees Updated Successfully.", new EmployeeDAL().ImportEmployeeSelectedDetails(strFile, "admin", new List<string> { "EmployeeCode", "MultiShiftGroup" }));
             Assert.Equal(978, Db.eTime_ExecuteScalarInt("select MultiShiftGroup from Employees where EmployeeId=9721"));
+            // The workbook import stores each cell through a parameter: the stored value is the cell's text as it stands.
+            new EmployeeDAL().UpdateEmployeeSelectedDetails(9721, "EmployeeName", "Asha Rao");
+            Assert.Equal("Asha Rao", Db.eTime_ExecuteScalarStrWithParameters("select EmployeeName from Employees where EmployeeId=@p0", "", 9721));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
+using System.Text;
 using System.Net.Mail;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -58,7 +59,7 @@ namespace eTimeMate
                 strSQL = strSQL.Replace("= #", "=To_Date('");
 
                 strSQL = strSQL.Replace("#", "', 'YYYY-MM-DD HH24:MI:SS')");
-                strSQL = strSQL.Replace("''", "' '");
+                strSQL = PadEmptyLiterals(strSQL);
                 strSQL = strSQL.Replace("=true", "=1");
                 strSQL = strSQL.Replace("=false", "=0");
                 strSQL = strSQL.Replace("in(true,false)", "in(1,0)");
@@ -642,6 +643,35 @@ namespace eTimeMate
             return strInsertCommand;
         }
 
+        private static string PadEmptyLiterals(string sql)
+        {
+            StringBuilder sb = new StringBuilder(sql.Length);
+            bool inLiteral = false;
+            for (int i = 0; i < sql.Length; i++)
+            {
+                char c = sql[i];
+                if (c == '\'')
+                {
+                    bool nextIsQuote = i + 1 < sql.Length && sql[i + 1] == '\'';
+                    if (!inLiteral && nextIsQuote && (i + 2 >= sql.Length || sql[i + 2] != '\''))
+                    {
+                        sb.Append("' '");
+                        i++;
+                        continue;
+                    }
+                    if (inLiteral && nextIsQuote)
+                    {
+                        sb.Append("''");
+                        i++;
+                        continue;
+                    }
+                    inLiteral = !inLiteral;
+                }
+                sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
         protected void ExecuteInsertParametrizeCommand(string TableName, Hashtable objHashtable)
         {
             if (objOleDbConnection.State == ConnectionState.Closed || objOleDbConnection.State == ConnectionState.Broken)
@@ -667,20 +697,7 @@ namespace eTimeMate
 
             foreach (DictionaryEntry de in objHashtable)
             {
-                bool blIsDateTimeField = false;
-                if (Array.IndexOf(strDateTimeFields, de.Key.ToString()) >= 0)
-                {
-                    blIsDateTimeField = true;
-                }
-
-                if (DatabaseType == "MS Access" & blIsDateTimeField == true)
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "#" + de.Value.ToString() + "#");
-                }
-                else
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "'" + de.Value.ToString() + "'");
-                }
+                objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), de.Value);
             }
 
             objOleDbCommand.ExecuteNonQuery();
@@ -714,38 +731,12 @@ namespace eTimeMate
             OleDbCommand objOleDbCommand = new OleDbCommand(strInsertCommand, objOleDbConnection);
             foreach (DictionaryEntry de in objHashtable)
             {
-                bool blIsDateTimeField = false;
-                if (Array.IndexOf(strDateTimeFields, de.Key.ToString()) >= 0)
-                {
-                    blIsDateTimeField = true;
-                }
-
-                if (DatabaseType == "MS Access" & blIsDateTimeField == true)
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "#" + de.Value.ToString() + "#");
-                }
-                else
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "'" + de.Value.ToString() + "'");
-                }
+                objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), de.Value);
             }
 
             foreach (DictionaryEntry de in objFilterHashtable)
             {
-                bool blIsDateTimeField = false;
-                if (Array.IndexOf(strDateTimeFields, de.Key.ToString()) >= 0)
-                {
-                    blIsDateTimeField = true;
-                }
-
-                if (DatabaseType == "MS Access" & blIsDateTimeField == true)
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "#" + de.Value.ToString() + "#");
-                }
-                else
-                {
-                    objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), "'" + de.Value.ToString() + "'");
-                }
+                objOleDbCommand.Parameters.AddWithValue("@" + de.Key.ToString(), de.Value);
             }
 
             objOleDbCommand.ExecuteNonQuery();
@@ -768,6 +759,7 @@ namespace eTimeMate
                 }
                 tblExcelData = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null); // Schems the Excel sheets, retrive in a DataTable
                 String FirstSheetName = tblExcelData.Rows[0]["TABLE_NAME"].ToString(); // Scheme Excel sheet's first sheet name and record it in string for Query
+                tblExcelData = new DataTable();
                 using (OleDbCommand cmdExcel = new OleDbCommand("SELECT * FROM [" + FirstSheetName + "]", conn))
                 {
                     cmdExcel.CommandTimeout = 0;
