@@ -598,7 +598,7 @@ namespace eTimeMate
                                    "                          EmployeeODApprovers.DepartmentHeadLastModified FROM            EmployeeODApprovers INNER JOIN\r\n" +
                                    "                          Employees ON EmployeeODApprovers.EmployeeId = Employees.EmployeeId LEFT OUTER JOIN\r\n " +
                                    "                          Employees AS Employees_3 ON EmployeeODApprovers.CompanyHeadId = Employees_3.EmployeeId LEFT OUTER JOIN\r\n " +
-                                   "                          Employees AS Employees_2 ON EmployeeODApprovers.CompanyHeadId = Employees_2.EmployeeId LEFT OUTER JOIN\r\n " +
+                                   "                          Employees AS Employees_2 ON EmployeeODApprovers.SecondaryManagerId = Employees_2.EmployeeId LEFT OUTER JOIN\r\n " +
                                    "                          Employees AS Employees_4 ON EmployeeODApprovers.DepartmentHeadId = Employees_4.EmployeeId LEFT OUTER JOIN\r\n " +
                                    "                          Employees AS Employees_1 ON EmployeeODApprovers.PrimaryManagerId = Employees_1.EmployeeId";
         /// <summary>
@@ -612,7 +612,7 @@ namespace eTimeMate
                                       "                         EmpAttRegularizeApprovers.DepartmentHeadLastModified FROM            EmpAttRegularizeApprovers INNER JOIN\r\n " +
                                       "                         Employees ON EmpAttRegularizeApprovers.EmployeeId = Employees.EmployeeId LEFT OUTER JOIN\r\n " +
                                       "                         Employees AS Employees_3 ON EmpAttRegularizeApprovers.CompanyHeadId = Employees_3.EmployeeId LEFT OUTER JOIN\r\n " +
-                                      "                         Employees AS Employees_2 ON EmpAttRegularizeApprovers.CompanyHeadId = Employees_2.EmployeeId LEFT OUTER JOIN\r\n " +
+                                      "                         Employees AS Employees_2 ON EmpAttRegularizeApprovers.SecondaryManagerId = Employees_2.EmployeeId LEFT OUTER JOIN\r\n " +
                                       "                         Employees AS Employees_4 ON EmpAttRegularizeApprovers.DepartmentHeadId = Employees_4.EmployeeId LEFT OUTER JOIN\r\n " +
                                       "                         Employees AS Employees_1 ON EmpAttRegularizeApprovers.PrimaryManagerId = Employees_1.EmployeeId";
         /// <summary>
@@ -719,8 +719,7 @@ namespace eTimeMate
         public static string vw_AttCalculation_EmployeeLeaveEntry = "SELECT * from EmployeeLeaveEntries ";
         /// <summary>
         /// The same column set as vw_AttCalculation_EmployeeDetails, read from EmployeesAudit. The
-        /// only Employees reference is Employees.DepartmentId, which has no Employees table in this
-        /// FROM.
+        /// DepartmentId column is also taken from EmployeesAudit.
         /// </summary>
         public static string vw_AttCalculation_EmployeeAuditDetails = "SELECT EmployeesAudit.EmployeeId, EmployeeName, EmployeeCode,HolidayGroup, Gender,ShiftGroupId, Designation, DOJ, DOR, DOC,\r\n" +
             "ShiftPatternAssignedOn, EmployeeCodeInDevice, EmployementType, Status, EmployeeDevicePassword,EmployeesAudit.RecordStatus,Categories.CategoryId,ShiftRotationMasterId, CategoryName, CategorySName, OTFormula, MinOT,   \r\n" +
@@ -728,7 +727,7 @@ namespace eTimeMate
             "                      WeeklyOff2Day, WeeklyOff2days, IsConsiderEarlyComingPunch, IsConsiderLateGoingPunch, IsDeductBreakHourFromD, IsCHalfForLessD, CHalfForLessDMins, IsCAbsentDisLessThan,     \r\n" +
             "                      CAbsentDisLessThanMins, IsDeductBreakHourFromD, CHalfForLessDMins_P, IsCAbsentDisLessThan_P, CAbsentDisLessThanMins_P, IsPrefixMarkWOAndHAbsent,     \r\n" +
             "                      IsSuffixMarkWOAndHAbsent, IsMark, AbsentType, LateDay, IsMarkHalfDay_LateBy, MarkHalfDay_LateByMins, IsMarkHalfDay_EarlyGoing, MarkHalfDay_EarlyGoing, Companies.CompanyId,CompanyFName, CompanySName,    \r\n" +
-            "                      Employees.DepartmentId, DepartmentFName, DepartmentSName \r\n FROM " +
+            "                      EmployeesAudit.DepartmentId, DepartmentFName, DepartmentSName \r\n FROM " +
             "                      ((EmployeesAudit INNER JOIN  Categories ON EmployeesAudit.CategoryId = Categories.CategoryId) INNER JOIN\r\n" +
             "                      Companies ON EmployeesAudit.CompanyId = Companies.CompanyId) INNER JOIN\r\n                      " +
             "Departments ON EmployeesAudit.DepartmentId = Departments.DepartmentId where EmployeesAudit.RecordStatus=1";
