@@ -61,7 +61,7 @@ namespace WindowsService1
             int dwErrorCode = 0;
 
             ax_SmartOffice.GetDeviceStatus(1, 6, ref dwErrorCode);
-            ax_SmartOffice.EnableDevice(1, true);
+            ax_SmartOffice.EnableDevice(1, false);
             WriteDownalodLogs("Enter EnableDevice");
             bool IsTFTMachine = false;
             // TFT devices report the user as a string enrol number through SSR_GetGeneralLogData,
@@ -71,6 +71,7 @@ namespace WindowsService1
             ax_SmartOffice.GetSysOption(1, "~ZKFPVersion", out idwEnrollNumber);
             WriteDownalodLogs("Enter GetSysOption");
             string LogDate = "";
+            bool IsAllStored = false;
             DeviceDAL objDeviceDAL = new DeviceDAL();
             Biometric objBiometric = objDeviceDAL.GetDeviceDetails(DeviceId);
             log.Info("{" + DateTime.Now.ToString() + "}" + "Get Device Details from Database");
@@ -80,6 +81,7 @@ namespace WindowsService1
             {
 
                 bool IsElementNotEmpty = true;
+                IsAllStored = true;
 
                 log.Info("{" + DateTime.Now.ToString() + "}" + "Entered ReadAllGLogData");
 
@@ -103,13 +105,15 @@ namespace WindowsService1
                     {
                         try
                         {
-                            // When year, month or day is zero, LogDate is not rebuilt and keeps
-                            // the previous record's value, so the checks and insert below use that
-                            // earlier timestamp.
+                            // When year, month or day is zero, the record is skipped.
                             if (idwYear > 0 && idwMonth > 0 && idwDay > 0)
                             {
                                 LogDate = idwYear + "-" + idwMonth + "-" + idwDay + " " + idwHour + ":" + idwMinute + ":" + idwSecond;
                                 LogDate = Convert.ToDateTime(LogDate).ToString("yyyy-MM-dd HH:mm:ss");
+                            }
+                            else
+                            {
+                                continue;
                             }
                         }
                         catch (Exception ex)
@@ -221,6 +225,7 @@ namespace WindowsService1
                                 }
                                 catch (Exception ex)
                                 {
+                                    IsAllStored = false;
                                     WriteErrorlog(ex);
 
                                 }
@@ -242,9 +247,9 @@ namespace WindowsService1
                 }
                 log.Info("{" + DateTime.Now.ToString() + "}" + "TotalNewDownloadCount -" + ErrorLogCount.ToString() + " downloaded successfully.");
             }
-            // The device log is cleared whenever this setting is on, even if ReadAllGLogData
-            // failed or some inserts threw, so records can be lost.
-            if (Convert.ToBoolean(objDataCollectorService2.IsClearAfterDownload))
+            // The device log is cleared only when this setting is on, ReadAllGLogData succeeded
+            // and no insert threw.
+            if (IsAllStored && Convert.ToBoolean(objDataCollectorService2.IsClearAfterDownload))
             {
                 ax_SmartOffice.ClearGLog(1); // erase the attendance records from the device
             }
