@@ -54,8 +54,8 @@ namespace WindowsService1
             }
 
             // For SQL Server the time is reformatted with the configured pattern. For Oracle it
-            // becomes a To_Date expression with a fixed 24-hour layout, but only when the column
-            // is flagged as a date/time. MS Access keeps the value as given.
+            // is written in a fixed 24-hour layout that To_Date in the statement converts, but only
+            // when the column is flagged as a date/time. MS Access keeps the value as given.
             if (objParallelAttExport.DatabaseType == "SQL Server")
             {
                 InTime = Convert.ToDateTime(InTime).ToString(objParallelAttExport.InTimeDateFormat);
@@ -64,7 +64,7 @@ namespace WindowsService1
             // flag must be stored in that form.
             if ((objParallelAttExport.DatabaseType == "Oracle") && Convert.ToBoolean(objParallelAttExport.IsInTimeDataTime))
             {
-                InTime = "To_Date('" + Convert.ToDateTime(InTime).ToString("yyyy-MM-dd HH:mm:ss") + "','YYYY-MM-DD HH24:MI:SS')";
+                InTime = Convert.ToDateTime(InTime).ToString("yyyy-MM-dd HH:mm:ss");
             }
             if (objParallelAttExport.DatabaseType == "SQL Server")
             {
@@ -73,7 +73,7 @@ namespace WindowsService1
 
             if ((objParallelAttExport.DatabaseType == "Oracle") && Convert.ToBoolean(objParallelAttExport.IsOutTimeDataTime))
             {
-                OutTime = "To_Date('" + Convert.ToDateTime(OutTime).ToString("yyyy-MM-dd HH:mm:ss") + "','YYYY-MM-DD HH24:MI:SS')";
+                OutTime = Convert.ToDateTime(OutTime).ToString("yyyy-MM-dd HH:mm:ss");
             }
 
             if (objParallelAttExport.LateByFormat != "mm")
@@ -186,13 +186,13 @@ namespace WindowsService1
             if (objParallelAttExport.InTimeMappedField.Trim() != "")
             {
                 strCmdInsert = strCmdInsert + objParallelAttExport.InTimeMappedField.Trim() + ",";
-                strCmdUpdate = strCmdUpdate + objParallelAttExport.InTimeMappedField.Trim() + "=?,";
+                strCmdUpdate = strCmdUpdate + objParallelAttExport.InTimeMappedField.Trim() + "=" + OracleDateTimePlaceholder(objParallelAttExport.IsInTimeDataTime) + ",";
                 updateValues.Add(InTime);
             }
             if (objParallelAttExport.OutTimeMappedField.Trim() != "")
             {
                 strCmdInsert = strCmdInsert + objParallelAttExport.OutTimeMappedField.Trim() + ",";
-                strCmdUpdate = strCmdUpdate + objParallelAttExport.OutTimeMappedField.Trim() + "=?,";
+                strCmdUpdate = strCmdUpdate + objParallelAttExport.OutTimeMappedField.Trim() + "=" + OracleDateTimePlaceholder(objParallelAttExport.IsOutTimeDataTime) + ",";
                 updateValues.Add(OutTime);
             }
             if (objParallelAttExport.LateByMappedField.Trim() != "")
@@ -321,12 +321,12 @@ namespace WindowsService1
             }
             if (objParallelAttExport.InTimeMappedField.Trim() != "")
             {
-                strCmdInsert = strCmdInsert + "?,";
+                strCmdInsert = strCmdInsert + OracleDateTimePlaceholder(objParallelAttExport.IsInTimeDataTime) + ",";
                 insertValues.Add(InTime);
             }
             if (objParallelAttExport.OutTimeMappedField.Trim() != "")
             {
-                strCmdInsert = strCmdInsert + "?,";
+                strCmdInsert = strCmdInsert + OracleDateTimePlaceholder(objParallelAttExport.IsOutTimeDataTime) + ",";
                 insertValues.Add(OutTime);
             }
             if (objParallelAttExport.LateByMappedField.Trim() != "")
@@ -470,6 +470,15 @@ namespace WindowsService1
                 // value, and all values are sent as strings for the target database to convert.
                 command.Parameters.AddWithValue("?", value ?? string.Empty);
             }
+        }
+
+        private string OracleDateTimePlaceholder(object isDateTimeFlag)
+        {
+            if ((objParallelAttExport.DatabaseType == "Oracle") && Convert.ToBoolean(isDateTimeFlag))
+            {
+                return "To_Date(?,'YYYY-MM-DD HH24:MI:SS')";
+            }
+            return "?";
         }
         #endregion
 
