@@ -58,7 +58,7 @@ namespace Tests
                 Assert.Contains("Subject: Attendance of Raj on " + MailDay, objServer.To("raj@example.com").Single(m => m != strRaj));
                 Assert.Contains("Employee Code,Employee Name,Date,In Time,Out Time,Duration,Status," + Environment.NewLine + "E55701,Mia," + MailDay + ",09:00:00,18:00:00,09:00,P,", Attachment(strRaj));
             }
-            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailAllLastRun")).Date);
+            Assert.Equal(Yesterday, Convert.ToDateTime(Setting("SendMailAllLastRun")).Date);
         }
 
         [Fact]

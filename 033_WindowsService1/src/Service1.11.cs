@@ -105,8 +105,8 @@ namespace WindowsService1
 
             // The mail window differs from the recalculation window. With the last run on day D
             // and today T, attendance is recalculated for D-1 to T, but with both flags off mail
-            // covers D+1 to T-1. If that leaves fromdate after tomdate, no mail goes out, but the
-            // run date is still saved.
+            // covers D+1 to T-1. If that leaves fromdate after tomdate, no mail goes out, and the
+            // last mailed day is saved again.
             if (!isIncludeLastRunAutoMailer)
             {
                 fromdate = Convert.ToDateTime(fromdate);
@@ -414,7 +414,7 @@ namespace WindowsService1
             }
             // The run is saved as done even when single mails failed, because those errors are
             // logged and swallowed. The next run recalculates from the day before this date.
-            SaveLastRunSettings("SendMailAllLastRun", DateTime.Now.ToString("yyyy-MM-dd"));
+            SaveLastRunSettings("SendMailAllLastRun", (isIncludeLastRunAutoMailer ? DateTime.Now : tomdate).ToString("yyyy-MM-dd"));
 
             log.Info("{" + DateTime.Now.ToString() + "}SendMailToAllEmployee End");
         }
