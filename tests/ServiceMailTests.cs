@@ -78,7 +78,7 @@ namespace Tests
                 Assert.Contains("Subject: Employee Attendance Summary Absenteeism-" + MailDay, strLeo);
                 Assert.Contains(Environment.NewLine + "E55703,Ana," + MailDay + ",", Attachment(strLeo));
             }
-            Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SendMailAbsentLastRun")).Date);
+            Assert.Equal(Yesterday, Convert.ToDateTime(Setting("SendMailAbsentLastRun")).Date);
         }
 
         [Fact]

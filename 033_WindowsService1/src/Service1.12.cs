@@ -20,7 +20,8 @@ namespace WindowsService1
         /// <summary>
         /// Recalculates attendance for the window (unless that month is locked), mails each
         /// absentee a memo for every day in the mailing window, optionally sends each reporting
-        /// manager a CSV of absent reportees per day, and then stores today's date as the last run.
+        /// manager a CSV of absent reportees per day, and then stores the last mailed day (today
+        /// when the last run is included again) as the last run.
         /// </summary>
         private void SendMailToAbsentees()
         {
@@ -99,7 +100,7 @@ namespace WindowsService1
             IsIncludeCurrentDayInMailer = Convert.ToBoolean(objDataCollectorService.IsIncludeCurrentDayInMailer);
             // The mailing window is set separately from the recalculation window. With last run on
             // day D and both flags off, mails cover D+1 through yesterday. If D was yesterday, the
-            // loop body never runs and only the run date is saved.
+            // loop body never runs and only the last mailed day is saved again.
             if (!IsIncludeLastRun)
             {
                 fromDate = Convert.ToDateTime(fromDate).AddDays(1);
@@ -380,7 +381,7 @@ namespace WindowsService1
             // The date is saved as yyyy-MM-dd, which the parse at the top reads back on the next
             // run. It is saved whatever the mail statuses were, so failed sends are not retried
             // for those days.
-            SaveLastRunSettings("SendMailAbsentLastRun", DateTime.Now.ToString("yyyy-MM-dd"));
+            SaveLastRunSettings("SendMailAbsentLastRun", (IsIncludeLastRun ? DateTime.Now : toDate).ToString("yyyy-MM-dd"));
             log.Info("{" + DateTime.Now.ToString() + "}" + "SendMailToAbsentees End");
         }
 
