@@ -171,8 +171,8 @@ namespace WindowsService1
             try
             {
 
-                // The SFTP branch always uploads to FTPDeviceLogsPath, whatever ftpServerPath
-                // says. It returns true because UploadLogsFileToSFTP catches and logs its own
+                // The SFTP branch uploads to the folder selected by ftpServerPath. It returns
+                // true because UploadLogsFileToSFTP catches and logs its own
                 // errors.
                 if (Convert.ToBoolean(objDataCollectorService2.IsSFTPUpload))
                 {
@@ -266,7 +266,7 @@ namespace WindowsService1
             {
                 fileName = System.IO.Path.GetFileName(sourcefilepath);
                 string remoteFileName = "";
-                remoteFileName = objDataCollectorService2.FTPDeviceLogsPath;
+                remoteFileName = ftpServerPath == "FTPDeviceLogsPath" ? objDataCollectorService2.FTPDeviceLogsPath : objDataCollectorService2.FTPAttendanceLogsPath;
 
                 Writelog("SSHHostName - " + objDataCollectorService2.SSHHostName);
                 Writelog("FilePath - " + remoteFileName);
