@@ -280,12 +280,23 @@ namespace Tests
             new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set SMSURL=@p0, UserName='u', SMSPassword='', SenderId='ATT', SuccessStatusValue='OK', " + strText, "", objGateway.Url + "?to=$$MobileNumber$$##text=$$MessageText$$");
         }
 
+        [Fact]
+        public void AnEmployeeSyncTurnedOffInItsOwnSettingsLeavesTheTicksFree()
+        {
+            // The tick calls the sync when the collector's flag is on; with the sync itself off it does nothing, and
+            // a tick that finds a download running skips all its work.
+            Execute("update EmployeeSynchronization set IsEmployeeSyncEnabled=0");
+            Service1 objService = Run("Process_EmployeeSynchronization");
+
+            Assert.False((bool)typeof(Service1).GetField("IsDownloadLogsRunning", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService));
+        }
+
         /// <summary>
         /// A new Service1 with the settings loaded as OnStart loads them, then the job method run as its scheduler runs
         /// it: under the scheduler's lock, so no scheduler tick runs a job at the same time. The test runs the job itself,
         /// so the scheduler timer the constructor starts is stopped.
         /// </summary>
-        internal static void Run(string strMethod, params object[] arrArguments)
+        internal static Service1 Run(string strMethod, params object[] arrArguments)
         {
             var objService = new Service1();
             using (var objTimer = (System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objService))
@@ -303,6 +314,7 @@ namespace Tests
                     System.Threading.Monitor.Exit(objLock);
                 }
             }
+            return objService;
         }
 
         static object Invoke(Service1 objService, string strMethod, params object[] arrArguments)

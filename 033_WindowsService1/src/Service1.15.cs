@@ -150,7 +150,7 @@ namespace WindowsService1
                                         companyScode = dr[objEmployeeSynchronization.MappedCompanyCode] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedCompanyCode].ToString().Trim();
                                         if (isCompanyCodeUsed)
                                         {
-                                            var drs = dtCompanies.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "=" + companyScode).FirstOrDefault();
+                                            var drs = dtCompanies.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "='" + companyScode.Replace("'", "''") + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 companyScode = drs[objEmployeeSynchronization.MappedCompanyCompanyCode].ToString().Trim();
@@ -163,7 +163,7 @@ namespace WindowsService1
                                         deptScode = dr[objEmployeeSynchronization.MappedDeptCode] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedDeptCode].ToString().Trim();
                                         if (isDepartmentCodeUsed)
                                         {
-                                            var drs = dtDepartments.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "=" + deptScode).FirstOrDefault();
+                                            var drs = dtDepartments.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "='" + deptScode.Replace("'", "''") + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 deptScode = drs[objEmployeeSynchronization.MappedDepartmentDeptCode].ToString().Trim();
@@ -176,7 +176,7 @@ namespace WindowsService1
                                         locationScode = dr[objEmployeeSynchronization.MappedLocation] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedLocation].ToString().Trim();
                                         if (isLocationCodeUsed)
                                         {
-                                            var drs = dtLocations.Select(objEmployeeSynchronization.MappedLocationLocationId + "=" + locationScode).FirstOrDefault();
+                                            var drs = dtLocations.Select(objEmployeeSynchronization.MappedLocationLocationId + "='" + locationScode.Replace("'", "''") + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 locationScode = drs[objEmployeeSynchronization.MappedLocationLocation].ToString().Trim();
@@ -186,7 +186,7 @@ namespace WindowsService1
                                     var designationScode = "";
                                     if (!string.IsNullOrWhiteSpace(objEmployeeSynchronization.MappedDesignation))
                                     {
-                                        designationScode = dr[objEmployeeSynchronization.MappedDesignation] == DBNull.Value ? "Male" : dr[objEmployeeSynchronization.MappedDesignation].ToString().Trim();
+                                        designationScode = dr[objEmployeeSynchronization.MappedDesignation] == DBNull.Value ? "" : dr[objEmployeeSynchronization.MappedDesignation].ToString().Trim();
                                     }
 
                                     var sexS = "Male";
@@ -415,8 +415,8 @@ namespace WindowsService1
                 objSettingsDAL.eTime_ExecuteNonQuery(strSql, "");
 
                 this.objDataCollectorService2.EmployeeSyncLastRun = Convert.ToDateTime(scheduleAt);
-                IsDownloadLogsRunning = false;
             }
+            IsDownloadLogsRunning = false;
         }
 
         #endregion
