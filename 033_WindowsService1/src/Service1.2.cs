@@ -78,7 +78,7 @@ namespace WindowsService1
                             // For example, a last run of "Last Run at D 17:02" with a schedule of
                             // "09:30" gives "D 09:30". The "Last Run at " prefix has to be removed
                             // first, or Convert.ToDateTime throws.
-                            string HwLogsLastRun = Convert.ToDateTime(Convert.ToDateTime(objDataCollectorService2.DeviceLogsLastRun.Replace("Last Run at ", "")).Date.ToString("yyyy-MM-dd") + " " + objDataCollectorService2.DeviceLogsScheduledTime).ToString("yyyy-MM-dd HH:mm");
+                            string HwLogsLastRun = Convert.ToDateTime(Convert.ToDateTime((string.IsNullOrWhiteSpace(HwDateLastRun) ? "2016-04-01" : HwDateLastRun).Replace("Last Run at ", "")).Date.ToString("yyyy-MM-dd") + " " + objDataCollectorService2.DeviceLogsScheduledTime).ToString("yyyy-MM-dd HH:mm");
                             string SyncEmpLastRun = objDataCollectorService2.SyncEmpBioLastRun;
                             int SyncEmpInterval = objDataCollectorService2.SyncEmpInterval;
                             bool IsSyncEmpBioData = objDataCollectorService2.SyncEmployeeBio;
@@ -255,17 +255,23 @@ namespace WindowsService1
 
                             #region Weekly Notification Mail
 
-                            // The in-memory running flag is set before the send starts. It is only
-                            // cleared inside SendWeeklyMailToEmployees after a send on a
-                            // qualifying day.
+                            // The in-memory running flag is set before the send starts. It is
+                            // cleared once the call returns or throws.
                             if (Convert.ToBoolean(objDataCollectorService2.SendWeeklyMail) && !objDataCollectorService2.IsSendWeeklyNotificationRunningMailRunning)
                             {
                                 //Send Weekly Attendance Summary Mail
-                                if (CommonFunction.DateDiff(DateInterval.Minute, objDataCollectorService2.SendWeeklyMailLastRun, DateTime.Now) > 6)
+                                if (CommonFunction.DateDiff(DateInterval.Minute, objDataCollectorService2.SendWeeklyMailLastRun, DateTime.Now.Date) > 6)
                                 {
                                     objDataCollectorService2.IsSendWeeklyNotificationRunningMailRunning = true;
                                     WriteLogFile("SendMailLateEarly Started", objDataCollectorService2.CloudAccountName);
-                                    SendWeeklyMailToEmployees(objDataCollectorService2);
+                                    try
+                                    {
+                                        SendWeeklyMailToEmployees(objDataCollectorService2);
+                                    }
+                                    finally
+                                    {
+                                        objDataCollectorService2.IsSendWeeklyNotificationRunningMailRunning = false;
+                                    }
                                 }
                             }
                             if (Convert.ToBoolean(objDataCollectorService2.SendBirthdayMail) && !objDataCollectorService2.IsSendBirthdayNotificationRunningMailRunning)
@@ -481,7 +487,7 @@ namespace WindowsService1
                     }
                 }
                 // The last run is stored as a date only, in both the database and the in-memory
-                // object. The running flag is cleared only here, inside a qualifying day.
+                // object. The running flag is also cleared here.
                 objSettingDAL.UpdateSettingsScaler("DataCollectorService", "SendWeeklyMailLastRun", DateTime.Now.ToString("yyyy-MM-dd"), "");
                 objDataCollectorService.SendWeeklyMailLastRun = DateTime.Now.ToString("yyyy-MM-dd");
                 objDataCollectorService.IsSendWeeklyNotificationRunningMailRunning = false;
