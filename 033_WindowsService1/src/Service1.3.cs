@@ -245,16 +245,16 @@ namespace WindowsService1
       }
       else if (BCCClassification == "Company")
       {
-        MailQuery = "SELECT  STUFF((SELECT  ',' + EMail             FROM Employees where  status='Working' and recordstatus=1 and EMail is not null and Email<>'' and CompanyId=" + CompanyId + "         FOR XML PATH('')), 1, 1, '')";
+        MailQuery = "SELECT  STUFF((SELECT  ',' + EMail             FROM Employees where  status='Working' and recordstatus=1 and EMail is not null and Email<>'' and CompanyId=" + (string.IsNullOrEmpty(CompanyId) ? "NULL" : CompanyId) + "         FOR XML PATH('')), 1, 1, '')";
       }
       else if (BCCClassification == "Department")
       {
-        MailQuery = "SELECT  STUFF((SELECT  ',' + EMail             FROM Employees where  status='Working' and recordstatus=1 and EMail is not null and Email<>'' and DepartmentId=" + DepartmentId + "         FOR XML PATH('')), 1, 1, '')";
+        MailQuery = "SELECT  STUFF((SELECT  ',' + EMail             FROM Employees where  status='Working' and recordstatus=1 and EMail is not null and Email<>'' and DepartmentId=" + (string.IsNullOrEmpty(DepartmentId) ? "NULL" : DepartmentId) + "         FOR XML PATH('')), 1, 1, '')";
       }
       else if (BCCClassification == "Location")
       {
         // Single quotes in the value are doubled so that a name containing ' stays inside the SQL
-        // literal. The company and department ids above are inserted as they are.
+        // literal. The company and department ids above are inserted unquoted, as NULL when empty.
         MailQuery = "SELECT  STUFF((SELECT  ',' + EMail             FROM Employees where   status='Working' and recordstatus=1 and EMail is not null and Email<>'' and Location='" + (Location ?? "").Replace("'", "''") + "'         FOR XML PATH('')), 1, 1, '')";
       }
       else if (BCCClassification == "Designation")
