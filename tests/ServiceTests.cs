@@ -205,16 +205,18 @@ namespace Tests
             Download(intDeviceId);
             using (var objGateway = new SmsGateway())
             {
-                SmsSettings(objGateway, "FirstInText='$$EmployeeName$$ in at $$LogTime$$'");
+                SmsSettings(objGateway, "FirstInText=''");
+                // The text is put into the gateway's URL escaped: a "#" in it would otherwise end the query there.
+                new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update SMSSettings set FirstInText=@p0", "", "$$EmployeeName$$ in at $$LogTime$$ #1");
                 Execute("update DataCollectorService set SendSMSIsFirstIn=1, SendSMSFirstInScheduledTime='00:00', SendSMSForFirstInLastRun='" + Yesterday.AddDays(-1).ToString("yyyy-MM-dd") + " 00:00'");
 
                 Run("SendDailySMS");
                 Run("SendDailySMS");
 
-                Assert.Equal(new[] { "/sms?to=5550001&text=Ivo in at 08:55:00" }, objGateway.Requests.ToArray());
+                Assert.Equal(new[] { "/sms?to=5550001&text=Ivo in at 08:55:00 #1" }, objGateway.Requests.ToArray());
             }
             Assert.Equal("1|", string.Join("|", Table("select SMSFlag from DeviceLogs" + MonthTable + " where UserId='55921' order by LogDate").Rows.Cast<DataRow>().Select(r => r["SMSFlag"])));
-            Assert.Equal("Ivo in at 08:55:00|1|5550001", string.Join("|", Table("select MessageText, IsSuccess, SMSLogMobileNumber from MessageLogs where EmployeeCode='E55921'").Rows.Cast<DataRow>().Single().ItemArray));
+            Assert.Equal("Ivo in at 08:55:00 #1|1|5550001", string.Join("|", Table("select MessageText, IsSuccess, SMSLogMobileNumber from MessageLogs where EmployeeCode='E55921'").Rows.Cast<DataRow>().Single().ItemArray));
         }
 
         /// <summary>

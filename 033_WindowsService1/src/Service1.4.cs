@@ -376,10 +376,10 @@ namespace WindowsService1
                 {
                     try
                     {
-                        // "##" becomes "&" only after all values are put in. Any "##" in the
-                        // message text or the password is turned into "&" as well.
+                        // "##" becomes "&" only after all values are put in, the message text
+                        // escaped for the URL. Any "##" in the password is turned into "&" as well.
                         string strURL = objSMSSettings.SMSURL.Replace("$$UserName$$", objSMSSettings.UserName).Replace("$$Password$$", decryptedSMSPassword).Replace("$$SenderId$$", objSMSSettings.SenderId)
-                            .Replace("$$MobileNumber$$", obj).Replace("$$MessageText$$", strSMSContent).Replace("##", "&");
+                            .Replace("$$MobileNumber$$", obj).Replace("$$MessageText$$", Uri.EscapeDataString(strSMSContent)).Replace("##", "&");
 
                         // This starts as "1", so a gateway reply that matches none of the checks
                         // below still marks the punch as sent.
@@ -439,6 +439,7 @@ namespace WindowsService1
                     catch (Exception ex)
                     {
                         WindowsService1.Service1.log.Error("Error" + ("-{" + (DateTime.Now.ToString() + ("}" + (MessageType + (" for Employee-" + (EmployeeCode + (" for LogDate-" + (LogDateTime + (". Error-" + ex.Message))))))))));
+                        isSuccess = 0;
                         try
                         {
                             str = ex.Message;
