@@ -349,7 +349,7 @@ namespace WindowsService1
             {
                 InsertControllerLogs();
             }
-            if (strCheckedDeviceIds != "")
+            if (!string.IsNullOrEmpty(strCheckedDeviceIds))
             {
                 for (int i5 = 0; i5 < strCheckedDeviceIds.Split(new char[] { ',' }).Length; i5++)
                 {
@@ -382,6 +382,10 @@ namespace WindowsService1
                                 // The password is set before Connect_Net, so the connection
                                 // attempt uses it.
                                 objAxCZKEM.SetCommPassword(Convert.ToInt32(commKey));
+                            }
+                            else
+                            {
+                                objAxCZKEM.SetCommPassword(0);
                             }
                             log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device set successfully.");
 
