@@ -54,6 +54,7 @@ namespace WindowsService1
             int buffercnt = 0;
             int tempi = 0;
             int LogCountTotal = 0;
+            bool readFailed = false;
 
             string LOGRECORDLOCATION = "";
 
@@ -184,7 +185,7 @@ namespace WindowsService1
                                     try
                                     {
                                         if (Convert.ToBoolean(objParallelDatabaseExport.IsParallelDatabaseExport))
-                                            objDeviceDAL.InsertParallelDatabaseLogs(objBiometric, objParallelDatabaseExport, EmployeeID != "0" ? EmployeeID.ToString() : WorkCode.ToString(), LOGRECORDLOCATION,
+                                            objDeviceDAL.InsertParallelDatabaseLogs(objBiometric, objParallelDatabaseExport, empId, Convert.ToDateTime(DateTime_new).ToString("yyyy-MM-dd HH:mm:ss"),
                                             DeviceDirection_new, InOutMode.ToString(), "");
                                     }
                                     catch (Exception exdad)
@@ -212,16 +213,18 @@ namespace WindowsService1
                 }
             }
             
-            catch (Exception)
+            catch (Exception exRead)
             {
+                readFailed = true;
+                log.Error("Error-" + "{" + DateTime.Now.ToString() + "}" + "DownLoadLogs_Anviz -" + exRead.Message);
                 // On any exception the last block is released here instead, since the loop's own
                 // release is skipped.
                 TimeAttendance.AnvizNew.CKT_FreeMemory(tempi);
             }
 
-            // Clearing runs even when reading failed partway, so punches that were never stored
-            // can be removed from the device.
-            if (Convert.ToBoolean(objDataCollectorService2.IsClearAfterDownload))
+            // Clearing runs only when reading completed, so punches that were never stored
+            // stay on the device.
+            if (!readFailed && Convert.ToBoolean(objDataCollectorService2.IsClearAfterDownload))
             {
                 TimeAttendance.AnvizNew.CKT_ClearClockingRecord(0, 0, 0);
             }
