@@ -34,10 +34,13 @@ namespace WindowsService1
             string devicelogslastrun = objDataCollectorService.DeviceLogsLastRun;
             // This drops the time of day as well as moving the date back, so dtstartDate always
             // starts at midnight. Example: last run three days ago with DaysBeforeExportFile = 1
-            // starts four days back, and the loop covers five days including today. A null value
-            // becomes DateTime.MinValue, and moving that back by a positive count throws. A string
+            // starts four days back, and the loop covers five days including today. A blank value
+            // skips this step, so the default start date below is used. A string
             // that is not a date throws FormatException.
-            devicelogslastrun= Convert.ToDateTime(devicelogslastrun).AddDays(-objDataCollectorService.DaysBeforeExportFile).ToString("yyyy-MM-dd");
+            if (!string.IsNullOrWhiteSpace(devicelogslastrun))
+            {
+                devicelogslastrun= Convert.ToDateTime(devicelogslastrun).AddDays(-objDataCollectorService.DaysBeforeExportFile).ToString("yyyy-MM-dd");
+            }
             string devicelogsinterval = Convert.ToString(objDataCollectorService.DeviceLogsInterval);
             string devicelogsscheduledtime = objDataCollectorService.DeviceLogsScheduledTime;
             if (string.IsNullOrWhiteSpace(devicelogslastrun))
@@ -1326,6 +1329,7 @@ namespace WindowsService1
                     catch (Exception ex)
                     {
                         log.Info("{" + DateTime.Now.ToString() + "}exception ExportDeviceLogs-." + ex.Message);
+                        dtstartDate = dtstartDate.Date.AddDays(1);
                     }
                 }
                 // In single-file mode the builder was never reset, so it holds every day's lines
