@@ -291,27 +291,33 @@ namespace Tests
 
         // ---- the day's attendance file ----
 
-        [Fact]
-        public void TheTickWritesTheDaysAttendanceFileInTheLayoutOfANewInstallation()
+        [Theory]
+        [InlineData(55733, "127.0.0.162", 0)]
+        [InlineData(55736, "127.0.0.166", 1)]
+        public void TheTickWritesTheDaysAttendanceFileInTheLayoutOfANewInstallation(int intCode, string strAddress, int intSingleFile)
         {
-            AddEmployee(55733, "Uma", "");
-            Punch("127.0.0.162", "55733|" + Day + " 09:00:00|0", "55733|" + Day + " 18:00:00|1");
-            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "attfiles557");
+            AddEmployee(intCode, "Uma", "");
+            Punch(strAddress, intCode + "|" + Day + " 09:00:00|0", intCode + "|" + Day + " 18:00:00|1");
+            string strFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "attfiles" + intCode);
             string strFile = Path.Combine(strFolder, Yesterday.ToString("yyyyMMdd") + ".csv");
             Directory.CreateDirectory(strFolder);
             File.Delete(strFile);
             new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update DataCollectorService set SendAttendanceLogs=1, SendAttendanceLogsInterval=0, SendAttLogSchedule='00:00', BackDaysRecalculation=0, StartFromLastRunForAttLogs=0, " +
-                "SendAttLogLastRun='Last Run at " + Day + " 06:00:00', ExportAttlogsPath=@p0, AttFieldSeparator='Comma', AttFileNameFormat='yyyyMMdd', AttIsPrefix=0, AttFileExtension='csv'", "", strFolder);
+                "SendAttLogLastRun='Last Run at " + Day + " 06:00:00', ExportAttlogsPath=@p0, AttFieldSeparator='Comma', AttFileNameFormat='yyyyMMdd', AttIsPrefix=0, AttFileExtension='csv', IsMakeSinglefileAttLogs=" + intSingleFile + ", SinglefileAttLogs_FileName='all'", "", strFolder);
             try
             {
                 Run("RunScheduler");
             }
             finally
             {
-                Execute("update DataCollectorService set SendAttendanceLogs=0, ExportAttlogsPath=''");
+                Execute("update DataCollectorService set SendAttendanceLogs=0, ExportAttlogsPath='', IsMakeSinglefileAttLogs=0");
             }
 
-            Assert.Contains("E55733,Uma," + MailDay + ",09:00:00,18:00:00,09:00,P", File.ReadAllLines(strFile));
+            string strRow = "E" + intCode + ",Uma," + MailDay + ",09:00:00,18:00:00,09:00,P";
+            Assert.Contains(strRow, File.ReadAllLines(strFile));
+            // Each day's file holds that day alone; the single file, when asked for, holds every day of the run.
+            Assert.DoesNotContain(strRow, File.ReadAllLines(Path.Combine(strFolder, DateTime.Today.ToString("yyyyMMdd") + ".csv")));
+            Assert.Equal(intSingleFile == 1, File.Exists(Path.Combine(strFolder, "all.csv")) && File.ReadAllLines(Path.Combine(strFolder, "all.csv")).Contains(strRow));
         }
 
         // ---- the multi-domain database: mail and push logs, support tickets, account register, cloud devices ----

@@ -782,19 +782,16 @@ namespace WindowsService1
                     bool isMakeSinglefileAttLogs = objDataCollectorService2.IsMakeSinglefileAttLogs;
                     string SinglefileAttLogs_FileName = objDataCollectorService2.SinglefileAttLogs_FileName;
                     StringBuilder AttLogs_csvAttendanceData = new StringBuilder();
+                    StringBuilder AttLogs_allAttendanceData = new StringBuilder();
                     // Days are exported one at a time from Fromdate through Todate, both days
                     // included. Each day writes its own file, even when it has no rows.
                     while (Fromdate <= Todate)
                     {
                         string CSVSlNoAttendanceData = "";
                         string AttLogs_csvAttendanceDatapart1 = "";
-                        // In per-day mode the buffer is reset every day. In single-file mode, rows
-                        // from all days keep adding to one buffer, which is written after the
-                        // loop.
-                        if (isMakeSinglefileAttLogs == false)
-                        {
-                            AttLogs_csvAttendanceData = new StringBuilder();
-                        }
+                        // The day buffer is reset every day. Rows from all days also keep adding
+                        // to one buffer, which is written after the loop in single-file mode.
+                        AttLogs_csvAttendanceData = new StringBuilder();
                         log.Info("{" + DateTime.Now.ToString() + "}Export to Excel AttendanceLogs started for date-" + Fromdate.ToString());
                         // The serial number restarts for each day and is incremented before the
                         // first row is written. With SlNoStartFrom 0, the first row of each day is
@@ -1049,6 +1046,7 @@ namespace WindowsService1
                                         CSVSlNoAttendanceData = CSVSlNoAttendanceData.Remove(CSVSlNoAttendanceData.LastIndexOf(","));
                                     }
                                     AttLogs_csvAttendanceData.AppendLine(CSVSlNoAttendanceData);
+                                    AttLogs_allAttendanceData.AppendLine(CSVSlNoAttendanceData);
                                 }
 
                             }
@@ -1106,7 +1104,7 @@ namespace WindowsService1
                     // which is empty if the header flag is off.
                     if (isMakeSinglefileAttLogs)
                     {
-                        string AttLogs_csvAttendanceData2 = AttIncludeHeaders + AttLogs_csvAttendanceData.ToString();
+                        string AttLogs_csvAttendanceData2 = AttIncludeHeaders + AttLogs_allAttendanceData.ToString();
                         if (attFieldSeparator == "None")
                         {
                             attFieldSeparator = "";
