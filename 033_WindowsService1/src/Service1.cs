@@ -120,11 +120,11 @@ namespace WindowsService1
                 {
                     Scheduler_MultiAccount_UserLogin();
                 }
-                // IsUseOraOledb starts as true and this branch only sets it to true again, so the
-                // Provider setting never changes its value here.
+                // IsUseOraOledb starts as true and this branch clears it when another provider is
+                // configured.
                 if (ConfigurationManager.AppSettings["Provider"] != null && !ConfigurationManager.AppSettings["Provider"].Contains("OraOLEDB"))
                 {
-                    IsUseOraOledb = true;
+                    IsUseOraOledb = false;
                 }
                 log.Info("{" + DateTime.Now.ToString() + "} Service started.");
                 timer1.Start();
@@ -132,8 +132,8 @@ namespace WindowsService1
             catch (Exception ex)
             {
                 // A start-up failure whose message names IsEmployeeSync is treated as a missing
-                // column: the column is created here, but the timer is not started on this run, so
-                // the service collects nothing until it is restarted.
+                // column: the column is created here, and the timer is still started below so
+                // collection goes on.
                 if (ex.Message.Contains("IsEmployeeSync"))
                 {
                     SettingsDAL objSettingsDAL = new SettingsDAL();
@@ -144,6 +144,7 @@ namespace WindowsService1
                 // loaded collector or export settings rather than half-loaded ones.
                 objDataCollectorService2 = null;
                 objParallelDatabaseExport = null;
+                timer1.Start();
             }
         }
 
@@ -409,6 +410,8 @@ namespace WindowsService1
                         DatabaseSettingsDAL objDatabaseSettingsDAL = new DatabaseSettingsDAL();
                         string[] WebPath = File.ReadAllLines(FilePath);
                         IsMultiDomainDownloadLogsRunning = true;
+                        try
+                        {
                         foreach (string strWebPath in WebPath)
                         {
                             // Each account starts with the download flag cleared and no cached
@@ -423,10 +426,13 @@ namespace WindowsService1
                             // starts fresh.
                             objDatabaseSettingsDAL.CloseDBConnection();
                         }
-                        // If RunScheduler or ChangeDatabase throws, this reset is skipped and
-                        // later ticks never run multi-account collection again until the service
-                        // restarts.
-                        IsMultiDomainDownloadLogsRunning = false;
+                        }
+                        finally
+                        {
+                            // The flag is cleared even when an account throws, so later ticks can
+                            // run multi-account collection again.
+                            IsMultiDomainDownloadLogsRunning = false;
+                        }
                     }
                 }
             }
