@@ -623,6 +623,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TheExportPageOpenedWithoutAReportAsksForTheReportAgain()
+        {
+            // 035: the import pages send the browser here for their error file; opened again in a new session it has none
+            Assert.Contains("The report is no longer available. Please run the report again.", WebFormsSite.SignIn().Get("Reports/ExcelExportReport.aspx"));
+        }
+
+        [Fact]
         public void LogOffEndsTheSessionAndShowsTheLoginPage()
         {
             // 021: PendingApproval sends a user without a session here

@@ -13,6 +13,11 @@ public class Reports_ReportViewer : System.Web.UI.Page, System.Web.SessionState.
         // The session must already hold this object from an earlier report step; the "as" cast
         // yields null when it is absent or of another type.
         GlobalReportViewerClass objGlobalReportClass = Session["objGlobalReportViewerClass"] as GlobalReportViewerClass;
+        if (objGlobalReportClass == null)
+        {
+            Response.Write("The report is no longer available. Please run the report again.");
+            return;
+        }
 
         var userDefineFileName = objGlobalReportClass.ExcelFilePath;
         var ExcelFileName = objGlobalReportClass.ExcelFileName;
