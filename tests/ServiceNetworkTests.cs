@@ -66,10 +66,11 @@ namespace Tests
             objServers.MySql("create table customer598.Staff (Code varchar(20), FullName varchar(100), Company varchar(20), DeptId int, Site varchar(20), Joined varchar(20), LeftOn varchar(20));" +
                 " create table customer598.Dept (Id int, Code varchar(20));" +
                 " insert into customer598.Dept values (4, 'D598');" +
-                " insert into customer598.Staff values ('E59811', 'Lena Park', 'C598', 4, 'L598', '2024-03-01', null), ('E59812', 'Raj Iyer', 'C598', 4, 'L598', '2023-01-01', '" + Day + "');");
+                " create table customer598.Sites (Id varchar(20), Name varchar(20)); insert into customer598.Sites values ('S-1', 'L598');" +
+                " insert into customer598.Staff values ('E59811', 'Lena Park', 'C598', 4, 'S-1', '2024-03-01', null), ('E59812', 'Raj Iyer', 'C598', 4, 'S-1', '2023-01-01', '" + Day + "');");
             new SettingsDAL().eTime_ExecuteNonQueryWithParameters("update EmployeeSynchronization set " + Blank("EmployeeSynchronization") + ", IsEmployeeSyncEnabled=1, ServerType='MY SQL', DatabaseServer='127.0.0.1', Port=@p0, DatabaseName='customer598', SQLUserName=@p1, SQLPassword=@p2, " +
                 "MappedEmployeeTableName='Staff', MappedEmployeeCode='Code', MappedEmployeeName='FullName', MappedCompanyCode='Company', MappedDeptCode='DeptId', MappedLocation='Site', MappedDOJ='Joined', MappedDOR='LeftOn', " +
-                "MappedDepartmentTableName='Dept', MappedDepartmentDeptId='Id', MappedDepartmentDeptCode='Code'", "",
+                "MappedDepartmentTableName='Dept', MappedDepartmentDeptId='Id', MappedDepartmentDeptCode='Code', MappedLocationTableName='Sites', MappedLocationLocationId='Id', MappedLocationLocation='Name'", "",
                 objServers.MySqlPort.ToString(), Servers.MySqlUser, Servers.MySqlPassword);
             try
             {

@@ -159,11 +159,10 @@ namespace WindowsService1
                                     string CompanyCode= dr[objEmployeeSynchronization.MappedCompanyCode] == System.DBNull.Value ? "1" :  dr[objEmployeeSynchronization.MappedCompanyCode].ToString().Trim();
                                     if (IsCompanyTableMapped)
                                     {
-                                        // The code is placed in the filter unquoted, so it is
-                                        // compared against the id column as a number. When no row
-                                        // matches, the value read from the employee table is kept
-                                        // as the code.
-                                        DataRow drCompany = dtCompany.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "=" + CompanyCode).FirstOrDefault();
+                                        // The code is placed in the filter quoted, so a text id
+                                        // matches as well as a number. When no row matches, the
+                                        // value read from the employee table is kept as the code.
+                                        DataRow drCompany = dtCompany.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "='" + EscapeSqlValue(CompanyCode) + "'").FirstOrDefault();
                                         if (drCompany != null)
                                         {
                                             // This turns the external id into the company text
@@ -174,7 +173,7 @@ namespace WindowsService1
                                     string DepartmentCode = dr[objEmployeeSynchronization.MappedDeptCode] == System.DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedDeptCode].ToString().Trim();
                                     if (IsDepartmentTableMapped)
                                     {
-                                        DataRow drDepartment = dtDepartment.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "=" + DepartmentCode).FirstOrDefault();
+                                        DataRow drDepartment = dtDepartment.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "='" + EscapeSqlValue(DepartmentCode) + "'").FirstOrDefault();
                                         if (drDepartment != null)
                                         {
                                             DepartmentCode = drDepartment[objEmployeeSynchronization.MappedDepartmentDeptCode].ToString().Trim();
@@ -183,7 +182,7 @@ namespace WindowsService1
                                     string LocationCode = dr[objEmployeeSynchronization.MappedLocation] == System.DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedLocation].ToString().Trim();
                                     if (IsLocationTableMapped)
                                     {
-                                        DataRow drLocation = dtLocation.Select(objEmployeeSynchronization.MappedLocationLocationId + "=" + LocationCode).FirstOrDefault();
+                                        DataRow drLocation = dtLocation.Select(objEmployeeSynchronization.MappedLocationLocationId + "='" + EscapeSqlValue(LocationCode) + "'").FirstOrDefault();
                                         if (drLocation != null)
                                         {
                                             LocationCode = drLocation[objEmployeeSynchronization.MappedLocationLocation].ToString().Trim();
