@@ -101,10 +101,15 @@ namespace WindowsService1
                                 // The actual key is masked in the log unless it is empty or "0".
                                 log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device -" + strBiometricSName + " - " + (strCommKey != "" && strCommKey != "0" ? "****" : strCommKey));
                             // A key of "0" or empty means the terminal has no communication
-                            // password, so none is set; the key must parse as an Int32.
+                            // password, so 0 is set in place of an earlier terminal's key; the key
+                            // must parse as an Int32.
                             if (strCommKey != "" && strCommKey!="0")
                             {
                                 axCZKEM1_SmartOffice.SetCommPassword(Convert.ToInt32(strCommKey));
+                            }
+                            else
+                            {
+                                axCZKEM1_SmartOffice.SetCommPassword(0);
                             }
                             log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device set successfully.");
 
