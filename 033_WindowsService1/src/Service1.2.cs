@@ -72,13 +72,17 @@ namespace WindowsService1
                             #endregion
 
                             string HwDateLastRun = objDataCollectorService2.DeviceLogsLastRun;
+                            // An empty last-run value falls back to a fixed early date, so the
+                            // day-difference check is satisfied on the first pass.
+                            if (string.IsNullOrWhiteSpace(HwDateLastRun))
+                                HwDateLastRun = "2016-04-01";
                             string HwDateInterval = objDataCollectorService2.DeviceLogsInterval;
                             string HwDateSchTime = objDataCollectorService2.DeviceLogsScheduledTime;
                             // Combines the date of the last run with the scheduled time of day.
                             // For example, a last run of "Last Run at D 17:02" with a schedule of
                             // "09:30" gives "D 09:30". The "Last Run at " prefix has to be removed
                             // first, or Convert.ToDateTime throws.
-                            string HwLogsLastRun = Convert.ToDateTime(Convert.ToDateTime((string.IsNullOrWhiteSpace(HwDateLastRun) ? "2016-04-01" : HwDateLastRun).Replace("Last Run at ", "")).Date.ToString("yyyy-MM-dd") + " " + objDataCollectorService2.DeviceLogsScheduledTime).ToString("yyyy-MM-dd HH:mm");
+                            string HwLogsLastRun = Convert.ToDateTime(Convert.ToDateTime(HwDateLastRun.Replace("Last Run at ", "")).Date.ToString("yyyy-MM-dd") + " " + objDataCollectorService2.DeviceLogsScheduledTime).ToString("yyyy-MM-dd HH:mm");
                             string SyncEmpLastRun = objDataCollectorService2.SyncEmpBioLastRun;
                             int SyncEmpInterval = objDataCollectorService2.SyncEmpInterval;
                             bool IsSyncEmpBioData = objDataCollectorService2.SyncEmployeeBio;
@@ -91,10 +95,7 @@ namespace WindowsService1
                             // needs more than one minute since the scheduled slot.
                             int DataCollectInterval = objDataCollectorService2.DataCollectionDaysInterval == 0 ? 1 : objDataCollectorService2.DataCollectionDaysInterval;
 
-                            // An empty last-run value falls back to a fixed early date, so the
-                            // day-difference check is satisfied on the first pass.
-                            if (string.IsNullOrWhiteSpace(HwDateLastRun))
-                                HwDateLastRun = "2016-04-01";
+                            // The same fallback for the employee sync's last run.
                             if (string.IsNullOrWhiteSpace(SyncEmpLastRun))
                                 SyncEmpLastRun = "2016-04-01";
 
