@@ -150,7 +150,7 @@ namespace WindowsService1
                                         companyScode = dr[objEmployeeSynchronization.MappedCompanyCode] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedCompanyCode].ToString().Trim();
                                         if (isCompanyCodeUsed)
                                         {
-                                            var drs = dtCompanies.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "='" + companyScode.Replace("'", "''") + "'").FirstOrDefault();
+                                            var drs = dtCompanies.Select(objEmployeeSynchronization.MappedCompanyCompanyId + "='" + EscapeSqlValue(companyScode) + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 companyScode = drs[objEmployeeSynchronization.MappedCompanyCompanyCode].ToString().Trim();
@@ -163,7 +163,7 @@ namespace WindowsService1
                                         deptScode = dr[objEmployeeSynchronization.MappedDeptCode] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedDeptCode].ToString().Trim();
                                         if (isDepartmentCodeUsed)
                                         {
-                                            var drs = dtDepartments.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "='" + deptScode.Replace("'", "''") + "'").FirstOrDefault();
+                                            var drs = dtDepartments.Select(objEmployeeSynchronization.MappedDepartmentDeptId + "='" + EscapeSqlValue(deptScode) + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 deptScode = drs[objEmployeeSynchronization.MappedDepartmentDeptCode].ToString().Trim();
@@ -176,7 +176,7 @@ namespace WindowsService1
                                         locationScode = dr[objEmployeeSynchronization.MappedLocation] == DBNull.Value ? "1" : dr[objEmployeeSynchronization.MappedLocation].ToString().Trim();
                                         if (isLocationCodeUsed)
                                         {
-                                            var drs = dtLocations.Select(objEmployeeSynchronization.MappedLocationLocationId + "='" + locationScode.Replace("'", "''") + "'").FirstOrDefault();
+                                            var drs = dtLocations.Select(objEmployeeSynchronization.MappedLocationLocationId + "='" + EscapeSqlValue(locationScode) + "'").FirstOrDefault();
                                             if (drs != null)
                                             {
                                                 locationScode = drs[objEmployeeSynchronization.MappedLocationLocation].ToString().Trim();
