@@ -3,7 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using System.Text;
+using System.Text.RegularExpressions;
 using System.Net.Mail;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -59,7 +59,9 @@ namespace eTimeMate
                 strSQL = strSQL.Replace("= #", "=To_Date('");
 
                 strSQL = strSQL.Replace("#", "', 'YYYY-MM-DD HH24:MI:SS')");
-                strSQL = PadEmptyLiterals(strSQL);
+                // Only a literal that is empty as a whole becomes ' ' (Oracle reads '' as NULL); a
+                // doubled quote inside a literal stays as it is.
+                strSQL = Regex.Replace(strSQL, "'(?:[^']|'')*'", m => m.Value == "''" ? "' '" : m.Value);
                 strSQL = strSQL.Replace("=true", "=1");
                 strSQL = strSQL.Replace("=false", "=0");
                 strSQL = strSQL.Replace("in(true,false)", "in(1,0)");
@@ -641,35 +643,6 @@ namespace eTimeMate
             }
 
             return strInsertCommand;
-        }
-
-        private static string PadEmptyLiterals(string sql)
-        {
-            StringBuilder sb = new StringBuilder(sql.Length);
-            bool inLiteral = false;
-            for (int i = 0; i < sql.Length; i++)
-            {
-                char c = sql[i];
-                if (c == '\'')
-                {
-                    bool nextIsQuote = i + 1 < sql.Length && sql[i + 1] == '\'';
-                    if (!inLiteral && nextIsQuote && (i + 2 >= sql.Length || sql[i + 2] != '\''))
-                    {
-                        sb.Append("' '");
-                        i++;
-                        continue;
-                    }
-                    if (inLiteral && nextIsQuote)
-                    {
-                        sb.Append("''");
-                        i++;
-                        continue;
-                    }
-                    inLiteral = !inLiteral;
-                }
-                sb.Append(c);
-            }
-            return sb.ToString();
         }
 
         protected void ExecuteInsertParametrizeCommand(string TableName, Hashtable objHashtable)
