@@ -1,6 +1,6 @@
 -- Self-service portal: employee profile sections, customer visits, timesheets, resignation, tax regime and the
--- multi-level approval workflow of requests (EmployeeDAL.41.cs, EmployeeDAL.42.cs, HRMS_ProjectDAL.41.cs,
--- ListDAL.41.cs, ComposeAndSendMail.41.cs).
+-- multi-level approval workflow of requests (EmployeeDAL.ProfileSections.cs, EmployeeDAL.ApprovalWorkflowStatus.cs,
+-- HRMS_ProjectDAL.Timesheets.cs, ListDAL.SelectListItems.cs, ComposeAndSendMail.AdvanceMails.cs).
 
 -- Employee profile sections (one table each, rows joined to the employee by EmployeeId). Their columns are the
 -- properties of the ClassObj class of the same name.

@@ -1,5 +1,5 @@
--- Self-service portal: candidate onboarding and checklists (EmployeeDAL.43.cs), trainings, surveys and broadcast
--- messages (EmployeeDAL.44.cs, SettingsDAL.43.cs).
+-- Self-service portal: candidate onboarding and checklists (EmployeeDAL.CandidateOnboarding.cs), trainings, surveys
+-- and broadcast messages (EmployeeDAL.TrainingSurveys.cs, SettingsDAL.BroadcastMessages.cs).
 
 -- Candidates who sign in to the onboarding portal. Password holds CommonFunction.Encrypt(password); TokenID is the
 -- sign-in token of the link HR sends. The Is* switches are the onboarding sections HR opened for the candidate,
@@ -93,7 +93,7 @@ CREATE TABLE proll_CandidateDocumentToAccept (
 );
 
 -- The kinds of document an employee or candidate uploads (per category, 0 = all) and the candidate's uploads; the
--- program's own SQL (EmployeeDAL.14.cs) reads both.
+-- program's own SQL (EmployeeDAL.SelectedColumnsImport.cs) reads both.
 CREATE TABLE UploadDocument (
     UploadDocumentId int IDENTITY(1,1) PRIMARY KEY,
     UploadDocumentName nvarchar(200),
@@ -241,7 +241,7 @@ CREATE TABLE HRMS_EmployeeSurveryQuestionAnswer (
 );
 
 -- Document templates (the HTML text is the file HRReportTemplate/<DocumentTemplateName>.txt); the program's own SQL
--- (SettingsDAL.2.cs, DocumentTemplateDAL.cs, the mail jobs) reads and writes this table too.
+-- (SettingsDAL.AppEnvironment.cs, DocumentTemplateDAL.cs, the mail jobs) reads and writes this table too.
 CREATE TABLE HRMS_DocumentTemplate (
     DocumentTemplateId int IDENTITY(1,1) PRIMARY KEY,
     DocumentTemplateName nvarchar(200),

@@ -1,4 +1,4 @@
--- Self-service portal: OKRs and helpdesk tickets (EmployeeDAL.45.cs, EmployeeDAL.46.cs).
+-- Self-service portal: OKRs and helpdesk tickets (EmployeeDAL.OKRAchievements.cs, EmployeeDAL.HelpdeskTickets.cs).
 
 -- OKRs: objectives, their key results and periods; the key results given to an employee with a target.
 CREATE TABLE Onboarding_Objective (

@@ -1,6 +1,6 @@
 -- Self-service portal, employee profile and candidate portal (ProfileController, BasicDetailsController,
 -- CandidatePortal, OnboardingProcess, CandidateUploadDocument, MyBroadCastMessage): the columns of the profile
--- sections (the fields of their ClassObj classes, EmployeeProfile.84.cs) and the tables the resignation reads.
+-- sections (the fields of their ClassObj classes, EmployeeProfile.SectionFields.cs) and the tables the resignation reads.
 
 ALTER TABLE proll_EmployeeAddress ADD AddressType nvarchar(50);
 ALTER TABLE proll_EmployeeAddress ADD Address nvarchar(500);

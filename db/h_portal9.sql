@@ -1,6 +1,6 @@
 -- Self-service portal, payroll requests: expense advances against an approved trip and the receipts submitted
 -- against them (AdvanceExpenseClaimDetailsController, EmployeeAdvanceExpenseClaimManagement). Columns as the
--- upgrade step in LoginDAL.2.cs creates them, with the ones the portal reads and writes since.
+-- upgrade step in LoginDAL.SchemaUpgrades.cs creates them, with the ones the portal reads and writes since.
 
 CREATE TABLE PRoll_EmployeeExpenseAdvance (
     EmployeeExpenseAdvanceId int IDENTITY(1,1) PRIMARY KEY,
