@@ -1,4 +1,4 @@
--- Data-collector service (033_WindowsService1): the settings rows and tables its scheduler and jobs read that
+-- Data-collector service (WindowsService1): the settings rows and tables its scheduler and jobs read that
 -- schema.sql and the other db/*.sql files do not have.
 
 -- The scheduler turns every last-run text into a date on each tick ("Last Run at " taken off) and joins it with the

@@ -1,4 +1,4 @@
--- Data-collector service (033_WindowsService1) mail jobs: the tables and columns they read that the other db/*.sql
+-- Data-collector service (WindowsService1) mail jobs: the tables and columns they read that the other db/*.sql
 -- files do not have.
 
 -- Columns of the daily attendance mail (mail-all) and of the late/early and absent memos, one row each; Field holds

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Serves one web app on 127.0.0.1:<port>: fastcgi-mono-server4 (Mono's ASP.NET) on a unix socket, behind nginx.
-#   scripts/serve.sh <web root> <port>          start (e.g. scripts/serve.sh 025_SmartOfficeWebAPIControllers/web 8091)
+#   scripts/serve.sh <web root> <port>          start (e.g. scripts/serve.sh SmartOfficeWebAPI/web 8091)
 #   scripts/serve.sh <web root> <port> stop     stop the two servers started for that web root and port
 # The nginx configuration, pid files, temp folders and logs are written under run/<app>-<port>/ (git-ignored).
 set -euo pipefail

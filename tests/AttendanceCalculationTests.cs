@@ -153,7 +153,7 @@ namespace Tests
         [Fact]
         public void AnEmployeeImportedWithACategoryOfItsOwnIsCalculated()
         {
-            // 029: a category the import does not know is made with the import's defaults.
+            // App_Web_importemployeedetails: a category the import does not know is made with the import's defaults.
             var ht = new Hashtable
             {
                 { "EmployeeCode", "E9109" }, { "EmployeeName", "Employee 9109" }, { "EmployeeCodeInDevice", "9109" }, { "Company", "Default" },

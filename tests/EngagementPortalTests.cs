@@ -13,8 +13,8 @@ using static Tests.AttendanceLeavePortalTests;
 namespace Tests
 {
     /// <summary>
-    /// The portal's trainings, surveys, performance reviews, OKRs, helpdesk tickets and onboarding checklists (030
-    /// controllers of jobs 63-73) through the data access they call; the survey answers through the controller itself,
+    /// The portal's trainings, surveys, performance reviews, OKRs, helpdesk tickets and onboarding checklists (their
+    /// controllers) through the data access they call; the survey answers through the controller itself,
     /// whose action scores them. Each test makes its own manager and reportee (codes P10xx).
     /// </summary>
     public class EngagementPortalTests

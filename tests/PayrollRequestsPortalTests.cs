@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The portal's payroll pages (030: YTD summary, IT projection and statement, tax declarations, FBP, salary advances,
+    /// The portal's payroll pages (YTD summary, IT projection and statement, tax declarations, FBP, salary advances,
     /// expense claims and advances, travel requests) through the managers their actions call, on rows the tests enter:
     /// employees 95xx, the financial year 2034-35, masters named "T95".
     /// </summary>

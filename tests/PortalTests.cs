@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The self-service portal (030, LoginController.EmployeeLogin) through the data access it calls: the licence rule,
+    /// The self-service portal (LoginController.EmployeeLogin) through the data access it calls: the licence rule,
     /// the employee found by login name and the password posted base64-encoded (employees 81xx).
     /// </summary>
     public class PortalTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The self-service portal's own pages (030: Login, MainPage, BasicDetails, Profile, MyBroadCastMessage, MyHub) and
+    /// The self-service portal's own pages (Login, MainPage, BasicDetails, Profile, MyBroadCastMessage, MyHub) and
     /// the candidate portal (CandidatePortal, OnboardingProcess, CandidateUploadDocument), through the data access the
     /// controllers call (employees 87xx, candidates named Cand87xx).
     /// </summary>

@@ -129,7 +129,7 @@ namespace Tests
         [Fact]
         public void TheEmployeeDetailsReportPageShowsTheBloodGroupOfTheEmployeesOfTheChosenDesignation()
         {
-            // 020: "Filter Employee" with designation Surveyor chosen, then Generate
+            // EmployeeDetailsReport: "Filter Employee" with designation Surveyor chosen, then Generate
             if (new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from Designations where DesignationId=4101") == 0)
                 Execute("INSERT INTO Designations (DesignationId, DesignationCode, DesignationsName, RecordStatus) VALUES (4101, 'SRV', 'Surveyor', 1)");
             AddEmployee(4101);

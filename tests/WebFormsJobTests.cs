@@ -43,7 +43,7 @@ namespace Tests
         [Fact]
         public void ImportEmployeeDetailsAddsTheEmployeeWithItsMastersAndAuditRow()
         {
-            // 029: the row as the page builds it from the CSV line
+            // App_Web_importemployeedetails: the row as the page builds it from the CSV line
             // WF20,Meera Nair,8620,Default,Stores,Plant2,Clerk,G3,T3,Default,Contract,Female,2032-02-01,2032-08-01,1994-05-06,,,,,Working,,,,
             var ht = new Hashtable
             {
@@ -67,7 +67,7 @@ namespace Tests
         [Fact]
         public void ImportEmployeeLeaveBalanceAddsToTheBalanceOrOverridesIt()
         {
-            // 007: CL column of two imports for WF01, the second with "Override" ticked, then a third without it
+            // ImportEmployeeLeaveBalance: CL column of two imports for WF01, the second with "Override" ticked, then a third without it
             var dal = new EmployeeLeaveEntryDAL();
             dal.ImportEmployeeLeaveBalanceByEmployeeId("8601", "861", 10, "2033", false, true);
             Assert.Equal("10", Balance(8601, 861));
@@ -83,7 +83,7 @@ namespace Tests
         [Fact]
         public void AssignLeaveToSelectedEmployeesChargesTheWorkingDaysOnly()
         {
-            // 016: CL from Friday 11 to Monday 14 March 2033 (Sunday off, Monday a holiday) for WF02 and WF03
+            // AssignEmployeeLeaveEntry: CL from Friday 11 to Monday 14 March 2033 (Sunday off, Monday a holiday) for WF02 and WF03
             SetBalance(8602, 861, 10);
             SetBalance(8603, 861, 10);
             string strResult = AssignAsThePageDoes(new[] { 8602, 8603 }, 861, "2033-03-11", "2033-03-14", "1.00", true);
@@ -97,7 +97,7 @@ namespace Tests
         [Fact]
         public void EditLeaveEntryGivesBackTheOldDaysAndChargesTheNewOnes()
         {
-            // 002: WF04's approved CL of Tue 1 - Thu 3 March becomes a half day on Friday 4 March
+            // EditEmployeeLeaveEntry: WF04's approved CL of Tue 1 - Thu 3 March becomes a half day on Friday 4 March
             SetBalance(8604, 861, 10);
             AssignAsThePageDoes(new[] { 8604 }, 861, "2033-03-01", "2033-03-03", "1.00", true);
             Assert.Equal("7", Balance(8604, 861));
@@ -116,7 +116,7 @@ namespace Tests
         [Fact]
         public void ImportedLeaveRowsAreStoredAndOnlyApprovedOnesCharged()
         {
-            // 019: WF05,1,WCL,2033-04-04,2033-04-05,true,admin,fever,ill,All  and  WF05,.5,WCL,2033-04-06,2033-04-06,false,,errand,personal,Session1
+            // ImportEmployeeLeaveEntries: WF05,1,WCL,2033-04-04,2033-04-05,true,admin,fever,ill,All  and  WF05,.5,WCL,2033-04-06,2033-04-06,false,,errand,personal,Session1
             SetBalance(8605, 861, 5);
             var type = new LeaveTypeDAL().GetLeaveTypeDetailsByLeaveTypecode("WCL");
             Assert.Equal(861, type.LeaveTypeId);
@@ -130,7 +130,7 @@ namespace Tests
         [Fact]
         public void PendingApprovalListsAppliedLeaveAndApprovingItChargesTheBalance()
         {
-            // 021: WF06 applied for CL on Thursday 7 April; the administrator approves it
+            // PendingApproval: WF06 applied for CL on Thursday 7 April; the administrator approves it
             SetBalance(8606, 861, 5);
             AssignAsThePageDoes(new[] { 8606 }, 861, "2033-04-07", "2033-04-07", "1", false);
             var dal = new EmployeeLeaveEntryDAL();
@@ -149,7 +149,7 @@ namespace Tests
         [Fact]
         public void CompOffBalanceIsRecountedAndAppliedCompOffUsesThePresentDay()
         {
-            // 031 then 023: WF07 worked on Sunday 6 March (full) and Sunday 13 March (half), both approved. The recount
+            // UpdateCompoffBalance then ApplyEmployeeCompOffEntry: WF07 worked on Sunday 6 March (full) and Sunday 13 March (half), both approved. The recount
             // looks at the day's attendance row, so the attendance must have a table for the month: the single table here.
             Execute("UPDATE MasterSettings SET IsSingleAttTable = 1");
             try { CompOffJobs(); }
@@ -182,7 +182,7 @@ namespace Tests
         [Fact]
         public void SeparateEmployeeCodeSplitsTheCodeIntoItsTextAndNumber()
         {
-            // 018
+            // seprateemployeecode
             Execute("UPDATE Employees SET EmployeeCode = 'WFX0042', StringCode = NULL, NumericCode = NULL WHERE EmployeeId = 8612");
             new EmployeeDAL().SegregateEmployeeCodeWithStringCode();
             Assert.Equal("WFX|42", Scalar("SELECT StringCode || '|' || NumericCode FROM Employees WHERE EmployeeId = 8612"));
@@ -191,7 +191,7 @@ namespace Tests
         [Fact]
         public void DeviceCommandsAreQueuedForTheSerialNumbersAndAnUnusedDeviceIsDeleted()
         {
-            // 014: reboot and get-all-logs for SN861 (a face terminal, Smart2), then a new unused terminal is deleted
+            // Devices: reboot and get-all-logs for SN861 (a face terminal, Smart2), then a new unused terminal is deleted
             var dal = new DeviceManagementOperationDAL();
             dal.RebootMachine("SN861");
             dal.GetAllLogRecords("SN861");
@@ -205,7 +205,7 @@ namespace Tests
         [Fact]
         public void ADeviceWithLogsIsRefusedAndOnConfirmationDeletedWithItsLogs()
         {
-            // 014: the refusal text the page answers with a confirmation, then HiddenButton's delete with the logs
+            // Devices: the refusal text the page answers with a confirmation, then HiddenButton's delete with the logs
             string strNow = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (863, 'Gate 863', 'G863', 'SN863', 'Smart2', 'In Device', 'Attendance', 1, 1)");
             TestDatabase.AddDeviceLog(863, strNow, "8610", strNow);
@@ -219,7 +219,7 @@ namespace Tests
         [Fact]
         public void DeletingAManualPunchRemovesItFromTheMonthTable()
         {
-            // 028: the manual punch (device 5) of WF08 on 9 May 2033 goes, the terminal punch stays
+            // employeesdevicelogs: the manual punch (device 5) of WF08 on 9 May 2033 goes, the terminal punch stays
             TestDatabase.AddDeviceLog(5, "2033-05-09 19:00", "8608", "2033-05-09 09:00:00");
             TestDatabase.AddDeviceLog(861, "2033-05-09 19:00", "8608", "2033-05-09 18:00:00");
             Assert.Equal("5,861", Scalar("SELECT group_concat(DeviceId) FROM (SELECT DeviceId FROM DeviceLogs_5_2033 WHERE UserId = '8608' ORDER BY LogDate)"));
@@ -232,7 +232,7 @@ namespace Tests
         [Fact]
         public void AMonthTableMadeByTheCalculationIsRepairedByTheFirstViewAndListedByTheNext()
         {
-            // 028: the calculation makes DeviceLogs_2_2033 without the location, approval and API columns the list reads
+            // employeesdevicelogs: the calculation makes DeviceLogs_2_2033 without the location, approval and API columns the list reads
             new CalculateAttendance("2033-02-15 00:00", "2033-02-15 23:59", "1", "8609", "8609").CalculateEmployeeAttendance("2033-02-15 00:00", "2033-02-15 23:59", "8609", false);
             TestDatabase.AddDeviceLog(861, "2033-02-15 19:00", "8609", "2033-02-15 09:00:00");
 
@@ -242,7 +242,7 @@ namespace Tests
         [Fact]
         public void SavingANewCategoryStoresItsWeeklyOffsAndGrace()
         {
-            // 001 with CategoryId 0
+            // AddEditCategoryDetails with CategoryId 0
             var ht = new Hashtable { { "CategoryId", "0" }, { "CategoryName", "Night Staff" }, { "CategorySName", "WFNIGHT" }, { "IsWeeklyOff1", 1 },
                 { "WeeklyOff1Day", "Sunday" }, { "IsWeeklyOff2", 1 }, { "WeeklyOff2Day", "Saturday" }, { "WeeklyOff2Days", "2,4," }, { "GraceTimeForLateComing", "10" } };
             Assert.Equal("Category Saved Successfully.", new CategoryDAL().AddorEditCategory(ht, ""));
@@ -254,7 +254,7 @@ namespace Tests
         [Fact]
         public void LocationIsAddedAndAnUnusedOneDeleted()
         {
-            // 004: id 0 adds; the delete handler passes the row's LocationId
+            // location: id 0 adds; the delete handler passes the row's LocationId
             var dal = new EmployeeDAL();
             Assert.Equal("Location Saved Successfully.", dal.AddLocation(0, "Branch Pune", "WFPUN", "18.52", "73.85", "200", "pune@example.com", "", 1));
             string strId = Scalar("SELECT LocationId FROM Locations WHERE LocationCode = 'WFPUN'");
@@ -298,7 +298,7 @@ namespace Tests
         [Fact]
         public void ReportingManagerAndTrainingParticipantAreRemoved()
         {
-            // 009 and 015 delete commands
+            // reportingmanagerlist and HRMS-ManageTrainingParticipant delete commands
             Execute("INSERT INTO EmployeeReportingManagers (EmployeeId, ReportingManagerId, UserId, ManagerLevel) VALUES (8612, 8611, 1, '1')");
             Execute("INSERT INTO EmployeeTraining (EmployeeId, TrainingId, Status) VALUES (8612, 0, 'Enrolled')");
             new EmployeeDAL().DeleteEmployeeReportingManager("8612", "8611");
@@ -309,7 +309,7 @@ namespace Tests
         [Fact]
         public void BioPasswordAndCardAreSavedForTheDeviceCode()
         {
-            // 022: first save adds the row on the first terminal, the second updates it
+            // EmployeeBioDetails: first save adds the row on the first terminal, the second updates it
             var dal = new DeviceDAL();
             dal.AddEmployeeBioPasswordandCardDetails("8610", "1234", "0099", "1", "");
             dal.AddEmployeeBioPasswordandCardDetails("8610", "4321", "0100", "2", "");
@@ -319,7 +319,7 @@ namespace Tests
         [Fact]
         public void EssOptionVisibilityIsSavedPerScreen()
         {
-            // 024
+            // ESSOptionSettings
             string strScreen = Scalar("SELECT ScreenName FROM VisibleInvisibleOpESS ORDER BY VisibleInvisibleOpESSId LIMIT 1");
             new SettingsDAL().UpdateESSOptionRowScaler("VisibleInvisibleOpESS", strScreen, "0");
             Assert.Equal("0", Scalar("SELECT IsVisible FROM VisibleInvisibleOpESS WHERE ScreenName = '" + strScreen + "'"));
@@ -330,7 +330,7 @@ namespace Tests
         [Fact]
         public void ShiftImportAssignsTheShiftOfEachDayCode()
         {
-            // 026: WF11's cells "GS" on 3 and "none" on 4 January 2033
+            // importemployeeshiftmonthwise: WF11's cells "GS" on 3 and "none" on 4 January 2033
             string strShiftId = new ShiftDAL().GetShiftIdByShiftCode("GS");
             Assert.NotEqual("0", strShiftId);
             var dal = new EmployeeShiftDAL();
@@ -346,7 +346,7 @@ namespace Tests
         [Fact]
         public void LicencePageSavesThePartnerAndRefusesAKeyThatDoesNotValidate()
         {
-            // 027 (and the login page's licence dialog): partner first, then the key check
+            // editlicensekey (and the login page's licence dialog): partner first, then the key check
             new PartnerDAL().UpdatePartner("Acme", "p@acme.example", "1 Main St", "", "Acme Ltd", "9000000000", "", "", "");
             Assert.Equal("Acme|Acme Ltd|9000000000", Scalar("SELECT PartnerName || '|' || PartnerCompanyName || '|' || MobileNumber FROM Partner"));
             Assert.False(new LicenseDAL().ValidateLicenseKey("11-22-1010ABC-11DE-4660"));
@@ -414,7 +414,7 @@ namespace Tests
         [Fact]
         public void ADayAlreadyOnApprovedLeaveIsFoundByTheDuplicateCheck()
         {
-            // 016 checks each day of a full-day leave; the check matches an approved entry of that one day
+            // AssignEmployeeLeaveEntry checks each day of a full-day leave; the check matches an approved entry of that one day
             SetBalance(8612, 861, 10);
             AssignAsThePageDoes(new[] { 8612 }, 861, "2033-10-04", "2033-10-04", "1.00", true);
             AssignAsThePageDoes(new[] { 8612 }, 861, "2033-10-06", "2033-10-06", "1.00", false);
@@ -536,7 +536,7 @@ namespace Tests
         [Fact]
         public void TheMonthsPunchesAreExportedToCsvWithAnEmptyRemark()
         {
-            // 028 on the served site: a downloaded punch of November 2035 (no remark), exported from the grid's command row
+            // employeesdevicelogs on the served site: a downloaded punch of November 2035 (no remark), exported from the grid's command row
             Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, DeviceType, CompanyId, DeviceLocation) VALUES (8661, 'Gate 8661', 'G8661', 'SN8661', 'Smart2', 'In Device', 'Attendance', 1, 1)");
             TestDatabase.AddDeviceLog(8661, "2035-11-05 19:00", "8601", "2035-11-05 09:00:00");
             var objSite = WebFormsSite.SignIn();
@@ -551,7 +551,7 @@ namespace Tests
         [Fact]
         public void DeviceUsersPageListsTheUsersOfTheLinkedDevice()
         {
-            // 014's "Users in Device" link of terminal 8651: WF01 is on it, WF02 on terminal 8652
+            // the Devices page's "Users in Device" link of terminal 8651: WF01 is on it, WF02 on terminal 8652
             Execute("INSERT INTO EmployeesBio (EmployeeCodeInDevice, EmployeeName, Privilege, DeviceId, BioId, CardNumber) VALUES ('8601', 'WF ONE', '0', 8651, '0', ''), ('8602', 'WF TWO', '0', 8652, '0', '')");
 
             string strPage = WebFormsSite.SignIn().Get("DeviceUsersWithAttPhoto.aspx?DeviceId=8651&SerialNumber=SN8651&DeviceModel=Smart2&DeviceSeries=");
@@ -564,7 +564,7 @@ namespace Tests
         [Fact]
         public void EditDevicePageSavesTheIpAddressAndRefusesAnEmptySerialNumber()
         {
-            // 014's Edit link of terminal 8653: a new IP address is saved with its other columns kept, then an empty serial is refused
+            // the Devices page's Edit link of terminal 8653: a new IP address is saved with its other columns kept, then an empty serial is refused
             Execute("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber, DeviceModel, DeviceDirection, ConnectionType, IpAddress, CompanyId, DeviceLocation) VALUES (8653, 'Gate 8653', 'G8653', 'SN8653', 'Smart2', 'In Device', 'TCP / IP', '10.0.0.53', 1, 1)");
             var objSite = WebFormsSite.SignIn();
             Assert.Contains("10.0.0.53", objSite.Get("AddEditDevice.aspx?DeviceId=8653"));
@@ -580,7 +580,7 @@ namespace Tests
         [Fact]
         public void AnExpiredPasswordIsChangedOnChangePasswordAndTheNextSignInReachesMain()
         {
-            // 011: under the strong password policy a user without a password change of the last 30 days is sent to ChangePassword
+            // Default: under the strong password policy a user without a password change of the last 30 days is sent to ChangePassword
             Execute("INSERT INTO SystemUsers (UserId, IsAdmin, LoginName, LoginPassword, RecordStatus) VALUES (8641, 1, 'wfpw', '" + CommonFunction.Encrypt("Old@1234") + "', 1)");
             object objPolicy = Db.eTime_ExecuteScalar("SELECT IsStrongPasswordPolicy FROM MasterSettings", ""), objAge = Db.eTime_ExecuteScalar("SELECT PasswordAge FROM MasterSettings", "");
             Execute("UPDATE MasterSettings SET IsStrongPasswordPolicy = 1, PasswordAge = 30");
@@ -602,7 +602,7 @@ namespace Tests
         [Fact]
         public void TheMonthlyReportRunsForTheEmployeesTickedOnFilterEmployees()
         {
-            // 012: "Select Multiple Employees", WF31 and WF33 ticked, then the report of this month recalculated
+            // MonthlyAttendanceReport: "Select Multiple Employees", WF31 and WF33 ticked, then the report of this month recalculated
             for (int intId = 8631; intId <= 8633; intId++)
             {
                 Execute("INSERT INTO Employees (EmployeeId, EmployeeCode, EmployeeName, EmployeeCodeInDevice, StringCode, NumericCode, CompanyId, DepartmentId, CategoryId, Location, Designation, Grade, Team, EmployementType, Gender, DOJ, DOC, DOR, Status, RecordStatus, HolidayGroup, ShiftType) VALUES ("
@@ -625,14 +625,14 @@ namespace Tests
         [Fact]
         public void TheExportPageOpenedWithoutAReportAsksForTheReportAgain()
         {
-            // 035: the import pages send the browser here for their error file; opened again in a new session it has none
+            // ExcelExportreport: the import pages send the browser here for their error file; opened again in a new session it has none
             Assert.Contains("The report is no longer available. Please run the report again.", WebFormsSite.SignIn().Get("Reports/ExcelExportReport.aspx"));
         }
 
         [Fact]
         public void LogOffEndsTheSessionAndShowsTheLoginPage()
         {
-            // 021: PendingApproval sends a user without a session here
+            // PendingApproval sends a user without a session here
             var objSite = WebFormsSite.SignIn();
             Assert.Equal("/Main.aspx", objSite.Url);
 
