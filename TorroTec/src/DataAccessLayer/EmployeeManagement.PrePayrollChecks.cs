@@ -94,12 +94,10 @@ namespace TorroTec.DataAccessLayer
         }
         public int GetReasonCodeByNameDetails(string Reason)
         {
-            int somename;
             // Matches the reason text exactly. ExecuteScalarInt decides what comes back when no
             // row matches.
             string Qry = "SELECT ReasonCode FROM   Proll_ZeroPayDaysESIReasonCodes WHERE  (Reason = '" + EscapeSqlValue(Reason) + "')  ";          
-             somename = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
-            return somename;
+            return SmartOfficePayroll_ExecuteScalarInt(Qry, "");
         }
 
         public List<TorroTec.Models.EsiReasonCodes> GetZeroPayDaysESIReasonCode()

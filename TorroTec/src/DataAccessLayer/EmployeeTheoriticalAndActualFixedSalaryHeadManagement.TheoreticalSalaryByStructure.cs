@@ -30,7 +30,7 @@ namespace TorroTec.DataAccessLayer
             System.Data.DataSet _dataset = new System.Data.DataSet();
             List<EmployeeTheoriticalEarningSalaryRates> lstEmployeeTheoriticalEarningSalaryRatess = new List<EmployeeTheoriticalEarningSalaryRates>();
             List<SalaryStructureHead> lstSalaryStructureHeades = new List<SalaryStructureHead>();
-            List<EmployeeTheoriticalFixedSalaryRateDetails> veturnBankRegister = new List<EmployeeTheoriticalFixedSalaryRateDetails>();
+            List<EmployeeTheoriticalFixedSalaryRateDetails> lstEmployeeTheoriticalFixedSalaryRateDetails = new List<EmployeeTheoriticalFixedSalaryRateDetails>();
 
             // OpenConnection is inside the try, so the finally block still runs CloseConnection if
             // opening or any query throws. Exceptions still reach the caller.
@@ -49,7 +49,7 @@ namespace TorroTec.DataAccessLayer
                 // Earning rates for every employee in the structure for the month. The date goes
                 // in as a #yyyy-MM-dd# literal, so a row matches only when its stored
                 // SalaryMonthYear equals that date.
-                var qWeb8 = String.Format("SELECT EmployeeFixedEarningSalaryRateDetailsId, " +
+                var EarningQuery = String.Format("SELECT EmployeeFixedEarningSalaryRateDetailsId, " +
                     "PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails.EmployeeId, Employees.CompanyId, Employees.DepartmentId, " +
                     "Employees.CategoryId,EmployeeCode,EmployeeName, DOJ, CategoryName, CategorySName, CompanySName, DepartmentSName, " +
                     "PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails.SalaryMonthYear, SalaryHeadAmount, PRoll_SalaryHeads.SalaryHeadId, SalaryHeadName " +
@@ -57,20 +57,20 @@ namespace TorroTec.DataAccessLayer
                     " Where  SalaryMonthYear=#{0}# and SalaryStructureId={1}", SalaryMonthYear.ToString("yyyy-MM-dd"), SalaryStructureId);
 
 
-                SmartOfficePayroll_FillDataTable(qWeb8, "", _table1, "");
+                SmartOfficePayroll_FillDataTable(EarningQuery, "", _table1, "");
 
 
                 // Same join shape as the earning query, run against the deduction rates table.
                 // SalaryHeadId, SalaryHeadName, SalaryHeadAmount and EmployeeId are read later by
                 // column name, so those names must not change.
-                var qWeb9 = String.Format("SELECT EmployeeFixedDeductionRateId, PRoll_EmployeeTheoriticalFixedDeductionRates.EmployeeId, Employees.CompanyId, Employees.DepartmentId,EmployeeCode,EmployeeName," +
+                var DeductionQuery = String.Format("SELECT EmployeeFixedDeductionRateId, PRoll_EmployeeTheoriticalFixedDeductionRates.EmployeeId, Employees.CompanyId, Employees.DepartmentId,EmployeeCode,EmployeeName," +
                     " Employees.CategoryId, DOJ, CategoryName, CategorySName, CompanySName, DepartmentSName, PRoll_EmployeeTheoriticalFixedDeductionRates.SalaryMonthYear, SalaryHeadAmount, " +
                     "PRoll_SalaryHeads.SalaryHeadId, PRoll_SalaryHeads.SalaryHeadName FROM PRoll_SalaryHeads INNER JOIN ((((PRoll_EmployeeTheoriticalFixedDeductionRates INNER JOIN Employees ON " +
                     "PRoll_EmployeeTheoriticalFixedDeductionRates.EmployeeId = Employees.EmployeeId) INNER JOIN Categories ON Employees.CategoryId = Categories.CategoryId) INNER JOIN " +
                     "Companies ON Employees.CompanyId = Companies.CompanyId) INNER JOIN Departments ON Employees.DepartmentId = Departments.DepartmentId) ON PRoll_SalaryHeads.SalaryHeadId = " +
                     "PRoll_EmployeeTheoriticalFixedDeductionRates.SalaryHeadId Where  SalaryMonthYear=#{0}#  and SalaryStructureId={1}", SalaryMonthYear.ToString("yyyy-MM-dd"), SalaryStructureId);
 
-                SmartOfficePayroll_FillDataTable(qWeb9, "", _table2, "");
+                SmartOfficePayroll_FillDataTable(DeductionQuery, "", _table2, "");
 
 
                 // The Add order fixes the indexes read next: 0 is the structure heads, 1 the
@@ -338,7 +338,7 @@ namespace TorroTec.DataAccessLayer
 
 
 
-                        veturnBankRegister.Add(objEmployeeTheoriticalFixedSalaryRateDetails);
+                        lstEmployeeTheoriticalFixedSalaryRateDetails.Add(objEmployeeTheoriticalFixedSalaryRateDetails);
                     }
                 }
 
@@ -354,7 +354,7 @@ namespace TorroTec.DataAccessLayer
 
                 CloseConnection();
             }
-            return veturnBankRegister;
+            return lstEmployeeTheoriticalFixedSalaryRateDetails;
         }
         #endregion
     }

@@ -107,10 +107,10 @@ namespace TorroTec.DataAccessLayer
             foreach (DataRow drow in distinctEAheads.Rows)
             {
                 DataRow[] forEId = earningsheads.Select("SalaryHeadName='" + drow["SalaryHeadName"].ToString().Replace("'", "''") + "'");
-                EmployeeYTDSummary empSacl = new EmployeeYTDSummary();
-                empSacl.IsEarningComponent = true;
-                empSacl.SalaryHeadId = Convert.ToInt32(forEId[0]["SalaryHeadId"]);
-                empSacl.SalaryHeadName = Convert.ToString(forEId[0]["SalaryHeadName"]);
+                EmployeeYTDSummary empYTDSummary = new EmployeeYTDSummary();
+                empYTDSummary.IsEarningComponent = true;
+                empYTDSummary.SalaryHeadId = Convert.ToInt32(forEId[0]["SalaryHeadId"]);
+                empYTDSummary.SalaryHeadName = Convert.ToString(forEId[0]["SalaryHeadName"]);
                 DataTable mydataTble = forEId.CopyToDataTable();
                 //get the months of the year which is in the results and assign the value
                 fromDate = CommonFunction.GetFinancialYearBeginDateByYear_DateTime(FinancialYear);
@@ -122,83 +122,83 @@ namespace TorroTec.DataAccessLayer
                     var resOut = mydataTble.Select("SalaryMonthYear='" + fromDate.ToString("yyyy-MM-dd") + "'").FirstOrDefault();
                     if (counter == 1)
                     {
-                        empSacl.Month1TotalAmount = 0;
+                        empYTDSummary.Month1TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month1TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month1TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 2)
                     {
-                        empSacl.Month2TotalAmount = 0;
+                        empYTDSummary.Month2TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month2TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month2TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 3)
                     {
-                        empSacl.Month3TotalAmount = 0;
+                        empYTDSummary.Month3TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month3TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month3TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 4)
                     {
-                        empSacl.Month4TotalAmount = 0;
+                        empYTDSummary.Month4TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month4TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month4TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 5)
                     {
-                        empSacl.Month5TotalAmount = 0;
+                        empYTDSummary.Month5TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month5TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month5TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 6)
                     {
-                        empSacl.Month6TotalAmount = 0;
+                        empYTDSummary.Month6TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month6TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month6TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 7)
                     {
-                        empSacl.Month7TotalAmount = 0;
+                        empYTDSummary.Month7TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month7TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month7TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 8)
                     {
-                        empSacl.Month8TotalAmount = 0;
+                        empYTDSummary.Month8TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month8TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month8TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 9)
                     {
-                        empSacl.Month9TotalAmount = 0;
+                        empYTDSummary.Month9TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month9TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month9TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 10)
                     {
-                        empSacl.Month10TotalAmount = 0;
+                        empYTDSummary.Month10TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month10TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month10TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 11)
                     {
-                        empSacl.Month11TotalAmount = 0;
+                        empYTDSummary.Month11TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month11TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month11TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 12)
                     {
-                        empSacl.Month12TotalAmount = 0;
+                        empYTDSummary.Month12TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month12TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month12TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     counter++;
                 }
 
-                empSacl.TotalAmount = empSacl.Month1TotalAmount + empSacl.Month2TotalAmount + empSacl.Month3TotalAmount + empSacl.Month4TotalAmount +
-                    empSacl.Month5TotalAmount + empSacl.Month6TotalAmount + empSacl.Month7TotalAmount + empSacl.Month8TotalAmount + empSacl.Month9TotalAmount +
-                    empSacl.Month10TotalAmount + empSacl.Month11TotalAmount + empSacl.Month12TotalAmount;
-                employeeTAHeads_.Add(empSacl);
+                empYTDSummary.TotalAmount = empYTDSummary.Month1TotalAmount + empYTDSummary.Month2TotalAmount + empYTDSummary.Month3TotalAmount + empYTDSummary.Month4TotalAmount +
+                    empYTDSummary.Month5TotalAmount + empYTDSummary.Month6TotalAmount + empYTDSummary.Month7TotalAmount + empYTDSummary.Month8TotalAmount + empYTDSummary.Month9TotalAmount +
+                    empYTDSummary.Month10TotalAmount + empYTDSummary.Month11TotalAmount + empYTDSummary.Month12TotalAmount;
+                employeeTAHeads_.Add(empYTDSummary);
             }
 
             //Deduction
@@ -206,10 +206,10 @@ namespace TorroTec.DataAccessLayer
             foreach (DataRow drow in distinctDAheads.Rows)
             {
                 DataRow[] forEId = deductionheads.Select("SalaryHeadName='" + drow["SalaryHeadName"].ToString().Replace("'", "''") + "'");
-                EmployeeYTDSummary empSacl = new EmployeeYTDSummary();
-                empSacl.IsEarningComponent = false;
-                empSacl.SalaryHeadId = Convert.ToInt32(forEId[0]["SalaryHeadId"]);
-                empSacl.SalaryHeadName = Convert.ToString(forEId[0]["SalaryHeadName"]);
+                EmployeeYTDSummary empYTDSummary = new EmployeeYTDSummary();
+                empYTDSummary.IsEarningComponent = false;
+                empYTDSummary.SalaryHeadId = Convert.ToInt32(forEId[0]["SalaryHeadId"]);
+                empYTDSummary.SalaryHeadName = Convert.ToString(forEId[0]["SalaryHeadName"]);
                 DataTable mydataTble = forEId.CopyToDataTable();
                 //get the months of the year which is in the results and assign the value
                 fromDate = CommonFunction.GetFinancialYearBeginDateByYear_DateTime(FinancialYear);
@@ -221,83 +221,83 @@ namespace TorroTec.DataAccessLayer
                     var resOut = mydataTble.Select("SalaryMonthYear='" + fromDate.ToString("yyyy-MM-dd") + "'").FirstOrDefault();
                     if (counter == 1)
                     {
-                        empSacl.Month1TotalAmount = 0;
+                        empYTDSummary.Month1TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month1TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month1TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 2)
                     {
-                        empSacl.Month2TotalAmount = 0;
+                        empYTDSummary.Month2TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month2TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month2TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 3)
                     {
-                        empSacl.Month3TotalAmount = 0;
+                        empYTDSummary.Month3TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month3TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month3TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 4)
                     {
-                        empSacl.Month4TotalAmount = 0;
+                        empYTDSummary.Month4TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month4TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month4TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 5)
                     {
-                        empSacl.Month5TotalAmount = 0;
+                        empYTDSummary.Month5TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month5TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month5TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 6)
                     {
-                        empSacl.Month6TotalAmount = 0;
+                        empYTDSummary.Month6TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month6TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month6TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 7)
                     {
-                        empSacl.Month7TotalAmount = 0;
+                        empYTDSummary.Month7TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month7TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month7TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 8)
                     {
-                        empSacl.Month8TotalAmount = 0;
+                        empYTDSummary.Month8TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month8TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month8TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 9)
                     {
-                        empSacl.Month9TotalAmount = 0;
+                        empYTDSummary.Month9TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month9TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month9TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 10)
                     {
-                        empSacl.Month10TotalAmount = 0;
+                        empYTDSummary.Month10TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month10TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month10TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 11)
                     {
-                        empSacl.Month11TotalAmount = 0;
+                        empYTDSummary.Month11TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month11TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month11TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     if (counter == 12)
                     {
-                        empSacl.Month12TotalAmount = 0;
+                        empYTDSummary.Month12TotalAmount = 0;
                         if (resOut != null)
-                            empSacl.Month12TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
+                            empYTDSummary.Month12TotalAmount = Convert.ToDecimal(resOut["SalaryHeadAmount"]);
                     }
                     counter++;
                 }
 
-                empSacl.TotalAmount = empSacl.Month1TotalAmount + empSacl.Month2TotalAmount + empSacl.Month3TotalAmount + empSacl.Month4TotalAmount +
-                    empSacl.Month5TotalAmount + empSacl.Month6TotalAmount + empSacl.Month7TotalAmount + empSacl.Month8TotalAmount + empSacl.Month9TotalAmount + empSacl.Month10TotalAmount +
-                    empSacl.Month11TotalAmount + empSacl.Month12TotalAmount;
-                employeeTAHeads_.Add(empSacl);
+                empYTDSummary.TotalAmount = empYTDSummary.Month1TotalAmount + empYTDSummary.Month2TotalAmount + empYTDSummary.Month3TotalAmount + empYTDSummary.Month4TotalAmount +
+                    empYTDSummary.Month5TotalAmount + empYTDSummary.Month6TotalAmount + empYTDSummary.Month7TotalAmount + empYTDSummary.Month8TotalAmount + empYTDSummary.Month9TotalAmount + empYTDSummary.Month10TotalAmount +
+                    empYTDSummary.Month11TotalAmount + empYTDSummary.Month12TotalAmount;
+                employeeTAHeads_.Add(empYTDSummary);
             }
 
             return employeeTAHeads_;
@@ -322,110 +322,110 @@ namespace TorroTec.DataAccessLayer
                     empAnnualOb.SalaryMonthYear = (FinancialYear + 1).ToString() + "-" + (i - 9).ToString() + "-01";
 
 
-                foreach (var cawtAr in totEAmnt)
+                foreach (var headTotal in totEAmnt)
                 {
-                    EmployeeYTDSummaryMonthly empAnnualOst = new EmployeeYTDSummaryMonthly();
+                    EmployeeYTDSummaryMonthly empAnnualMonthly = new EmployeeYTDSummaryMonthly();
                     if (i == 1)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month1TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month1TotalAmount;
+                        lst.Add(empAnnualMonthly);
                         TotalYearlyEarningDeduction TAdmin = new TotalYearlyEarningDeduction();
-                        TAdmin.SalaryHeadId = cawtAr.SalaryHeadId;
-                        TAdmin.SalaryHeadName = cawtAr.SalaryHeadName;
-                        TAdmin.TotalAmount = cawtAr.TotalAmount;
-                        TAdmin.IsEarningComponent = cawtAr.IsEarningComponent;
+                        TAdmin.SalaryHeadId = headTotal.SalaryHeadId;
+                        TAdmin.SalaryHeadName = headTotal.SalaryHeadName;
+                        TAdmin.TotalAmount = headTotal.TotalAmount;
+                        TAdmin.IsEarningComponent = headTotal.IsEarningComponent;
                         adminList.Add(TAdmin);
                     }
                     if (i == 2)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month2TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month2TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 3)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month3TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month3TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 4)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month4TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month4TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 5)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month5TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month5TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 6)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month6TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month6TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 7)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month7TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month7TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 8)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month8TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month8TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 9)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month9TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month9TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 10)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month10TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month10TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 11)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month11TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month11TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                     if (i == 12)
                     {
-                        empAnnualOst.SalaryHeadName = cawtAr.SalaryHeadName;
-                        empAnnualOst.SalaryHeadId = cawtAr.SalaryHeadId;
-                        empAnnualOst.IsEarningComponent = cawtAr.IsEarningComponent;
-                        empAnnualOst.SalaryHeadAmount = cawtAr.Month12TotalAmount;
-                        lst.Add(empAnnualOst);
+                        empAnnualMonthly.SalaryHeadName = headTotal.SalaryHeadName;
+                        empAnnualMonthly.SalaryHeadId = headTotal.SalaryHeadId;
+                        empAnnualMonthly.IsEarningComponent = headTotal.IsEarningComponent;
+                        empAnnualMonthly.SalaryHeadAmount = headTotal.Month12TotalAmount;
+                        lst.Add(empAnnualMonthly);
                     }
                 }
                 empAnnualOb.EmployeeYTDSummaryMonthlyList = lst;

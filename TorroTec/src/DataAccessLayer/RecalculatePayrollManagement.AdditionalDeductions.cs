@@ -134,8 +134,8 @@ namespace TorroTec.DataAccessLayer
                         formula = formula.Replace("{No Of Months Service Completed}", months.ToString());
                         formula = formula.Replace("{Salary Calendar Days}", SalaryCalendayDays.ToString());
                         NCalc.Expression ee = new NCalc.Expression(formula);
-                        object ggg = ee.Evaluate();
-                        decimal tt = Convert.ToDecimal(ggg);
+                        object EvaluatedValue = ee.Evaluate();
+                        decimal tt = Convert.ToDecimal(EvaluatedValue);
                         // Convert.ToInt64 rounds to the nearest integer with ties to even, so
                         // 1250.5 is stored as 1250, while PTAmount below keeps the unrounded
                         // value.
@@ -190,12 +190,12 @@ namespace TorroTec.DataAccessLayer
                                     // table counts as 0, except PT, which uses the current
                                     // PTAmount.
                                     DataRow ss = objtmpPRoll_EmployeeActualEarningSalaryHeadsWithoutFBP.Select("SalaryHeadId=" + SalaryHeadId).FirstOrDefault();
-                                    decimal abc1 = 0;
+                                    decimal HeadAmount = 0;
                                     if (ss != null)
-                                        abc1 = Convert.ToDecimal(ss["ActualEarningAmount"]);
+                                        HeadAmount = Convert.ToDecimal(ss["ActualEarningAmount"]);
                                     else if (SalaryHeadName == "PT")
-                                        abc1 = PTAmount;
-                                    TotalValue += abc1;
+                                        HeadAmount = PTAmount;
+                                    TotalValue += HeadAmount;
                                 }
                                 sql1 = "Select PTGrossAmount from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + EmployeeId + " and SalaryMonthYear = #" + StartDate.ToString("yyyy-MM-dd") + "#";
                                 decimal pt1 = SmartOfficePayroll_ExecuteScalarDecimal(sql1, "");
@@ -219,9 +219,9 @@ namespace TorroTec.DataAccessLayer
                         formula = formula.Replace("{TotalEarned{PT}}", TotalPTAmount.ToString());
                         writelog("Additional Deduction Formula Total Earned - " + formula);
                         NCalc.Expression ee = new NCalc.Expression(formula);
-                        object ggg = ee.Evaluate();
-                        decimal tt2 = Convert.ToDecimal(ggg);
-                        tatalearned += Convert.ToDecimal(ggg);
+                        object EvaluatedValue = ee.Evaluate();
+                        decimal tt2 = Convert.ToDecimal(EvaluatedValue);
+                        tatalearned += Convert.ToDecimal(EvaluatedValue);
                     }
                     #endregion
                     TotalPTGrossAmount = 0; TotalPTAmount = 0;
@@ -304,9 +304,9 @@ namespace TorroTec.DataAccessLayer
                             {
                                 writelog("Additional Deduction Formula - " + formula);
                                 NCalc.Expression ee = new NCalc.Expression(formula);
-                                object ggg = ee.Evaluate();
-                                decimal tt = Convert.ToDecimal(ggg);
-                                tatalearned += Convert.ToDecimal(ggg);
+                                object EvaluatedValue = ee.Evaluate();
+                                decimal tt = Convert.ToDecimal(EvaluatedValue);
+                                tatalearned += Convert.ToDecimal(EvaluatedValue);
                             }
                             sql1 = "Select PTGrossAmount from PRoll_ActualEmployeePF_ESI_PT_Deductions where EmployeeId=" + EmployeeId + " and SalaryMonthYear = #" + StartDate.ToString("yyyy-MM-dd") + "#";
                             decimal pt1 = SmartOfficePayroll_ExecuteScalarDecimal(sql1, "");

@@ -24,8 +24,8 @@ namespace TorroTec.DataAccessLayer
             decimal CurrentMonthLoanRecover = 0;
             decimal MDeduction = 0;
             string SqlStr = null;
-            bool demometerPassed;
-            string demometerMessage;
+            bool IsEarningEnoughForAdvance;
+            string NegativeSalarySql;
             decimal InitialGrossTotal;
             decimal InitialTotalAdvance;
             if (objtmpPRoll_EmployeeActualEarningSalaryHeadsWithoutFBP != null && objtmpPRoll_EmployeeActualEarningSalaryHeadsWithoutFBP.Rows.Count > 0)
@@ -77,16 +77,16 @@ namespace TorroTec.DataAccessLayer
             foreach (DataRow dr in objtmpPRoll_EmployeeAdvancePaymentDetails.Rows)
                 InitialTotalAdvance = InitialTotalAdvance + (decimal)(Convert.ToInt64(dr["AmountToRecover"]));
             writelog("EmployeeEarningAmount is - " + InitialGrossTotal + " and AdvancePremiumamount is " + InitialTotalAdvance);
-            demometerPassed = true;
-            demometerMessage = "delete from Proll_EmployeeNegativeSalary where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonth + "#";
-            SmartOfficePayroll_ExecuteNonQuery (demometerMessage,"");
+            IsEarningEnoughForAdvance = true;
+            NegativeSalarySql = "delete from Proll_EmployeeNegativeSalary where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonth + "#";
+            SmartOfficePayroll_ExecuteNonQuery (NegativeSalarySql,"");
             if (InitialGrossTotal < InitialTotalAdvance)
             {
-                demometerMessage = "Insert into Proll_EmployeeNegativeSalary (EmployeeId,PayrollMonth,EmployeeEarningAmount,AdvancePremiumamount) values(" + EmployeeId + ",'" + SalaryMonth + "','" + InitialGrossTotal + "','" + InitialTotalAdvance + "')";
-                SmartOfficePayroll_ExecuteNonQuery (demometerMessage,"");
+                NegativeSalarySql = "Insert into Proll_EmployeeNegativeSalary (EmployeeId,PayrollMonth,EmployeeEarningAmount,AdvancePremiumamount) values(" + EmployeeId + ",'" + SalaryMonth + "','" + InitialGrossTotal + "','" + InitialTotalAdvance + "')";
+                SmartOfficePayroll_ExecuteNonQuery (NegativeSalarySql,"");
                 ReturnMessage = "Employee Earning is less than Employee Advance";
                 MDeduction = 0;
-                demometerPassed = false;
+                IsEarningEnoughForAdvance = false;
             }
 
             if (InitialGrossTotal < PF_EmployeeVolPFAmount)
@@ -246,7 +246,7 @@ namespace TorroTec.DataAccessLayer
             SqlStr = "update PRoll_EmployeeAdvancePaymentDetails set IsRecovered='false'  where RecoverMontYear=#" + SalaryMonth + "# and EmployeeId=" + EmployeeId;
             SmartOfficePayroll_ExecuteNonQuery (SqlStr,"");
 
-            if (EmployeeNetEarning >= 0 & demometerPassed == true)
+            if (EmployeeNetEarning >= 0 & IsEarningEnoughForAdvance == true)
             {
                 SqlStr = "select count(*) from PRoll_EmployeeAdvancePaymentDetails where IsRecovered='true' and  RecoverMontYear=#" + SalaryMonth + "# and EmployeeId=" + EmployeeId;
                 int IsExecuted = SmartOfficePayroll_ExecuteScalarInt (SqlStr,"");

@@ -247,10 +247,9 @@ namespace TorroTec.DataAccessLayer
                 if (IsZeroHRA == true)
                 {
                     FourtyPercentOfBDWithOutMetroTotal = 0;
-                    decimal tata = FourtyPercentOfBDWithOutMetroTotal;
-                    RentMinus10PerOfBasicDATotal = tata;
-                    HRAExemption = tata;
-                    RentPaid1 = tata;
+                    RentMinus10PerOfBasicDATotal = FourtyPercentOfBDWithOutMetroTotal;
+                    HRAExemption = FourtyPercentOfBDWithOutMetroTotal;
+                    RentPaid1 = FourtyPercentOfBDWithOutMetroTotal;
                     return Tuple.Create(RentPaid1, HRAExemption, ActualHRAReceivedTheoriticalTotal, RentMinus10PerOfBasicDATotal, FourtyPercentOfBDWithOutMetroTotal);
                 }
                 else

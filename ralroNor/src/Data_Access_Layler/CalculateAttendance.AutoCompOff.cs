@@ -35,10 +35,10 @@ namespace ralroNor.Data_Access_Layler
                 #region Employee Compoff Date Search
                 string filterExpressionCompOffAutoGrant = "CompOffGrantDate='" + objAttendanceLogs.ProcessAttDate + "'";
                 DataRow dr = Employee_EmployeeCompOffAutoGrant.Select(filterExpressionCompOffAutoGrant).FirstOrDefault();
-                double aeurdCompOff = 0;
+                double eligibleCompOff = 0;
                 if (dr != null)
                 {
-                    aeurdCompOff = Convert.ToDouble(dr["EligibleCompOff"]);
+                    eligibleCompOff = Convert.ToDouble(dr["EligibleCompOff"]);
                 }
                 #endregion
 
@@ -47,7 +47,7 @@ namespace ralroNor.Data_Access_Layler
 
                 // The stored grant is rewritten only when the eligible comp-off for the date has
                 // changed.
-                if (aeurdCompOff != objAttendanceLogs.CompOff)
+                if (eligibleCompOff != objAttendanceLogs.CompOff)
                 {
                     #region Employee Compoff data search
                     string filterExpressionEmployeeCompOffRequest = "WOP_HPDate='" + objAttendanceLogs.ProcessAttDate + "'";

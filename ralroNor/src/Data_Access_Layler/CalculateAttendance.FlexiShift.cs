@@ -418,15 +418,15 @@ namespace ralroNor.Data_Access_Layler
                         if (Outminute < 0 || Outminute < App_Category_GracetimeForEarlyGoing)
                         { Outminute = 0; }
 
-                        double iOTere = 0;
+                        double iOverTime = 0;
                         // Overtime is counted only under this formula; otherwise it stays zero.
                         // With a duration of 480 and 530 worked, overtime is 50, and WorkingHours
                         // is capped at 480.
                         if (iminutes > 0 && App_Category_OTFormula == "TotalDuration-ShiftDuration(Flexi Shift Only)")
 
                         {
-                            iOTere = iminutes - Convert.ToInt16(drAttendance["FlexiShiftDuration"]);
-                            if (iOTere < 0) { iOTere = 0; }
+                            iOverTime = iminutes - Convert.ToInt16(drAttendance["FlexiShiftDuration"]);
+                            if (iOverTime < 0) { iOverTime = 0; }
                         }
 
                         // A fractional worked minute is raised to 1, so a day with any time worked
@@ -434,11 +434,11 @@ namespace ralroNor.Data_Access_Layler
                         if (iminutes > 0 && iminutes < 1)
                         { iminutes = 1; }
 
-                        objAttendanceLogs.WorkingHours = (iOTere > 0 ? Convert.ToInt16(drAttendance["FlexiShiftDuration"]) : Convert.ToInt16(iminutes));
-                        objAttendanceLogs.OverTimeE = Convert.ToInt16(iOTere);
+                        objAttendanceLogs.WorkingHours = (iOverTime > 0 ? Convert.ToInt16(drAttendance["FlexiShiftDuration"]) : Convert.ToInt16(iminutes));
+                        objAttendanceLogs.OverTimeE = Convert.ToInt16(iOverTime);
                         // OverTimeE keeps the raw overtime, while OverTime alone is subject to the
                         // minimum and maximum limits below.
-                        objAttendanceLogs.OverTime = Convert.ToInt16(iOTere);
+                        objAttendanceLogs.OverTime = Convert.ToInt16(iOverTime);
 
                         if (objAttendanceLogs.OverTime < App_Category_MinOT) { objAttendanceLogs.OverTime = 0; }
                         if (App_Category_IsMaxOT && objAttendanceLogs.OverTime > App_Category_MaxOT)

@@ -199,15 +199,15 @@ namespace ralroNor.Data_Access_Layler
                             {
                                 // The day is capped at 28 so that the date string is valid in
                                 // every month, February included.
-                                var dt1xxxx = NowYearDOJ1.Day;
-                                if (dt1xxxx > 28)
+                                var DOJDay = NowYearDOJ1.Day;
+                                if (DOJDay > 28)
                                 {
-                                    dt1xxxx = 28;
+                                    DOJDay = 28;
                                 }
                                 // Without history, this starts from the leave type's own
                                 // LastLeaveCreditedOn, or from the 3000 sentinel when that is
                                 // empty.
-                                LastLeaveCreditedOn = Convert.ToDateTime(LastLeaveCreditedOn.ToString("yyyy-MM") + "-" + dt1xxxx);
+                                LastLeaveCreditedOn = Convert.ToDateTime(LastLeaveCreditedOn.ToString("yyyy-MM") + "-" + DOJDay);
 
                                 // An anchor before 1 January of that year is pulled forward to
                                 // that date.
