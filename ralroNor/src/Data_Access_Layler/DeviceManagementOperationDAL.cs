@@ -421,23 +421,23 @@ namespace ralroNor.Data_Access_Layler {
                                     }
                                     // Templates and finger IDs come back '$'-separated and
                                     // index-aligned. Position iEng in engTemplates belongs with
-                                    // position iEng in iennGiOS.
+                                    // position iEng in fingerIds.
                                     var engTemplates =
                                         strFingerData.Split('$');
-                                    var iennGiOS = EmployeeDetail.Split('$');
+                                    var fingerIds = EmployeeDetail.Split('$');
                                     for (var iEng = 0; iEng < engTemplates.Length; iEng++) {
                                         if (engTemplates[iEng] == "&nbsp;") continue;
                                         if (engTemplates[iEng] == "") continue;
                                         // Entries with an empty finger ID or template are skipped.
                                         // The "&nbsp;" placeholder is skipped too.
-                                        if (string.IsNullOrWhiteSpace(iennGiOS[iEng])) continue;
+                                        if (string.IsNullOrWhiteSpace(fingerIds[iEng])) continue;
                                         if (string.IsNullOrWhiteSpace(engTemplates[iEng])) continue;
                                         pStrTitle = "Upload User " + idd + " Fingerprint " + iEng;
                                         if (DeviceModel == "Smart1") {
                                             pStrCmd = "2132";
                                             var cCmdParamText = "";
                                             var hexData = engTemplates[iEng].Trim();
-                                            var encodedTmpVersion = iennGiOS[iEng];
+                                            var encodedTmpVersion = fingerIds[iEng];
                                             var byTemplateData = CommonFunction.string16tobytes(hexData);
                                             byte[] bytBuffer;
                                             if (IsSmart1FirmWareNew)
@@ -452,7 +452,7 @@ namespace ralroNor.Data_Access_Layler {
                                                 cCmdParamText);
                                         }
                                         else if (DeviceModel == "Smart3") {
-                                            pStrCmd = "DATA UPDATE FINGERTMP PIN=" + idd + "\tFID=" + iennGiOS[iEng] +
+                                            pStrCmd = "DATA UPDATE FINGERTMP PIN=" + idd + "\tFID=" + fingerIds[iEng] +
                                                       "\tTMP=" +
                                                       engTemplates[iEng].Trim();
                                             var htFinger = new Hashtable();
