@@ -487,7 +487,7 @@ namespace ralroNor.Data_Access_Layler {
                                             ref strFaceImageLenghts);
                                     }
                                     var aFaceImages = EmployeeDetail.Split('$');
-                                    var aencodedManageCodes = TAFaceData.Split('$');
+                                    var aFaceIds = TAFaceData.Split('$');
                                     // The three lists are read as face data from EmployeeDetail,
                                     // the FID from TAFaceData and the size from strManageCodes,
                                     // matching the ref order in GetEmployeeTemplatesFace. Keep
@@ -497,7 +497,7 @@ namespace ralroNor.Data_Access_Layler {
                                     for (var iEng = 0; iEng < aFaceImages.Length; iEng++) {
                                         if (aFaceImages[iEng] == "&nbsp;") continue;
                                         if (aFaceImages[iEng] == "") continue;
-                                        if (string.IsNullOrWhiteSpace(aencodedManageCodes[iEng])) continue;
+                                        if (string.IsNullOrWhiteSpace(aFaceIds[iEng])) continue;
                                         if (string.IsNullOrWhiteSpace(aFaceImages[iEng])) continue;
                                         pStrTitle = "Upload User " + idd + " Face " + iEng;
                                         // When strManageCodes has fewer entries than faces, the
@@ -509,7 +509,7 @@ namespace ralroNor.Data_Access_Layler {
                                         catch (Exception) {
                                         }
 
-                                        pStrCmd = "DATA UPDATE FACE PIN=" + idd + "\tFID=" + aencodedManageCodes[iEng] +
+                                        pStrCmd = "DATA UPDATE FACE PIN=" + idd + "\tFID=" + aFaceIds[iEng] +
                                                   "\tSIZE=" + lenght + "\tVALID=1\tTMP=" +
                                                   aFaceImages[iEng].Trim();
                                         // AI devices get no FACE template rows. They receive the
@@ -795,7 +795,7 @@ namespace ralroNor.Data_Access_Layler {
 
             var strFaceTmpArr = strFaceTemplates.Split(',');
             var arrFPsArr = arrFPs.Split(',');
-            var hencodedManageCodes = "";
+            var faceId = "";
             var ImageString = "";
             if (arrFPsArr != null) {
                 for (var iEng = 0; iEng < arrFPsArr.Length; iEng++) {
@@ -806,16 +806,16 @@ namespace ralroNor.Data_Access_Layler {
                     // isPhotoExists is only ever set to false, so the profile-photo block below
                     // does not run.
                     isPhotoExists = false;
-                    hencodedManageCodes = arrFPsArr[iEng];
+                    faceId = arrFPsArr[iEng];
                     ImageString = strFaceTmpArr[iEng];
                     if (!string.IsNullOrWhiteSpace(ImageString)) {
                         pStrCmd = "Upload User " + EmployeeCodeInDevice + " Face";
-                        if (HSobjDeviceDAL.IsUserFaceExistsUSeries(EmployeeCodeInDevice, DeviceId, hencodedManageCodes)
+                        if (HSobjDeviceDAL.IsUserFaceExistsUSeries(EmployeeCodeInDevice, DeviceId, faceId)
                         ) {
                             hKStrCmd = "face/update";
                             var _xPacket = new JObject();
                             _xPacket.Add("personId", EmployeeCodeInDevice);
-                            _xPacket.Add("faceId", hencodedManageCodes);
+                            _xPacket.Add("faceId", faceId);
                             _xPacket.Add("imgBase64", ImageString);
                             _xPacket.Add("isEasyWay", true);
                             _xPacket.Add("taskNo", "DeviceCommandId");
@@ -833,7 +833,7 @@ namespace ralroNor.Data_Access_Layler {
                             hKStrCmd = "face/create";
                             var _xPacket = new JObject();
                             _xPacket.Add("personId", EmployeeCodeInDevice);
-                            _xPacket.Add("faceId", hencodedManageCodes);
+                            _xPacket.Add("faceId", faceId);
                             _xPacket.Add("imgBase64", ImageString);
                             _xPacket.Add("isEasyWay", true);
                             _xPacket.Add("taskNo", "DeviceCommandId");
