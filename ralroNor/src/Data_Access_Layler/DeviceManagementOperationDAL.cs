@@ -978,26 +978,26 @@ namespace ralroNor.Data_Access_Layler {
             var Index = 0;
             // Index must advance on every path, including skips, because it is the shared position
             // in the aligned lists.
-            foreach (var eco in strEnrollBackupNumbers.Split(',')) {
-                if (string.IsNullOrWhiteSpace(eco)) {
+            foreach (var strBackupNumber in strEnrollBackupNumbers.Split(',')) {
+                if (string.IsNullOrWhiteSpace(strBackupNumber)) {
                     Index++;
                     continue;
                 }
-                var iEco = Convert.ToInt16(eco);
+                var iBackupNumber = Convert.ToInt16(strBackupNumber);
 
                 // Backup numbers 0–9 are fingerprints and 12 is the face. They are dropped here
                 // when their checkbox is off.
-                if (!IsFPChecked && iEco >= 0 && iEco <= 9) {
+                if (!IsFPChecked && iBackupNumber >= 0 && iBackupNumber <= 9) {
                     Index++;
                     continue;
                 }
 
-                if (!IsFaceChecked && iEco == 12) {
+                if (!IsFaceChecked && iBackupNumber == 12) {
                     Index++;
                     continue;
                 }
                 var _enroll_data = new EnrollData();
-                _enroll_data.BackupNumber = Convert.ToInt16(eco);
+                _enroll_data.BackupNumber = Convert.ToInt16(strBackupNumber);
                 // Stored template data is kept only in the "n$n$…" decimal form that
                 // ConvertStringToBytes parses. Anything without a '$' is skipped.
                 if (!FPs[Index].Trim().Contains("$")) {
