@@ -1826,8 +1826,8 @@ namespace ralroNor.Data_Access_Layler
             {
                 DateTime dtday = Convert.ToDateTime(objAttendanceLogs.ProcessAttDate).Date;
                 DateTime dtsuffix = dtday.AddDays(-1);
-                DateTime dtR2days = dtsuffix.AddDays(-7);
-                while (dtR2days <= dtsuffix)
+                DateTime dtWeekBefore = dtsuffix.AddDays(-7);
+                while (dtWeekBefore <= dtsuffix)
                 {
                     string DayStatus = GetEmployeeStatusDateWise(objAttendanceLogs.EmployeeId, dtsuffix.ToString("yyyy-MM-dd"));
                     if (DayStatus == "WO")
