@@ -256,18 +256,18 @@ namespace ralroNor.Data_Access_Layler
             string CodeInDeviceSql = EscapeSqlValue(EmployeeCodeInDevice);
             while (FromDate <= ToDateValue)
             {
-                string Beginprg = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + BeginTime);
-                string Endprg = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + EndTime);
-                if (Convert.ToDateTime(Beginprg) > Convert.ToDateTime(Endprg))
+                string BeginLogDate = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + BeginTime);
+                string EndLogDate = SqlDateTime(FromDate.ToString("yyyy-MM-dd") + " " + EndTime);
+                if (Convert.ToDateTime(BeginLogDate) > Convert.ToDateTime(EndLogDate))
                 {
-                    Endprg = SqlDateTime(Convert.ToDateTime(Endprg).AddDays(1));
+                    EndLogDate = SqlDateTime(Convert.ToDateTime(EndLogDate).AddDays(1));
                 }
 
-                strCommand = "Delete from DeviceLogs where LogDate = #" + Beginprg + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
+                strCommand = "Delete from DeviceLogs where LogDate = #" + BeginLogDate + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
                 eTime_ExecuteNonQuery(strCommand);
 
 
-                strCommand = "Delete from DeviceLogs where LogDate = #" + Endprg + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
+                strCommand = "Delete from DeviceLogs where LogDate = #" + EndLogDate + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
                 eTime_ExecuteNonQuery(strCommand);
 
                  // Monthly archive tables are named with a month that has no leading zero. For
@@ -275,11 +275,11 @@ namespace ralroNor.Data_Access_Layler
                  // because that table may not exist.
                  string TableName = "DeviceLogs_" + FromDate.ToString("M_yyyy");
 
-                 strCommand = "Delete from " + TableName + " where LogDate = #" + Beginprg + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
+                 strCommand = "Delete from " + TableName + " where LogDate = #" + BeginLogDate + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
                 eTime_ExecuteNonQueryWithTryCatch(strCommand);
 
 
-                strCommand = "Delete from " + TableName + " where LogDate = #" + Endprg + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
+                strCommand = "Delete from " + TableName + " where LogDate = #" + EndLogDate + "#  and  UserId='" + CodeInDeviceSql + "' and DeviceId=2";
                 eTime_ExecuteNonQueryWithTryCatch(strCommand);
                 // Blanks the Remarks on every row for this employee in that month's table, not
                 // only the row for this day.
