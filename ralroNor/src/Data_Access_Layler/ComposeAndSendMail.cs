@@ -1642,10 +1642,10 @@ namespace ralroNor.Data_Access_Layler
                 {
                     List<ManagerDetails> lstReportingManagers = objDal.LoadReportingManagerByEmployeeId(objEmployee.EmployeeId);
 
-                    foreach (ManagerDetails rmbe in lstReportingManagers)
+                    foreach (ManagerDetails objReportingManager in lstReportingManagers)
                     {
 
-                        ReportingManagersMailIds = ReportingManagersMailIds + rmbe.EmployeeId + ",";
+                        ReportingManagersMailIds = ReportingManagersMailIds + objReportingManager.EmployeeId + ",";
                     }
                 }
 
@@ -1957,10 +1957,10 @@ namespace ralroNor.Data_Access_Layler
                 {
                     List<ManagerDetails> lstReportingManagers = objDal.LoadReportingManagerByEmployeeId(EmployeeId);
 
-                    foreach (ManagerDetails rmbe in lstReportingManagers)
+                    foreach (ManagerDetails objReportingManager in lstReportingManagers)
                     {
 
-                        ReportingManagersMailIds = ReportingManagersMailIds + rmbe.EmployeeId + ",";
+                        ReportingManagersMailIds = ReportingManagersMailIds + objReportingManager.EmployeeId + ",";
                     }
                 }
 
