@@ -1093,8 +1093,7 @@ namespace ralroNor.Data_Access_Layler
             var getHtml = new StreamReader(strHTMLTemplateDeviceOffline).ReadToEnd().Replace("$$DeviceCount$$", DeviceCount.ToString());
 
             var row = ConvertDataTableToHTML(objDataTable);
-            string strHTMLContent = getHtml.Replace("$$table$$", row);
-            return strHTMLContent;
+            return getHtml.Replace("$$table$$", row);
         }
 
         public string ConvertDataTableToHTML(DataTable dt)

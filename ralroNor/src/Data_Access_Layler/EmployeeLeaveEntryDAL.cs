@@ -19,8 +19,7 @@ namespace ralroNor.Data_Access_Layler
         public DateTime GetCompOffWOPHOPDate(string EmployeeId, string LeaveDate)
         {
             string strQuery = "select WOP_HPDate from employeecompoffrequest where employeeid=" + Convert.ToInt32(EmployeeId).ToString() + " and LeaveTakenOn='" + EscapeSqlValue(LeaveDate) + "'";
-            DateTime dtDateTime = eTime_ExecuteScalarDateTime(strQuery, "");
-            return dtDateTime;
+            return eTime_ExecuteScalarDateTime(strQuery, "");
         }
         public DateTime GetCompOffWOPHOPDate_PendingApproval(string EmployeeId, string LeaveDate)
         {
