@@ -2300,13 +2300,13 @@ namespace ralroNor.Data_Access_Layler
         {
             EmployeeDAL objDal = new EmployeeDAL();
             SettingsDAL objSetting = new SettingsDAL();
-            ShiftDAL objREgDAL = new ShiftDAL();
+            ShiftDAL objShiftDAL = new ShiftDAL();
 
             Employee objEmployee = new Employee();
             objEmployee = objDal.GetEmployeeDetails(Convert.ToInt32(EmployeeId));
 
             Shift objShift = new Shift();
-            objShift = objREgDAL.GetShiftDetails(Convert.ToInt16(ShiftId));
+            objShift = objShiftDAL.GetShiftDetails(Convert.ToInt16(ShiftId));
 
             if (!string.IsNullOrEmpty(ReportingManagersMailIds))
             {
@@ -2378,10 +2378,10 @@ namespace ralroNor.Data_Access_Layler
 
             string Body = "";
 
-            ShiftDAL objREgDAL = new ShiftDAL();
+            ShiftDAL objShiftDAL = new ShiftDAL();
 
             Shift objShift = new Shift();
-            objShift = objREgDAL.GetShiftDetails(Convert.ToInt32(ShiftId));
+            objShift = objShiftDAL.GetShiftDetails(Convert.ToInt32(ShiftId));
 
             Body += "<table border='0' cellspacing='0' cellpadding='0' align='center'><tr><td style='font-size:15px;'><b>Shift Allot Application:</b> </td></tr></table>";
             Body += "<table align='center' border='0' cellspacing='0' cellpadding='0'>" +
