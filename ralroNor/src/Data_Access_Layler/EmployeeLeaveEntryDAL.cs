@@ -298,8 +298,8 @@ namespace ralroNor.Data_Access_Layler
                     }
                     // One between-days value is added per employee, matching the single entry in
                     // EmployeeIds.
-                    double myVar = objEmployeeLeaveEntryDAL.IsHolidayWeekOffExistsBetweenFindDays(Convert.ToInt32(EmployeeId), Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), Convert.ToDouble(objEmployeeLeaveEntry.LeaveStatus));
-                    objEmployeeLeaveEntry.BetweenDaysCountArray.Add(myVar.ToString());
+                    double dblBetweenDaysCount = objEmployeeLeaveEntryDAL.IsHolidayWeekOffExistsBetweenFindDays(Convert.ToInt32(EmployeeId), Convert.ToDateTime(FromDate), Convert.ToDateTime(ToDate), Convert.ToDouble(objEmployeeLeaveEntry.LeaveStatus));
+                    objEmployeeLeaveEntry.BetweenDaysCountArray.Add(dblBetweenDaysCount.ToString());
                     objEmployeeLeaveEntry.LeaveTypeId = objLeaveType.LeaveTypeId;
                     objEmployeeLeaveEntry.LeaveDate = FromDate;
                     objEmployeeLeaveEntry.ToDate = ToDate;
