@@ -352,7 +352,7 @@ namespace ralroNor.Data_Access_Layler
             string attendanceEndTime = ToDateStr;
             attendanceEndTime =  Convert.ToDateTime(FromDateStr).ToString("yyyy-MM-dd") + " 23:59";
 
-            List<LiveEmployeeLocationData> aa = new List<LiveEmployeeLocationData>();
+            List<LiveEmployeeLocationData> lstLiveEmployeeLocationData = new List<LiveEmployeeLocationData>();
 
             var dbString = DatabaseGlobal.MultiDomainConnectionString;
             if (DatabaseGlobal.MachineName == "DESKTOP-O77AS2J")
@@ -413,7 +413,7 @@ namespace ralroNor.Data_Access_Layler
                             data.odometer = Convert.ToString(dr["odometer"]);
                             prevLat = Convert.ToDouble(dr["Lattitude"]);
                             prevLong = Convert.ToDouble(dr["Longitude"]);
-                            aa.Add(data);
+                            lstLiveEmployeeLocationData.Add(data);
                         }
                     }
                     else
@@ -429,13 +429,13 @@ namespace ralroNor.Data_Access_Layler
                         data.is_moving = Convert.ToInt16(dr["is_moving"]);
                         data.ActionEvent = Convert.ToString(dr["ActionEvent"]);
                         data.odometer = Convert.ToString(dr["odometer"]);
-                        aa.Add(data);
+                        lstLiveEmployeeLocationData.Add(data);
                         prevLat = Convert.ToDouble(dr["Lattitude"]);
                         prevLong = Convert.ToDouble(dr["Longitude"]);
                     }
                 }
             }
-            return aa;
+            return lstLiveEmployeeLocationData;
         }
 
         public List<string> GetTodaysRoutesEmployeeLocation(string AccountName, int EmployeeId, string FromDateStr = "", string ToDateStr = "", bool IsAllRoute = false)
@@ -447,7 +447,7 @@ namespace ralroNor.Data_Access_Layler
                 int TrackingDuration = eTime_ExecuteScalarInt("select TrackingDuration from MasterSettings");
             }
             
-            List<string> aa = new List<string>();
+            List<string> lstLocations = new List<string>();
 
             var dbString = DatabaseGlobal.MultiDomainConnectionString;
             if (DatabaseGlobal.MachineName == "DESKTOP-O77AS2J")
@@ -487,7 +487,7 @@ namespace ralroNor.Data_Access_Layler
                         if (GetDistance(prevLong, prevLat, currLong, currLat) > 50)
                         {
                             DateTime TimeStamp1 = Convert.ToDateTime(dr["CaptureTimeStamp"]);
-                            aa.Add(Convert.ToString(dr["Location"]));
+                            lstLocations.Add(Convert.ToString(dr["Location"]));
                             prevLat = Convert.ToDouble(dr["Lattitude"]);
                             prevLong = Convert.ToDouble(dr["Longitude"]);
                         }
@@ -495,7 +495,7 @@ namespace ralroNor.Data_Access_Layler
                     else
                     {
                         DateTime TimeStamp1 = Convert.ToDateTime(dr["CaptureTimeStamp"]);
-                        aa.Add(Convert.ToString(dr["Location"]));
+                        lstLocations.Add(Convert.ToString(dr["Location"]));
                         prevLat = Convert.ToDouble(dr["Lattitude"]);
                         prevLong = Convert.ToDouble(dr["Longitude"]);
                     }
@@ -503,10 +503,10 @@ namespace ralroNor.Data_Access_Layler
                 else
                 {
                     DateTime TimeStamp1 = Convert.ToDateTime(dr["CaptureTimeStamp"]);
-                    aa.Add(Convert.ToString(dr["Location"]));
+                    lstLocations.Add(Convert.ToString(dr["Location"]));
                 }
             }
-            return aa;
+            return lstLocations;
         }
 
         public DataTable GetDataTable(string query, string strConnectionString)
