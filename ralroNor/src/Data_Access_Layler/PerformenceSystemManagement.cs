@@ -677,7 +677,7 @@ namespace ralroNor.Data_Access_Layler
             csv.AppendLine(hader);
             foreach (DataRow dr in dtEmployeeCode.Rows)
             {
-                string acher = "";
+                string strLine = "";
                 string EmployeeId = dr["EmployeeId"].ToString();
                 string EmployeeCode = dtOriginal.Select("EmployeeId=" + EmployeeId)[0]["EmployeeCode"].ToString();
                 string EmployeeName = dtOriginal.Select("EmployeeId=" + EmployeeId)[0]["EmployeeName"].ToString();
@@ -685,7 +685,7 @@ namespace ralroNor.Data_Access_Layler
                 {
 
                     string ParticipantType = dr1["ParticipantType"].ToString();
-                    acher = EmployeeCode + "," + EmployeeName + "," + ParticipantType + ",";
+                    strLine = EmployeeCode + "," + EmployeeName + "," + ParticipantType + ",";
                     foreach (DataRow dr2 in dtCompetencyRepositaryId.Rows)
                     {
                         string CompetencyRepositaryId = dr2["CompetencyRepositaryId"].ToString();
@@ -701,11 +701,11 @@ namespace ralroNor.Data_Access_Layler
                        
                             decimal AverageGivenRating = competencyrow.Length == 0 ? 0 : Math.Round( GivenRating / competencyrow.Length, 2);
 
-                        acher = acher + AverageGivenRating.ToString() + ",";
+                        strLine = strLine + AverageGivenRating.ToString() + ",";
                     }
-                    csv.AppendLine(acher);
+                    csv.AppendLine(strLine);
                 }
-                acher = EmployeeCode + "," + EmployeeName + ",AvrageRating,";
+                strLine = EmployeeCode + "," + EmployeeName + ",AvrageRating,";
               
                 foreach (DataRow dr2 in dtCompetencyRepositaryId.Rows)
                 {
@@ -725,10 +725,10 @@ namespace ralroNor.Data_Access_Layler
                     {
                         decimal AverageGivenRating = TotalManager == 0 ? 0 : Math.Round(GivenRating / TotalManager, 2);
                     
-                    acher = acher + AverageGivenRating.ToString() + ",";
+                    strLine = strLine + AverageGivenRating.ToString() + ",";
                     }
                 }
-                csv.AppendLine(acher);
+                csv.AppendLine(strLine);
             }
             return csv.ToString();
         }
