@@ -556,8 +556,8 @@ namespace ralroNor.Data_Access_Layler
                                 string ManagerCode = drstaff2a[0]["ManagerCode"].ToString();
                                 string ManagerName = drstaff2a[0]["ManagerName"].ToString();
                                 string ManagerId = drstaff2a[0]["ManagerId"].ToString();
-                                string Achar = ManagerName + "(" + ManagerCode + ")";
-                                PrimaryManager += Achar + ",";
+                                string NameWithCode = ManagerName + "(" + ManagerCode + ")";
+                                PrimaryManager += NameWithCode + ",";
                                 primaryManagerIds += ManagerId + ",";
                             }
 
@@ -572,8 +572,8 @@ namespace ralroNor.Data_Access_Layler
                                 string ManagerCode = drstaff2a[0]["ManagerCode"].ToString();
                                 string ManagerName = drstaff2a[0]["ManagerName"].ToString();
                                 string ManagerId = drstaff2a[0]["ManagerId"].ToString();
-                                string Achar = ManagerName + "(" + ManagerCode + ")";
-                                SecondaryManager += Achar + ",";
+                                string NameWithCode = ManagerName + "(" + ManagerCode + ")";
+                                SecondaryManager += NameWithCode + ",";
                                 SecondaryManagerIds += ManagerId + ",";
                             }
 
@@ -588,8 +588,8 @@ namespace ralroNor.Data_Access_Layler
                                 string ManagerCode = drstaff2a[0]["ManagerCode"].ToString();
                                 string ManagerName = drstaff2a[0]["ManagerName"].ToString();
                                 string ManagerId = drstaff2a[0]["ManagerId"].ToString();
-                                string Achar = ManagerName + "(" + ManagerCode + ")";
-                                OtherManager += Achar + ",";
+                                string NameWithCode = ManagerName + "(" + ManagerCode + ")";
+                                OtherManager += NameWithCode + ",";
                                 OtherManagerIds += ManagerId + ",";
                             }
 
@@ -604,8 +604,8 @@ namespace ralroNor.Data_Access_Layler
                                 string ManagerCode = drstaff2a[0]["EmployeeCode"].ToString();
                                 string ManagerName = drstaff2a[0]["EmployeeName"].ToString();
                                 string ManagerId = drstaff2a[0]["EmployeeId"].ToString();
-                                string Achar = ManagerName + "(" + ManagerCode + ")";
-                                DirectReportees += Achar + ",";
+                                string NameWithCode = ManagerName + "(" + ManagerCode + ")";
+                                DirectReportees += NameWithCode + ",";
                                 DirectReporteeIds += ManagerId + ",";
                             }
 
@@ -620,8 +620,8 @@ namespace ralroNor.Data_Access_Layler
                                 string ManagerCode = drstaff2a[0]["EmployeeCode"].ToString();
                                 string ManagerName = drstaff2a[0]["EmployeeName"].ToString();
                                 string ManagerId = drstaff2a[0]["EmployeeId"].ToString();
-                                string Achar = ManagerName + "(" + ManagerCode + ")";
-                                PeerEmployees += Achar + ",";
+                                string NameWithCode = ManagerName + "(" + ManagerCode + ")";
+                                PeerEmployees += NameWithCode + ",";
                                 PeerEmployeeIds += ManagerId + ",";
                             }
 
