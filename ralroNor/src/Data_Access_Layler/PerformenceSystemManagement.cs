@@ -1067,21 +1067,21 @@ namespace ralroNor.Data_Access_Layler
                     }
                 }
 
-                DataRow drApproch = dtret.NewRow();
-                drApproch["EmployeeCode"] = objStaff.StaffCode;
-                drApproch["EmployeeName"] = objStaff.StaffName;
-                drApproch["ParticipantType"] = "AvrageRating";
+                DataRow drAverageRating = dtret.NewRow();
+                drAverageRating["EmployeeCode"] = objStaff.StaffCode;
+                drAverageRating["EmployeeName"] = objStaff.StaffName;
+                drAverageRating["ParticipantType"] = "AvrageRating";
                 decimal TotalAverage = ((Self == 0 ? 0 : SelfTotalCompetency / Self) + (DirectReportee == 0 ? 0 : DirectReporteeTotalCompetency / DirectReportee) + (PrimaryManager == 0 ? 0 : PrimaryManagerTotalCompetency / PrimaryManager) + (SecondaryManager == 0 ? 0 : SecondaryManagerTotalCompetency / SecondaryManager) + (OtherManager == 0 ? 0 : OtherManagerTotalCompetency / OtherManager));
                 TotalAverage = TotalAverage / totalMonth;
-                drApproch["TotalCompetencyRating"] = TotalAverage;
+                drAverageRating["TotalCompetencyRating"] = TotalAverage;
 
                 query = "select PerformenceRating from Perform_MarkingRating where '" + FinancialYear + "'=AttendanceYear and " + TotalAverage.ToString() + " between MinScore and MaxScore";
                 string PerformenceRating = eTime_ExecuteScalarStr(query);
                 query = "select IncrementPercentage from Perform_MarkingRating where '" + FinancialYear + "' =AttendanceYear and " + TotalAverage.ToString() + " between MinScore and MaxScore";
                 Decimal IncrementPercentage = eTime_ExecuteScalarDecimal(query);
-                drApproch["RatingCode"] = PerformenceRating;
-                drApproch["IncrementPercentage"] = IncrementPercentage;
-                dtret.Rows.Add(drApproch);
+                drAverageRating["RatingCode"] = PerformenceRating;
+                drAverageRating["IncrementPercentage"] = IncrementPercentage;
+                dtret.Rows.Add(drAverageRating);
             }
 
             return dtret;
