@@ -334,33 +334,33 @@ namespace ralroNor.Data_Access_Layler
             string TemplateV10 = "person/create";
             string base64_pwd = string.Empty;
 
-            dynamic mydate = new ExpandoObject();
-            mydate.id = EmployeeCodeInDevice;
-            mydate.name = EmployeeName;
+            dynamic objPerson = new ExpandoObject();
+            objPerson.id = EmployeeCodeInDevice;
+            objPerson.name = EmployeeName;
             // An empty idcardNum is always sent when there is no card, so the field is present
             // either way.
             if (IsCardChecked && !string.IsNullOrWhiteSpace(CardNumber))
             {
-                mydate.idcardNum = CardNumber;
+                objPerson.idcardNum = CardNumber;
             }
             else
             {
-                mydate.idcardNum = "";
+                objPerson.idcardNum = "";
             }
-            mydate.idCardPermission = 2;
-            mydate.tag = "";
-            mydate.phone = "";
+            objPerson.idCardPermission = 2;
+            objPerson.tag = "";
+            objPerson.phone = "";
             // The device ID doubles as the QR code, so the visitor can unlock with the same code
             // that is stored as their ID.
-            mydate.qrCode = EmployeeCodeInDevice;
-            mydate.qrCodePermit = "2";
+            objPerson.qrCode = EmployeeCodeInDevice;
+            objPerson.qrCodePermit = "2";
             if (!string.IsNullOrWhiteSpace(BioPassword))
             {
-                mydate.password = BioPassword;
-                mydate.passwordPermission = 2;
+                objPerson.password = BioPassword;
+                objPerson.passwordPermission = 2;
             }
-            mydate.role = 0;
-            mydate.type = 1;
+            objPerson.role = 0;
+            objPerson.type = 1;
 
             string DeviceId = objDeviceDAL.GetDeviceIdBySerialNumber(SerialNumber); // This one can be passed as Param
             // The interface sent is person/update when the person is already on the device, and
@@ -372,7 +372,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 var idResponse = new
                 {
-                    person = mydate,
+                    person = objPerson,
                     taskNo = "DeviceCommandId",
                     interfaceName = "person/update",
                     result = true
@@ -387,7 +387,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 var idResponse = new
                 {
-                    person = mydate,
+                    person = objPerson,
                     taskNo = "DeviceCommandId",
                     interfaceName = "person/create",
                     result = true
