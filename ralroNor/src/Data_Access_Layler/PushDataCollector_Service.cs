@@ -883,10 +883,10 @@ namespace ralroNor.Data_Access_Layler
                 // used.
                 if (!Info.Contains("Grp="))
                 {
-                    string strQml = "select IsUserBlock from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice)
+                    string strQuery = "select IsUserBlock from EmployeesBio where EmployeeCodeInDevice='" + EscapeSqlValue(EmployeeCodeInDevice)
                             + "' and DeviceId='" + EscapeSqlValue(DeviceId) + "'";
 
-                    int IsUserBlock = eTime_ExecuteScalarInt(strQml, "");
+                    int IsUserBlock = eTime_ExecuteScalarInt(strQuery, "");
                 }
             }
             Hashtable htEmployee = new Hashtable();
