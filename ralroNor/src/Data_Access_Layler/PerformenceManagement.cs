@@ -514,9 +514,7 @@ namespace ralroNor.Data_Access_Layler
         public DataTable GetEmployeeReviewFormCompetencyRepository(string EmployeeId, string ReviewFormId, string ReviewPeroidFromDate)
         {
             string str = "SELECT        distinct Perform_CompetencyRepositary.CompetencyName, Perform_CompetencyRepositary.CompetencyRepositaryId  FROM            Perform_EmployeesPerformReview INNER JOIN  Perform_ReviewFormQuestionaire ON Perform_EmployeesPerformReview.ReviewFormQuestionaireId = Perform_ReviewFormQuestionaire.ReviewFormQuestionaireId INNER JOIN  Perform_CompetencyRepositary ON Perform_ReviewFormQuestionaire.CompetencyRepositaryId = Perform_CompetencyRepositary.CompetencyRepositaryId  where Perform_EmployeesPerformReview.EmployeeId=" + SqlNumber(EmployeeId) + " and Perform_EmployeesPerformReview.ReviewFormId=" + SqlNumber(ReviewFormId) + " and Perform_EmployeesPerformReview.ReviewPeroidFromDate='" + EscapeSqlValue(ReviewPeroidFromDate) + "'";
-
-            DataTable dt = eTime_ReturnDataTable(str);
-            return dt;
+            return eTime_ReturnDataTable(str);
         }
         public List<SelectListItem> GetEmployeeReviewForm_SelectList(string EmployeeId)
         {
