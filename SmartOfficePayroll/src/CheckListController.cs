@@ -42,13 +42,13 @@ namespace SmartOfficePayroll.Controllers
                 FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
                 FileName = new FileInfo(FileName).Name;
 
-                var pathhh = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
+                var documentFolder = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
                 var objSettingsDAL = new SettingsDAL();
                 if (objSettingsDAL.GetIsCloudApp())
                 {
-                    pathhh = objSettingsDAL.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + "\\EmployeesDocuments\\";
+                    documentFolder = objSettingsDAL.GetRootAllAccountAppFolder() + Session["DBName"].ToString() + "\\EmployeesDocuments\\";
                 }
-                UploadFileName.SaveAs(pathhh + FileName);
+                UploadFileName.SaveAs(documentFolder + FileName);
             }
             return Json(new { filename = FileName, id = id }, "text/plain");
         }
