@@ -55,14 +55,14 @@ namespace SmartOfficePayroll.Controllers
 
                 localtimefortitle = (DateTime.Now.ToString("yyyyMMddHHmmss")) + "_" + Guid.NewGuid().ToString("N") + extension;
                 localtimefortitle = new FileInfo(localtimefortitle).Name;
-                string compditfilepath = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
+                string documentFolder = AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments\\";
                 SettingsDAL objSettingsDAL = new SettingsDAL();
                 if (objSettingsDAL.GetIsCloudApp())
                 {
-                    compditfilepath = objSettingsDAL.GetRootAllAccountAppFolder() + Session["DBName"]?.ToString() + "\\EmployeesDocuments\\";
+                    documentFolder = objSettingsDAL.GetRootAllAccountAppFolder() + Session["DBName"]?.ToString() + "\\EmployeesDocuments\\";
                 }
 
-                file.SaveAs(compditfilepath + localtimefortitle);
+                file.SaveAs(documentFolder + localtimefortitle);
             }
             return Json(new { Path = localtimefortitle }, "text/plain");
         }
