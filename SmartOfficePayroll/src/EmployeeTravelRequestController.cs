@@ -30,8 +30,8 @@ namespace SmartOfficePayroll.Controllers
             ViewBag.ReportingManagersList = lstReportingManagers;
 
 
-            bool lTESM_isVisible = System.Convert.ToBoolean(new ralroNor.Data_Access_Layler.SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
-            ViewBag.SendMailAllReportingManager = lTESM_isVisible;
+            bool SendMailAllReportingManager = System.Convert.ToBoolean(new ralroNor.Data_Access_Layler.SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
+            ViewBag.SendMailAllReportingManager = SendMailAllReportingManager;
 
 
             return PartialView();
@@ -94,9 +94,9 @@ namespace SmartOfficePayroll.Controllers
 
                 objEmployeeTravelRequest.EmployeeId = objESSEmployee.EmployeeId;
 
-                bool lTESM_isVisible = System.Convert.ToBoolean(new ralroNor.Data_Access_Layler.SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
+                bool SendMailAllReportingManager = System.Convert.ToBoolean(new ralroNor.Data_Access_Layler.SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
                 ralroNor.Data_Access_Layler.EmployeeDAL objEmployeeDAL = new ralroNor.Data_Access_Layler.EmployeeDAL();
-                if (lTESM_isVisible && string.IsNullOrWhiteSpace(ReportingManagersMailIds))
+                if (SendMailAllReportingManager && string.IsNullOrWhiteSpace(ReportingManagersMailIds))
                 {
                     foreach (var item in objEmployeeDAL.LoadReportingManagerByEmployeeId(objESSEmployee.EmployeeId))
                     {
