@@ -53,8 +53,8 @@ namespace SmartOfficePayroll.Controllers
             }
             ViewBag.ReportingManagersList = ListOfReportingManagers;
 
-            bool IssueApprovalProcess = Convert.ToBoolean(new SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
-            ViewBag.SendMailAllReportingManager = IssueApprovalProcess;
+            bool SendMailAllReportingManager = Convert.ToBoolean(new SettingsDAL().LoadVisibleInvisibleOption("SendMailAllReportingManager"));
+            ViewBag.SendMailAllReportingManager = SendMailAllReportingManager;
             return PartialView("ApplyAdvance", objEmployeeAdvance);
         }
         
