@@ -128,20 +128,20 @@ namespace SmartOfficePayroll.Controllers
                 //Send Mail
 
 
-                EmployeeDAL edoj = new EmployeeDAL();
-                string managermailid = edoj.GetFinanceManagerMailId(EmployeeId);
+                EmployeeDAL objEmployeeDAL = new EmployeeDAL();
+                string managermailid = objEmployeeDAL.GetFinanceManagerMailId(EmployeeId);
                 managermailid = managermailid.Trim();
                 if (string.IsNullOrWhiteSpace(managermailid) == false)
                 {
                     try
                     {
                         SettingsDAL objSettingsDAL = new SettingsDAL();
-                        string EmployeeName = edoj.GetEmployeeNameByEmployeeId(EmployeeId);
-                        string ExemptionName = edoj.GetExemptionNameByTDSExemptionId(TDSExemptionId);
+                        string EmployeeName = objEmployeeDAL.GetEmployeeNameByEmployeeId(EmployeeId);
+                        string ExemptionName = objEmployeeDAL.GetExemptionNameByTDSExemptionId(TDSExemptionId);
                         string message = EmployeeName + " has uploaded the Document for the Exemption " + ExemptionName;
                         //Get Mail Settings
-                        var meta = objSettingsDAL.GetMailSettingsDetails();
-                        ralroNor.CommonFunction.SendmailString_Async(meta.email, meta.SMTPHost, Convert.ToInt16(meta.Port), Convert.ToBoolean(meta.EnableSSL), meta.DisplayName, meta.SMTPUserName, meta.SMTPPassword, managermailid,
+                        var mailDetail = objSettingsDAL.GetMailSettingsDetails();
+                        ralroNor.CommonFunction.SendmailString_Async(mailDetail.email, mailDetail.SMTPHost, Convert.ToInt16(mailDetail.Port), Convert.ToBoolean(mailDetail.EnableSSL), mailDetail.DisplayName, mailDetail.SMTPUserName, mailDetail.SMTPPassword, managermailid,
                        "Declalarion Document Uploaded By " + EmployeeName + " and ExemptionName - " + ExemptionName,
                         message, true, false, fPath);
 
