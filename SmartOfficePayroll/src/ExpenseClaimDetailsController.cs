@@ -232,9 +232,9 @@ namespace SmartOfficePayroll.Controllers
                 {
                     List<ManagerDetails> ReportingManagersMails = employeeDAL.LoadReportingManagerByEmployeeId(objESSEmployee.EmployeeId);
 
-                    foreach (ManagerDetails stringdel in ReportingManagersMails)
+                    foreach (ManagerDetails objManagerDetails in ReportingManagersMails)
                     {
-                        ReportingManagersMailIds = ReportingManagersMailIds + stringdel.EmployeeId.ToString() + ",";
+                        ReportingManagersMailIds = ReportingManagersMailIds + objManagerDetails.EmployeeId.ToString() + ",";
                     }
                     objEmployeeExpenseClaim.ReportingManagersMailIds = ReportingManagersMailIds;
                 }
