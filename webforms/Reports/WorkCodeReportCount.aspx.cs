@@ -148,9 +148,9 @@ public partial class Reports_WorkCodeReportCount : System.Web.UI.Page
         dtCanteenTimingSetting = objGridDAL.getDataGridRecords("CanteenTiming", "", "", "", "");
 
         objCanteenTiming = new Attendance.CanteenTimingMasterDataTable();
-        foreach (string commLogDataRow0 in strEmployeeIds.Split(','))
+        foreach (string EmployeeId in strEmployeeIds.Split(','))
         {
-            DataRow[] dataRowEmpLog = objDTLogData.Select("EmployeeId=" + commLogDataRow0);
+            DataRow[] dataRowEmpLog = objDTLogData.Select("EmployeeId=" + EmployeeId);
             if (dataRowEmpLog.Length > 0)
             {
                 DataTable objEmpLogDataRow = dataRowEmpLog.CopyToDataTable();
@@ -304,9 +304,9 @@ public partial class Reports_WorkCodeReportCount : System.Web.UI.Page
         dtCanteenTimingSetting = objGridDAL.getDataGridRecords("CanteenTiming", "", "", "", "");
 
         objCanteenTiming = new Attendance.WorkCodeReportDataTable();
-        foreach (string commLogDataRow0 in strEmployeeIds.Split(','))
+        foreach (string EmployeeId in strEmployeeIds.Split(','))
         {
-            DataRow[] dataRowEmpLog = objDTLogData.Select("EmployeeId=" + commLogDataRow0);
+            DataRow[] dataRowEmpLog = objDTLogData.Select("EmployeeId=" + EmployeeId);
             if (dataRowEmpLog.Length > 0)
             {
                 foreach (DataRow drCanteenTiming in dtCanteenTimingSetting.Rows)
@@ -603,18 +603,18 @@ public partial class Reports_WorkCodeReportCount : System.Web.UI.Page
         dtCanteenTimingSetting = objGridDAL.getDataGridRecords("CanteenTiming", "", "", "", "");
 
         objCanteenTiming = new Attendance.CanteenDeviceGroupWiseDataTable();
-        foreach (string commLogDataRow0 in strEmployeeIds.Split(','))
+        foreach (string EmployeeId in strEmployeeIds.Split(','))
         {
-            if(!string.IsNullOrWhiteSpace(commLogDataRow0))
+            if(!string.IsNullOrWhiteSpace(EmployeeId))
             {
-                strSqlCondition = "Employees.EmployeeId in(" + commLogDataRow0 + ") and LogDate between #" + dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 00:00# and #" + dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 23:59# and " + CanteenDeviceIds + "  order by StringCode,NumericCode,LogDate"; // WITH MAX RECORD
+                strSqlCondition = "Employees.EmployeeId in(" + EmployeeId + ") and LogDate between #" + dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 00:00# and #" + dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd") + " 23:59# and " + CanteenDeviceIds + "  order by StringCode,NumericCode,LogDate"; // WITH MAX RECORD
                 objDTLogData = objDB.getDataGridRecordsWithMaxRecords("DeviceLog", strSqlCondition, 0, dtp_FromDate.SelectedDate.Value.ToString("yyyy-MM-dd"), dtp_ToDate.SelectedDate.Value.ToString("yyyy-MM-dd"), "");
 
                 if (objDTLogData.Rows.Count > 0)
                 {
                     objDTLogData.Columns.Add("DesignationsName", typeof(string));
                     objDTLogData.Columns.Add("EmploymentTypeName", typeof(string));
-                    DataRow[] objEmpLogDataRow = objDTLogData.Select("EmployeeId=" + commLogDataRow0);
+                    DataRow[] objEmpLogDataRow = objDTLogData.Select("EmployeeId=" + EmployeeId);
 
                     var DesignationsName = objDesDAL.GetDesignationByName(objEmpLogDataRow[0]["Designation"].ToString());
                     var EmploymentTypeName = objEmpTypeDAL.GetEmploymentTypeByName(objEmpLogDataRow[0]["EmployementType"].ToString());
