@@ -2220,12 +2220,12 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
         objRadProgressContext.PrimaryTotal = 1;
         objRadProgressContext.PrimaryValue = 1;
         objRadProgressContext.PrimaryPercent = 100;
-        double dblEmployeeEmployeesIds = 0;
-        foreach (string EmployeesIdsDepartmentIds in EmployeesIds.Split(','))
+        double dblEmployeeCount = 0;
+        foreach (string EmployeeId in EmployeesIds.Split(','))
         {
             DateTime TmpFromDate = Convert.ToDateTime(FromDate);
             DateTime TmpTodate = Convert.ToDateTime(ToDate);
-            if (EmployeesIdsDepartmentIds != "")
+            if (EmployeeId != "")
             {
                 // If the browser has disconnected, the response is ended and the remaining
                 // employees are not recalculated.
@@ -2237,18 +2237,18 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
                 if (IsMonthLock)
                 {
                     var objAttMonthDAL = new AttMonthDAL();
-                    if (objAttMonthDAL.IsAttendanceLocked(dtp_FromDate.SelectedDate.Value.Date.ToString("yyyy-MM-dd"), dtp_ToDate.SelectedDate.Value.Date.ToString("yyyy-MM-dd"), EmployeesIdsDepartmentIds))
+                    if (objAttMonthDAL.IsAttendanceLocked(dtp_FromDate.SelectedDate.Value.Date.ToString("yyyy-MM-dd"), dtp_ToDate.SelectedDate.Value.Date.ToString("yyyy-MM-dd"), EmployeeId))
                     {
                         continue;
                     }
                 }
-                clsCalculateAtt.CalculateEmployeeAttendance(FromDate, ToDate, EmployeesIdsDepartmentIds, false);
+                clsCalculateAtt.CalculateEmployeeAttendance(FromDate, ToDate, EmployeeId, false);
             }
           TmpFromDate = TmpFromDate.AddDays(1);
-        dblEmployeeEmployeesIds++;
+        dblEmployeeCount++;
         // Progress is based on the number of entries after splitting, so a trailing empty entry
         // still counts toward the total.
-        Int32 Percentagedone = (Int32)((dblEmployeeEmployeesIds / EmployeesIds.Split(',').Length) * 100);
+        Int32 Percentagedone = (Int32)((dblEmployeeCount / EmployeesIds.Split(',').Length) * 100);
         objRadProgressContext.SecondaryValue = (int)Percentagedone;
         objRadProgressContext.SecondaryPercent = (int)Percentagedone;
         objRadProgressContext.CurrentOperationText = Percentagedone + " %";
