@@ -2249,8 +2249,8 @@ public partial class Reports_MonthlyAttendanceReport : System.Web.UI.Page
         // Progress is based on the number of entries after splitting, so a trailing empty entry
         // still counts toward the total.
         Int32 Percentagedone = (Int32)((dblEmployeeCount / EmployeesIds.Split(',').Length) * 100);
-        objRadProgressContext.SecondaryValue = (int)Percentagedone;
-        objRadProgressContext.SecondaryPercent = (int)Percentagedone;
+        objRadProgressContext.SecondaryValue = Percentagedone;
+        objRadProgressContext.SecondaryPercent = Percentagedone;
         objRadProgressContext.CurrentOperationText = Percentagedone + " %";
         objRadProgressContext.TimeEstimated = (100 - Percentagedone) * 100;
         }
