@@ -177,7 +177,7 @@ namespace SmartOfficePayroll.Controllers
                 tableName = "AttendanceLogs";
             }
 
-            //LEM138_CHECK FOR ONLY AVAILABLE EMPLOYEE ID
+            //CHECK FOR ONLY AVAILABLE EMPLOYEE ID
             DataTable dtEmployeeAvailable = dtEmployee.DefaultView.ToTable(true, "EmployeeId");
 
             foreach (DataRow drEmployeeItem in dtEmployeeAvailable.Rows)
