@@ -201,7 +201,7 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
                     objES.ToDate = ToDate;
                     objES.EmployeeLeaveEntryId = 0;
                     // Column 5 must read as a boolean ("true"/"false"), or Convert throws. It also
-                    // decides the status at line 198.
+                    // decides the Approved or Applied status below.
                     objES.IsApproved = Convert.ToInt32((Convert.ToBoolean(csvSalesColumn[5])));
                     objES.ApprovedBy = csvSalesColumn[6];
                     objES.Remarks = csvSalesColumn[7];
