@@ -59,10 +59,9 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
             int successCount = 0;
 
 
-            string[] array = csvSales;
             // Columns 3 and 4 (from and to date) are checked across the whole file before any row
             // is saved. One bad date anywhere rejects the entire upload.
-            string dateinvalid = CommonFunction.IsValidateDesiredDateFormatYYYYMMDD(array, new int[] { 3, 4 });
+            string dateinvalid = CommonFunction.IsValidateDesiredDateFormatYYYYMMDD(csvSales, new int[] { 3, 4 });
             // The date errors are shown as HTML inside the alert, so their line breaks become tags
             // here.
             dateinvalid = dateinvalid.Replace("\r\n", "</br>");
