@@ -48,8 +48,7 @@ public partial class ImportEmployeeLeaveBalance : System.Web.UI.Page
                 DataGridDAL objDataGridDAL = new DataGridDAL();
                 DataTable dtEmployeeList = objDataGridDAL.getDataGridRecords("Employee", "", "", "", "");
 
-                DataTable dtEmployeeList1 = dtEmployeeList;
-                dtEmployeeList1.PrimaryKey = new DataColumn[] { dtEmployeeList.Columns["EmployeeId"] };
+                dtEmployeeList.PrimaryKey = new DataColumn[] { dtEmployeeList.Columns["EmployeeId"] };
                 DataView dtEmployeeListView = new DataView(dtEmployeeList);
                 dtEmployeeListView.Sort = "EmployeeId";
 
@@ -190,8 +189,7 @@ public partial class ImportEmployeeLeaveBalance : System.Web.UI.Page
         DataGridDAL objDataGridDAL = new DataGridDAL();
         DataTable dtEmployeeList = objDataGridDAL.getDataGridRecords("Employee", "", "", "", "");
 
-        DataTable dtEmployeeList1 = dtEmployeeList;
-        dtEmployeeList1.PrimaryKey = new DataColumn[] { dtEmployeeList.Columns["EmployeeId"] };
+        dtEmployeeList.PrimaryKey = new DataColumn[] { dtEmployeeList.Columns["EmployeeId"] };
         DataView dtEmployeeListView = new DataView(dtEmployeeList);
         dtEmployeeListView.Sort = "EmployeeId";
         int cellcount = 0;
