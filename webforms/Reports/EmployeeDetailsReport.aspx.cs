@@ -569,13 +569,12 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
 
         String filename = "EmployeeDetails_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Guid.NewGuid().ToString("N") + ".csv";
 
-        string Exportdata = data;
         if (File.Exists(Server.MapPath("~/FileUpload_PostedFile//") + filename))
         {
             File.Delete(Server.MapPath("~/FileUpload_PostedFile//") + filename);
         }
 
-        File.WriteAllText(Server.MapPath("~/FileUpload_PostedFile//") + filename, Exportdata);
+        File.WriteAllText(Server.MapPath("~/FileUpload_PostedFile//") + filename, data);
         Response.Clear();
         Response.ContentType = "application/CSV";
         Response.AddHeader("content-disposition", "attachment; filename=\"" + filename + "\"");
