@@ -112,7 +112,7 @@ INSERT INTO ParallelDatabaseExportDetails VALUES (0, '', '', '', '', '', '', '',
     '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', '', 0, '', '', '', 0, '', '', '', 0, 0, 0, 0, 0,
     0, 0, '', '', '', '', '', '', '');
 
--- Times a device was away for 30 minutes or more, written when it pings again (DeviceDAL.10 InsertDeviceOfflineLogs
+-- Times a device was away for 30 minutes or more, written when it pings again (DeviceDAL InsertDeviceOfflineLogs
 -- from the LastPing updates), listed by the "DeviceOfflineLogs" grid (vw_DeviceOfflineLogs).
 CREATE TABLE DeviceOfflineLogs (
     SerialNumber nvarchar(255) COLLATE NOCASE,
@@ -121,7 +121,7 @@ CREATE TABLE DeviceOfflineLogs (
     OfflineMins int
 );
 
--- A device user's privilege changes (DeviceDAL.11 InsertDeviceUserChangePrivilege), listed by the
+-- A device user's privilege changes (DeviceDAL InsertDeviceUserChangePrivilege), listed by the
 -- "DeviceUserChangePrivilege" grid (vw_DeviceUserChangePrivilege).
 CREATE TABLE DeviceUserChangePrivilege (
     DeviceId int,
@@ -133,14 +133,14 @@ CREATE TABLE DeviceUserChangePrivilege (
 );
 
 -- Firmware versions reported by devices not yet in Devices, given to the device when it is added
--- (DeviceDAL.7 UpdateDeviceFirmwareVersion, DeviceDAL UpdateNSeriesDeviceFirmware).
+-- (DeviceDAL UpdateDeviceFirmwareVersion, DeviceDAL UpdateNSeriesDeviceFirmware).
 CREATE TABLE VSeriesDeviceFirmware (
     DeviceSerialNumber nvarchar(255) COLLATE NOCASE,
     DeviceFirmwareVersion nvarchar(255) COLLATE NOCASE
 );
 
 -- Names of the device's error codes, of its operation-log codes and of the punches' work codes
--- (DeviceDAL.10 GetReasonForTriggerByErrorCode, DeviceDAL GetOperationLogTypeNameByOperationLogTypeCode and the
+-- (DeviceDAL GetReasonForTriggerByErrorCode, DeviceDAL GetOperationLogTypeNameByOperationLogTypeCode and the
 -- "DeviceOperationLogs" grid, WorkCodeDAL GetworkCodeNameByCode and the "WorkCode" grid).
 CREATE TABLE SpeedFaceErrorMessage (
     ErrorCode nvarchar(50) COLLATE NOCASE,
@@ -155,7 +155,7 @@ CREATE TABLE WorkCodes (
     WorkCodeName nvarchar(255) COLLATE NOCASE
 );
 
--- Punches already sent to SAP (DeviceDAL.9 CheckforSAPDuplicate).
+-- Punches already sent to SAP (DeviceDAL CheckforSAPDuplicate).
 CREATE TABLE SAPCheckDuplicate (
     EmployeeCodeInDevice nvarchar(255) COLLATE NOCASE,
     LogDate datetime,
