@@ -3,7 +3,7 @@
 
 -- Overtime claimed by an employee for a day and approved (1) or declined (2) by the manager
 -- (AttendanceLogDAL.AddEmployeeOTClaim, ApproveDeclineEmployeeOTClaim; the calculation takes the approved overtime),
--- with the approval steps the upgrade adds (LoginDAL.2).
+-- with the approval steps the upgrade adds (LoginDAL.SchemaUpgrades.cs).
 CREATE TABLE EmployeeOTApproved (
     EmployeeOTApprovedId int IDENTITY(1,1) PRIMARY KEY,
     AttendanceDate datetime,
