@@ -264,11 +264,11 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("EmployeeTransfer", "WF09|2033-06-01")]          // 006
-        [InlineData("EmployeeTransferHistory", "WF09|2033-06-01")]   // 008
-        [InlineData("EmployeeReportingManager", "WF10|2")]           // 009
-        [InlineData("EmployeeTraining", "WF09|Fire Safety")]         // 015
-        [InlineData("EmployeesTimeSheet", "WF09|2033-06-06")]        // 034
+        [InlineData("EmployeeTransfer", "WF09|2033-06-01")]
+        [InlineData("EmployeeTransferHistory", "WF09|2033-06-01")]
+        [InlineData("EmployeeReportingManager", "WF10|2")]
+        [InlineData("EmployeeTraining", "WF09|Fire Safety")]
+        [InlineData("EmployeesTimeSheet", "WF09|2033-06-06")]
         public void ListPagesShowTheirRows(string strEntity, string strExpected)
         {
             lock (Gate)
