@@ -1,4 +1,6 @@
--- Payroll, third part (arrears and LOP reversal, incentives, loans): columns the payroll run reads.
+-- Payroll: the columns of arrears (and loss-of-pay reversals) and loan instalments the payroll run reads, and the
+-- tables of the payslip's options, the audit log, the gratuity and leave encashment caps and the expense policies.
+
 -- An arrear (PRoll_Arrear) pays the difference between the rate of ArrearRefMonth and what was earned
 -- in each month from ArrearFromDate to ArrearToDate for the heads listed in SalaryHeadIds; with
 -- IsOnDays it pays the rate for the employee's ArrearPayDays instead (a loss-of-pay reversal).

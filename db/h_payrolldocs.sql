@@ -1,4 +1,6 @@
--- Payroll, second part (income tax, settlement, daily wages, registers): columns the full and final settlement reads.
+-- Payroll: the leave column the full and final settlement reads, and the employee records the payroll screens keep
+-- (documents, visas, passports, KYC document numbers) with the asset type master.
+
 -- Leave types whose balance is paid out at the final settlement.
 ALTER TABLE LeaveTypes ADD IsLeaveEncashment bit;
 
