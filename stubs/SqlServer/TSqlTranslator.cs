@@ -629,8 +629,8 @@ namespace SqlServerOnSqlite
                         break;
                     }
             }
-            string fn2;
-            if (Renames.TryGetValue(u, out fn2)) name = fn2;
+            string sqliteName;
+            if (Renames.TryGetValue(u, out sqliteName)) name = sqliteName;
             if (argsRaw.Count == 1 && argsRaw[0].IsOp("*")) return new List<Node> { Node.W(name), Node.G(Node.O("*")) };
             return Call(name, args.Count == 1 && args[0].Count == 0 ? new List<Node>[0] : Enumerable.Range(0, args.Count).Select(A).ToArray());
         }
