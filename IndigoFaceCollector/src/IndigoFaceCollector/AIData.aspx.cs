@@ -97,9 +97,9 @@ namespace IndigoFaceCollector
                         }
 
                     }
-                    catch (Exception exp1223)
+                    catch (Exception ex)
                     {
-                        WriteLogFile("Error occured in  sTransId- " + exp1223.Message);
+                        WriteLogFile("Error occured in  sTransId- " + ex.Message);
                         sTransId = "";
                     }
 
