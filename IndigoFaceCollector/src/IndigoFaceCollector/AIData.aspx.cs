@@ -706,7 +706,7 @@ namespace IndigoFaceCollector
 
                 string sCommandCode = "GET_USER_INFO";
                 string strFilename = SerialNumber + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".txt";
-                string fileContar = deviceCommandId + "$$" + sCommandCode + "$$" + sCommandCode + "$$" + txtABytData;
+                string fileContent = deviceCommandId + "$$" + sCommandCode + "$$" + sCommandCode + "$$" + txtABytData;
 
                 if (!Directory.Exists(DestinationFilePath + @"\BiometricCommands"))
                 {
@@ -716,7 +716,7 @@ namespace IndigoFaceCollector
 
                 WriteLogFile("Created the file --> for fullFileNameWithPath" + fullFileNameWithPath);
 
-                File.WriteAllText(fullFileNameWithPath, fileContar);
+                File.WriteAllText(fullFileNameWithPath, fileContent);
             }
         }
 
