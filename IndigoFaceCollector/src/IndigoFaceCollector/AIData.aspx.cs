@@ -138,8 +138,8 @@ namespace IndigoFaceCollector
                     else
                     {
 
-                        bool TryCount = FetchCompanyDetails(sDevId, Request.Url.ToString());
-                        if (!TryCount)
+                        bool IsCompanyFound = FetchCompanyDetails(sDevId, Request.Url.ToString());
+                        if (!IsCompanyFound)
                         {
                             return;
                         }
