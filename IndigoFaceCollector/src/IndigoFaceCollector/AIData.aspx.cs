@@ -904,14 +904,12 @@ namespace IndigoFaceCollector
                     return;
                 }
 
-                string dt = asDevId; //<. 设备ID(序列号);>
-
                 if (!Directory.Exists(DestinationFilePath + @"\BiometricInfo"))
                 {
                     Directory.CreateDirectory(DestinationFilePath + @"\BiometricInfo");
                 }
                 var content = "\t\t\t\t\t" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\tSmart2\t" + dev_model;
-                File.WriteAllText(DestinationFilePath + @"\BiometricInfo\" + dt, content);
+                File.WriteAllText(DestinationFilePath + @"\BiometricInfo\" + asDevId, content);
 
                 //响应给设备的数据
                 byte[] abytResp = new byte[0];
