@@ -472,16 +472,13 @@ namespace IndigoFaceCollector
 
         private string ConvertBytesToString(byte[] mbytCurEnrollData)
         {
-            string Data = string.Empty;
             StringBuilder listInsert = new StringBuilder();
 
             foreach (byte val in mbytCurEnrollData)
             {
                 listInsert.AppendLine(val.ToString() + "$");
             }
-            Data = listInsert.ToString().Replace("\r\n", "");
-
-            return Data;
+            return listInsert.ToString().Replace("\r\n", "");
         }
 
         private byte[] ConvertStringToBytes(string val)

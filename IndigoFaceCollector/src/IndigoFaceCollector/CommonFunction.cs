@@ -372,14 +372,12 @@ namespace ralroNor
             /// <returns></returns>
             public static string ConvertBytesToString(byte[] mbytCurEnrollData)
             {
-                string strdata = "";
                 System.Text.StringBuilder stb = new System.Text.StringBuilder();
                 foreach (byte b in mbytCurEnrollData)
                 {
                     stb.AppendLine((b).ToString() + "$");
                 }
-                strdata = stb.ToString().Replace("\r\n", "");
-                return strdata;
+                return stb.ToString().Replace("\r\n", "");
             }
 
             public static byte[] setBiometricUser_Old(Dictionary<string, string> data)
