@@ -235,7 +235,7 @@ namespace ralroNor
         public static double GetLeaveDays(DateTime FromDate, DateTime ToDate, double LeaveStatus)
         {
             int AllLeaveCount = DateDiff_int(DateInterval.Day, FromDate, ToDate) + 1;
-            double AllLeaves = Convert.ToDouble(AllLeaveCount * LeaveStatus);
+            double AllLeaves = AllLeaveCount * LeaveStatus;
             return AllLeaves;
         }
 
