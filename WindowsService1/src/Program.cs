@@ -57,7 +57,7 @@ namespace WindowsService1
             int idwWorkCode = 0;
             int idwSSRetVal = 0;
             int idwAttState = 0;
-            long ErrorLogCount = 0;
+            long NewLogCount = 0;
             int dwErrorCode = 0;
 
             ax_SmartOffice.GetDeviceStatus(1, 6, ref dwErrorCode);
@@ -212,9 +212,9 @@ namespace WindowsService1
                                 WriteDownalodLogs("Hash table Created for New Log");
                                 objDeviceDAL = new DeviceDAL();
                                 objDeviceDAL.UpdateDeviceLastPingByDeviceId(DeviceId.ToString());
-                                // This counts new records found rather than errors, and it goes up
+                                // This counts new records found, and it goes up
                                 // even when the insert below fails.
-                                ErrorLogCount++;
+                                NewLogCount++;
                                 try
                                 {
                                     // A failed central insert is logged without stopping the loop,
@@ -245,7 +245,7 @@ namespace WindowsService1
                         }
                     }
                 }
-                log.Info("{" + DateTime.Now.ToString() + "}" + "TotalNewDownloadCount -" + ErrorLogCount.ToString() + " downloaded successfully.");
+                log.Info("{" + DateTime.Now.ToString() + "}" + "TotalNewDownloadCount -" + NewLogCount.ToString() + " downloaded successfully.");
             }
             // The device log is cleared only when this setting is on, ReadAllGLogData succeeded
             // and no insert threw.
