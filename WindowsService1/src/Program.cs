@@ -45,7 +45,7 @@ namespace WindowsService1
             }
             WriteDownalodLogs("Entered DownLoadLogs");
             String sdwEnrollNumber = "0";
-            string idwEnrollNumber = "";
+            string ZKFPVersion = "";
             int idwInOutMode = 0;
             int idwVerifyMode = 0;
             int idwYear = 0;
@@ -68,7 +68,7 @@ namespace WindowsService1
             // while older devices report a numeric one through GetGeneralExtLogData, so the read
             // loop branches on this.
             IsTFTMachine = ax_SmartOffice.IsTFTMachine(1);
-            ax_SmartOffice.GetSysOption(1, "~ZKFPVersion", out idwEnrollNumber);
+            ax_SmartOffice.GetSysOption(1, "~ZKFPVersion", out ZKFPVersion);
             WriteDownalodLogs("Enter GetSysOption");
             string LogDate = "";
             bool IsAllStored = false;
