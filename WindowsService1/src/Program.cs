@@ -55,7 +55,7 @@ namespace WindowsService1
             int idwMinute = 0;
             int idwSecond = 0;
             int idwWorkCode = 0;
-            int idwSSRetVal = 0;
+            int idwEnrollNumber = 0;
             int idwAttState = 0;
             long NewLogCount = 0;
             int dwErrorCode = 0;
@@ -94,7 +94,7 @@ namespace WindowsService1
                     }
                     else
                     {
-                        IsElementNotEmpty = ax_SmartOffice.GetGeneralExtLogData(1, ref idwSSRetVal, ref idwVerifyMode, ref idwInOutMode, //get records from the memory
+                        IsElementNotEmpty = ax_SmartOffice.GetGeneralExtLogData(1, ref idwEnrollNumber, ref idwVerifyMode, ref idwInOutMode, //get records from the memory
                             ref idwYear, ref idwMonth, ref idwDay, ref idwHour, ref idwMinute, ref idwSecond, ref idwWorkCode, ref idwAttState);
                     }
                     if (!IsElementNotEmpty)
@@ -122,7 +122,7 @@ namespace WindowsService1
                             continue;
                         }
 
-                        WriteDownalodLogs("Current Record LogDate" + LogDate + " and EnrollNumber-" + sdwEnrollNumber + " and idwEnrollNumber-" + idwSSRetVal);//write in log file
+                        WriteDownalodLogs("Current Record LogDate" + LogDate + " and EnrollNumber-" + sdwEnrollNumber + " and idwEnrollNumber-" + idwEnrollNumber);//write in log file
                         WriteDownalodLogs("Current Device LastLogDownloadDate" + LastLogDownloadDate);
                         // Punches dated a day or more ahead of the service clock are ignored,
                         // which guards against devices with a wrong clock.
@@ -196,7 +196,7 @@ namespace WindowsService1
                                 // "0" is the initial value of sdwEnrollNumber and is only replaced
                                 // on TFT devices, so on other devices the numeric enrol number is
                                 // used.
-                                htlog.Add("UserId", sdwEnrollNumber != "0" ? sdwEnrollNumber : idwSSRetVal.ToString());
+                                htlog.Add("UserId", sdwEnrollNumber != "0" ? sdwEnrollNumber : idwEnrollNumber.ToString());
                                 htlog.Add("LogDate", LogDate);
                                 htlog.Add("Direction", Direction);
                                 htlog.Add("AttDirection", AttDirection);
@@ -233,7 +233,7 @@ namespace WindowsService1
                                 {
                                     if (Convert.ToBoolean(objParallelDatabaseExport.IsParallelDatabaseExport))
                                     {
-                                        objDeviceDAL.InsertParallelDatabaseLogs(objBiometric, objParallelDatabaseExport, sdwEnrollNumber != "0" ? sdwEnrollNumber : idwSSRetVal.ToString(), LogDate, Direction, idwWorkCode.ToString(), "");
+                                        objDeviceDAL.InsertParallelDatabaseLogs(objBiometric, objParallelDatabaseExport, sdwEnrollNumber != "0" ? sdwEnrollNumber : idwEnrollNumber.ToString(), LogDate, Direction, idwWorkCode.ToString(), "");
                                     }
                                 }
                                 catch (Exception ex)
