@@ -10,9 +10,9 @@ namespace WindowsService1
 {
     public partial class Service1 : ServiceBase
     {
-        private void StringBuilderToXLS(String Path, String objStringBuilder)
+        private void StringBuilderToXLS(String Path, String Content)
         {
-            System.IO.File.WriteAllText(Path, objStringBuilder);
+            System.IO.File.WriteAllText(Path, Content);
         }
         public void DownLoadLogs(int DeviceId, string DeviceName, string DeviceDirection, string LastLogDownloadDate, zkemkeeper.CZKEMClass ax_SmartOffice)
         {
