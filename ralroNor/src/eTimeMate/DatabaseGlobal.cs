@@ -89,7 +89,7 @@ namespace eTimeMate {
                     }
                     string[] fileContents = File.ReadAllLines(FullFilePath);
                     string providername = "false";
-                    string ServicePrefix = "";
+                    string MsAccessPassword = "";
 
                     DatabaseType = fileContents[0].ToString();
                     string AccessFilePath = fileContents[1].ToString();
@@ -105,7 +105,7 @@ namespace eTimeMate {
                     try {
                         //msaccess
                         providername = fileContents[8].ToString();
-                        ServicePrefix = fileContents[9].ToString();
+                        MsAccessPassword = fileContents[9].ToString();
                         IsSIDSepectified = Convert.ToBoolean(fileContents[10]);
                     }
                     catch (Exception ex) {
@@ -123,7 +123,7 @@ namespace eTimeMate {
                         }
                         else {
                             ConnectionStringStr =
-                                "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AccessFilePath + ";Jet OLEDB:Database Password=" + ServicePrefix;// Connction string with password.
+                                "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AccessFilePath + ";Jet OLEDB:Database Password=" + MsAccessPassword;// Connction string with password.
 
                         }
                     }
@@ -175,7 +175,7 @@ namespace eTimeMate {
             }
             string[] fileContents = File.ReadAllLines(FullFilePath);
             string providername = "false";
-            string ServicePrefix = "";
+            string MsAccessPassword = "";
 
             DatabaseType = fileContents[0].ToString();
             string AccessFilePath = fileContents[1].ToString();
@@ -190,7 +190,7 @@ namespace eTimeMate {
             try {
                 //msaccess
                 providername = fileContents[8].ToString();
-                ServicePrefix = fileContents[9].ToString();
+                MsAccessPassword = fileContents[9].ToString();
             }
             catch (Exception ex) {
 
