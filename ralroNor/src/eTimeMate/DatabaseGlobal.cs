@@ -88,7 +88,7 @@ namespace eTimeMate {
                         FullFilePath = FileMainPath + @"/DatabaseSettings.txt";
                     }
                     string[] fileContents = File.ReadAllLines(FullFilePath);
-                    string providername = "false";
+                    string IsPasswordProtected = "false";
                     string MsAccessPassword = "";
 
                     DatabaseType = fileContents[0].ToString();
@@ -104,7 +104,7 @@ namespace eTimeMate {
                     //If the Below version is not available in textfile,then it takes the version as an access database version i.e .MDB
                     try {
                         //msaccess
-                        providername = fileContents[8].ToString();
+                        IsPasswordProtected = fileContents[8].ToString();
                         MsAccessPassword = fileContents[9].ToString();
                         IsSIDSepectified = Convert.ToBoolean(fileContents[10]);
                     }
@@ -117,7 +117,7 @@ namespace eTimeMate {
                     }
 
                     if (DatabaseType == "MS Access") {
-                        if (!Convert.ToBoolean(providername) == true) {
+                        if (!Convert.ToBoolean(IsPasswordProtected) == true) {
                             ConnectionStringStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + AccessFilePath;//Connection string for Access database
 
                         }
@@ -174,7 +174,7 @@ namespace eTimeMate {
                 FullFilePath = FileMainPath + @"/DatabaseSettings.txt";
             }
             string[] fileContents = File.ReadAllLines(FullFilePath);
-            string providername = "false";
+            string IsPasswordProtected = "false";
             string MsAccessPassword = "";
 
             DatabaseType = fileContents[0].ToString();
@@ -189,7 +189,7 @@ namespace eTimeMate {
             //If the Below version is not available in textfile,then it takes the version as an access database version i.e .MDB
             try {
                 //msaccess
-                providername = fileContents[8].ToString();
+                IsPasswordProtected = fileContents[8].ToString();
                 MsAccessPassword = fileContents[9].ToString();
             }
             catch (Exception ex) {
