@@ -92,11 +92,11 @@ public class DataAccessLayer
         SqlBulkCopy objBulkCopy = new SqlBulkCopy(sqlcon);
         // Every bulk load goes to LiveUsersInDevice, whatever the account.
         objBulkCopy.DestinationTableName = "LiveUsersInDevice";
-        foreach (DictionaryEntry var in objMappingHashTable)
+        foreach (DictionaryEntry objColMap in objMappingHashTable)
         {
             // Each key names a column in the source DataTable, and its value names the destination
             // column.
-            objBulkCopy.ColumnMappings.Add(var.Key.ToString(), var.Value.ToString());
+            objBulkCopy.ColumnMappings.Add(objColMap.Key.ToString(), objColMap.Value.ToString());
         }
         objBulkCopy.WriteToServer(objDataTable);
         objBulkCopy.Close();
