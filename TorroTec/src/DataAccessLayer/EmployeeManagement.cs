@@ -22,8 +22,8 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string zQry = "insert into PRoll_PayrollProcessLogs(EmployeeCode,EmployeeName,FilterLocation,FilterBranch,FilterDepartment,PayrollMonth,ModifiedDateTime,ModifiedBy) values('" + objPayrollProcessLogs.EmployeeCode + "','" + objPayrollProcessLogs.EmployeeName + "','" + objPayrollProcessLogs.FilterLocation + "','" + objPayrollProcessLogs.FilterBranch + "','" + objPayrollProcessLogs.FilterDepartment + "','" + objPayrollProcessLogs.PayrollMonth.ToString("yyyy-MM-dd") + "','" + objPayrollProcessLogs.ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objPayrollProcessLogs.ModifiedBy + "')";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                string Qry = "insert into PRoll_PayrollProcessLogs(EmployeeCode,EmployeeName,FilterLocation,FilterBranch,FilterDepartment,PayrollMonth,ModifiedDateTime,ModifiedBy) values('" + objPayrollProcessLogs.EmployeeCode + "','" + objPayrollProcessLogs.EmployeeName + "','" + objPayrollProcessLogs.FilterLocation + "','" + objPayrollProcessLogs.FilterBranch + "','" + objPayrollProcessLogs.FilterDepartment + "','" + objPayrollProcessLogs.PayrollMonth.ToString("yyyy-MM-dd") + "','" + objPayrollProcessLogs.ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + objPayrollProcessLogs.ModifiedBy + "')";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             }
 
             finally
@@ -37,8 +37,8 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string zQry = "Select CategoryId from Employees where EmployeeId=" + EmployeeId + "";
-                return SmartOfficePayroll_ExecuteScalarInt(zQry, "");
+                string Qry = "Select CategoryId from Employees where EmployeeId=" + EmployeeId + "";
+                return SmartOfficePayroll_ExecuteScalarInt(Qry, "");
             }
 
             finally
@@ -53,17 +53,17 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string zQry = "Delete From PRoll_EmployeeActualDeductionSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                string Qry = "Delete From PRoll_EmployeeActualDeductionSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
 
-                zQry = "Delete From PRoll_EmployeeTheoriticalFixedDeductionRates where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                Qry = "Delete From PRoll_EmployeeTheoriticalFixedDeductionRates where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
 
-                zQry = "Delete From PRoll_EmployeeActualEarningSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                Qry = "Delete From PRoll_EmployeeActualEarningSalaryHeads where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
 
-                zQry = "Delete From PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                Qry = "Delete From PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryHeadId=" + SalaryHeadId.ToString() + " and SalaryMonthYear>#" + ValidTo + "# and EmployeeId in (select EmployeeId  from employees where salarystructureid=" + salarystructureid.ToString() + ")";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             }
             finally
             {
@@ -77,8 +77,8 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                string zQry = "insert into PRoll_ImportExcelLogs(PayrollMonth,ModifiedDateTime,ExcelFormatName,ModifiedBy) values('" + PayrollMonth.ToString("yyyy-MM-dd") + "','" + ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + ExcelFormatName + "','" + ModifiedBy + "')";
-                SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+                string Qry = "insert into PRoll_ImportExcelLogs(PayrollMonth,ModifiedDateTime,ExcelFormatName,ModifiedBy) values('" + PayrollMonth.ToString("yyyy-MM-dd") + "','" + ModifiedDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + ExcelFormatName + "','" + ModifiedBy + "')";
+                SmartOfficePayroll_ExecuteNonQuery(Qry, "");
             }
 
             finally
@@ -106,12 +106,12 @@ namespace TorroTec.DataAccessLayer
 
             foreach (DataRow dr in dtblMonths.Rows)
             {
-                string zPayrollMonth = Convert.ToDateTime(dr["PayrollMonth"]).ToString("yyyy-MM-dd");
-                decimal AdditionalEarningAmount = objAdditionalEarningManagementDAL.GetTotalAdditionalEarningByMonth(zPayrollMonth);
-                decimal AdditionalDeductionAmount = objAdditionalDeductionManagementDAL.GetTotalAdditionalDeductionByMonth(zPayrollMonth);
-                decimal AdvanceCollectedAmount = objAdvanceManagement.GetTotalAdvanceRecoveredByMonth(zPayrollMonth);
+                string PayrollMonth = Convert.ToDateTime(dr["PayrollMonth"]).ToString("yyyy-MM-dd");
+                decimal AdditionalEarningAmount = objAdditionalEarningManagementDAL.GetTotalAdditionalEarningByMonth(PayrollMonth);
+                decimal AdditionalDeductionAmount = objAdditionalDeductionManagementDAL.GetTotalAdditionalDeductionByMonth(PayrollMonth);
+                decimal AdvanceCollectedAmount = objAdvanceManagement.GetTotalAdvanceRecoveredByMonth(PayrollMonth);
 
-                dtblResult.Rows.Add(new object[] { zPayrollMonth, AdditionalEarningAmount, AdditionalDeductionAmount, AdvanceCollectedAmount });
+                dtblResult.Rows.Add(new object[] { PayrollMonth, AdditionalEarningAmount, AdditionalDeductionAmount, AdvanceCollectedAmount });
             }
 
 
@@ -126,8 +126,8 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string zQry = "SELECT * FROM  PRoll_ImportExcelLogs";
-                SmartOfficePayroll_FillDataTable(zQry, "", dtbl, "");
+                string Qry = "SELECT * FROM  PRoll_ImportExcelLogs";
+                SmartOfficePayroll_FillDataTable(Qry, "", dtbl, "");
                 InputList = CommonFunction.ConvertDataTable<ImportExcelLogs>(dtbl);
 
             }
@@ -150,40 +150,40 @@ namespace TorroTec.DataAccessLayer
             OpenConnection();
             float UpdatedAmount = 0;
 
-            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            foreach (string EmployeeId in EmployeeIds.Split(','))
             {
-                if (!string.IsNullOrWhiteSpace(zEmployeeId))
+                if (!string.IsNullOrWhiteSpace(EmployeeId))
                 {
                     if (ByAmount > 0)
                     {
-                        string zqry = "select SalaryHeadAmount+ " + ByAmount + " from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc";
-                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+                        string Qry = "select SalaryHeadAmount+ " + ByAmount + " from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc";
+                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
 
                     }
                     else if (ByPercentage > 0)
                     {
-                        string zqry = "select (SalaryHeadAmount+(SalaryHeadAmount* " + ByPercentage + "/100)) from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc  ";
-                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+                        string Qry = "select (SalaryHeadAmount+(SalaryHeadAmount* " + ByPercentage + "/100)) from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "' order by SalaryMonthYear desc  ";
+                        UpdatedAmount = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
                     }
 
-                    DateTime zSalaryMonth = EffectiveFrom;
-                    while (zSalaryMonth <= EffectiveTo)
+                    DateTime SalaryMonth = EffectiveFrom;
+                    while (SalaryMonth <= EffectiveTo)
                     {
-                        string zqry = "select 1 from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + zSalaryMonth.ToString("yyyy-MM-dd") + "#";
-                        int Count = SmartOfficePayroll_ExecuteScalarInt(zqry, "");
+                        string Qry = "select 1 from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + SalaryMonth.ToString("yyyy-MM-dd") + "#";
+                        int Count = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
 
                         if (Count > 0)
                         {
-                            zqry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails set SalaryHeadAmount=" + Convert.ToInt32(UpdatedAmount) + " where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + zSalaryMonth.ToString("yyyy-MM-dd") + "#";
-                            SmartOfficePayroll_ExecuteNonQuery(zqry, "");
+                            Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails set SalaryHeadAmount=" + Convert.ToInt32(UpdatedAmount) + " where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + SalaryMonth.ToString("yyyy-MM-dd") + "#";
+                            SmartOfficePayroll_ExecuteNonQuery(Qry, "");
                         }
                         else
                         {
-                            string zInsertQry = "insert into PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails(EmployeeId, SalaryMonthYear, SalaryHeadId, SalaryHeadAmount) Values ('" + zEmployeeId + "', '" + zSalaryMonth.ToString("yyyy-MM-dd") + "' ," + SalaryHeadId + "," + Convert.ToInt32(UpdatedAmount) + ") ";
-                            SmartOfficePayroll_ExecuteNonQuery(zInsertQry, "");
+                            string InsertQuery = "insert into PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails(EmployeeId, SalaryMonthYear, SalaryHeadId, SalaryHeadAmount) Values ('" + EmployeeId + "', '" + SalaryMonth.ToString("yyyy-MM-dd") + "' ," + SalaryHeadId + "," + Convert.ToInt32(UpdatedAmount) + ") ";
+                            SmartOfficePayroll_ExecuteNonQuery(InsertQuery, "");
                         }
 
-                        zSalaryMonth = zSalaryMonth.AddMonths(1);
+                        SalaryMonth = SalaryMonth.AddMonths(1);
                     }
                 }
             }
@@ -193,53 +193,53 @@ namespace TorroTec.DataAccessLayer
 
         public void DeleteDuplicateTheoriticalRows()
         {
-            string zQry = "DELETE FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails WHERE EmployeeFixedEarningSalaryRateDetailsId NOT IN (SELECT MAX(EmployeeFixedEarningSalaryRateDetailsId) FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails GROUP BY EmployeeId,SalaryMonthYear,SalaryHeadId)";
-            SmartOfficePayroll_ExecuteNonQuery(zQry, "");
+            string Qry = "DELETE FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails WHERE EmployeeFixedEarningSalaryRateDetailsId NOT IN (SELECT MAX(EmployeeFixedEarningSalaryRateDetailsId) FROM PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails GROUP BY EmployeeId,SalaryMonthYear,SalaryHeadId)";
+            SmartOfficePayroll_ExecuteNonQuery(Qry, "");
         }
 
 
         public string GetReportingManager(string EmployeeId)
         {
-            string zQry = "select EmployeeName from employeereportingmanagers inner join employees on employeereportingmanagers.ReportingManagerId=employees.EmployeeId where employeereportingmanagers.employeeid=" + EmployeeId + " and employees.Status='Working'";
-            return SmartOfficePayroll_ExecuteScalarString(zQry, "");
+            string Qry = "select EmployeeName from employeereportingmanagers inner join employees on employeereportingmanagers.ReportingManagerId=employees.EmployeeId where employeereportingmanagers.employeeid=" + EmployeeId + " and employees.Status='Working'";
+            return SmartOfficePayroll_ExecuteScalarString(Qry, "");
         }
 
 
         public int GetApplicableFinancialYearSettingByEmployeeId(object EmployeeId)
         {
-            string zQry = "select top 1 ApplicableFinancialYearSetting from Employees where EmployeeId=" + EmployeeId;
-            int cnt = SmartOfficePayroll_ExecuteScalarInt(zQry, "");
+            string Qry = "select top 1 ApplicableFinancialYearSetting from Employees where EmployeeId=" + EmployeeId;
+            int cnt = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
             return cnt;
 
         }
         public bool IsZeroITDeduction(object EmployeeId)
         {
-            string zQry = "select top 1 IsZeroITDeduction from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            string Qry = "select top 1 IsZeroITDeduction from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
             return cnt;
 
         }
 
         public bool IsZeroSection10Exemption(object EmployeeId)
         {
-            string zQry = "select top 1 IsZeroSection10Exemption from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            string Qry = "select top 1 IsZeroSection10Exemption from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
             return cnt;
 
         }
 
         public bool GetEmployee_IsZeroHRA(object EmployeeId)
         {
-            string zQry = "select top 1 IsZeroHRA from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(zQry, "");
+            string Qry = "select top 1 IsZeroHRA from Employees where EmployeeId=" + EmployeeId;
+            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
             return cnt;
 
         }
         public DataTable GetEmployeeFinalClosingBalance(string EmployeeId)
         {
             //To Get Employee FY
-            string zQry = "Select DOR From Employees where EmployeeId=" + EmployeeId;
-            DateTime DOR = SmartOfficePayroll_ExecuteScalarDateTime(zQry, "");
+            string Qry = "Select DOR From Employees where EmployeeId=" + EmployeeId;
+            DateTime DOR = SmartOfficePayroll_ExecuteScalarDateTime(Qry, "");
             string leaveyear = DOR.Year.ToString();
             SettingsDAL objsettingsbal = new SettingsDAL();
             string FYSettings = objsettingsbal.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", "");
@@ -250,8 +250,8 @@ namespace TorroTec.DataAccessLayer
                     leaveyear = (Convert.ToInt32(leaveyear) - 1).ToString();
             }
 
-            zQry = "SELECT EmployeesLeavesBalance.LeaveBalance, LeaveTypes.LeaveTypeCode, LeaveTypes.LeaveTypeName, EmployeesLeavesBalance.LeaveTypeId FROM EmployeesLeavesBalance INNER JOIN LeaveTypes ON EmployeesLeavesBalance.LeaveTypeId = LeaveTypes.LeaveTypeId  where EmployeesLeavesBalance.employeeid=" + EmployeeId + " and  IsLeaveEncashment=1  and leaveyear=" + leaveyear;
-            DataTable dt = SmartOfficePayroll_FillDataTable(zQry, "");
+            Qry = "SELECT EmployeesLeavesBalance.LeaveBalance, LeaveTypes.LeaveTypeCode, LeaveTypes.LeaveTypeName, EmployeesLeavesBalance.LeaveTypeId FROM EmployeesLeavesBalance INNER JOIN LeaveTypes ON EmployeesLeavesBalance.LeaveTypeId = LeaveTypes.LeaveTypeId  where EmployeesLeavesBalance.employeeid=" + EmployeeId + " and  IsLeaveEncashment=1  and leaveyear=" + leaveyear;
+            DataTable dt = SmartOfficePayroll_FillDataTable(Qry, "");
             return dt;
         }
 
@@ -259,17 +259,17 @@ namespace TorroTec.DataAccessLayer
         public void UpdateSalaryHeadLumpSum(string EmployeeIds, string ScreenName, string SalaryHeadIds, string SalaryMonthYear, string Amounts)
         {
             OpenConnection();
-            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            foreach (string EmployeeId in EmployeeIds.Split(','))
             {
 
                 foreach (string Amount in Amounts.Split(','))
                 {
                     foreach (string SalaryHeadId in SalaryHeadIds.Split(','))
                     {
-                        if (!string.IsNullOrWhiteSpace(zEmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
+                        if (!string.IsNullOrWhiteSpace(EmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
                         {
-                            string zqry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount= " + Amount + " where EmployeeId= '" + zEmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
-                            SmartOfficePayroll_ExecuteNonQuery(zqry, "");
+                            string Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount= " + Amount + " where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
+                            SmartOfficePayroll_ExecuteNonQuery(Qry, "");
 
                         }
                     }
@@ -278,11 +278,11 @@ namespace TorroTec.DataAccessLayer
             }
             CloseConnection();
 
-            foreach (string zEmployeeId in EmployeeIds.Split(','))
+            foreach (string EmployeeId in EmployeeIds.Split(','))
             {
-                if (!string.IsNullOrWhiteSpace(zEmployeeId))
+                if (!string.IsNullOrWhiteSpace(EmployeeId))
                 {
-                    AllotAmountToSalaryHeadsByEmployeeId(Convert.ToInt32(zEmployeeId), Convert.ToDateTime(SalaryMonthYear), Convert.ToDateTime(SalaryMonthYear), ScreenName, Decimal.Zero, Decimal.Zero, false, true, false);
+                    AllotAmountToSalaryHeadsByEmployeeId(Convert.ToInt32(EmployeeId), Convert.ToDateTime(SalaryMonthYear), Convert.ToDateTime(SalaryMonthYear), ScreenName, Decimal.Zero, Decimal.Zero, false, true, false);
                 }
             }
         }
