@@ -200,15 +200,15 @@ namespace TorroTec.DataAccessLayer
                     ;
                 SmartOfficePayroll_FillDataTable(cmdText, dtEmployeeTDSExemption);
 
-                foreach (DataRow drmmm1 in dtEmployeeTDSExemption.Rows)
-                    dtPreviousEmployment80CInterest.Rows.Add("M. 80TTA", drmmm1["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drmmm1["DeclaredAmount"]), "M. 80TTA");
+                foreach (DataRow drDeclared in dtEmployeeTDSExemption.Rows)
+                    dtPreviousEmployment80CInterest.Rows.Add("M. 80TTA", drDeclared["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drDeclared["DeclaredAmount"]), "M. 80TTA");
 
 
                 cmdText = "SELECT  Sum(PRoll_EmployeeTDSExemption.DeclaredAmount) as DeclaredAmount FROM PRoll_EmployeeTDSExemption INNER JOIN PRoll_TDSExemption ON PRoll_EmployeeTDSExemption.TDSExemptionId = PRoll_TDSExemption.TDSExemptionId where ExemptionCategory = 'D. Rajiv Ghandhi Equity Saving Scheme' and  EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear + "";
                 SmartOfficePayroll_FillDataTable(cmdText, dtRemainingSelectedTDSExemption);
 
-                foreach (DataRow drmmm1 in dtRemainingSelectedTDSExemption.Rows)
-                    dtPreviousEmployment80CInterest.Rows.Add("D. Rajiv Ghandhi Equity Saving Scheme", drmmm1["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drmmm1["DeclaredAmount"]), "D. Rajiv Ghandhi Equity Saving Scheme");
+                foreach (DataRow drDeclared in dtRemainingSelectedTDSExemption.Rows)
+                    dtPreviousEmployment80CInterest.Rows.Add("D. Rajiv Ghandhi Equity Saving Scheme", drDeclared["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drDeclared["DeclaredAmount"]), "D. Rajiv Ghandhi Equity Saving Scheme");
 
                 dtEmployeeTDSExemption.Merge(dtRemainingSelectedTDSExemption);
 
@@ -1197,18 +1197,18 @@ namespace TorroTec.DataAccessLayer
 
                     if (ExemptionCategory != "E. Medical Inurance Premium")
                     {
-                        foreach (DataRow drddc in drs)
+                        foreach (DataRow drExemption in drs)
                         {
                             decimal ExemptionAmountDeclared = 0;
                             if(IsCheckProff)
-                                ExemptionAmountDeclared = drddc["ActualAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drddc["ActualAmount"]);
+                                ExemptionAmountDeclared = drExemption["ActualAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drExemption["ActualAmount"]);
                             else
-                                ExemptionAmountDeclared = drddc["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drddc["DeclaredAmount"]);
+                                ExemptionAmountDeclared = drExemption["DeclaredAmount"] == DBNull.Value ? 0 : Convert.ToDecimal(drExemption["DeclaredAmount"]);
 
-                            string ExemptionName = Convert.ToString(drddc["ExemptionName"]);
+                            string ExemptionName = Convert.ToString(drExemption["ExemptionName"]);
                             decimal ExemptionAmount = ExemptionAmountDeclared;
                             if (ExemptionName.Contains("50%")) ExemptionAmount = ExemptionAmountDeclared * Convert.ToDecimal(0.5);
-                            decimal SeprateMaxLimit = drddc["SeprateExemptionLimit"] == DBNull.Value ? 0 : Convert.ToDecimal(drddc["SeprateExemptionLimit"]);
+                            decimal SeprateMaxLimit = drExemption["SeprateExemptionLimit"] == DBNull.Value ? 0 : Convert.ToDecimal(drExemption["SeprateExemptionLimit"]);
                             if (ExemptionAmount > SeprateMaxLimit) ExemptionAmount = SeprateMaxLimit;
                             
                             dtDeclaration.Rows.Add(ExemptionName, ExemptionAmountDeclared);
@@ -1401,10 +1401,10 @@ namespace TorroTec.DataAccessLayer
             }
 
             var dtSortTaxSlabs = new DataView(dtTaxSlab, "", "DeductionPercentage", DataViewRowState.CurrentRows);
-            DataTable gdsdstaxrange = dtSortTaxSlabs.ToTable();
+            DataTable dtSortedTaxSlabs = dtSortTaxSlabs.ToTable();
             bool IsFirstTime = true;
 
-            foreach (DataRow dr in gdsdstaxrange.Rows)
+            foreach (DataRow dr in dtSortedTaxSlabs.Rows)
             {
                 int ITSlabId = Convert.ToInt16(dr["ITSlabId"]);
                 decimal Amount_Minium = Convert.ToDecimal(dr["Amount_Minium"]);
@@ -1592,7 +1592,7 @@ namespace TorroTec.DataAccessLayer
 
                 foreach (DataRow drdt in dtTDS.Rows)
                 {
-                    DataRow drempmeppt=dtEmployeeTDSExemption.Select("TDSExemptionId="+ drdt["TDSExemptionId"]).FirstOrDefault();
+                    DataRow drEmployeeExemption=dtEmployeeTDSExemption.Select("TDSExemptionId="+ drdt["TDSExemptionId"]).FirstOrDefault();
 
                     TorroTec.Models.EmployeeTDSExemption emp = new Models.EmployeeTDSExemption()
                     {
@@ -1610,16 +1610,16 @@ namespace TorroTec.DataAccessLayer
                         Description= Convert.ToString(drdt["Description"])
                     };
 
-                    if (drempmeppt != null)
+                    if (drEmployeeExemption != null)
                     {
-                        emp.EmployeeId = Convert.ToInt32(drempmeppt["EmployeeId"]);
-                        emp.FinancialYear = Convert.ToInt16(drempmeppt["FinancialYear"]);
-                        emp.DeclaredAmount = Convert.ToDecimal(drempmeppt["DeclaredAmount"]);
-                        emp.ActualAmount = Convert.ToDecimal(drempmeppt["ActualAmount"]);
-                        emp.IsProofSubmitted = drempmeppt["IsProofSubmitted"] != DBNull.Value && Convert.ToBoolean(drempmeppt["IsProofSubmitted"]);
-                        emp.LanlordName = Convert.ToString(drempmeppt["LanlordName"]);
-                        emp.LanlordAddress = Convert.ToString(drempmeppt["LanlordAddress"]);
-                        emp.LanlordPANNumber = Convert.ToString(drempmeppt["LanlordPANNumber"]);
+                        emp.EmployeeId = Convert.ToInt32(drEmployeeExemption["EmployeeId"]);
+                        emp.FinancialYear = Convert.ToInt16(drEmployeeExemption["FinancialYear"]);
+                        emp.DeclaredAmount = Convert.ToDecimal(drEmployeeExemption["DeclaredAmount"]);
+                        emp.ActualAmount = Convert.ToDecimal(drEmployeeExemption["ActualAmount"]);
+                        emp.IsProofSubmitted = drEmployeeExemption["IsProofSubmitted"] != DBNull.Value && Convert.ToBoolean(drEmployeeExemption["IsProofSubmitted"]);
+                        emp.LanlordName = Convert.ToString(drEmployeeExemption["LanlordName"]);
+                        emp.LanlordAddress = Convert.ToString(drEmployeeExemption["LanlordAddress"]);
+                        emp.LanlordPANNumber = Convert.ToString(drEmployeeExemption["LanlordPANNumber"]);
 
                     }
 
