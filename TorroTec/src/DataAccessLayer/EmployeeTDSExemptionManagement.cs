@@ -448,11 +448,11 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_FillDataset(MethodCmd, dsEmployeeMonthlyRentPaid);
 
                 MethodCmd = "select IsCalculateHRAMonthly from proll_mastercompany";
-                int blno = SmartOfficePayroll_ExecuteScalarOppositeInt(MethodCmd);
+                int iIsCalculateHRAMonthly = SmartOfficePayroll_ExecuteScalarOppositeInt(MethodCmd);
                
                 double DeclaredAmount = 0;
                 double ActualAmount = 0;
-                if (blno == 0)
+                if (iIsCalculateHRAMonthly == 0)
                 {
                     DataTable EmpHRA = new DataTable();
                     MethodCmd = "select * from proll_EmployeeTDSExemption WHERE  EmployeeId = " + EmployeeId + " and TDSExemptionId=1 and FinancialYear=" + FinancialYear;
@@ -1831,9 +1831,9 @@ namespace TorroTec.DataAccessLayer
         public bool IsCalculateHRAMonthly()
         {
             string cmd = "select IsCalculateHRAMonthly from proll_mastercompany";
-            int blno = SmartOfficePayroll_ExecuteScalarOppositeInt(cmd);
+            int iIsCalculateHRAMonthly = SmartOfficePayroll_ExecuteScalarOppositeInt(cmd);
 
-            return Convert.ToBoolean(blno);
+            return Convert.ToBoolean(iIsCalculateHRAMonthly);
         }
 
     }
