@@ -715,9 +715,9 @@ namespace TorroTec.DataAccessLayer
             if (dtTheoraticaldataset.Rows.Count > 0)
             {
                 var dt1 = dtTheoraticaldataset.Rows[0]["SalaryMonthYear"];
-                string Aliasdt = Convert.ToDateTime(dt1).ToString("yyyy-MM-dd");
+                string FirstSalaryMonthYear = Convert.ToDateTime(dt1).ToString("yyyy-MM-dd");
 
-                DataRow[] dtrowsexceptHRA = dtTheoraticaldataset.Select("SalaryMonthYear='" + Aliasdt + "'");
+                DataRow[] dtrowsexceptHRA = dtTheoraticaldataset.Select("SalaryMonthYear='" + FirstSalaryMonthYear + "'");
                 if (dtrowsexceptHRA.Length > 0)
                     dtExceptHRAEarningData = dtrowsexceptHRA.CopyToDataTable();
             }
@@ -828,9 +828,9 @@ namespace TorroTec.DataAccessLayer
                 dtactualdataAdditionalEarnings.Rows.Add(drdatatable);
             }
 
-            string Querye = "select    RawTax, EducationCess,  SurCharge,ProfessionalTax,ProvidentFund  from PRoll_PreviousEmploymentIncomes where EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear + "";
+            string QueryPreviousEmploymentTax = "select    RawTax, EducationCess,  SurCharge,ProfessionalTax,ProvidentFund  from PRoll_PreviousEmploymentIncomes where EmployeeId=" + EmployeeId + " and FinancialYear=" + FinancialYear + "";
             DataTable dtPreviousEmploymentIncome = new DataTable();
-            SmartOfficePayroll_FillDataTable(Querye, dtPreviousEmploymentIncome);
+            SmartOfficePayroll_FillDataTable(QueryPreviousEmploymentTax, dtPreviousEmploymentIncome);
             decimal totaltaxdeducted = 0;
             decimal PreviousPT = 0;
             decimal PreviousPF = 0;
