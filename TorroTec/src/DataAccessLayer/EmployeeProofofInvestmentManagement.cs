@@ -158,8 +158,8 @@ namespace TorroTec.DataAccessLayer
                         iRentPaidActualAmount = Convert.ToDouble(dr["ActualAmount"]);
 
 
-                        double drw = iRentPaidActualAmount / 12;
-                        double brw = iRentPaidDeclaredAmount / 12;
+                        double monthRentPaidActualAmount = iRentPaidActualAmount / 12;
+                        double monthRentPaidDeclaredAmount = iRentPaidDeclaredAmount / 12;
                         objEmployeeMonthlyRentPaid.YearlyRentPaidActualAmount = iRentPaidActualAmount;
                         objEmployeeMonthlyRentPaid.YearlyRentPaidDeclaredAmount = iRentPaidDeclaredAmount;
 
@@ -171,56 +171,56 @@ namespace TorroTec.DataAccessLayer
                         Boolean isMetro = SmartOfficePayroll_ExecuteScalarBool(sSelect, "");
 
                         objEmployeeMonthlyRentPaid.AprMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.AprMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.AprMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.AprMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.AprMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.AprMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.AprMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.AprMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.AprMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.AprMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.MayMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.MayMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.MayMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.MayMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.MayMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.JunMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.JunMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.JunMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.JunMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.JunMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.JulMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.JulMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.JulMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.JulMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.JulMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.AugMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.AugMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.AugMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.AugMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.AugMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.SepMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.SepMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.SepMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.SepMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.SepMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.OctMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.OctMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.OctMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.OctMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.OctMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.NovMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.NovMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.NovMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.NovMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.NovMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.DecMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.DecMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.DecMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.DecMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.DecMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.JanMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.JanMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.JanMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.JanMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.JanMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.FebMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.FebMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.FebMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.FebMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.FebMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
 
                         objEmployeeMonthlyRentPaid.MarMonthIsMetro = isMetro;
-                        objEmployeeMonthlyRentPaid.MarMonthRentPaidActualAmount = drw;
-                        objEmployeeMonthlyRentPaid.MarMonthRentPaidDeclaredAmount = brw;
+                        objEmployeeMonthlyRentPaid.MarMonthRentPaidActualAmount = monthRentPaidActualAmount;
+                        objEmployeeMonthlyRentPaid.MarMonthRentPaidDeclaredAmount = monthRentPaidDeclaredAmount;
                     }
                 }
                
