@@ -583,7 +583,7 @@ namespace TorroTec.DataAccessLayer
                 TotalDeduction = Convert.ToDecimal(dtNetEarnings.Rows[0]["TotalDeduction"]);
             }
 
-            decimal Ntni = 0, Ntd = 0;
+            decimal NewTaxPaidTillDateRawTax = 0, NewTaxPaidTillDateEduCess = 0;
             decimal TotalTaxDeducted1 = decimal.Zero, TaxPaidTillDateEduCess, TaxPaidTillDateRawTax, CurentMonthRawTax1, CurentMonthEducationCess1;
 
             System.Data.DataTable dtTDD = new DataTable();
@@ -627,8 +627,8 @@ namespace TorroTec.DataAccessLayer
             // the new ones. Old cumulative cess is 500, old month cess is 30, new month cess is
             // 29.13, so the new cumulative cess is 499.13. With no stored row, the old month
             // values stay zero, so the new month figure is simply added on.
-            Ntd = TaxPaidTillDateEduCess - CurentMonthEducationCess1 + CurentMonthEducationCess;
-            Ntni = TaxPaidTillDateRawTax - CurentMonthRawTax1 + CurentMonthRawTax;
+            NewTaxPaidTillDateEduCess = TaxPaidTillDateEduCess - CurentMonthEducationCess1 + CurentMonthEducationCess;
+            NewTaxPaidTillDateRawTax = TaxPaidTillDateRawTax - CurentMonthRawTax1 + CurentMonthRawTax;
 
 
 
@@ -650,7 +650,7 @@ namespace TorroTec.DataAccessLayer
             sSelect = "Update PRoll_EmployeeNetEarnings set NetEarning = '" + NetEarning + "', TotalDeduction = '" + TotalDeduction + "' where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonthYear + "#";
             SmartOfficePayroll_ExecuteNonQuery(sSelect, "");
 
-            sSelect = "Update PRoll_EmployeeTaxComputation set TaxPaidTillDateRawTax = '" + Ntni + "', TaxPaidTillDateEduCess = '" + Ntd + "' where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonthYear + "#";
+            sSelect = "Update PRoll_EmployeeTaxComputation set TaxPaidTillDateRawTax = '" + NewTaxPaidTillDateRawTax + "', TaxPaidTillDateEduCess = '" + NewTaxPaidTillDateEduCess + "' where EmployeeId=" + EmployeeId + " and PayrollMonth=#" + SalaryMonthYear + "#";
             SmartOfficePayroll_ExecuteNonQuery(sSelect, "");
 
             return;
