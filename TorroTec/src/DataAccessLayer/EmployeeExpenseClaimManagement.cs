@@ -510,7 +510,7 @@ namespace TorroTec.DataAccessLayer
         public EmployeeExpenseClaim GetEmployeeExpenseClaimDetails(int EmployeeExpenseClaimId)
         {
             DataSet objds = new DataSet();
-            EmployeeExpenseClaim objSalDef = new EmployeeExpenseClaim() { EmployeeExpenseClaimId = 0 };
+            EmployeeExpenseClaim objEmployeeExpenseClaim = new EmployeeExpenseClaim() { EmployeeExpenseClaimId = 0 };
             try
             {
                 OpenConnection();
@@ -527,33 +527,33 @@ namespace TorroTec.DataAccessLayer
                 if (objds.Tables[0].Rows.Count > 0)
                 {
                     // Ids are read as 32-bit integers.
-                    objSalDef.EmployeeExpenseClaimId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeExpenseClaimId"]);
-                    objSalDef.EmployeeId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeId"]);
-                    objSalDef.EmployeeCode = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeCode"]);
-                    objSalDef.EmployeeName = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeName"]);
-                    objSalDef.PayrollMonth = Convert.ToDateTime(objds.Tables[0].Rows[0]["PayrollMonth"]);
-                    objSalDef.InvoiceNumber = Convert.ToString(objds.Tables[0].Rows[0]["InvoiceNumber"]);
-                    objSalDef.InvoiceDate = Convert.ToDateTime(objds.Tables[0].Rows[0]["InvoiceDate"]);
-                    objSalDef.IsApproved = Convert.ToBoolean(objds.Tables[0].Rows[0]["IsApproved"]);
-                    objSalDef.ApprovedBy = Convert.ToString(objds.Tables[0].Rows[0]["ApprovedBy"]);
-                    objSalDef.ApprovedOn = Convert.ToDateTime(objds.Tables[0].Rows[0]["ApprovedOn"]);
-                    objSalDef.EmployeeRemarks = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeRemarks"]);
-                    objSalDef.ManagerRemarks = Convert.ToString(objds.Tables[0].Rows[0]["ManagerRemarks"]);
-                    objSalDef.ExpenseCategoryId = Convert.ToInt32(objds.Tables[0].Rows[0]["ExpenseCategoryId"]);
-                    objSalDef.ExpenseSubCategoryId = Convert.ToInt32(objds.Tables[0].Rows[0]["ExpenseSubCategoryId"]);
+                    objEmployeeExpenseClaim.EmployeeExpenseClaimId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeExpenseClaimId"]);
+                    objEmployeeExpenseClaim.EmployeeId = Convert.ToInt32(objds.Tables[0].Rows[0]["EmployeeId"]);
+                    objEmployeeExpenseClaim.EmployeeCode = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeCode"]);
+                    objEmployeeExpenseClaim.EmployeeName = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeName"]);
+                    objEmployeeExpenseClaim.PayrollMonth = Convert.ToDateTime(objds.Tables[0].Rows[0]["PayrollMonth"]);
+                    objEmployeeExpenseClaim.InvoiceNumber = Convert.ToString(objds.Tables[0].Rows[0]["InvoiceNumber"]);
+                    objEmployeeExpenseClaim.InvoiceDate = Convert.ToDateTime(objds.Tables[0].Rows[0]["InvoiceDate"]);
+                    objEmployeeExpenseClaim.IsApproved = Convert.ToBoolean(objds.Tables[0].Rows[0]["IsApproved"]);
+                    objEmployeeExpenseClaim.ApprovedBy = Convert.ToString(objds.Tables[0].Rows[0]["ApprovedBy"]);
+                    objEmployeeExpenseClaim.ApprovedOn = Convert.ToDateTime(objds.Tables[0].Rows[0]["ApprovedOn"]);
+                    objEmployeeExpenseClaim.EmployeeRemarks = Convert.ToString(objds.Tables[0].Rows[0]["EmployeeRemarks"]);
+                    objEmployeeExpenseClaim.ManagerRemarks = Convert.ToString(objds.Tables[0].Rows[0]["ManagerRemarks"]);
+                    objEmployeeExpenseClaim.ExpenseCategoryId = Convert.ToInt32(objds.Tables[0].Rows[0]["ExpenseCategoryId"]);
+                    objEmployeeExpenseClaim.ExpenseSubCategoryId = Convert.ToInt32(objds.Tables[0].Rows[0]["ExpenseSubCategoryId"]);
                     // Convert.ToInt32 rounds any fraction to the nearest even whole number. For
                     // example 10.5 becomes 10 and 11.5 becomes 12.
-                    objSalDef.Amount = Convert.ToInt32(objds.Tables[0].Rows[0]["Amount"]);
-                    objSalDef.ModeOfPayment = objds.Tables[0].Rows[0]["ModeOfPayment"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["ModeOfPayment"]);
-                    objSalDef.FileName = Convert.ToString(objds.Tables[0].Rows[0]["FileName"]);
-                    objSalDef.FormattedPayrollMonth = Convert.ToDateTime(objds.Tables[0].Rows[0]["PayrollMonth"]).ToString("MMM-yyyy");
+                    objEmployeeExpenseClaim.Amount = Convert.ToInt32(objds.Tables[0].Rows[0]["Amount"]);
+                    objEmployeeExpenseClaim.ModeOfPayment = objds.Tables[0].Rows[0]["ModeOfPayment"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["ModeOfPayment"]);
+                    objEmployeeExpenseClaim.FileName = Convert.ToString(objds.Tables[0].Rows[0]["FileName"]);
+                    objEmployeeExpenseClaim.FormattedPayrollMonth = Convert.ToDateTime(objds.Tables[0].Rows[0]["PayrollMonth"]).ToString("MMM-yyyy");
                     // Nullable columns map to 0 or an empty string; the columns read without a
                     // DBNull test must be non-null or the conversion throws.
-                    objSalDef.IsPaid = objds.Tables[0].Rows[0]["IsPaid"] != DBNull.Value ? Convert.ToInt16(objds.Tables[0].Rows[0]["IsPaid"]) : 0;
-                    objSalDef.AdminRemarks = objds.Tables[0].Rows[0]["AdminRemarks"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["AdminRemarks"]);
-                    objSalDef.ExpenseDetailsDescription = objds.Tables[0].Rows[0]["ExpenseDetailsDescription"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["ExpenseDetailsDescription"]);
-                    objSalDef.EmployeeTravelRequestID = objds.Tables[0].Rows[0]["EmployeeTravelRequestID"] != DBNull.Value ? Convert.ToInt16(objds.Tables[0].Rows[0]["EmployeeTravelRequestID"]) : 0;
-                    objSalDef.SubmissionDate = Convert.ToDateTime(objds.Tables[0].Rows[0]["SubmissionDate"]);
+                    objEmployeeExpenseClaim.IsPaid = objds.Tables[0].Rows[0]["IsPaid"] != DBNull.Value ? Convert.ToInt16(objds.Tables[0].Rows[0]["IsPaid"]) : 0;
+                    objEmployeeExpenseClaim.AdminRemarks = objds.Tables[0].Rows[0]["AdminRemarks"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["AdminRemarks"]);
+                    objEmployeeExpenseClaim.ExpenseDetailsDescription = objds.Tables[0].Rows[0]["ExpenseDetailsDescription"] == DBNull.Value ? "" : Convert.ToString(objds.Tables[0].Rows[0]["ExpenseDetailsDescription"]);
+                    objEmployeeExpenseClaim.EmployeeTravelRequestID = objds.Tables[0].Rows[0]["EmployeeTravelRequestID"] != DBNull.Value ? Convert.ToInt16(objds.Tables[0].Rows[0]["EmployeeTravelRequestID"]) : 0;
+                    objEmployeeExpenseClaim.SubmissionDate = Convert.ToDateTime(objds.Tables[0].Rows[0]["SubmissionDate"]);
                 }
             }
             finally
@@ -561,7 +561,7 @@ namespace TorroTec.DataAccessLayer
                 objds.Dispose();
                 CloseConnection();
             }
-            return objSalDef;
+            return objEmployeeExpenseClaim;
         }
 
 
