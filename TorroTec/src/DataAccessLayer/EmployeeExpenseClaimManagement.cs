@@ -755,12 +755,12 @@ namespace TorroTec.DataAccessLayer
                     bool IsDeptIdApproved = false;
 
                     // If several approver rows match, the flags of the last row win.
-                    foreach (DataRow drtrf in dt.Rows)
+                    foreach (DataRow drApprover in dt.Rows)
                     {
-                        IsPrimaryApproved = (drtrf["IsPrimaryManagerApproved"] != DBNull.Value && Convert.ToBoolean(drtrf["IsPrimaryManagerApproved"]));
-                        IsSecondaryApproved = (drtrf["IsSecondaryApproved"] != DBNull.Value && Convert.ToBoolean(drtrf["IsSecondaryApproved"]));
-                        IsCompHeadiApproved = (drtrf["IsCompanyHeadApproved"] != DBNull.Value && Convert.ToBoolean(drtrf["IsCompanyHeadApproved"]));
-                        IsDeptIdApproved = (drtrf["IsDepartmentHeadApproved"] != DBNull.Value && Convert.ToBoolean(drtrf["IsDepartmentHeadApproved"]));
+                        IsPrimaryApproved = (drApprover["IsPrimaryManagerApproved"] != DBNull.Value && Convert.ToBoolean(drApprover["IsPrimaryManagerApproved"]));
+                        IsSecondaryApproved = (drApprover["IsSecondaryApproved"] != DBNull.Value && Convert.ToBoolean(drApprover["IsSecondaryApproved"]));
+                        IsCompHeadiApproved = (drApprover["IsCompanyHeadApproved"] != DBNull.Value && Convert.ToBoolean(drApprover["IsCompanyHeadApproved"]));
+                        IsDeptIdApproved = (drApprover["IsDepartmentHeadApproved"] != DBNull.Value && Convert.ToBoolean(drApprover["IsDepartmentHeadApproved"]));
 
                     }
 
