@@ -317,12 +317,12 @@ namespace TorroTec.DataAccessLayer
                 DataTable dtb2 = new DataTable();
                 SmartOfficePayroll_FillDataTable(strCompanyQry, "", dtb2, "");
 
-                DataSet adr = new DataSet();
-                adr.Tables.Add(dtb1);
-                adr.Tables.Add(dtb2);
+                DataSet dsPFForm12A = new DataSet();
+                dsPFForm12A.Tables.Add(dtb1);
+                dsPFForm12A.Tables.Add(dtb2);
 
-                SmartOfficePayroll_FillDataset(strQry, "", adr, "");
-                return adr;
+                SmartOfficePayroll_FillDataset(strQry, "", dsPFForm12A, "");
+                return dsPFForm12A;
             }
             finally
             {
