@@ -184,8 +184,8 @@ namespace TorroTec.DataAccessLayer
         {
             bool blnIsAnyMonths = false;
             string strsql = "select COUNT(*) from PRoll_Month where PayrollMonth>= #" + PayrollMonth.ToString("yyyy-MM-dd") + "# and IsAttendanceLocked=true";
-            int IficntAnyMonths = SmartOfficePayroll_ExecuteScalarInt(strsql, "");
-            if (IficntAnyMonths > 0)
+            int intLockedMonthCount = SmartOfficePayroll_ExecuteScalarInt(strsql, "");
+            if (intLockedMonthCount > 0)
             {
                 blnIsAnyMonths = true;
             }
