@@ -295,12 +295,12 @@ namespace TorroTec.DataAccessLayer
 
 
                 DataTable dtIsPFDependOntrue = new DataTable();
-                DataRow[] rows12 = dtSalaryHeads.Select("IsPFDependOn='true'");
+                DataRow[] drsPFDependOn = dtSalaryHeads.Select("IsPFDependOn='true'");
                 decimal PFAmount = 0;
                 // CopyToDataTable throws on an empty row array, hence the length check; with no PF
                 // heads the loop runs over an empty table.
-                if (rows12.Length > 0)
-                    dtIsPFDependOntrue = rows12.CopyToDataTable();
+                if (drsPFDependOn.Length > 0)
+                    dtIsPFDependOntrue = drsPFDependOn.CopyToDataTable();
 
                 foreach (DataRow dr in dtIsPFDependOntrue.Rows)
                 {
