@@ -942,8 +942,8 @@ namespace TorroTec.DataAccessLayer
                         }
                         else if (TheoreticalsalarydataTable.Rows.Count > 0 && i != 3)
                         {
-                            var brtheoraticaldata = objReportManagement.CalculatePFAndVolPF(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), TheoreticalsalarydataTable, PFIDinCompany, result.IsZeroPension, EmployeeAge, result.ISPFNo);
-                            PFTheoratical = brtheoraticaldata.Item1 + brtheoraticaldata.Item4;
+                            var PFAndVolPFTheoratical = objReportManagement.CalculatePFAndVolPF(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), TheoreticalsalarydataTable, PFIDinCompany, result.IsZeroPension, EmployeeAge, result.ISPFNo);
+                            PFTheoratical = PFAndVolPFTheoratical.Item1 + PFAndVolPFTheoratical.Item4;
                             PTTheoratical = objReportManagement.CalculatePT(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), TheoreticalsalarydataTable, result.IsZeroPension, PTIDinCompany, result.Gender);
                             if (i == 1)
                             {
@@ -962,8 +962,8 @@ namespace TorroTec.DataAccessLayer
                         else if (dtExceptHRAEarningData.Rows.Count > 0 && i != 3)
                         {
 
-                            var brtheoraticaldata = objReportManagement.CalculatePFAndVolPF(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), dtExceptHRAEarningData, PFIDinCompany, result.IsZeroPension, EmployeeAge, result.ISPFNo);
-                            PFTheoratical = brtheoraticaldata.Item1 + brtheoraticaldata.Item4;
+                            var PFAndVolPFTheoratical = objReportManagement.CalculatePFAndVolPF(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), dtExceptHRAEarningData, PFIDinCompany, result.IsZeroPension, EmployeeAge, result.ISPFNo);
+                            PFTheoratical = PFAndVolPFTheoratical.Item1 + PFAndVolPFTheoratical.Item4;
                             PTTheoratical = objReportManagement.CalculatePT(BeginMonth1.ToString("yyyy-MM-dd"), EmployeeId.ToString(), dtExceptHRAEarningData, result.IsZeroPension, PTIDinCompany, result.Gender);
                             if (i == 1)
                             {
