@@ -24,10 +24,10 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                EmployeeLeaveEntryDAL objDeal = new EmployeeLeaveEntryDAL();
+                EmployeeLeaveEntryDAL objEmployeeLeaveEntryDAL = new EmployeeLeaveEntryDAL();
                 // Read the current balance before the insert, so every check below compares
                 // against the balance without this cash-out.
-                double NoofLeaveBalance = objDeal.getemployeeLeaveBalanceByLeaveTypeIdEmployeeId_LeaveEncashment(objEmployeeLeaveEncashment.EmployeeId.ToString(), objEmployeeLeaveEncashment.LeaveTypeId.ToString(), objEmployeeLeaveEncashment.LeaveYear.ToString());
+                double NoofLeaveBalance = objEmployeeLeaveEntryDAL.getemployeeLeaveBalanceByLeaveTypeIdEmployeeId_LeaveEncashment(objEmployeeLeaveEncashment.EmployeeId.ToString(), objEmployeeLeaveEncashment.LeaveTypeId.ToString(), objEmployeeLeaveEncashment.LeaveYear.ToString());
 
                 // Decimal equality, so the parts must add up exactly. For example, 1000 taxable
                 // plus 500 exempted only matches 1500.
@@ -139,10 +139,10 @@ namespace TorroTec.DataAccessLayer
                 SmartOfficePayroll_ExecuteNonQuery(strsql1,"");
                 try
                 {
-                EmployeeLeaveEntryDAL objDeal = new EmployeeLeaveEntryDAL();
+                EmployeeLeaveEntryDAL objEmployeeLeaveEntryDAL = new EmployeeLeaveEntryDAL();
                 // This uses a different balance lookup from the one AddEmployeeLeaveEncashment
                 // uses.
-                double NoofLeaveBalance = objDeal.getemployeeLeaveBalanceByLeaveTypeIdEmployeeId(objEmployeeLeaveEncashment.EmployeeId.ToString(), objEmployeeLeaveEncashment.LeaveTypeId.ToString(), objEmployeeLeaveEncashment.LeaveYear.ToString());
+                double NoofLeaveBalance = objEmployeeLeaveEntryDAL.getemployeeLeaveBalanceByLeaveTypeIdEmployeeId(objEmployeeLeaveEncashment.EmployeeId.ToString(), objEmployeeLeaveEncashment.LeaveTypeId.ToString(), objEmployeeLeaveEncashment.LeaveYear.ToString());
 
                 decimal noofleavebalancetoencash = Convert.ToDecimal(NoofLeaveBalance) - objEmployeeLeaveEncashment.NoOfEncashLeave;
 
