@@ -208,31 +208,27 @@ namespace TorroTec.DataAccessLayer
         public int GetApplicableFinancialYearSettingByEmployeeId(object EmployeeId)
         {
             string Qry = "select top 1 ApplicableFinancialYearSetting from Employees where EmployeeId=" + EmployeeId;
-            int cnt = SmartOfficePayroll_ExecuteScalarInt(Qry, "");
-            return cnt;
+            return SmartOfficePayroll_ExecuteScalarInt(Qry, "");
 
         }
         public bool IsZeroITDeduction(object EmployeeId)
         {
             string Qry = "select top 1 IsZeroITDeduction from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
-            return cnt;
+            return SmartOfficePayroll_ExecuteScalarBool(Qry, "");
 
         }
 
         public bool IsZeroSection10Exemption(object EmployeeId)
         {
             string Qry = "select top 1 IsZeroSection10Exemption from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
-            return cnt;
+            return SmartOfficePayroll_ExecuteScalarBool(Qry, "");
 
         }
 
         public bool GetEmployee_IsZeroHRA(object EmployeeId)
         {
             string Qry = "select top 1 IsZeroHRA from Employees where EmployeeId=" + EmployeeId;
-            bool cnt = SmartOfficePayroll_ExecuteScalarBool(Qry, "");
-            return cnt;
+            return SmartOfficePayroll_ExecuteScalarBool(Qry, "");
 
         }
         public DataTable GetEmployeeFinalClosingBalance(string EmployeeId)
@@ -251,8 +247,7 @@ namespace TorroTec.DataAccessLayer
             }
 
             Qry = "SELECT EmployeesLeavesBalance.LeaveBalance, LeaveTypes.LeaveTypeCode, LeaveTypes.LeaveTypeName, EmployeesLeavesBalance.LeaveTypeId FROM EmployeesLeavesBalance INNER JOIN LeaveTypes ON EmployeesLeavesBalance.LeaveTypeId = LeaveTypes.LeaveTypeId  where EmployeesLeavesBalance.employeeid=" + EmployeeId + " and  IsLeaveEncashment=1  and leaveyear=" + leaveyear;
-            DataTable dt = SmartOfficePayroll_FillDataTable(Qry, "");
-            return dt;
+            return SmartOfficePayroll_FillDataTable(Qry, "");
         }
 
 
