@@ -145,8 +145,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string sqlstr = "select SalaryPayDays from PRoll_EmployeeActualPresentDays where EmployeeId=" + Convert.ToInt64(EmployeeId).ToString() + " and SalaryMonthYear=#" + FormatPayrollMonth(PayrollMonth) + "#";
-                decimal result = this.SmartOfficePayroll_ExecuteScalarDecimal(sqlstr, "");
-                return result;
+                return this.SmartOfficePayroll_ExecuteScalarDecimal(sqlstr, "");
             }
             finally
             {
@@ -159,8 +158,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string sqlstr = "select top 1 DailyHours from PRoll_Month order by PayrollMonth desc";
-                decimal result = this.SmartOfficePayroll_ExecuteScalarDecimal(sqlstr, "");
-                return result;
+                return this.SmartOfficePayroll_ExecuteScalarDecimal(sqlstr, "");
             }
             finally
             {
@@ -395,8 +393,7 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
                 string sqlstr = "select top 1  DatePart(day,PayrollBeginDate) as day from proll_Month order by PayrollMonth desc";
-                int day = this.SmartOfficePayroll_ExecuteScalarInt(sqlstr, "");
-                return day;
+                return this.SmartOfficePayroll_ExecuteScalarInt(sqlstr, "");
             }
             finally
             {
