@@ -399,8 +399,7 @@ namespace TorroTec.DataAccessLayer
             string query = "select SalaryStructureId from PRoll_EmployeeNetEarnings where EmployeeId=" + SqlInteger(EmployeeId) + " and PayrollMonth=#" + SqlDateText(PayrollMonth) + "#";
             int Id = SmartOfficePayroll_ExecuteScalarInt(query, "");
             query = "select top 1 IsPFDependOn from PRoll_SalaryStructureHeads where SalaryStructureId=" + Id.ToString() + " and SalaryHeadId=" + SqlInteger(SalaryHeadId) + " and ValidFrom<=#" + SqlDateText(PayrollMonth) + "# order by ValidFrom desc";
-            bool IsFlag = SmartOfficePayroll_ExecuteScalarBool(query, "");
-            return IsFlag;
+            return SmartOfficePayroll_ExecuteScalarBool(query, "");
 
         }
         //--------------------------------------------------------------------------
@@ -413,8 +412,7 @@ namespace TorroTec.DataAccessLayer
             string query = "select SalaryStructureId from PRoll_EmployeeNetEarnings where EmployeeId=" + SqlInteger(EmployeeId) + " and PayrollMonth=#" + SqlDateText(PayrollMonth) + "#";
             int Id = SmartOfficePayroll_ExecuteScalarInt(query, "");
             query = "select top 1 IsESICDependOn from PRoll_SalaryStructureHeads where SalaryStructureId=" + Id.ToString() + " and SalaryHeadId=" + SqlInteger(SalaryHeadId) + " and ValidFrom<=#" + SqlDateText(PayrollMonth) + "# order by ValidFrom desc";
-            bool IsFlag = SmartOfficePayroll_ExecuteScalarBool(query, "");
-            return IsFlag;
+            return SmartOfficePayroll_ExecuteScalarBool(query, "");
 
         }
 
