@@ -96,8 +96,7 @@ namespace TorroTec.DataAccessLayer
             // The print setting is stored on the instance as well as passed along, so code that
             // reads IsShowPrint sees this run's value.
             IsShowPrint = IsShowLogPrint;
-            String return_Message = ProcessEmployeePayroll(EmployeeId, SalaryMonth, IsShowPrint);
-            return return_Message;
+            return ProcessEmployeePayroll(EmployeeId, SalaryMonth, IsShowPrint);
         }
 
         /// <summary>
