@@ -1041,7 +1041,7 @@ namespace TorroTec.DataAccessLayer
                         if (drexpectedadditionalearning != null)
                             SalaryHeadAmount = SalaryHeadAmount + ((drexpectedadditionalearning["ArrearAmount"] == DBNull.Value) ? 0 : Convert.ToDecimal(drexpectedadditionalearning["ArrearAmount"]));
 
-                        decimal SalaryHeadMaxLimit = (decimal)objAssignSalaryHeadsManagement.GetNonTaxableUpperLimit(result.SalaryStructureId, SalaryHeadId);
+                        decimal SalaryHeadMaxLimit = objAssignSalaryHeadsManagement.GetNonTaxableUpperLimit(result.SalaryStructureId, SalaryHeadId);
                         if (SalaryHeadAmount > SalaryHeadMaxLimit && SalaryHeadMaxLimit > 0)
                             SalaryHeadAmount = SalaryHeadMaxLimit;
 
