@@ -438,7 +438,7 @@ namespace TorroTec.DataAccessLayer
         public List<TorroTec.Models.Form24QChallanDetails> GetForm24QChallanDetailss(string FilterExpression = "")
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
             
             try
             {
@@ -448,11 +448,11 @@ namespace TorroTec.DataAccessLayer
                     sSqlString = "SELECT * FROM Proll_Form24QChallanDetails where " + FilterExpression;
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
-                foreach (TorroTec.Models.Form24QChallanDetails obj in decisionTables)
+                lstForm24QChallanDetails = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                foreach (TorroTec.Models.Form24QChallanDetails obj in lstForm24QChallanDetails)
                 {
                     var tables = GetForm24QEmployeeChallanDetailssIncludedEmployeesDataTable(obj.PayrollMonth, obj.Form24QChallanDetailsId.ToString());
-                    List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails> decisionTables1 = new List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails>();
+                    List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails> lstIncludedEmployeeDetails = new List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails>();
                     foreach (DataRow table in tables.Rows)
                     {
                         int EmployeeId = Convert.ToInt32(table["EmployeeId"]);
@@ -469,9 +469,9 @@ namespace TorroTec.DataAccessLayer
                         {
                             EmployeeId = EmployeeId,EmployeeCode= EmployeeCode, EmployeeName=EmployeeName,PanNo=PanNo,PanStatus=PanStatus,TotalTaxDeducted=TotalTaxDeducted,CurrentMonthSurcharge=Math.Round(CurrentMonthSurcharge,2),CurentMonthEducationCess=CurentMonthEducationCess,CurentMonthRawTax= CurentMonthRawTax,GrossSalaryChallan=GrossSalaryChallan
                         };
-                        decisionTables1.Add(objForm24QChallanIncludedEmployeeDetails);
+                        lstIncludedEmployeeDetails.Add(objForm24QChallanIncludedEmployeeDetails);
                     }
-                    obj.objForm24QChallanIncludedEmployeeDetailsList = decisionTables1;
+                    obj.objForm24QChallanIncludedEmployeeDetailsList = lstIncludedEmployeeDetails;
                     
                 }
             }
@@ -481,12 +481,12 @@ namespace TorroTec.DataAccessLayer
                 this.CloseConnection();
             }
 
-            return decisionTables;
+            return lstForm24QChallanDetails;
         }
         public DataTable GetForm24QChallanDetailssDataTable()
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
             
             try
             {
@@ -509,7 +509,7 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetForm24QEmployeesChallanDetailssDataTable(DateTime PayrollMonth,string Form24QChallanDetailsId)
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
             
             try
             {
@@ -535,7 +535,7 @@ namespace TorroTec.DataAccessLayer
         public List<TorroTec.Models.Form24QChallanDetails> GetForm24QChallanDetails(DateTime PayrollMonth,int Form24QChallanDetailsId)
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
             
             try
             {
@@ -546,7 +546,7 @@ namespace TorroTec.DataAccessLayer
                                     + "    Proll_Form24QChallanEmployees INNER JOIN Employees ON Proll_Form24QChallanEmployees.EmployeeId = Employees.EmployeeId where PayrollMonth=#" + PayrollMonth.ToString("yyyy-MM-dd") + "# and Form24QChallanDetailsId=" + Form24QChallanDetailsId.ToString() + "";
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                lstForm24QChallanDetails = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
             }
             finally
             {
@@ -554,14 +554,14 @@ namespace TorroTec.DataAccessLayer
                 this.CloseConnection();
             }
 
-            return decisionTables;
+            return lstForm24QChallanDetails;
         }
         public DataTable GetForm24QEmployeeChallanDetailssDataTable(DateTime SalaryMonthYear, string FilterExpression)
         {
             DataSet LoDataset = new DataSet();
             DataTable LoDataTable = new DataTable();
    
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
             
             try
             {
@@ -604,7 +604,7 @@ namespace TorroTec.DataAccessLayer
             DataSet LoDataset = new DataSet();
             DataTable LoDataTable = new DataTable();
 
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
 
             try
             {
@@ -673,7 +673,7 @@ namespace TorroTec.DataAccessLayer
         {
             DataSet LoDataset = new DataSet();
             DataTable LoDataTable = new DataTable();
-            List<TorroTec.Models.Form24QChallanDetails> decisionTables = new List<TorroTec.Models.Form24QChallanDetails>();
+            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
 
             try
             {
@@ -707,7 +707,7 @@ namespace TorroTec.DataAccessLayer
 
 
                 this.SmartOfficePayroll_FillDataset(sSqlString, "", LoDataset, "");
-                decisionTables = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
+                lstForm24QChallanDetails = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
             }
             finally
             {
@@ -715,7 +715,7 @@ namespace TorroTec.DataAccessLayer
                 this.CloseConnection();
             }
 
-            return decisionTables;
+            return lstForm24QChallanDetails;
         }
 
         public void AddForm24QEmployeeChallanDetails(TorroTec.Models.Form24QEmployeeChallan objForm24QEmployeeChallan)
