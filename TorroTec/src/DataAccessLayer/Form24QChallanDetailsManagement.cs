@@ -451,20 +451,20 @@ namespace TorroTec.DataAccessLayer
                 lstForm24QChallanDetails = ralroNor.CommonFunction.ConvertDataTable<TorroTec.Models.Form24QChallanDetails>(LoDataset.Tables[0]);
                 foreach (TorroTec.Models.Form24QChallanDetails obj in lstForm24QChallanDetails)
                 {
-                    var tables = GetForm24QEmployeeChallanDetailssIncludedEmployeesDataTable(obj.PayrollMonth, obj.Form24QChallanDetailsId.ToString());
+                    var dtIncludedEmployees = GetForm24QEmployeeChallanDetailssIncludedEmployeesDataTable(obj.PayrollMonth, obj.Form24QChallanDetailsId.ToString());
                     List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails> lstIncludedEmployeeDetails = new List<TorroTec.Models.Form24QChallanIncludedEmployeeDetails>();
-                    foreach (DataRow table in tables.Rows)
+                    foreach (DataRow drIncludedEmployee in dtIncludedEmployees.Rows)
                     {
-                        int EmployeeId = Convert.ToInt32(table["EmployeeId"]);
-                        string EmployeeCode = Convert.ToString(table["EmployeeCode"]);
-                        string EmployeeName = Convert.ToString(table["EmployeeName"]);
-                        string PanNo = table["PanNo"]==DBNull.Value?"": Convert.ToString(table["PanNo"]);
-                        string PanStatus= table["PanStatus"]==DBNull.Value?"": Convert.ToString(table["PanStatus"]);
-                        decimal TotalTaxDeducted = table["TotalTaxDeducted"] == DBNull.Value ? 0 : Convert.ToDecimal(table["TotalTaxDeducted"]);
-                        decimal CurrentMonthSurcharge =table["CurrentMonthSurcharge"] == DBNull.Value ? 0 : Convert.ToDecimal(table["CurrentMonthSurcharge"]);
-                        decimal CurentMonthEducationCess = table["CurentMonthEducationCess"] == DBNull.Value ? 0 :Convert.ToDecimal(table["CurentMonthEducationCess"]);
-                        decimal CurentMonthRawTax = table["CurentMonthRawTax"] == DBNull.Value ? 0 :Convert.ToDecimal(table["CurentMonthRawTax"]);
-                        decimal GrossSalaryChallan = table["GrossSalaryChallan"] == DBNull.Value ? 0 :Convert.ToDecimal(table["GrossSalaryChallan"]);
+                        int EmployeeId = Convert.ToInt32(drIncludedEmployee["EmployeeId"]);
+                        string EmployeeCode = Convert.ToString(drIncludedEmployee["EmployeeCode"]);
+                        string EmployeeName = Convert.ToString(drIncludedEmployee["EmployeeName"]);
+                        string PanNo = drIncludedEmployee["PanNo"]==DBNull.Value?"": Convert.ToString(drIncludedEmployee["PanNo"]);
+                        string PanStatus= drIncludedEmployee["PanStatus"]==DBNull.Value?"": Convert.ToString(drIncludedEmployee["PanStatus"]);
+                        decimal TotalTaxDeducted = drIncludedEmployee["TotalTaxDeducted"] == DBNull.Value ? 0 : Convert.ToDecimal(drIncludedEmployee["TotalTaxDeducted"]);
+                        decimal CurrentMonthSurcharge =drIncludedEmployee["CurrentMonthSurcharge"] == DBNull.Value ? 0 : Convert.ToDecimal(drIncludedEmployee["CurrentMonthSurcharge"]);
+                        decimal CurentMonthEducationCess = drIncludedEmployee["CurentMonthEducationCess"] == DBNull.Value ? 0 :Convert.ToDecimal(drIncludedEmployee["CurentMonthEducationCess"]);
+                        decimal CurentMonthRawTax = drIncludedEmployee["CurentMonthRawTax"] == DBNull.Value ? 0 :Convert.ToDecimal(drIncludedEmployee["CurentMonthRawTax"]);
+                        decimal GrossSalaryChallan = drIncludedEmployee["GrossSalaryChallan"] == DBNull.Value ? 0 :Convert.ToDecimal(drIncludedEmployee["GrossSalaryChallan"]);
                         TorroTec.Models.Form24QChallanIncludedEmployeeDetails objForm24QChallanIncludedEmployeeDetails = new TorroTec.Models.Form24QChallanIncludedEmployeeDetails()
                         {
                             EmployeeId = EmployeeId,EmployeeCode= EmployeeCode, EmployeeName=EmployeeName,PanNo=PanNo,PanStatus=PanStatus,TotalTaxDeducted=TotalTaxDeducted,CurrentMonthSurcharge=Math.Round(CurrentMonthSurcharge,2),CurentMonthEducationCess=CurentMonthEducationCess,CurentMonthRawTax= CurentMonthRawTax,GrossSalaryChallan=GrossSalaryChallan
