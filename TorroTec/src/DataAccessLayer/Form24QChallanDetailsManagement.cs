@@ -486,8 +486,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetForm24QChallanDetailssDataTable()
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
-            
             try
             {
                 this.OpenConnection();
@@ -509,8 +507,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetForm24QEmployeesChallanDetailssDataTable(DateTime PayrollMonth,string Form24QChallanDetailsId)
         {
             DataSet LoDataset = new DataSet();
-            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
-            
             try
             {
                 this.OpenConnection();
@@ -561,8 +557,6 @@ namespace TorroTec.DataAccessLayer
             DataSet LoDataset = new DataSet();
             DataTable LoDataTable = new DataTable();
    
-            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
-            
             try
             {
                 this.OpenConnection();
@@ -603,8 +597,6 @@ namespace TorroTec.DataAccessLayer
         {
             DataSet LoDataset = new DataSet();
             DataTable LoDataTable = new DataTable();
-
-            List<TorroTec.Models.Form24QChallanDetails> lstForm24QChallanDetails = new List<TorroTec.Models.Form24QChallanDetails>();
 
             try
             {
