@@ -645,21 +645,21 @@ namespace TorroTec.DataAccessLayer
 
         public DateTime GetChallanFilingMinTenderDate(string FilterExpression)
         {               
-                string _tenderStatusIds = "Select min(VoucherDate) from proll_Form24Qchallandetails where " + FilterExpression;
-                return this.SmartOfficePayroll_ExecuteScalarDateTime(_tenderStatusIds);
+                string sSqlString = "Select min(VoucherDate) from proll_Form24Qchallandetails where " + FilterExpression;
+                return this.SmartOfficePayroll_ExecuteScalarDateTime(sSqlString);
         }
 
 
         public DateTime GetChallanFilingMaxTenderDate(string FilterExpression)
         {
-            string _tenderStatusIds = "Select max(VoucherDate) from proll_Form24Qchallandetails where " + FilterExpression;
-            return this.SmartOfficePayroll_ExecuteScalarDateTime(_tenderStatusIds);
+            string sSqlString = "Select max(VoucherDate) from proll_Form24Qchallandetails where " + FilterExpression;
+            return this.SmartOfficePayroll_ExecuteScalarDateTime(sSqlString);
         }
 
         public string GetLastReturnFiledTokenNo()
         {
-            string _receiptNo = "select top 1 ReceiptNo from proll_Form24Qreturns order by SubmittedDate desc ";
-            return this.SmartOfficePayroll_ExecuteScalarString(_receiptNo);
+            string sSqlString = "select top 1 ReceiptNo from proll_Form24Qreturns order by SubmittedDate desc ";
+            return this.SmartOfficePayroll_ExecuteScalarString(sSqlString);
         }
         public List<TorroTec.Models.Form24QChallanDetails> GetForm24QEmployeeChallanList(DateTime SalaryMonthYear, string FilterExpression, string Form24QChallanDetailsId, bool IsShowZeroTDS = true)
         {
