@@ -261,9 +261,9 @@ namespace TorroTec.DataAccessLayer
                     string cmd = " select CompanyId from Employees where EmployeeId=" + objEmployeeTDSExemption.EmployeeId + "";
                     companyid = Convert.ToInt16(SmartOfficePayroll_ExecuteScalar(cmd));
 
-                    string csv = "select IsMetro from Companies where CompanyId=" + companyid + " ";
+                    string IsMetroCmd = "select IsMetro from Companies where CompanyId=" + companyid + " ";
 
-                    ismetro = SmartOfficePayroll_ExecuteScalarBool(csv);
+                    ismetro = SmartOfficePayroll_ExecuteScalarBool(IsMetroCmd);
 
                     string HRASelectedCmd = "Select 1 from PRoll_MasterCompany where IsCalculateHRAMonthly=1 and " + objEmployeeTDSExemption.TDSExemptionId + "=1";
                     int ISHRASelectedCmd = SmartOfficePayroll_ExecuteScalarInt(HRASelectedCmd);
