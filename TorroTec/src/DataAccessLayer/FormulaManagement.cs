@@ -527,7 +527,7 @@ namespace TorroTec.DataAccessLayer
         public List<Formula> GetFormulas()
         {
             DataSet ds = new DataSet();
-            List<TorroTec.Models.Formula> leaveplanlist = new List<Models.Formula>();
+            List<TorroTec.Models.Formula> lstFormulas = new List<Models.Formula>();
             try
             {
                 this.OpenConnection();
@@ -536,7 +536,7 @@ namespace TorroTec.DataAccessLayer
                 this.SmartOfficePayroll_FillDataset(Sql, "", ds, "");
               
                 // Mapping is by column name onto Formula, using the shared converter.
-                leaveplanlist = CommonFunction.ConvertDataTable<Formula>(ds.Tables[0]);
+                lstFormulas = CommonFunction.ConvertDataTable<Formula>(ds.Tables[0]);
 
             }
             finally
@@ -544,7 +544,7 @@ namespace TorroTec.DataAccessLayer
                 ds.Dispose();
                 this.CloseConnection();
             }
-            return leaveplanlist;
+            return lstFormulas;
         }
 
 
