@@ -551,7 +551,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetFormulasDataTable()
         {
             DataSet ds = new DataSet();
-            List<TorroTec.Models.Formula> leaveplanlist = new List<Models.Formula>();
             try
             {
                 this.OpenConnection();
