@@ -596,7 +596,7 @@ namespace TorroTec.DataAccessLayer
         public List<EmployeeExpenseClaim> GetEmployeeExpenseClaim()
         {
             DataSet objds = new DataSet();
-            List<EmployeeExpenseClaim> objLeaveList = new List<EmployeeExpenseClaim>();
+            List<EmployeeExpenseClaim> objEmployeeExpenseClaimList = new List<EmployeeExpenseClaim>();
             try
             {
                 OpenConnection();
@@ -611,7 +611,7 @@ namespace TorroTec.DataAccessLayer
                          " Proll_EmployeeTravelRequest ON PRoll_EmployeeExpenseClaim.EmployeeTravelRequestID = Proll_EmployeeTravelRequest.EmployeeTravelRequestID  ";
                                               
                 SmartOfficePayroll_FillDataset(cmdText, "", objds, "");
-                objLeaveList = CommonFunction.ConvertDataTable<EmployeeExpenseClaim>(objds.Tables[0]);
+                objEmployeeExpenseClaimList = CommonFunction.ConvertDataTable<EmployeeExpenseClaim>(objds.Tables[0]);
              
             }
             finally
@@ -619,7 +619,7 @@ namespace TorroTec.DataAccessLayer
                 objds.Dispose();
                 CloseConnection();
             }
-            return objLeaveList;
+            return objEmployeeExpenseClaimList;
         }
 
         /// <summary>
@@ -628,7 +628,7 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public List<EmployeeExpenseClaim> GetEmployeeExpenseClaims(string EmployeeIds,int ExpenseSubCategoryId)
         {
-            List<EmployeeExpenseClaim> objLeaveList = new List<EmployeeExpenseClaim>();
+            List<EmployeeExpenseClaim> objEmployeeExpenseClaimList = new List<EmployeeExpenseClaim>();
             DataTable dt = GetEmployeeExpenseClaimsDataTable(EmployeeIds);
             if (dt.Rows.Count>0 && ExpenseSubCategoryId > 0)
             {
@@ -642,8 +642,8 @@ namespace TorroTec.DataAccessLayer
                 else
                     dt = new DataTable();
             }
-            objLeaveList = CommonFunction.ConvertDataTable<EmployeeExpenseClaim>(dt);
-            return objLeaveList;
+            objEmployeeExpenseClaimList = CommonFunction.ConvertDataTable<EmployeeExpenseClaim>(dt);
+            return objEmployeeExpenseClaimList;
         }
 
         public void UpdateFileNameTOTable(string FileName, int ExpenseClaimId)
