@@ -146,8 +146,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public List<EmployeeIncentive> GetEmployeeIncentives(DateTime PayMonth)
         {
-            DataSet dsEmployeeGroupMapping = new DataSet();
-            List<EmployeeIncentive> lstEmployeeGroupMapping = new List<EmployeeIncentive>();
+            DataSet dsEmployeeIncentive = new DataSet();
+            List<EmployeeIncentive> lstEmployeeIncentives = new List<EmployeeIncentive>();
             try
             {
                 OpenConnection();
@@ -166,19 +166,19 @@ namespace TorroTec.DataAccessLayer
 
 
 
-                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeGroupMapping);
+                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeIncentive);
                 // The inner joins drop incentives whose employee, company, department or incentive
                 // row is missing.
-                lstEmployeeGroupMapping = CommonFunction.ConvertDataTable<EmployeeIncentive>(dsEmployeeGroupMapping.Tables[0]);
+                lstEmployeeIncentives = CommonFunction.ConvertDataTable<EmployeeIncentive>(dsEmployeeIncentive.Tables[0]);
 
             }
             finally
             {
-                dsEmployeeGroupMapping.Dispose();
+                dsEmployeeIncentive.Dispose();
                 CloseConnection();
             }
 
-            return lstEmployeeGroupMapping;
+            return lstEmployeeIncentives;
         }
         /// <summary>
         /// Same query as the list method, but without the RecordStatus filter. The table is read
@@ -186,8 +186,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public DataTable GetEmployeeIncentivesDataTable(DateTime PayMonth)
         {
-            DataSet dsEmployeeGroupMapping = new DataSet();
-            List<EmployeeIncentive> lstEmployeeGroupMapping = new List<EmployeeIncentive>();
+            DataSet dsEmployeeIncentive = new DataSet();
+            List<EmployeeIncentive> lstEmployeeIncentives = new List<EmployeeIncentive>();
             try
             {
                 OpenConnection();
@@ -206,17 +206,17 @@ namespace TorroTec.DataAccessLayer
 
 
 
-                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeGroupMapping);
+                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeIncentive);
                 
 
             }
             finally
             {
-                dsEmployeeGroupMapping.Dispose();
+                dsEmployeeIncentive.Dispose();
                 CloseConnection();
             }
 
-            return dsEmployeeGroupMapping.Tables[0];
+            return dsEmployeeIncentive.Tables[0];
         }
 
         /// <summary>
