@@ -415,7 +415,7 @@ namespace TorroTec.DataAccessLayer
         {
             DataTable dtEmployeeTDSExemption = new DataTable();
             DataTable dtTDSExemption = new DataTable();
-            List<EmployeeProofofInvestment> objEmployeeTDSExemptionList = new List<EmployeeProofofInvestment>();
+            List<EmployeeProofofInvestment> objEmployeeProofofInvestmentList = new List<EmployeeProofofInvestment>();
             var dtEmployeeProofofInvestment = new DataTable();
             try
             {
@@ -457,7 +457,7 @@ namespace TorroTec.DataAccessLayer
                         obj.NoDocument = drProofofInvestment["NoDocument"]==DBNull.Value? 0: Convert.ToInt32(drProofofInvestment["NoDocument"]);
 
                     }
-                    objEmployeeTDSExemptionList.Add(obj);
+                    objEmployeeProofofInvestmentList.Add(obj);
                 }
             }
             finally
@@ -466,7 +466,7 @@ namespace TorroTec.DataAccessLayer
                 dtEmployeeProofofInvestment.Dispose();
                 CloseConnection();
             }
-            return objEmployeeTDSExemptionList;
+            return objEmployeeProofofInvestmentList;
         }
 
    
