@@ -60,7 +60,7 @@ namespace TorroTec.DataAccessLayer
             String Todate = PayMonth.ToString("yyyy-MM") + "-" + DateTime.DaysInMonth(PayMonth.Year, PayMonth.Month).ToString();
 
             DataTable EmployeeTable = new DataTable();
-            List<EmployeeSalaryHeadDetails> getEmployeeDetail = new List<EmployeeSalaryHeadDetails>();
+            List<EmployeeSalaryHeadDetails> lstEmployeeSalaryHeadDetails = new List<EmployeeSalaryHeadDetails>();
             try
             {
                 OpenConnection();
@@ -96,13 +96,13 @@ namespace TorroTec.DataAccessLayer
                         SalaryHeadDescription = SalaryHeadDescription + dr1["SalaryHeadName"].ToString() + ":" + dr1["SalaryHeadAmount"].ToString() + "<br>";
 
                     objEmployeeSalaryHeadDetails.SalaryHeadDescription = SalaryHeadDescription;
-                    getEmployeeDetail.Add(objEmployeeSalaryHeadDetails);
+                    lstEmployeeSalaryHeadDetails.Add(objEmployeeSalaryHeadDetails);
                 }
             }
             finally { EmployeeTable.Dispose(); CloseConnection(); }
 
 
-            return getEmployeeDetail;
+            return lstEmployeeSalaryHeadDetails;
         }
     }
 
