@@ -121,7 +121,7 @@ namespace TorroTec.DataAccessLayer
         public List<Employee> GetBankTransferIncludedEmployees(string EmployeeIds, DateTime PayrollMonth, bool IsIncludeGreaterThanZeroEmployee = true)
         {
             DataSet ds = new DataSet();
-            List<Employee> objBankTransferDetails = new List<Employee>();
+            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();
@@ -134,19 +134,19 @@ namespace TorroTec.DataAccessLayer
                     IDataAdapter da = new OleDbDataAdapter(cmd);
                     da.Fill(ds);
                 }
-                objBankTransferDetails = CommonFunction.ConvertDataTable<Employee>(ds.Tables[0]);
+                lstEmployees = CommonFunction.ConvertDataTable<Employee>(ds.Tables[0]);
             }
             finally
             {
                 ds.Dispose();
                 CloseConnection();
             }
-            return objBankTransferDetails;
+            return lstEmployees;
         }
         public DataTable GetBankTransferIncludedEmployeesDataTable(string EmployeeIds, DateTime PayrollMonth, bool IsIncludeGreaterThanZeroEmployee = true)
         {
             DataSet ds = new DataSet();
-            List<Employee> objBankTransferDetails = new List<Employee>();
+            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();
@@ -171,7 +171,7 @@ namespace TorroTec.DataAccessLayer
         public List<Employee> GetBankTransferEmployees(string EmployeeIds, DateTime PayrollMonth)
         {
             DataSet ds = new DataSet();
-            List<Employee> objBankTransferDetails = new List<Employee>();
+            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();
@@ -183,19 +183,19 @@ namespace TorroTec.DataAccessLayer
                     IDataAdapter da = new OleDbDataAdapter(cmd);
                     da.Fill(ds);
                 }
-                objBankTransferDetails = CommonFunction.ConvertDataTable<Employee>(ds.Tables[0]);
+                lstEmployees = CommonFunction.ConvertDataTable<Employee>(ds.Tables[0]);
             }
             finally
             {
                 ds.Dispose();
                 CloseConnection();
             }
-            return objBankTransferDetails;
+            return lstEmployees;
         }
         public DataTable GetBankTransferEmployeesDataTable(string EmployeeIds, DateTime PayrollMonth)
         {
             DataSet ds = new DataSet();
-            List<Employee> objBankTransferDetails = new List<Employee>();
+            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();
