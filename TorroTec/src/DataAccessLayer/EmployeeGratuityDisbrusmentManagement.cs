@@ -112,7 +112,7 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         public EmployeeGratuityDisbrusment GetEmployeeGratuityDisbrusmentDetails(int EmployeeGratuityDisbrusmentId)
         {
-            DataSet dsEmployeeLeaveMapping = new DataSet();
+            DataSet dsEmployeeGratuityDisbrusment = new DataSet();
             EmployeeGratuityDisbrusment objEmployeeGratuityDisbrusment;
             objEmployeeGratuityDisbrusment = new EmployeeGratuityDisbrusment()
             {
@@ -130,30 +130,30 @@ namespace TorroTec.DataAccessLayer
                 strQuery = "SELECT EmployeeGratuityDisbrusmentId, PRoll_EmployeeGratuityDisbrusment.EmployeeId, SalaryConsidered,FormulaId,PaymentMode, DateOfPayment, ChequeDDNo, MaxAmount, NoOfYears, Salary, GratuityAmount, ExemptedAmount, TaxableAmount, ChequeDDDate,DOJ,DOR,PayMonth FROM   PRoll_EmployeeGratuityDisbrusment  inner join Employees on  PRoll_EmployeeGratuityDisbrusment.EmployeeId=Employees.EmployeeId WHERE  EmployeeGratuityDisbrusmentId = " + EmployeeGratuityDisbrusmentId.ToString();
 
 
-                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeLeaveMapping);
+                SmartOfficePayroll_FillDataset(strQuery, "", dsEmployeeGratuityDisbrusment);
 
-                if (dsEmployeeLeaveMapping.Tables[0].Rows.Count > 0)
+                if (dsEmployeeGratuityDisbrusment.Tables[0].Rows.Count > 0)
                 {
                     // The id is read as a 32-bit value, matching the int parameter.
-                    objEmployeeGratuityDisbrusment.EmployeeGratuityDisbrusmentId = Convert.ToInt32(dsEmployeeLeaveMapping.Tables[0].Rows[0]["EmployeeGratuityDisbrusmentId"]);
-                    objEmployeeGratuityDisbrusment.EmployeeId = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["EmployeeId"]);
-                    objEmployeeGratuityDisbrusment.FormulaId = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["FormulaId"]);
-                    objEmployeeGratuityDisbrusment.SalaryConsidered = Convert.ToString(dsEmployeeLeaveMapping.Tables[0].Rows[0]["SalaryConsidered"]);
-                    objEmployeeGratuityDisbrusment.PaymentMode = Convert.ToString(dsEmployeeLeaveMapping.Tables[0].Rows[0]["PaymentMode"]);
-                    objEmployeeGratuityDisbrusment.DateOfPayment = Convert.ToDateTime(dsEmployeeLeaveMapping.Tables[0].Rows[0]["DateOfPayment"]);
+                    objEmployeeGratuityDisbrusment.EmployeeGratuityDisbrusmentId = Convert.ToInt32(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["EmployeeGratuityDisbrusmentId"]);
+                    objEmployeeGratuityDisbrusment.EmployeeId = Convert.ToInt16(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["EmployeeId"]);
+                    objEmployeeGratuityDisbrusment.FormulaId = Convert.ToInt16(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["FormulaId"]);
+                    objEmployeeGratuityDisbrusment.SalaryConsidered = Convert.ToString(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["SalaryConsidered"]);
+                    objEmployeeGratuityDisbrusment.PaymentMode = Convert.ToString(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["PaymentMode"]);
+                    objEmployeeGratuityDisbrusment.DateOfPayment = Convert.ToDateTime(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["DateOfPayment"]);
                     objEmployeeGratuityDisbrusment.DateOfPaymentStr = objEmployeeGratuityDisbrusment.DateOfPayment.ToString("dd-MMM-yyyy");
-                    objEmployeeGratuityDisbrusment.ChequeDDNo = Convert.ToString(dsEmployeeLeaveMapping.Tables[0].Rows[0]["ChequeDDNo"]);
-                    objEmployeeGratuityDisbrusment.MaxAmount = Convert.ToDecimal(dsEmployeeLeaveMapping.Tables[0].Rows[0]["MaxAmount"]);
-                    objEmployeeGratuityDisbrusment.NoOfYears = Convert.ToInt16(dsEmployeeLeaveMapping.Tables[0].Rows[0]["NoOfYears"]);
-                    objEmployeeGratuityDisbrusment.Salary = Convert.ToDecimal(dsEmployeeLeaveMapping.Tables[0].Rows[0]["Salary"]);
-                    objEmployeeGratuityDisbrusment.GratuityAmount = Convert.ToDecimal(dsEmployeeLeaveMapping.Tables[0].Rows[0]["GratuityAmount"]);
-                    objEmployeeGratuityDisbrusment.ExemptedAmount = Convert.ToDecimal(dsEmployeeLeaveMapping.Tables[0].Rows[0]["ExemptedAmount"]);
-                    objEmployeeGratuityDisbrusment.TaxableAmount = Convert.ToDecimal(dsEmployeeLeaveMapping.Tables[0].Rows[0]["TaxableAmount"]);
-                    objEmployeeGratuityDisbrusment.ChequeDDDate = Convert.ToDateTime(dsEmployeeLeaveMapping.Tables[0].Rows[0]["ChequeDDDate"]);
+                    objEmployeeGratuityDisbrusment.ChequeDDNo = Convert.ToString(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["ChequeDDNo"]);
+                    objEmployeeGratuityDisbrusment.MaxAmount = Convert.ToDecimal(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["MaxAmount"]);
+                    objEmployeeGratuityDisbrusment.NoOfYears = Convert.ToInt16(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["NoOfYears"]);
+                    objEmployeeGratuityDisbrusment.Salary = Convert.ToDecimal(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["Salary"]);
+                    objEmployeeGratuityDisbrusment.GratuityAmount = Convert.ToDecimal(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["GratuityAmount"]);
+                    objEmployeeGratuityDisbrusment.ExemptedAmount = Convert.ToDecimal(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["ExemptedAmount"]);
+                    objEmployeeGratuityDisbrusment.TaxableAmount = Convert.ToDecimal(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["TaxableAmount"]);
+                    objEmployeeGratuityDisbrusment.ChequeDDDate = Convert.ToDateTime(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["ChequeDDDate"]);
                     objEmployeeGratuityDisbrusment.ChequeDDDateStr = objEmployeeGratuityDisbrusment.ChequeDDDate.ToString("dd-MMM-yyyy");
-                    objEmployeeGratuityDisbrusment.DOJ = Convert.ToDateTime(dsEmployeeLeaveMapping.Tables[0].Rows[0]["DOJ"]).ToString("dd-MMM-yyyy");
-                    objEmployeeGratuityDisbrusment.DOR = Convert.ToDateTime(dsEmployeeLeaveMapping.Tables[0].Rows[0]["DOR"]).ToString("dd-MMM-yyyy");
-                    objEmployeeGratuityDisbrusment.PayMonth = Convert.ToDateTime(dsEmployeeLeaveMapping.Tables[0].Rows[0]["PayMonth"]);
+                    objEmployeeGratuityDisbrusment.DOJ = Convert.ToDateTime(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["DOJ"]).ToString("dd-MMM-yyyy");
+                    objEmployeeGratuityDisbrusment.DOR = Convert.ToDateTime(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["DOR"]).ToString("dd-MMM-yyyy");
+                    objEmployeeGratuityDisbrusment.PayMonth = Convert.ToDateTime(dsEmployeeGratuityDisbrusment.Tables[0].Rows[0]["PayMonth"]);
                     objEmployeeGratuityDisbrusment.DateOfPaymentStr = objEmployeeGratuityDisbrusment.DateOfPayment.ToString("dd-MMM-yyyy");
                     objEmployeeGratuityDisbrusment.ChequeDDDateStr = objEmployeeGratuityDisbrusment.ChequeDDDate.ToString("dd-MMM-yyyy");
                     // PayMonthStr keeps only the month and year, for example 2023-04-01 becomes
@@ -165,7 +165,7 @@ namespace TorroTec.DataAccessLayer
             }
             finally
             {
-                dsEmployeeLeaveMapping.Dispose();
+                dsEmployeeGratuityDisbrusment.Dispose();
                 CloseConnection();
             }
 
