@@ -429,14 +429,14 @@ namespace Tests
 
                 Assert.True(PushDataCollector_Service.objPushCollectorTimer.Enabled);
                 Assert.Equal(10000, PushDataCollector_Service.objPushCollectorTimer.Interval);
-                Assert.Equal(30 * 60 * 1000, PushDataCollector_Service.AutoRecalculateimer.Interval);
+                Assert.Equal(30 * 60 * 1000, PushDataCollector_Service.AutoRecalculateTimer.Interval);
                 Assert.True(PushDataCollector_Service.GetAllUsersComandTimer.Enabled);
                 Assert.True(PushDataCollector_Service.MigrateDeviceCommandTimer.Enabled);
                 Assert.False(PushDataCollector_Service.objDatabaseBackupTimer.Enabled);
             }
             finally
             {
-                foreach (var objTimer in new[] { PushDataCollector_Service.objPushCollectorTimer, PushDataCollector_Service.objDatabaseBackupTimer, PushDataCollector_Service.ShrinkDatabaseTimer, PushDataCollector_Service.MigrateDeviceCommandTimer, PushDataCollector_Service.AutoRecalculateimer, PushDataCollector_Service.DeviceStatusTimerimer, PushDataCollector_Service.GetAllUsersComandTimer })
+                foreach (var objTimer in new[] { PushDataCollector_Service.objPushCollectorTimer, PushDataCollector_Service.objDatabaseBackupTimer, PushDataCollector_Service.ShrinkDatabaseTimer, PushDataCollector_Service.MigrateDeviceCommandTimer, PushDataCollector_Service.AutoRecalculateTimer, PushDataCollector_Service.DeviceStatusTimer, PushDataCollector_Service.GetAllUsersComandTimer })
                     objTimer.Stop();
                 Db.eTime_ExecuteNonQuery("update MasterSettings set IsWorkerProcess=0, IsAutoRecalculateAttendance=0, IsTriggerGetAllUsersCommand=0");
             }

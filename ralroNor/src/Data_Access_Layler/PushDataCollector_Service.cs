@@ -21,8 +21,8 @@ namespace ralroNor.Data_Access_Layler
         public static System.Timers.Timer objDatabaseBackupTimer = new System.Timers.Timer();
         public static System.Timers.Timer ShrinkDatabaseTimer = new System.Timers.Timer();
         public static System.Timers.Timer MigrateDeviceCommandTimer = new System.Timers.Timer();
-        public static System.Timers.Timer AutoRecalculateimer = new System.Timers.Timer();
-        public static System.Timers.Timer DeviceStatusTimerimer = new System.Timers.Timer();
+        public static System.Timers.Timer AutoRecalculateTimer = new System.Timers.Timer();
+        public static System.Timers.Timer DeviceStatusTimer = new System.Timers.Timer();
 
         public static System.Timers.Timer GetAllUsersComandTimer = new System.Timers.Timer();
 
@@ -104,24 +104,24 @@ namespace ralroNor.Data_Access_Layler
                 // for Auto Recalculate Attendance
                 if (IsAutoRecalculateAttendance)
                 {
-                    AutoRecalculateimer.Stop();
-                    AutoRecalculateimer = new System.Timers.Timer();
+                    AutoRecalculateTimer.Stop();
+                    AutoRecalculateTimer = new System.Timers.Timer();
                     // The setting is in minutes. For example, 30 gives 30 × 60 × 1000 = 1,800,000
                     // ms. A setting of 0 or less makes the Interval setter throw, which is caught
                     // below and ends the rest of the restart.
-                    AutoRecalculateimer.Interval = AutoRecalculateAttendanceInterval * 60 * 1000;
-                    AutoRecalculateimer.Elapsed += this.timer5_AutoRecalculateAttendance;
-                    AutoRecalculateimer.Enabled = true;
+                    AutoRecalculateTimer.Interval = AutoRecalculateAttendanceInterval * 60 * 1000;
+                    AutoRecalculateTimer.Elapsed += this.timer5_AutoRecalculateAttendance;
+                    AutoRecalculateTimer.Enabled = true;
                 }
 
                 // for Mail Devices Status
                 if (IsSendDeviceStatusOnMail)
                 {
-                    DeviceStatusTimerimer.Stop();
-                    DeviceStatusTimerimer = new System.Timers.Timer();
-                    DeviceStatusTimerimer.Interval = IntervalSendDeviceStatusOnMail * 60 * 1000;
-                    DeviceStatusTimerimer.Elapsed += this.timer5_SendDeviceStatus;
-                    DeviceStatusTimerimer.Enabled = true;
+                    DeviceStatusTimer.Stop();
+                    DeviceStatusTimer = new System.Timers.Timer();
+                    DeviceStatusTimer.Interval = IntervalSendDeviceStatusOnMail * 60 * 1000;
+                    DeviceStatusTimer.Elapsed += this.timer5_SendDeviceStatus;
+                    DeviceStatusTimer.Enabled = true;
                 }
 
 
