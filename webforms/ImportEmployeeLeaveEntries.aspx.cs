@@ -51,17 +51,17 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
                 return;
             }
             file.SaveAs(uploadPath, true);
-            string csvSalesFile = System.IO.File.ReadAllText(uploadPath);
+            string csvFile = System.IO.File.ReadAllText(uploadPath);
             // Splitting on '\n' alone leaves a trailing '\r' on each line. This is why the last
             // columns (9 and 10) are trimmed before use.
-            string[] csvSales = csvSalesFile.Split('\n');
+            string[] csvLines = csvFile.Split('\n');
             StringBuilder sbNotImported = new StringBuilder();
             int successCount = 0;
 
 
             // Columns 3 and 4 (from and to date) are checked across the whole file before any row
             // is saved. One bad date anywhere rejects the entire upload.
-            string dateinvalid = CommonFunction.IsValidateDesiredDateFormatYYYYMMDD(csvSales, new int[] { 3, 4 });
+            string dateinvalid = CommonFunction.IsValidateDesiredDateFormatYYYYMMDD(csvLines, new int[] { 3, 4 });
             // The date errors are shown as HTML inside the alert, so their line breaks become tags
             // here.
             dateinvalid = dateinvalid.Replace("\r\n", "</br>");
@@ -73,19 +73,19 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
             }
 
 
-            foreach (string csvSale in csvSales)
+            foreach (string csvLine in csvLines)
             {
                 // The header is recognised by the text "EmployeeCode," anywhere in the line. Blank
                 // and whitespace-only lines are skipped.
-                if (!csvSale.Contains("EmployeeCode,") && csvSale.Trim() != "")
+                if (!csvLine.Contains("EmployeeCode,") && csvLine.Trim() != "")
                 {
-                    string[] csvSalesColumn = csvSale.Split(',');
+                    string[] csvColumns = csvLine.Split(',');
                     // Unlike the per-row checks below, this stops the whole import. Rows already
                     // saved earlier in the loop stay saved, and no success count is reported.
-                    bool Result = CommonFunction.IsContainsSpecialCharacter(csvSale.ToLower());
+                    bool Result = CommonFunction.IsContainsSpecialCharacter(csvLine.ToLower());
                     if (Result == true)
                     {
-                        MessageBox("Employee Code - " + csvSalesColumn[0].ToString() + " Contains Special character. Special characters are not allowed due to security reason.");
+                        MessageBox("Employee Code - " + csvColumns[0].ToString() + " Contains Special character. Special characters are not allowed due to security reason.");
                         return;
                     }
 
@@ -98,21 +98,21 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
                     objES.EmployeeCodes = new ArrayList();
                     objES.EmployeeIds = new ArrayList();
                     objES.BetweenDaysCountArray = new ArrayList();
-                    objES.LeaveStatus = csvSalesColumn[1];
+                    objES.LeaveStatus = csvColumns[1];
                     objES.LeaveDuration = 0;
-                    Staff objStaff = objEmployeeDAL.GetEmployeeDetailsByEmployeeCode(Convert.ToString(csvSalesColumn[0]));
+                    Staff objStaff = objEmployeeDAL.GetEmployeeDetailsByEmployeeCode(Convert.ToString(csvColumns[0]));
                     if (objStaff.StaffId == 0)
                     {
-                        sbNotImported.AppendLine("Employee " + Convert.ToString(csvSalesColumn[0]) + " is not exists");
+                        sbNotImported.AppendLine("Employee " + Convert.ToString(csvColumns[0]) + " is not exists");
                         continue;
                     }
                     int EmployeeId = objStaff.StaffId;
 
                     LeaveTypeDAL objLeaveTypeDAL = new LeaveTypeDAL();
-                    LeaveType objLeaveType = objLeaveTypeDAL.GetLeaveTypeDetailsByLeaveTypecode((csvSalesColumn[2]).ToString());
+                    LeaveType objLeaveType = objLeaveTypeDAL.GetLeaveTypeDetailsByLeaveTypecode((csvColumns[2]).ToString());
                     if (objLeaveType.LeaveTypeId == 0)
                     {
-                        sbNotImported.AppendLine("Leave Type " + (csvSalesColumn[2]) + " is not exists");
+                        sbNotImported.AppendLine("Leave Type " + (csvColumns[2]) + " is not exists");
                         continue;
                     }
                     else if (objLeaveType.LeaveTypeId == 2)
@@ -123,7 +123,7 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
 
 
 
-                    string staffCode = (csvSalesColumn[0]);
+                    string staffCode = (csvColumns[0]);
                     objES.EmployeeCodes.Add(staffCode);
                     objES.EmployeeIds.Add(EmployeeId.ToString());
                     string Gender = objStaff.Gender;
@@ -144,9 +144,9 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
 
 
                     string AvailFrom = objLeaveType.AvailFrom;
-                    DateTime dateTime = Convert.ToDateTime(csvSalesColumn[3]);
+                    DateTime dateTime = Convert.ToDateTime(csvColumns[3]);
                     string FromDate = dateTime.ToString("yyyy-MM-dd");
-                    DateTime dateTime1 = Convert.ToDateTime(csvSalesColumn[4]);
+                    DateTime dateTime1 = Convert.ToDateTime(csvColumns[4]);
                     string ToDate = dateTime1.ToString("yyyy-MM-dd");
                     if (AvailFrom == "JoiningDate")
                     {
@@ -201,17 +201,17 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
                     objES.EmployeeLeaveEntryId = 0;
                     // Column 5 must read as a boolean ("true"/"false"), or Convert throws. It also
                     // decides the Approved or Applied status below.
-                    objES.IsApproved = Convert.ToInt32((Convert.ToBoolean(csvSalesColumn[5])));
-                    objES.ApprovedBy = csvSalesColumn[6];
-                    objES.Remarks = csvSalesColumn[7];
+                    objES.IsApproved = Convert.ToInt32((Convert.ToBoolean(csvColumns[5])));
+                    objES.ApprovedBy = csvColumns[6];
+                    objES.Remarks = csvColumns[7];
                     objES.LastModifiedBy = objUSer.LoginName;
-                    objES.Reason = csvSalesColumn[8];
-                    objES.ApplicableSession = csvSalesColumn[9].Trim();
+                    objES.Reason = csvColumns[8];
+                    objES.ApplicableSession = csvColumns[9].Trim();
                     // Column 10 is optional. A row with only ten columns throws on the index and
                     // falls back to an empty subcategory.
                     try
                     {
-                        objES.LeaveSubCategory = csvSalesColumn[10].Trim();
+                        objES.LeaveSubCategory = csvColumns[10].Trim();
                     }
                     catch (Exception)
                     {
@@ -219,7 +219,7 @@ public partial class ImportEmployeeLeaveEntries : System.Web.UI.Page
                     }
 
                     objES.LastModifiedDate = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
-                    if (Convert.ToBoolean(csvSalesColumn[5]))
+                    if (Convert.ToBoolean(csvColumns[5]))
                     {
                         objES.LeaveApplicationStatus = "Approved";
                     }
