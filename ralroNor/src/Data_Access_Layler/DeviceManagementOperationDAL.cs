@@ -437,14 +437,14 @@ namespace ralroNor.Data_Access_Layler {
                                             pStrCmd = "2132";
                                             var cCmdParamText = "";
                                             var hexData = engTemplates[iEng].Trim();
-                                            var encodedTmpVersion = fingerIds[iEng];
+                                            var fingerId = fingerIds[iEng];
                                             var byTemplateData = CommonFunction.string16tobytes(hexData);
                                             byte[] bytBuffer;
                                             if (IsSmart1FirmWareNew)
-                                                bytBuffer = CommonFunction.setFinger(idd, encodedTmpVersion,
+                                                bytBuffer = CommonFunction.setFinger(idd, fingerId,
                                                     byTemplateData);
                                             else
-                                                bytBuffer = CommonFunction.setFinger_Old(idd, encodedTmpVersion,
+                                                bytBuffer = CommonFunction.setFinger_Old(idd, fingerId,
                                                     byTemplateData);
                                             cCmdParamText = CommonFunction.ConvertBytesToString(bytBuffer);
                                             TemplateDataTable.Rows.Add(pStrTitle, pStrCmd, SerialNumber, "Pending",
@@ -784,29 +784,29 @@ namespace ralroNor.Data_Access_Layler {
                     cCmdParamText);
             }
 
-            var arrFPs = "";
+            var strFaceIds = "";
             var strFaceTemplates = "";
             // Face templates are loaded only when the face box is checked. Otherwise the lists
             // split to a single empty entry and the loop does nothing.
             if (IsFaceCheked) {
-                HSobjDeviceDAL.GetEmployeeTemplates_USeriesModel(EmployeeCodeInDevice, ref arrFPs, ref strFaceTemplates,
+                HSobjDeviceDAL.GetEmployeeTemplates_USeriesModel(EmployeeCodeInDevice, ref strFaceIds, ref strFaceTemplates,
                     SeriesBiometricIds, ",");
             }
 
             var strFaceTmpArr = strFaceTemplates.Split(',');
-            var arrFPsArr = arrFPs.Split(',');
+            var strFaceIdArr = strFaceIds.Split(',');
             var faceId = "";
             var ImageString = "";
-            if (arrFPsArr != null) {
-                for (var iEng = 0; iEng < arrFPsArr.Length; iEng++) {
+            if (strFaceIdArr != null) {
+                for (var iEng = 0; iEng < strFaceIdArr.Length; iEng++) {
                     if (strFaceTmpArr[iEng] == "&nbsp;") continue;
                     if (strFaceTmpArr[iEng] == "") continue;
-                    if (string.IsNullOrWhiteSpace(arrFPsArr[iEng])) continue;
+                    if (string.IsNullOrWhiteSpace(strFaceIdArr[iEng])) continue;
                     if (string.IsNullOrWhiteSpace(strFaceTmpArr[iEng])) continue;
                     // isPhotoExists is only ever set to false, so the profile-photo block below
                     // does not run.
                     isPhotoExists = false;
-                    faceId = arrFPsArr[iEng];
+                    faceId = strFaceIdArr[iEng];
                     ImageString = strFaceTmpArr[iEng];
                     if (!string.IsNullOrWhiteSpace(ImageString)) {
                         pStrCmd = "Upload User " + EmployeeCodeInDevice + " Face";
