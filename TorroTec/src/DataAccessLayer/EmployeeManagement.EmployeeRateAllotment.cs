@@ -162,9 +162,9 @@ namespace TorroTec.DataAccessLayer
                                 // The custom Min, Max and SOIf handlers are attached only when the
                                 // name appears in the formula; a formula calling one without its
                                 // handler attached cannot be evaluated by NCalc.
-                                if (Expression.Contains("Min") ) c2.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
-                                if (Expression.Contains("Max"))     c2.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
-                                if (Expression.Contains("SOIf")) c2.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
+                                if (Expression.Contains("Min") ) c2.EvaluateFunction += Min;
+                                if (Expression.Contains("Max"))     c2.EvaluateFunction += Max;
+                                if (Expression.Contains("SOIf")) c2.EvaluateFunction += SOIf;
                                 object obj = c2.Evaluate();
                                 if (obj is double && (double.IsNaN((double)obj) || double.IsInfinity((double)obj)))
                                     dr["SalaryHeadAmount"] = 0;
@@ -252,9 +252,9 @@ namespace TorroTec.DataAccessLayer
                                         else
                                         {
                                             NCalc.Expression c2 = new NCalc.Expression(Expression);
-                                            if (Expression.Contains("Min")) c2.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
-                                            if (Expression.Contains("Max")) c2.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
-                                            if (Expression.Contains("SOIf")) c2.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
+                                            if (Expression.Contains("Min")) c2.EvaluateFunction += Min;
+                                            if (Expression.Contains("Max")) c2.EvaluateFunction += Max;
+                                            if (Expression.Contains("SOIf")) c2.EvaluateFunction += SOIf;
                                             object obj = c2.Evaluate();
                                              Result = obj.ToString();
                                         }

@@ -89,6 +89,8 @@ namespace TorroTec.DataAccessLayer
         #region EmployeeUpdateFormula
         private void Min(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "Min") return;
             double num1=10000000;
             double num2=10000000;
             double num3=10000000;
@@ -117,6 +119,8 @@ namespace TorroTec.DataAccessLayer
 
         private void Max(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "Max") return;
             double num1 = 0;
             double num2 = 0;
             double num3 =0;
@@ -145,6 +149,8 @@ namespace TorroTec.DataAccessLayer
 
         private static void SOIf(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "SOIf") return;
             object condition = functionArgs.Parameters[0].Evaluate();
             object trueValue = functionArgs.Parameters[1].Evaluate();
             object falseValue = functionArgs.Parameters[2].Evaluate();

@@ -240,13 +240,13 @@ namespace TorroTec.DataAccessLayer
                                                 // The custom Min, Max and SOIf handlers are attached
                                                 // only when the name appears in the text.
                                                 if (expressionHelper.Contains("Min"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Min);
 
                                                 if (expressionHelper.Contains("Max"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Max);
 
                                                 if (expressionHelper.Contains("SOIf"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(SOIf);
                                                 object vv = ex.Evaluate();
 
                                                 if (vv is double && (double.IsNaN((double)vv) || double.IsInfinity((double)vv)))
@@ -306,13 +306,13 @@ namespace TorroTec.DataAccessLayer
                                                 NCalc.Expression ex = new NCalc.Expression(tempexp);
 
                                                 if (tempexp.Contains("Min"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Min);
 
                                                 if (tempexp.Contains("Max"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(Max);
 
                                                 if (tempexp.Contains("SOIf"))
-                                                    ex.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
+                                                    ex.EvaluateFunction += new NCalc.EvaluateFunctionHandler(SOIf);
                                                 object vv = ex.Evaluate();
                                                 // A NaN or infinite result, such as 0/0 or x/0 when
                                                 // gross is zero, is stored as 0 instead of failing

@@ -327,11 +327,11 @@ namespace TorroTec.DataAccessLayer
                 // The custom functions are hooked up only when their names appear in the text.
                 // NCalc also has built-in Min and Max, which take exactly two arguments.
                 if (FormulaExpression.Contains("Min"))
-                    expr.EvaluateFunction += (n, a) => { if (n == "Min") Min(n, a); };
+                    expr.EvaluateFunction += Min;
                 if (FormulaExpression.Contains("Max"))
-                    expr.EvaluateFunction += (n, a) => { if (n == "Max") Max(n, a); };
+                    expr.EvaluateFunction += Max;
                 if (FormulaExpression.Contains("SOIf"))
-                    expr.EvaluateFunction += (n, a) => { if (n == "SOIf") SOIf(n, a); };
+                    expr.EvaluateFunction += SOIf;
                 // The value itself is not used; only the absence of an exception counts as
                 // success.
                 var result2 = expr.Evaluate();
@@ -352,6 +352,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         private void Min(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "Min") return;
             Double Value1 = 10000000;
             Double Value2 = 10000000;
             Double Value3 = 10000000;
@@ -379,6 +381,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         private void Max(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "Max") return;
             Double Value1 = 0;
             Double Value2 = 0;
             Double Value3 = 0;
@@ -406,6 +410,8 @@ namespace TorroTec.DataAccessLayer
         /// </summary>
         private static void SOIf(string name, FunctionArgs functionArgs)
         {
+            // Every function of the formula comes here; this one answers only its own name.
+            if (name != "SOIf") return;
             object BoolValue = functionArgs.Parameters[0].Evaluate();
             object TrueValue = functionArgs.Parameters[1].Evaluate();
             object FalseValue = functionArgs.Parameters[2].Evaluate();
