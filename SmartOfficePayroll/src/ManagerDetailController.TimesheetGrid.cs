@@ -81,7 +81,7 @@ namespace SmartOfficePayroll.Controllers
                 // Mon, Tue, Wed, Thu, Fri and Sat and slot number 1 to 6: ProjectId, ProjectTaskId
                 // and BurnHours. Renaming any of these columns breaks the string indexers below at
                 // run time, not at compile time.
-                System.Data.DataTable dtManagerTimeSheetData = objDAL.getDataGridRecords("HRMS_ManagerEmployeeTimeSheet", strCondition, "", "");
+                System.Data.DataTable dtTimeSheetData = objDAL.getDataGridRecords("HRMS_ManagerEmployeeTimeSheet", strCondition, "", "");
 
                 // The project and task tables are read whole, with no condition, before the loop.
                 // Each of the up to 42 slot lookups per timesheet is then an in-memory
@@ -93,11 +93,8 @@ namespace SmartOfficePayroll.Controllers
 
                 // One grid item is produced for each row returned, so the item count before Kendo
                 // paging equals the row count of the query.
-                foreach (System.Data.DataRow drData in dtManagerTimeSheetData.Rows)
+                foreach (System.Data.DataRow drData in dtTimeSheetData.Rows)
                 {
-                    // Holds only the current row, so Rows[0] below reads this timesheet's data.
-                    System.Data.DataTable dtTimeSheetData = dtManagerTimeSheetData.Clone();
-                    dtTimeSheetData.ImportRow(drData);
                     HRMS_EmployeeTimeSheetGrid objEmpData = new HRMS_EmployeeTimeSheetGrid();
                     // Convert.ToInt32 and Convert.ToDateTime throw InvalidCastException on DBNull,
                     // so these id and date columns must never be null in the view.
