@@ -377,16 +377,9 @@ namespace WindowsService1
                         {
                             log.Info("{" + DateTime.Now.ToString() + "}IPAddress-Device -" + MACHINEID + " - " + IPADDRESS);
                             log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device -" + MACHINEID + " - " + (commKey != "0" ? "****" : "0"));
-                            if (commKey != "" && commKey != "0")
-                            {
-                                // The password is set before Connect_Net, so the connection
-                                // attempt uses it.
-                                objAxCZKEM.SetCommPassword(Convert.ToInt32(commKey));
-                            }
-                            else
-                            {
-                                objAxCZKEM.SetCommPassword(0);
-                            }
+                            // The password is set before Connect_Net, so the connection attempt
+                            // uses it; a key of "0" sets none in place of an earlier device's key.
+                            objAxCZKEM.SetCommPassword(Convert.ToInt32(commKey));
                             log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device set successfully.");
 
                             if (objAxCZKEM.Connect_Net(IPADDRESS, 4370))

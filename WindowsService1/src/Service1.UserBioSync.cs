@@ -100,17 +100,10 @@ namespace WindowsService1
                                 log.Info("{" + DateTime.Now.ToString() + "}IPAddress-Device -" + strBiometricSName + " - " + strBiometricIpAddress);
                                 // The actual key is masked in the log unless it is empty or "0".
                                 log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device -" + strBiometricSName + " - " + (strCommKey != "" && strCommKey != "0" ? "****" : strCommKey));
-                            // A key of "0" or empty means the terminal has no communication
-                            // password, so 0 is set in place of an earlier terminal's key; the key
-                            // must parse as an Int32.
-                            if (strCommKey != "" && strCommKey!="0")
-                            {
-                                axCZKEM1_SmartOffice.SetCommPassword(Convert.ToInt32(strCommKey));
-                            }
-                            else
-                            {
-                                axCZKEM1_SmartOffice.SetCommPassword(0);
-                            }
+                            // A key of "0" (or empty, made "0" above) means the terminal has no
+                            // communication password, so 0 is set in place of an earlier terminal's
+                            // key; the key must parse as an Int32.
+                            axCZKEM1_SmartOffice.SetCommPassword(Convert.ToInt32(strCommKey));
                             log.Info("{" + DateTime.Now.ToString() + "}CommKey-Device set successfully.");
 
                                 // Port 4370 is the terminal's fixed SDK network port.
