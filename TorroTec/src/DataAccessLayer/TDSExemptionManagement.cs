@@ -39,21 +39,13 @@ namespace TorroTec.DataAccessLayer
             {
                 OpenConnection();
 
-                int iFinancialYear = 0;
                 // Convert.ToDateTime parses with the current culture and throws on text it cannot
                 // read, so the connection is closed by the finally block without a result.
                 DateTime dtValidFrom = Convert.ToDateTime(ValidFrom);
                 // Financial year is keyed by its starting calendar year: January to March
                 // belong to the previous year, April onward to the current one. Example:
                 // 2024-03-15 gives 2023, 2024-04-01 gives 2024.
-                if (dtValidFrom.Month < 4)
-                {
-                    iFinancialYear = dtValidFrom.Year - 1;
-                }
-                else
-                {
-                    iFinancialYear = dtValidFrom.Year;
-                }
+                int iFinancialYear = CommonFunction.GetFinancialYearByPayrollMonth(dtValidFrom);
 
                 // ToSqlNumber turns any unparsable id into 0, so bad input queries TDSRefId 0
                 // rather than failing.
