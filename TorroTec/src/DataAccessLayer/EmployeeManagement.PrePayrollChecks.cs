@@ -185,22 +185,7 @@ namespace TorroTec.DataAccessLayer
         }
         public List<Employee> EmployeeListHavingNoSalarySheet(string SalaryMonthYear)
         {
-            DataSet Ds = new DataSet();
-            List<Employee> EmployeeList = new List<Employee>();
-            try
-            {
-                OpenConnection();
-                // The same filter as EmployeeListHavingNoSalarySheetDataTable for the given month.
-                string Qry = "select Employees.*,DepartmentSName,CompanySName from (Employees inner join Departments on  Employees.DepartmentId=Departments.DepartmentId) inner join Companies on  Employees.CompanyId=Companies.CompanyId where  Status='working' and Employees.RecordStatus=1 and EmployeeId not in(select distinct EmployeeId from PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails where SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#)  and DOR>=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
-                SmartOfficePayroll_FillDataset(Qry, "", Ds, "");
-                EmployeeList = CommonFunction.ConvertDataTable<Employee>(Ds.Tables[0]);
-            }
-            finally
-            {
-                Ds.Dispose();
-                CloseConnection();
-            }
-            return EmployeeList;
+            return CommonFunction.ConvertDataTable<Employee>(EmployeeListHavingNoSalarySheetDataTable(SalaryMonthYear));
         }
         public DataTable EmployeeListHavingNoSalarySheetDataTable(string SalaryMonthYear)
         {
