@@ -112,19 +112,17 @@ namespace TorroTec.DataAccessLayer
                 // These start at zero and the new key values, so if no row matches the id, the
                 // credit-back below adds 0 to the new balance row.
                 decimal oldleaveforcredit=0;
-                DateTime leaveyear=DateTime.MinValue;
                 string oldemployeeid = objEmployeeLeaveEncashment.EmployeeId.ToString();
                 string oldleavetypeid = objEmployeeLeaveEncashment.LeaveTypeId.ToString();
                 string oldleaveyear = objEmployeeLeaveEncashment.LeaveYear.ToString();
-                // Read the stored day count and pay month before anything changes, so the old
+                // Read the stored day count and key before anything changes, so the old
                 // deduction can be given back first.
-                string strselect = "select NoOfEncashLeave,PayMonth,EmployeeId,LeaveTypeId,LeaveYear from PRoll_EmployeeLeaveEncashment where EmployeeLeaveEncashmentId=" + objEmployeeLeaveEncashment.EmployeeLeaveEncashmentId.ToString() + " ";       
+                string strselect = "select NoOfEncashLeave,EmployeeId,LeaveTypeId,LeaveYear from PRoll_EmployeeLeaveEncashment where EmployeeLeaveEncashmentId=" + objEmployeeLeaveEncashment.EmployeeLeaveEncashmentId.ToString() + " ";       
                 DataTable dt = new DataTable();
                 SmartOfficePayroll_FillDataTable(strselect,"",dt,"");
                 foreach (DataRow dr in dt.Rows)
                 {
                     oldleaveforcredit= Convert.ToDecimal(dr["NoOfEncashLeave"]);
-                    leaveyear = Convert.ToDateTime(dr["PayMonth"]);
                     oldemployeeid = dr["EmployeeId"].ToString();
                     oldleavetypeid = dr["LeaveTypeId"].ToString();
                     oldleaveyear = dr["LeaveYear"].ToString();
