@@ -146,7 +146,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetBankTransferIncludedEmployeesDataTable(string EmployeeIds, DateTime PayrollMonth, bool IsIncludeGreaterThanZeroEmployee = true)
         {
             DataSet ds = new DataSet();
-            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();
@@ -195,7 +194,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetBankTransferEmployeesDataTable(string EmployeeIds, DateTime PayrollMonth)
         {
             DataSet ds = new DataSet();
-            List<Employee> lstEmployees = new List<Employee>();
             try
             {
                 OpenConnection();

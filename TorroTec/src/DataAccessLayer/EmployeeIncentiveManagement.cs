@@ -187,7 +187,6 @@ namespace TorroTec.DataAccessLayer
         public DataTable GetEmployeeIncentivesDataTable(DateTime PayMonth)
         {
             DataSet dsEmployeeIncentive = new DataSet();
-            List<EmployeeIncentive> lstEmployeeIncentives = new List<EmployeeIncentive>();
             try
             {
                 OpenConnection();
