@@ -188,17 +188,11 @@ namespace TorroTec.DataAccessLayer
             }
 
 
-            if (EmployeeArnedSalariesData.Columns.IndexOf("PF") < 0) EmployeeArnedSalariesData.Columns.Add("PF", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("Vol_PF") < 0) EmployeeArnedSalariesData.Columns.Add("Vol_PF", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("ESI") < 0) EmployeeArnedSalariesData.Columns.Add("ESI", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("PT") < 0) EmployeeArnedSalariesData.Columns.Add("PT", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("TDS") < 0) EmployeeArnedSalariesData.Columns.Add("TDS", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_PF") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_PF", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_ESI") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_ESI", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("SUP_VOL_PF") < 0) EmployeeArnedSalariesData.Columns.Add("SUP_VOL_PF", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("LWFEmployeeContri") < 0) EmployeeArnedSalariesData.Columns.Add("LWFEmployeeContri", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("EmployerPF") < 0) EmployeeArnedSalariesData.Columns.Add("EmployerPF", typeof(decimal));
-            if (EmployeeArnedSalariesData.Columns.IndexOf("EmployerESIC") < 0) EmployeeArnedSalariesData.Columns.Add("EmployerESIC", typeof(decimal));
+            foreach (string salaryheadname in new[] { "PF", "Vol_PF", "ESI", "PT", "TDS", "SUP_PF", "SUP_ESI", "SUP_VOL_PF", "LWFEmployeeContri", "EmployerPF", "EmployerESIC" })
+            {
+                if (EmployeeArnedSalariesData.Columns.IndexOf(salaryheadname) < 0)
+                    EmployeeArnedSalariesData.Columns.Add(salaryheadname, typeof(decimal));
+            }
 
             EmployeeArnedSalariesData.Columns.Add("Component{EmployeePF}", typeof(decimal));
             EmployeeArnedSalariesData.Columns.Add("Component{PT}", typeof(decimal));
