@@ -137,6 +137,7 @@ namespace TorroTec.DataAccessLayer
 
             string EmployeeIds = string.Join(",", _actualEmployeeFixedSalaryRates.Select(p => p.EmployeeId).Distinct());
             string SalaryHeads = string.Join(",", _actualEmployeeFixedSalaryRates.Select(p => p.SalaryHeadName.Replace(" ", "")).Distinct());
+            string[] arrSalaryHeads = SalaryHeads.Split(',');
             string TheoriticalSalaryHeads = string.Join(",", _actualEmployeeFixedDeductionSalaryRates.Select(p => p.SalaryHeadName.Replace(" ", "")).Distinct());
             string AdditionalEarnings = string.Join(",", _employeeAdditionalEarning.Select(p => p.AdditionalEarningName.Replace(" ", "")).Distinct());
             string AdditionalDeductions = string.Join(",", _employeeAdditionalDeduction.Select(p => p.AdditionalDeductionName.Replace(" ", "")).Distinct());
@@ -462,7 +463,7 @@ namespace TorroTec.DataAccessLayer
                     {
                         foreach (var SalaryHeadName in TheoriticalEarnedSalaryRateHeads.Split(','))
                         {
-                            if (SalaryHeads.Split(',').Contains(SalaryHeadName))
+                            if (arrSalaryHeads.Contains(SalaryHeadName))
                                 continue;
                             var EmployeeActualEarnedFixedSalaryNames = EmployeeTheoriticalFixedEarning.Where(obj => obj["SalaryHeadName"].ToString().Replace(" ", "").Equals(SalaryHeadName)).FirstOrDefault();
                             string EmployeeActualEarnedFixedSalaryAmount = "0";
