@@ -87,7 +87,6 @@ namespace TorroTec.DataAccessLayer
                     throw new Exception("Employee Date of joining is later than EffectiveFrom Month. EmployeeCode- '" + EmployeeCode + "' , 18, 0");
                 }
                 EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(objEmployeesVolPF.EmployeeVolPFId);
-                OpenConnection();
                 string sql = "UPDATE PRoll_EmployeesVolPF SET EmployeeId = " + objEmployeesVolPF.EmployeeId + ", EffectiveFrom = '" + objEmployeesVolPF.EffectiveFrom.ToString("yyyy-MM-dd") + "', EffectiveTo = '" + objEmployeesVolPF.EffectiveTo.ToString("yyyy-MM-dd") + "', IsPFVolPercent = '" + objEmployeesVolPF.IsPFVolPercent + "', PFVolPercent = '" + objEmployeesVolPF.PFVolPercent + "', PFVolAmount = '" + objEmployeesVolPF.PFVolAmount + "' WHERE  EmployeeVolPFId = " + objEmployeesVolPF.EmployeeVolPFId + " ";
                 SmartOfficePayroll_ExecuteNonQuery(sql, "");
                 objAuditLogManagement.AddAuditLogEntry(objEmployeesVolPF, staleDetail, "", "", "", Convert.ToInt32(objEmployeesVolPF.EmployeeId));
@@ -213,7 +212,6 @@ namespace TorroTec.DataAccessLayer
                 }
 
                 EmployeesVolPF staleDetail = GetEmployeesVolPFDetails(EmployeeVolPFId);
-                OpenConnection();
                 string sql = "update PRoll_EmployeesVolPF set RecordStatus=0 where EmployeeVolPFId=" + EmployeeVolPFId;
                 SmartOfficePayroll_ExecuteNonQuery(sql, "");
                 objAuditLogManagement.DeleteLogAuditLogEntry("EmployeesVolPF", "EmployeeVolPFId-" + EmployeeVolPFId, "", "", "", staleDetail.EmployeeId);
