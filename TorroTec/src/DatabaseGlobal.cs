@@ -917,6 +917,13 @@ namespace TorroTec
             return Convert.ToString(value).Replace("'", "''");
         }
 
+        /// <summary>The education cess percentage set for the financial year of a salary month; 3 where none is set.</summary>
+        protected decimal GetEducationCessPercentage(string SalaryMonthYear)
+        {
+            decimal CessPercentage = SmartOfficePayroll_ExecuteScalarDecimal("select EducationCessPercentage from PRoll_TaxRebate where FinancialYear=" + CommonFunction.GetFinancialYearByPayrollMonth(SalaryMonthYear));
+            return CessPercentage <= 0 ? 3 : CessPercentage;
+        }
+
         private string EscapeTextValue(string strValue)
         {
             strValue = EscapeSqlValue(strValue);

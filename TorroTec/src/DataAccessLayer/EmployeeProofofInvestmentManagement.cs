@@ -553,10 +553,7 @@ namespace TorroTec.DataAccessLayer
             // The deducted total is treated as raw tax plus the year's cess (3% where none is
             // set), so with 3% raw tax is total / 103 * 100 rounded to two places. For a total of
             // 1030 this gives raw tax 1000.00 and cess 30.00.
-            DateTime SalaryMonthDate = Convert.ToDateTime(SalaryMonthYear);
-            int TaxFinancialYear = SalaryMonthDate.Month >= 4 ? SalaryMonthDate.Year : SalaryMonthDate.Year - 1;
-            decimal CessPercentage = SmartOfficePayroll_ExecuteScalarDecimal("select EducationCessPercentage from PRoll_TaxRebate where FinancialYear=" + TaxFinancialYear);
-            if (CessPercentage <= 0) CessPercentage = 3;
+            decimal CessPercentage = GetEducationCessPercentage(SalaryMonthYear);
             CurentMonthRawTax = Math.Round((Convert.ToDecimal(TotalTaxDeducted) / (100 + CessPercentage)) * 100, 2);
 
             // Cess is taken as the remainder rather than computed from raw tax, so raw tax plus

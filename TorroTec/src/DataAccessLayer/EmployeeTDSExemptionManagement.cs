@@ -1722,10 +1722,7 @@ namespace TorroTec.DataAccessLayer
             decimal RawTax = 0;
             decimal EducationCess = 0;
 
-            DateTime SalaryMonthDate = Convert.ToDateTime(SalaryMonthYear);
-            int TaxFinancialYear = SalaryMonthDate.Month >= 4 ? SalaryMonthDate.Year : SalaryMonthDate.Year - 1;
-            decimal CessPercentage = SmartOfficePayroll_ExecuteScalarDecimal("select EducationCessPercentage from PRoll_TaxRebate where FinancialYear=" + TaxFinancialYear);
-            if (CessPercentage <= 0) CessPercentage = 3;
+            decimal CessPercentage = GetEducationCessPercentage(SalaryMonthYear);
             RawTax = Math.Round(Convert.ToDecimal(TotalTaxDeducted) / (100 + CessPercentage) * 100, 2);
             EducationCess = Math.Round(Convert.ToDecimal(TotalTaxDeducted)-RawTax,2);
 
