@@ -15,16 +15,7 @@ namespace ralroNor.Data_Access_Layler
     {
         public void overrideEmployeeLeaveBalance(string OveEmpLeavesBalanceId, string LeaveBalance , string CreditedCycle ,string EmployeeId,string LeaveTypeId,string Remarks)
         {
-            SettingsDAL objSettings = new SettingsDAL();
-            DateTime dtAttendanceYearStartOn = Convert.ToDateTime(objSettings.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", ""));
-            string strFinancialYear = Convert.ToDateTime(CreditedCycle).Year.ToString();
-            if (dtAttendanceYearStartOn.Month != 1)
-            {
-                if (Convert.ToDateTime(CreditedCycle).Month < dtAttendanceYearStartOn.Month)
-                {
-                    strFinancialYear = (Convert.ToInt16(strFinancialYear) - 1).ToString();
-                }
-            }
+            string strFinancialYear = GetLeaveYear(CreditedCycle);
             string strSQL = "";
 
             WriteLog("overrideEmployeeLeaveBalance EmployeeId-" + EmployeeId + " and LeaveBalance-" + LeaveBalance + " and CreditedCycle-" + CreditedCycle + " and LeaveTypeId-" + LeaveTypeId);

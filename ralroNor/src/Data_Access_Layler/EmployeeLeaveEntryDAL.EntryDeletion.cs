@@ -115,17 +115,7 @@ namespace ralroNor.Data_Access_Layler
         public string AssignEmployeeCompOffRequest(Hashtable objHashtable, string FilterExpression)
         {
             string eQuery = "";
-            string Year = Convert.ToDateTime(objHashtable["WOP_HPDate"]).Year.ToString();
-            DateTime WOP_HPDate = Convert.ToDateTime(objHashtable["WOP_HPDate"]);
-            SettingsDAL objAction = new SettingsDAL();
-            DateTime AttendanceYearStartOn = Convert.ToDateTime(objAction.GetSettingsScaler("MasterSettings", "AttendanceYearStartOn", ""));
-            if (AttendanceYearStartOn.Month != 1)
-            {
-                if (WOP_HPDate.Month < AttendanceYearStartOn.Month)
-                {
-                    Year = (Convert.ToInt16(Year) - 1).ToString();
-                }
-            }
+            string Year = GetLeaveYear(objHashtable["WOP_HPDate"].ToString());
             double LeaveStatus = 0;
             LeaveStatus = Convert.ToDouble(objHashtable["LeaveStatus"]);
             AttendanceLogDAL objAttendanceLogDAL = new AttendanceLogDAL();
