@@ -30,21 +30,14 @@ namespace SmartOffice__WebAPI.Controllers
                 {
                     deviceSerialNumber = Newtonsoft.Json.Linq.JObject.Parse(Convert.ToString(obj))["deviceKey"].ToString();
                     DeviceDAL dal = new DeviceDAL();
-                    try
+                    string cmd = "SELECT COUNT(*) FROM WhiteListDevices WHERE DeviceSerialNumber='" + deviceSerialNumber.Replace("'", "''") + "'";
+                    var count = dal.eTime_ExecuteScalarInt(cmd, "");
+                    if (count == 0)
                     {
-                        string cmd = "SELECT COUNT(*) FROM WhiteListDevices WHERE DeviceSerialNumber='" + deviceSerialNumber.Replace("'", "''") + "'";
-                        var count = dal.eTime_ExecuteScalarInt(cmd, "");
-                        if (count == 0)
-                        {
-                            str = "{\"code\":-1, \"text\": \"参数有误,请核对参数.\"}";
-                            response.Content = new System.Net.Http.StringContent(str, System.Text.Encoding.UTF8, "application/json");
-                            response.StatusCode = HttpStatusCode.Forbidden;
-                            return response;
-                        }
-                    }
-                    catch
-                    {
-                        throw;
+                        str = "{\"code\":-1, \"text\": \"参数有误,请核对参数.\"}";
+                        response.Content = new System.Net.Http.StringContent(str, System.Text.Encoding.UTF8, "application/json");
+                        response.StatusCode = HttpStatusCode.Forbidden;
+                        return response;
                     }
                     System.Data.DataTable dtCommand = dal.GetHysoonDeviceCommandDataTable(deviceSerialNumber);
 
