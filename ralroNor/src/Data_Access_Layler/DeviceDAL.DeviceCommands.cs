@@ -350,7 +350,7 @@ namespace ralroNor.Data_Access_Layler
 
             if (DatabaseType == "Oracle")
             {
-                Str = "select Status from DeviceCommands where SerialNumber='" + SerialNumber + "' and HDeviceCommand='ViewUsersInDevice' and  ROWNUM<=1 order by DeviceCommandId desc";
+                Str = "select Status from (select Status from DeviceCommands where SerialNumber='" + SerialNumber + "' and HDeviceCommand='ViewUsersInDevice' order by DeviceCommandId desc) where ROWNUM<=1";
             }
             return eTime_ExecuteScalarStr(Str);
         }
