@@ -2985,7 +2985,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 strSQLTemp = "Insert into PreserveEmployeeAttendance(AttendanceDate,EmployeeId,Remarks) values(#"
                                                    + objAttendanceLogs.ProcessAttDate + "# ," + objAttendanceLogs.EmployeeId.ToString()
-                                                   + ",'" + objAttendanceLogs.PreserveRemarks + "')";
+                                                   + ",'" + EscapeSqlValue(objAttendanceLogs.PreserveRemarks) + "')";
                 eTime_ExecuteNonQuery(strSQLTemp, "");
 
             }
