@@ -2210,26 +2210,22 @@ namespace ralroNor.Data_Access_Layler
                 {
                     objSettingsDAL.UpdateSettingsScaler("DataCollectorService", "SendBirthdayMailLastRun", DateTime.Now.ToString("yyyy-MM-dd"), objDataCollectorService.CloudAccountName);
                     objDataCollectorService.SendBirthdayMailLastRun = DateTime.Now.ToString("yyyy-MM-dd");
-                    objDataCollectorService.IsSendBirthdayNotificationRunningMailRunning = false;
 
                 }
                 else if (NotificationType == "Probation")
                 {
                     objSettingsDAL.UpdateSettingsScaler("DataCollectorService", "SendProbationMailLastRun", DateTime.Now.ToString("yyyy-MM-dd"), objDataCollectorService.CloudAccountName);
                     objDataCollectorService.SendProbationMailLastRun = DateTime.Now.ToString("yyyy-MM-dd");
-                    objDataCollectorService.IsSendConfirmationNotificationRunningMailRunning = false;
                 }
                 else if (NotificationType == "Anniversary")
                 {
                     objSettingsDAL.UpdateSettingsScaler("DataCollectorService", "SendAnnivarsaryMailLastRun", DateTime.Now.ToString("yyyy-MM-dd"), objDataCollectorService.CloudAccountName);
                     objDataCollectorService.SendAnnivarsaryMailLastRun = DateTime.Now.ToString("yyyy-MM-dd");
-                    objDataCollectorService.IsSendWorkAnniversaryNotificationRunningMailRunning = false;
                 }
                 else if (NotificationType == "WeddingAnniversary")
                 {
                     objSettingsDAL.UpdateSettingsScaler("DataCollectorService", "WeddingAnniversaryMailLastRun", DateTime.Now.ToString("yyyy-MM-dd"), objDataCollectorService.CloudAccountName);
                     objDataCollectorService.WeddingAnniversaryMailLastRun = DateTime.Now.ToString("yyyy-MM-dd");
-                    objDataCollectorService.IsSendWeddingAnniversaryMailRunning = false;
                 }
 
 
@@ -2237,11 +2233,13 @@ namespace ralroNor.Data_Access_Layler
             catch (Exception ex)
             {
                 WriteLogFile(NotificationType+"---->" + ex.Message + Environment.NewLine + ex.StackTrace, objDataCollectorService.CloudAccountName, "");
+            }
+            finally
+            {
                 if (NotificationType == "Birthday") objDataCollectorService.IsSendBirthdayNotificationRunningMailRunning = false;
                 else if (NotificationType == "Probation") objDataCollectorService.IsSendConfirmationNotificationRunningMailRunning = false;
                 else if (NotificationType == "Anniversary") objDataCollectorService.IsSendWorkAnniversaryNotificationRunningMailRunning = false;
                 else if (NotificationType == "WeddingAnniversary") objDataCollectorService.IsSendWeddingAnniversaryMailRunning = false;
-
             }
 
         }
