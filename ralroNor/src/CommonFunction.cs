@@ -635,6 +635,19 @@ namespace ralroNor
             return ServerScriptAndProgramExtensions.Contains(Extension.Trim().TrimEnd('.').ToLowerInvariant());
         }
 
+        /// <summary>A card number as ZK terminals take it: at least six hex digits, their bytes in reverse order,
+        /// right-padded with zeros to ten digits, in brackets. 1234567 gives "12D687", then "[87D6120000]".</summary>
+        public static string ToZKCardHex(long CardNumber)
+        {
+            string strHex = CardNumber.ToString("X6");
+            if (strHex.Length % 2 == 1)
+                strHex = "0" + strHex;
+            string strReversedHex = "";
+            for (int k = strHex.Length - 2; k >= 0; k -= 2)
+                strReversedHex += strHex.Substring(k, 2);
+            return "[" + strReversedHex.PadRight(10, '0') + "]";
+        }
+
         public static string CsvValue(string strValue)
         {
             if (strValue.Contains(",") || strValue.Contains("\"") || strValue.Contains("\n") || strValue.Contains("\r"))

@@ -367,15 +367,7 @@ namespace ralroNor.Data_Access_Layler {
                                                 (!cardnumber.Contains("[") && !cardnumber.Contains("]"))) {
                                                 long zkCard;
                                                 if (long.TryParse(cardnumber, out zkCard)) {
-                                                    hexCard = zkCard.ToString("X6");
-                                                    if (hexCard.Length % 2 == 1) {
-                                                        hexCard = "0" + hexCard;
-                                                    }
-                                                    var reversedHex = "";
-                                                    for (var k = hexCard.Length - 2; k >= 0; k -= 2) {
-                                                        reversedHex += hexCard.Substring(k, 2);
-                                                    }
-                                                    hexCard = "[" + reversedHex.PadRight(10, '0') + "]";
+                                                    hexCard = CommonFunction.ToZKCardHex(zkCard);
                                                 }
                                             }
 

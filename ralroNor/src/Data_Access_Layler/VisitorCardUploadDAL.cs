@@ -159,16 +159,7 @@ namespace ralroNor.Data_Access_Layler
                             // on, this result wins.
                             long lngZKCard;
                             if (long.TryParse(strCardNumber, out lngZKCard))
-                            {
-                                CardNumber = lngZKCard.ToString("X6");
-                                if (CardNumber.Length % 2 == 1)
-                                    CardNumber = "0" + CardNumber;
-                                string ReversedHex = "";
-                                for (int k = CardNumber.Length - 2; k >= 0; k -= 2)
-                                    ReversedHex += CardNumber.Substring(k, 2);
-                                CardNumber = ReversedHex.PadRight(10, '0');
-                                CardNumber = "[" + CardNumber + "]";
-                            }
+                                CardNumber = CommonFunction.ToZKCardHex(lngZKCard);
                         }
                         strQuery += "\tCard=" + CardNumber;
                         //Array of columns and values      
