@@ -9,6 +9,7 @@ using TorroTec.Models;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web.Mvc;
 
 namespace SmartOfficePayroll.Controllers
@@ -83,15 +84,8 @@ namespace SmartOfficePayroll.Controllers
         {
             var objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
             string[] ArrEmployeeTravelRequestID = EmployeeTravelRequestIDs.Split(',');
-            var lstAllowedTravelRequestIDs = new HashSet<int>();
             string strReportingEmployeeIDS = string.Join(",", objESSEmployee.ReportingEmployees);
-            if (!string.IsNullOrWhiteSpace(strReportingEmployeeIDS))
-            {
-                foreach (var objItem in new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(strReportingEmployeeIDS, "", ""))
-                {
-                    lstAllowedTravelRequestIDs.Add(Convert.ToInt32(objItem.EmployeeTravelRequestID));
-                }
-            }
+            var lstAllowedTravelRequestIDs = string.IsNullOrWhiteSpace(strReportingEmployeeIDS) ? new List<int>() : new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(strReportingEmployeeIDS, "", "").Select(x => x.EmployeeTravelRequestID).ToList();
 
             foreach (string EmployeeTravelRequestID in ArrEmployeeTravelRequestID)
             {
@@ -135,15 +129,7 @@ namespace SmartOfficePayroll.Controllers
             {
 
 
-                bool blnOwnRequest = false;
-                foreach (var objItem in new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(objESSEmployee.EmployeeId.ToString(), "", ""))
-                {
-                    if (Convert.ToInt32(objItem.EmployeeTravelRequestID) == EmployeeTravelRequestID)
-                    {
-                        blnOwnRequest = true;
-                    }
-                }
-                if (!blnOwnRequest)
+                if (!new EmployeeTravelRequestManagement().GetEmployeeTravelRequest(objESSEmployee.EmployeeId.ToString(), "", "").Any(x => x.EmployeeTravelRequestID == EmployeeTravelRequestID))
                 {
                     return Json(new Response<bool, string>(false, "Employee Travel Request not found."), JsonRequestBehavior.AllowGet);
                 }
