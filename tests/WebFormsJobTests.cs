@@ -600,6 +600,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AUserWithoutCompaniesExportsNoProfileDetails()
+        {
+            // importemployeedetails "Export Profile Details": a user who is no admin gets the employees of his companies, so none without a company
+            Execute("INSERT INTO SystemUsers (UserId, IsAdmin, LoginName, LoginPassword, RecordStatus) VALUES (8642, 0, 'wfnoco', '" + CommonFunction.Encrypt("Pass@1234") + "', 1)");
+            var objSite = WebFormsSite.SignIn("wfnoco", "Pass@1234");
+
+            objSite.Get("importemployeedetails.aspx?ActionName=ImportEmployeeOtherDetails");
+            var dtmBefore = DateTime.Now.AddSeconds(-1);
+            objSite.Post("importemployeedetails.aspx?ActionName=ImportEmployeeOtherDetails", "btn_ExportProfileDetails", "Export Profile Details");
+
+            string strFile = System.IO.Directory.GetFiles(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site", "webforms", "FileUpload_PostedFile"), "*_EmployeeOtherDetails.xlsx")
+                .Single(f => System.IO.File.GetLastWriteTime(f) >= dtmBefore);
+            Assert.Empty(CommonFunction.ReadXLSXFile_DataTable(strFile).Rows);
+        }
+
+        [Fact]
         public void TheMonthlyReportRunsForTheEmployeesTickedOnFilterEmployees()
         {
             // MonthlyAttendanceReport: "Select Multiple Employees", WF31 and WF33 ticked, then the report of this month recalculated

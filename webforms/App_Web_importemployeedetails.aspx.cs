@@ -75,8 +75,8 @@ public class ImportEmployeeDetails : System.Web.UI.Page
                 {
                     companyIds = companyIds + items.ToString() + ",";
                 }
-                companyIds += "0";
             }
+            companyIds += "0";
         }
         if (!String.IsNullOrWhiteSpace(companyIds))
         {
