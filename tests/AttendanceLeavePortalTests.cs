@@ -188,6 +188,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEmployeeCannotDeleteSomeoneElsesOvertimeOrShiftAllowanceClaim()
+        {
+            new AttendanceLogDAL().AddEmployeeOTClaim(new EmployeeOTApproved { AttendanceDate = new DateTime(2025, 3, 6), EmployeeId = 8802, OverTime = 20, ActualOverTime = 20, AppliedDate = new DateTime(2025, 3, 7), ApprovedBy = "", ManagerRemarks = "" });
+            string strOTClaimId = Db.eTime_ExecuteScalarStr("select max(EmployeeOTApprovedId) from EmployeeOTApproved where EmployeeId=8802", "");
+            Db.eTime_ExecuteNonQuery("INSERT INTO Proll_EmployeeShiftAllowance (AttendanceDate, EmployeeId, ShiftId, Present, Remarks, AppliedDate, IsApproved) VALUES ('2025-03-06', 8802, 8802, 1, 'Covered the evening', '2025-03-07', 0)");
+            string strAllowanceId = Db.eTime_ExecuteScalarStr("select max(EmployeeShiftAllowanceId) from Proll_EmployeeShiftAllowance where EmployeeId=8802", "");
+
+            Assert.Equal(false, Answer(SignedIn<EmployeeOTClaimController>(8801).DeleteEmployeeOTClaim(strOTClaimId), "Success"));
+            Assert.Equal(false, Answer(SignedIn<EmployeeShiftAllowanceController>(8801).DeleteEmployeeShiftAllowance(strAllowanceId), "Success"));
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from EmployeeOTApproved where EmployeeOTApprovedId=" + strOTClaimId));
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from Proll_EmployeeShiftAllowance where EmployeeShiftAllowanceId=" + strAllowanceId));
+
+            // The employee deletes their own.
+            Assert.Equal(true, Answer(SignedIn<EmployeeOTClaimController>(8802).DeleteEmployeeOTClaim(strOTClaimId), "Success"));
+            Assert.Equal(true, Answer(SignedIn<EmployeeShiftAllowanceController>(8802).DeleteEmployeeShiftAllowance(strAllowanceId), "Success"));
+            Assert.Equal(0, Db.eTime_ExecuteScalarInt("select count(*) from EmployeeOTApproved where EmployeeOTApprovedId=" + strOTClaimId));
+        }
+
+        [Fact]
         public void TheManagerApprovesAShiftAllowanceClaimInThePortal()
         {
             Db.eTime_ExecuteNonQuery("INSERT INTO Proll_EmployeeShiftAllowance (AttendanceDate, EmployeeId, ShiftId, Present, Remarks, AppliedDate, IsApproved) VALUES ('2025-03-04', 8802, 8802, 1, 'Covered the evening', '2025-03-05', 0)");

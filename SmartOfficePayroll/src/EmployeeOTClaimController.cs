@@ -4,6 +4,7 @@ using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
@@ -26,11 +27,17 @@ namespace SmartOfficePayroll.Controllers
             return new JsonResult { Data = result, MaxJsonLength = int.MaxValue, JsonRequestBehavior = JsonRequestBehavior.AllowGet };
         }
 
+        [HttpPost]
         public JsonResult DeleteEmployeeOTClaim(string EmployeeOTApprovedId)
         {
             try
             {
                 AttendanceLogDAL attendanceLogDAL = new AttendanceLogDAL();
+                ESSEmployee eSSEmployee = Session["objESSEmployee"] as ESSEmployee;
+                if (!attendanceLogDAL.GetEmployeeOTClaimList(" Employees.EmployeeId=" + eSSEmployee.EmployeeId.ToString()).Any(x => x.EmployeeOTApprovedId.ToString() == EmployeeOTApprovedId))
+                {
+                    return Json(new { Success = false, Message = "Employee OT Claim not found." }, JsonRequestBehavior.AllowGet);
+                }
                 attendanceLogDAL.DeleteEmployeeOTClaim(EmployeeOTApprovedId);
                 return Json(new { Success = true, Message = "Employee OT Claim Deleted Successfullt." }, JsonRequestBehavior.AllowGet);
             }

@@ -31,11 +31,17 @@ namespace SmartOfficePayroll.Controllers
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult DeleteEmployeeShiftAllowance(string EmployeeShiftAllowanceId)
         {
             try
             {
                 AttendanceLogDAL attendanceLogDAL = new AttendanceLogDAL();
+                ESSEmployee eSSEmployee = Session["objESSEmployee"] as ESSEmployee;
+                if (!attendanceLogDAL.GetEmployeeShiftAllowanceList(" Employees.EmployeeId=" + eSSEmployee.EmployeeId.ToString()).Any(x => x.EmployeeShiftAllowanceId.ToString() == EmployeeShiftAllowanceId))
+                {
+                    return Json(new { Success = false, Message = "Employee Shift Allowance not found." }, JsonRequestBehavior.AllowGet);
+                }
                 attendanceLogDAL.DeleteEmployeeShiftAllowance(EmployeeShiftAllowanceId);
                 return Json(new { Success = true, Message = "Employee Shift Allowance Deleted Successfullt." }, JsonRequestBehavior.AllowGet);
             }catch(Exception ex)
