@@ -317,7 +317,10 @@ namespace Tests
 
             Assert.Equal("Cancel Employee Leave Applied Successfully.", Answer(objController.CancelEmpLeave_OnClick(intCancelled, "Plans changed", ""), "Message"));
             Assert.Equal("Cancelled", LeaveState("2034-03-20"));
-            Assert.Equal(true, Answer(new ManagerDetailController().EmployeeLeaveCalcelationApproveDecline(intCancelled.ToString(), 1, ""), "success"));
+            // The link approves with the login of a manager of the employee, and with no other.
+            Assert.Equal(false, Answer(new ManagerDetailController().EmployeeLeaveCalcelationApproveDecline(intCancelled.ToString(), 1, "", "p8.8802", Password), "success"));
+            Assert.Equal("Cancelled", LeaveState("2034-03-20"));
+            Assert.Equal(true, Answer(new ManagerDetailController().EmployeeLeaveCalcelationApproveDecline(intCancelled.ToString(), 1, "", "p8.8801", Password), "success"));
             Assert.Null(LeaveState("2034-03-20"));
 
             objController.Delete(intDeleted.ToString());

@@ -15,13 +15,19 @@ namespace SmartOfficePayroll.Controllers
     using Kendo.Mvc.UI;
     public partial class ManagerDetailController : Controller
     {
-        public JsonResult EmployeeLeaveCalcelationApproveDecline(string EmployeeLeaveEntryId, int IsApproved, string APIAccountName)
+        public JsonResult EmployeeLeaveCalcelationApproveDecline(string EmployeeLeaveEntryId, int IsApproved, string APIAccountName, string LoginName, string LoginPassword)
         {
             try
             {
                 if (Convert.ToBoolean(IsApproved))
                 {
                     EmployeeLeaveEntryDAL objEmployeeLeaveEntryDAL = new EmployeeLeaveEntryDAL();
+                    ESSEmployee objesslogin;
+                    new LoginDAL().ESSEmployeeLogin(LoginName, CommonFunction.Encrypt(LoginPassword), out objesslogin, false);
+                    if (objesslogin == null || !objesslogin.ReportingEmployees.Contains(objEmployeeLeaveEntryDAL.GetEmployeeLeaveEntryDetails(Convert.ToInt64(EmployeeLeaveEntryId)).EmployeeId.ToString()))
+                    {
+                        return Json(new { success = false, msg = "Leave entry not found." }, JsonRequestBehavior.AllowGet);
+                    }
                     objEmployeeLeaveEntryDAL.DeleteEmployeeLeaveEntry(Convert.ToInt64(EmployeeLeaveEntryId));
                 }
                 return Json(new { success = true, msg = Convert.ToBoolean(IsApproved) ? "Approved" : "Declined" }, JsonRequestBehavior.AllowGet);
