@@ -156,6 +156,37 @@ namespace Tests
             Assert.Equal(40000, new EmployeeTDSExemptionManagement().GetEmployeeTDSExemptionDetails(7121, Year).Single(obj => obj.TDSExemptionId == TDSExemptionId).ActualAmount);
         }
 
+        // Row 49: a declared investment is deleted by its own employee only, and not once the year is locked.
+        [Fact]
+        public void ADeclaredInvestmentIsDeletedByItsEmployeeWhileTheYearIsOpen()
+        {
+            int TDSExemptionId = Scalar("select TDSExemptionId from PRoll_TDSExemption where ExemptionName='T95 80C'");
+            new EmployeeTDSExemptionManagement().AddEmployeeTDSExemption(new EmployeeTDSExemption { EmployeeId = EmployeeId, FinancialYear = Year, TDSExemptionId = TDSExemptionId, DeclaredAmount = 30000, ActualAmount = 30000 });
+            int EmployeeTDSExemptionId = Scalar("select EmployeeTDSExemptionId from PRoll_EmployeeTDSExemption where EmployeeId=@p0 and FinancialYear=@p1 and TDSExemptionId=@p2", EmployeeId, Year, TDSExemptionId);
+            Func<int, EmployeeTDSExemptionController> SignedIn = Id =>
+            {
+                var objController = new EmployeeTDSExemptionController();
+                objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+                objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = Id };
+                return objController;
+            };
+
+            Assert.Equal(false, AttendanceLeavePortalTests.Answer(SignedIn(ManagerId).Delete(EmployeeTDSExemptionId, Year), "success"));
+            Execute("insert into Proll_ITDeclarationIsRelesedLock(EmployeeId,FinancialYear,IsRelesedLock) values(@p0,@p1,1)", EmployeeId, Year);
+            try
+            {
+                Assert.Equal(false, AttendanceLeavePortalTests.Answer(SignedIn(EmployeeId).Delete(EmployeeTDSExemptionId, Year), "success"));
+            }
+            finally
+            {
+                Execute("delete from Proll_ITDeclarationIsRelesedLock where EmployeeId=@p0 and FinancialYear=@p1", EmployeeId, Year);
+            }
+            Assert.Equal(1, Scalar("select count(*) from PRoll_EmployeeTDSExemption where EmployeeTDSExemptionId=@p0", EmployeeTDSExemptionId));
+
+            Assert.Equal(true, AttendanceLeavePortalTests.Answer(SignedIn(EmployeeId).Delete(EmployeeTDSExemptionId, Year), "success"));
+            Assert.Equal(0, Scalar("select count(*) from PRoll_EmployeeTDSExemption where EmployeeTDSExemptionId=@p0", EmployeeTDSExemptionId));
+        }
+
         // Row 51
         [Fact]
         public void AFlexibleBenefitIsDeclaredForTheYear()

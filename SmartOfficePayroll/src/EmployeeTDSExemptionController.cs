@@ -252,11 +252,21 @@ namespace SmartOfficePayroll.Controllers
 
         }
 
-        public JsonResult Delete(int EmployeeTDSExemptionId = 0)
+        [HttpPost]
+        public JsonResult Delete(int EmployeeTDSExemptionId = 0, int FinancialYear = 0)
         {
             try
             {
+                int EmployeeId = (Session["objESSEmployee"] as ralroNor.ClassObj.ESSEmployee).EmployeeId;
                 EmployeeTDSExemptionManagement objEmployeeTDSExemptionManagement = new EmployeeTDSExemptionManagement();
+                if (!objEmployeeTDSExemptionManagement.GetEmployeeTDSExemptionDetails(EmployeeId, FinancialYear).Any(obj => obj.EmployeeTDSExemptionId == EmployeeTDSExemptionId))
+                {
+                    return Json(new { success = false, message = "EmployeeTDSExemption not found." });
+                }
+                if (objEmployeeTDSExemptionManagement.IsITDeclarationLocked(EmployeeId, FinancialYear) == true)
+                {
+                    return Json(new { success = false, message = "IT Declaration has been locked for the selected financial year." });
+                }
                 objEmployeeTDSExemptionManagement.DeleteEmployeeTDSExemption(EmployeeTDSExemptionId);
                 return Json(new { success = true, message = "EmployeeTDSExemption Deleted Successfullt." }, JsonRequestBehavior.AllowGet);
             }

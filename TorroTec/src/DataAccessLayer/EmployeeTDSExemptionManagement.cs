@@ -1612,6 +1612,7 @@ namespace TorroTec.DataAccessLayer
 
                     if (drEmployeeExemption != null)
                     {
+                        emp.EmployeeTDSExemptionId = Convert.ToInt32(drEmployeeExemption["EmployeeTDSExemptionId"]);
                         emp.EmployeeId = Convert.ToInt32(drEmployeeExemption["EmployeeId"]);
                         emp.FinancialYear = Convert.ToInt16(drEmployeeExemption["FinancialYear"]);
                         emp.DeclaredAmount = Convert.ToDecimal(drEmployeeExemption["DeclaredAmount"]);
