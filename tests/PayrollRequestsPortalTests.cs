@@ -172,6 +172,9 @@ namespace Tests
             };
 
             Assert.Equal(false, AttendanceLeavePortalTests.Answer(SignedIn(ManagerId).Delete(EmployeeTDSExemptionId, Year), "success"));
+            // Nor does another employee's declaration take the row over.
+            Assert.Equal(false, AttendanceLeavePortalTests.Answer(SignedIn(ManagerId).SubmitEmployeeITDeclaration(new List<EmployeeTDSExemption> { new EmployeeTDSExemption { EmployeeTDSExemptionId = EmployeeTDSExemptionId, FinancialYear = Year, TDSExemptionId = TDSExemptionId, ExemptionName = "T95 80C", DeclaredAmount = 1 } }), "success"));
+            Assert.Equal(EmployeeId, Scalar("select EmployeeId from PRoll_EmployeeTDSExemption where EmployeeTDSExemptionId=@p0", EmployeeTDSExemptionId));
             Execute("insert into Proll_ITDeclarationIsRelesedLock(EmployeeId,FinancialYear,IsRelesedLock) values(@p0,@p1,1)", EmployeeId, Year);
             try
             {

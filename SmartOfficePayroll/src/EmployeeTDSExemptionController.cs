@@ -182,6 +182,10 @@ namespace SmartOfficePayroll.Controllers
                     {
                         return Json(new { success = false, message = "IT Declaration has been locked for the selected financial year." });
                     }
+                    if (objEmployeeTDSExemption.EmployeeTDSExemptionId != 0 && !objLocationManagement.GetEmployeeTDSExemptionDetails(objEmployeeTDSExemption.EmployeeId, objEmployeeTDSExemption.FinancialYear).Any(obj => obj.EmployeeTDSExemptionId == objEmployeeTDSExemption.EmployeeTDSExemptionId))
+                    {
+                        return Json(new { success = false, message = "EmployeeTDSExemption not found." });
+                    }
 
                     if (objEmployeeTDSExemption.EmployeeTDSExemptionId == 0)
                     {
@@ -229,6 +233,10 @@ namespace SmartOfficePayroll.Controllers
                 if (objEmployeeTDSExemption.ExemptionName == "80DDB - Expense for Medical Treatment" && objEmployeeTDSExemption.DeclaredAmount > 40000 && !bIsAgedPerson)
                 {
                     return Json(new { success = false, message = "Max Exemption amount for 80DDB - Expense for Medical Treatment is 40,000.00" });
+                }
+                if (objEmployeeTDSExemption.EmployeeTDSExemptionId != 0 && !objLocationManagement.GetEmployeeTDSExemptionDetails(oESSEmployee.EmployeeId, objEmployeeTDSExemption.FinancialYear).Any(obj => obj.EmployeeTDSExemptionId == objEmployeeTDSExemption.EmployeeTDSExemptionId))
+                {
+                    return Json(new { success = false, message = "EmployeeTDSExemption not found." });
                 }
             }
             foreach (EmployeeTDSExemption objEmployeeTDSExemption in objEmployeeTDSExemptionList)
