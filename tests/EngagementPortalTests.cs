@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -372,6 +373,35 @@ namespace Tests
             Assert.Equal(3, Scalar("select GivenStarRating from Perform_EmployeesPerformReview where EmployeesPerformReviewId=@p0", intReviewId));
         }
 
+        // The performance controller of the portal, with the signed-in employee, his reportees and the goals.pdf he posts.
+        static EmployeePerformenceController PerformenceController(int intEmployeeId, params int[] intReporteeIds)
+        {
+            var objController = new EmployeePerformenceController();
+            var objHttpContext = new UploadHttpContext();
+            objHttpContext.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intEmployeeId, ReportingEmployees = intReporteeIds.Select(i => i.ToString()).ToList() };
+            objController.ControllerContext = new ControllerContext(objHttpContext, new RouteData(), objController);
+            return objController;
+        }
+
+        [Fact]
+        public void AReviewFileIsAttachedAndDownloadedByTheEmployeeAndHisManagerOnly()
+        {
+            int intManagerId = Employee("Asha");
+            int intReporteeId = Employee("Ravi", intManagerId);
+            int intOtherId = Employee("Kiran");
+            new PerformenceManagement().AddManagerGoal(Goals(ReviewForm(), intReporteeId, 10));
+            string strReviewId = Scalar("select min(EmployeesPerformReviewId) from Perform_EmployeesPerformReview where MainEmployeeId=@p0 and ParticipantType='Self'", intReporteeId).ToString();
+            Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "EmployeesDocuments");
+
+            Assert.IsType<HttpStatusCodeResult>(PerformenceController(intOtherId).SaveEmployeePerformenceFile(null, strReviewId));
+            Assert.Equal("", objSettingsDAL.eTime_ExecuteScalarStrWithParameters("select FullFileName from Perform_EmployeesPerformReview where EmployeesPerformReviewId=@p0", "", strReviewId));
+            Assert.IsType<JsonResult>(PerformenceController(intReporteeId).SaveEmployeePerformenceFile(null, strReviewId));
+
+            Assert.IsType<FileContentResult>(PerformenceController(intReporteeId).download(strReviewId));
+            Assert.IsType<FileContentResult>(PerformenceController(intManagerId, intReporteeId).download(strReviewId));
+            Assert.IsType<JsonResult>(PerformenceController(intOtherId).download(strReviewId));
+        }
+
         #endregion
 
         #region OKRs
@@ -562,6 +592,28 @@ namespace Tests
         {
             Change(objValue);
             return objValue;
+        }
+    }
+
+    /// <summary>A portal request that posts one file, goals.pdf, which is written where the action saves it.</summary>
+    class UploadHttpContext : PortalHttpContext
+    {
+        public override HttpRequestBase Request { get { return new UploadRequest(); } }
+
+        class UploadRequest : HttpRequestBase
+        {
+            public override HttpFileCollectionBase Files { get { return new UploadFiles(); } }
+        }
+
+        class UploadFiles : HttpFileCollectionBase
+        {
+            public override HttpPostedFileBase this[int index] { get { return new UploadFile(); } }
+        }
+
+        class UploadFile : HttpPostedFileBase
+        {
+            public override string FileName { get { return "goals.pdf"; } }
+            public override void SaveAs(string filename) { File.WriteAllText(filename, "goals"); }
         }
     }
 

@@ -206,6 +206,10 @@ namespace SmartOfficePayroll.Controllers
                 {
                     return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "File type not allowed.");
                 }
+                if (!IsOwnOrReporteeReview(EmployeesPerformReviewId))
+                {
+                    return new HttpStatusCodeResult(System.Net.HttpStatusCode.BadRequest, "Review not found.");
+                }
                 fileName = "EmployeePerformenceFile_" + EmployeesPerformReviewId + extension;
 
                 FileInfo fileInfo = new FileInfo(fileName);
@@ -225,8 +229,20 @@ namespace SmartOfficePayroll.Controllers
             return Json(new { fileName = fileName }, "text/plain");
         }
 
+        // A rating belongs to the session employee when its review is his own or one of his reportees'.
+        private bool IsOwnOrReporteeReview(string EmployeesPerformReviewId)
+        {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            string MainEmployeeId = new PerformenceManagement().eTime_ExecuteScalarStrWithParameters("select MainEmployeeId from Perform_EmployeesPerformReview where EmployeesPerformReviewId=@p0", "", Convert.ToInt64(EmployeesPerformReviewId));
+            return MainEmployeeId == objESSEmployee.EmployeeId.ToString() || objESSEmployee.ReportingEmployees.Contains(MainEmployeeId);
+        }
+
         public ActionResult download(string EmployeesPerformReviewId)
         {
+            if (!IsOwnOrReporteeReview(EmployeesPerformReviewId))
+            {
+                return Json(new { success = false, message = "No attachment exists." }, JsonRequestBehavior.AllowGet);
+            }
             PerformenceManagement objPerformenceManagement = new PerformenceManagement();
             string FullFileName = objPerformenceManagement.GetEmployeesPerformReviewFullFileName(EmployeesPerformReviewId);
 
