@@ -230,6 +230,27 @@ namespace Tests
             Assert.DoesNotContain("T95 fuel", lstBenefits);
         }
 
+        // Row 52: a bill is downloaded and deleted only by the employee who submitted it.
+        [Fact]
+        public void AnotherEmployeesBillIsNeitherDownloadedNorDeleted()
+        {
+            new FBPEmployeeProfSubmissionDetailsManagement().AddFBPEmployeeProfSubmissionDetails(new FBPEmployeeProfSubmissionDetails { EmployeeId = ManagerId, SalaryHeadId = FBPHeadId, SubmittedProffAmount = 900, AttchedFileName = "fuel-2.pdf", InvoiceNumber = "T95-2", InvoiceDate = new DateTime(2034, 7, 10), LastModifiedBy = "E9501", Remarks = "", PaidInMonth = new DateTime(1900, 1, 1) }, false);
+            int BillId = new FBPEmployeeProfSubmissionDetailsManagement().GetFBPEmployeeProfSubmissionDetailsByEmployeeId(ManagerId, FBPHeadId).Single().FBPEmployeeProfSubmissionId;
+            Func<int, FBPEmployeeProfSubmissionDetailsController> Controller = SessionEmployeeId =>
+            {
+                var objController = new FBPEmployeeProfSubmissionDetailsController();
+                objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+                objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = SessionEmployeeId };
+                return objController;
+            };
+
+            Assert.IsType<JsonResult>(Controller(EmployeeId).DownloadInvoice("fuel-2.pdf"));
+            Assert.Equal(false, AttendanceLeavePortalTests.Answer(Controller(EmployeeId).Delete(BillId), "IsSuccess"));
+            Assert.IsType<FilePathResult>(Controller(ManagerId).DownloadInvoice("fuel-2.pdf"));
+            Assert.Equal(true, AttendanceLeavePortalTests.Answer(Controller(ManagerId).Delete(BillId), "IsSuccess"));
+            Assert.Empty(new FBPEmployeeProfSubmissionDetailsManagement().GetFBPEmployeeProfSubmissionDetailsByEmployeeId(ManagerId, FBPHeadId));
+        }
+
         // Rows 53 and 54
         [Fact]
         public void ASalaryAdvanceAppliedForIsApprovedAndItsInstalmentsAreScheduled()

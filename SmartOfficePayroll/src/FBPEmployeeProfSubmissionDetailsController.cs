@@ -86,7 +86,8 @@ namespace SmartOfficePayroll.Controllers
 
             string _fullRootFolder = System.IO.Path.GetFullPath(_appRootFolder);
             string _fullFilePath = System.IO.Path.GetFullPath(_appRootFolder + AttchedFileName);
-            if (!_fullFilePath.StartsWith(_fullRootFolder, StringComparison.OrdinalIgnoreCase) || _fullFilePath.Length == _fullRootFolder.Length)
+            if (!_fullFilePath.StartsWith(_fullRootFolder, StringComparison.OrdinalIgnoreCase) || _fullFilePath.Length == _fullRootFolder.Length
+                || !new FBPEmployeeProfSubmissionDetailsManagement().GetFBPEmployeeProfSubmissionDetailsByEmployeeId((Session["objESSEmployee"] as ESSEmployee).EmployeeId, 0).Any(x => x.AttchedFileName == AttchedFileName))
             {
                 return Json(new { IsSuccess = false, Message = "No file Exists" }, JsonRequestBehavior.AllowGet);
             }
@@ -138,6 +139,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 FBPEmployeeProfSubmissionDetailsManagement objFBPEmployeeProfSubmissionDetailsManagement = new FBPEmployeeProfSubmissionDetailsManagement();
+                if (!objFBPEmployeeProfSubmissionDetailsManagement.GetFBPEmployeeProfSubmissionDetailsByEmployeeId((Session["objESSEmployee"] as ESSEmployee).EmployeeId, 0).Any(x => x.FBPEmployeeProfSubmissionId == FBPEmployeeProfSubmissionId))
+                {
+                    return Json(new { IsSuccess = false, Message = "Bill not found." }, JsonRequestBehavior.AllowGet);
+                }
                 objFBPEmployeeProfSubmissionDetailsManagement.DeleteFBPEmployeeProfSubmissionDetails(FBPEmployeeProfSubmissionId);
                 return Json(new { IsSuccess = true, Message = "FBPEmployeeProfSubmissionDetails Deleted Successfullt." }, JsonRequestBehavior.AllowGet);
             }
