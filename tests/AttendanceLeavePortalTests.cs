@@ -592,6 +592,18 @@ namespace Tests
             Assert.Equal("No Location Found", Answer(objController.Read(8899), "Message"));
         }
 
+        /// <summary>An employee sees neither where his manager is now nor the manager's route.</summary>
+        [Fact]
+        public void MyTeamLocationShowsOnlyTheCallerAndHisReportees()
+        {
+            TestDatabase.UseAsMultiDomainDatabase();
+            Track("EmployeeWatchGeoLocation_bck", "", "2034-01-15 09:00", 12.7, 77.7, 8801);
+            var objController = SignedIn<MyTeamLocationController>(8802);
+
+            Assert.Equal("No Location Found", Answer(objController.Read(8801), "Message"));
+            Assert.Equal("No Location Found", Answer(objController.ReadRoutes(8801, "2034-01-15"), "Message"));
+        }
+
         // A location as the mobile app's tracking stores it.
         static void Track(string strTable, string strAccountName, string strTime, double dblLattitude, double dblLongitude, int intEmployeeId = 8802)
         {

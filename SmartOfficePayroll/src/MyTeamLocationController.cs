@@ -1,3 +1,4 @@
+using ralroNor.ClassObj;
 using ralroNor.Data_Access_Layler;
 using Newtonsoft.Json;
 using SmartOfficePayroll.Models;
@@ -23,6 +24,11 @@ namespace SmartOfficePayroll.Controllers
 
         public ActionResult Read(int EmployeeId = 0)
         {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            if (EmployeeId != objESSEmployee.EmployeeId && !objESSEmployee.ReportingEmployees.Contains(EmployeeId.ToString()))
+            {
+                return Json(new { Error = true, Message = "No Location Found", }, JsonRequestBehavior.AllowGet);
+            }
             SettingsDAL objSettingsDAL = new SettingsDAL();
             string EmployeeLocation = objSettingsDAL.GetLiveEmployeeLocation(Convert.ToString(Session["DBName"]), EmployeeId);
             if (!string.IsNullOrWhiteSpace(EmployeeLocation))
@@ -39,6 +45,11 @@ namespace SmartOfficePayroll.Controllers
 
         public ActionResult ReadRoutes(int EmployeeId = 0, String RouteDate = "")
         {
+            ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
+            if (EmployeeId != objESSEmployee.EmployeeId && !objESSEmployee.ReportingEmployees.Contains(EmployeeId.ToString()))
+            {
+                return Json(new { Error = true, Message = "No Location Found", }, JsonRequestBehavior.AllowGet);
+            }
             SettingsDAL objSettingsDAL = new SettingsDAL();
           
             string GetTodaysRoutesEmployeeLocation = JsonConvert.SerializeObject(objSettingsDAL.GetTodaysRoutesEmployeeLocationV2(Convert.ToString(Session["DBName"]), EmployeeId, RouteDate, "", false));
