@@ -173,6 +173,23 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlyTheManagerGivesAShiftToAnotherEmployeeOrDeletesIt()
+        {
+            Assert.Equal("Shift Applied Successfully", Answer(SignedIn<ShiftController>(8801).ApplyEmployeeShift_Click(8801, new DateTime(2034, 5, 1), new DateTime(2034, 5, 2), "", 0), "Message"));
+            int intShiftId = Db.eTime_ExecuteScalarInt("select max(EmployeeShiftId) from EmployeeShift where EmployeeId=8801");
+
+            // The employee can neither give his manager an approved shift nor delete the manager's.
+            var objController = SignedIn<ShiftController>(8802);
+            Assert.Equal("Employee not found.", Answer(objController.ApplyEmployeeShift_Click(8802, new DateTime(2034, 5, 8), new DateTime(2034, 5, 9), "", 8801), "Message"));
+            Assert.Equal("Employee Shift not found.", Answer(objController.DeleteEmployeeShift(intShiftId), "Message"));
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from EmployeeShift where EmployeeId=8801 and ShiftDate>='2034-05-01' and ShiftDate<'2034-06-01'"));
+
+            // The manager gives his reportee one, approved.
+            Assert.Equal("Shift Applied Successfully", Answer(SignedIn<ShiftController>(8801).ApplyEmployeeShift_Click(8802, new DateTime(2034, 5, 8), new DateTime(2034, 5, 9), "", 8802), "Message"));
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select IsApproved from EmployeeShift where EmployeeId=8802 and ShiftDate>='2034-05-08' and ShiftDate<'2034-05-09'"));
+        }
+
+        [Fact]
         public void OvertimeClaimedForADayIsApprovedAndListedThenDeleted()
         {
             var objAttendanceLogDAL = new AttendanceLogDAL();

@@ -86,6 +86,8 @@ namespace SmartOfficePayroll.Controllers
                 }
                 else
                 {
+                    if (!_ObjSession.ReportingEmployees.Contains(EmployeeId.ToString()))
+                        return Json(new { Result = false, Message = "Employee not found." }, JsonRequestBehavior.AllowGet);
                     arEmpIds.Add(EmployeeId.ToString());
                     EmployeeShift_Obj_Local.IsApproved = 1;
                     EmployeeShift_Obj_Local.EmployeeId = EmployeeId;
@@ -123,6 +125,10 @@ namespace SmartOfficePayroll.Controllers
 
         public ActionResult DeleteEmployeeShift(int EmployeeShiftId)
         {
+            ESSEmployee _ObjSession = (ESSEmployee)Session["objESSEmployee"];
+            int intShiftEmployeeId = new EmployeeShiftDAL().GetEmployeeShiftDetails(EmployeeShiftId).EmployeeId;
+            if (intShiftEmployeeId != _ObjSession.EmployeeId && !_ObjSession.ReportingEmployees.Contains(intShiftEmployeeId.ToString()))
+                return Json(new { Result = false, Message = "Employee Shift not found." }, JsonRequestBehavior.AllowGet);
             ShiftDAL shift_dal_Obj = new ShiftDAL();
             string msg = shift_dal_Obj.DeleteEmployeeeShiftId(EmployeeShiftId);
             return Json(new { Result = true, Message = msg }, JsonRequestBehavior.AllowGet);
