@@ -240,6 +240,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AManagerAnswersASurveyOnlyForHisReportee()
+        {
+            int intManagerId = Employee("Asha");
+            int intReporteeId = Employee("Ravi", intManagerId);
+            int intOtherId = Employee("Kiran");
+            int intSurveryId = Survey(false, false, true);
+            int intQuestionId = Question(intSurveryId, "TextArea", 0, 1);
+            var objForm = new FormCollection();
+            objForm["TextBox_1_" + intQuestionId + "_" + intSurveryId] = "Steady";
+            var objController = SurveyController(intManagerId);
+            objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intManagerId, EmployeeCode = "P10-" + intManagerId, ReportingEmployees = { intReporteeId.ToString() } };
+
+            Assert.Equal("You cannot submit this survery", Answer(objController.AddEdit(objForm, intSurveryId + ",", intOtherId, 0), "responseText"));
+            Assert.Equal(0, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0", intOtherId));
+            Assert.Equal("Save Successfully !", Answer(objController.AddEdit(objForm, intSurveryId + ",", intReporteeId, 0), "responseText"));
+            Assert.Equal(1, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0 and ManagerId=@p1", intReporteeId, intManagerId));
+        }
+
+        [Fact]
         public void AnEmployeeAnswersTwoSurveysInOneForm()
         {
             int intEmployeeId = Employee("Employee 4202");

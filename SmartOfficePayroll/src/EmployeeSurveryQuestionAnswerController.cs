@@ -174,7 +174,7 @@ namespace SmartOfficePayroll.Controllers
                         return Json(new { success = false, responseText = "You cannot submit this survery", returnUrl = Url.Action("Index", "EmployeeSurveryQuestionAnswer") });
 
 
-                    if (PostedEmployeeId > 0 && !objSurveryDetails.CanManagerGiveanswer)
+                    if (PostedEmployeeId > 0 && (!objSurveryDetails.CanManagerGiveanswer || !(Session["objESSEmployee"] as ESSEmployee).ReportingEmployees.Contains(PostedEmployeeId.ToString())))
                         return Json(new { success = false, responseText = "You cannot submit this survery", returnUrl = Url.Action("Index", "EmployeeSurveryQuestionAnswer") });
 
 
