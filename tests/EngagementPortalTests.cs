@@ -525,6 +525,37 @@ namespace Tests
             Assert.Equal(intOwnerId, objSaved.EmployeeId);
         }
 
+        // The ticket controller of the portal, with the signed-in employee in its session.
+        static EmployeeHelpDeskTicketController TicketController(int intEmployeeId)
+        {
+            var objController = new EmployeeHelpDeskTicketController();
+            var objHttpContext = new PortalHttpContext();
+            objHttpContext.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intEmployeeId };
+            objController.ControllerContext = new ControllerContext(objHttpContext, new RouteData(), objController);
+            objController.Url = new UrlHelper(new RequestContext(objHttpContext, new RouteData()), new RouteCollection());
+            return objController;
+        }
+
+        [Fact]
+        public void TheTicketFormSavesOnlyTheEmployeesOwnTicketOrOneRaisedToHim()
+        {
+            int intAgentId = Employee("Asha");
+            int intOwnerId = Employee("Ravi");
+            int intOtherId = Employee("Kiran");
+            int intCategoryId = HelpdeskCategory(intAgentId);
+            int intTicketId = objEmployeeDAL.Add_Onboarding_EmployeeHelpDeskTicket(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, IssueDescription = "Laptop slow" });
+
+            // Another employee neither raises a ticket in the owner's name nor changes the owner's ticket.
+            var objOther = TicketController(intOtherId);
+            Assert.Equal("You are not allowed to save this ticket.", Answer(objOther.AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, IssueDescription = "Printer jammed" }), "Message"));
+            Assert.Equal("You are not allowed to save this ticket.", Answer(objOther.AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeHelpDeskTicketId = intTicketId, EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, TicketStatus = "Closed" }), "Message"));
+            Assert.Equal("Open", objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskTicket(intOwnerId).Single().TicketStatus);
+
+            // The agent resolves it.
+            Assert.Equal(true, Answer(TicketController(intAgentId).AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeHelpDeskTicketId = intTicketId, EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, TicketStatus = "Resolved" }), "code"));
+            Assert.Equal("Resolved", objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskTicketDetails(intTicketId).TicketStatus);
+        }
+
         [Fact]
         public void TheTicketOwnerAndTheAgentChatOnATicket()
         {

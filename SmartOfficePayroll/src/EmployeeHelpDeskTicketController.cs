@@ -79,6 +79,14 @@ namespace SmartOfficePayroll.Controllers
                 objOnboarding_EmployeeHelpDeskTicket.CreatedOn = DateTime.Now;
                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
 
+                // A new ticket is the employee's own; an existing one is his own or raised to him as an agent.
+                if (objOnboarding_EmployeeHelpDeskTicket.EmployeeHelpDeskTicketId == 0 ? objOnboarding_EmployeeHelpDeskTicket.EmployeeId != objESSEmployeeId.EmployeeId
+                    : !objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskTicket(objESSEmployeeId.EmployeeId).Concat(objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskRaisedTicket(objESSEmployeeId.EmployeeId))
+                        .Any(x => x.EmployeeHelpDeskTicketId == objOnboarding_EmployeeHelpDeskTicket.EmployeeHelpDeskTicketId && x.EmployeeId == objOnboarding_EmployeeHelpDeskTicket.EmployeeId))
+                {
+                    return Json(new { code = false, Message = "You are not allowed to save this ticket." });
+                }
+
                 if (objOnboarding_EmployeeHelpDeskTicket.HelpDeskCategoryId == 0)
                 {
                     return Json(new { code = false, Message = "please select helpdesk category." });
