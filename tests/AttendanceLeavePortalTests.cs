@@ -427,6 +427,22 @@ namespace Tests
             Assert.Equal(new[] { "Ravi Kumar|" + strSummary + "6\n", "Ravi Kumar|" + strSummary + "7.5\n" }, lstTeamWeeks.Select(w => Field(w, "EmployeeName") + "|" + Field(w, "TimeSheetSummary")).OrderBy(t => t));
         }
 
+        [Fact]
+        public void ATimesheetIsChangedAndDeletedOnlyByItsEmployee()
+        {
+            var objWeek = new HRMS_EmployeeTimeSheet { TimeSheetStartDate = new DateTime(2034, 4, 2), TimeSheetEndDate = new DateTime(2034, 4, 8), MonBurnHours1 = 8 };
+            Assert.Equal("TimeSheet Saved Successfully.", ((JsonResult)SignedIn<HRMS_ProjectController>(8801).SaveEmployeeTimeSheet(objWeek)).Data);
+            int intSheetId = Db.eTime_ExecuteScalarInt("select max(EmployeeTimeSheetId) from HRMS_EmployeeTimeSheet where EmployeeId=8801");
+
+            // The reportee's save under the manager's sheet id neither takes it over nor changes its hours, and his delete keeps it.
+            var objController = SignedIn<HRMS_ProjectController>(8802);
+            objWeek.EmployeeTimeSheetId = intSheetId;
+            objWeek.MonBurnHours1 = 1;
+            Assert.Equal("TimeSheet not found.", ((JsonResult)objController.SaveEmployeeTimeSheet(objWeek)).Data);
+            Assert.Equal("TimeSheet not found.", Answer(objController.DeleteEmployeeTimeSheet(intSheetId), "message"));
+            Assert.Equal(8, Db.eTime_ExecuteScalarDouble("select MonBurnHours1 from HRMS_EmployeeTimeSheet where EmployeeId=8801 and EmployeeTimeSheetId=" + intSheetId));
+        }
+
         /// <summary>
         /// A test of the managers' mails: they go to an SMTP server of the test's own and carry approve and decline links
         /// to the portal's address.

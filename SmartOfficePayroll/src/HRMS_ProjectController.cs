@@ -864,6 +864,10 @@ namespace SmartOfficePayroll.Controllers
             try
             {
                 HRMS_ProjectDAL obj = new HRMS_ProjectDAL();
+                if (obj.LoadHRMS_EmployeeTimeSheet(EmployeeTimeSheetId).EmployeeId != ((ESSEmployee)Session["objESSEmployee"]).EmployeeId)
+                {
+                    return Json(new { success = false, message = "TimeSheet not found." }, JsonRequestBehavior.AllowGet);
+                }
                 string result = obj.DeleteEmployeeTimeSheet(EmployeeTimeSheetId);
                 return Json(new { success = true, message = result }, JsonRequestBehavior.AllowGet);
             }
@@ -1037,6 +1041,10 @@ namespace SmartOfficePayroll.Controllers
             string Condition = "";
             if (objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId > 0)
             {
+                if (new HRMS_ProjectDAL().LoadHRMS_EmployeeTimeSheet(objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId).EmployeeId != objESSEmployee.EmployeeId)
+                {
+                    return Json("TimeSheet not found.", JsonRequestBehavior.AllowGet);
+                }
                 Condition = "EmployeeTimeSheetId=" + objHRMS_EmployeeTimeSheet.EmployeeTimeSheetId.ToString();
             }
 
