@@ -281,6 +281,30 @@ namespace Tests
             Assert.Equal("Approved", objDecided.EmployeeClaimStatus);
         }
 
+        // Row 55: a claim's invoice is downloaded by its employee and by his manager, not by another employee.
+        [Fact]
+        public void AnExpenseInvoiceIsDownloadedOnlyByItsEmployeeAndHisManager()
+        {
+            new EmployeeExpenseClaimManagement().AddEmployeeExpenseClaim(new EmployeeExpenseClaim { EmployeeId = EmployeeId, InvoiceNumber = "T95-C3", InvoiceDate = new DateTime(2034, 8, 6), PayrollMonth = new DateTime(2034, 8, 1), Amount = 300, EmployeeAmount = 300, ManagerAmount = 300, ExpenseSubCategoryId = ExpenseSubCategoryId, EmployeeRemarks = "Cab", FileName = "cab-3.pdf", ApprovedOn = new DateTime(1900, 1, 1), AdminModifiedDate = new DateTime(1900, 1, 1), SubmissionDate = DateTime.Now, ApprovedBy = "", ManagerRemarks = "", EmployeeClaimStatus = "Applied" });
+            string strFolder = Path.Combine(new SettingsDAL().GetSettingsScalerStr("MasterSettings", "AppPhysicalPath"), "EmployeeInvoices");
+            Directory.CreateDirectory(strFolder);
+            File.WriteAllText(Path.Combine(strFolder, "cab-3.pdf"), "invoice");
+            Func<ESSEmployee, ActionResult> Download = objSession =>
+            {
+                var objController = new ExpenseClaimDetailsController();
+                objController.ControllerContext = new ControllerContext(new PortalHttpContext(), new RouteData(), objController);
+                objController.Session["objESSEmployee"] = objSession;
+                return objController.DownloadInvoice("cab-3.pdf");
+            };
+            try
+            {
+                Assert.IsType<FilePathResult>(Download(new ESSEmployee { EmployeeId = EmployeeId }));
+                Assert.IsType<FilePathResult>(Download(new ESSEmployee { EmployeeId = ManagerId, ReportingEmployees = new List<string> { EmployeeId.ToString() } }));
+                Assert.IsType<JsonResult>(Download(new ESSEmployee { EmployeeId = ManagerId }));
+            }
+            finally { File.Delete(Path.Combine(strFolder, "cab-3.pdf")); }
+        }
+
         // Rows 57, 58 and 59 (the advance needs an approved trip: rows 60 and 61)
         [Fact]
         public void AnExpenseAdvanceForAnApprovedTripIsSettledByAnApprovedReceipt()

@@ -165,7 +165,10 @@ namespace SmartOfficePayroll.Controllers
             }
 
             string attachmentpath = AppPhysicalPath + AttchedFileName;
-            if (IsWithinFolder(AppPhysicalPath, attachmentpath) && System.IO.File.Exists(attachmentpath))
+            // The invoice of a claim that the employee sees: his own, or one of those he approves.
+            ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
+            string EmployeeIds = string.Join(",", objESSEmployee.ReportingEmployees.Concat(new EmployeeDAL().GetEmployeeIds_ApprovalWorkFlow(id: objESSEmployee.EmployeeId, Type: "ExpenseClaim")).Concat(new[] { objESSEmployee.EmployeeId.ToString() }));
+            if (IsWithinFolder(AppPhysicalPath, attachmentpath) && System.IO.File.Exists(attachmentpath) && new EmployeeExpenseClaimManagement().GetEmployeeExpenseClaims(EmployeeIds, 0).Any(x => x.FileName == AttchedFileName))
             {
                 return File(attachmentpath, "application/pdf", AttchedFileName);
 
