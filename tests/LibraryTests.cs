@@ -320,6 +320,28 @@ namespace Tests
             Assert.Equal(1, Db.eTime_ExecuteScalarIntWithParameters("select IsSuccess from MessageLogs where SMSLogMobileNumber=@p0", "", "9000097"));
         }
 
+        // The data-collector settings saved with an FTP password and then without one (the stored password stays): a quote
+        // in a path, the FTP user, the password or a prefix is kept as typed. The row is put back afterwards.
+        [Fact]
+        public void DataCollectorSettingsWithAQuoteAreSavedAsTyped()
+        {
+            DataTable dtSaved = Db.eTime_ReturnDataTable("select * from DataCollectorService");
+            try
+            {
+                foreach (string strPassword in new[] { "it's", "" })
+                {
+                    Db.SaveDataCollectorServiceDetails(new DataCollectorService { ExportDevicelogsPath = @"C:\Logs\O'Brien", FTPUserName = "o'brien", FTPPassword = strPassword, PrefixText = "O'B", IsSendOfflineDeviceMail = "0" });
+                    DataCollectorService objService = Db.GetDataCollectorServiceDetails();
+                    Assert.Equal(@"C:\Logs\O'Brien|o'brien|it's|O'B", string.Join("|", objService.ExportDevicelogsPath, objService.FTPUserName, objService.FTPPassword, objService.PrefixText));
+                }
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("delete from DataCollectorService");
+                Db.eTime_InsertWithParameters("DataCollectorService", new Hashtable(dtSaved.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dtSaved.Rows[0][c])));
+            }
+        }
+
         [Fact]
         public void APushedPunchFileIsStoredAndRemovedByThePushTimer()
         {
