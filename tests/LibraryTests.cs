@@ -321,7 +321,8 @@ namespace Tests
         }
 
         // The data-collector settings saved with an FTP password and then without one (the stored password stays): a quote
-        // in a path, the FTP user, the password or a prefix is kept as typed. The row is put back afterwards.
+        // in a path, the FTP user, the password or a prefix is kept as typed, and so is the offline-device mail's last run.
+        // The row is put back afterwards.
         [Fact]
         public void DataCollectorSettingsWithAQuoteAreSavedAsTyped()
         {
@@ -330,9 +331,9 @@ namespace Tests
             {
                 foreach (string strPassword in new[] { "it's", "" })
                 {
-                    Db.SaveDataCollectorServiceDetails(new DataCollectorService { ExportDevicelogsPath = @"C:\Logs\O'Brien", FTPUserName = "o'brien", FTPPassword = strPassword, PrefixText = "O'B", IsSendOfflineDeviceMail = "0" });
+                    Db.SaveDataCollectorServiceDetails(new DataCollectorService { ExportDevicelogsPath = @"C:\Logs\O'Brien", FTPUserName = "o'brien", FTPPassword = strPassword, PrefixText = "O'B", IsSendOfflineDeviceMail = "0", SendOfflineDeviceMailLastRun = new DateTime(2032, 5, 1) });
                     DataCollectorService objService = Db.GetDataCollectorServiceDetails();
-                    Assert.Equal(@"C:\Logs\O'Brien|o'brien|it's|O'B", string.Join("|", objService.ExportDevicelogsPath, objService.FTPUserName, objService.FTPPassword, objService.PrefixText));
+                    Assert.Equal(@"C:\Logs\O'Brien|o'brien|it's|O'B|2032-05-01", string.Join("|", objService.ExportDevicelogsPath, objService.FTPUserName, objService.FTPPassword, objService.PrefixText, objService.SendOfflineDeviceMailLastRun.ToString("yyyy-MM-dd")));
                 }
             }
             finally
