@@ -343,6 +343,23 @@ namespace Tests
             }
         }
 
+        // The API settings: a quote in the body or a header value is kept as typed. The columns are put back afterwards.
+        [Fact]
+        public void APISettingsWithAQuoteAreSavedAsTyped()
+        {
+            string[] arrColumns = { "APIURL", "BodyText", "SuccessResponseCode", "APIAuthorizationHeaderName", "APIAuthorizationHeaderKey", "BodyCustomText1Key", "BodyCustomText1Value", "BodyCustomText2Key", "BodyCustomText2Value" };
+            object[] arrSaved = Db.eTime_ReturnDataTable("select " + string.Join(",", arrColumns) + " from MasterSettings").Rows[0].ItemArray;
+            try
+            {
+                Db.SaveMasterDetailsAPI(new MasterDetail { APIURL = "http://127.0.0.1/api", BodyText = "{\"name\":\"O'Brien\"}", APIAuthorizationHeaderName = "X-Key", APIAuthorizationHeaderKey = "it's-97", BodyCustomText1Key = "team", BodyCustomText1Value = "Brien's" });
+                Assert.Equal("{\"name\":\"O'Brien\"}|X-Key|it's-97|Brien's", string.Join("|", Db.eTime_ReturnDataTable("select BodyText,APIAuthorizationHeaderName,APIAuthorizationHeaderKey,BodyCustomText1Value from MasterSettings").Rows[0].ItemArray));
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQueryWithParameters("update MasterSettings set " + string.Join(",", arrColumns.Select((strColumn, intIndex) => strColumn + "=@p" + intIndex)), "", arrSaved);
+            }
+        }
+
         [Fact]
         public void APushedPunchFileIsStoredAndRemovedByThePushTimer()
         {

@@ -89,8 +89,9 @@ namespace ralroNor.Data_Access_Layler
         /// </summary>
         public void SaveMasterDetailsAPI(MasterDetail objMasterDetail)
         {
-            string sqlCmd = "Update MasterSettings set APIURL='" + objMasterDetail.APIURL + "',BodyText='" + objMasterDetail.BodyText + "',SuccessResponseCode='" + objMasterDetail.SuccessResponseCode + "',APIAuthorizationHeaderName='" + objMasterDetail.APIAuthorizationHeaderName + "',APIAuthorizationHeaderKey='" + objMasterDetail.APIAuthorizationHeaderKey + "',BodyCustomText1Key='" + objMasterDetail.BodyCustomText1Key + "',BodyCustomText1Value='" + objMasterDetail.BodyCustomText1Value + "',BodyCustomText2Key='" + objMasterDetail.BodyCustomText2Key + "',BodyCustomText2Value='" + objMasterDetail.BodyCustomText2Value + "'";
-            eTime_ExecuteNonQuery(sqlCmd);
+            string sqlCmd = "Update MasterSettings set APIURL=@p0,BodyText=@p1,SuccessResponseCode=@p2,APIAuthorizationHeaderName=@p3,APIAuthorizationHeaderKey=@p4,BodyCustomText1Key=@p5,BodyCustomText1Value=@p6,BodyCustomText2Key=@p7,BodyCustomText2Value=@p8";
+            eTime_ExecuteNonQueryWithParameters(sqlCmd, "", objMasterDetail.APIURL ?? "", objMasterDetail.BodyText ?? "", objMasterDetail.SuccessResponseCode ?? "", objMasterDetail.APIAuthorizationHeaderName ?? "", objMasterDetail.APIAuthorizationHeaderKey ?? "",
+                objMasterDetail.BodyCustomText1Key ?? "", objMasterDetail.BodyCustomText1Value ?? "", objMasterDetail.BodyCustomText2Key ?? "", objMasterDetail.BodyCustomText2Value ?? "");
         }
 
 
