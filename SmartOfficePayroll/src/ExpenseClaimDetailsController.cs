@@ -85,22 +85,16 @@ namespace SmartOfficePayroll.Controllers
             return PartialView();
         }
 
+        // The employees whose claims the signed-in employee approves: his reportees and those the approval workflow gives him.
+        private static IEnumerable<string> ApprovedEmployeeIds(ESSEmployee objESSEmployee)
+        {
+            return objESSEmployee.ReportingEmployees.Concat(new EmployeeDAL().GetEmployeeIds_ApprovalWorkFlow(id: objESSEmployee.EmployeeId, Type: "ExpenseClaim"));
+        }
+
         public ActionResult ManagerIndexAsyc(int ExpenseSubCategoryId, [DataSourceRequest] DataSourceRequest objRequest)
         {
             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
-            string ReportingEmployees = "";
-            foreach (string Employee in objESSEmployee.ReportingEmployees)
-            {
-                ReportingEmployees += Employee + ",";
-            }
-
-            List<string> ApproverEmployee = new EmployeeDAL().GetEmployeeIds_ApprovalWorkFlow(id: objESSEmployee.EmployeeId, Type: "ExpenseClaim");
-            foreach (string Employee in ApproverEmployee)
-            {
-                ReportingEmployees += Employee + ",";
-            }
-            if (ReportingEmployees.EndsWith(","))
-                ReportingEmployees = ReportingEmployees.Remove(ReportingEmployees.LastIndexOf(","));
+            string ReportingEmployees = string.Join(",", ApprovedEmployeeIds(objESSEmployee));
 
 
             EmployeeExpenseClaimManagement employeeExpenseClaimManagement = new EmployeeExpenseClaimManagement();
@@ -167,7 +161,7 @@ namespace SmartOfficePayroll.Controllers
             string attachmentpath = AppPhysicalPath + AttchedFileName;
             // The invoice of a claim that the employee sees: his own, or one of those he approves.
             ESSEmployee objESSEmployee = Session["objESSEmployee"] as ESSEmployee;
-            string EmployeeIds = string.Join(",", objESSEmployee.ReportingEmployees.Concat(new EmployeeDAL().GetEmployeeIds_ApprovalWorkFlow(id: objESSEmployee.EmployeeId, Type: "ExpenseClaim")).Concat(new[] { objESSEmployee.EmployeeId.ToString() }));
+            string EmployeeIds = string.Join(",", ApprovedEmployeeIds(objESSEmployee).Concat(new[] { objESSEmployee.EmployeeId.ToString() }));
             if (IsWithinFolder(AppPhysicalPath, attachmentpath) && System.IO.File.Exists(attachmentpath) && new EmployeeExpenseClaimManagement().GetEmployeeExpenseClaims(EmployeeIds, 0).Any(x => x.FileName == AttchedFileName))
             {
                 return File(attachmentpath, "application/pdf", AttchedFileName);
