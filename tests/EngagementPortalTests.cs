@@ -77,10 +77,10 @@ namespace Tests
             return Scalar("select QuestionOptionId from HRMS_SurveryQuestionOption where QuestionId=@p0 and OptionName=@p1", intQuestionId, strName);
         }
 
-        // The survey controller of the portal, with the signed-in employee in its session.
-        static EmployeeSurveryQuestionAnswerController SurveyController(int intEmployeeId)
+        // A portal controller (survey, ticket), with the signed-in employee in its session.
+        static T SignedIn<T>(int intEmployeeId) where T : Controller, new()
         {
-            var objController = new EmployeeSurveryQuestionAnswerController();
+            var objController = new T();
             var objHttpContext = new PortalHttpContext();
             objHttpContext.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intEmployeeId, EmployeeCode = "P10-" + intEmployeeId };
             objController.ControllerContext = new ControllerContext(objHttpContext, new RouteData(), objController);
@@ -168,7 +168,7 @@ namespace Tests
             objForm["engine_" + intSingleId] = Option(intSingleId, "Car park").ToString();
             objForm["rating_1_" + intStarId + "_" + intSurveryId + "_5"] = "4";
             objForm["TextBox_1_" + intTextId + "_" + intSurveryId] = "More drills";
-            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, intEmployeeTrainingId);
+            JsonResult objResult = SignedIn<EmployeeSurveryQuestionAnswerController>(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, intEmployeeTrainingId);
 
             Assert.Equal(true, Answer(objResult, "success"));
             // 4 for the right option + 4/5 of 4 for the stars + 2 for the written answer
@@ -192,7 +192,7 @@ namespace Tests
             // Neither the choice nor a star is picked, so the form posts only the written answer.
             var objForm = new FormCollection();
             objForm["TextBox_1_" + intTextId + "_" + intSurveryId] = "More drills";
-            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
+            JsonResult objResult = SignedIn<EmployeeSurveryQuestionAnswerController>(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
 
             Assert.Equal(true, Answer(objResult, "success"));
             Assert.Equal(2m, objEmployeeDAL.GetTotalScoreAchieved(intEmployeeId, intSurveryId));
@@ -215,7 +215,7 @@ namespace Tests
                 if (strType == "MultipleChoice") objForm["chk_" + intQuestionId + "_" + Option(intQuestionId, strOption)] = "true,false";
                 if (strType == "Star") objForm["rating_1_" + intQuestionId + "_" + intSurveryId + "_5"] = strOption;
             }
-            SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId.ToString(), 0, 0);
+            SignedIn<EmployeeSurveryQuestionAnswerController>(intEmployeeId).AddEdit(objForm, intSurveryId.ToString(), 0, 0);
             Assert.Equal(decExpected, objEmployeeDAL.GetTotalScoreAchieved(intEmployeeId, intSurveryId));
         }
 
@@ -234,7 +234,7 @@ namespace Tests
             }
             var objForm = new FormCollection();
             objForm["TextBox_1_" + intQuestionId + "_" + intSurveryId] = "again";
-            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
+            JsonResult objResult = SignedIn<EmployeeSurveryQuestionAnswerController>(intEmployeeId).AddEdit(objForm, intSurveryId + ",", 0, 0);
             Assert.Equal(strMessage, Answer(objResult, "responseText"));
             Assert.Equal(IsAnsweredBefore || CanEmployeeGiveAnswer ? 1 : 0, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0", intEmployeeId));
         }
@@ -249,7 +249,7 @@ namespace Tests
             int intQuestionId = Question(intSurveryId, "TextArea", 0, 1);
             var objForm = new FormCollection();
             objForm["TextBox_1_" + intQuestionId + "_" + intSurveryId] = "Steady";
-            var objController = SurveyController(intManagerId);
+            var objController = SignedIn<EmployeeSurveryQuestionAnswerController>(intManagerId);
             objController.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intManagerId, EmployeeCode = "P10-" + intManagerId, ReportingEmployees = { intReporteeId.ToString() } };
 
             Assert.Equal("You cannot submit this survery", Answer(objController.AddEdit(objForm, intSurveryId + ",", intOtherId, 0), "responseText"));
@@ -269,7 +269,7 @@ namespace Tests
             var objForm = new FormCollection();
             objForm["TextBox_1_" + intFirstQuestionId + "_" + intFirstId] = "Clear";
             objForm["TextBox_1_" + intSecondQuestionId + "_" + intSecondId] = "Useful";
-            JsonResult objResult = SurveyController(intEmployeeId).AddEdit(objForm, intFirstId + "," + intSecondId + ",", 0, 0);
+            JsonResult objResult = SignedIn<EmployeeSurveryQuestionAnswerController>(intEmployeeId).AddEdit(objForm, intFirstId + "," + intSecondId + ",", 0, 0);
 
             Assert.Equal("Save Successfully !", Answer(objResult, "responseText"));
             Assert.Equal(2, Scalar("select count(*) from HRMS_EmployeeSurveryQuestionAnswer where EmployeeId=@p0 and ManagerId=0", intEmployeeId));
@@ -525,17 +525,6 @@ namespace Tests
             Assert.Equal(intOwnerId, objSaved.EmployeeId);
         }
 
-        // The ticket controller of the portal, with the signed-in employee in its session.
-        static EmployeeHelpDeskTicketController TicketController(int intEmployeeId)
-        {
-            var objController = new EmployeeHelpDeskTicketController();
-            var objHttpContext = new PortalHttpContext();
-            objHttpContext.Session["objESSEmployee"] = new ESSEmployee { EmployeeId = intEmployeeId };
-            objController.ControllerContext = new ControllerContext(objHttpContext, new RouteData(), objController);
-            objController.Url = new UrlHelper(new RequestContext(objHttpContext, new RouteData()), new RouteCollection());
-            return objController;
-        }
-
         [Fact]
         public void TheTicketFormSavesOnlyTheEmployeesOwnTicketOrOneRaisedToHim()
         {
@@ -546,13 +535,13 @@ namespace Tests
             int intTicketId = objEmployeeDAL.Add_Onboarding_EmployeeHelpDeskTicket(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, IssueDescription = "Laptop slow" });
 
             // Another employee neither raises a ticket in the owner's name nor changes the owner's ticket.
-            var objOther = TicketController(intOtherId);
+            var objOther = SignedIn<EmployeeHelpDeskTicketController>(intOtherId);
             Assert.Equal("You are not allowed to save this ticket.", Answer(objOther.AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, IssueDescription = "Printer jammed" }), "Message"));
             Assert.Equal("You are not allowed to save this ticket.", Answer(objOther.AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeHelpDeskTicketId = intTicketId, EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, TicketStatus = "Closed" }), "Message"));
             Assert.Equal("Open", objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskTicket(intOwnerId).Single().TicketStatus);
 
             // The agent resolves it.
-            Assert.Equal(true, Answer(TicketController(intAgentId).AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeHelpDeskTicketId = intTicketId, EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, TicketStatus = "Resolved" }), "code"));
+            Assert.Equal(true, Answer(SignedIn<EmployeeHelpDeskTicketController>(intAgentId).AddEdit(new Onboarding_EmployeeHelpDeskTicket { EmployeeHelpDeskTicketId = intTicketId, EmployeeId = intOwnerId, HelpDeskCategoryId = intCategoryId, TicketStatus = "Resolved" }), "code"));
             Assert.Equal("Resolved", objEmployeeDAL.Get_Onboarding_EmployeeHelpDeskTicketDetails(intTicketId).TicketStatus);
         }
 
