@@ -433,9 +433,12 @@ namespace Tests
             var objWeek = new HRMS_EmployeeTimeSheet { TimeSheetStartDate = new DateTime(2034, 4, 2), TimeSheetEndDate = new DateTime(2034, 4, 8), MonBurnHours1 = 8 };
             Assert.Equal("TimeSheet Saved Successfully.", ((JsonResult)SignedIn<HRMS_ProjectController>(8801).SaveEmployeeTimeSheet(objWeek)).Data);
             int intSheetId = Db.eTime_ExecuteScalarInt("select max(EmployeeTimeSheetId) from HRMS_EmployeeTimeSheet where EmployeeId=8801");
+            Assert.IsType<PartialViewResult>(SignedIn<HRMS_ProjectController>(8801).EditEmployeeTimeSheet(intSheetId));
 
-            // The reportee's save under the manager's sheet id neither takes it over nor changes its hours, and his delete keeps it.
+            // The reportee's save under the manager's sheet id neither takes it over nor changes its hours, and his delete keeps it;
+            // he is not shown it either.
             var objController = SignedIn<HRMS_ProjectController>(8802);
+            Assert.IsType<HttpNotFoundResult>(objController.EditEmployeeTimeSheet(intSheetId));
             objWeek.EmployeeTimeSheetId = intSheetId;
             objWeek.MonBurnHours1 = 1;
             Assert.Equal("TimeSheet not found.", ((JsonResult)objController.SaveEmployeeTimeSheet(objWeek)).Data);

@@ -829,6 +829,10 @@ namespace SmartOfficePayroll.Controllers
             ESSEmployee objESSEmployee = (ESSEmployee)Session["objESSEmployee"];
             HRMS_ProjectDAL objHRMS_ProjectDAL = new HRMS_ProjectDAL();
             HRMS_EmployeeTimeSheet obj = objHRMS_ProjectDAL.LoadHRMS_EmployeeTimeSheet(EmployeeTimeSheetId);
+            if (obj.EmployeeId != objESSEmployee.EmployeeId)
+            {
+                return HttpNotFound();
+            }
             DateTime StartDate = obj.TimeSheetStartDate;
             DateTime EndDate = obj.TimeSheetEndDate;
             CommonFunction.GetCurrentWeekStartEndDate(ref StartDate, ref EndDate);
