@@ -117,18 +117,18 @@ namespace ralroNor.Data_Access_Layler
         }
         public string DeleteRatingScale(string RatingScaleId)
         {
-            string query = "Select count(*) from Perform_ReviewFormQuestionaire where RatingScaleId=" + RatingScaleId;
-            if (eTime_ExecuteScalarInt(query) > 0)
+            string query = "Select count(*) from Perform_ReviewFormQuestionaire where RatingScaleId=@p0";
+            if (eTime_ExecuteScalarIntWithParameters(query, "", RatingScaleId) > 0)
             {
                 return "Rating Scale is already assigned to review form.";
             }
-            query = "Select count(*) from HRMS_Question where RatingScaleId=" + RatingScaleId;
-            if (eTime_ExecuteScalarInt(query) > 0)
+            query = "Select count(*) from HRMS_Question where RatingScaleId=@p0";
+            if (eTime_ExecuteScalarIntWithParameters(query, "", RatingScaleId) > 0)
             {
                 return "Rating Scale is already assigned to Survey  Question.";
             }
-            query = "Delete from Perform_RatingScale where RatingScaleId=" + RatingScaleId;
-            eTime_ExecuteNonQuery(query);
+            query = "Delete from Perform_RatingScale where RatingScaleId=@p0";
+            eTime_ExecuteNonQueryWithParameters(query, "", RatingScaleId);
             return "Rating scale deleted successfully.";
         }
         public DataTable GetRatingMarkingDataTable(int AttendanceYear = 0)
