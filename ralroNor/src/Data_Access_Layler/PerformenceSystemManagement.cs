@@ -1450,8 +1450,9 @@ namespace ralroNor.Data_Access_Layler
         public string AssignReviewFormtoEmployees(string EmployeeIds,string ReviewFormId)
         {
             StringBuilder sbNotassigned = new StringBuilder();
-            string query = "Select * from Employees where Status='Working' and RecordStatus=1 and EmployeeId in (" + EmployeeIds + ")";
-            DataTable dtEmployeeId = eTime_ReturnDataTable(query);
+            List<object> lstValues = new List<object>();
+            string query = "Select * from Employees where Status='Working' and RecordStatus=1 and EmployeeId in (" + ParameterList(EmployeeIds, lstValues) + ")";
+            DataTable dtEmployeeId = eTime_ReturnDataTableWithParameters(query, "", lstValues.ToArray());
             foreach (DataRow drEmployeeId in dtEmployeeId.Rows)
             {
                 string empIdtemp = drEmployeeId["EmployeeId"].ToString();
