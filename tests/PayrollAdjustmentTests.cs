@@ -466,5 +466,30 @@ namespace Tests
                 .Select(r => Convert.ToDateTime(r["ArrearEarnedMonth"]).ToString("yyyy-MM") + "|" + r["SalaryHeadName"] + "|" + Convert.ToDecimal(r["ArrearAmount"]).ToString("0.##"))
                 .OrderBy(s => s).ToArray();
         }
+
+        /// <summary>A fuel allowance of 5000 a month paid as an FBP head that asks for no proof, with a bill of 1500 approved by
+        /// the admin for April whose remark has an apostrophe: the April run records the bill as paid in April.</summary>
+        [Fact]
+        public void AnApprovedBillOfAnFBPHeadWithoutProofIsRecordedAsPaidInTheMonth()
+        {
+            Head(6315, "Fuel 6315", 5);
+            Execute("UPDATE PRoll_SalaryHeads SET IsFBP=1 WHERE SalaryHeadId=6315");
+            StaffStructure(6315, "Staff with fuel without proof");
+            StructureHead(6315, "Fixed", "LumpSum", 0, 5000, 0, 6315);
+            AddEmployee(6315, 20000, "Male", false);
+            Execute("UPDATE Employees SET SalaryStructureId=6315 WHERE EmployeeId=6315");
+            new OverrideManagement().AddOverridePayDays(6315, new DateTime(2032, 4, 1), 30);
+            new FBPEmployeeProfSubmissionDetailsManagement().AddFBPEmployeeProfSubmissionDetails(new FBPEmployeeProfSubmissionDetails
+            {
+                EmployeeId = 6315, SalaryHeadId = 6315, SubmittedProffAmount = 1500, IsApproved = true, PaidInMonth = new DateTime(2032, 4, 1),
+                InvoiceNumber = "F-6315", InvoiceDate = new DateTime(2032, 4, 10), LastModifiedBy = "admin", Remarks = "Fuel for Ravi's car"
+            }, true);
+
+            Process("6315", "2032-04-01", true);
+
+            DataTable objPaid = new SalaryHeadManagement().SmartOfficePayroll_FillDataTable("select SalaryHeadId, PaidInMonth, SubmittedProffAmount, InvoiceNumber, Remarks from PRoll_FBPMonthlyPaidProofDetails where EmployeeId=6315");
+            Assert.Equal(new[] { "6315|2032-04|1500|F-6315|Fuel for Ravi's car" }, objPaid.Rows.Cast<DataRow>()
+                .Select(r => r["SalaryHeadId"] + "|" + Convert.ToDateTime(r["PaidInMonth"]).ToString("yyyy-MM") + "|" + Convert.ToDecimal(r["SubmittedProffAmount"]).ToString("0.##") + "|" + r["InvoiceNumber"] + "|" + r["Remarks"]));
+        }
     }
 }

@@ -88,7 +88,8 @@ namespace TorroTec.DataAccessLayer
                             string LastModifiedDate = rowAutotDraggedFBPHeadInvoice["InvoiceDate"] == DBNull.Value ? "1900-01-01" : Convert.ToDateTime(rowAutotDraggedFBPHeadInvoice["InvoiceDate"]).ToString("yyyy-MM-dd");
                             string LastModifiedBy = rowAutotDraggedFBPHeadInvoice["LastModifiedBy"] == DBNull.Value ? "" : rowAutotDraggedFBPHeadInvoice["LastModifiedBy"].ToString();
                             string Remarks = rowAutotDraggedFBPHeadInvoice["Remarks"] == DBNull.Value ? "" : rowAutotDraggedFBPHeadInvoice["Remarks"].ToString();
-                            strSQL = "Insert into PRoll_FBPMonthlyPaidProofDetails(EmployeeId,SalaryHeadId,PaidInMonth,SubmittedProffAmount,IsApproved,LastModifiedDate,LastModifiedBy,Remarks,InvoiceNumber,InvoiceDate) select " + EmployeeId + "," + SalaryHeadId + ",'" + SalaryMonth + "'," + SubmittedProffAmount + ",1,#" + LastModifiedDate + "#,'" + LastModifiedBy + "','" + Remarks + "','" + InvoiceNumber + "','" + InvoiceDate + "'";
+                            strSQL = "Insert into PRoll_FBPMonthlyPaidProofDetails(EmployeeId,SalaryHeadId,PaidInMonth,SubmittedProffAmount,IsApproved,LastModifiedDate,LastModifiedBy,Remarks,InvoiceNumber,InvoiceDate) select " + EmployeeId + "," + SalaryHeadId + ",'" + SalaryMonth + "'," + SubmittedProffAmount + ",1,#" + LastModifiedDate + "#,@p0,@p1,@p2,'" + InvoiceDate + "'";
+                            SmartOfficePayroll_ExecuteNonQueryWithParameters(strSQL, "", LastModifiedBy, Remarks, InvoiceNumber);
                         }
                     }
                 }
