@@ -216,5 +216,25 @@ namespace Tests
             foreach (string strLogDate in arrLogDates)
                 TestDatabase.AddDeviceLog(intDeviceId, "2030-06-20 10:00:00", intEmployeeId.ToString(), strLogDate, strWorkCode);
         }
+
+        /// <summary>Form 21 for 2056 with the single attendance table: a woman's two worked days in March (8 and 9 hours) and a
+        /// day's leave in July count once each, and her day in December 2055 not at all.</summary>
+        [Fact]
+        public void TheAnnualForm21FromTheSingleAttendanceTableCountsTheDaysOfTheYearOnce()
+        {
+            AddEmployee(9607);
+            Execute("UPDATE Employees SET Gender='Female' WHERE EmployeeId=9607");
+            foreach (string strDay in new[] { "'2055-12-28', 600, 0, 0", "'2056-03-02', 480, 0, 0", "'2056-03-03', 540, 0, 0", "'2056-07-06', 0, 1, 1" })
+                Execute("INSERT INTO AttendanceLogs (AttendanceDate, TotalDuration, IsOnLeave, LeaveStatus, EmployeeId, Duration, LateBy, EarlyBy, IsonSpecialOff, WeeklyOff, Holiday, PunchRecords, ShiftId, Present, Absent, DailyLateLOP, DailyEarlyLOP, Status, StatusCode, OverTime, OverTimeE, MissedOutPunch) VALUES ("
+                    + strDay + ", 9607, 0, 0, 0, 0, 0, 0, '', 961, 1, 0, 0, 0, 'Present', 'P', 0, 0, 0)");
+
+            Execute("UPDATE MasterSettings SET IsSingleAttTable = 1");
+            Payroll.Form21DataTable dtForm21;
+            try { dtForm21 = new TorroTec.DataAccessLayer.ReportControllerManagement().Form21Report("", 2056); }
+            finally { Execute("UPDATE MasterSettings SET IsSingleAttTable = 0"); }
+
+            var objRow = (Payroll.Form21Row)dtForm21.Rows.Cast<DataRow>().Single();
+            Assert.Equal("3|17|1", objRow.TotalWomenDaysAttendance + "|" + objRow.TotalHoursWorkedWomen + "|" + objRow.TotalWorkersOnLeaveWomen);
+        }
     }
 }

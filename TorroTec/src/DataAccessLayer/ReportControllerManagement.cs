@@ -49,21 +49,24 @@ namespace TorroTec.DataAccessLayer
                 // runs twelve times, January to December.
                 if (!IsSingleAttTable)
                     AttendanceLog = "AttendanceLogs_" + FinancialBeginMonth.ToString("M_yyyy");
+                // Only the month's own days are read, as the single attendance table holds every
+                // month.
+                string MonthFilter = " AttendanceDate between #" + FinancialBeginMonth.ToString("yyyy-MM-dd") + "# and #" + FinancialBeginMonth.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd") + "# and ";
                 // Each attendance log row counts as one attendance day for an active employee of
                 // that gender.
-                long MenDaysAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Count(*)  from " + AttendanceLog + " where EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
-                long WomenDaysAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Count(*)  from " + AttendanceLog + " where EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
+                long MenDaysAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Count(*)  from " + AttendanceLog + " where" + MonthFilter + "EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
+                long WomenDaysAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Count(*)  from " + AttendanceLog + " where" + MonthFilter + "EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
                 TotalMenDaysAttendance += MenDaysAttendance;
                 TotalWomenDaysAttendance += WomenDaysAttendance;
 
-                long MenWorkedAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(TotalDuration)  from " + AttendanceLog + " where EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
-                long WomenWorkedAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(TotalDuration)  from " + AttendanceLog + " where EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
+                long MenWorkedAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(TotalDuration)  from " + AttendanceLog + " where" + MonthFilter + "EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
+                long WomenWorkedAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(TotalDuration)  from " + AttendanceLog + " where" + MonthFilter + "EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
                 TotalMenWorkedAttendance += MenWorkedAttendance;
                 TotalWomenWorkedAttendance += WomenWorkedAttendance;
 
                 // LeaveStatus is summed only over rows flagged IsOnLeave.
-                long MenLeaveAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(LeaveStatus)  from " + AttendanceLog + " where IsOnLeave=1 and EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
-                long WomenLeaveAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(LeaveStatus)  from " + AttendanceLog + " where IsOnLeave=1 and  EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
+                long MenLeaveAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(LeaveStatus)  from " + AttendanceLog + " where" + MonthFilter + "IsOnLeave=1 and EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Male')", "");
+                long WomenLeaveAttendance = SmartOfficePayroll_ExecuteScalarWithTryCathLong("Select Sum(LeaveStatus)  from " + AttendanceLog + " where" + MonthFilter + "IsOnLeave=1 and  EmployeeId in (Select distinct EmployeeId from Employees where RecordStatus=1 and Gender='Female')", "");
                 TotalMenLeaveAttendance += MenLeaveAttendance;
                 TotalWomenLeaveAttendance += WomenLeaveAttendance;
 
