@@ -236,5 +236,25 @@ namespace Tests
             var objRow = (Payroll.Form21Row)dtForm21.Rows.Cast<DataRow>().Single();
             Assert.Equal("3|17|1", objRow.TotalWomenDaysAttendance + "|" + objRow.TotalHoursWorkedWomen + "|" + objRow.TotalWorkersOnLeaveWomen);
         }
+
+        /// <summary>The salary dashboard by heads for employee 9608 from April to May 2056: the employee's heads and additional
+        /// earning of those months, not those of June or of employee 9609.</summary>
+        [Fact]
+        public void TheSalaryDashboardByHeadsHoldsTheChosenEmployeesMonthsOnly()
+        {
+            AddEmployee(9608);
+            AddEmployee(9609);
+            foreach (string strRow in new[] { "9608, '2056-04-01', 5000", "9608, '2056-05-01', 5100", "9608, '2056-06-01', 5200", "9609, '2056-04-01', 7000" })
+                Execute("INSERT INTO PRoll_EmployeeActualEarningSalaryHeads (EmployeeId, SalaryMonthYear, SalaryHeadAmount, SalaryHeadId) VALUES (" + strRow + ", 1)");
+            foreach (string strRow in new[] { "9608, '2056-04-01', 500", "9608, '2056-06-01', 520", "9609, '2056-04-01', 700" })
+                Execute("INSERT INTO PRoll_ActualEmployeeAdditionalEarning (EmployeeId, SalaryMonthYear, Amount, AdditionalEarningId) VALUES (" + strRow + ", 1)");
+
+            DataSet dsDashboard = new TorroTec.DataAccessLayer.RepotManagement().SalaryDashBoard("9608", "2056-04-01", "2056-05-31", "SalaryHead");
+
+            Assert.Equal(new[] { "9608|2056-04|5000", "9608|2056-05|5100" }, dsDashboard.Tables[0].Rows.Cast<DataRow>()
+                .Select(r => r["EmployeeId"] + "|" + Convert.ToDateTime(r["SalaryMonthYear"]).ToString("yyyy-MM") + "|" + Convert.ToDecimal(r["SalaryHeadAmount"]).ToString("0.##")).OrderBy(s => s, StringComparer.Ordinal));
+            Assert.Equal(new[] { "9608|2056-04|500", "9608|2056-04|5000", "9608|2056-05|5100" }, dsDashboard.Tables[1].Rows.Cast<DataRow>()
+                .Select(r => r["EmployeeId"] + "|" + Convert.ToDateTime(r["SalaryMonthYear"]).ToString("yyyy-MM") + "|" + Convert.ToDecimal(r["Amount"]).ToString("0.##")).OrderBy(s => s, StringComparer.Ordinal));
+        }
     }
 }

@@ -37,25 +37,25 @@ namespace TorroTec.DataAccessLayer
                     // Only heads with a positive amount are read. Each source is aliased to
                     // Amount, EmployeeId and SalaryMonthYear so both tables share one column
                     // layout for the merge below.
-                    string ssql = "SELECT SalaryHeadAmount as Amount,EmployeeId,SalaryMonthYear as SalaryMonthYear FROM PRoll_EmployeeActualEarningSalaryHeads where SalaryMonthYear between  #" + Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd") + "# and #" + Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd") + "# and SalaryHeadAmount>0";
+                    string ssql = "SELECT SalaryHeadAmount as Amount,EmployeeId,SalaryMonthYear as SalaryMonthYear FROM PRoll_EmployeeActualEarningSalaryHeads where SalaryMonthYear between  #" + Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd") + "# and #" + Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd") + "# and SalaryHeadAmount>0 and EmployeeId in (" + ToIdList(EmployeeIds) + ")";
 
                     DataTable dtHead = new DataTable();
                     SmartOfficePayroll_FillDataTable(ssql, "", dtHead, "");
 
                     // This uses the same three aliases as the head query. Renaming any of them
                     // would make Merge add extra columns instead of lining the rows up.
-                    string ssql1 = " SELECT Amount as Amount,EmployeeId,SalaryMonthYear as SalaryMonthYear from PRoll_ActualEmployeeAdditionalEarning where SalaryMonthYear between   #" + Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd") + "# and #" + Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd") + "# and Amount>0  ";
+                    string ssql1 = " SELECT Amount as Amount,EmployeeId,SalaryMonthYear as SalaryMonthYear from PRoll_ActualEmployeeAdditionalEarning where SalaryMonthYear between   #" + Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd") + "# and #" + Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd") + "# and Amount>0 and EmployeeId in (" + ToIdList(EmployeeIds) + ")";
                     DataTable dtAdditionalHead = new DataTable();
                     SmartOfficePayroll_FillDataTable(ssql1, "", dtAdditionalHead, "");
 
                     // This appends the regular head rows to the additional-earning rows, giving
-                    // one table of all positive amounts for the period. dtHead itself is not added
-                    // to the result.
+                    // one table of the employees' positive amounts for the period. dtHead itself
+                    // is not added to the result.
                     dtAdditionalHead.Merge(dtHead);
 
 
 
-                    string qur = "SELECT Employees.EmployeeId, Employees.EmployeeCode, Employees.EmployeeName, Employees.FatherName, Employees.DOB, Employees.Grade, Employees.Team, Employees.Location, Employees.Designation, Departments.DepartmentSName, Categories.CategorySName, Companies.CompanySName, Employees.CompanyId, Employees.DepartmentId, Employees.CategoryId, PRoll_EmployeeActualEarningSalaryHeads.SalaryMonthYear, PRoll_EmployeeActualEarningSalaryHeads.SalaryHeadAmount FROM (((Employees INNER JOIN Departments ON Employees.DepartmentId = Departments.DepartmentId) INNER JOIN Companies ON Employees.CompanyId = Companies.CompanyId) INNER JOIN Categories ON Employees.CategoryId = Categories.CategoryId) INNER JOIN PRoll_EmployeeActualEarningSalaryHeads ON Employees.EmployeeId = PRoll_EmployeeActualEarningSalaryHeads.EmployeeId";
+                    string qur = "SELECT Employees.EmployeeId, Employees.EmployeeCode, Employees.EmployeeName, Employees.FatherName, Employees.DOB, Employees.Grade, Employees.Team, Employees.Location, Employees.Designation, Departments.DepartmentSName, Categories.CategorySName, Companies.CompanySName, Employees.CompanyId, Employees.DepartmentId, Employees.CategoryId, PRoll_EmployeeActualEarningSalaryHeads.SalaryMonthYear, PRoll_EmployeeActualEarningSalaryHeads.SalaryHeadAmount FROM (((Employees INNER JOIN Departments ON Employees.DepartmentId = Departments.DepartmentId) INNER JOIN Companies ON Employees.CompanyId = Companies.CompanyId) INNER JOIN Categories ON Employees.CategoryId = Categories.CategoryId) INNER JOIN PRoll_EmployeeActualEarningSalaryHeads ON Employees.EmployeeId = PRoll_EmployeeActualEarningSalaryHeads.EmployeeId where Employees.EmployeeId in (" + ToIdList(EmployeeIds) + ") and SalaryMonthYear between #" + Convert.ToDateTime(FromDate).ToString("yyyy-MM-dd") + "# and #" + Convert.ToDateTime(ToDate).ToString("yyyy-MM-dd") + "#";
 
                     // This table is filled into the DataSet before the merged table is added, so
                     // callers find the employee join first and the amounts table last.
