@@ -16,7 +16,7 @@ namespace Tests
     /// upkeep. Masters and people of their own (62xx): department 6201, shift 6201 09:00-18:00 in category 6201, device
     /// 6201, leave type 6201 (casual), employee 6201 with approvers 6202 and 6203, and one employee for each other test
     /// (6204-6212). Workflows of the leave test are on department 6201, those of the regularisation test on 6209.
-    /// The balance, count and credit cases keep to employee ids 7601-7614 (an Employees row only for 7614, with leave
+    /// The balance, count, credit and upload cases keep to employee ids 7601-7615 (an Employees row only for 7614, with leave
     /// type 7614) and the month table AttendanceLogs_10_2037.
     /// </summary>
     public class LeaveTests
@@ -269,6 +269,18 @@ namespace Tests
             int intDue = 0;
             for (DateTime dtDue = new DateTime(intYear - 1, 12, 30); dtDue <= DateTime.Now.Date; dtDue = dtDue.AddMonths(1)) intDue++;
             Assert.Equal(intDue, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=7614 and LeaveTypeId=7614 and LeaveYear=" + intYear));
+        }
+
+        [Fact]
+        public void AnUploadedLeaveWithAnApostropheInItsApproverAndSubcategoryIsSavedAsTyped()
+        {
+            var objEntry = new EmployeeLeaveEntry { EmployeeIds = new ArrayList { "7615" }, LeaveTypeId = 6201, LeaveStatus = "1", LeaveDate = "2036-09-01", ToDate = "2036-09-01", IsApproved = 1, ApprovedBy = "O'Brien", Remarks = "Sick", LastModifiedBy = "admin", Reason = "", ApplicableSession = "All", LastModifiedDate = "2036-09-01 10:00", LeaveApplicationStatus = "Approved", LeaveSubCategory = "Doctor's note" };
+            var objLeaveDAL = new EmployeeLeaveEntryDAL();
+            objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, "");
+            // A second upload of the same day takes the place of the first.
+            objEntry.Remarks = "Sick again";
+            objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, "");
+            Assert.Equal("O'Brien|Doctor's note|Sick again", Db.eTime_ExecuteScalarStr("select group_concat(ApprovedBy || '|' || LeaveSubCategory || '|' || Remarks, ';') from EmployeeLeaveEntries where EmployeeId=7615"));
         }
     }
 }
