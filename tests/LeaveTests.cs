@@ -279,7 +279,7 @@ namespace Tests
             objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, "");
             // A second upload of the same day takes the place of the first.
             objEntry.Remarks = "Sick again";
-            objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, "");
+            Assert.Contains("Success", objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, ""));
             Assert.Equal("O'Brien|Doctor's note|Sick again", Db.eTime_ExecuteScalarStr("select group_concat(ApprovedBy || '|' || LeaveSubCategory || '|' || Remarks, ';') from EmployeeLeaveEntries where EmployeeId=7615"));
         }
     }

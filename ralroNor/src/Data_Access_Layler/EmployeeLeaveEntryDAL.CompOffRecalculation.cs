@@ -398,7 +398,7 @@ namespace ralroNor.Data_Access_Layler
                     objEmployeeLeaveEntry.ContactNumber ?? "", objEmployeeLeaveEntry.ApplicableSession ?? "", objEmployeeLeaveEntry.LastModifiedDate ?? "", objEmployeeLeaveEntry.LeaveApplicationStatus ?? "", objEmployeeLeaveEntry.ApprovedDeclinedDate ?? "", objEmployeeLeaveEntry.ManagerRemarks ?? "", objEmployeeLeaveEntry.LeaveSubCategory ?? "");
                 intCount = intCount + 1;
             }
-            return "";
+            return "Leave Assigned Successfully";
         }
 
         public string AssignEmployeeLeaveEntryForMigration(EmployeeLeaveEntry objEmployeeLeaveEntry, string FilterExpression)
