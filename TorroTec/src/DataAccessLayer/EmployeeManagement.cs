@@ -264,8 +264,8 @@ namespace TorroTec.DataAccessLayer
                     {
                         if (!string.IsNullOrWhiteSpace(EmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
                         {
-                            string Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount= " + Amount + " where EmployeeId= '" + EmployeeId + "' and SalaryHeadId='" + SalaryHeadId + "'  and SalaryMonthYear=#" + Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd") + "#";
-                            SmartOfficePayroll_ExecuteNonQuery(Qry, "");
+                            string Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount=@p0 where EmployeeId=@p1 and SalaryHeadId=@p2  and SalaryMonthYear=@p3";
+                            SmartOfficePayroll_ExecuteNonQueryWithParameters(Qry, "", Convert.ToDecimal(Amount), Convert.ToInt32(EmployeeId), Convert.ToInt32(SalaryHeadId), Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd"));
 
                         }
                     }
