@@ -127,7 +127,7 @@ namespace TorroTec.DataAccessLayer {
         /// </summary>
         public decimal EvalueFormula(string EmployeeId, string Expression, decimal ShortFallDays = 0) {
             decimal functionReturnValue = 0;
-            var EmpDetails = new ralroNor.ClassObj.Employee();
+            var EmpDetails = GetEmployeeDetails(Convert.ToInt32(EmployeeId));
             var gmg = new ralroNor.Data_Access_Layler.GradeDAL();
             EmpDetails.Grade = gmg.GetGradeCodeById(EmpDetails.Grade);
             // EmployeeId is normalised through an int round-trip so only a numeric value reaches
