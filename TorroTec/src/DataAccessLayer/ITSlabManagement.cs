@@ -188,7 +188,7 @@ namespace TorroTec.DataAccessLayer
             try
             {
                 OpenConnection();
-                string sSql = " DELETE * FROM  PRoll_ITSlab WHERE ITSlabId = " + ITSlabId.ToString();
+                string sSql = " DELETE FROM  PRoll_ITSlab WHERE ITSlabId = " + ITSlabId.ToString();
                 SmartOfficePayroll_ExecuteNonQuery(sSql);
 
 
