@@ -798,6 +798,7 @@ CREATE TABLE PRoll_EmployeeTDSExemption (
     TDSExemptionId int
 );
 CREATE TABLE PRoll_EmployeeTheoriticalFixedDeductionRates (
+    EmployeeFixedDeductionRateId int IDENTITY(1,1) PRIMARY KEY,
     EmployeeId int,
     SalaryHeadAmount decimal(18,2),
     SalaryHeadId int,
