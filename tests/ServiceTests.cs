@@ -144,6 +144,14 @@ namespace Tests
         }
 
         [Fact]
+        public void APunchThatIsNotStoredIsReportedToTheDownloadAsAFailure()
+        {
+            // The download keeps the device's log when a punch throws (Service1.DownLoadLogs); a punch on a day the month
+            // does not have cannot be stored.
+            Assert.ThrowsAny<Exception>(() => TestDatabase.AddDeviceLog(1, Day + " 10:00:00", "5566", "2031-02-30 09:00:00"));
+        }
+
+        [Fact]
         public void RecalculationMakesTheDaysAttendanceFromTheDownloadedPunches()
         {
             // An employee of a category whose shift is 09:00-18:00 (the ones a download adds have no shift yet).

@@ -414,7 +414,16 @@ namespace WindowsService1
                                     // fixed zero for work code, status and verification mode.
                                     htlog.Add("IsApproved", "1");
 
-                                    objDeviceDAL.AddDeviceLogs(htlog, true, "");
+                                    // A failed insert is logged without stopping the loop, so the
+                                    // rows after it are still stored.
+                                    try
+                                    {
+                                        objDeviceDAL.AddDeviceLogs(htlog, true, "");
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        WriteErrorlog(ex);
+                                    }
                                 }
                             }
                         }

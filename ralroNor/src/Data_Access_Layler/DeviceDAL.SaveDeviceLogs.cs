@@ -245,6 +245,10 @@ namespace ralroNor.Data_Access_Layler
                     string strSQL = "ALTER TABLE LeaveTypes ADD IsProrated Number";
                     eTime_ExecuteNonQuery(strSQL,"");
                 }
+                else
+                {
+                    throw new Exception(ex.Message);
+                }
             }
         }
 
