@@ -763,6 +763,18 @@ namespace Tests
         }
 
         [Fact]
+        public void AnEmployeeTransferredWithinTheRangeIsListedWithTheDepartmentAndDeviceCode()
+        {
+            AddEmployee(7410, "");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeTransfer (EmployeeId, CompanyId, DepartmentId, CategoryId, EffectiveFrom, TransferRemarks) VALUES (7410, 1, 2, 1, '2032-06-02', '')");
+            string strEmployeeIds = "", strDepartmentIds = "", strCodes = "";
+
+            new EmployeeDAL().GetEmployeeIdsDepartmentIdsForZoneForEmployeeTransfer("EmployeeId=7410", ref strEmployeeIds, ref strDepartmentIds, ref strCodes, new DateTime(2032, 6, 1), new DateTime(2032, 6, 2));
+
+            Assert.Equal("7410,|2,|7410,", strEmployeeIds + "|" + strDepartmentIds + "|" + strCodes);
+        }
+
+        [Fact]
         public void AnEmployeeAddedToTheUSeriesDevicesOfItsLocationIsSentWithItsCardAndName()
         {
             AddEmployee(7405, "");

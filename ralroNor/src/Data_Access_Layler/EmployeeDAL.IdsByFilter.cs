@@ -582,11 +582,11 @@ namespace ralroNor.Data_Access_Layler
 
                 if (filterExpression != "")
                 {
-                    strcommand = "SELECT EmployeeId from EmployeeTransfer where EffectiveFrom<='" + varDate.ToString("yyyy-MM-dd") + "' and " + filterExpression;
+                    strcommand = "SELECT EmployeeId, DepartmentId, (select EmployeeCodeInDevice from Employees where Employees.EmployeeId=EmployeeTransfer.EmployeeId) as EmployeeCodeInDevice from EmployeeTransfer where EffectiveFrom<='" + varDate.ToString("yyyy-MM-dd") + "' and " + filterExpression;
                 }
                 else
                 {
-                    strcommand = "SELECT EmployeeId from EmployeeTransfer where EffectiveFrom<='" + varDate.ToString("yyyy-MM-dd") + "'";
+                    strcommand = "SELECT EmployeeId, DepartmentId, (select EmployeeCodeInDevice from Employees where Employees.EmployeeId=EmployeeTransfer.EmployeeId) as EmployeeCodeInDevice from EmployeeTransfer where EffectiveFrom<='" + varDate.ToString("yyyy-MM-dd") + "'";
                 }
 
                 DataTable dtTempTemp = eTime_ReturnDataTable(strcommand, "");
