@@ -210,6 +210,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ACompOffEarnedBeforeTheAttendanceYearsStartMonthOfAPastYearCountsInTheLeaveYearBefore()
+        {
+            AddCompOffCategory();
+            AddEmployee(6104);
+            Execute("UPDATE Employees SET CategoryId=6101 WHERE EmployeeId=6104");
+            Punch(6104, "2020-02-16 09:00", "2020-02-16 15:00");
+
+            // An attendance year from 1 April: Sunday 16 February 2020 is in the year that began on 1 April 2019.
+            Execute("UPDATE MasterSettings SET AttendanceYearStartOn='1-Apr'");
+            try { Calculate("2020-02-16", "2020-02-16", 6104); }
+            finally { Execute("UPDATE MasterSettings SET AttendanceYearStartOn='1-Jan'"); }
+
+            Assert.Equal(1, new SettingsDAL().eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6104 and LeaveYear=2019"));
+            Assert.Equal(1, new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6104"));
+        }
+
+        [Fact]
         public void AnImportedCompOffGrantIsAddedThenReplacedForTheSameDay()
         {
             AddEmployee(6103);

@@ -81,16 +81,11 @@ namespace ralroNor.Data_Access_Layler
                         if (dLeaveBalYear > 1)
                         {
                             // A date before the start month belongs to the attendance year that
-                            // began in the previous calendar year, but only when the current
-                            // calendar year is not past the date's year. Example: start month 4,
-                            // date in February 2024, run in 2024, gives leave year 2023 starting
-                            // 2023-04-01.
+                            // began in the previous calendar year. Example: start month 4, date in
+                            // February 2024 gives leave year 2023 starting 2023-04-01.
                             if (dLeaveBalYear > Convert.ToDateTime(objAttendanceLogs.ProcessAttDate).Month)
                             {
-                                if (DateTime.Now.Year <= dLeaveYear)
-                                {
-                                    dLeaveYear = dLeaveYear - 1;
-                                }
+                                dLeaveYear = dLeaveYear - 1;
                             }
                         }
                         attendanceYearStart = dLeaveYear.ToString() + "-" + dLeaveBalYear.ToString() + "-01";
