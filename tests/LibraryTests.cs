@@ -228,17 +228,20 @@ namespace Tests
         // Multi-shift day of group 953: morning 06:00-10:00, evening 17:00-21:00, night 22:00-06:00 (grace 5 minutes,
         // punches from 60 minutes before the begin to 60 after the end). Each slot takes the first punch in its window
         // as its in time and the last as its out time (a punch in two windows serves both; a lone punch gives no
-        // worked time under the category's "No System Entry" rule); the night slot ends on the next day.
+        // worked time under the category's "No System Entry" rule, and, under category 954's "+Present" rule, its late
+        // minutes from the category's late grace of 10); the night slot ends on the next day.
         [Theory]
         [InlineData(9531, "06:02,09:58", "06:02|09:58|236|0|0", "", "")]
         [InlineData(9532, "06:10,10:00,17:00,20:50", "06:10|10:00|230|10|0", "17:00|20:50|230|0|10", "")]
         [InlineData(9533, "21:40,+06:05", "", "21:40|21:40|0|0|0", "21:40|06:05|505|0|0")]
         [InlineData(9534, "22:20,+05:30", "", "", "22:20|05:30|430|20|30")]
-        public void EachSlotOfAMultiShiftDayTakesThePunchesInItsWindowAndTheNightSlotEndsNextDay(int intEmployeeId, string strPunches, string strMorning, string strEvening, string strNight)
+        [InlineData(9535, "06:20", "06:20|06:20|0|20|0", "", "", 954)]
+        public void EachSlotOfAMultiShiftDayTakesThePunchesInItsWindowAndTheNightSlotEndsNextDay(int intEmployeeId, string strPunches, string strMorning, string strEvening, string strNight, int intCategoryId = 953)
         {
             TestDatabase.EnsureMasters(typeof(LibraryTests), () =>
             {
                 Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, IsConsiderEarlyComingPunch, IsConsiderLateGoingPunch, ForSinglePunch) VALUES (953, 'C953', 'Multi shift', 1, 1, 1, 'No System Entry (S.E) +Absent')");
+                Db.eTime_ExecuteNonQuery("INSERT INTO Categories (CategoryId, CategorySName, CategoryName, RecordStatus, IsConsiderEarlyComingPunch, IsConsiderLateGoingPunch, ForSinglePunch, GraceTimeForLateComing) VALUES (954, 'C954', 'Multi shift, lone punch present', 1, 1, 1, 'No System Entry (S.E) +Present', '10')");
                 Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (951, 'M', '06:00', '10:00', 1, 60, 1, 60, 1, 5, 1)");
                 Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (952, 'E', '17:00', '21:00', 1, 60, 1, 60, 1, 5, 1)");
                 Db.eTime_ExecuteNonQuery("INSERT INTO MultiShifts (MultiShiftId, MultiShiftCode, BeginTime, EndTime, IsPunchBeginDuration, PunchBeginDuration, IsPunchEndDuration, PunchEndDuration, IsGraceTimeApplicable, GraceTime, RecordStatus) VALUES (953, 'N', '22:00', '06:00', 1, 60, 1, 60, 1, 5, 1)");
@@ -246,7 +249,7 @@ namespace Tests
                 Db.eTime_ExecuteNonQuery("INSERT INTO Devices (DeviceId, DeviceFName, DeviceSName, SerialNumber) VALUES (954, 'Gate 954', 'G954', 'SN954')");
             });
             AddEmployee(intEmployeeId, "");
-            Db.eTime_ExecuteNonQueryWithParameters("update Employees set CategoryId=953, MultiShiftGroupId=953 where EmployeeId=@p0", "", intEmployeeId);
+            Db.eTime_ExecuteNonQueryWithParameters("update Employees set CategoryId=@p1, MultiShiftGroupId=953 where EmployeeId=@p0", "", intEmployeeId, intCategoryId);
             foreach (string strPunch in strPunches.Split(','))
             {
                 string strLogDate = (strPunch.StartsWith("+") ? "2032-05-11 " : "2032-05-10 ") + strPunch.TrimStart('+');

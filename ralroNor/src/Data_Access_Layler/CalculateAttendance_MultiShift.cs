@@ -307,15 +307,18 @@ namespace ralroNor.Data_Access_Layler
                             earlyBy = earlyBy + App_MultiShift_GraceTime1;
 
                         objMultiShiftAttendanceLogs.MultiShiftId1Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId1LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId1LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId1EarlyBy = Convert.ToInt32(earlyBy);
                         // A slot with no worked minutes reports no late or early minutes, whatever
                         // was computed above. This covers the single-punch policies that set out
-                        // equal to in.
+                        // equal to in; only the late minutes of the "No System Entry (S.E)
+                        // +Present" policy, set with the single punch above, are kept.
                         if (objMultiShiftAttendanceLogs.MultiShiftId1Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId1Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId1LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId1LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId1EarlyBy = 0;
 
                         }
@@ -514,15 +517,18 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable2)
                             earlyBy = earlyBy + App_MultiShift_GraceTime2;
                         objMultiShiftAttendanceLogs.MultiShiftId2Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId2LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId2LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId2EarlyBy = Convert.ToInt32(earlyBy);
 
                         // Same zeroing as slot 1: no worked minutes means no late or early
-                        // minutes.
+                        // minutes, but for the late minutes of a single punch under "No System
+                        // Entry (S.E) +Present".
                         if (objMultiShiftAttendanceLogs.MultiShiftId2Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId2Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId2LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId2LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId2EarlyBy = 0;
 
                         }
@@ -722,13 +728,15 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable3)
                             earlyBy = earlyBy + App_MultiShift_GraceTime3;
                         objMultiShiftAttendanceLogs.MultiShiftId3Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId3LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId3LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId3EarlyBy = Convert.ToInt32(earlyBy);
                         // Same zeroing as slot 1.
                         if (objMultiShiftAttendanceLogs.MultiShiftId3Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId3Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId3LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId3LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId3EarlyBy = 0;
 
                         }
@@ -926,13 +934,15 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable4)
                             earlyBy = earlyBy + App_MultiShift_GraceTime4;
                         objMultiShiftAttendanceLogs.MultiShiftId4Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId4LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId4LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId4EarlyBy = Convert.ToInt32(earlyBy);
                         // Same zeroing as slot 1.
                         if (objMultiShiftAttendanceLogs.MultiShiftId4Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId4Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId4LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId4LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId4EarlyBy = 0;
 
                         }
@@ -1110,7 +1120,8 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable5)
                             earlyBy = earlyBy + App_MultiShift_GraceTime5;
                         objMultiShiftAttendanceLogs.MultiShiftId5Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId5LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId5LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId5EarlyBy = Convert.ToInt32(earlyBy);
 
 
@@ -1118,7 +1129,8 @@ namespace ralroNor.Data_Access_Layler
                         if (objMultiShiftAttendanceLogs.MultiShiftId5Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId5Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId5LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId5LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId5EarlyBy = 0;
 
                         }
@@ -1292,13 +1304,15 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable6)
                             earlyBy = earlyBy + App_MultiShift_GraceTime6;
                         objMultiShiftAttendanceLogs.MultiShiftId6Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId6LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId6LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId6EarlyBy = Convert.ToInt32(earlyBy);
 
                         if (objMultiShiftAttendanceLogs.MultiShiftId6Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId6Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId6LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId6LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId6EarlyBy = 0;
 
                         }
@@ -1470,12 +1484,14 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable7)
                             earlyBy = earlyBy + App_MultiShift_GraceTime7;
                         objMultiShiftAttendanceLogs.MultiShiftId7Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId7LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId7LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId7EarlyBy = Convert.ToInt32(earlyBy);
                         if (objMultiShiftAttendanceLogs.MultiShiftId7Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId7Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId7LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId7LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId7EarlyBy = 0;
 
                         }
@@ -1645,13 +1661,15 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable8)
                             earlyBy = earlyBy + App_MultiShift_GraceTime8;
                         objMultiShiftAttendanceLogs.MultiShiftId8Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId8LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId8LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId8EarlyBy = Convert.ToInt32(earlyBy);
 
                         if (objMultiShiftAttendanceLogs.MultiShiftId8Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId8Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId8LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId8LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId8EarlyBy = 0;
 
                         }
@@ -1820,14 +1838,16 @@ namespace ralroNor.Data_Access_Layler
                         if (earlyBy > 0 && App_MultiShift_IsGraceTimeApplicable9)
                             earlyBy = earlyBy + App_MultiShift_GraceTime9;
                         objMultiShiftAttendanceLogs.MultiShiftId9Duration = Convert.ToInt32(DayDuration);
-                        objMultiShiftAttendanceLogs.MultiShiftId9LateBy = Convert.ToInt32(lateBy);
+                        if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                            objMultiShiftAttendanceLogs.MultiShiftId9LateBy = Convert.ToInt32(lateBy);
                         objMultiShiftAttendanceLogs.MultiShiftId9EarlyBy = Convert.ToInt32(earlyBy);
 
                         // Same zeroing as slot 1.
                         if (objMultiShiftAttendanceLogs.MultiShiftId9Duration == 0)
                         {
                             objMultiShiftAttendanceLogs.MultiShiftId9Duration = 0;
-                            objMultiShiftAttendanceLogs.MultiShiftId9LateBy = 0;
+                            if (AttDriveDataView.Count != 1 || App_Category_ForSinglePunch != "No System Entry (S.E) +Present")
+                                objMultiShiftAttendanceLogs.MultiShiftId9LateBy = 0;
                             objMultiShiftAttendanceLogs.MultiShiftId9EarlyBy = 0;
 
                         }
