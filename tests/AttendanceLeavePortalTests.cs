@@ -491,6 +491,24 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void AnOutdoorRequestDeclinedByTheLastApproverOfAWorkflowIsToldTheEmployeeAsDeclined()
+        {
+            Db.eTime_ExecuteNonQuery("insert into ApprovalWorkFlow(WorkFlowType,CategoryId,IsPrimaryManager,IsSecondaryManager,IsDepartmentHead,IsCompanyHead) values('OutDoor',8801,1,0,0,0)");
+            try
+            {
+                using (var objServer = SmtpServer.ProgramMailServer(true))
+                {
+                    new ComposeAndSendMail().SendMailOutDoor_Employee("8801", "8802", new DateTime(2025, 3, 24), new DateTime(2025, 3, 24), "10:00", "14:00", false, "4", "Not needed", true);
+                    Assert.Contains("OutDoor Application-Declined", objServer.WaitFor(1, 20).Single(m => m.Contains("RCPT TO:<p8.8802@example.com>")));
+                }
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("delete from ApprovalWorkFlow where WorkFlowType='OutDoor' and CategoryId=8801");
+            }
+        }
+
         [Theory]
         [InlineData("OutDoorApprovedDeclined", "Remarks")]
         [InlineData("LeaveApproveDeclined", "Reason")]

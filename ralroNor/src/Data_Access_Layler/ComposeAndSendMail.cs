@@ -391,7 +391,7 @@ namespace ralroNor.Data_Access_Layler
             {
                 if (IsMultiApproverExists("OutDoor", EmployeeId))
                 {
-                    SendMailToManager_OutDoor("", FromDate, ToDate, Begintime, Endtime, EmployeeId, "", Duration, ManagerRemarks, ManagerId);
+                    SendMailToManager_OutDoor("", FromDate, ToDate, Begintime, Endtime, EmployeeId, "", Duration, ManagerRemarks, ManagerId, "", IsApproved);
                     return;
                 }
             }
@@ -1343,7 +1343,7 @@ namespace ralroNor.Data_Access_Layler
             }
         }
 
-        public void SendMailToManager_OutDoor(string ReportingManagersMailIds, DateTime FromDate, DateTime ToDate, string Begintime, string Endtime, string EmployeeId, string OutDoorType, string Duration, string Remarks, string ApprovalManagerId = "0", string NotifierMailIds = "")
+        public void SendMailToManager_OutDoor(string ReportingManagersMailIds, DateTime FromDate, DateTime ToDate, string Begintime, string Endtime, string EmployeeId, string OutDoorType, string Duration, string Remarks, string ApprovalManagerId = "0", string NotifierMailIds = "", Boolean IsApproved = true)
         {
             if (!string.IsNullOrWhiteSpace(Remarks)) { Remarks = Remarks.Replace("$$", " "); }
             EmployeeDAL objDal = new EmployeeDAL();
@@ -1363,7 +1363,7 @@ namespace ralroNor.Data_Access_Layler
 
             if (IsMultiApproverExists("OutDoor", EmployeeId) && string.IsNullOrWhiteSpace(MultiApproverIds))
             {
-                SendMailOutDoor_Employee("0", EmployeeId, FromDate, ToDate, Begintime, Endtime, true, "0", Remarks, false);
+                SendMailOutDoor_Employee("0", EmployeeId, FromDate, ToDate, Begintime, Endtime, IsApproved, "0", Remarks, false);
                 return;
             }
             if (!string.IsNullOrWhiteSpace(MultiApproverIds))
