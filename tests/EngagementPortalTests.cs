@@ -421,6 +421,24 @@ namespace Tests
             Assert.IsType<JsonResult>(PerformenceController(intOtherId).download(strReviewId));
         }
 
+        [Fact]
+        public void AFormWithPeerReviewAssignedTwiceGivesEachPeerItsReviewsOnce()
+        {
+            int intManagerId = Employee("Asha");
+            int intEmployeeId = Employee("Ravi", intManagerId);
+            int intPeerId = Employee("Mina", intManagerId);
+            objSettingsDAL.eTime_ExecuteNonQueryWithParameters("update Employees set Location=1 where EmployeeId in (@p0,@p1)", "", intEmployeeId, intPeerId);
+            int intStructureId = Insert("Insert into Perform_ReviewStructure(ReviewStructureName,ReviewPeroid,IsReviewPeerEmployee) values('Peers','Quarterly',1)", "Perform_ReviewStructure.ReviewStructureId");
+            int intReviewFormId = Insert("Insert into Perform_ReviewForm(ReviewFormName,ReviewStructureId,ReviewPeriodBeginMonth,ReviewPeriodEndMonth) values('Peers',@p0,'2026-10-01','2027-03-31')", "Perform_ReviewForm.ReviewFormId", intStructureId);
+            Insert("Insert into Perform_ReviewFormQuestionaire(ReviewFormId,Question,IsBelongToPeerEmployee) values(@p0,'Teamwork',1)", "Perform_ReviewFormQuestionaire.ReviewFormQuestionaireId", intReviewFormId);
+            var objPerformenceSystemManagement = new PerformenceSystemManagement();
+
+            Assert.Equal("Review form Assigned Successfully.", objPerformenceSystemManagement.AssignReviewFormtoEmployees(intEmployeeId.ToString(), intReviewFormId.ToString()));
+            Assert.StartsWith("Peer Employee Review Form is already assigned", objPerformenceSystemManagement.AssignReviewFormtoEmployees(intEmployeeId.ToString(), intReviewFormId.ToString()));
+            // one question x one peer x two quarters
+            Assert.Equal(2, Scalar("select count(*) from Perform_EmployeesPerformReview where MainEmployeeId=@p0 and EmployeeId=@p1 and ParticipantType='PeerEmployee'", intEmployeeId, intPeerId));
+        }
+
         #endregion
 
         #region OKRs

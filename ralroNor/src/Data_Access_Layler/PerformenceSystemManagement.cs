@@ -1574,7 +1574,7 @@ namespace ralroNor.Data_Access_Layler
                             foreach (DataRow drEmployeeIdInner in dtemployeeId.Rows)
                             {
                                 string EmployeeIdnew = drEmployeeIdInner["EmployeeId"].ToString();
-                                query = "select Count(*) from Perform_EmployeesPerformReview where EmployeeId=" + EmployeeIdnew + " and ManagerId=" + EmployeeId + " and ParticipantType='DirectReportee' and ReviewFormId=" + ReviewFormId + " and ReviewPeroidFromDate=#" + ReviewPeroidFromDate + "#";
+                                query = "select Count(*) from Perform_EmployeesPerformReview where EmployeeId=" + EmployeeIdnew + " and MainEmployeeId=" + EmployeeId + " and ParticipantType='PeerEmployee' and ReviewFormId=" + ReviewFormId + " and ReviewPeroidFromDate=#" + ReviewPeroidFromDate + "#";
                                 int TotalAssinged = eTime_ExecuteScalarInt(query);
                                 EmployeeDAL objEmployeeDAL = new EmployeeDAL();
                                
