@@ -216,6 +216,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ADeviceNotYetListedIsReadFromRealTimeCommAndTheLogsItSendsAreWrittenWithItsDirection()
+        {
+            const string strDevice = "AITEST02";
+            string strFile = Path.Combine(Account, "DeviceLogs", strDevice + "_9999_2031-04-06 18-05-00");
+            File.Delete(strFile);
+            if (Rows("select 1 from RealTimeComm where SerialNumber='" + strDevice + "'").Rows.Count == 0)
+                Run("Insert into RealTimeComm(CompanyName,IsFaceDevice,TimeZone,TransactionStamp,OpStamp,SerialNumber,BiometricInfo,DeviceDirection) values('Acme',1,'330','0','0','" + strDevice + "','','In Device')");
+            DataAccessLayer.objDevicesList.RemoveAll(d => d.SerialNumber == strDevice);
+            int intCommand = AddCommand("Get Logs", "GET_LOG_DATA", strDevice, "Running", "");
+
+            DeviceCall objCall = DeviceCall.SendTo(new Uri("http://attendance-host.example/acme/AIData.aspx"), "send_cmd_result", strDevice, "{\"allLogCount\":1,\"logCount\":1,\"packageId\":1,\"logs\":[{\"userId\":\"13\",\"ioMode\":\"2\",\"time\":\"20310406180500\",\"verifyMode\":\"Face\"}]}",
+                ("cmd_id", intCommand.ToString()), ("cmd_return_code", "OK"));
+
+            Assert.Equal("OK", objCall.Headers["response_code"]);
+            Assert.Equal("13,2031-04-06 18:05:00,out,in", string.Join(",", File.ReadAllText(strFile).Split(',').Skip(2).Take(4)));
+            Assert.Equal("Success", Status(intCommand));
+        }
+
+        [Fact]
         public void SendCmdResultOfTheUserIdListQueuesAGetUserInfoCommandForThoseUsers()
         {
             int intCommand = AddCommand("Get Users", "GET_USER_ID_LIST", AIDevice, "Running", "");
@@ -359,12 +378,27 @@ namespace Tests
             public readonly Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             public string Body { get { return Encoding.UTF8.GetString(Output.ToArray()); } }
 
+            string ServerName = "127.0.0.1", UriPath = "/AIData.aspx";
+            int Port = 8092;
+
             DeviceCall(string strBody) { Content = Encoding.UTF8.GetBytes(strBody); }
 
             public static DeviceCall Send(string strRequestCode, string strDevId, string strBody, params (string, string)[] objHeaders)
             {
+                return SendTo(null, strRequestCode, strDevId, strBody, objHeaders);
+            }
+
+            /// <summary>The request to the page's address objUrl (the collector's own when it is null).</summary>
+            public static DeviceCall SendTo(Uri objUrl, string strRequestCode, string strDevId, string strBody, params (string, string)[] objHeaders)
+            {
                 string strAccount = Account;
                 var objCall = new DeviceCall(strBody);
+                if (objUrl != null)
+                {
+                    objCall.ServerName = objUrl.Host;
+                    objCall.Port = objUrl.Port;
+                    objCall.UriPath = objUrl.AbsolutePath;
+                }
                 objCall.Sent["request_code"] = strRequestCode;
                 objCall.Sent["dev_id"] = strDevId;
                 foreach (var objHeader in objHeaders) objCall.Sent[objHeader.Item1] = objHeader.Item2;
@@ -387,7 +421,7 @@ namespace Tests
             {
                 if (index == HeaderContentLength) return Content.Length.ToString();
                 if (index == HeaderContentType) return "application/octet-stream";
-                if (index == HeaderHost) return "127.0.0.1";
+                if (index == HeaderHost) return ServerName;
                 return null;
             }
             public override string[][] GetUnknownRequestHeaders() { return Sent.Select(h => new[] { h.Key, h.Value }).ToArray(); }
@@ -396,17 +430,17 @@ namespace Tests
             public override bool IsEntireEntityBodyIsPreloaded() { return true; }
             public override int GetTotalEntityBodyLength() { return Content.Length; }
             public override int GetPreloadedEntityBodyLength() { return Content.Length; }
-            public override string GetUriPath() { return "/AIData.aspx"; }
+            public override string GetUriPath() { return UriPath; }
             public override string GetQueryString() { return ""; }
-            public override string GetRawUrl() { return "/AIData.aspx"; }
+            public override string GetRawUrl() { return UriPath; }
             public override string GetHttpVerbName() { return "POST"; }
             public override string GetHttpVersion() { return "HTTP/1.1"; }
             public override string GetRemoteAddress() { return "127.0.0.1"; }
             public override int GetRemotePort() { return 40000; }
             public override string GetLocalAddress() { return "127.0.0.1"; }
-            public override int GetLocalPort() { return 8092; }
-            public override string GetServerName() { return "127.0.0.1"; }
-            public override string GetFilePath() { return "/AIData.aspx"; }
+            public override int GetLocalPort() { return Port; }
+            public override string GetServerName() { return ServerName; }
+            public override string GetFilePath() { return UriPath; }
             public override string GetAppPath() { return "/"; }
             public override string GetAppPathTranslated() { return AppDomain.CurrentDomain.BaseDirectory; }
             public override string GetFilePathTranslated() { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AIData.aspx"); }

@@ -212,10 +212,11 @@ namespace IndigoFaceCollector
                 CompanyName = string.Empty;
                 if (dt.Rows.Count > 0)
                 {
-                    BiometricDevice objBiometricDevice = new BiometricDevice();
+                    objBiometricDevice = new BiometricDevice();
                     objBiometricDevice.SerialNumber = SerialNumber;
                     CompanyName = objBiometricDevice.CompanyName = dt.Rows[0]["CompanyName"].ToString().ToLower();
                     TimeZone = objBiometricDevice.TimeZone = dt.Rows[0]["TimeZone"].ToString();
+                    objBiometricDevice.DeviceDirection = dt.Rows[0]["DeviceDirection"] == DBNull.Value ? "Alternate In\\Out Device" : dt.Rows[0]["DeviceDirection"].ToString();
                     DestinationFilePath = DataAccessLayer.DefaultDomainPath + CompanyName;
                     DataAccessLayer.objDevicesList.Add(objBiometricDevice);
                     return true;
