@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -581,6 +583,51 @@ namespace Tests
             Assert.Equal(new[] { "Open", "Restart please", "Works now" }, lstOwner.Select(a => a.Remarks).ToArray());
             Assert.Equal(intOwnerId, lstOwner[1].RecivEmployeeId);
             Assert.Equal(3, objEmployeeDAL.Get_Onboarding_EmpHelpDeskTicketActivity(intAgentId, intOwnerId, intTicketId, "TicketAgents").Count);
+        }
+
+        // The push service's address, answered by a listener on this machine instead.
+        class PushService : IWebRequestCreate
+        {
+            internal static int intPort;
+            public WebRequest Create(Uri objUri)
+            {
+                return WebRequest.CreateDefault(new Uri("http://127.0.0.1:" + intPort + objUri.PathAndQuery));
+            }
+        }
+
+        [Fact]
+        public void AChatMessageIsPushedToTheReceiversBrowserNotTheSenders()
+        {
+            int intAgentId = Employee("Asha");
+            int intOwnerId = Employee("Ravi");
+            objSettingsDAL.eTime_ExecuteNonQueryWithParameters("update Employees set WebTokenId=@p0 where EmployeeId=@p1", "", "push-owner", intOwnerId);
+            int intTicketId = objEmployeeDAL.Add_Onboarding_EmployeeHelpDeskTicket(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = HelpdeskCategory(intAgentId), IssueDescription = "VPN down" });
+            using (var objPushService = new HttpListener())
+            {
+                PushService.intPort = ServiceTests.FreePort();
+                objPushService.Prefixes.Add("http://127.0.0.1:" + PushService.intPort + "/");
+                objPushService.Start();
+                WebRequest.RegisterPrefix("https://onesignal.com/", new PushService());
+                string strPushed = "";
+                var objServer = new Thread(() =>
+                {
+                    try
+                    {
+                        var objContext = objPushService.GetContext();
+                        strPushed = new StreamReader(objContext.Request.InputStream).ReadToEnd();
+                        objContext.Response.Close();
+                    }
+                    catch (HttpListenerException) { }
+                }) { IsBackground = true };
+                objServer.Start();
+
+                // HelpDesk.AddEdit: the agent, signed in on a browser of his own, answers the owner.
+                var objAgent = SignedIn<HelpDeskController>(intAgentId);
+                ((ESSEmployee)objAgent.Session["objESSEmployee"]).WebTokenId = "push-agent";
+                Assert.Equal(true, Answer(objAgent.AddEdit(new Onboarding_EmpHelpDeskTicketActivity { EmployeeHelpDeskTicketId = intTicketId, RecivEmployeeId = intOwnerId, Remarks = "Restart please" }), "Result"));
+                objServer.Join(5000);
+                Assert.Contains("\"include_player_ids\":[\"push-owner\"]", strPushed);
+            }
         }
 
         [Theory]

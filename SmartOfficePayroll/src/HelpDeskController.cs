@@ -78,7 +78,7 @@ namespace SmartOfficePayroll.Controllers
                 if (ModelState.IsValid)
                 {
                     int EmployeeId = (Session["objESSEmployee"] as ESSEmployee).EmployeeId;
-                    string WebTokenId = (Session["objESSEmployee"] as ESSEmployee).WebTokenId;
+                    string WebTokenId = objEmployeeDAL.eTime_ExecuteScalarStrWithParameters("select WebTokenId from Employees where EmployeeId=@p0", "", objOnboarding_EmpHelpDeskTicketActivity.RecivEmployeeId);
                     objOnboarding_EmpHelpDeskTicketActivity.EmployeeId = EmployeeId;
                     objOnboarding_EmpHelpDeskTicketActivity.EmployeeIds = EmployeeId + "," + objOnboarding_EmpHelpDeskTicketActivity.RecivEmployeeId;
 
