@@ -323,6 +323,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLeaveSummaryOfAYearFromAprilCountsThePendingLeaveAsAppliedButNotAvailed()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (8802, 8801, '2023-06-05', '2023-06-05', 1, '1', 1)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (8802, 8801, '2023-07-10', '2023-07-10', 1, '1', 0)");
+            Db.eTime_ExecuteNonQuery("update MasterSettings set AttendanceYearStartOn='1-Apr'");
+            try
+            {
+                var objSummary = ((DataSourceResult)((JsonResult)SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveSummaryIndexAsyc("2023")).Data).Data.Cast<EmployeeLeaveSummary>().Single(s => s.LeaveTypeId == 8801);
+                Assert.Equal("2|1", objSummary.Applied + "|" + objSummary.Availed);
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("update MasterSettings set AttendanceYearStartOn='1-Jan'");
+            }
+        }
+
+        [Fact]
         public void AnEmployeeCancelsAPendingLeaveOrDeletesItAndTheManagerApprovesTheCancellation()
         {
             ApplyLeave("2034-03-20", "2034-03-20");

@@ -196,7 +196,7 @@ namespace SmartOfficePayroll.Controllers
                 }
                 else
                 {
-                    dblAppliedCount = objDAL.GetEmployeeLeaveEntryCountByFinancialYear(objEmployee.EmployeeId.ToString(), dtRow["LeaveTypeId"].ToString(), Year);
+                    dblAppliedCount = objDAL.GetEmployeeAppliedLeaveCountByFinancialYear(objEmployee.EmployeeId.ToString(), dtRow["LeaveTypeId"].ToString(), Year);
                     dblAvailedCount = objDAL.GetEmployeeLeaveEntryCountByFinancialYear(objEmployee.EmployeeId.ToString(), dtRow["LeaveTypeId"].ToString(), Year);
                     drRow["LeaveBalance"] = objDAL.getemployeeLeaveBalanceByLeaveTypeIdFinancialYear(objEmployee.EmployeeCode, dtRow["LeaveTypeId"].ToString(), Year);
                 }

@@ -336,14 +336,14 @@ namespace ralroNor.Data_Access_Layler
             string finyearfrom = "";
             string finyearto = "";
 
-            if (DateTime.Now.Month < dfrom.Month)
+            if (DateTime.Now.Month < dfrom.Month && DateTime.Now.Year <= Convert.ToInt16(year))
             {
-                finyearfrom = (DateTime.Now.Year - 1).ToString() + "-" + dfrom.Month.ToString() + "-1";
+                finyearfrom = (Convert.ToInt16(year) - 1).ToString() + "-" + dfrom.Month.ToString() + "-1";
                 finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             else
             {
-                finyearfrom = DateTime.Now.Year.ToString() + "-" + dfrom.Month.ToString() + "-1";
+                finyearfrom = year + "-" + dfrom.Month.ToString() + "-1";
                 finyearto = Convert.ToDateTime(finyearfrom).AddYears(1).AddDays(-1).ToString("yyyy-MM-dd");
             }
             sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + finyearfrom + "# and #" + finyearto + "# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId;
