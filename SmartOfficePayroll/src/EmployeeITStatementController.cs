@@ -246,6 +246,8 @@ namespace SmartOfficePayroll.Controllers
                 // it follows a different naming pattern from the others.
                 Microsoft.Reporting.WebForms.ReportDataSource rds6 = new Microsoft.Reporting.WebForms.ReportDataSource("objSectoin80TTADataSetDataTable", dtSection80TTA.DefaultView);
                 ReportViewer1.LocalReport.DataSources.Add(rds6);
+                Microsoft.Reporting.WebForms.ReportDataSource rds7 = new Microsoft.Reporting.WebForms.ReportDataSource("EmployeeFBPDeclaration", dtFBPdeclarationamounts.DefaultView);
+                ReportViewer1.LocalReport.DataSources.Add(rds7);
                 
                 // Spaces are stripped from the employee code, and a timestamp makes each download
                 // name unique. For code "E 01", year 2024, generated at 14:30:05 on 15 Feb 2025,
