@@ -340,6 +340,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLeaveSummaryOfAPastYearCountsItsLastDaysAsAvailed()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveEntries (EmployeeId, LeaveTypeId, LeaveDate, ToDate, LeaveDuration, LeaveStatus, IsApproved) VALUES (8802, 8801, '2022-12-31', '2022-12-31', 1, '1', 1)");
+            var objSummary = ((DataSourceResult)((JsonResult)SignedIn<EmployeeLeaveEntryController>(8802).EmployeeLeaveSummaryIndexAsyc("2022")).Data).Data.Cast<EmployeeLeaveSummary>().Single(s => s.LeaveTypeId == 8801);
+            Assert.Equal("1|1", objSummary.Applied + "|" + objSummary.Availed);
+        }
+
+        [Fact]
         public void AnEmployeeCancelsAPendingLeaveOrDeletesItAndTheManagerApprovesTheCancellation()
         {
             ApplyLeave("2034-03-20", "2034-03-20");

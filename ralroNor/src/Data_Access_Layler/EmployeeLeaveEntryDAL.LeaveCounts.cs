@@ -53,7 +53,7 @@ namespace ralroNor.Data_Access_Layler
         {
             string sqlTxt = "";
             double leaveBalance = 0;
-            sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + year + "-01-01# and #" + year + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Day.ToString() + "# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
+            sqlTxt = "SELECT * FROM EmployeeLeaveEntries WHERE LeaveDate between #" + year + "-01-01# and #" + year + "-" + (Convert.ToInt16(year) < System.DateTime.Now.Year ? "12-31" : System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Day.ToString()) + "# and EmployeeId=" + EmployeeId + " and LeaveTypeId=" + LeaveTypeId + " and IsApproved=true";
             DataTable dtbl = eTime_ReturnDataTable(sqlTxt);
             foreach (DataRow drw in dtbl.Rows)
             {
