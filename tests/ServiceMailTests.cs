@@ -100,6 +100,23 @@ namespace Tests
         }
 
         [Fact]
+        public void EachManagerIsSentTheLateEarlyFileOfTheirOwnTeamForEachDay()
+        {
+            // The files of one run are written within the same second.
+            AddTeam(55708, "Ida", 55709, "Max");
+            AddTeam(55710, "Kai", 55711, "Lou");
+            string strToday = DateTime.Today.ToString("yyyy-MM-dd");
+            Punch("127.0.0.154", "55708|" + Day + " 09:30:00|0", "55708|" + Day + " 18:00:00|1", "55708|" + strToday + " 09:20:00|0", "55708|" + strToday + " 18:00:00|1",
+                "55710|" + Day + " 09:40:00|0", "55710|" + Day + " 18:00:00|1");
+            Func<string, string> fnRows = m => string.Join(";", Attachment(m).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(l => string.Join(",", l.Split(',').Take(4))));
+            using (var objServer = RunMailJob("SendMailLateComingEarlyGoing", "SendMailLateEarly=1, SendMailReportToLate=1, SendMailLateEarlyLastRun='Last Run at " + Day + "'", "SendMailLateEarly=0, SendMailReportToLate=0"))
+            {
+                Assert.Equal("E55710,Kai," + MailDay + ",09:40:00", fnRows(objServer.To("lou@example.com", 1).Single()));
+                Assert.Equal(new[] { "E55708,Ida," + MailDay + ",09:30:00", "E55708,Ida," + DateTime.Today.ToString("dd-MMM-yyyy") + ",09:20:00" }, objServer.To("max@example.com", 2).Select(fnRows));
+            }
+        }
+
+        [Fact]
         public void AMemoGoesOutWithTheMemoSettingsOfANewDatabase()
         {
             AddEmployee(55734, "Zoe", "zoe@example.com");

@@ -345,10 +345,12 @@ namespace WindowsService1
                             stringBuilder.AppendLine(strBindConditionTemp);
                         }
                         string path1 = AppDomain.CurrentDomain.BaseDirectory + "OutPutFile";
-                        // The file name has seconds precision, for example 20xxMMddHHmmss.csv in
-                        // the OutPutFile folder under the service directory. That folder must
-                        // already exist for the write to succeed.
-                        string fileName = @"\" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv";
+                        // The file name has seconds precision and carries the manager id and the
+                        // attendance date, for example 20xxMMddHHmmss_12_20xxMMdd.csv in the
+                        // OutPutFile folder under the service directory, so each manager's file of
+                        // each day is its own. That folder must already exist for the write to
+                        // succeed.
+                        string fileName = @"\" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + ReportingManagerId + "_" + startDate.ToString("yyyyMMdd") + ".csv";
 
                         string msg1 = path1 + fileName;
 
