@@ -188,6 +188,24 @@ namespace Tests
             Assert.Equal(DateTime.Today, Convert.ToDateTime(Setting("SyncEmpBioLastRun")));
         }
 
+        [Theory]
+        [InlineData("backgroundWorker_SyncEmployeeBio_DoWork")]
+        [InlineData("backgroundWorker_ExportDeviceLogs_DoWork_Anviz")]
+        [InlineData("backgroundWorker_ExportDeviceLogs_DoWork_Hysoon")]
+        public void AJobOverTheCheckedDevicesRunsThroughWhenNoDeviceIdListIsStored(string strMethod)
+        {
+            // A settings row that never had devices checked holds no list at all.
+            Execute("update DataCollectorService set CheckedDeviceIds=NULL");
+            try
+            {
+                Run(strMethod);
+            }
+            finally
+            {
+                Execute("update DataCollectorService set CheckedDeviceIds=''");
+            }
+        }
+
         [Fact]
         public void ResetCommandQueuesACheckForTerminalsThatPingedInTheLastTwoMinutes()
         {

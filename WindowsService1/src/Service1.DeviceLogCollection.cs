@@ -424,7 +424,7 @@ namespace WindowsService1
                 strCheckedDeviceIds = strCheckedDeviceIds.Remove(strCheckedDeviceIds.LastIndexOf(","));
             }
 
-            if (strCheckedDeviceIds != "")
+            if (!string.IsNullOrEmpty(strCheckedDeviceIds))
             {
                 for (int i5 = 0; i5 < strCheckedDeviceIds.Split(new char[] { ',' }).Length; i5++)
                 {
@@ -491,7 +491,7 @@ namespace WindowsService1
                 strCheckedDeviceIds = strCheckedDeviceIds.Remove(strCheckedDeviceIds.LastIndexOf(","));
             }
 
-            if (strCheckedDeviceIds != "")
+            if (!string.IsNullOrEmpty(strCheckedDeviceIds))
             {
                 for (int i5 = 0; i5 < strCheckedDeviceIds.Split(new char[] { ',' }).Length; i5++)
                 {

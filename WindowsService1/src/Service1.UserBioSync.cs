@@ -69,7 +69,7 @@ namespace WindowsService1
 
 
 
-                if (str_CheckedDeviceIds != "")
+                if (!string.IsNullOrEmpty(str_CheckedDeviceIds))
                 {
                     // Split is called again on each pass and for each index, so the list is split
                     // twice per device.
