@@ -81,6 +81,22 @@ namespace Tests
             Assert.Equal(Yesterday, Convert.ToDateTime(Setting("SendMailAbsentLastRun")).Date);
         }
 
+        [Theory]
+        [InlineData("SendMailToAllEmployees", "SendMailAll", 55712, "Eva", "Ned")]
+        [InlineData("SendMailToAbsentees", "SendMailAbsent", 55714, "Joy", "Tom")]
+        public void EachDaysTeamFileHoldsThatDaysRows(string strMethod, string strSwitch, int intEmployeeId, string strEmployee, string strManager)
+        {
+            // The two days' files of one manager are written within the same second.
+            AddTeam(intEmployeeId, strEmployee, intEmployeeId + 1, strManager);
+            string strFirstDay = Yesterday.AddDays(-1).ToString("dd-MMM-yyyy");
+            using (var objServer = RunMailJob(strMethod, strSwitch + "=1, SendMailReportToAbsent=1, IsIncludeLastRunAutoMailer=0, IsIncludeCurrentDayInMailer=0, " + strSwitch + "LastRun='Last Run at " + Yesterday.AddDays(-2).ToString("yyyy-MM-dd") + "'", strSwitch + "=0, SendMailReportToAbsent=0"))
+            {
+                string[] arrFiles = objServer.To(strManager.ToLower() + "@example.com", 4).Where(m => m.Contains("Subject: Employee Attendance Summary")).OrderBy(m => m.Contains(MailDay)).Select(Attachment).ToArray();
+                Assert.Contains(Environment.NewLine + "E" + intEmployeeId + "," + strEmployee + "," + strFirstDay + ",", arrFiles[0]);
+                Assert.Contains(Environment.NewLine + "E" + intEmployeeId + "," + strEmployee + "," + MailDay + ",", arrFiles[1]);
+            }
+        }
+
         [Fact]
         public void LateEarlyMailGoesToTheEmployeeWhoCameLateOrLeftEarlyAndTheTeamFileToTheManager()
         {

@@ -346,10 +346,10 @@ namespace WindowsService1
                         }
 
 
-                        // The file name combines the current second with the manager id. The
-                        // OutPutFile folder must already exist, or WriteAllText throws
-                        // DirectoryNotFoundException.
-                        string AttachmentPath = System.AppDomain.CurrentDomain.BaseDirectory + "OutPutFile" + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + ReportingManagerId + ".csv";
+                        // The file name combines the current second with the manager id and the
+                        // attendance date. The OutPutFile folder must already exist, or WriteAllText
+                        // throws DirectoryNotFoundException.
+                        string AttachmentPath = System.AppDomain.CurrentDomain.BaseDirectory + "OutPutFile" + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + ReportingManagerId + "_" + fromDate.ToString("yyyyMMdd") + ".csv";
                         string memoAllEmpSignature = objMasterDetail.MemoAllEmpSignature.Replace("\n", "<br>");
 
                         // If a file with the same name already exists, it is not overwritten, and

@@ -374,12 +374,12 @@ namespace WindowsService1
                         try
                         {
                             string filepath = System.AppDomain.CurrentDomain.BaseDirectory + "OutPutFile";
-                            // The file name is unique per manager per second. If the file already
-                            // exists it is not rewritten, and the existing file is attached.
-                            // File.WriteAllText does not create the OutPutFile folder; if the
-                            // folder is missing, the error is logged and that manager gets no
+                            // The file name is unique per manager, attendance date and second. If
+                            // the file already exists it is not rewritten, and the existing file is
+                            // attached. File.WriteAllText does not create the OutPutFile folder; if
+                            // the folder is missing, the error is logged and that manager gets no
                             // mail.
-                            string sFilePath = filepath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + sReportingManagerId + ".csv";
+                            string sFilePath = filepath + "\\" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + sReportingManagerId + "_" + fromdate.ToString("yyyyMMdd") + ".csv";
 
                             string sSignature = objMasterDetail.MemoAllEmpSignature.Replace("\n", "<br>");
 
