@@ -17,6 +17,7 @@ CREATE TABLE PRoll_ActualEmployeeAdditionalEarning (
     SalaryMonthYear datetime
 );
 CREATE TABLE PRoll_ActualEmployeeAdvancePaymentDetails (
+    ActualEmployeeAdvancePaymentId int IDENTITY(1,1) PRIMARY KEY,
     AdvanceId int,
     AmountRecovered decimal(18,2),
     EmployeeId int,
@@ -184,6 +185,7 @@ CREATE TABLE Proll_EmpDeptWorkedDayWise (
     IsOverride bit
 );
 CREATE TABLE PRoll_EmployeeActualDeductionSalaryHeads (
+    ActualDeductionSalaryHeadId int IDENTITY(1,1) PRIMARY KEY,
     ActualDeductionAmount decimal(18,2),
     EmployeeId int,
     SalaryHeadAmount decimal(18,2),
@@ -191,6 +193,7 @@ CREATE TABLE PRoll_EmployeeActualDeductionSalaryHeads (
     SalaryMonthYear datetime
 );
 CREATE TABLE PRoll_EmployeeActualEarningSalaryHeads (
+    ActualEarningSalaryHeadId int IDENTITY(1,1) PRIMARY KEY,
     EmployeeId int,
     SalaryHeadAmount decimal(18,2),
     SalaryHeadId int,
@@ -619,6 +622,7 @@ CREATE TABLE PRoll_EmployeeNetEarnings (
     TotalDeduction decimal(18,2)
 );
 CREATE TABLE proll_EmployeeOpenComponentSalaryHeads (
+    EmployeeOpenComponentSalaryHeadsId int IDENTITY(1,1) PRIMARY KEY,
     ActualDeductionAmount decimal(18,2),
     EmployeeId int,
     IsPrerequisiteHead bit,

@@ -64,6 +64,9 @@ namespace TorroTec.DataAccessLayer
             #region Fill Data Table
             if (DatabaseGlobal.DatabaseType == "SQL Server")
             {
+                // With no filter the queries below take every employee.
+                if (string.IsNullOrWhiteSpace(FilterExpression))
+                    FilterExpression = AlterExpression = "1=1";
                 EmployeeNetEarningsFilterExpression = EmployeeNetEarningsFilterExpression.Replace("PRoll_EmployeeNetEarnings", "Cte_EmployeeNetEarnings");
                 gstrSQL = @"with cte_EmployeeDetails as (select * from employees where " + FilterExpression + "), Cte_EmployeeNetEarnings as (Select * from PRoll_EmployeeNetEarnings  where " + AlterExpression + @" and PayrollMonth=#" + SalaryMonthYear + @"#) " +
  ",Cte_EmployeeActualEarningSalaryHeads as (Select * from PRoll_EmployeeActualEarningSalaryHeads  where " + AlterExpression + @" and SalaryMonthYear=#" + SalaryMonthYear + @"#) " +
