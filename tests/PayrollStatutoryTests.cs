@@ -85,6 +85,18 @@ namespace Tests
             Assert.Equal("P9351|10988|10565|423", objIncluded["EmployeeCode"] + "|" + Convert.ToDecimal(objIncluded["TotalTaxDeducted"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthRawTax"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthEducationCess"]).ToString("0"));
         }
 
+        /// <summary>The month's tax computation keeps the tax deducted so far in the year (April's 13588, a twelfth of the year's 163051), not the year's PT.</summary>
+        [Fact]
+        public void TheTaxComputationKeepsTheTaxDeductedSoFarInTheYear()
+        {
+            AddEmployee(5071, 100000, "Male", false);
+            new OverrideManagement().AddOverridePayDays(5071, new DateTime(2032, 4, 1), 30);
+
+            TaxEveryMonth(() => Process("5071", "2032-04-01", true));
+
+            Assert.Equal("13588", Value("select TotalEmploymentTaxDeductedAsOf from PRoll_EmployeeTaxComputation where EmployeeId=5071"));
+        }
+
         [Fact]
         public void AnOverriddenMonthsTaxIsSplitIntoTaxAndTheYearsCess()
         {
