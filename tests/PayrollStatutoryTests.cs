@@ -97,6 +97,22 @@ namespace Tests
             Assert.Equal("13588", Value("select TotalEmploymentTaxDeductedAsOf from PRoll_EmployeeTaxComputation where EmployeeId=5071"));
         }
 
+        /// <summary>The CTC report of a month writes its amounts in English digits, in Hindi ones when the company asks.</summary>
+        [Fact]
+        public void TheCTCReportWritesItsAmountsInHindiDigitsOnlyWhenTheCompanyAsks()
+        {
+            AddEmployee(5052, 20000, "Male", false);
+            Execute("UPDATE Employees SET Designation='1' WHERE EmployeeId=5052");
+            new OverrideManagement().AddOverridePayDays(5052, new DateTime(2032, 5, 1), 30);
+            Process("5052", "2032-05-01", true);
+            Func<string> TotalEarning = () => new RepotManagement().EmployeeCTCReport("5052", "2032-05-01").Rows[0]["TotalEarning"].ToString();
+
+            Assert.Equal("20,000.00", TotalEarning());
+            Execute("UPDATE PRoll_MasterCompany SET IsShowHindi=1");
+            try { Assert.Equal("\u0968\u0966,\u0966\u0966\u0966.\u0966\u0966", TotalEarning()); }
+            finally { Execute("UPDATE PRoll_MasterCompany SET IsShowHindi=0"); }
+        }
+
         [Fact]
         public void AnOverriddenMonthsTaxIsSplitIntoTaxAndTheYearsCess()
         {

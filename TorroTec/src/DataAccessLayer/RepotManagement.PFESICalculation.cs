@@ -97,7 +97,7 @@ namespace TorroTec.DataAccessLayer
             MasterCompanyManagement objMasterCompanyManagement = new MasterCompanyManagement();
             // This flag is passed to every currency formatting call below, so it decides the
             // display language of all amounts in the row.
-            ShowEnglishData = objMasterCompanyManagement.GetIsShowHindi();
+            ShowEnglishData = !objMasterCompanyManagement.GetIsShowHindi();
             int EmployeeAge = 0;
             bool IsESINo = false;
             int ESIGroupId = 0, StateId = 0, Ismetro = 0, PTGroupId = 0, PFGroupId = 0;
