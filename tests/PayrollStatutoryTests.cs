@@ -113,6 +113,22 @@ namespace Tests
             finally { Execute("UPDATE PRoll_MasterCompany SET IsShowHindi=0"); }
         }
 
+        /// <summary>The CTC report of a month deducts an employee's voluntary PF (500 a month) with his PF (1800), and
+        /// lists the employer's PF (pension 1250 and the rest 550) apart.</summary>
+        [Fact]
+        public void TheCTCReportDeductsTheVoluntaryPFWithThePF()
+        {
+            AddEmployee(5051, 40000, "Male", false);
+            Execute("UPDATE Employees SET Designation='1' WHERE EmployeeId=5051");
+            Execute("INSERT INTO PRoll_EmployeesVolPF (EmployeeId, EmployeeVolPFId, EffectiveFrom, IsPFVolPercent, PFVolAmount, PFVolPercent, RecordStatus) VALUES (5051, 5051, '2032-04-01', 0, 500, 0, 1)");
+            new OverrideManagement().AddOverridePayDays(5051, new DateTime(2032, 5, 1), 30);
+            Process("5051", "2032-05-01", true);
+
+            DataRow objRow = new RepotManagement().EmployeeCTCReport("5051", "2032-05-01").Rows[0];
+
+            Assert.Equal("PF/PT/ESI/|2,300.00/200.00/0.00/|2,500.00|37,500.00|CPF/CESI|1,800.00/0.00|1,800.00", string.Join("|", new[] { "DeductionHeadName", "DeductionHeadAmount", "TotalDeduction", "TotalOnHand", "EarningBHeadName", "EarningBHeadAmount", "TotalEarningB" }.Select(c => objRow[c].ToString().Replace(Environment.NewLine, "/"))));
+        }
+
         [Fact]
         public void AnOverriddenMonthsTaxIsSplitIntoTaxAndTheYearsCess()
         {

@@ -234,7 +234,7 @@ namespace TorroTec.DataAccessLayer
                         // Only employees flagged IsPFNo get PF. For everyone else TotalPF,
                         // VoluntaryPF and TotalEmployeerCTCRW stay 0.
                         var tupal = CalculatePFAndVolPF(Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd"), employeeId, objSalaryStructureHeadsDataTable, PFGroupId, IsZeroPension_emp, EmployeeAge);
-                        TotalPF = tupal.Item1;
+                        TotalPF = tupal.Item1 + tupal.Item4;
                         VoluntaryPF = tupal.Item2;
                         TotalEmployeerCTCRW = tupal.Item3;
                     }
