@@ -45,7 +45,7 @@ CREATE TABLE AuditLogDetails (
 );
 
 -- The exemption caps of leave encashment and gratuity (EmployeeGratuityDisbrusmentManagement
--- .GetGratuityLeaveMaxAmountDetails reads the first row; none means no caps).
+-- .GetGratuityLeaveMaxAmountDetails reads the year's row; none means no caps).
 CREATE TABLE PRoll_GratuityLeaveMaxAmountDetails (
     FinancialYear int,
     MaxLeaveEncashmentExemptedAmount decimal(18,2),

@@ -366,15 +366,18 @@ namespace Tests
                 objManagement.GetEmployeeAdditionalEarnings(new DateTime(2043, 8, 1)).Select(e => e.EmployeeCode + "|" + e.EmployeeName + "|" + e.AdditionalEarningName + "|" + e.Amount.ToString("0")).OrderBy(s => s));
         }
 
-        /// <summary>The exemption caps of leave encashment and gratuity are read from their settings row.</summary>
+        /// <summary>The exemption caps of leave encashment and gratuity are read from the settings row of the year asked
+        /// for.</summary>
         [Fact]
         public void TheGratuityAndLeaveEncashmentExemptionCapsAreRead()
         {
+            Execute("INSERT INTO PRoll_GratuityLeaveMaxAmountDetails (FinancialYear, MaxLeaveEncashmentExemptedAmount, MaxGratuityExemptedAmount) VALUES (2031, 300000, 1000000)");
             Execute("INSERT INTO PRoll_GratuityLeaveMaxAmountDetails (FinancialYear, MaxLeaveEncashmentExemptedAmount, MaxGratuityExemptedAmount) VALUES (2032, 2500000, 2000000)");
             try
             {
-                GratuityLeaveMaxAmountDetails objCaps = new EmployeeGratuityDisbrusmentManagement().GetGratuityLeaveMaxAmountDetails(2032);
-                Assert.Equal("2032|2500000|2000000", objCaps.FinancialYear + "|" + objCaps.MaxLeaveEncashmentExemptedAmount.ToString("0") + "|" + objCaps.MaxGratuityExemptedAmount.ToString("0"));
+                Func<int, string> Caps = intYear => { GratuityLeaveMaxAmountDetails objCaps = new EmployeeGratuityDisbrusmentManagement().GetGratuityLeaveMaxAmountDetails(intYear); return objCaps.FinancialYear + "|" + objCaps.MaxLeaveEncashmentExemptedAmount.ToString("0") + "|" + objCaps.MaxGratuityExemptedAmount.ToString("0"); };
+                Assert.Equal("2032|2500000|2000000", Caps(2032));
+                Assert.Equal("2031|300000|1000000", Caps(2031));
             }
             finally { Execute("DELETE FROM PRoll_GratuityLeaveMaxAmountDetails"); }
         }

@@ -233,8 +233,7 @@ namespace TorroTec.DataAccessLayer
 
 
         /// <summary>
-        /// The FinancialYear argument is never placed in the query. The values returned always come
-        /// from whichever row the table yields first.
+        /// The limits of the given financial year; zero limits when the year has no row.
         /// </summary>
         public GratuityLeaveMaxAmountDetails GetGratuityLeaveMaxAmountDetails(int FinancialYear)
         {
@@ -246,11 +245,11 @@ namespace TorroTec.DataAccessLayer
 
                 string strQuery;
 
-                strQuery = " SELECT * FROM PRoll_GratuityLeaveMaxAmountDetails";
+                strQuery = " SELECT * FROM PRoll_GratuityLeaveMaxAmountDetails where FinancialYear=@p0";
 
-                DataTable dtblGratuityLeaveMaxAmountDetails = SmartOfficePayroll_ReturnDataTable(strQuery);
+                DataTable dtblGratuityLeaveMaxAmountDetails = SmartOfficePayroll_FillDataTableWithParameters(strQuery, "", FinancialYear);
 
-                // When the table is empty, the returned object keeps its default values, which are
+                // When the year has no row, the returned object keeps its default values, which are
                 // zero limits.
                 if (dtblGratuityLeaveMaxAmountDetails.Rows.Count > 0)
                 {
