@@ -129,6 +129,18 @@ namespace Tests
             Assert.Equal("PF/PT/ESI/|2,300.00/200.00/0.00/|2,500.00|37,500.00|CPF/CESI|1,800.00/0.00|1,800.00", string.Join("|", new[] { "DeductionHeadName", "DeductionHeadAmount", "TotalDeduction", "TotalOnHand", "EarningBHeadName", "EarningBHeadAmount", "TotalEarningB" }.Select(c => objRow[c].ToString().Replace(Environment.NewLine, "/"))));
         }
 
+        /// <summary>The Factories Act form of an employee not yet confirmed (no confirmation date stored) leaves that
+        /// date blank.</summary>
+        [Fact]
+        public void TheFactoriesActFormLeavesADateThatIsNotStoredBlank()
+        {
+            AddEmployee(5073, 20000, "Female", false);
+
+            DataRow objRow = new RepotManagement().FactoryAct("5073", "2032-05-01", "Works 5073", "Factories Act, 1948", "Maharashtra").Rows[0];
+
+            Assert.Equal("P5073|01-Jan-2030|01-Jan-1990|", string.Join("|", objRow["EmployeeCode"], objRow["DOJ"], objRow["DOB"], objRow["DOC"]));
+        }
+
         [Fact]
         public void AnOverriddenMonthsTaxIsSplitIntoTaxAndTheYearsCess()
         {

@@ -71,14 +71,15 @@ namespace TorroTec.DataAccessLayer
                     SmartOfficePayroll_FillDataTable(strsql, "", EmployeeTable, "");
 
                     // Age is counted in whole years from DOB to today, not to the salary month. So
-                    // a form regenerated later for the same month can show a different age.
-                    int EmployeeAge = CommonFunction.DateDiff_int(DateInterval.Year, Convert.ToDateTime(EmployeeTable.Rows[0]["DOB"]), System.DateTime.Now.Date);
+                    // a form regenerated later for the same month can show a different age. With no
+                    // DOB stored the age is 0.
+                    int EmployeeAge = EmployeeTable.Rows[0]["DOB"] == DBNull.Value ? 0 : CommonFunction.DateDiff_int(DateInterval.Year, Convert.ToDateTime(EmployeeTable.Rows[0]["DOB"]), System.DateTime.Now.Date);
                    
                     
                     // The argument order must match the column order added above, because
                     // DataRowCollection.Add assigns values by position. All dates use the
-                    // dd-MMM-yyyy format.
-                    FormTable.Rows.Add(EmployeeTable.Rows[0]["EmployeeName"], EmployeeTable.Rows[0]["EmployeeCode"], Convert.ToDateTime(SalaryMonthYear).ToString("dd-MMM-yyyy"), FactoryName, FactoryAct, State, Convert.ToDateTime(EmployeeTable.Rows[0]["DOJ"]).ToString("dd-MMM-yyyy"), Convert.ToDateTime(EmployeeTable.Rows[0]["DOB"]).ToString("dd-MMM-yyyy"), Convert.ToDateTime(EmployeeTable.Rows[0]["DOC"]).ToString("dd-MMM-yyyy"), EmployeeTable.Rows[0]["FatherName"], EmployeeTable.Rows[0]["ResidentialAddress"], EmployeeTable.Rows[0]["Gender"], EmployeeTable.Rows[0]["PFNo"], EmployeeTable.Rows[0]["ESINo"], EmployeeTable.Rows[0]["OfficialMobile"], CompanyName, EmployeeTable.Rows[0]["CompanyAddress"], CompanyName + " & " + EmployeeTable.Rows[0]["CompanyAddress"]?.ToString(), EmployeeAge, EmployeeTable.Rows[0]["Designation"], WomenCount, MenCount, TotalWorkers);
+                    // dd-MMM-yyyy format; a date that is not stored is left blank.
+                    FormTable.Rows.Add(EmployeeTable.Rows[0]["EmployeeName"], EmployeeTable.Rows[0]["EmployeeCode"], Convert.ToDateTime(SalaryMonthYear).ToString("dd-MMM-yyyy"), FactoryName, FactoryAct, State, (EmployeeTable.Rows[0]["DOJ"] == DBNull.Value ? "" : Convert.ToDateTime(EmployeeTable.Rows[0]["DOJ"]).ToString("dd-MMM-yyyy")), (EmployeeTable.Rows[0]["DOB"] == DBNull.Value ? "" : Convert.ToDateTime(EmployeeTable.Rows[0]["DOB"]).ToString("dd-MMM-yyyy")), (EmployeeTable.Rows[0]["DOC"] == DBNull.Value ? "" : Convert.ToDateTime(EmployeeTable.Rows[0]["DOC"]).ToString("dd-MMM-yyyy")), EmployeeTable.Rows[0]["FatherName"], EmployeeTable.Rows[0]["ResidentialAddress"], EmployeeTable.Rows[0]["Gender"], EmployeeTable.Rows[0]["PFNo"], EmployeeTable.Rows[0]["ESINo"], EmployeeTable.Rows[0]["OfficialMobile"], CompanyName, EmployeeTable.Rows[0]["CompanyAddress"], CompanyName + " & " + EmployeeTable.Rows[0]["CompanyAddress"]?.ToString(), EmployeeAge, EmployeeTable.Rows[0]["Designation"], WomenCount, MenCount, TotalWorkers);
                 }
             }
 
