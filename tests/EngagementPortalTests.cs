@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Threading;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -588,10 +587,10 @@ namespace Tests
         // The push service's address, answered by a listener on this machine instead.
         class PushService : IWebRequestCreate
         {
-            internal static int intPort;
+            internal static Uri objListener;
             public WebRequest Create(Uri objUri)
             {
-                return WebRequest.CreateDefault(new Uri("http://127.0.0.1:" + intPort + objUri.PathAndQuery));
+                return WebRequest.CreateDefault(new Uri(objListener, objUri.PathAndQuery));
             }
         }
 
@@ -602,31 +601,16 @@ namespace Tests
             int intOwnerId = Employee("Ravi");
             objSettingsDAL.eTime_ExecuteNonQueryWithParameters("update Employees set WebTokenId=@p0 where EmployeeId=@p1", "", "push-owner", intOwnerId);
             int intTicketId = objEmployeeDAL.Add_Onboarding_EmployeeHelpDeskTicket(new Onboarding_EmployeeHelpDeskTicket { EmployeeId = intOwnerId, HelpDeskCategoryId = HelpdeskCategory(intAgentId), IssueDescription = "VPN down" });
-            using (var objPushService = new HttpListener())
+            using (var objPushService = new ServiceTests.SmsGateway())
             {
-                PushService.intPort = ServiceTests.FreePort();
-                objPushService.Prefixes.Add("http://127.0.0.1:" + PushService.intPort + "/");
-                objPushService.Start();
+                PushService.objListener = new Uri(objPushService.Url);
                 WebRequest.RegisterPrefix("https://onesignal.com/", new PushService());
-                string strPushed = "";
-                var objServer = new Thread(() =>
-                {
-                    try
-                    {
-                        var objContext = objPushService.GetContext();
-                        strPushed = new StreamReader(objContext.Request.InputStream).ReadToEnd();
-                        objContext.Response.Close();
-                    }
-                    catch (HttpListenerException) { }
-                }) { IsBackground = true };
-                objServer.Start();
 
                 // HelpDesk.AddEdit: the agent, signed in on a browser of his own, answers the owner.
                 var objAgent = SignedIn<HelpDeskController>(intAgentId);
                 ((ESSEmployee)objAgent.Session["objESSEmployee"]).WebTokenId = "push-agent";
                 Assert.Equal(true, Answer(objAgent.AddEdit(new Onboarding_EmpHelpDeskTicketActivity { EmployeeHelpDeskTicketId = intTicketId, RecivEmployeeId = intOwnerId, Remarks = "Restart please" }), "Result"));
-                objServer.Join(5000);
-                Assert.Contains("\"include_player_ids\":[\"push-owner\"]", strPushed);
+                Assert.Contains("\"include_player_ids\":[\"push-owner\"]", objPushService.Bodies.Single());
             }
         }
 

@@ -246,13 +246,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query. It answers on a thread
-        /// of its own, so a busy thread pool never leaves the job's request waiting.
+        /// An SMS gateway on 127.0.0.1 that answers "OK" and keeps each request's path and query, and its body. It answers
+        /// on a thread of its own, so a busy thread pool never leaves the job's request waiting.
         /// </summary>
         internal sealed class SmsGateway : IDisposable
         {
             readonly System.Net.HttpListener objListener = new System.Net.HttpListener();
             public readonly List<string> Requests = new List<string>();
+            public readonly List<string> Bodies = new List<string>();
             public readonly string Url;
 
             public SmsGateway()
@@ -272,7 +273,11 @@ namespace Tests
                     try { objContext = objListener.GetContext(); } catch (Exception) { return; }
                     try
                     {
-                        lock (Requests) Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
+                        lock (Requests)
+                        {
+                            Requests.Add(Uri.UnescapeDataString(objContext.Request.Url.PathAndQuery));
+                            Bodies.Add(new System.IO.StreamReader(objContext.Request.InputStream).ReadToEnd());
+                        }
                         byte[] arrBody = System.Text.Encoding.ASCII.GetBytes("OK");
                         objContext.Response.OutputStream.Write(arrBody, 0, arrBody.Length);
                     }
