@@ -78,7 +78,6 @@ namespace SmartOfficePayroll.Controllers
                 if (ModelState.IsValid)
                 {
                     int EmployeeId = (Session["objESSEmployee"] as ESSEmployee).EmployeeId;
-                    string WebTokenId = objEmployeeDAL.eTime_ExecuteScalarStrWithParameters("select WebTokenId from Employees where EmployeeId=@p0", "", objOnboarding_EmpHelpDeskTicketActivity.RecivEmployeeId);
                     objOnboarding_EmpHelpDeskTicketActivity.EmployeeId = EmployeeId;
                     objOnboarding_EmpHelpDeskTicketActivity.EmployeeIds = EmployeeId + "," + objOnboarding_EmpHelpDeskTicketActivity.RecivEmployeeId;
 
@@ -87,6 +86,7 @@ namespace SmartOfficePayroll.Controllers
                         objEmployeeDAL.Add_Onboarding_EmpHelpDeskTicketActivity(objOnboarding_EmpHelpDeskTicketActivity);
                         myHub.Send();
 
+                        string WebTokenId = objEmployeeDAL.eTime_ExecuteScalarStrWithParameters("select WebTokenId from Employees where EmployeeId=@p0", "", objOnboarding_EmpHelpDeskTicketActivity.RecivEmployeeId);
                         SendPushNotification(WebTokenId, objOnboarding_EmpHelpDeskTicketActivity.Remarks);
                     }
                     else
