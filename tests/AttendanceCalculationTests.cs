@@ -227,6 +227,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AHolidayWorkedThatNoLongerGrantsCompOffIsTakenOutOfTheCompOffBalance()
+        {
+            AddCompOffCategory();
+            AddEmployee(6105, 6105);
+            Execute("UPDATE Employees SET CategoryId=6101 WHERE EmployeeId=6105");
+            Execute("INSERT INTO Holidays (CompanyId, HolidayGroupId, HolidayName, HolidayType, HolidayDate, RecordStatus, IsRestrictCompOffGrant) VALUES (0, 6105, 'Festival 6105', 'Mandatory', '2031-03-19', 1, 0)");
+            Punch(6105, "2031-03-16 09:00", "2031-03-16 15:00", "2031-03-19 09:00", "2031-03-19 15:00");
+            Calculate("2031-03-16", "2031-03-19", 6105);
+            Assert.Equal(2, new SettingsDAL().eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6105"));
+
+            // The holiday is then set to grant no comp off, and the days are calculated again.
+            Execute("UPDATE Holidays SET IsRestrictCompOffGrant=1 WHERE HolidayGroupId=6105");
+            Calculate("2031-03-16", "2031-03-19", 6105);
+
+            Assert.Equal(0, new SettingsDAL().eTime_ExecuteScalarInt("select count(*) from EmployeeCompOffAutoGrant where EmployeeId=6105 and CompOffGrantDate='2031-03-19'"));
+            Assert.Equal(1, new SettingsDAL().eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=2 and EmployeeId=6105"));
+        }
+
+        [Fact]
         public void AnImportedCompOffGrantIsAddedThenReplacedForTheSameDay()
         {
             AddEmployee(6103);

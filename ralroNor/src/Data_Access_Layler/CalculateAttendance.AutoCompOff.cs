@@ -108,8 +108,8 @@ namespace ralroNor.Data_Access_Layler
                         #region 
                         sSQL = "Delete from EmployeeCompOffRequest where EmployeeId=" + objAttendanceLogs.EmployeeId + " and WOP_HPDate=#" + objAttendanceLogs.ProcessAttDate + "#";
                         eTime_ExecuteNonQuery(sSQL, "");
-                        // With zero comp-off the old rows stay deleted and the balance is not
-                        // recalculated.
+                        // With zero comp-off the old rows stay deleted and no new ones are
+                        // inserted; the balance is recalculated either way.
                         if (objAttendanceLogs.CompOff > 0)
                         {
                             sSQL = "Insert into EmployeeCompOffAutoGrant(CompOffGrantDate,EmployeeId,EligibleCompOff) values('" + objAttendanceLogs.ProcessAttDate + "','" + objAttendanceLogs.EmployeeId + "','" + objAttendanceLogs.CompOff + "')";
@@ -118,6 +118,7 @@ namespace ralroNor.Data_Access_Layler
                             sSQL = "Insert into EmployeeCompOffRequest(EmployeeId,WOP_HPDate,Reason,Remarks,IsApproved,ApprovedBy,LastModifiedBy,IsLapse,IsLeaveTaken,IsApplied,LeaveTakenOn,LeaveLapseOn,LeaveStatus) values('" + objAttendanceLogs.EmployeeId + "','" + objAttendanceLogs.ProcessAttDate + "','AutoGrant Approved','',1,'','1900-01-01',0,0,0,'1900-01-01','1900-01-01','" + objAttendanceLogs.CompOff + "')";
 
                             eTime_ExecuteNonQuery(sSQL, "");
+                        }
 
                             #region Update Leave Balance
                             #region Check Available CompOff Balance
@@ -155,7 +156,6 @@ namespace ralroNor.Data_Access_Layler
                             }
                             eTime_ExecuteNonQuery(sSQL, "");
                             #endregion
-                        }
                         #endregion
 
                         #endregion
