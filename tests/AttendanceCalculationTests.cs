@@ -125,6 +125,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePreviousDayShiftOfAWeeklyOffIsTheShiftOfTheLastWorkingDayBeforeIt()
+        {
+            AddEmployee(9106);
+            Calculate("2031-03-08", "2031-03-09", 9106);
+
+            var objCalculateAttendance = new CalculateAttendance("2031-03-08 00:00:01", "2031-03-09 23:59:59", "1", "9106", "");
+            objCalculateAttendance.Employee_AttendanceLogsDetails = Table(9106);
+
+            // Sunday 9th is the weekly off (shift 1); Saturday 8th is a day of shift 901.
+            Assert.Equal(901, objCalculateAttendance.GetEmployeePreviousDayShift(9106, "2031-03-09"));
+        }
+
+        [Fact]
         public void ARangeFromTheFirstOfAMonthKeepsItsPunchesWhenThePreviousMonthHasNoneOfTheEmployee()
         {
             AddEmployee(9106);

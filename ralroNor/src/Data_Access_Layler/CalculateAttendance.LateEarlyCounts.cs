@@ -117,7 +117,8 @@ namespace ralroNor.Data_Access_Layler
         }
 
         /// <summary>
-        /// Gets the Employee Shift for the given day. Returns 3 if no record is found.
+        /// Gets the Employee Shift for the given day; for a day of shift 4 or lower, that of the
+        /// nearest earlier day with a higher shift. Returns 3 if no record is found.
         /// </summary>
         /// <param name="EmployeeId"></param>
         /// <param name="AttendanceDate"></param>
@@ -132,7 +133,7 @@ namespace ralroNor.Data_Access_Layler
                 ShiftId = Convert.ToInt32(dr[0]["ShiftId"]);
                 if (ShiftId <= 4)
                 {
-                    GetEmployeePreviousDayShift(EmployeeId, (Convert.ToDateTime(AttendanceDate).AddDays(-1)).ToString("yyyy-MM-dd"));
+                    ShiftId = GetEmployeePreviousDayShift(EmployeeId, (Convert.ToDateTime(AttendanceDate).AddDays(-1)).ToString("yyyy-MM-dd"));
                 }
             }
             return ShiftId;
