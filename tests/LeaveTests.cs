@@ -16,8 +16,8 @@ namespace Tests
     /// upkeep. Masters and people of their own (62xx): department 6201, shift 6201 09:00-18:00 in category 6201, device
     /// 6201, leave type 6201 (casual), employee 6201 with approvers 6202 and 6203, and one employee for each other test
     /// (6204-6212). Workflows of the leave test are on department 6201, those of the regularisation test on 6209.
-    /// The balance, count, credit and upload cases keep to employee ids 7601-7615 (an Employees row only for 7614, with leave
-    /// type 7614) and the month table AttendanceLogs_10_2037.
+    /// The balance, count, credit, upload and migration cases keep to employee ids 7601-7616 (an Employees row only for 7614,
+    /// with leave types 7614 and 7616) and the month table AttendanceLogs_10_2037.
     /// </summary>
     public class LeaveTests
     {
@@ -281,6 +281,16 @@ namespace Tests
             objEntry.Remarks = "Sick again";
             Assert.Contains("Success", objLeaveDAL.AssignEmployeeLeaveEntryUploadOnly(objEntry, ""));
             Assert.Equal("O'Brien|Doctor's note|Sick again", Db.eTime_ExecuteScalarStr("select group_concat(ApprovedBy || '|' || LeaveSubCategory || '|' || Remarks, ';') from EmployeeLeaveEntries where EmployeeId=7615"));
+        }
+
+        [Fact]
+        public void AMigratedLeaveOfAnEmployeeWithNoBalanceForItsYearIsAssignedFromTheYearlyLimit()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay, IsAllowNegativeBalance, YearlyLimit) VALUES (7616, 'CL76', 'Casual Leave', 'Casual Leave', 1, 'All', 0, 0, 0, 12)");
+            var objEntry = new EmployeeLeaveEntry { EmployeeIds = new ArrayList { "7616" }, EmployeeCodes = new ArrayList { "E7616" }, LeaveTypeId = 7616, LeaveStatus = "1", LeaveDuration = 1, LeaveDate = "2036-10-06", ToDate = "2036-10-06", IsApproved = 1, ApprovedBy = "admin", Remarks = "Migrated", LastModifiedBy = "admin", ApplicableSession = "All" };
+            Assert.Equal("Leave Assigned Successfully for Employee-E7616" + Environment.NewLine, new EmployeeLeaveEntryDAL().AssignEmployeeLeaveEntryForMigration(objEntry, ""));
+            Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from EmployeeLeaveEntries where EmployeeId=7616 and LeaveTypeId=7616"));
+            Assert.Equal(11, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=7616 and LeaveTypeId=7616 and LeaveYear=2036"));
         }
     }
 }

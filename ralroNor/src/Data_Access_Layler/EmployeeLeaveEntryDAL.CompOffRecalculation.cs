@@ -425,10 +425,7 @@ namespace ralroNor.Data_Access_Layler
                     strOpBalanceLeaves = Convert.ToString(eTime_ExecuteScalar(SQSqlQueryString1));
                     SQSqlQueryString1 = "Insert into   EmployeesLeavesBalance (EmployeeId,LeaveTypeId,LeaveBalance,LeaveYear)values('" + objEmployeeLeaveEntry.EmployeeId.ToString() + "','" + objEmployeeLeaveEntry.LeaveTypeId.ToString() + "','" + strOpBalanceLeaves + "'," + strLeaveYear + ")";
                     eTime_ExecuteNonQuery(SQSqlQueryString1);
-                    intCount = intCount + 1;
                 }
-                else
-                {
                     CheckEmployeeLeaveEntry(objEmployeeLeaveEntry);
                     SQSqlQueryString1 = "select LeaveBalance from EmployeesLeavesBalance where LeaveTypeId=" + objEmployeeLeaveEntry.LeaveTypeId.ToString() + " and EmployeeId=" + strEmployeeId + " and LeaveYear=" + strLeaveYear;
                     dblLeaveBalance = Convert.ToDouble(eTime_ExecuteScalar(SQSqlQueryString1));
@@ -450,7 +447,6 @@ namespace ralroNor.Data_Access_Layler
                         strResult = strResult + "No more leaves are available for this leave type for Employee-" + objEmployeeLeaveEntry.EmployeeCodes[intCount].ToString() + Environment.NewLine;
                     }
                     intCount = intCount + 1;
-                }
             }
             return strResult;
         }
