@@ -16,8 +16,8 @@ namespace Tests
     /// upkeep. Masters and people of their own (62xx): department 6201, shift 6201 09:00-18:00 in category 6201, device
     /// 6201, leave type 6201 (casual), employee 6201 with approvers 6202 and 6203, and one employee for each other test
     /// (6204-6212). Workflows of the leave test are on department 6201, those of the regularisation test on 6209.
-    /// The balance, count, credit, upload and migration cases keep to employee ids 7601-7616 (an Employees row only for 7614,
-    /// with leave types 7614 and 7616) and the month table AttendanceLogs_10_2037.
+    /// The balance, count, credit, upload and migration cases keep to employee ids 7601-7617 (an Employees row only for 7614
+    /// and 7617, with leave types 7614, 7616 and 7617) and the month table AttendanceLogs_10_2037.
     /// </summary>
     public class LeaveTests
     {
@@ -291,6 +291,16 @@ namespace Tests
             Assert.Equal("Leave Assigned Successfully for Employee-E7616" + Environment.NewLine, new EmployeeLeaveEntryDAL().AssignEmployeeLeaveEntryForMigration(objEntry, ""));
             Assert.Equal(1, Db.eTime_ExecuteScalarInt("select count(*) from EmployeeLeaveEntries where EmployeeId=7616 and LeaveTypeId=7616"));
             Assert.Equal(11, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=7616 and LeaveTypeId=7616 and LeaveYear=2036"));
+        }
+
+        [Fact]
+        public void TheEarnedLeaveUpdateCreatesTheBalanceOfAnEmployeeWhoHasNoneForTheYear()
+        {
+            AddEmployee(7617, "Employee 7617");
+            Db.eTime_ExecuteNonQuery("INSERT INTO LeaveTypes (LeaveTypeId, LeaveTypeCode, LeaveTypeName, FullLeaveName, RecordStatus, Gender, IsEarnedLeave, IsLossOfPay) VALUES (7617, 'EL76', 'Earned Leave', 'Earned Leave', 1, 'All', 1, 0)");
+            Db.eTime_ExecuteNonQuery("INSERT INTO EmployeeLeaveCreditHistory (EmployeeId, LeaveTypeId, CreditedDate, CreditedCycle, Credited, LeaveAllotYear) VALUES (7617, 7617, '2036-03-01', '2036-03-01', 4, 2036)");
+            new EmployeeLeaveEntryDAL().UpdateEarnedLeave("E7617", "2036");
+            Assert.Equal(4, Db.eTime_ExecuteScalarDouble("select LeaveBalance from EmployeesLeavesBalance where EmployeeId=7617 and LeaveTypeId=7617 and LeaveYear=2036"));
         }
     }
 }

@@ -225,7 +225,7 @@ namespace ralroNor.Data_Access_Layler
                             BalanceLeaves = 0;
                         }
                         sql = "Select count(*) from EmployeesLeavesBalance  where LeaveTypeId=" + strLeaveTypeId + " and EmployeeId=" + strEmployeeId + " and LeaveYear=" + year;
-                        if (eTime_ExecuteScalarInt(sql) > 1)
+                        if (eTime_ExecuteScalarInt(sql) != 1)
                         {
                             sql = "Delete from EmployeesLeavesBalance  where LeaveTypeId=" + strLeaveTypeId + " and EmployeeId=" + strEmployeeId + " and LeaveYear=" + year; eTime_ExecuteNonQuery(sql);
                             sql = "insert into EmployeesLeavesBalance(EmployeeId,LeaveTypeId,LeaveBalance,LeaveYear) values(" + strEmployeeId + "," + strLeaveTypeId + "," + BalanceLeaves.ToString() + "," + year + ")"; eTime_ExecuteNonQuery(sql);
