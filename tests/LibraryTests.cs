@@ -346,6 +346,27 @@ namespace Tests
             }
         }
 
+        // The report-to, mail-all, reset-command and wedding anniversary mail settings are saved with an FTP password as
+        // without one. The row is put back afterwards.
+        [Fact]
+        public void DataCollectorMailAndResetSettingsAreSavedWithAnFTPPassword()
+        {
+            DataTable dtSaved = Db.eTime_ReturnDataTable("select * from DataCollectorService");
+            try
+            {
+                Db.SaveDataCollectorServiceDetails(new DataCollectorService { FTPPassword = "secret", IsSendOfflineDeviceMail = "0", SendMailReportToLate = 1, SendMailReportToAbsent = 1, SendMailAll = 1, SendMailAllSchedule = "07:30",
+                    IsResetCommand = 1, ResetCommandScheduleTime = "02:00", SendWeddingAnniversaryMail = 1, WeddingAnniversaryMailBCC = "Manager" });
+                DataCollectorService objService = Db.GetDataCollectorServiceDetails();
+                Assert.Equal("1|1|1|07:30|1|02:00|1|Manager", string.Join("|", objService.SendMailReportToLate, objService.SendMailReportToAbsent, objService.SendMailAll, objService.SendMailAllSchedule,
+                    objService.IsResetCommand, objService.ResetCommandScheduleTime, objService.SendWeddingAnniversaryMail, objService.WeddingAnniversaryMailBCC));
+            }
+            finally
+            {
+                Db.eTime_ExecuteNonQuery("delete from DataCollectorService");
+                Db.eTime_InsertWithParameters("DataCollectorService", new Hashtable(dtSaved.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dtSaved.Rows[0][c])));
+            }
+        }
+
         // The API settings: a quote in the body or a header value is kept as typed. The columns are put back afterwards.
         [Fact]
         public void APISettingsWithAQuoteAreSavedAsTyped()
