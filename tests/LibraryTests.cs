@@ -211,6 +211,17 @@ namespace Tests
             Assert.Equal("Pending", objCommand["Status"]);
         }
 
+        // A card number with an odd count of hex digits (19088743 is "1234567") is sent with its leading byte "01", in
+        // the visitor upload and in the device user sync alike.
+        [Fact]
+        public void ACardNumberWithAnOddCountOfHexDigitsKeepsItsBytes()
+        {
+            string strVisitorCard = "", strUserCard = "";
+            new VisitorCardUploadDAL().ConvertToHex(19088743, ref strVisitorCard);
+            new DeviceManagementOperationDAL().ConvertToHex(19088743, ref strUserCard);
+            Assert.Equal("[6745230100]|[6745230100]", strVisitorCard + "|" + strUserCard);
+        }
+
         [Fact]
         public void ARatingScaleIsAddedRefusedUnderTheSameNameAndEdited()
         {

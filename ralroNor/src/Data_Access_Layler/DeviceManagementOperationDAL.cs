@@ -1162,18 +1162,18 @@ namespace ralroNor.Data_Access_Layler {
         /// <summary>
         /// Turns a decimal card number into byte-reversed hex, padded to 10 characters and wrapped
         /// in brackets. Example: 1234567 is hex "12d687". The pairs reversed give "87d612", padded
-        /// to "87d6120000", and the result is "[87d6120000]".
+        /// to "87d6120000", and the result is "[87d6120000]". An odd digit count gets a leading
+        /// zero first: "12345" is "012345", which becomes "452301" and then "4523010000".
         /// </summary>
         public void ConvertToHex(long strDec, ref string strHex) {
             strHex = strDec.ToString("x");
+            if (strHex.Length % 2 == 1)
+                strHex = "0" + strHex;
             var strRevHex = "";
             var chrarr = strHex.ToCharArray();
             // The loop walks from the last character back two at a time and emits each pair in its
             // original order, so only the byte order is reversed.
             for (var i = chrarr.Length - 1; i <= chrarr.Length - 1 & i > -1; i = i - 2) {
-                // With an odd digit count, the final step has i = 0. Reading chrarr[-1] throws and
-                // is swallowed, so the leading nibble is emitted alone. Example: "12345" becomes
-                // "45231" and then "4523100000".
                 try {
                     strRevHex += chrarr[i - 1];
                 }

@@ -185,14 +185,15 @@ namespace ralroNor.Data_Access_Layler
         {
             // Lower-case hex digits are taken two at a time from the end, so the byte order is
             // reversed. Example: 1193046 is "123456", which becomes "563412" and is padded with
-            // zeros to "[5634120000]".
+            // zeros to "[5634120000]". An odd digit count gets a leading zero first, so each byte
+            // keeps both its digits: "abc" is "0abc", which becomes "bc0a".
             strHex = strDec.ToString("x");
+            if (strHex.Length % 2 == 1)
+                strHex = "0" + strHex;
             string reversedStr = "";
             char[] charString = strHex.ToCharArray();
 
-            // The loop walks down in steps of two. When the digit count is odd, the last pass has
-            // i = 0, so i - 1 is out of range and the catch swallows it, leaving the lone leading
-            // digit as the final byte. Example: "abc" gives "bc" then "a", which is "bca".
+            // The loop walks down in steps of two, each pass adding one byte's two digits.
             for (int i = charString.Length - 1; i <= charString.Length - 1 & i > -1; i += -2)
             {
                 try
