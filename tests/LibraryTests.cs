@@ -710,6 +710,22 @@ namespace Tests
             Assert.Equal("30|25|1,2", objSettings.LateDuration1Max + "|" + objSettings.LateDuration1DeductionPer + "|" + objSettings.SalaryHeadIds);
         }
 
+        // With no device settings row the defaults are read. The row is put back afterwards.
+        [Fact]
+        public void NoDeviceSettingsRowGivesTheDefaults()
+        {
+            DataTable dtSaved = Db.eTime_ReturnDataTable("select * from DeviceSettings");
+            try
+            {
+                Db.eTime_ExecuteNonQuery("delete from DeviceSettings");
+                Assert.Equal(0, Db.GetDeviceSettingsDetails().DownloadInterval);
+            }
+            finally
+            {
+                Db.eTime_InsertWithParameters("DeviceSettings", new Hashtable(dtSaved.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dtSaved.Rows[0][c])));
+            }
+        }
+
         [Fact]
         public void TheCloudSubscriptionCountsTheActiveEmployeesAndBillsAtLeastOne()
         {

@@ -676,13 +676,13 @@ namespace ralroNor.Data_Access_Layler
             if (dt.Rows.Count > 0)
             {
                 objDeviceSettings.IsAutoDownLoading = Convert.ToInt16(dt.Rows[0]["IsAutoDownLoading"]);
-            }
-            objDeviceSettings.IsAutoClearLogs = Convert.ToInt16(dt.Rows[0]["IsAutoClearLogs"]);
-            objDeviceSettings.IsParallelDatabaseDownload = dt.Rows[0]["IsParallelDatabaseDownload"] == DBNull.Value ? 0 : Convert.ToInt16(dt.Rows[0]["IsParallelDatabaseDownload"]);
-            objDeviceSettings.IsDownLoadingFromBegining = Convert.ToInt16(dt.Rows[0]["IsDownLoadingFromBegining"]);
-            objDeviceSettings.DownloadInterval = Convert.ToInt16(dt.Rows[0]["DownloadInterval"]);
+                objDeviceSettings.IsAutoClearLogs = Convert.ToInt16(dt.Rows[0]["IsAutoClearLogs"]);
+                objDeviceSettings.IsParallelDatabaseDownload = dt.Rows[0]["IsParallelDatabaseDownload"] == DBNull.Value ? 0 : Convert.ToInt16(dt.Rows[0]["IsParallelDatabaseDownload"]);
+                objDeviceSettings.IsDownLoadingFromBegining = Convert.ToInt16(dt.Rows[0]["IsDownLoadingFromBegining"]);
+                objDeviceSettings.DownloadInterval = Convert.ToInt16(dt.Rows[0]["DownloadInterval"]);
 
-            objDeviceSettings.CheckedDeviceIds = dt.Rows[0]["CheckedDeviceIds"].ToString();
+                objDeviceSettings.CheckedDeviceIds = dt.Rows[0]["CheckedDeviceIds"].ToString();
+            }
             dt.Dispose();
             return objDeviceSettings;
         }
