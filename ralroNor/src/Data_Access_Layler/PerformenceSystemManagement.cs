@@ -1379,8 +1379,8 @@ namespace ralroNor.Data_Access_Layler
                         objPerform_EmployeesPerformReview.Point8Scale = dr["Point8Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point8Scale"]);
                         objPerform_EmployeesPerformReview.Point9Scale = dr["Point9Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point9Scale"]);
                         objPerform_EmployeesPerformReview.Point10Scale = dr["Point10Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point10Scale"]);
-                        objPerform_EmployeesPerformReview.GivenStarRating = Convert.ToInt16(dr["GivenStarRating"]);
-                        objPerform_EmployeesPerformReview.TotalStarNumber = Convert.ToInt16(dr["TotalStarNumber"]);
+                        objPerform_EmployeesPerformReview.GivenStarRating = dr["GivenStarRating"] != DBNull.Value ? Convert.ToInt16(dr["GivenStarRating"]) : 0;
+                        objPerform_EmployeesPerformReview.TotalStarNumber = dr["TotalStarNumber"] != DBNull.Value ? Convert.ToInt16(dr["TotalStarNumber"]) : 0;
                         objPerform_EmployeesPerformReview.Description = dr["Description"] == DBNull.Value ? "" : Convert.ToString(dr["Description"]);
                         objPerform_EmployeesPerformReview.FullFileName = dr["FullFileName"] == DBNull.Value ? "" : Convert.ToString(dr["FullFileName"]);
                         objPerform_EmployeesPerformReview.EmployeesPerformReviewId = dr["EmployeesPerformReviewId"] != DBNull.Value ? Convert.ToInt16(dr["EmployeesPerformReviewId"]) : 0;
@@ -1433,8 +1433,8 @@ namespace ralroNor.Data_Access_Layler
                         objPerform_EmployeesPerformReview.Point8Scale = dr["Point8Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point8Scale"]);
                         objPerform_EmployeesPerformReview.Point9Scale = dr["Point9Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point9Scale"]);
                         objPerform_EmployeesPerformReview.Point10Scale = dr["Point10Scale"] == DBNull.Value ? "" : Convert.ToString(dr["Point10Scale"]);
-                        objPerform_EmployeesPerformReview.GivenStarRating = Convert.ToInt16(dr["GivenStarRating"]);
-                        objPerform_EmployeesPerformReview.TotalStarNumber = Convert.ToInt16(dr["TotalStarNumber"]);
+                        objPerform_EmployeesPerformReview.GivenStarRating = dr["GivenStarRating"] != DBNull.Value ? Convert.ToInt16(dr["GivenStarRating"]) : 0;
+                        objPerform_EmployeesPerformReview.TotalStarNumber = dr["TotalStarNumber"] != DBNull.Value ? Convert.ToInt16(dr["TotalStarNumber"]) : 0;
                         objPerform_EmployeesPerformReview.Description = dr["Description"] == DBNull.Value ? "" : Convert.ToString(dr["Description"]);
                         objPerform_EmployeesPerformReview.FullFileName = dr["FullFileName"] == DBNull.Value ? "" : Convert.ToString(dr["FullFileName"]);
                         objPerform_EmployeesPerformReview.EmployeesPerformReviewId = dr["EmployeesPerformReviewId"] != DBNull.Value ? Convert.ToInt16(dr["EmployeesPerformReviewId"]) : 0;
