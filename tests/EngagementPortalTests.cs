@@ -440,6 +440,14 @@ namespace Tests
             Assert.Equal(2, Scalar("select count(*) from Perform_EmployeesPerformReview where MainEmployeeId=@p0 and EmployeeId=@p1 and ParticipantType='PeerEmployee'", intEmployeeId, intPeerId));
         }
 
+        [Theory]
+        [InlineData("2030-02-01", 2029)]
+        [InlineData("2030-06-01", 2030)]
+        public void TheFinancialYearOfAPayrollMonthIsTheOneItFallsIn(string strPayrollMonth, int intExpected)
+        {
+            Assert.Equal(intExpected, new PerformenceSystemManagement().GetFinancialYearBeginDate(strPayrollMonth));
+        }
+
         #endregion
 
         #region OKRs

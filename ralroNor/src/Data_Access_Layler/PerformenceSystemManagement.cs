@@ -1090,11 +1090,11 @@ namespace ralroNor.Data_Access_Layler
         {
             if (Convert.ToDateTime(PayrollMonth).Month <= 3)
             {
-                return DateTime.Now.Year - 1;
+                return Convert.ToDateTime(PayrollMonth).Year - 1;
             }
             else
             {
-                return DateTime.Now.Year;
+                return Convert.ToDateTime(PayrollMonth).Year;
             }
         }
         public List<Perform_ParticipantType> GetEmployeeReviewFormWithParticipantRating(string EmployeeId, string ReviewFormId, string ReviewPeroidFromDate)
