@@ -146,6 +146,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheEmployeeDetailsExcelGivesTheTimingsAndHoursOfTheEmployeesOwnShift()
+        {
+            // Employee 9610 works the report shift 961 (09:00-18:00, no break); Generate Excel for his code alone.
+            AddEmployee(9610);
+            Execute("INSERT INTO EmployeeShift (EmployeeId, ShiftId, ShiftDate, ToDate, IsApproved) VALUES (9610, 961, '2030-06-01', '2030-06-30', 1)");
+
+            var objSite = WebFormsSite.SignIn();
+            objSite.Get("Reports/EmployeeDetailsReport.aspx");
+            string strCsv = objSite.Post("Reports/EmployeeDetailsReport.aspx", "chk_FilterEmployee", "on", "txt_EmployeeCode", "E9610", "chk_IsExcat", "on", "drp_Category", "0", "drp_Designation", "0", "drp_Location", "0", "drp_EmploymentType", "0",
+                "drp_Status", "Working", "btn_GenerateExcel", "Generate Excel");
+
+            // Work timing from, to, break hours, total hours, working days a week (weekly off on Sunday), rest day
+            Assert.Contains(",09,18,0,9,6,Sunday,", strCsv.Split('\n').Single(l => l.Contains("E9610")));
+        }
+
+        [Fact]
         public void TheCanteenReportCountsEachEmployeesMealsByTheMenusWorkCode()
         {
             AddEmployee(9604);

@@ -497,9 +497,9 @@ public partial class Reports_EmployeeDetailsReport : System.Web.UI.Page
 
             EmployeeShiftDAL objshift = new EmployeeShiftDAL();
 
-            objshift.GetEmployeeShiftDetailsByEmployeeId(Convert.ToInt64(dr["EmployeeId"]));
+            int EmployeeShiftId = objshift.GetEmployeeShiftDetailsByEmployeeId(Convert.ToInt64(dr["EmployeeId"])).ShiftId;
             ShiftDAL objShifts = new ShiftDAL();
-            ralroNor.ClassObj.Shift objshiftdetails = objShifts.GetShiftDetails(5);
+            ralroNor.ClassObj.Shift objshiftdetails = objShifts.GetShiftDetails(EmployeeShiftId > 4 ? EmployeeShiftId : 5);
             String WorkingTimingFrom = objshiftdetails.BeginTime.Split(':')[0];
             String WorkTimingTo = objshiftdetails.EndTime.Split(':')[0];
 
