@@ -471,6 +471,23 @@ namespace Tests
             Assert.Equal(8, Db.eTime_ExecuteScalarDouble("select MonBurnHours1 from HRMS_EmployeeTimeSheet where EmployeeId=8801 and EmployeeTimeSheetId=" + intSheetId));
         }
 
+        [Fact]
+        public void ASheetOfAnEarlierWeekIsEditedWithTheProjectsAndTasksOfItsOwnWeek()
+        {
+            // A project and task that run in May 2034 only, and the manager's sheet of its first week.
+            Db.eTime_ExecuteNonQuery("INSERT INTO HRMS_Project (ProjectId, ClientId, ProjectCode, ProjectName, ProjectStartDate, ProjectEndDate, ProjectStatus) VALUES (8803, 0, 'P8803', 'May audit', '2034-05-01', '2034-05-31', 'Active')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO HRMS_ProjectTask (ProjectTaskId, ProjectId, TaskName, TaskStartDate, TaskEndDate) VALUES (8803, 8803, 'Fieldwork', '2034-05-01', '2034-05-31')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO HRMS_EmployeeProject (EmployeeId, ProjectId) VALUES (8801, 8803)");
+            var objController = SignedIn<HRMS_ProjectController>(8801);
+            var objWeek = new HRMS_EmployeeTimeSheet { TimeSheetStartDate = new DateTime(2034, 5, 7), TimeSheetEndDate = new DateTime(2034, 5, 13), MonProjectId1 = 8803, MonProjectTaskId1 = 8803, MonBurnHours1 = 5 };
+            Assert.Equal("TimeSheet Saved Successfully.", ((JsonResult)objController.SaveEmployeeTimeSheet(objWeek)).Data);
+            int intSheetId = Db.eTime_ExecuteScalarInt("select max(EmployeeTimeSheetId) from HRMS_EmployeeTimeSheet where EmployeeId=8801");
+
+            var objEdit = (PartialViewResult)objController.EditEmployeeTimeSheet(intSheetId);
+            Assert.Equal(new[] { "P8803 - May audit" }, ((List<SelectListItem>)objEdit.ViewBag.HRMS_Project).Select(i => i.Text));
+            Assert.Equal(new[] { "Fieldwork" }, ((List<SelectListItem>)objEdit.ViewBag.HRMS_ProjectTask).Select(i => i.Text));
+        }
+
         /// <summary>
         /// A test of the managers' mails: they go to an SMTP server of the test's own and carry approve and decline links
         /// to the portal's address.

@@ -835,7 +835,6 @@ namespace SmartOfficePayroll.Controllers
             }
             DateTime StartDate = obj.TimeSheetStartDate;
             DateTime EndDate = obj.TimeSheetEndDate;
-            CommonFunction.GetCurrentWeekStartEndDate(ref StartDate, ref EndDate);
             List<SelectListItem> EmployeeProjectList = objHRMS_ProjectDAL.GetEmployeeProjectList(objESSEmployee.EmployeeId, StartDate, EndDate);
             List<SelectListItem> ProjectTaskList = new List<SelectListItem>();
             if (EmployeeProjectList.Count > 0)
