@@ -488,6 +488,18 @@ namespace Tests
             Assert.Equal(new[] { "Fieldwork" }, ((List<SelectListItem>)objEdit.ViewBag.HRMS_ProjectTask).Select(i => i.Text));
         }
 
+        [Fact]
+        public void TheProjectsOfARangeThatIsNotASundayToSaturdayWeekAreRefused()
+        {
+            Db.eTime_ExecuteNonQuery("INSERT INTO HRMS_Project (ProjectId, ClientId, ProjectCode, ProjectName, ProjectStartDate, ProjectEndDate, ProjectStatus) VALUES (8804, 0, 'P8804', 'June audit', '2034-06-01', '2034-06-30', 'Active')");
+            Db.eTime_ExecuteNonQuery("INSERT INTO HRMS_EmployeeProject (EmployeeId, ProjectId) VALUES (8801, 8804)");
+            var objController = SignedIn<HRMS_ProjectController>(8801);
+
+            Assert.Equal(true, Answer(objController.LoadProjects(new DateTime(2034, 6, 4), new DateTime(2034, 6, 10)), "success"));
+            // From a Sunday to the Monday after the next: nine days, not a week.
+            Assert.Equal(false, Answer(objController.LoadProjects(new DateTime(2034, 6, 4), new DateTime(2034, 6, 12)), "success"));
+        }
+
         /// <summary>
         /// A test of the managers' mails: they go to an SMTP server of the test's own and carry approve and decline links
         /// to the portal's address.

@@ -1069,7 +1069,7 @@ namespace SmartOfficePayroll.Controllers
             {
                 return Json(new { success = false, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
             }
-            if ((FromDate.DayOfWeek != DayOfWeek.Sunday) && (ToDate.DayOfWeek != DayOfWeek.Saturday) && (CommonFunction.GetLeaveDays(FromDate.ToString("yyyy-MM-dd"), ToDate.ToString("yyyy-MM-dd"), "1") != 7))
+            if ((FromDate.DayOfWeek != DayOfWeek.Sunday) || (ToDate.DayOfWeek != DayOfWeek.Saturday) || (CommonFunction.GetLeaveDays(FromDate.ToString("yyyy-MM-dd"), ToDate.ToString("yyyy-MM-dd"), "1") != 7))
             {
                 return Json(new { success = false, EmployeeProjectList = result }, JsonRequestBehavior.AllowGet);
             }
