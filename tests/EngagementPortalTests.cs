@@ -377,6 +377,31 @@ namespace Tests
                 .objEmployeePerformence_ParticipantList.Single(p => p.ParticipantType == "Self").IsReviewDone);
         }
 
+        [Fact]
+        public void TheReviewFormGivesEachParticipantOneRatingPerCompetencyEvenWhereHeGaveNone()
+        {
+            int intManagerId = Employee("Asha");
+            int intReporteeId = Employee("Ravi", intManagerId);
+            int intReviewFormId = ReviewForm();
+            var objPerformenceManagement = new PerformenceManagement();
+            // Goal 1 is of competency Delivery, goal 2 of Quality; the employee rates goal 2 alone (5 stars x 0.8).
+            ManagerGoalSettings objGoals = Goals(intReviewFormId, intReporteeId, 6, 4);
+            objGoals.GoalSettingsList[1].CompetencyRepositaryId = Insert("Insert into Perform_CompetencyRepositary(CompetencyName) values('Quality')", "Perform_CompetencyRepositary.CompetencyRepositaryId");
+            objPerformenceManagement.AddManagerGoal(objGoals);
+            var lstSelf = objPerformenceManagement.GetEmployeeReviewFormWithParticipantRating(intReporteeId.ToString(), intReporteeId.ToString(), intReviewFormId.ToString(), "2026-10-01", "0")
+                .Single(p => p.ParticipantType == "Self").objListPerform_EmployeesPerformReview;
+            lstSelf[1].GivenStarRating = 5;
+            objPerformenceManagement.SaveEmployeeOrManagerReviewForm(lstSelf);
+
+            var objResult = (SmartOfficePayroll.Models.Perform_EmployeeReviewFinalResult)PerformenceController(intReporteeId).ViewEmployeeReviewForm(intReporteeId.ToString(), intReviewFormId.ToString(), "2026-10-01").Model;
+            var objSelf = objResult.objListPerform_ParticipantType.Single(p => p.ParticipantType == "Self");
+            Assert.Equal(new[] { "Delivery 0", "Quality 4" }, objResult.ComptencyRepositoryArray.Zip(objSelf.OverallCompetencyWeightage, (c, r) => c + " " + r.ToString("0.##")).OrderBy(s => s));
+            // The manager's view of the same review.
+            objResult = (SmartOfficePayroll.Models.Perform_EmployeeReviewFinalResult)PerformenceController(intManagerId, intReporteeId).ViewManagerReviewForm(intReporteeId.ToString(), intReviewFormId.ToString(), "2026-10-01", intReporteeId.ToString()).Model;
+            objSelf = objResult.objListPerform_ParticipantType.Single(p => p.ParticipantType == "Self");
+            Assert.Equal(new[] { "Delivery 0", "Quality 4" }, objResult.ComptencyRepositoryArray.Zip(objSelf.OverallCompetencyWeightage, (c, r) => c + " " + r.ToString("0.##")).OrderBy(s => s));
+        }
+
         [Theory]
         [InlineData(true, 3.6)]   // the form counts the employee's own rating: 3 stars x 1.2
         [InlineData(false, 0)]    // it does not: the stars are kept, the rating stays 0

@@ -171,9 +171,9 @@ namespace SmartOfficePayroll.Controllers
                                 SelfOverallCompetencyWeightage += EmployeesOverallCompetencyWeightage;
                                 SelfCount++;
                             }
-
-                            objInnerPerform_ParticipantType.OverallCompetencyWeightage.Add(EmployeesOverallCompetencyWeightage);
                         }
+
+                        objInnerPerform_ParticipantType.OverallCompetencyWeightage.Add(EmployeesOverallCompetencyWeightage);
 
                         //	Avrage Rating                      Direct Reportees Rating                    Managers Rating		
                         AvrageOverallCompetencyWeightage = (SelfCount == 0 ? 0 : SelfOverallCompetencyWeightage / SelfCount) +
@@ -361,9 +361,9 @@ namespace SmartOfficePayroll.Controllers
                                 SelfOverallCompetencyWeightage += EmployeesOverallCompetencyWeightage;
                                 SelfCount++;
                             }
-
-                            objInnerPerform_ParticipantType.OverallCompetencyWeightage.Add(EmployeesOverallCompetencyWeightage);
                         }
+
+                        objInnerPerform_ParticipantType.OverallCompetencyWeightage.Add(EmployeesOverallCompetencyWeightage);
                     }
 
                     //	Avrage Rating                      Direct Reportees Rating                    Managers Rating		
