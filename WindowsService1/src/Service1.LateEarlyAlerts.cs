@@ -265,7 +265,7 @@ namespace WindowsService1
                         messageBody = objSMTPMasterSetting.MemoLateEarlyText + System.Environment.NewLine + strBindCondition1;
 
                         string sub=objSMTPMasterSetting.MemoLateEarlySubject.Replace("$$EmployeeCode$$", EmployeeCode).Replace("$$EmployeeName$$", EmployeeName).Replace("$$AttendanceDate$$",startDate.ToString("dd-MMM-yyyy"));
-                        // The text used as the signature is read from MemoAllEmpSubject. Its
+                        // The text used as the signature is read from MemoAllEmpSignature. Its
                         // newlines become <br> because the body is sent as HTML.
                         var MemoAllEmpSignatureString = objSMTPMasterSetting.MemoAllEmpSignature.Replace("\n", "<br>");
                         messageBody += System.Environment.NewLine + MemoAllEmpSignatureString;
