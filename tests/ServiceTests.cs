@@ -92,6 +92,30 @@ namespace Tests
             Assert.Contains("00035501,Client meeting", File.ReadAllLines(Path.Combine(strExportFolder, "WC" + Yesterday.ToString("yyyyMMdd") + ".txt")));
         }
 
+        [Fact]
+        public void ASingleFileExportNamedByHourAndMinuteHoldsEachDaysPunchesOnce()
+        {
+            string strExportFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "export356");
+            if (Directory.Exists(strExportFolder)) Directory.Delete(strExportFolder, true);
+            Directory.CreateDirectory(strExportFolder);
+            string strDayBefore = Yesterday.AddDays(-1).ToString("yyyy-MM-dd");
+            try
+            {
+                // Two days of punches exported into one file, the collector's file name format holding "HH mm".
+                DownloadAndExport("DataField1='EmployeeCodeInDevice', DataField1Format='8', DataField2='LogDate', DataField2Format='yyyyMMddHHmm', FieldSeparator='Comma', FileNameFormat='ATT', IsPrefix=0, FileExtension='txt'",
+                    "IsFTPUpload=0, ExportDevicelogsPath=@p0, FileNameFormat='yyyyMMdd HH mm', IsMakeSinglefile=1, SinglefileDeviceLogs_FileName='punches_{CurrentDateTime}', DaysBeforeExportFile=1", new object[] { strExportFolder },
+                    "127.0.0.36", "PUNCH|35601|" + strDayBefore + " 09:00:00|1|0|0", "PUNCH|35601|" + Day + " 09:00:00|1|0|0");
+            }
+            finally
+            {
+                Execute("update DataCollectorService set FileNameFormat=null, IsMakeSinglefile=0, SinglefileDeviceLogs_FileName=null");
+            }
+
+            string[][] arrFiles = Directory.GetFiles(strExportFolder).Select(f => File.ReadAllLines(f).Where(l => l.StartsWith("00035601,")).ToArray()).Where(a => a.Length > 0).ToArray();
+            Assert.NotEmpty(arrFiles);
+            Assert.All(arrFiles, a => Assert.Equal(new[] { "00035601," + strDayBefore.Replace("-", "") + "0900", "00035601," + Day.Replace("-", "") + "0900" }, a));
+        }
+
         [Theory]
         [InlineData(1, 0)]
         [InlineData(0, 1)]

@@ -1280,16 +1280,24 @@ namespace WindowsService1
                         {
                             // Both branches append to the file, and File.AppendAllText creates it
                             // if it is absent. singlefilecreated only records that a file has been
-                            // started. This branch writes whether or not ismakesinglefile is set.
+                            // started. In single-file mode nothing is appended here, as the text
+                            // holds the earlier days too, and the combined file is written once
+                            // after the loop.
                             if (singlefilecreated)
                             {
                                 FilePath = FilePath.Replace("{CurrentDateTime}", DateTime.Now.ToString(objCustomizeFormatSettingsReport.FileNameFormat));
-                                File.AppendAllText(FilePath, allLines);
+                                if (ismakesinglefile == false)
+                                {
+                                    File.AppendAllText(FilePath, allLines);
+                                }
                             }
                             else
                             {
                                 FilePath = FilePath.Replace("{CurrentDateTime}", DateTime.Now.ToString(objCustomizeFormatSettingsReport.FileNameFormat));
-                                File.AppendAllText(FilePath, allLines);
+                                if (ismakesinglefile == false)
+                                {
+                                    File.AppendAllText(FilePath, allLines);
+                                }
                                 singlefilecreated = true;
                             }
                         }
