@@ -463,7 +463,7 @@ namespace IndigoFaceCollector
                 }
 
                 string str = "";
-                str = "9999_" + asDevId + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfffffff");
+                str = "9999_" + asDevId + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfffffff") + "_" + sStaffBiometricCode;
 
                 File.WriteAllText(DestinationFilePath + @"\EmployeeBio\" + str, listInsert.ToString());
 
