@@ -149,15 +149,14 @@ namespace ralroNor
         }
 
         /// <summary>
-        /// Monday and Sunday of the current week
+        /// Sunday and Saturday of the current week, the week a time sheet holds
         /// </summary>
         /// <param name="StartDate"></param>
         /// <param name="EndDate"></param>
         public static void GetCurrentWeekStartEndDate(ref DateTime StartDate, ref DateTime EndDate)
         {
             DateTime dtToday = DateTime.Now.Date;
-            int intDaysFromMonday = ((int)dtToday.DayOfWeek + 6) % 7;
-            StartDate = dtToday.AddDays(-intDaysFromMonday);
+            StartDate = dtToday.AddDays(-(int)dtToday.DayOfWeek);
             EndDate = StartDate.AddDays(6);
         }
 
