@@ -237,7 +237,8 @@ namespace TorroTec.DataAccessLayer
         /// <summary>
         /// To Process Daily Payroll
         /// </summary>
-        public void ProcessDailyPayroll(EmployeePayRollProcess objEmployeePayRollProcess, SystemUser objSessionSystemUser)
+        /// <returns>A line for each employee whose pay was not worked out, with the reason; empty when all were.</returns>
+        public string ProcessDailyPayroll(EmployeePayRollProcess objEmployeePayRollProcess, SystemUser objSessionSystemUser)
         {
             // The time of day is dropped so the range starts at midnight of the selected from
             // date.
@@ -272,6 +273,7 @@ namespace TorroTec.DataAccessLayer
                 count += 1;
                 int perc = (int)(count / EmployeeIds.Split(',').Length * 100);
             }
+            return sMessage;
         }
         #endregion
 
@@ -279,7 +281,9 @@ namespace TorroTec.DataAccessLayer
         /// <summary>
         /// To Process Monthly Payroll
         /// </summary>
-        public void ProcessMonthlyPayroll(EmployeePayRollProcess objEmployeePayRollProcess, SystemUser objSessionSystemUser,string ScreenName)
+        /// <returns>A line for each employee whose pay was not worked out, with the reason, then the message of a
+        /// locked month that stopped the run; empty when all were paid.</returns>
+        public string ProcessMonthlyPayroll(EmployeePayRollProcess objEmployeePayRollProcess, SystemUser objSessionSystemUser,string ScreenName)
         {
             // Time of day is dropped; the loop below advances this by whole months.
             DateTime payrollMonth =Convert.ToDateTime(objEmployeePayRollProcess.SalaryFromMonth.ToString("yyyy-MM-dd"));
@@ -299,8 +303,7 @@ namespace TorroTec.DataAccessLayer
                 // run stay processed.
                 if (status)
                 {
-                    MessageBox("Selected month is locked. Please unlok it to process the payroll");
-                    return;
+                    return sMessage + MessageBox("Selected month is locked. Please unlok it to process the payroll");
                 }
                 // Monthly, MonthlyHour and staff with no mode are selected anew each month.
                 string[] array_EmployeesIdsDepartmentIds = GetEmployeesIdsDepartmentIds("(ModeOfSalaryCalculation='Monthly' or ModeOfSalaryCalculation='MonthlyHour' or ModeOfSalaryCalculation is null)", objEmployeePayRollProcess);
@@ -326,6 +329,7 @@ namespace TorroTec.DataAccessLayer
                 }
 
             }
+            return sMessage;
         }
 
         private void UpdateEmployeeSalaryHeads(int SalaryStructureId,DateTime EffectiveFrom,DateTime EffectiveTo,string ScreenName)
