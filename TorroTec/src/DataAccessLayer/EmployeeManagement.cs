@@ -258,16 +258,16 @@ namespace TorroTec.DataAccessLayer
             foreach (string EmployeeId in EmployeeIds.Split(','))
             {
 
-                foreach (string Amount in Amounts.Split(','))
+                string[] arrAmounts = Amounts.Split(','), arrSalaryHeadIds = SalaryHeadIds.Split(',');
+                // Each head takes the amount at its own place in the list.
+                for (int i = 0; i < arrSalaryHeadIds.Length && i < arrAmounts.Length; i++)
                 {
-                    foreach (string SalaryHeadId in SalaryHeadIds.Split(','))
+                    string Amount = arrAmounts[i], SalaryHeadId = arrSalaryHeadIds[i];
+                    if (!string.IsNullOrWhiteSpace(EmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
                     {
-                        if (!string.IsNullOrWhiteSpace(EmployeeId) && !string.IsNullOrWhiteSpace(Amount) && !string.IsNullOrWhiteSpace(SalaryHeadId) )
-                        {
-                            string Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount=@p0 where EmployeeId=@p1 and SalaryHeadId=@p2  and SalaryMonthYear=@p3";
-                            SmartOfficePayroll_ExecuteNonQueryWithParameters(Qry, "", Convert.ToDecimal(Amount), Convert.ToInt32(EmployeeId), Convert.ToInt32(SalaryHeadId), Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd"));
+                        string Qry = "update PRoll_EmployeeTheoriticalFixedEarningSalaryRateDetails  set SalaryHeadAmount=@p0 where EmployeeId=@p1 and SalaryHeadId=@p2  and SalaryMonthYear=@p3";
+                        SmartOfficePayroll_ExecuteNonQueryWithParameters(Qry, "", Convert.ToDecimal(Amount), Convert.ToInt32(EmployeeId), Convert.ToInt32(SalaryHeadId), Convert.ToDateTime(SalaryMonthYear).ToString("yyyy-MM-dd"));
 
-                        }
                     }
                 }
 
