@@ -85,6 +85,20 @@ namespace Tests
             Assert.Equal("P9351|10988|10565|423", objIncluded["EmployeeCode"] + "|" + Convert.ToDecimal(objIncluded["TotalTaxDeducted"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthRawTax"]).ToString("0") + "|" + Convert.ToDecimal(objIncluded["CurentMonthEducationCess"]).ToString("0"));
         }
 
+        /// <summary>A month's challan read back to be edited keeps its IT amount, so saving it again keeps the amount too.</summary>
+        [Fact]
+        public void AChallanReadBackToBeEditedKeepsItsITAmount()
+        {
+            var objChallanManagement = new MonthlyPF_PT_ESI_ITChallanDetailsManagement();
+            objChallanManagement.AddMonthlyPF_PT_ESI_ITChallanDetails(new MonthlyPF_PT_ESI_ITChallanDetails { PayrollMonth = new DateTime(2032, 7, 1), PFAmountDeposited = 1800, PFDepositedDate = new DateTime(2032, 8, 10), PFChallanNo = "PF-5290", ESIDepositedDate = new DateTime(2032, 8, 12), ESIChallanNo = "ESI-5290", ESIAmountDeposited = 0, ITAmountDeposited = 5290 });
+            string strId = Rows("select MonthlyPF_PT_ESI_ITChallanId from MonthlyPF_PT_ESI_ITChallanDetails where PFChallanNo='PF-5290'");
+
+            MonthlyPF_PT_ESI_ITChallanDetails objChallan = objChallanManagement.GetMonthlyPF_PT_ESI_ITChallanDetailsDetails(int.Parse(strId));
+            objChallanManagement.UpdateMonthlyPF_PT_ESI_ITChallanDetails(objChallan);
+
+            Assert.Equal("5290|5290", objChallan.ITAmountDeposited.ToString("0") + "|" + Value("select ITAmountDeposited from MonthlyPF_PT_ESI_ITChallanDetails where MonthlyPF_PT_ESI_ITChallanId=" + strId));
+        }
+
         /// <summary>The month's tax computation keeps the tax deducted so far in the year (April's 13588, a twelfth of the year's 163051), not the year's PT.</summary>
         [Fact]
         public void TheTaxComputationKeepsTheTaxDeductedSoFarInTheYear()
