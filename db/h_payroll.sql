@@ -230,11 +230,11 @@ CREATE TABLE PRoll_EmployeeAdditionalDeductions (
     Amount decimal(18,2),
     EmployeeId int,
     FormulaId int,
-    FromMonth int,
+    FromMonth datetime,
     IsIncludeInFFS bit,
     IsTaxable bit,
     PayMonth datetime,
-    ToMonth int
+    ToMonth datetime
 );
 CREATE TABLE PRoll_EmployeeAdditionalEarnings (
     EmployeeAdditionalEarningId int IDENTITY(1,1) PRIMARY KEY,
@@ -242,9 +242,9 @@ CREATE TABLE PRoll_EmployeeAdditionalEarnings (
     Amount decimal(18,2),
     EmployeeId int,
     FormulaId int,
-    FromMonth int,
+    FromMonth datetime,
     PayMonth datetime,
-    ToMonth int
+    ToMonth datetime
 );
 CREATE TABLE PRoll_EmployeeAdvance (
     EmployeeAdvanceId int IDENTITY(1,1) PRIMARY KEY,

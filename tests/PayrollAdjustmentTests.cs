@@ -152,6 +152,21 @@ namespace Tests
             Assert.Equal("22500|2100|20400", Value("select GrossTotal, TotalDeduction, NetEarning from PRoll_EmployeeNetEarnings where EmployeeId=9405 and PayrollMonth='2032-05-01'"));
         }
 
+        /// <summary>A deduction worked out by a formula from May with no end month is taken for May alone when May is paid:
+        /// 1% of the gross of 20000.</summary>
+        [Fact]
+        public void AFormulaDeductionWithNoEndMonthRunsToTheMonthPaid()
+        {
+            AddEmployee(5291, 20000, "Male", false);
+            Execute("INSERT INTO PRoll_Formula (FormulaId, FormulaName, Expression, Component) VALUES (5291, 'One percent of gross', '{Gross Salary}*0.01', '{Gross Salary}$')");
+            Execute("INSERT INTO PRoll_EmployeeAdditionalDeductions (EmployeeId, AdditionalDeductionId, PayMonth, Amount, FormulaId, FromMonth, ToMonth) VALUES (5291, 9401, '2032-05-01', 0, 5291, '2032-05-01', NULL)");
+            new OverrideManagement().AddOverridePayDays(5291, new DateTime(2032, 5, 1), 30);
+
+            Process("5291", "2032-05-01", true);
+
+            Assert.Equal("200", Value("select Amount from PRoll_ActualEmployeeAdditionalDeduction where EmployeeId=5291"));
+        }
+
         /// <summary>May paid at 20000 for 27 of 30 days, June's gross 22000; June pays an arrear for May at June's rates
         /// (Basic 11000, HRA 4400, Special 5000). On pay days the arrear is the new rate for the days earned less what was
         /// paid; on days it is the new rate for the arrear days, nothing taken off; a partial month pays the new rate for

@@ -59,11 +59,12 @@ namespace TorroTec.DataAccessLayer
                 }
                 else if (FormulaId > 0)
                 {
-                    // A missing range bound becomes a far-future date. With both null, StartDate
+                    // A missing start becomes a far-future date, and a missing end the salary
+                    // month. With both null, the end is that far-future date too, StartDate
                     // equals EndDate and the range loops run once, for that single far-future
                     // month.
                     string FromMonth = dr["FromMonth"] == DBNull.Value ? "3000-01-01" : Convert.ToDateTime(dr["FromMonth"]).ToString("yyyy-MM-dd");
-                    string ToMonth = dr["ToMonth"] == DBNull.Value ? "3000-01-01" : Convert.ToDateTime(dr["ToMonth"]).ToString("yyyy-MM-dd");
+                    string ToMonth = dr["ToMonth"] == DBNull.Value ? (dr["FromMonth"] == DBNull.Value ? "3000-01-01" : SalaryMonth) : Convert.ToDateTime(dr["ToMonth"]).ToString("yyyy-MM-dd");
                     decimal NoOfArrearSalaryPayDays = 0;
                     decimal PresentDays = 0;
                     decimal SalaryCalendarDays = 0;

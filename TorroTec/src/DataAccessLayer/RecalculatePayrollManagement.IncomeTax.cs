@@ -240,7 +240,7 @@ FinancialYear.ToString() + "," + dle_Amount_Minium.ToString() + "," + dle_Amount
                 else if (FormulaId > 0)
                 {
                     string FromMonth = dr["FromMonth"] == DBNull.Value ? "3000-01-01" : Convert.ToDateTime(dr["FromMonth"]).ToString("yyyy-MM-dd");
-                    string ToMonth = dr["ToMonth"] == DBNull.Value ? "3000-01-01" : Convert.ToDateTime(dr["ToMonth"]).ToString("yyyy-MM-dd");
+                    string ToMonth = dr["ToMonth"] == DBNull.Value ? (dr["FromMonth"] == DBNull.Value ? "3000-01-01" : SalaryMonth) : Convert.ToDateTime(dr["ToMonth"]).ToString("yyyy-MM-dd");
                     decimal TotalSalaryPayDays = 0;
                     decimal TotalPresentDays = 0;
                     decimal TotalSalaryCalendarDays = 0;
