@@ -511,6 +511,18 @@ namespace Tests
             Assert.Equal("|12000|12000", string.Join("|", new[] { "Sep", "Oct", "Mar" }.Select(m => objRow[m + "ESIGross"] == DBNull.Value ? "" : Convert.ToDecimal(objRow[m + "ESIGross"]).ToString("0.##"))));
         }
 
+        /// <summary>The yearly ESI report's rows take the year up to its last day, 31 March.</summary>
+        [Fact]
+        public void TheYearlyESIReportTakesTheYearUpToTheThirtyFirstOfMarch()
+        {
+            AddEmployee(5293, 12000, "Male", true);
+            Execute("INSERT INTO PRoll_ActualEmployeePF_ESI_PT_Deductions (EmployeeId, SalaryMonthYear, ESIGrossAmount, EmployeeESIAmount, EmployerESIAmount) VALUES (5293, '2033-03-31', 12000, 90, 390)");
+
+            DataTable dtESI = new RepotManagement().ESIYearlyReport("5293", "2032").Tables[0];
+
+            Assert.Equal("2033-03-31|12000", string.Join(";", dtESI.Rows.Cast<DataRow>().Select(r => Convert.ToDateTime(r["SalaryMonthYear"]).ToString("yyyy-MM-dd") + "|" + Convert.ToDecimal(r["ESIGrossAmount"]).ToString("0"))));
+        }
+
         [Fact]
         public void PTForm5AGivesTheCompanysListedEmployeesOfTheMonth()
         {

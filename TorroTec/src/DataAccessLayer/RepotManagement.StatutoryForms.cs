@@ -509,8 +509,8 @@ namespace TorroTec.DataAccessLayer
                 int FinancialYear1 = Convert.ToInt16(FinancialYear);
                 int FinancialYear2 = FinancialYear1 + 1;
                 // The end date is formed from the following year's number. For a start year Y, the
-                // range ends at (Y+1)-03-30.
-                var FinancialYear_EndDate = FinancialYear2.ToString() + "-03-30";
+                // range ends at (Y+1)-03-31.
+                var FinancialYear_EndDate = FinancialYear2.ToString() + "-03-31";
                 // Only employees flagged with IsESINo are included. Table 0 holds the ESI rows and
                 // table 1 holds the companies.
                 string qur = "SELECT Employees.EmployeeId, Employees.EmployeeCode, Employees.EmployeeName, Employees.ESINo, Employees.FatherName, Employees.Grade, Employees.Team, Employees.Location, Employees.EmployementType, Employees.Designation, Departments.DepartmentSName, Categories.CategorySName, PRoll_ActualEmployeePF_ESI_PT_Deductions.ESIGrossAmount, PRoll_ActualEmployeePF_ESI_PT_Deductions.EmployeeESIAmount, PRoll_ActualEmployeePF_ESI_PT_Deductions.EmployerESIAmount, " +
