@@ -335,7 +335,8 @@ namespace Tests
         }
 
         // The data-collector settings saved with an FTP password and then without one (the stored password stays): a quote
-        // in a path, the FTP user, the password or a prefix is kept as typed, and so is the offline-device mail's last run.
+        // in a path, the FTP user, the password or a prefix is kept as typed, and so is the offline-device mail's last run;
+        // the report-to, mail-all, reset-command and wedding anniversary mail settings are saved either way.
         // The row is put back afterwards.
         [Fact]
         public void DataCollectorSettingsWithAQuoteAreSavedAsTyped()
@@ -345,31 +346,13 @@ namespace Tests
             {
                 foreach (string strPassword in new[] { "it's", "" })
                 {
-                    Db.SaveDataCollectorServiceDetails(new DataCollectorService { ExportDevicelogsPath = @"C:\Logs\O'Brien", FTPUserName = "o'brien", FTPPassword = strPassword, PrefixText = "O'B", IsSendOfflineDeviceMail = "0", SendOfflineDeviceMailLastRun = new DateTime(2032, 5, 1) });
+                    Db.SaveDataCollectorServiceDetails(new DataCollectorService { ExportDevicelogsPath = @"C:\Logs\O'Brien", FTPUserName = "o'brien", FTPPassword = strPassword, PrefixText = "O'B", IsSendOfflineDeviceMail = "0", SendOfflineDeviceMailLastRun = new DateTime(2032, 5, 1),
+                        SendMailReportToLate = 1, SendMailReportToAbsent = 1, SendMailAll = 1, SendMailAllSchedule = "07:30", IsResetCommand = 1, ResetCommandScheduleTime = "02:00", SendWeddingAnniversaryMail = 1, WeddingAnniversaryMailBCC = "Manager" });
                     DataCollectorService objService = Db.GetDataCollectorServiceDetails();
                     Assert.Equal(@"C:\Logs\O'Brien|o'brien|it's|O'B|2032-05-01", string.Join("|", objService.ExportDevicelogsPath, objService.FTPUserName, objService.FTPPassword, objService.PrefixText, objService.SendOfflineDeviceMailLastRun.ToString("yyyy-MM-dd")));
+                    Assert.Equal("1|1|1|07:30|1|02:00|1|Manager", string.Join("|", objService.SendMailReportToLate, objService.SendMailReportToAbsent, objService.SendMailAll, objService.SendMailAllSchedule,
+                        objService.IsResetCommand, objService.ResetCommandScheduleTime, objService.SendWeddingAnniversaryMail, objService.WeddingAnniversaryMailBCC));
                 }
-            }
-            finally
-            {
-                Db.eTime_ExecuteNonQuery("delete from DataCollectorService");
-                Db.eTime_InsertWithParameters("DataCollectorService", new Hashtable(dtSaved.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dtSaved.Rows[0][c])));
-            }
-        }
-
-        // The report-to, mail-all, reset-command and wedding anniversary mail settings are saved with an FTP password as
-        // without one. The row is put back afterwards.
-        [Fact]
-        public void DataCollectorMailAndResetSettingsAreSavedWithAnFTPPassword()
-        {
-            DataTable dtSaved = Db.eTime_ReturnDataTable("select * from DataCollectorService");
-            try
-            {
-                Db.SaveDataCollectorServiceDetails(new DataCollectorService { FTPPassword = "secret", IsSendOfflineDeviceMail = "0", SendMailReportToLate = 1, SendMailReportToAbsent = 1, SendMailAll = 1, SendMailAllSchedule = "07:30",
-                    IsResetCommand = 1, ResetCommandScheduleTime = "02:00", SendWeddingAnniversaryMail = 1, WeddingAnniversaryMailBCC = "Manager" });
-                DataCollectorService objService = Db.GetDataCollectorServiceDetails();
-                Assert.Equal("1|1|1|07:30|1|02:00|1|Manager", string.Join("|", objService.SendMailReportToLate, objService.SendMailReportToAbsent, objService.SendMailAll, objService.SendMailAllSchedule,
-                    objService.IsResetCommand, objService.ResetCommandScheduleTime, objService.SendWeddingAnniversaryMail, objService.WeddingAnniversaryMailBCC));
             }
             finally
             {
